@@ -1,0 +1,61 @@
+namespace Belmeto.Common.Cryptography
+{
+    using System;
+    using System.IO;
+    using System.Security.Cryptography;
+
+    /// <summary>
+    /// Exception during AesAlgorithm transformation.
+    /// </summary>
+    internal class AesAlgorithmException : Exception
+    {
+        public AesAlgorithmException()
+        {
+        }
+
+        public AesAlgorithmException(string message) : base(message)
+        {
+        }
+
+        public AesAlgorithmException(string message, Exception inner) : base(message, inner)
+        {
+        }
+
+        internal static bool IsAesAlgorithmException(Exception ex)
+        {
+            bool isAesAlgorithmException = false;
+
+            if (ex is ArgumentException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            if (ex is CryptographicException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            if (ex is InvalidOperationException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            if (ex is ObjectDisposedException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            if (ex is NotSupportedException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            if (ex is IOException)
+            {
+                isAesAlgorithmException = false;
+            }
+
+            return isAesAlgorithmException;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belmeto.Common.Fusion.Logging.DataRetriever
+{
+    public enum DataRetrieverLogType
+    {
+        Session = 1,
+        Error = 2,
+        Connection = 3
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+
+using Belmeto.Logger.Communication;
+
+internal sealed class IPackOperatorMapper
+{
+  #region Operators
+
+  /// <summary>
+  /// Convert response entry to structure
+  /// </summary>
+  /// <param name="entry"></param>
+  /// <returns></returns>
+  public IPackOperator ToIPackOperator(MobileAccessPayload entry)
+  {
+    // Only access type and name are mapped, both when reading and when writing.
+    return new IPackOperator
+    {
+      AccessType = entry.AccessType(),
+      Name = entry.Name(),
+    };
+  }
+
+  /// <summary>
+  /// Convert struct to request entry
+  /// </summary>
+  /// <param name="info"></param>
+  /// <returns></returns>
+  public MobileAccessPayload ToOperatorPayload(IPackOperator info)
+  {
+    var entry = new MobileAccessPayload();
+    // Field setters are overloads of the same names as the getters, taking a value.
+    entry.AccessType(info.AccessType);
+    entry.Name(info.Name);
+    return entry;
+  }
+  #endregion Operators
+}

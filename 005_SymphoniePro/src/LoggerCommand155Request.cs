@@ -1,0 +1,28 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+/// <summary>
+/// Sends command 155 with a hardware target payload, routed to the logger.
+/// </summary>
+internal sealed class LoggerCommand155Request : PayloadHolder<HardwareTargetPayload>
+{
+	public LoggerCommand155Request()
+	{
+		SetPayload(new HardwareTargetPayload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)155;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+/// <summary>
+/// Sends command 33 with its matching payload, routed to the logger.
+/// </summary>
+internal sealed class LoggerCommand33Request : PayloadHolder<LoggerCommand33Payload>
+{
+	public LoggerCommand33Request()
+	{
+		SetPayload(new LoggerCommand33Payload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)33;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+/// <summary>
+/// Sends command 34 with its matching payload, routed to the logger.
+/// </summary>
+internal sealed class LoggerCommand34Request : PayloadHolder<LoggerCommand34Payload>
+{
+	public LoggerCommand34Request()
+	{
+		SetPayload(new LoggerCommand34Payload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)34;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

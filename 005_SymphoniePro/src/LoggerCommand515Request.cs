@@ -1,0 +1,28 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+/// <summary>
+/// Sends command 515 with its matching payload, routed to the logger.
+/// </summary>
+internal sealed class LoggerCommand515Request : PayloadHolder<LoggerCommand515Payload>
+{
+	public LoggerCommand515Request()
+	{
+		SetPayload(new LoggerCommand515Payload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)515;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

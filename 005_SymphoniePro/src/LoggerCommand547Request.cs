@@ -1,0 +1,28 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+/// <summary>
+/// Sends command 547 with a timestamp payload, routed to the logger.
+/// </summary>
+internal sealed class LoggerCommand547Request : PayloadHolder<TimestampPayload>
+{
+	public LoggerCommand547Request()
+	{
+		SetPayload(new TimestampPayload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)547;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

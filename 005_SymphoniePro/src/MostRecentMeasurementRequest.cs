@@ -1,0 +1,29 @@
+using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using Belmeto.Logger.Communication.SymphoniePro.Payload;
+
+/// <summary>
+/// Requests the most recent measurement with command 396, routed to the logger.
+/// </summary>
+internal sealed class MostRecentMeasurementRequest : PayloadHolder<MostRecentMeasurementPayload>
+{
+	public MostRecentMeasurementRequest()
+	{
+		SetPayload(new MostRecentMeasurementPayload());
+	}
+
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	{
+		get
+		{
+			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)396;
+		}
+	}
+
+	internal override RouteFlag Route
+	{
+		get
+		{
+			return RouteFlag.LOGGER;
+		}
+	}
+}

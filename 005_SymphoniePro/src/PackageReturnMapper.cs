@@ -1,0 +1,15 @@
+using Belmeto.Logger.Communication;
+
+internal sealed class PackageReturnMapper
+{
+	/// <summary>
+	/// Builds the status object from the payload; only the length is carried over.
+	/// </summary>
+	public PackageReturn ToPackageReturn(PackageSource inPayload)
+	{
+		return new PackageReturn
+		{
+			Length = inPayload.GetLength()
+		};
+	}
+}

@@ -1,0 +1,93 @@
+using System.Text;
+using Belmeto.SymProCommon;
+namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
+{
+    /// <summary>
+    /// Daily position block: the shared mode and bearing/height fields, then three axis readings
+    /// and an odometer.
+    /// </summary>
+    public class DailyAnem:DataPoint
+    {
+        public uint Mode;
+        public double? AutoBearing;
+        public double? AutoHeight;
+        public double? ManualBearing;
+        public double? ManualHeight;
+        
+        public double XAxis;
+        public double YAxis;
+        public double ZAxis;
+        public uint Odometer;
+        public DailyAnem()
+            : base()
+        {
+        }
+        public override string ToXML(int Indent)
+        {
+            StringBuilder Result = new StringBuilder();
+            Result.Append(StringExt.AddIndentXml("<DailyAnem>", Indent));
+            Result.Append(StringExt.AddIndentXml("<TimeStamp>" + TimeStamp.ToString("yyMMdd_ddd HH:mm") + "</TimeStamp>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<Mode>" + Mode.ToString() + "</Mode>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<AutoBearing>" + AutoBearing.ToString() + "</AutoBearing>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<AutoHeight>" + AutoHeight.ToString() + "</AutoHeight>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<ManualBearing>" + ManualBearing.ToString() + "</ManualBearing>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<ManualHeight>" + ManualHeight.ToString() + "</ManualHeight>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<XAxis>" + XAxis.ToString() + "</XAxis>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<YAxis>" + YAxis.ToString() + "</YAxis>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<ZAxis>" + ZAxis.ToString() + "</ZAxis>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("<Odometer>" + Odometer.ToString() + "</Odometer>", Indent + 1));
+            Result.Append(StringExt.AddIndentXml("</DailyAnem>", Indent));
+            return Result.ToString();
+        }
+        public override string ToColumnHeaders()
+        {
+            return "TimeStamp,mode,autoV,autoH,manV,manH,deltaV,deltaH";
+        }
+        public override string ToColumnData()
+        {
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + Mode.ToString("0x00000000") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Odometer;
+        }
+        internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
+        {
+            //Update Length
+            RawStart = (uint)start;
+            RawLength = (uint)ByteLength(DataPointType, parentPackage);
+            // The reads below reach start+24, so ByteLength must be at least 25.
+            if (start + RawLength > bytes.Length) //Too long?
+            {
+                return false;
+            }
+            //Load remainder as correct type of DataPoint
+            TimeStamp = parentPackage.TimeStamp;
+            Mode = Conversion.FourByteToUInt(bytes, start + 3);
+            // The raw value is in hundredths, so 12345 becomes 123.45.
+            AutoBearing = (Conversion.TwoByteToUShort(bytes, start + 7));
+            AutoBearing = AutoBearing.Value / 100;
+            AutoHeight = (Conversion.TwoByteToUShort(bytes, start + 9));
+            AutoHeight = AutoHeight.Value / 100;
+            ManualBearing = (Conversion.TwoByteToUShort(bytes, start + 11));
+            ManualBearing = ManualBearing.Value / 100;
+            ManualHeight = (Conversion.TwoByteToUShort(bytes, start + 13));
+            ManualHeight = ManualHeight.Value / 100;
+
+            // Raw 0xFFFF gives 65535/100 = 655.35, which is treated as absent and becomes null.
+            // The division yields the same double as the literal, so the exact comparison holds.
+            if(AutoBearing == 655.35) { AutoBearing = null; }
+            if(AutoHeight == 655.35) { AutoHeight = null; }
+            if(ManualBearing == 655.35) { ManualBearing = null; }
+            if (ManualHeight == 655.35) { ManualHeight = null; }
+
+            // The cast to short comes first so that raw values above 0x7FFF read as negative:
+            // 0xFFF6 is -10, which gives -1.0.
+            XAxis = (short)(Conversion.TwoByteToUShort(bytes, start + 15)) / 10.0;
+            YAxis = (short)(Conversion.TwoByteToUShort(bytes, start + 17)) / 10.0;
+            ZAxis = (short)(Conversion.TwoByteToUShort(bytes, start + 19)) / 10.0;
+            Odometer = Conversion.FourByteToUInt(bytes, start + 21);
+            return true;
+        }
+        public override DataPoint.DATAPOINTTYPES DataPointType
+        {
+            get { return DataPoint.DATAPOINTTYPES.DailyAnem; }
+        }
+    }
+}

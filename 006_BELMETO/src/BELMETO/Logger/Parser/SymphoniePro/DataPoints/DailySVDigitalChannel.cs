@@ -1,0 +1,95 @@
+using Belmeto.SymProCommon;
+using System;
+using System.Xml;
+using System.Text;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads.ChannelDescriptors;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads.ChannelRates;
+using Belmeto.Logger.Communication.SymphoniePro.Stream;
+
+namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
+{
+    /// <summary>
+    /// Daily configuration record for one digital channel: sensor descriptor, sampling rate and the
+    /// channel number.
+    /// </summary>
+    public class DailySVDigitalChannel : DataPoint
+    {
+        #region Public Properties & Field
+        public DigitalChannelDescriptor Desc;
+        public ChannelRate Rate;
+        public byte Channel = 0;
+        #endregion
+
+        #region Public Methods
+        public DailySVDigitalChannel()
+        {
+        }
+        /// <summary>
+        /// Dereferences Desc and Rate, so it must only be called after ReadBuffer succeeds.
+        /// </summary>
+        public override string ToXML(int Indent)
+        {
+            StringBuilder xml = new StringBuilder();
+            xml.Append(Formatting.ToXML("DailySVDigitalChannel{{{{", Indent));
+            xml.Append(Formatting.ToXML("TimeStamp = {{{{{0}}}}}", Indent + 1, this.TimeStamp.ToString("o")));
+            xml.Append(Formatting.ToXML("Desc{{{{", Indent + 1));
+            xml.Append(Formatting.ToXML("Sensor{{{{", Indent + 2));
+            xml.Append(Formatting.ToXML("Height = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.Height.ToString()));
+            xml.Append(Formatting.ToXML("Bearing = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.Bearing.ToString()));
+            xml.Append(Formatting.ToXML("Slope = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.Slope.ToString()));
+            xml.Append(Formatting.ToXML("Offset = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.Offset.ToString()));
+            // Throws if the descriptor leaves Description or SerialNum null.
+            xml.Append(Formatting.ToXML("Description = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.Description.ToString()));
+            xml.Append(Formatting.ToXML("SerialNum = {{{{{0}}}}}", Indent + 3, this.Desc.Sensor.SerialNum.ToString()));
+            xml.Append(Formatting.ToXMLClose("Sensor{{{{", Indent + 2));
+            xml.Append(Formatting.ToXMLClose("Desc{{{{", Indent + 1));
+            xml.Append(Formatting.ToXML("Rate{{{{", Indent + 1));
+            xml.Append(Formatting.ToXML("DataPointPeriodSec = {{{{{0}}}}}", Indent + 2, this.Rate.DataPointPeriodSec.ToString()));
+            xml.Append(Formatting.ToXML("SampleRateMs = {{{{{0}}}}}", Indent + 2, this.Rate.SampleRateMs.ToString()));
+            xml.Append(Formatting.ToXML("StatDataEnable = {{{{{0}}}}}", Indent + 2, this.Rate.Config.StatDataEnable.ToString()));
+            xml.Append(Formatting.ToXML("RawSampleEnable = {{{{{0}}}}}", Indent + 2, this.Rate.Config.RawSampleEnable.ToString()));
+            xml.Append(Formatting.ToXML("DataType = {{{{{0}}}}}", Indent + 2, this.Rate.Config.DataType.ToString()));
+            xml.Append(Formatting.ToXMLClose("Rate{{{{", Indent + 1));
+            xml.Append(Formatting.ToXML("Channel = {{{{{0}}}}}", Indent + 1, this.Channel.ToString()));
+            xml.Append(Formatting.ToXMLClose("}}}}}}", Indent));
+            return xml.ToString();
+        }
+        public override string ToColumnHeaders()
+        {
+            return "Time Stamp,Sensor Height,Sensor Bearing,Sensor Slope,Sensor Offset,Sensor Description,Sensor S/N,Data Interval,Sample Rate,Stats Enabled,Raw Samples Enabled,Data Type,Channel";
+        }
+        /// <summary>
+        /// Column order must match ToColumnHeaders; Description is not quoted, so a comma in it
+        /// splits the column.
+        /// </summary>
+        public override string ToColumnData()
+        {
+            return string.Concat(this.TimeStamp.ToString("o"), ",", this.Desc.Sensor.Height, ",", this.Desc.Sensor.Bearing, ",", this.Desc.Sensor.Slope, ",", this.Desc.Sensor.Offset, ",", this.Desc.Sensor.Description, ",", this.Desc.Sensor.SerialNum, ",", this.Rate.DataPointPeriodSec, ",", this.Rate.SampleRateMs, ",", this.Rate.Config.StatDataEnable.ToString(), ",", this.Rate.Config.RawSampleEnable.ToString(), ",", this.Rate.Config.DataType.ToString(), ",", this.Channel);
+        }
+        internal override bool ReadBuffer(byte[] Buffer, Package Package, int Offset)
+        {
+            RawStart = (uint)Offset;
+            RawLength = (uint)DataPoint.ByteLength(DataPointType, Package);
+
+            if (Offset + RawLength > Buffer.Length)
+                return false;
+
+            TimeStamp = Package.TimeStamp;
+            // Descriptor spans bytes 3 to 49, the rate block starts at 50 and the channel index
+            // sits at 55.
+            Desc = new DigitalChannelDescriptor(Buffer, Offset + 3);
+            Rate = new ChannelRate(Buffer, Offset + 50);
+            // Stored index is zero-based with no extra shift, unlike analog channels, so stored 0
+            // becomes channel 1.
+            Channel = (byte)(Buffer[Offset + 55] + 1);
+            return true;
+        }
+        #endregion
+        #region Accessors
+        public override DataPoint.DATAPOINTTYPES DataPointType
+        {
+            get { return DataPoint.DATAPOINTTYPES.DailySVDigitalChannel; }
+        }
+        #endregion
+    }
+}

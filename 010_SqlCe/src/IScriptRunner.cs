@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs SQL scripts or bulk item inserts; dispose it to free the underlying connection.
+/// </summary>
+internal interface IScriptRunner : IDisposable
+{
+    void Run(string script);
+    void Run<T>(IEnumerable<T> items);
+}

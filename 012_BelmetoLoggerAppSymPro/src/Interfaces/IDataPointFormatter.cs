@@ -1,0 +1,18 @@
+using Belmeto.LoggerApp.Fleet.Repository.DataPoint;
+using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
+
+namespace Belmeto.LoggerApp.SymPro.Interfaces
+{
+    /// <summary>
+    /// Turns scaled logger readings into output text, with headers and a placeholder for missing
+    /// values.
+    /// </summary>
+    public interface IDataPointFormatter
+    {
+        bool ApplyFilters { get; set; }
+        bool Filtered { get; set; }
+        string FormatScaledDataPoint(GetScaledValuesResponse dataPoint);
+        string GetColumnHeaders(SensorHistory sensorHistory);
+        string GetPlaceHolder();
+    }
+}

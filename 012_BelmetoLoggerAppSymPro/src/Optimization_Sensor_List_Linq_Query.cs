@@ -1,0 +1,7 @@
+using Belmeto.LoggerApp.SymPro.Data;
+using Belmeto.LoggerApp.SymPro.Interfaces;
+using WPFLocalizeExtension.Engine;
+
+namespace Belmeto.LoggerApp.SymPro
+{
+}

@@ -1,0 +1,9 @@
+namespace Belmeto.LoggerApp.SymPro
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    internal static class SequenceQueries
+    {
+    }
+}

@@ -1,0 +1,923 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Xml.Serialization;
+using Belmeto.Common.Extensions;
+using Belmeto.SymProCommon.Localization;
+
+namespace Belmeto.SymProCommon
+{
+    /// <summary>
+    /// Container for the logger option enums plus the vane helpers that extend SVDataType; enum
+    /// values here are stored, serialized or exchanged as numbers, so existing numeric values must
+    /// not change.
+    /// </summary>
+    public static class Enums
+    {
+        public enum Activity : byte
+        {
+            [ResourceKey("EnumActivityOffline")]
+            Offline,
+            [ResourceKey("EnumActivityIdle")]
+            Idle,
+            [ResourceKey("EnumActivityDownloadData")]
+            DownloadingData,
+            [ResourceKey("EnumActivityUpgradeFW")]
+            UpgradingFirmware
+        }
+
+        public enum XAxisScaleMode
+        {
+            None,
+
+            Fixed,
+
+            Auto
+        }
+
+        /// <summary>
+        /// Each value is the interval length in seconds, so it can be used directly as a duration;
+        /// None is zero and has no display key.
+        /// </summary>
+        public enum AveragingInterval : Int32
+        {
+            None = 0,
+
+            [ResourceKey("EnumAvgInterval1Min")]
+            OneMinute = 60,
+
+            [ResourceKey("EnumAvgInterval2Min")]
+            TwoMinutes = 120,
+
+            [ResourceKey("EnumAvgInterval5Min")]
+            FiveMinutes = 300,
+
+            [ResourceKey("EnumAvgInterval10Min")]
+            TenMinutes = 600,
+
+            [ResourceKey("EnumAvgInterval15Min")]
+            FifteenMinutes = 900,
+
+            [ResourceKey("EnumAvgInterval30Min")]
+            ThirtyMinutes = 1800,
+
+            [ResourceKey("EnumAvgInterval60Min")]
+            SixtyMinutes = 3600,
+
+            /// <summary>
+            /// 60 * 60 * 24 = 86400 seconds.
+            /// </summary>
+            [ResourceKey("EnumAvgIntervalDaily")]
+            Daily = 60 * 60 * 24,
+
+            /// <summary>
+            /// Monthly is a fixed 30 days, 60 * 60 * 24 * 30 = 2592000 seconds, not a calendar
+            /// month.
+            /// </summary>
+            [ResourceKey("EnumAvgIntervalMonthly")]
+            Monthly = 60 * 60 * 24 * 30,
+        }
+
+        /// <summary>
+        /// Names state how a raw UInt16 is scaled: a raw 1234 gives 123.4 with UInt16DivideBy10 and
+        /// 12.34 with UInt16DivideBy100.
+        /// </summary>
+        public enum CalculatedDataType : byte
+        {
+            NoScaling = 0,
+            UInt16DivideBy10 = 1,
+            UInt16DivideBy100 = 2
+        }
+
+        public enum ChannelDataType : int
+        {
+            [ResourceKey("DataTypeAve")]
+            Average = 0,
+            [ResourceKey("DataTypeMin")]
+            Min = 1,
+            [ResourceKey("DataTypeMax")]
+            Max = 2,
+            [ResourceKey("DataTypeSD")]
+            StandardDeviation = 3
+        }
+
+        /// <summary>
+        /// The underlying value is seconds, but XML serialization writes the XmlEnum text, which is
+        /// the period in minutes; for example _5Minutes is stored as "5" while its numeric value is
+        /// 300.
+        /// </summary>
+        [Serializable]
+        public enum SVReportingPeriod
+        {
+            /// <summary>
+            /// Default serializes as "0"; renaming or reordering the XmlEnum strings breaks reading
+            /// previously saved XML.
+            /// </summary>
+            [XmlEnum("0")]
+            [ResourceKey("EnumSVRptPeriodDefault")]
+            Default = 0,
+
+            [XmlEnum("1")]
+            [ResourceKey("EnumSVRptPeriod1Min")]
+            _1Minute = 60,
+
+            [ResourceKey("EnumSVRptPeriod2Mins")]
+            [XmlEnum("2")]
+            _2Minutes = 120,
+
+            [ResourceKey("EnumSVRptPeriod5Mins")]
+            [XmlEnum("5")]
+            _5Minutes = 300,
+
+            [ResourceKey("EnumSVRptPeriod10Mins")]
+            [XmlEnum("10")]
+            _10Minutes = 600,
+
+            [ResourceKey("EnumSVRptPeriod15Mins")]
+            [XmlEnum("15")]
+            _15Minutes = 900,
+
+            [XmlEnum("30")]
+            [ResourceKey("EnumSVRptPeriod30Mins")]
+            _30Minutes = 1800,
+
+            [ResourceKey("EnumSVRptPeriod60Mins")]
+            [XmlEnum("60")]
+            _60Minutes = 3600,
+        }
+
+        /// <summary>
+        /// Values are not contiguous: 0x1 and 0x5 are unused, so casting an arbitrary byte can give
+        /// an undefined member.
+        /// </summary>
+        [Serializable]
+        public enum SVAnalogMode : byte
+        {
+            [ResourceKey("EnumSVAnalogModeBiPolarDiff")]
+            BipolarDiffPairs = 0,
+            [ResourceKey("EnumSVAnalogModeBiPolarCommRef")]
+            BipolarCommRef = 0x2,
+            [ResourceKey("EnumSVAnalogModeTemp")]
+            Temperature = 0x3,
+            [ResourceKey("EnumSVAnalogModeUniPolarDiff")]
+            UnipolarDiffPairs = 0x4,
+            [ResourceKey("EnumSVAnalogModeUniPolarCommGround")]
+            UnipolarComGnd = 0x6,
+            [ResourceKey("EnumSVAnalogModeUniPolarGround")]
+            UnipolarGnd = 0x7
+        }
+
+        [Serializable]
+        public enum SVChannelType
+        {
+            [ResourceKey("EnumSVChannTypeAnalog")]
+            Analog = 0,
+            [ResourceKey("EnumSVChannTypeDigital")]
+            Digital,
+            [ResourceKey("EnumSVChannTypeRS485")]
+            RS485,
+            [ResourceKey("EnumSVChannTypeDiag")]
+            Diagnostic,
+            [ResourceKey("EnumSVChannTypeCalculation")]
+            Calculation
+        }
+
+        [Serializable]
+        public enum SVChannelGroup
+        {
+            /// <summary>
+            /// Members are implicitly numbered from zero in declaration order; inserting a member
+            /// shifts every later value.
+            /// </summary>
+            [ResourceKey("EnumSVChannGroupAnalog2v5vExcit")]
+            Analog13To15 = 0,
+            [ResourceKey("EnumSVChannGroupAnalog5v12vExcit")]
+            Analog16To19,
+            [ResourceKey("EnumSVChannGroupCount")]
+            Counters,
+            [ResourceKey("EnumSVChannGroupAnalog")]
+            Analog20To26,
+            [ResourceKey("EnumSVChannGroupRS485")]
+            RS485,
+            [ResourceKey("EnumSVChannGroupDiag")]
+            Diagnostic,
+            [ResourceKey("EnumSVChannGroupCalculated")]
+            Calculated
+        }
+
+        [Serializable]
+        public enum SVChannelExcitation
+        {
+            [ResourceKey("EnumSVChannExcit0V")]
+            Exc_0V0,
+            [ResourceKey("EnumSVChannExcit2V")]
+            Exc_2V5,
+            [ResourceKey("EnumSVChannExcit5V")]
+            Exc_5V0,
+            [ResourceKey("EnumSVChannExcit12V")]
+            ExcBatt
+        }
+
+        [Serializable]
+        public enum SVChannelExcitationMode
+        {
+            [ResourceKey("EnumSVChannExcitModeOff")]
+            Off,
+            [ResourceKey("EnumSVChannExcitModeConstOn")]
+            On,
+            [ResourceKey("EnumSVChannExcitModePulseOn")]
+            Pulsed
+        }
+
+        [Serializable]
+        public enum SVSCMStatus
+        {
+            Vane,
+            Linear,
+            NoSCM
+        }
+
+        /// <summary>
+        /// Members up to ModbusRTU are numbered 0 through 12 in declaration order; new members must
+        /// go before Unknown and after ModbusRTU so existing numbers stay fixed. Unknown is pinned
+        /// at 99.
+        /// </summary>
+        [Serializable]
+        public enum SVDataType : byte
+        {
+            [ResourceKey("EnumSVDataTypeAnem")]
+            Anem,
+            [ResourceKey("EnumSVDataTypeAnalog")]
+            Generic,
+            /// <summary>
+            /// VaneWithNoOffset and Vane share the display key EnumSVDataTypeVane, so they show the
+            /// same text and only the value tells them apart.
+            /// </summary>
+            [ResourceKey("EnumSVDataTypeVane")]
+            VaneWithNoOffset,
+            [ResourceKey("EnumSVDataTypeTot")]
+            Totalizer,
+            [ResourceKey("EnumSVDataTypeAnalogSimple")]
+            Simple,
+            [ResourceKey("EnumSVDataTypeInput")]
+            Input,
+            [ResourceKey("EnumSVDataTypeDiag")]
+            Diagnostic,
+            [ResourceKey("EnumSVDataTypeCalculated")]
+            Calculated,
+            [ResourceKey("EnumSVDataTypeVaneWithOffset")]
+            VaneWithOffset,
+            [ResourceKey("EnumSVDataTypeVane")]
+            Vane,
+            [ResourceKey("EnumSVDataTypeThermistor")]
+            Thermistor,
+            [ResourceKey("EnumSVDataTypeExtendedAnalog")]
+            ExtendedAnalog,
+            [ResourceKey("EnumSVDataTypeModbus")]
+            ModbusRTU,
+
+            Unknown = 99,
+        }
+
+        /// <summary>
+        /// True only for VaneWithNoOffset and VaneWithOffset; Vane is excluded, so use IsAnyVane
+        /// when all three kinds should match.
+        /// </summary>
+        public static bool IsOldVane(this SVDataType dataType)
+        {
+            return dataType == SVDataType.VaneWithNoOffset || dataType == SVDataType.VaneWithOffset;
+        }
+
+        /// <summary>
+        /// True for all three vane kinds; any new vane data type must be added here and, if it
+        /// belongs to the older kinds, to IsOldVane.
+        /// </summary>
+        public static bool IsAnyVane(this SVDataType dataType)
+        {
+            return dataType == SVDataType.VaneWithNoOffset 
+                || dataType == SVDataType.VaneWithOffset
+                || dataType == SVDataType.Vane;
+        }
+
+        /// <summary>
+        /// Description holds the human-readable module text, and ResourceKey holds the localized
+        /// label. Values after None are implicit, 1 through 12 in declaration order, so entries may
+        /// only be appended.
+        /// </summary>
+        [Serializable]
+        public enum SVSCMTYPE : byte
+        {
+            [Description("No Sensor")]
+            [ResourceKey("EnumSVSCMTypeNone")]
+            None = 0x00,
+            [Description("P-SCM #9128, (-6 to 58) mV, Diff Input, No EXC")]
+            [ResourceKey("EnumSVSCMTypeThermo")]
+            Thermopile9128,
+            [Description("P-SCM #9129, (0 to 160) uA, SE Input, No EXC")]
+            [ResourceKey("EnumSVSCMTypeLicor")]
+            LicorPyra9129,
+            [Description("P-SCM #9134, (-2.5 to 2.5) V, SE Input, No EXC")]
+            [ResourceKey("EnumSVSCMTypeRMYProp")]
+            RmyVerticalProp9134,
+            [Description("P-SCM #9136, (0 to 5) V, Diff Input, Const 15uA No EXC")]
+            [ResourceKey("EnumSVSCMTypeThermistor")]
+            Thermistor9136,
+            [Description("P-SCM #9137, (0 to 20) mA, SE Input, Constant 12V EXC")]
+            [ResourceKey("EnumSVSCMType020MA")]
+            _0_20MA_9137,
+            [Description("P-SCM #9130, (0 to 5) V, SE Input, Pulsed 5V EXC")]
+            [ResourceKey("EnumSVSCMType5VPulsed")]
+            Pulsed5_0_5V_9130,
+            [Description("P-SCM #9131, (0 to 5) V, SE Input, Pulsed 12V EXC")]
+            [ResourceKey("EnumSVSCMType12VPulsed")]
+            Pulsed12_0_5V_9131,
+            [Description("P-SCM #9132, (0 to 5) V, SE Input, Constant 12V EXC")]
+            [ResourceKey("EnumSVSCMType12VConst")]
+            Constant12_0_5V_9132,
+            [Description("P-SCM #9133, (0 to 5) V, SE Input, Pulsed 2.5V EXC")]
+            [ResourceKey("EnumSVSCMType2VPulsed")]
+            Pulsed25_0_5V_9133,
+            [Description("P-SCM #9135, (0 to 30) V, SE Input, Constant 12V EXC")]
+            [ResourceKey("EnumSVSCMType28V12VConst")]
+            Constant12_0_28V_9135,
+            [Description("P-SCM #9410, (0 to 5) V, SE Input, Constant 5V EXC")]
+            [ResourceKey("EnumSVSCMType5VConstant")]
+            Constant5_0_5V_9410,
+            [Description("P-SCM #9420 (0-5)V, Diff Input, Const 15uA No Exc, 2/4w")]
+            [ResourceKey("EnumSVSCMTypeThermistor9420")]
+            Thermistor9420
+        }
+
+        [Serializable]
+        public enum SVSCMUnits
+        {
+            [ResourceKey("EnumSVSCMUnitsVolt")]
+            Volts = 0,
+            [ResourceKey("EnumSVSCMUnitsAmp")]
+            Amps,
+            [ResourceKey("EnumSVSCMUnitsMicroAmp")]
+            MicroAmps
+        }
+
+        /// <summary>
+        /// None and Unknown both map to the "Unknown" display key, so both show the same text.
+        /// </summary>
+        [Serializable]
+        public enum WiringPanelTypeExtended : byte
+        {
+            [ResourceKey("Unknown")]
+            None = 0,
+            [ResourceKey("Unknown")]
+            Unknown = 1,
+            [ResourceKey("EnumWiringPanelType16Channel")]
+            Channel16 = 2,
+            [ResourceKey("EnumWiringPanelType26Channel")]
+            Channel26 = 3
+        }
+
+
+        [Serializable]
+        public enum CalculatedMathFunction : byte
+        {
+            [ResourceKey("EnumCalculatedMathFunctionNone")]
+            None,
+            [ResourceKey("EnumCalculatedMathFunctionDni")]
+            Dni,
+            [ResourceKey("EnumCalculatedMathFunctionZenithAngle")]
+            ZenithAngle,
+            [ResourceKey("EnumCalculatedMathFunctionAzimuthAngle")]
+            AzimuthAngle,
+            [ResourceKey("EnumCalculatedMathFunctionAlbedo")]
+            Albedo,
+            [ResourceKey("EnumCalculatedMathFunctionRatio")]
+            Ratio,
+            [ResourceKey("EnumCalculatedMathFunctionDailyInsolation")]
+            DailyInsolation,
+            [ResourceKey("EnumCalculatedMathFunctionDailySum")]
+            DailySum
+        }
+
+        /// <summary>
+        /// Imperial is 0 and SI is 1 by declaration order.
+        /// </summary>
+        [Serializable]
+        public enum SvUnits : byte
+        {
+            [ResourceKey("EnumSVUnitsImp")]
+            Imperial,            
+            [ResourceKey("EnumSVUnitsIntSys")]
+            SI
+        }
+
+        [Serializable]
+        public enum ChannelMathType : byte
+        {
+            [ResourceKey("EnumChannelMathTypeUnknown")]
+            Unknown,
+            // linear or vane channel scaling
+            [ResourceKey("EnumChannelMathTypeLinear")]
+            Linear,            
+            [ResourceKey("EnumChannelMathTypeVane")]
+            Vane,
+            // thermistor processing (Steinhart-Hart equation)                        
+            [Description("Steinhart-Hart Equation")]
+            [ResourceKey("EnumChannelMathTypeThermistorSH")]
+            SteinhartHartThermistor,
+            [ResourceKey("EnumChannelMathTypeTotalSH")]
+            Total,
+        }
+
+
+        [Serializable]
+        public enum CallReason
+        {
+            [ResourceKey("EnumCallReasonScheduled")]
+            Scheduled,
+
+            [ResourceKey("EnumCallReasonRetry")]
+            Retry,
+
+            [ResourceKey("EnumCallReasonUserInit")]
+            UserInitiated,
+        }
+
+        public enum ExportMode
+        {
+            [Description("Scaled")]
+            [ResourceKey("EnumExpModeScaled")]
+            Scaled,
+
+            [Description("Sensor")]
+            [ResourceKey("EnumExpModeSensor")]
+            SensorSignal,
+
+            [Description("P-SCM")]
+            [ResourceKey("EnumExpModePSCM")]
+            SCMSignal,
+
+            [Description("Unscaled")]
+            [ResourceKey("EnumExpModeUnscaled")]
+            Unscaled,
+
+            [Description("Normal")]
+            [ResourceKey("EnumExpModeNormal")]
+            Normal,
+
+            [Description("Full")]
+            [ResourceKey("EnumExpModeFull")]
+            Full
+        }
+
+        [Serializable]
+        public enum EventClass{
+
+            Fault,
+            Action,
+            Info,            
+        }
+        
+        /// <summary>
+        /// These enums define file format that package should be in. For instance if we want to create and upload raw package,
+        /// it should set to RAW. Other packages are compressed, encrypted or combination of both (order is: encrypt than compress)
+        /// </summary>
+        [Serializable]
+        public enum PackageFileFormat : byte
+        {            
+            /// <summary>
+            /// Declaration order fixes the byte values RAW=0 to COMPRESSED_AND_ENCRYPTED=3.
+            /// </summary>
+            RAW,
+            ENCRYPTED,
+            COMPRESSED,
+            COMPRESSED_AND_ENCRYPTED
+        }
+
+
+        /// <summary>
+        /// Types of card formats (reflects firmware edition)
+        /// </summary>
+        [Serializable]
+        public enum CardFormats : byte
+        {
+            GSSD_FORMAT_FAT_UNM,
+            GSSD_FORMAT_FAT_12,
+            GSSD_FORMAT_FAT_16,
+            GSSD_FORMAT_FAT_32,
+            Unknown
+        }
+
+        /// <summary>
+        /// Types of cards supported by the system (reflects firmware edition)
+        /// </summary>
+        [Serializable]
+        public enum CardTypes : byte
+        {
+            /// <summary>
+            /// Starts at 0x1, so zero is not a defined member; Unknown follows implicitly as 0x3.
+            /// </summary>
+            GSSD_CARD_TYPE_SD = 0x1,
+            GSSD_CARD_TYPE_MMC = 0x2,
+            Unknown
+        }
+
+        /// <summary>
+        /// Voltage reference values - may be different for different sensor products
+        /// </summary>
+        public enum ChannelReferenceVoltage : byte
+        {
+            [ResourceKey("EnumChannelReferenceVoltageUnknown")]
+            VoltageValueUnknown = 0x00,
+            [ResourceKey("EnumChannelReferenceVoltage2V5")]
+            VoltageValue2V5 = 0x01,
+            [ResourceKey("EnumChannelReferenceVoltage5V")]
+            VoltageValue5V0 = 0x02,
+        }
+
+
+        [Serializable]
+        public enum ReportType : Int32
+        {
+            [ResourceKey("ReportTypeSummary")]
+            Summary = 0,
+
+            [ResourceKey("ReportTypeTimeSeries")]
+            TimeSeries = 1,
+
+            [ResourceKey("ReportTypeFrequencyDistribution")]
+            FrequencyDistribution = 2,
+
+            [ResourceKey("ReportTypeWindRose")]
+            WindRose = 3,
+        }
+
+        public enum ReportPeriod : int
+        {
+            [ResourceKey("ReportPeriodCustom")]
+            Custom = 0,
+            [ResourceKey("ReportPeriodLastDay")]
+            LastDay = 1,
+            [ResourceKey("ReportPeriodSeven")]
+            LastSeven = 2,
+            [ResourceKey("ReportPeriodThirty")]
+            LastThirty = 3,
+            [ResourceKey("ReportPeriodMonthly")]
+            Monthly = 4,
+            [ResourceKey("ReportPeriodLastYear")]
+            LastYear = 5,
+        }
+
+        /// <summary>
+        /// These values are selectors, not sector counts: SixteenSectors is 1 and ThirtyTwoSectors
+        /// is 2.
+        /// </summary>
+        public enum WindRoseSectors
+        {
+            None = 0,
+
+            SixteenSectors = 1,
+
+            ThirtyTwoSectors = 2
+        }
+
+        //  <summary>
+        ///  Mobile network type
+        //  </summary>
+        public enum MobileAccessType : byte
+        {
+            Gsm = 0,
+            Auto = 1,
+            Umts = 2
+        }
+
+        //  <summary>
+        ///  Enum IPackModel
+        /// 
+        ///  description: IPack model 
+        //  </summary>
+        public enum IPackModel : int
+        {
+            /// <summary>
+            /// Values are implicit from 0 in declaration order, so None is 16; Unknown is pinned at
+            /// 17 to match the next implicit value.
+            /// </summary>
+            [ResourceKey("EnumIPackModelAccess")] iPackACCESS,
+            [ResourceKey("EnumIPackModelGSM")] iPackGPSGSM,
+            /// <summary>
+            /// Obsolete members must keep their position, or every later model number shifts.
+            /// </summary>
+            [Obsolete("Code related to CDMA is expected to be safely removed after 2019")]
+            [ResourceKey("EnumIPackModelCDMA")] iPackGPSCDMA,
+            [Obsolete("Code related to CDMA is expected to be safely removed after 2019")]
+            [ResourceKey("EnumIPackModelCDMAC1")] iPackGPSCDMAC1,
+            [ResourceKey("EnumIPackModelDirect")] iPackGPSDirect,
+            [ResourceKey("EnumIPackModelDoCoMo")] iPackGPSDoCoMo,
+            [ResourceKey("EnumIPackModelIridium")] iPackGPSIridium,
+            [ResourceKey("EnumIPackModelGSMR1")] iPackGPSGSMR1,
+            [ResourceKey("EnumIPackModelGSM3G")] iPackGPSGSM3G,
+            [ResourceKey("EnumIPackModelLteTdd")] iPackGpsLteTdd,
+            [ResourceKey("EnumIPackModelLteAtt")] iPackGpsLteAtt,
+            [ResourceKey("EnumIPackModelLteVzw")] iPackGpsLteVzw,
+            [ResourceKey("EnumIPackModelAccessTdd")] iPackAccessTdd,
+            [ResourceKey("EnumIPackModelDoCoMoLte")] iPackGPSDoCoMoLte,
+            [ResourceKey("EnumIPackModelAccessLteG")] iPackAccessLteG,
+            [ResourceKey("EnumIPackModelLteG")] iPackGpsLteG,
+            [ResourceKey("EnumIPackModelNone")] None,
+            [ResourceKey("EnumIPackModelUnknown")] Unknown = 17
+        }
+
+        //  <summary>
+        ///  Enum IPackModemBand
+        /// 
+        ///  description: Modem Band values
+        //  </summary>	
+        public enum IPackModemBand : int
+        {
+            [ResourceKey("EnumIPackModemBandNone")]
+            NRGCOMNoBand = 0,
+            [ResourceKey("EnumIPackModemBandAuto")]
+            NRGCOMAutoBand,
+            [ResourceKey("EnumIPackModemBandGSM850")]
+            NRGCOM_GSM_850,
+            [ResourceKey("EnumIPackModemBandGSM900")]
+            NRGCOM_GSM_900,
+            [ResourceKey("EnumIPackModemBandGSM1800")]
+            NRGCOM_GSM_1800,
+            [ResourceKey("EnumIPackModemBandGSM1900")]
+            NRGCOM_GSM_1900,
+            [ResourceKey("EnumIPackModemBandGSM8501800")]
+            NRGCOM_GSM_850_1800,
+            [ResourceKey("EnumIPackModemBandGSM8501900")]
+            NRGCOM_GSM_850_1900,
+            [ResourceKey("EnumIPackModemBandGSM9001800")]
+            NRGCOM_GSM_900_1800,
+            [ResourceKey("EnumIPackModemBandGSM9001900")]
+            NRGCOM_GSM_900_1900,
+            [ResourceKey("EnumIPackModemBand3G2100")]
+            NRGCOM_3G_2100_I,
+            [ResourceKey("EnumIPackModemBand3G1900")]
+            NRGCOM_3G_1900,
+            [ResourceKey("EnumIPackModemBand3G850")]
+            NRGCOM_3G_850,
+            [ResourceKey("EnumIPackModemBand3G85019002100")]
+            NRGCOM_3G_850_1900_2100,
+            [ResourceKey("EnumIPackModemBand3G8501900")]
+            NRGCOM_3G_850_1900,
+            [ResourceKey("EnumIPackModemBand3G900")]
+            NRGCOM_3G_900,
+            [ResourceKey("EnumIPackModemBand3G9002100")]
+            NRGCOM_3G_900_2100,
+            [ResourceKey("EnumIPackModemBand3G2100IV")]
+            NRGCOM_3G_2100_IV,
+            [ResourceKey("EnumIPackModemBand4GLteTdd2600")]
+            LteTdd4G2600,
+            [ResourceKey("EnumIPackModemBand4GLteTdd1900")]
+            LteTdd4G1900,
+            [ResourceKey("EnumIPackModemBand4GLteTdd2300")]
+            LteTdd4G2300,
+            [ResourceKey("EnumIPackModemBand4GLteAtt2100")]
+            LteAtt4G2100,
+            [ResourceKey("EnumIPackModemBand4GLteAtt1900")]
+            LteAtt4G1900,
+            [ResourceKey("EnumIPackModemBand4GLteAtt1800")]
+            LteAtt4G1800,
+            [ResourceKey("EnumIPackModemBand4GLteAtt2600")]
+            LteAtt4G2600,
+            [ResourceKey("EnumIPackModemBand4GLteAtt900")]
+            LteAtt4G900,
+            [ResourceKey("EnumIPackModemBand3Cdma2020")]
+            Cdma3G2020,
+            [ResourceKey("EnumIPackModemBand3Cdma1900")]
+            Cdma3G1900,
+            [ResourceKey("EnumIPackModemBand3Cdma1800")]
+            Cdma3G1800
+        }
+
+        /// <summary>
+        /// Each member names the modem response its text is read from, as noted above each one.
+        /// </summary>
+        public enum IPackModemInfoType : int
+        {
+            // DI response Version:
+            ModemVersion = 0,
+            // DI response IMEI:
+            ModemIdent1 = 1,
+            // ND response
+            ModemPhoneNum = 2,
+            // DI response ICCID:
+            ModemIdent2 = 3
+        }
+
+        /// <summary>
+        /// Num is 7, the count of states 0 to 6, not a registration state.
+        /// </summary>
+        public enum IPackModemRegState : byte
+        {
+            None = 0,
+            Home = 1,
+            Searching = 2,
+            Denied = 3,
+            Unknown = 4,
+            Roaming = 5,
+            Direct = 6,
+            Num = 7
+        }
+
+        public enum IPackModemRunMode : int
+        {
+            [ResourceKey("EnumIPackModemRunModeShutdown")]
+            NRGCOMShutdownMode = 0,
+
+            [ResourceKey("EnumIPackModemRunModeDisconn")]
+            NRGCOMDisconnectMode = 1,
+
+            [ResourceKey("EnumIPackModemRunModeListen")]
+            NRGCOMListenCSDMode = 2,
+            [ResourceKey("EnumIPackModemRunModeListenRCP")]
+            NRGCOMListenRCPMode = 3,
+            [ResourceKey("EnumIPackModemRunModeTalkRCP")]
+            NRGCOMTalkRCPMode = 4,
+            [ResourceKey("EnumIPackModemRunModeTalkSMTP")]
+            NRGCOMTalkSMTPMode = 5,
+            [ResourceKey("EnumIPackModemRunModeTalkFTP")]
+            NRGCOMTalkFTPMode = 6,
+            [ResourceKey("EnumIPackModemRunModeCloseRCP")]
+            NRGCOMCloseRCPMode = 7,
+            [ResourceKey("EnumIPackModemRunModeCloseCSD")]
+            NRGCOMCloseCSDMode = 8,
+            [ResourceKey("EnumIPackModemRunModeGetTime")]
+            NRGCOMGetTime = 9,
+            /// <summary>
+            /// Values 0 to 11 are contiguous; Idle and GetTime use separate values 0x50 and 0x9A.
+            /// </summary>
+            [ResourceKey("EnumIPackModemRunModeUnknown")]
+            NRGCOMUnknown = 0xA,
+            [ResourceKey("EnumIPackModemRunModeInit")]
+            NRGCOMInitialization = 11,
+
+            [ResourceKey("EnumIPackModemRunModeIdle")]
+            Idle = 0x50,
+            /// <summary>
+            /// Shares the EnumIPackModemRunModeGetTime display key with NRGCOMGetTime, so both show
+            /// the same label.
+            /// </summary>
+            [ResourceKey("EnumIPackModemRunModeGetTime")]
+            GetTime = 0x9A
+        }
+
+        /// <summary>
+        /// Starts at 7. The implicit run goes to NRGCOMPPPActiveState = 18, then jumps to 25 and
+        /// again to 31, so inserting a member inside a run renumbers the rest of that run only.
+        /// </summary>
+        public enum IPackModemRunState : int
+        {
+            [ResourceKey("EnumIPackModemRunStateWake")]
+            NRGCOMWakeupState = 7,
+
+            [ResourceKey("EnumIPackModemRunStateIdle")]
+            NRGCOMIdleState,
+            [ResourceKey("EnumIPackModemRunStateWarm")]
+            NRGCOMWarmupState,
+            [ResourceKey("EnumIPackModemRunStateCall")]
+            NRGCOMStartCallState,
+            [ResourceKey("EnumIPackModemRunStateInit")]
+            NRGCOMMdmInitState,
+            [ResourceKey("EnumIPackModemRunStateDetect")]
+            NRGCOMMdmSignalDetectState,
+            [ResourceKey("EnumIPackModemRunStateWaitReg")]
+            NRGCOMMdmWaitRegState,
+            [ResourceKey("EnumIPackModemRunStateDialScript")]
+            NRGCOMMdmDialScriptState,
+            [ResourceKey("EnumIPackModemRunStateDial")]
+            NRGCOMMdmDialingState,
+            [ResourceKey("EnumIPackModemRunStateConn")]
+            NRGCOMMdmConnectedState,
+            [ResourceKey("EnumIPackModemRunStatePPPWait")]
+            NRGCOMPPPWaitState,
+            [ResourceKey("EnumIPackModemRunStatePPPActive")]
+            NRGCOMPPPActiveState,
+            [ResourceKey("EnumIPackModemRunStateSend")]
+            NRGCOMSendMailState = 25,
+            [ResourceKey("EnumIPackModemRunStateRecieve")]
+            NRGCOMRecvMailState,
+            [ResourceKey("EnumIPackModemRunStateWait")]
+            NRGCOMWaitMailState,
+            [ResourceKey("EnumIPackModemRunStateFinish")]
+            NRGCOMFinishCallState,
+            [ResourceKey("EnumIPackModemRunStateCheck")]
+            NRGCOMCheckGPSState,
+            /// <summary>
+            /// Display keys in this run are offset by one from the names: NRGCOMManualDialState
+            /// uses the Unknown key, and each later key describes the state before it.
+            /// </summary>
+            [ResourceKey("EnumIPackModemRunStateUnknown")]
+            NRGCOMManualDialState = 31,
+            [ResourceKey("EnumIPackModemRunStateManDial")]
+            NRGCOMManualConnectingState,
+            [ResourceKey("EnumIPackModemRunStateManConn")]
+            NRGCOMManualConnectedState,
+            [ResourceKey("EnumIPackModemRunStateManNoConn")]
+            NRGCOMManualNotConnectedState,
+            [ResourceKey("EnumIPackModemRunStateHangup")]
+            NRGCOMHangupState,
+            [ResourceKey("EnumIPackModemRunStateStart")]
+            NRGCOMStartModemState,
+            [ResourceKey("EnumIPackModemRunStateReboot")]
+            NRGCOMRebootState,
+            [ResourceKey("EnumIPackModemRunStateStartGPS")]
+            NRGCOMStartGPSState,
+            [ResourceKey("EnumIPackModemRunStateShutdown")]
+            NRGCOMShutdownState
+        }
+
+        public enum ModbusServerState : byte
+        {
+            [ResourceKey("EnumModbusServerStopped")]
+            Stopped = 0,
+            [ResourceKey("EnumModbusServerStarting")]
+            Starting = 1,
+            [ResourceKey("EnumModbusServerListening")]
+            Listening = 2,
+            /// <summary>
+            /// Unknown is 0x07 so that 4 to 6 stay free.
+            /// </summary>
+            [ResourceKey("EnumModbusServerStopping")]
+            Stopping = 3,
+            // not using 4 to 6 for now
+            Unknown = 0x07
+        }
+
+        public enum ConnectionProtocol : byte
+        {
+            [ResourceKey("EnumSVConnProtoNoConn")]
+            None = 0x00,
+            /// <summary>
+            /// Obsolete members keep their slots so that Usb stays 2, TcpIn 3, TcpOut 4 and Tunnel
+            /// 6.
+            /// </summary>
+            [Obsolete("Not supported")]
+            [ResourceKey("EnumSVConnProtoSerial")]
+            Serial,
+            [ResourceKey("EnumSVConnProtoUSB")]
+            Usb,
+            [ResourceKey("EnumSVConnProtoLogInit")]
+            TcpIn,
+            [ResourceKey("EnumSVConnProtoDesktopInit")]
+            TcpOut,
+            [Obsolete("Not supported")]
+            [ResourceKey("EnumSVConnProtoCSDModem")]
+            CSD,
+            [ResourceKey("EnumSVConnProtoTunnel")]
+            Tunnel
+        }
+
+        /// <summary>
+        /// Numbering starts at 1, so default(ConnectionType) is 0 and is not a named member.
+        /// </summary>
+        public enum ConnectionType : int
+        {
+            Remote = 1,
+            Local = 2,
+            Unknown = 3
+        }
+
+        public enum ConnectionStatus : byte
+        {
+            [ResourceKey("EnumConnStatUnknown")]
+            Unknown = 0x00,
+            [ResourceKey("EnumConnStatActive")]
+            Active = 0x01,
+            [ResourceKey("EnumConnStatAvailable")]
+            Available = 0x02,
+            [ResourceKey("EnumConnStatInUse")]
+            InUse = 0x03,
+            [ResourceKey("EnumConnStatDisconnected")]
+            Disconnected = 0x04
+        }
+
+        public enum DigitalSignalType : int
+        {
+            [ResourceKey("Pulsed")]
+            Pulsed = 0,
+            [ResourceKey("Coil")]
+            Coil = 1,
+        }
+
+        public enum ExportOutputDirMode
+        {
+            Default,
+            
+            ExplicitPath,
+
+            SourcePathSubFolder
+        }
+
+        public enum ExportHeaderMode
+        {
+            Default,
+
+            SkipDescriptions,
+
+            SkipDescriptionsAndColumnNames
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Belmeto.LoggerApp.SymPro.Wpf.Models;
+using SymPRODesktop.Properties;
+using System.Windows;
+using System.Windows.Controls;
+using Telerik.Windows.Controls;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device
+{
+	/// <summary>
+	/// Interaction logic for InstrumentMenu.xaml
+	/// </summary>
+	public partial class InstrumentMenu : UserControl
+	{
+		public InstrumentMenu()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using Belmeto.LoggerApp.SymPro.Wpf.Models;
+using SymPRODesktop.Properties;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device
+{
+	/// <summary>
+	/// Interaction logic for Logger.xaml
+	/// </summary>
+	public partial class Logger : UserControl
+	{
+		public Logger()
+		{
+			InitializeComponent();
+		}
+	}
+}

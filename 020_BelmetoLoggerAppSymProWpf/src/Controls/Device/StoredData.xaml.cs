@@ -1,0 +1,18 @@
+using Belmeto.LoggerApp.SymPro.Wpf.Models;
+using SymPRODesktop.Models;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device
+{
+	/// <summary>
+	/// Interaction logic for StoredData.xaml
+	/// </summary>
+	public partial class StoredData : UserControl
+	{
+		public StoredData()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Belmeto.SymProCommon.Enums;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
+{
+    /// <summary>
+    /// Checks a radio button when the bound protocol equals the one named in the parameter.
+    /// </summary>
+    public class RadioBoolToIntConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            try
+            {
+                // Parses by name, so value and parameter must name ConnectionProtocol members; a
+                // null throws and gives null.
+                var myValue = (ConnectionProtocol) Enum.Parse(typeof (ConnectionProtocol), value.ToString());
+                var myParam = (ConnectionProtocol) Enum.Parse(typeof (ConnectionProtocol), parameter.ToString());
+                return myValue == myParam;
+            }
+            catch (Exception ex)
+            {
+                App.AnalyticsMonitor.TrackException(ex);
+                return null;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            try
+            {
+                // Maps back to Outbound only for an Outbound parameter; every other parameter
+                // gives Inbound.
+                return ((ConnectionProtocol) Enum.Parse(typeof (ConnectionProtocol), parameter.ToString()) ==
+                        ConnectionProtocol.Outbound)
+                    ? ConnectionProtocol.Outbound
+                    : ConnectionProtocol.Inbound;
+            }
+            catch (Exception ex)
+            {
+                App.AnalyticsMonitor.TrackException(ex);
+                return null;
+            }
+        }
+    }
+}

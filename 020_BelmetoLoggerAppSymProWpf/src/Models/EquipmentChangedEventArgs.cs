@@ -1,0 +1,35 @@
+using Belmeto.SymProCommon;
+using Belmeto.SymProCommon.Enums;
+using System;
+using System.Windows;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.Models
+{
+    /// <summary>
+    /// Pass this responder object (based on EventArgs object) back up to motherboard application.
+    /// </summary>
+    internal class EquipmentChangedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Setters are internal, so a handler inside this assembly can change the values before
+        /// they are passed further up.
+        /// </summary>
+        public EquipmentChangedEventArgs(EquipmentStatusChange equipChange, uint connectionId,
+            SVConnectionProtocol connectionTransport)
+        {
+            EquipChange = equipChange;
+            ConnectionId = connectionId;
+            ConnectionTransport = connectionTransport;
+        }
+
+        #region properties
+
+        internal EquipmentStatusChange EquipChange { get; set; }
+
+        internal uint ConnectionId { get; set; }
+
+        internal SVConnectionProtocol ConnectionTransport { get; set; }
+
+        #endregion properties
+    }
+}
