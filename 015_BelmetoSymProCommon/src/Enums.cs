@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using Belmeto.Common.Extensions;
-using Belmeto.SymProCommon.Localization;
 
 namespace Belmeto.SymProCommon
 {

@@ -1,0 +1,6 @@
+namespace Belmeto.Common.Network
+{
+    public interface ISocketAdapter
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.IO;
+
+namespace Belmeto.Common.Network
+{
+    public interface ITcpClientAdapter
+    {
+        void Connect(string hostname, int port);
+
+        Stream GetStream();
+
+        void Close();
+
+        bool Connected { get; }
+
+        int ReceiveTimeout { get; set; }
+    }
+}
