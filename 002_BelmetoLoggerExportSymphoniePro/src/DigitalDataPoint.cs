@@ -3,9 +3,8 @@ using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.PortalStrings;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Objects.SymProDataPoints;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Export.SymphoniePro
 {

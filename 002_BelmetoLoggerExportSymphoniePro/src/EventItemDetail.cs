@@ -1,5 +1,5 @@
 using System;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.PortalStrings;
 using Belmeto.Logger.Parser.SymphoniePro;
 

@@ -14,7 +14,6 @@ namespace Belmeto.Logger.Export.SymphoniePro
     using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
     using Belmeto.Logger.Repository.SymphoniePro;
     using Belmeto.Logger.Repository.SymphoniePro.Types;
-    using Belmeto.Logger.Utilities.SymphoniePro;
     using Belmeto.SymProCommon;
     using Belmeto.SymProCommon.Objects;
 
@@ -215,7 +214,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
                 stringBuilder.AppendLine("Model:\t" + GetLoggerModelName(myLoggerSerial.ComponentType));
                 stringBuilder.AppendLine("Serial Number:\t" + GetLoggerSnPrefixIfMissing(myLoggerSerial) + myLoggerSerial.SerialNumber.ToString("00000"));
-                stringBuilder.AppendLine("Firmware:\t" + Utilities.GetFirmwareName((uint)myLoggerSerial.Revision));
+                stringBuilder.AppendLine("Firmware:\t" + Belmeto.PortalStrings.StringsManager.GetFirmwareName((uint)myLoggerSerial.Revision));
                 stringBuilder.AppendLine();
             }
 
@@ -246,7 +245,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 {
                     stringBuilder.AppendLine($"Model:\t{PortalStrings.CID("iPackTypeT", dailyLoggerSerial.IPackType).Printable} ({Utilities.IPackModelPrefix(dailyLoggerSerial.IPackType)})");
                     stringBuilder.AppendLine("Serial Number:\t" + dailyLoggerSerial.IPackSerial.ToString("00000"));
-                    stringBuilder.AppendLine("Firmware:\t" + Utilities.GetFirmwareName((uint)dailyLoggerSerial.IPackFW));
+                    stringBuilder.AppendLine("Firmware:\t" + Belmeto.PortalStrings.StringsManager.GetFirmwareName((uint)dailyLoggerSerial.IPackFW));
                 }
                 else
                 {
@@ -273,7 +272,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 return "Unknown";
             }
 
-            return componentType == (byte)Enums.SVComponentType.VNRG2
+            return componentType == (byte)Enums.SVComponentType.VBelmeto2
                 ? PortalStrings.CID("ComponentTypeT", componentType).Printable + " (" + Utilities.LoggerModelPrefix(componentType) + ")"
                 : "Symphonie Logger";
         }

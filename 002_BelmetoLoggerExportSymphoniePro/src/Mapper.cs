@@ -3,6 +3,7 @@ using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using System;
+using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
 
 namespace Belmeto.Logger.Export.SymphoniePro
 {
@@ -55,9 +56,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
             {
                 toReturn = MapDP((AnemometerDataPoint)dataPoint, package);
             }
-            else if (dataPoint is GenericDataPoint)
+            else if (dataPoint is Parser.SymphoniePro.SymProDataPoints.GenericDataPoint)
             {
-                toReturn = MapDP((GenericDataPoint)dataPoint, package);
+                toReturn = MapDP((Parser.SymphoniePro.SymProDataPoints.GenericDataPoint)dataPoint, package);
             }
             else if (dataPoint is SimpleDataPoint)
             {
@@ -134,7 +135,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
             return toReturn;
         }
 
-        public static DataPointsSVGeneric MapDP(GenericDataPoint genericChannel, Package package)
+        public static DataPointsSVGeneric MapDP(Parser.SymphoniePro.SymProDataPoints.GenericDataPoint genericChannel, Package package)
         {
             var toReturn = new DataPointsSVGeneric
             {
@@ -367,6 +368,58 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 ThermistorA = dataPoint.ThermistorA,
                 ThermistorB = dataPoint.ThermistorB,
                 ThermistorC = dataPoint.ThermistorC
+            };
+            return toReturn;
+        }
+
+        public static Repository.SymphoniePro.Types.DailySerialChannel MapDP(Parser.SymphoniePro.SymProDataPoints.DailySerialChannel dataPoint, Package package)
+        {
+            var toReturn = new Repository.SymphoniePro.Types.DailySerialChannel
+            {
+                PackageID = package?.PackageID ?? 0,
+                TimeStamp = dataPoint.TimeStamp,
+                Channel = dataPoint.Channel,
+                Height = dataPoint.Descriptor.Sensor.Height,
+                Bearing = dataPoint.Descriptor.Sensor.Bearing,
+                Slope = dataPoint.Descriptor.Sensor.Slope,
+                Offset = dataPoint.Descriptor.Sensor.Offset,
+                Description = dataPoint.Descriptor.Sensor.Description,
+                SerialNum = dataPoint.Descriptor.Sensor.SerialNum,
+                Units = dataPoint.Descriptor.Units,
+                DeviceId = (int)dataPoint.Descriptor.DeviceId,
+                CommPort = (byte)dataPoint.Descriptor.CommPort,
+                SlaveAddress = dataPoint.Descriptor.SlaveAddress,
+                RegisterAddress = (int)dataPoint.Descriptor.StartingRegister,
+                DataPointPeriodSec = (int)dataPoint.Rate.DataPointPeriodSec,
+                SampleRateMs = (int)dataPoint.Rate.SampleRateMs,
+                StatDataEnable = dataPoint.Rate.StatisticalDataEnabled,
+                RawSampleEnable = dataPoint.Rate.RawSamplesEnabled,
+                DataType = (byte)dataPoint.Rate.DataType
+            };
+            return toReturn;
+        }
+
+        public static Repository.SymphoniePro.Types.DailyCalculatedChannel MapDP(Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel dataPoint, Package package)
+        {
+            var toReturn = new Repository.SymphoniePro.Types.DailyCalculatedChannel
+            {
+                PackageID = package?.PackageID ?? 0,
+                TimeStamp = dataPoint.TimeStamp,
+                Channel = dataPoint.Channel,
+                Description = dataPoint.Description,
+                Units = dataPoint.Units,
+                CalculatedFunction = (byte)dataPoint.Function,
+                CalculatedType = (byte)dataPoint.DataType,
+                GHIChannel = dataPoint.GHIChannel,
+                DIFChannel = dataPoint.DIFChannel,
+                NumeratorChannel = dataPoint.NumeratorChannel,
+                DenominatorChannel = dataPoint.DenominatorChannel,
+                InputChannel = dataPoint.InputChannel,
+                DataPointPeriodSec = (int)dataPoint.Rate.DataPointPeriodSec,
+                SampleRateMs = (int)dataPoint.Rate.SampleRateMs,
+                StatDataEnable = dataPoint.Rate.StatisticalDataEnabled,
+                RawSampleEnable = dataPoint.Rate.RawSamplesEnabled,
+                DataType = (byte)dataPoint.Rate.DataType
             };
             return toReturn;
         }

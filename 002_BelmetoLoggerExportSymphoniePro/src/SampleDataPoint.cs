@@ -1,4 +1,3 @@
-using Belmeto.Logger.Parser.SymphoniePro.Types;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 

@@ -2,7 +2,7 @@ using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +81,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                         ModbusDataType serialModbusDataType = ModbusDataType.UNSIGNED_INT_16BIT;
                         ScaleDivisor serialScaleDivisor = ScaleDivisor.DIVIDE_BY_NONE;
                         ScaleDataType serialScaleDataType = ScaleDataType.NONE;
-                        if (history.DataType == DataType.SERIAL_SENSOR)
+                        if (history.DataType == (short)SVDataType.ModbusRTU)
                         {
                             SerialSensorChannelDefinition def = s.GetSerialChannelDefinition(history.DeviceId, history.RegisterAddress);
                             if (def != null)

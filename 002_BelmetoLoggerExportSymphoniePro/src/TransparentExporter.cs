@@ -11,12 +11,11 @@ using Newtonsoft.Json.Linq;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
+using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.Logger.Shared;
-using Belmeto.LoggerApp.Presentation.SymPro.Strings;
 using Belmeto.LoggerApp.SymPro.Export;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using DataPoint = Belmeto.Logger.Repository.SymphoniePro.DataPoint;
 using EventItem = Belmeto.Logger.Parser.SymphoniePro.EventItem;
 using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
@@ -90,7 +89,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                     // header sections above were already written with the caller's offset.
                     timeZone = exportConfiguration.Formatters.TimestampModeFormatter.TimestampUtc ? 0 : timeZone;
 
-                    if (exportType == DataExportClass.Meteo)
+                    if (exportType == DataExportClass.Measurements)
                     {
                         // Checks the requested interval against every channel period collected
                         // above, across all four channel types, before any meteo output is
@@ -109,11 +108,11 @@ namespace Belmeto.Logger.Export.SymphoniePro
                     {
                         succeeded = ExportTransparentEvents(stream, file, timeZone, mode, exportConfiguration);
                     }
-                    else if (exportType == DataExportClass.Diag)
+                    else if (exportType == DataExportClass.Diagnostic)
                     {
                         succeeded = ExportTransparentDiag(stream, file, timeZone, mode, exportConfiguration);
                     }
-                    else if (exportType == DataExportClass.Communications)
+                    else if (exportType == DataExportClass.Communication)
                     {
                         succeeded = ExportTransparentComm(stream, file, timeZone, mode, exportConfiguration);
                     }
@@ -174,7 +173,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                     sortedHistories[item.Channel].Add(item.TimeStamp, Mapper.MapToSymphonieSensorHistory(item, loggerDaily));
                 }
             }
-            foreach (var item in file.RootPackage.DataPoints.OfType<DailySerialChannel>())
+            foreach (var item in file.RootPackage.DataPoints.OfType<Parser.SymphoniePro.SymProDataPoints.DailySerialChannel>())
             {
                 if (!sortedHistories.ContainsKey(item.Channel))
                 {
@@ -187,7 +186,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                     sortedHistories[item.Channel].Add(item.TimeStamp, Mapper.MapToSymphonieSensorHistory(item, loggerDaily));
                 }
             }
-            foreach (DailyCalculatedChannel item in file.RootPackage.DataPoints.OfType<DailyCalculatedChannel>())
+            foreach (Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel item in file.RootPackage.DataPoints.OfType<Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel>())
             {
                 if (!sortedHistories.ContainsKey(item.Channel))
                 {
@@ -556,7 +555,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 {
                     next = current;
                 }
-                DataPointsSVDiagnostic mappedSVDiag = (DataPointsSVDiagnostic)Mapper.MapDP(next);
+                DataPointsSVDiagnostic mappedSVDiag = (DataPointsSVDiagnostic)Mapper.MapDP(next, null);
                 row.Value[int.MaxValue] = iPackBattery.FormatScaledDataPoint(mappedSVDiag);
             }
         }
@@ -622,7 +621,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 StringBuilder sb = new StringBuilder();
                 foreach (EventItem eventItem in events)
                 {
-                    Logger.Repository.SymphoniePro.Types.EventItem mappedEvent = Mapper.MapToSymphonieEventItem(eventItem);
+                    Logger.Repository.SymphoniePro.Types.EventItem mappedEvent = Mapper.MapToSymphonieEventItem(eventItem, null);
                     sb.Append(ExportSensorHistoryUtilities.GetEventRow(mappedEvent, timeZone, exportMode));
                 }
                 stream.Write(sb.ToString());
@@ -665,7 +664,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 StringBuilder sb = new StringBuilder();
                 foreach (DiagnosticDataPoint diagnosticChannel in diagnosticChannels)
                 {
-                    DataPointsSVDiagnostic mappedSVDiag = (DataPointsSVDiagnostic)Mapper.MapDP(diagnosticChannel);
+                    DataPointsSVDiagnostic mappedSVDiag = (DataPointsSVDiagnostic)Mapper.MapDP(diagnosticChannel, null);
 
                     sb.Append(mappedSVDiag.TimeStamp.AddHours(timeZone).ToString("yyyy-MM-dd HH:mm:ss"));
 
@@ -702,9 +701,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 StringBuilder stringBuilder = new StringBuilder();
                 foreach (RemoteCommunicationDataPoint dataPoint in commDataPoints)
                 {
-                    DataPointsSVRemoteComm mappedSVDiag = (DataPointsSVRemoteComm)Mapper.MapDP(dataPoint);
+                    DataPointsSVRemoteComm mappedSVDiag = (DataPointsSVRemoteComm)Mapper.MapDP(dataPoint, null);
                     stringBuilder.Append(mappedSVDiag.TimeStamp.AddHours(timeZone).ToString("yyyy-MM-dd HH:mm:ss"));
-                    stringBuilder.AppendLine(mappedSVDiag.GetRawTabular(exportMode));
+                    stringBuilder.AppendLine(mappedSVDiag.GetRawTabular(exportMode, false));
                 }
                 stream.Write(stringBuilder.ToString());
                 return true;

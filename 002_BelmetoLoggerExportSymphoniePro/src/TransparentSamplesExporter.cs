@@ -7,7 +7,7 @@ using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Export.SymphoniePro
 {

@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Communication
 {
     using System;
     using System.Text;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Serializable, so every field here is written out; renaming or retyping one changes what

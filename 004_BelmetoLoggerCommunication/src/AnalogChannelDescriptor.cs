@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Communication
 {
     using System;
     using Belmeto.Logger.Communication;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Represents the channel descriptor of an analog

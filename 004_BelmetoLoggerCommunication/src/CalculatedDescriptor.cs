@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Communication
 {
     using System;
     using System.Text;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Not derived from BaseDomainType, but it still overrides ToString itself.

@@ -10,6 +10,11 @@ namespace Belmeto.Logger.Communication
         Disconnected = 1,
         Available    = 2,
         Active       = 3,
-        InUse        = 4
+        InUse        = 4,
+        Unavailable  = 5,
+        Connecting   = 6,
+        InUseByOther = 7,
+        Closed       = 8,
+        Connected    = 9
     }
 }

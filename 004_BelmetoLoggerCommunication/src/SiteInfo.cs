@@ -1,6 +1,6 @@
 using System.Text;
 
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication
 {
@@ -11,7 +11,7 @@ namespace Belmeto.Logger.Communication
     {
         uint deviceHandle;
         uint connectionId;
-        SVConnectionProtocol connectionType;
+        ConnectionProtocol connectionType;
         ConnectedEquipmentInfo equip;
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Belmeto.Logger.Communication
             set { connectionId = value; }
         }
 
-        public SVConnectionProtocol ConnectionType
+        public ConnectionProtocol ConnectionType
         {
             get { return connectionType; }
             set { connectionType = value; }

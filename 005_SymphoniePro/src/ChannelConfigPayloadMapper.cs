@@ -4,7 +4,7 @@ using System.Linq;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 
-internal sealed class ChannelConfigPayloadMapper
+internal sealed partial class ChannelConfigPayloadMapper
 {
   /// <summary>
   /// Convert configuration to request payload for applying configuration

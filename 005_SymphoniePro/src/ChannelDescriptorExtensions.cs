@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 
 using Belmeto.Logger.Communication;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 #pragma warning disable 1591
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 /// <summary>
 /// Wraps three fixed-size bin tables of 6, 12 and 14 entries plus one header entry. Each table is

@@ -1,5 +1,5 @@
 using Belmeto.Logger.Communication;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 internal sealed class ExtendedEquipmentInfoMapper
 {

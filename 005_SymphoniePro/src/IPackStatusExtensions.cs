@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using Belmeto.Logger.Communication;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 #pragma warning disable 1591
 
@@ -19,12 +20,12 @@ internal static class IPackStatusExtensions
     return new IPackStatus
     {
       ClientCount = response.Retries(),
-      RunMode = response.RunMode(),
+      RunMode = (byte)response.RunMode(),
       ModbusServerState = response.ServerState(),
-      RunState = response.RunState(),
+      RunState = (byte)response.RunState(),
       LastError = response.Timeout(),
       IsModbusEnabled = response.Flag(),
-      ModbusClientCount = response.Address(),
+      ModbusClientCount = (int)response.Address(),
     };
   }
 }

@@ -2,11 +2,12 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 /// <summary>
 /// Holds the per-channel limit, scaling and text fields shared by channel setting types. A stored
@@ -781,11 +782,11 @@ internal sealed class LoggerInfoCommand : PayloadHolder<LoggerInfoPayload>
     {
         this.SetPayload(new LoggerInfoPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.LoggerInfo;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -796,11 +797,11 @@ internal sealed class ChannelDataCommand : PayloadHolder<FirmwareStatusPayload2>
     {
         this.SetPayload(new FirmwareStatusPayload2());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.ChannelData;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -811,11 +812,11 @@ internal sealed class IPackStatusCommand : PayloadHolder<ModemIdentityPayload>
     {
         this.SetPayload(new ModemIdentityPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.IPackStatus;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.IPACK;
     }
@@ -829,11 +830,11 @@ internal sealed class LoggerStatusCommand : PayloadHolder<LoggerInfoPayload>
     {
         this.SetPayload(new LoggerInfoPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.LoggerStatus;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -844,11 +845,11 @@ internal sealed class IPackConfigCommand : PayloadHolder<HardwareTargetPayload>
     {
         this.SetPayload(new HardwareTargetPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.IPackConfig;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.IPACK;
     }
@@ -861,11 +862,11 @@ internal sealed class LoggerResetCommand : PayloadBase
     public LoggerResetCommand()
     {
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.LoggerReset;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -876,11 +877,11 @@ internal sealed class IPackInfoCommand : PayloadHolder<ModemRegistrationPayload>
     {
         this.SetPayload(new ModemRegistrationPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.IPackInfo;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.IPACK;
     }
@@ -891,11 +892,11 @@ internal sealed class LoggerConfigCommand : PayloadHolder<ConfigPayload>
     {
         this.SetPayload(new ConfigPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.LoggerConfig;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -906,11 +907,11 @@ internal sealed class PowerStatusCommand : PayloadHolder<PowerPayload>
     {
         this.SetPayload(new PowerPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.PowerStatus;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -921,11 +922,11 @@ internal sealed class IPackAlarmCommand : PayloadHolder<StatusFlagsPayload>
     {
         this.SetPayload(new StatusFlagsPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.IPackAlarm;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.IPACK;
     }
@@ -936,11 +937,11 @@ internal sealed class SiteInfoCommand : PayloadHolder<CardStatusPayload>
     {
         this.SetPayload(new CardStatusPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.SiteInfo;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -951,11 +952,11 @@ internal sealed class IPackClockCommand : PayloadHolder<MobileAccessPayload>
     {
         this.SetPayload(new MobileAccessPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.IPackClock;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.IPACK;
     }
@@ -966,11 +967,11 @@ internal sealed class ChannelConfigCommand : PayloadHolder<ChannelConfigPayload>
     {
         this.SetPayload(new ChannelConfigPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.ChannelConfig;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -984,11 +985,11 @@ internal sealed class ModemStatusCommand : PayloadHolder<ModemRunPayload>
     {
         this.SetPayload(new ModemRunPayload());
     }
-    internal override LegacyCommand GetCommandCode()
+    internal override LegacyCommand GetCommand()
     {
         return LegacyCommand.ModemStatus;
     }
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }
@@ -1009,7 +1010,7 @@ internal sealed class ChannelRateConverter : ChannelRateMapper
     internal TwentyFourEntryPayload ToRatesPayload(ChannelRate[] rates)
     {
         TwentyFourEntryPayload payload = new TwentyFourEntryPayload();
-        payload.SetRows(ToPayloadArray(rates));
+        payload.FillRows(ToPayloadArray(rates));
         return payload;
     }
 }

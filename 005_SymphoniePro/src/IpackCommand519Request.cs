@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 
 /// <summary>
 /// Sends command 519, routed to IPACK rather than the logger.
@@ -10,19 +10,13 @@ internal sealed class IpackCommand519Request : PayloadHolder<IpackCommand519Payl
 		SetPayload(new IpackCommand519Payload());
 	}
 
-	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()
 	{
-		get
-		{
-			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)519;
-		}
+		return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)519;
 	}
 
-	internal override RouteFlag Route
+	internal override RouteFlag GetRoute()
 	{
-		get
-		{
-			return RouteFlag.IPACK;
-		}
+		return RouteFlag.IPACK;
 	}
 }

@@ -1,5 +1,5 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
 
 /// <summary>
 /// Each command class pairs a fresh payload with a command code and a route. LOGGER routes to the

@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 
 /// <summary>
 /// Sends command 515 with its matching payload, routed to the logger.
@@ -10,19 +10,13 @@ internal sealed class LoggerCommand515Request : PayloadHolder<LoggerCommand515Pa
 		SetPayload(new LoggerCommand515Payload());
 	}
 
-	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()
 	{
-		get
-		{
-			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)515;
-		}
+		return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)515;
 	}
 
-	internal override RouteFlag Route
+	internal override RouteFlag GetRoute()
 	{
-		get
-		{
-			return RouteFlag.LOGGER;
-		}
+		return RouteFlag.LOGGER;
 	}
 }

@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 
 /// <summary>
 /// Sends command 547 with a timestamp payload, routed to the logger.
@@ -10,19 +10,13 @@ internal sealed class LoggerCommand547Request : PayloadHolder<TimestampPayload>
 		SetPayload(new TimestampPayload());
 	}
 
-	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()
 	{
-		get
-		{
-			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)547;
-		}
+		return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)547;
 	}
 
-	internal override RouteFlag Route
+	internal override RouteFlag GetRoute()
 	{
-		get
-		{
-			return RouteFlag.LOGGER;
-		}
+		return RouteFlag.LOGGER;
 	}
 }

@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using FlitCommands = Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
 
 /// <summary> Base of all command messages </summary>

@@ -1,5 +1,5 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
 
 /// <summary>
 /// A status request to the logger, sent with an empty Packet payload.
@@ -22,7 +22,7 @@ internal sealed class LoggerStatusRequest : PayloadHolder<Packet>
     /// <summary>
     /// Routes the request to the logger rather than to the modem.
     /// </summary>
-    internal override RouteFlag GetRouteFlag()
+    internal override RouteFlag GetRoute()
     {
         return RouteFlag.LOGGER;
     }

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 #nullable disable
 

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 
 
@@ -194,7 +194,7 @@ internal sealed class ModemRunPayload : BasePayload<ModemRunPayload.ModemRunData
     public ModbusServerState ServerState()
     {
         var state = (byte)Conversion.BitPackToUInt(
-           buffer: [_channelState.Packed], bitOffsetInBuffer: 0, bitOffsetInResult: 4, 3);
+           new byte[] { _channelState.Packed }, 0, 4, 3);
 
         // A bit pattern that has no ModbusServerState member is reported as ServerUnknown, so
         // callers never see an undefined enum value.

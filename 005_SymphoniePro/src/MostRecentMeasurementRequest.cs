@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 
 /// <summary>
@@ -11,19 +11,13 @@ internal sealed class MostRecentMeasurementRequest : PayloadHolder<MostRecentMea
 		SetPayload(new MostRecentMeasurementPayload());
 	}
 
-	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand Command
+	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()
 	{
-		get
-		{
-			return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)396;
-		}
+		return (Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand)396;
 	}
 
-	internal override RouteFlag Route
+	internal override RouteFlag GetRoute()
 	{
-		get
-		{
-			return RouteFlag.LOGGER;
-		}
+		return RouteFlag.LOGGER;
 	}
 }

@@ -1,4 +1,5 @@
 using Belmeto.Logger.Communication;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 internal sealed class PackageReturnMapper
 {

@@ -1,5 +1,5 @@
 using System;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Repository.SymphoniePro {
     public abstract class DataPoint {
@@ -12,7 +12,10 @@ namespace Belmeto.Logger.Repository.SymphoniePro {
             Diagnostic = 0,
             Measurements = 1,
             DailyData = 3,
-            Communication = 4
+            Communication = 4,
+            // Names 010's stored data points give their class.
+            SVGeneric = Measurements,
+            simple = Measurements
 
         }
 

@@ -45,6 +45,32 @@ public interface IDataStoreFoundation
     void BulkCopy(string destinationTableName, IEnumerable<EventItem> collection);
 
     /// <summary>
+    /// The import's form: the rows of one kind go to the typed overload above for their table.
+    /// </summary>
+    void BulkCopy<T>(LoggerTable table, List<T> collection)
+    {
+        var tableName = table.ToString();
+        switch (collection)
+        {
+            case List<DataPointsSVAnemometer> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVGeneric> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVSimple> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVTotalizer> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVVane> rows: BulkCopy(tableName, rows); break;
+            case List<DailySVLogger> rows: BulkCopy(tableName, rows); break;
+            case List<DailySVDigitalChannel> rows: BulkCopy(tableName, rows); break;
+            case List<DailySVAnalogChannel> rows: BulkCopy(tableName, rows); break;
+            case List<DailySerialChannel> rows: BulkCopy(tableName, rows); break;
+            case List<DailyCalculatedChannel> rows: BulkCopy(tableName, rows); break;
+            case List<DailySVDiagnostic> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVRemoteComm> rows: BulkCopy(tableName, rows); break;
+            case List<DataPointsSVDiagnostic> rows: BulkCopy(tableName, rows); break;
+            case List<EventItem> rows: BulkCopy(tableName, rows); break;
+            default: throw new System.NotSupportedException("No bulk copy for rows of type " + typeof(T).Name);
+        }
+    }
+
+    /// <summary>
     /// Reports whether the opened store is usable; check it before reading or writing.
     /// </summary>
     bool IsValid { get; }

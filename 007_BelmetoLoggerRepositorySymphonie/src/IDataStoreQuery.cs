@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Repository.SymphoniePro;
 

@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro
 {
     using Belmeto.Logger.Repository.SymphoniePro.Types;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Base for analog channel data points that produce scaled output. Each one carries a logger

@@ -7,8 +7,7 @@ using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.Logger.Export.SymphoniePro;
-using Belmeto.SymProCommon.Enums;
-using System.Data.SqlClient;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 using Belmeto.SymProCommon;
 using System.Text;
@@ -42,7 +41,7 @@ namespace Belmeto.Package.Import.SymPro
 
             // A package with the same sequence number and source is treated as already imported.
             // It is returned without writing anything, including no file record.
-            var package = datastore.GetPackage(localPackage.Header.SequenceNumber, localPackage.Header.Source);
+            var package = datastore.GetPackage((int)localPackage.Header.SequenceNumber, (int)localPackage.Header.Source);
             if (package != null)
                 return package;
 
@@ -64,21 +63,21 @@ namespace Belmeto.Package.Import.SymPro
                 // import.
                 var lastDailyLogger = datastore.GetLastDailyLogger();
                 datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger>(LoggerTable.DailyLoggers, GetDailyLoggers(localPackage, package.PackageID));
-                datastore.BulkCopy<DailySVDigitalChannel>(LoggerTable.DailyDigitalChannels, localPackage.DataPoints.OfType<DailyDigitalChannel>().Select(p => p.MapToDailySvDigitalChannel()).ToList());
-                datastore.BulkCopy<DailySVAnalogChannel>(LoggerTable.DailyAnalogChannels, localPackage.DataPoints.OfType<DailyAnalogChannel>().Select(p => p.MapToDailySvAnalogChannel(this)).ToList());
-                datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.DailySerialChannel>(LoggerTable.DailySerialChannels, localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySerialChannel>().Select(p => p.MapToDailySvSerialChannel(this)).ToList());
-                var dailySVCalculatedChannels = localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel>().Select(p => p.MapToDailySvCalculatedChannel()).ToList();
+                datastore.BulkCopy<DailySVDigitalChannel>(LoggerTable.DailyDigitalChannels, localPackage.DataPoints.OfType<DailyDigitalChannel>().Select(p => p.MapToDailySvDigitalChannel(package)).ToList());
+                datastore.BulkCopy<DailySVAnalogChannel>(LoggerTable.DailyAnalogChannels, localPackage.DataPoints.OfType<DailyAnalogChannel>().Select(p => p.MapToDailySvAnalogChannel(this, package)).ToList());
+                datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.DailySerialChannel>(LoggerTable.DailySerialChannels, localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySerialChannel>().Select(p => p.MapToDailySvSerialChannel(this, package)).ToList());
+                var dailySVCalculatedChannels = localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel>().Select(p => p.MapToDailySvCalculatedChannel(package)).ToList();
                 datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.DailyCalculatedChannel>(LoggerTable.DailyCalculatedChannels, dailySVCalculatedChannels);
-                datastore.BulkCopy<DataPointsSVAnemometer>(LoggerTable.Anemometers, localPackage.DataPoints.OfType<AnemometerDataPoint>().Select(p => p.MapToSvAnemometerDataPoint(this)).ToList());
-                datastore.BulkCopy<DataPointsSVGeneric>(LoggerTable.GenericChannels, localPackage.DataPoints.OfType<GenericDataPoint>().Select(p => p.MapToSvGenericDataPoint(this)).ToList());
-                datastore.BulkCopy<DataPointsSVSimple>(LoggerTable.SimpleChannels, localPackage.DataPoints.OfType<SimpleDataPoint>().Select(p => p.MapToSvSimpleDataPoint(this)).ToList());
-                datastore.BulkCopy<DataPointsSVTotalizer>(LoggerTable.Totalizers, localPackage.DataPoints.OfType<TotalizerDataPoint>().Select(p => p.MapToSvTotalizerDataPoint(this)).ToList());
-                datastore.BulkCopy<DataPointsSVVane>(LoggerTable.Vanes, localPackage.DataPoints.OfType<VaneDataPoint>().Select(p => p.MapToSvVaneDataPoint(this)).ToList());
-                datastore.BulkCopy<DailySVDiagnostic>(LoggerTable.DailyDiagnostics, localPackage.DataPoints.OfType<DailyDiagnostic>().Select(p => p.MapToDailySvDiagnostic()).ToList());
-                datastore.BulkCopy<DataPointsSVRemoteComm>(LoggerTable.RemoteCommunications, localPackage.DataPoints.OfType<RemoteCommunicationDataPoint>().Select(p => p.MapToSvRemoteCommunicationDataPoint(this)).ToList());
-                datastore.BulkCopy<DataPointsSVDiagnostic>(LoggerTable.Diagnostics, localPackage.DataPoints.OfType<DiagnosticDataPoint>().Select(p => p.MapToSvDiagnosticDataPoint(this)).ToList());
-                datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.EventItem>(LoggerTable.EventItems, localPackage.Events.Select(p => p.MapToEventItem()).ToList());
-                if (!datastore.HasSiteProperty && localPackage.DataPoints.OfType<Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger>().Any())
+                datastore.BulkCopy<DataPointsSVAnemometer>(LoggerTable.Anemometers, localPackage.DataPoints.OfType<AnemometerDataPoint>().Select(p => p.MapToSvAnemometerDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DataPointsSVGeneric>(LoggerTable.GenericChannels, localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.GenericDataPoint>().Select(p => p.MapToSvGenericDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DataPointsSVSimple>(LoggerTable.SimpleChannels, localPackage.DataPoints.OfType<SimpleDataPoint>().Select(p => p.MapToSvSimpleDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DataPointsSVTotalizer>(LoggerTable.Totalizers, localPackage.DataPoints.OfType<TotalizerDataPoint>().Select(p => p.MapToSvTotalizerDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DataPointsSVVane>(LoggerTable.Vanes, localPackage.DataPoints.OfType<VaneDataPoint>().Select(p => p.MapToSvVaneDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DailySVDiagnostic>(LoggerTable.DailyDiagnostics, localPackage.DataPoints.OfType<DailyDiagnostic>().Select(p => p.MapToDailySvDiagnostic(package)).ToList());
+                datastore.BulkCopy<DataPointsSVRemoteComm>(LoggerTable.RemoteCommunications, localPackage.DataPoints.OfType<RemoteCommunicationDataPoint>().Select(p => p.MapToSvRemoteCommunicationDataPoint(this, package)).ToList());
+                datastore.BulkCopy<DataPointsSVDiagnostic>(LoggerTable.Diagnostics, localPackage.DataPoints.OfType<DiagnosticDataPoint>().Select(p => p.MapToSvDiagnosticDataPoint(this, package)).ToList());
+                datastore.BulkCopy<Belmeto.Logger.Repository.SymphoniePro.Types.EventItem>(LoggerTable.EventItems, localPackage.Events.Select(p => p.MapToEventItem(package)).ToList());
+                if (!datastore.HasSiteProperty && localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger>().Any())
                 {
                     var lastLogger = localPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger>().Last();
                     // The site record is created once, from the last daily logger in the package.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.PortalStrings
 {
@@ -63,9 +63,9 @@ namespace Belmeto.PortalStrings
     {
       switch (eventItemClass)
       {
-        case EventClass.FaultClass: return strings.GetCidEntry(FAULT_DATATYPE, eventItemCode).Code;
-        case EventClass.ActionClass: return strings.GetCidEntry(ACTION_DATATYPE, eventItemCode).Code;
-        case EventClass.InfoClass: return strings.GetCidEntry(INFO_DATATYPE, eventItemCode).Code;
+        case EventClass.Fault: return strings.CID(FAULT_DATATYPE, eventItemCode).Code;
+        case EventClass.Action: return strings.CID(ACTION_DATATYPE, eventItemCode).Code;
+        case EventClass.Info: return strings.CID(INFO_DATATYPE, eventItemCode).Code;
         default: return "Unknown";
       }
     }
@@ -80,9 +80,9 @@ namespace Belmeto.PortalStrings
     {
       switch (eventItemClass)
       {
-        case EventClass.FaultClass: return strings.GetCidEntry(FAULT_DATATYPE, eventItemCode).Printable;
-        case EventClass.ActionClass: return strings.GetCidEntry(ACTION_DATATYPE, eventItemCode).Printable;
-        case EventClass.InfoClass: return strings.GetCidEntry(INFO_DATATYPE, eventItemCode).Printable;
+        case EventClass.Fault: return strings.CID(FAULT_DATATYPE, eventItemCode).Printable;
+        case EventClass.Action: return strings.CID(ACTION_DATATYPE, eventItemCode).Printable;
+        case EventClass.Info: return strings.CID(INFO_DATATYPE, eventItemCode).Printable;
         default: return "Unknown";
       }
     }
@@ -97,9 +97,9 @@ namespace Belmeto.PortalStrings
     {
       switch (eventItemClass)
       {
-        case EventClass.FaultClass: return LookupInterpretMethod(FAULT_DATATYPE, eventItemCode);
-        case EventClass.ActionClass: return LookupInterpretMethod(ACTION_DATATYPE, eventItemCode);
-        case EventClass.InfoClass: return LookupInterpretMethod(INFO_DATATYPE, eventItemCode);
+        case EventClass.Fault: return LookupInterpretMethod(FAULT_DATATYPE, eventItemCode);
+        case EventClass.Action: return LookupInterpretMethod(ACTION_DATATYPE, eventItemCode);
+        case EventClass.Info: return LookupInterpretMethod(INFO_DATATYPE, eventItemCode);
         default: return SummaryInterpret.LITERAL; // unknown class
       }
     }
@@ -113,8 +113,8 @@ namespace Belmeto.PortalStrings
     {
       try
       {
-        StringsManager.CIDString cid = strings.GetCidEntry(DataType, value);
-        // GetCidEntry returns an empty CIDString on a miss, so an empty Code means not found.
+        StringsManager.CIDString cid = strings.CID(DataType, value);
+        // CID returns an empty CIDString on a miss, so an empty Code means not found.
         if (cid.Code == string.Empty)
           return SummaryInterpret.LITERAL; // Not found
 
@@ -154,9 +154,9 @@ namespace Belmeto.PortalStrings
       string datatype = string.Empty;
       switch (eventItemClass)
       {
-        case EventClass.FaultClass: datatype = FAULT_DATATYPE; break;
-        case EventClass.ActionClass: datatype = ACTION_DATATYPE; break;
-        case EventClass.InfoClass: datatype = INFO_DATATYPE; break;
+        case EventClass.Fault: datatype = FAULT_DATATYPE; break;
+        case EventClass.Action: datatype = ACTION_DATATYPE; break;
+        case EventClass.Info: datatype = INFO_DATATYPE; break;
         default:
           datatype = string.Empty;
           result = "Unknown";
@@ -167,9 +167,9 @@ namespace Belmeto.PortalStrings
       {
         // Does the lookup twice. An unknown code for a known class returns a message that includes
         // the numeric code.
-        result = string.IsNullOrEmpty(strings.GetCidEntry(datatype, eventItemCode).Code) ?
+        result = string.IsNullOrEmpty(strings.CID(datatype, eventItemCode).Code) ?
           string.Format("Unknown Datatype ({0}), or new Datatype", eventItemCode) :
-          strings.GetCidEntry(datatype, eventItemCode).Code;
+          strings.CID(datatype, eventItemCode).Code;
       }
       return result;
     }
@@ -210,15 +210,15 @@ namespace Belmeto.PortalStrings
       // Get interpretation, will result in literal or parsable summary                
       switch (eventItemClass)
       {
-        case EventClass.FaultClass:
+        case EventClass.Fault:
           summary = InterpretSummary(method, eventItemClass, FAULT_DATATYPE, eventItemCode, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph, convertLiteral);
           break;
 
-        case EventClass.ActionClass:
+        case EventClass.Action:
           summary = InterpretSummary(method, eventItemClass, ACTION_DATATYPE, eventItemCode, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph, convertLiteral);
           break;
 
-        case EventClass.InfoClass:
+        case EventClass.Info:
           summary = InterpretSummary(method, eventItemClass, INFO_DATATYPE, eventItemCode, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph, convertLiteral);
           break;
 
@@ -251,7 +251,7 @@ namespace Belmeto.PortalStrings
       {
         case SummaryInterpret.LITERAL:
           var dbValue = StringsManager.GetInstance().GetEventErrorDefinition(eventClass, eventItemCode, eventItemParam1.HasValue ? (int?)(ushort)eventItemParam1.Value : null);
-          StringsManager.CIDString value = strings.GetCidEntry(DATATYPE, eventItemCode);
+          StringsManager.CIDString value = strings.CID(DATATYPE, eventItemCode);
           // GetEventErrorDefinition returns string.Empty when nothing matches, never null, so
           // comparing against Empty is enough here.
           summary = dbValue != string.Empty ? dbValue : value.Summary;
@@ -262,7 +262,7 @@ namespace Belmeto.PortalStrings
           var tempSummary = StringsManager.GetInstance().GetEventErrorDefinition(eventClass, eventItemCode, eventItemParam1.HasValue ? (int?)(ushort)eventItemParam1.Value : null);
           if (string.IsNullOrEmpty(tempSummary))
           {
-            tempSummary = strings.GetCidEntry(DATATYPE, eventItemCode).Summary;
+            tempSummary = strings.CID(DATATYPE, eventItemCode).Summary;
           }
           // The text may come from the external file, so its tokens are expanded the same way as
           // bundled summaries.
@@ -293,16 +293,16 @@ namespace Belmeto.PortalStrings
       string DBValue;
       switch (eventItemClass)
       {
-        case EventClass.FaultClass:
+        case EventClass.Fault:
           summary = string.Empty;
           break;
 
-        case EventClass.ActionClass:
+        case EventClass.Action:
           switch (eventItemCode)
           {
             case 51: // extendedDeviceDiagInfo
               // The cast of a null parameter throws InvalidOperationException.
-              summary = string.Format("Self Test Type: {0}", strings.GetCidEntry("DiagTypeT", (int)eventItemParam1).Printable);
+              summary = string.Format("Self Test Type: {0}", strings.CID("DiagTypeT", (int)eventItemParam1).Printable);
               break;
 
             case 57: // lastResetInfo
@@ -330,7 +330,7 @@ namespace Belmeto.PortalStrings
               uint firstPart = (eventItemParam1.Value & 0xffff0000) >> 16;
               uint secondPart = (eventItemParam1.Value & 0x0000FF00) >> 08;
               uint resetCode = eventItemParam1.Value & 0x00FF;
-              summary = string.Format(DBValue, firstPart, secondPart, strings.GetCidEntry("ResetCode", (int)resetCode).Printable, eventItemParam2);
+              summary = string.Format(DBValue, firstPart, secondPart, strings.CID("ResetCode", (int)resetCode).Printable, eventItemParam2);
               break;
 
             case 102: // invalidRearm
@@ -347,7 +347,7 @@ namespace Belmeto.PortalStrings
           }
           break;
 
-        case EventClass.InfoClass:
+        case EventClass.Info:
           if (eventItemCode == 126)
           {
             summary = "Default DP Force Demand";
@@ -380,8 +380,8 @@ namespace Belmeto.PortalStrings
       uint errorCode = eventItemParam1.Value & 0x0000FFFF;                        // Error code data, lower 16 bits
       // Error codes are always looked up in the fault context, because the lookup helpers return
       // empty text for every other class.
-      string errorCodeText = LookupErrorCodeSummaryText(EventClass.FaultClass, errorCode);
-      string errorCodePrintable = LookupErrorCodeText(EventClass.FaultClass, errorCode, true);
+      string errorCodeText = LookupErrorCodeSummaryText(EventClass.Fault, errorCode);
+      string errorCodePrintable = LookupErrorCodeText(EventClass.Fault, errorCode, true);
       string errorCodeFormatted = string.Format("{0}<br/>{1}", errorCodePrintable, errorCodeText);
       string preMessage = string.Empty;
       switch (eventItemCode)
@@ -472,9 +472,9 @@ namespace Belmeto.PortalStrings
       lookup.Add(prefix + "fixedpointsigned2", EventToSignedFixedPoint((int)eventItemParam.Value, 100));
       lookup.Add(prefix + "fixedpointsigned3", EventToSignedFixedPoint((int)eventItemParam.Value, 1000));
       lookup.Add(prefix + "fixedpointsigned7", EventToSignedFixedPoint((int)eventItemParam.Value, 10000000));
-      lookup.Add(prefix + "datatypet_enum", strings.GetCidEntry("DataTypeT", (int)eventItemParam.Value).Printable);
-      lookup.Add(prefix + "diagtypet", strings.GetCidEntry("DiagTypeT", (int)eventItemParam.Value).Printable);
-      lookup.Add(prefix + "errorcodet", strings.GetCidEntry("ErrorCodeT", (int)eventItemParam.Value).Printable);
+      lookup.Add(prefix + "datatypet_enum", strings.CID("DataTypeT", (int)eventItemParam.Value).Printable);
+      lookup.Add(prefix + "diagtypet", strings.CID("DiagTypeT", (int)eventItemParam.Value).Printable);
+      lookup.Add(prefix + "errorcodet", strings.CID("ErrorCodeT", (int)eventItemParam.Value).Printable);
       lookup.Add(prefix + "firmware", strings.LookupFirmwareString(componentType, (int)eventItemParam.Value));
     }
 
@@ -528,12 +528,12 @@ namespace Belmeto.PortalStrings
     /// </summary>
     public static string LookupErrorCodeText(EventClass eventClass, uint? eventItemParam1, bool includeErrorNum = true)
     {
-      if (eventClass == EventClass.FaultClass)
+      if (eventClass == EventClass.Fault)
       {
         string result = string.Empty;
         if (eventItemParam1.HasValue)
         {
-          result = strings.GetCidEntry("ErrorCodeT", (ushort)eventItemParam1.Value).Printable;
+          result = strings.CID("ErrorCodeT", (ushort)eventItemParam1.Value).Printable;
           if (includeErrorNum)
           {
             if (result != string.Empty) result += ": ";
@@ -547,9 +547,9 @@ namespace Belmeto.PortalStrings
 
     public static string LookupErrorCodeSummaryText(EventClass eventClass, uint? eventItemParam1)
     {
-      if (eventClass == EventClass.FaultClass && eventItemParam1.HasValue)
+      if (eventClass == EventClass.Fault && eventItemParam1.HasValue)
       {
-        return strings.GetCidEntry("ErrorCodeT", (ushort)eventItemParam1.Value).Summary;
+        return strings.CID("ErrorCodeT", (ushort)eventItemParam1.Value).Summary;
       }
       return string.Empty;
     }
@@ -558,9 +558,9 @@ namespace Belmeto.PortalStrings
     {
       switch (eventClass)
       {
-        case EventClass.FaultClass: return "Fault Class";
-        case EventClass.ActionClass: return "Action Class";
-        case EventClass.InfoClass: return "Info Class";
+        case EventClass.Fault: return "Fault Class";
+        case EventClass.Action: return "Action Class";
+        case EventClass.Info: return "Info Class";
         default: return string.Empty;
       }
     }

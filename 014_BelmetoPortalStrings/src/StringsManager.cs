@@ -8,7 +8,7 @@ using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Xml;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.PortalStrings
 {
@@ -224,7 +224,7 @@ namespace Belmeto.PortalStrings
       return sm;
     }
 
-    public CIDString GetCidEntry(string datatype, int value)
+    public CIDString CID(string datatype, int value)
     {
       // Check that collection and value exists
       if (CIDStrings.ContainsKey(datatype) && CIDStrings[datatype].ContainsKey(value))
@@ -355,7 +355,7 @@ namespace Belmeto.PortalStrings
         // A fault with an error code must match the error code as well. Every other lookup takes
         // the first entry for that class and code, so the order in the file decides which one
         // wins.
-        if (eventClass == EventClass.FaultClass && errorCode.HasValue)
+        if (eventClass == EventClass.Fault && errorCode.HasValue)
         {
             def = ExternalErrorEventDefinitions.FirstOrDefault(b => b.EventClass == (int)eventClass && b.EventCode == eventCode && b.ErrorCode == errorCode);
         }

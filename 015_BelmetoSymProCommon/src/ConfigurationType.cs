@@ -19,5 +19,11 @@ namespace Belmeto.SymProCommon
 
 		/// <summary>Instrument configured for non-serial digital support</summary>
 		NonSerialDigital = 4,
+
+		// Kinds of sensor configuration file (*config.json) the export (002) reads.
+		Analog = 5,
+		Serial = 6,
+		SDI12 = 7,
+		ModbusRtu = 8,
 	}
 }

@@ -34,6 +34,28 @@ namespace Belmeto.SymProCommon
 
         public const string DEGREE_ABBREV = "Deg";
 
+        // Used by 007's data point scaling: the first channel that can carry a P-SCM (the analog
+        // channels start at 13, see the channel colours above), and the stored integer multipliers.
+        public const int SENSOR_CHANNEL_MDCON = 13;
+        public const double DIV_10 = 10.0;
+        public const double DIV_100 = 100.0;
+
+        /// <summary>
+        /// Sensor data types that 007's scaling treats specially, valued as in SVDataType; PV has no
+        /// SVDataType of its own, so no stored data type selects it.
+        /// </summary>
+        public enum SensorTypes : byte
+        {
+            CALCULATED = Enums.SVDataType.Calculated,
+            MODBUS = Enums.SVDataType.ModbusRTU,
+            PV = 0xFE
+        }
+
+        // Time stamp formats and column separator of the parser's XML (log) and column (file) output.
+        public const string DATETIME_FORMAT_LOG = "yyyy-MM-dd HH:mm:ss";
+        public const string DATETIME_FORMAT_FILE = "yyyy-MM-dd HH:mm:ss";
+        public const string FILE_COLUMN_SEPARATOR = ",";
+
         #region Package Message Sizes
         // PacketHeader size is always 28 Bytes
         public const int PACKAGEHEADER_SIZE = 28;

@@ -9,7 +9,9 @@ namespace Belmeto.SymProCommon
     {
         NewConnection = 0,
         NewDisconnection = 1,
-        EquipmentUpdated = 2
+        EquipmentUpdated = 2,
+        ClosedConnection = 3,
+        NotSet = 4
     }
 
     // Below we use the exact same enum values used by SymphoniePRO. If you ever make changes to these values,
@@ -139,7 +141,11 @@ namespace Belmeto.SymProCommon
         [ResourceKey("EnumSVDataModeSmpl")]
         Raw,
         [ResourceKey("EnumSVDataModeStatSmpl")]
-        StatisticalAndRaw
+        StatisticalAndRaw,
+        // Names used by 007's SensorHistory.DataMode, joined with the values above.
+        None = Disabled,
+        Stat = Statistical,
+        Both = StatisticalAndRaw
     }
 
     /// <summary>
@@ -216,6 +222,10 @@ namespace Belmeto.SymProCommon
         [Description("samples")]
         [ResourceKey("EnumDataExportClassSamples")]
         Samples = 8,
+
+        // Export kinds without filter and mode lines in the export header (002).
+        SnapshotEvent = 9,
+        IsysDetail = 10,
 
         [Description("unknown")]
         [ResourceKey("EnumDataExportClassUnknown")]
@@ -299,7 +309,15 @@ namespace Belmeto.SymProCommon
         /// <summary>
         /// 0x63 is 99, which marks an unused scale type outside the 0 to 4 range of real types.
         /// </summary>
-        Unused = 0x63
+        Unused = 0x63,
+        // Names used by 007's data point scaling, joined with the device values above.
+        UNSIGNED_SHORT_WITH_SCALE = UInt16,
+        SHORT_WITH_SCALE = SInt16,
+        BOOLEAN_WITH_SCALE = 0x05,
+        NONE = Unused,
+        NotApplicable = Unused,
+        Default = Unused,
+        ScaleSpeed = Unused
     }
 
     public enum ScaleDivisor : byte
@@ -314,7 +332,21 @@ namespace Belmeto.SymProCommon
         Factor1000 = 0x03,
         Divide10 = 0x04,
         Divide100 = 0x05,
-        Divide1000 = 0x06
+        Divide1000 = 0x06,
+        // Names used by 007's data point scaling (power of ten), joined with the device values above.
+        EXP_0 = Factor1,
+        EXP_POS1 = Factor10,
+        EXP_POS2 = Factor100,
+        EXP_POS3 = Factor1000,
+        EXP_NEG1 = Divide10,
+        EXP_NEG2 = Divide100,
+        EXP_NEG3 = Divide1000,
+        NotApplicable = 0xFF,
+        Unknown = NotApplicable,
+        ModbusSD = NotApplicable,
+        // Names used by the export (002) for no divisor.
+        NoScaleDivisor = Factor1,
+        DIVIDE_BY_NONE = Factor1
     }
 
     /// <summary>
@@ -363,7 +395,10 @@ namespace Belmeto.SymProCommon
         /// <summary>
         /// Control type is vane
         /// </summary>
-        Vane = 0x04
+        Vane = 0x04,
+        // Names used by the export's sensor configurations (002).
+        HeatDutyCycle = HeaterControl,
+        FanSpeed = FanControl
     }
 
     /// <summary>
@@ -390,7 +425,19 @@ namespace Belmeto.SymProCommon
         /// <summary>
         /// Use the dataType and divisor defined in the control point to get the value to display.
         /// </summary>
-        UseDataTypeAndDivisorScaling = 0x03
+        UseDataTypeAndDivisorScaling = 0x03,
+        // Names used by 007's data point scaling, joined with the device values above.
+        USHORT = NoScaling,
+        WORD_SWAP = Int16DivideBy100,
+        CONVERTED = UInt16Subtract10000DivideBy10,
+        SCALED = UseDataTypeAndDivisorScaling,
+        NotApplicable = 0xFF,
+        Unknown = NotApplicable,
+        InputRegisters = NotApplicable,
+        // Names used by the export (002) for the default, unscaled 16-bit register.
+        UnsignedInteger16Bit = NoScaling,
+        Unsigned = NoScaling,
+        UNSIGNED_INT_16BIT = NoScaling
     }
 
     /// <summary>
@@ -406,6 +453,9 @@ namespace Belmeto.SymProCommon
 
         [ResourceKey("EnumSerialPortB")]
         PortB = 0x01,
+
+        // Name used by 006's serial channel record: the port whose option bit is set.
+        COM2 = PortB,
     }
 
     public enum Duplex : byte
@@ -442,6 +492,20 @@ namespace Belmeto.SymProCommon
         VerifyLocalComponent = 0x0A,// verify local component
         VerifySelf = 0x0B,// verify self
         UpgradeReset = 0x0C,// reset after core upgrade
+        // Names the iPack upgrade status poll (005 GPPISV) uses.
+        FwActiveProcessIdle = Inactive,
+        FwActiveProcessUpgradingIPack = 0x0D,
+        FwActiveProcessNoImage = 0x0E,
+        FwActiveProcessCancelingSpooling = 0x0F,
+        FwActiveProcessVerLocalImage = 0x10,
+        FwActiveProcessVerInstImage = 0x11,
+        FwActiveProcessRebooting = 0x12,
+        FwActiveProcessDWIPackImg = 0x13,
+        FwActiveProcessProc2DisableCmd = 0x14,
+        FwActiveProcessDWModemImg = 0x15,
+        FwActiveProcessDeleteImage = 0x16,
+        FwActiveProcessUploadModemImg = 0x17,
+        FwActiveProcessUploadIPackImg = 0x18,
     }
 
     public enum FwScriptStatus : byte

@@ -84,7 +84,11 @@ namespace Belmeto.SymProCommon
         {
             NoScaling = 0,
             UInt16DivideBy10 = 1,
-            UInt16DivideBy100 = 2
+            UInt16DivideBy100 = 2,
+            // Names used by 007's calculated channel scaling, joined with the values above.
+            BOOLEAN = NoScaling,
+            INTEGER_10x = UInt16DivideBy10,
+            INTEGER_100x = UInt16DivideBy100
         }
 
         public enum ChannelDataType : int
@@ -114,6 +118,12 @@ namespace Belmeto.SymProCommon
             [XmlEnum("0")]
             [ResourceKey("EnumSVRptPeriodDefault")]
             Default = 0,
+
+            // Names the export (002) uses for the period as logged: no averaging.
+            [XmlIgnore]
+            InstrumentOriginal = Default,
+            [XmlIgnore]
+            RawData = Default,
 
             [XmlEnum("1")]
             [ResourceKey("EnumSVRptPeriod1Min")]
@@ -275,6 +285,45 @@ namespace Belmeto.SymProCommon
             ModbusRTU,
 
             Unknown = 99,
+
+            // Names used by 007's SensorHistory (older data type list), joined where a type above
+            // matches, otherwise numbered after Unknown.
+            Anemometer = Anem,
+            VaneSpeedDirection = Vane,
+            VaneSpeedDirectionDev = VaneWithOffset,
+            StatusResponse = 100,
+            RangeCheckStatus,
+            Temperature,
+            Humidity,
+            Pressure,
+            HeaterStatus,
+            Intensity,
+            Other,
+
+            // Names used by the export (002) and import (013), joined with the types above.
+            Therm = Thermistor,
+            RTD = Thermistor,
+            ModbusUserDefined = ModbusRTU,
+            GenericModbus = ModbusRTU,
+            GenericCalculation = Calculated,
+            WindSpeed = Anem,
+            Float = Anem,
+            Rainfall = Totalizer,
+            VectorFloat = Totalizer,
+            WindDirection = VaneWithNoOffset,
+            RawStandardVane = VaneWithNoOffset,
+            SensorStateChangeValidFlagged = VaneWithNoOffset,
+            Alert = VaneWithOffset,
+            StandardVaneWithOffset = VaneWithOffset,
+            SensorStateChangeValidFlaggedSpikeCheck = VaneWithOffset,
+            Polled = Generic,
+            GenericScf = Generic,
+            PolledOn = Simple,
+            GenericIce = Simple,
+            ReferencedVoltageChannel = ExtendedAnalog,
+            StandardVoltage = ExtendedAnalog,
+            // Name used by 005's default diagnostic rate.
+            FourBytesSignedInteger = Diagnostic,
         }
 
         /// <summary>
@@ -308,6 +357,8 @@ namespace Belmeto.SymProCommon
             [Description("No Sensor")]
             [ResourceKey("EnumSVSCMTypeNone")]
             None = 0x00,
+            // Name used by 007's data point scaling.
+            NONE = None,
             [Description("P-SCM #9128, (-6 to 58) mV, Diff Input, No EXC")]
             [ResourceKey("EnumSVSCMTypeThermo")]
             Thermopile9128,
@@ -370,7 +421,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumWiringPanelType16Channel")]
             Channel16 = 2,
             [ResourceKey("EnumWiringPanelType26Channel")]
-            Channel26 = 3
+            Channel26 = 3,
+            // Name(s) used by 005 (logger protocol).
+            Regular
         }
 
 
@@ -392,7 +445,21 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumCalculatedMathFunctionDailyInsolation")]
             DailyInsolation,
             [ResourceKey("EnumCalculatedMathFunctionDailySum")]
-            DailySum
+            DailySum,
+            GHIBasedCalc,
+            RatioBased,
+            PlaneOfArrayTransposition,
+            RunningAvg,
+            SwingingCumulative,
+            // Name used by 007's calculated channel scaling.
+            RATIO = Ratio,
+            // Functions the export's sensor history block (002) names.
+            EffectiveWind = SwingingCumulative + 1,
+            SpecificEnthalpy,
+            PositionScaler,
+            IsoSuite,
+            IceProb,
+            Sum
         }
 
         /// <summary>
@@ -404,7 +471,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVUnitsImp")]
             Imperial,            
             [ResourceKey("EnumSVUnitsIntSys")]
-            SI
+            SI,
+            // Name used by the import (013).
+            Metric = SI
         }
 
         [Serializable]
@@ -423,6 +492,10 @@ namespace Belmeto.SymProCommon
             SteinhartHartThermistor,
             [ResourceKey("EnumChannelMathTypeTotalSH")]
             Total,
+            Wind,
+            Temperature,
+            // Name(s) used by 005 (logger protocol).
+            Calculated
         }
 
 
@@ -463,7 +536,36 @@ namespace Belmeto.SymProCommon
 
             [Description("Full")]
             [ResourceKey("EnumExpModeFull")]
-            Full
+            Full,
+
+            // Modes named by the transparent export (002).
+            Default,
+            NotConfigurable,
+            Archive,
+            Engineering_Standard,
+            Transparent_Volts,
+            Transparent_RawCount,
+
+            // Names used by 007's data point export, joined with the modes above: LEVEL/Raw stop at
+            // the sensor signal, EU/Scm add the P-SCM scaling, RAW/Xml keep the stored value.
+            LEVEL = SensorSignal,
+            Raw = SensorSignal,
+            EU = SCMSignal,
+            Scm = SCMSignal,
+            RAW = Unscaled,
+            Xml = Unscaled,
+            LOGGER = Transparent_RawCount + 1,
+            // Mode named by 010's stored generic data point (no scaling at all).
+            Universal
+        }
+
+        /// <summary>
+        /// Component type byte of a package header: 0 when unknown, 0x0C for the logger.
+        /// </summary>
+        public enum SVComponentType : byte
+        {
+            Unknown = 0,
+            VBelmeto2 = 0x0C
         }
 
         [Serializable]
@@ -472,6 +574,9 @@ namespace Belmeto.SymProCommon
             Fault,
             Action,
             Info,            
+            Error,
+            // Name used by the export (002): the class whose first parameter carries an error code.
+            Persistent = Error,
         }
         
         /// <summary>
@@ -487,7 +592,9 @@ namespace Belmeto.SymProCommon
             RAW,
             ENCRYPTED,
             COMPRESSED,
-            COMPRESSED_AND_ENCRYPTED
+            COMPRESSED_AND_ENCRYPTED,
+            // Name(s) used by 005 (logger protocol).
+            GoldenWord
         }
 
 
@@ -529,6 +636,9 @@ namespace Belmeto.SymProCommon
             VoltageValue2V5 = 0x01,
             [ResourceKey("EnumChannelReferenceVoltage5V")]
             VoltageValue5V0 = 0x02,
+            // Names used by the export (002).
+            Low = VoltageValue2V5,
+            High = VoltageValue5V0,
         }
 
 
@@ -687,7 +797,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModemBand3Cdma1900")]
             Cdma3G1900,
             [ResourceKey("EnumIPackModemBand3Cdma1800")]
-            Cdma3G1800
+            Cdma3G1800,
+            // Name(s) used by 005 (logger protocol).
+            Invalid
         }
 
         /// <summary>
@@ -841,7 +953,10 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumModbusServerStopping")]
             Stopping = 3,
             // not using 4 to 6 for now
-            Unknown = 0x07
+            Unknown = 0x07,
+            // Name(s) used by 005 (logger protocol).
+            ServerUnknown = Unknown,
+            InvalidState = Unknown
         }
 
         public enum ConnectionProtocol : byte
@@ -865,7 +980,11 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVConnProtoCSDModem")]
             CSD,
             [ResourceKey("EnumSVConnProtoTunnel")]
-            Tunnel
+            Tunnel,
+            Unknown,
+            NotConnected,
+            GenericConnectionCollection,
+            DeviceComm
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace PortalStrings
     /// </summary>
     public class EventErrorDefinition
     {
-        private Nullable<Int32> _class;
+        private Nullable<EventParser.EventClass> _class;
         private Nullable<Int32> _code;
         private Nullable<Int32> _errorCode;
         private string _definition;
@@ -21,14 +21,14 @@ namespace PortalStrings
         }
 
         /// <summary>
-        /// Class, Code and ErrorCode stay null until set; callers must allow for a missing value.
+        /// EventClass, EventCode and ErrorCode stay null until set; callers must allow for a missing value.
         /// </summary>
-        public Nullable<Int32> Class
+        public Nullable<EventParser.EventClass> EventClass
         {
             get { return _class; }
             set { _class = value; }
         }
-        public Nullable<Int32> Code
+        public Nullable<Int32> EventCode
         {
             get { return _code; }
             set { _code = value; }

@@ -45,13 +45,13 @@ namespace PortalStrings
             switch (eventItemClass)
             {
                 case FAULT_CLASS:
-                    return strings.GetCID (FAULT_DATATYPE,eventItemCode).Code;
+                    return strings.CID(FAULT_DATATYPE,eventItemCode).Code;
 
                 case ACTION_CLASS:
-                    return strings.GetCID(ACTION_DATATYPE, eventItemCode).Code;
+                    return strings.CID(ACTION_DATATYPE, eventItemCode).Code;
 
                 case INFO_CLASS:
-                    return strings.GetCID(INFO_DATATYPE, eventItemCode).Code;
+                    return strings.CID(INFO_DATATYPE, eventItemCode).Code;
 
                 default:
                     return "???";
@@ -69,13 +69,13 @@ namespace PortalStrings
             switch (eventItemClass)
             {
                 case FAULT_CLASS:
-                    return strings.GetCID(FAULT_DATATYPE, eventItemCode).Printable;
+                    return strings.CID(FAULT_DATATYPE, eventItemCode).Printable;
 
                 case ACTION_CLASS:
-                    return strings.GetCID(ACTION_DATATYPE, eventItemCode).Printable;
+                    return strings.CID(ACTION_DATATYPE, eventItemCode).Printable;
 
                 case INFO_CLASS:
-                    return strings.GetCID(INFO_DATATYPE, eventItemCode).Printable;
+                    return strings.CID(INFO_DATATYPE, eventItemCode).Printable;
 
                 default:
                     return "???";
@@ -110,7 +110,7 @@ namespace PortalStrings
         {
             try
             {
-                var val = strings.GetCID(DATATYPE, eventItemCode);
+                var val = strings.CID(DATATYPE, eventItemCode);
                 if (val.Code == String.Empty)
                 {
                     return SummaryInterpret.LITERAL;
@@ -159,7 +159,7 @@ namespace PortalStrings
             // DATATYPE stays empty only for an unknown class, and that path keeps "???".
             if (!string.IsNullOrEmpty(DATATYPE))
             {
-                if (string.IsNullOrEmpty(strings.GetCID(DATATYPE, eventItemCode).Code))
+                if (string.IsNullOrEmpty(strings.CID(DATATYPE, eventItemCode).Code))
                 {
                     // When no code text is defined, the result falls back to the raw number, e.g.
                     // "CID=42".
@@ -167,7 +167,7 @@ namespace PortalStrings
                 }
                 else
                 {
-                    summaryText = strings.GetCID(DATATYPE, eventItemCode).Code;
+                    summaryText = strings.CID(DATATYPE, eventItemCode).Code;
                 }
 
             }
@@ -223,11 +223,11 @@ namespace PortalStrings
                     // definition is looked up. When the lookup finds one, it replaces the CID
                     // summary.
                     string param1Str = strings.GetEventErrorDefinition((EventClass)eventItemClass, eventItemCode, (eventItemParam1 != null) ? (int?)((ushort)eventItemParam1) : (int?)null);
-                    var dataNow = strings.GetCID(DATATYPE, eventItemCode);
+                    var dataNow = strings.CID(DATATYPE, eventItemCode);
                     if (param1Str != string.Empty)
                     {
-                        // This writes Summary on the object GetCID returned. Whether that change
-                        // carries over to later lookups depends on whether GetCID hands out a
+                        // This writes Summary on the object CID returned. Whether that change
+                        // carries over to later lookups depends on whether CID hands out a
                         // shared instance.
                         dataNow.Summary = param1Str;
                     }
@@ -242,7 +242,7 @@ namespace PortalStrings
                     string tmpParam = strings.GetEventErrorDefinition((EventClass)eventItemClass, eventItemCode, (eventItemParam1 != null) ? (int?)((ushort)eventItemParam1) : (int?)null);
                     if (string.IsNullOrEmpty(tmpParam))
                     {
-                        tmpParam = strings.GetCID(DATATYPE, eventItemCode).Summary;
+                        tmpParam = strings.CID(DATATYPE, eventItemCode).Summary;
                     }
 
                     summaryText = EventParser.ParseEventSummary(tmpParam, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph);
@@ -274,7 +274,7 @@ namespace PortalStrings
                                 // parameter 1 is null. The same holds for every .Value read on the
                                 // parameters below.
                                 uint id = ((uint)eventItemParam1);
-                                summaryText = string.Format("{0} Data", strings.GetCID(StringLoader.LoadString(-1548161822), (int)id).Printable);
+                                summaryText = string.Format("{0} Data", strings.CID(StringLoader.LoadString(-1548161822), (int)id).Printable);
                                 break;
 
                             case 57: //sffc STARTSTOP
@@ -305,7 +305,7 @@ namespace PortalStrings
                                 summaryText = string.Concat(
                                     StringLoader.LoadString(-1548161725), highWord,
                                     StringLoader.LoadString(-1548161676), midByte,
-                                    StringLoader.LoadString(-1548161690), strings.GetCID(StringLoader.LoadString(-1548161778), (int)lowByte).Printable,
+                                    StringLoader.LoadString(-1548161690), strings.CID(StringLoader.LoadString(-1548161778), (int)lowByte).Printable,
                                     StringLoader.LoadString(-1548161739), eventItemParam2);
                                 break;
 
@@ -438,7 +438,7 @@ namespace PortalStrings
                 {
                     string p = m.Groups[1].Value;
                     // Group 2 is the text after a second colon inside the braces; it is used only
-                    // when the stored value is null, as the LookupFirmwareString or GetCID result
+                    // when the stored value is null, as the LookupFirmwareString or CID result
                     // may be.
                     return paramValues[p] == null ? m.Groups[2].Value : paramValues[p];
                 });
@@ -476,9 +476,9 @@ namespace PortalStrings
             paramValues.Add(paramName + ".s2dot7.sgnd", EventToSignedFixedPoint((int)eventItemParam.Value, 10000000));
             
             // get string literals from cidT entries
-            paramValues.Add(paramName + ".O.UINT", strings.GetCID(StringLoader.LoadString(-1548161778), (int)eventItemParam).Printable);
-            paramValues.Add(paramName + ".O.CompPowerModeT", strings.GetCID(StringLoader.LoadString(-1548161822), (int)eventItemParam).Printable);
-            paramValues.Add(paramName + ".O.CompModeT", strings.GetCID("O.CompModeT", (int)eventItemParam).Printable);
+            paramValues.Add(paramName + ".O.UINT", strings.CID(StringLoader.LoadString(-1548161778), (int)eventItemParam).Printable);
+            paramValues.Add(paramName + ".O.CompPowerModeT", strings.CID(StringLoader.LoadString(-1548161822), (int)eventItemParam).Printable);
+            paramValues.Add(paramName + ".O.CompModeT", strings.CID("O.CompModeT", (int)eventItemParam).Printable);
 
             // get string literals from firmware string files
             paramValues.Add(paramName + ".O.FwStr", strings.LookupFirmwareString(componentType, (int)eventItemParam));
@@ -553,7 +553,7 @@ namespace PortalStrings
                     {
                         // Only the low 16 bits of the parameter act as the error code. For
                         // example, 0x00010005 looks up code 5.
-                        text = strings.GetCID(EventParser.ERRORCODE_DATATYPE, (UInt16)eventItemParam1).Printable;
+                        text = strings.CID(EventParser.ERRORCODE_DATATYPE, (UInt16)eventItemParam1).Printable;
                         if(includeErrorNum)
                         {
                             if(text != string.Empty) 
@@ -585,7 +585,7 @@ namespace PortalStrings
                     text = string.Empty;
                     if (eventItemParam1 != null)
                     {
-                        text = strings.GetCID(EventParser.ERRORCODE_DATATYPE, (UInt16)eventItemParam1).Summary;
+                        text = strings.CID(EventParser.ERRORCODE_DATATYPE, (UInt16)eventItemParam1).Summary;
                     }
                     break;
 

@@ -202,7 +202,7 @@ namespace PortalStrings
             return instance;
         }
 
-        public CIDString GetCID(string datatype, int value)
+        public CIDString CID(string datatype, int value)
         {
             if (CIDDatatypes.ContainsKey(datatype) && CIDDatatypes[datatype].ContainsKey(value))
             {

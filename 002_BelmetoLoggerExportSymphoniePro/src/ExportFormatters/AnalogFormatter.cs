@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Belmeto.Logger.Repository.SymphoniePro.DataPoint;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.Logger.Repository.SymphoniePro.DataPoint;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
 {

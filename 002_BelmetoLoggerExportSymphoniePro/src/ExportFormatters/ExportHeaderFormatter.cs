@@ -16,7 +16,13 @@ namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
         {
             Standard,
             None,
-            ColumnOnly
+            ColumnOnly,
+            // Other names the exporters use for the same two settings: the full header, and
+            // column names only.
+            All = Standard,
+            Default = Standard,
+            Single_Header = Standard,
+            ColumnName = ColumnOnly
         }
 
         public ExportHeaderType ExportHeaderSetting { get; set; }

@@ -1,4 +1,4 @@
-using Belmeto.Logger.Repository.SymphoniePro.DataPoint;
+using static Belmeto.Logger.Repository.SymphoniePro.DataPoint;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 
 namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters

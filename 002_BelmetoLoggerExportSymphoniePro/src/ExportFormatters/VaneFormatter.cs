@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Belmeto.Logger.Repository.SymphoniePro.DataPoint;
+using static Belmeto.Logger.Repository.SymphoniePro.DataPoint;
 
 namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
 {

@@ -76,5 +76,14 @@ namespace Belmeto.Logger.Export.SymphoniePro.Properties {
                 return ResourceManager.GetString("ExportConfigurationSchema", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to *.txt.
+        /// </summary>
+        internal static string TextExtension {
+            get {
+                return ResourceManager.GetString("TextExtension", resourceCulture);
+            }
+        }
     }
 }

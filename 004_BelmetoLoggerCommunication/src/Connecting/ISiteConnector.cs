@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using System;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication.Connecting
 {

@@ -44,6 +44,7 @@ namespace Belmeto.Logger.Communication.Connecting
         Disconnected,
         Connecting,
         Connected,
-        Disconnecting
+        Disconnecting,
+        Ready
     }
 }

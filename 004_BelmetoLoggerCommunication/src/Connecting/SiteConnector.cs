@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Threading.Tasks;
 using Belmeto.Common;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication.Connecting
 {

@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {
     using System;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Options for an automated session with one site: retrieving files, importing them, updating

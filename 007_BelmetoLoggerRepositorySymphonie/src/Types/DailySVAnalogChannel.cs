@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {
     using System;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Daily configuration record for an analog channel. The static header and blank rows must keep

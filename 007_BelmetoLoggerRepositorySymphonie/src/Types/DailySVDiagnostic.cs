@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {
     using System;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Daily configuration record for the diagnostic channel. Its header, blank and data rows each

@@ -325,7 +325,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
             // to the diagnostic handling. No other value is ever returned.
             get
             {
-                return Types.DataPoint.DataPointClass.Diagnostic;
+                return DataPoint.DataPointClass.Diagnostic;
             }
         }
     }

@@ -1,5 +1,5 @@
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {
@@ -397,7 +397,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
             {
                 // Analog channel statistics report themselves as Measurements. Code that routes
                 // records by DataPointClass relies on this value.
-                return Types.DataPoint.DataPointClass.Measurements;
+                return DataPoint.DataPointClass.Measurements;
             }
         }
     }

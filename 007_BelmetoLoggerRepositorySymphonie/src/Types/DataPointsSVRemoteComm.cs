@@ -1,6 +1,6 @@
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 
 namespace Belmeto.Logger.Repository.SymphoniePro.Types
@@ -786,7 +786,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         {
             get
             {
-                return Types.DataPoint.DataPointClass.Communication;
+                return DataPoint.DataPointClass.Communication;
             }
         }
 

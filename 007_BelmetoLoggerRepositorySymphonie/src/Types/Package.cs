@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Linq.Mapping;
 using System.IO;
 using System.Linq;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
-using Belmeto.SymProCommon.Structures.Exceptions;
 
 namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {

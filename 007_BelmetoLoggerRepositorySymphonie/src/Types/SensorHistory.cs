@@ -1,11 +1,10 @@
 using System;
-using System.Data.Linq.Mapping;
 using System.Diagnostics.CodeAnalysis;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {

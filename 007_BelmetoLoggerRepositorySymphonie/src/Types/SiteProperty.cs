@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Resx;
 
 namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {

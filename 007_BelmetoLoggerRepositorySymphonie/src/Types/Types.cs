@@ -2,7 +2,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
 {
     using System;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
     
     /// <summary>
     /// Daily record from the logger holding its channel configuration, site details and hardware

@@ -10,6 +10,10 @@ namespace Belmeto.SymProCommon.Structures
         DuplicateDataPoint,
         DuplicateDataPointsFound,
         ImportPackageInvalidDateMessage,
-        DuplicateSensorHistoryKeyFound
+        DuplicateSensorHistoryKeyFound,
+        // Names the import (013) raises: a timestamp held by several data points, and a sensor
+        // history already stored for the channel and time.
+        T1DuplicateTimestamp = DuplicateDataPointsFound,
+        DuplicateSensorHistory = DuplicateSensorHistoryKeyFound
     }
 }

@@ -44,6 +44,11 @@ namespace Belmeto.SymProCommon.Tunnel
         /// <summary>
         /// The connected logger is already in use
         /// </summary>
-        LoggerInUse
+        LoggerInUse,
+
+        /// <summary>
+        /// The logger answered the passed-through command with an error status
+        /// </summary>
+        MetlinkError
     }
 }

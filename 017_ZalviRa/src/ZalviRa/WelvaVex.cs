@@ -56,7 +56,7 @@ namespace ZalviRa
 
 		protected bool CloseNow;
 
-		protected unsafe HWND__* MsgWnd;
+		protected IntPtr MsgWnd;
 
 		/// <summary>
 		/// Opacity starts at 0 and HideTimer fires on the first tick, so the form loads and builds
@@ -84,6 +84,9 @@ namespace ZalviRa
 
 		private void DisposeComponents()
 		{
+			// Mono's NotifyIcon(IContainer) does not join the container: disposed here so the tray
+			// icon goes with the form.
+			this.WelvaVexNotify.Dispose();
 			IContainer container = this.components;
 			if (container != null)
 			{
@@ -279,7 +282,8 @@ namespace ZalviRa
 		/// </summary>
 		private void WelvaVexNotify_Click(object sender, EventArgs e)
 		{
-			if (((MouseEventArgs)e).Button.Equals(MouseButtons.Left))
+			// Mono raises Click with plain EventArgs (no button), taken as a left click.
+			if (!(e is MouseEventArgs) || ((MouseEventArgs)e).Button.Equals(MouseButtons.Left))
 			{
 				base.Visible = true;
 				base.TopMost = true;

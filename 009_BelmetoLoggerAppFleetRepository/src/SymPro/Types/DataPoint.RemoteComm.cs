@@ -1,6 +1,6 @@
 using PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

@@ -1,6 +1,5 @@
 using Belmeto.SymProCommon;
 using System;
-using static PortalStrings.Strings;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

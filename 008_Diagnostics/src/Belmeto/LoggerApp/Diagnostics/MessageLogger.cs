@@ -264,41 +264,5 @@ namespace Belmeto.LoggerApp.Diagnostics
         /// Level 50000 sits between log4net's Info (40000) and Warn (60000).
         /// </summary>
         private readonly static Level LOG_ACTION_LEVEL = new Level(50000, StringDecoder.DecryptString(1308482643));
-
-        /// <summary>
-        /// Log an action from the extended log4net Logger
-        /// </summary>
-        /// <param name="log">A typed log4net Logger</param>
-        /// <param name="message">A string message to log</param>
-        public static void Action(this ILog log, string message)
-        {
-            // The declaring type is passed as the caller boundary, so log4net's location info
-            // reports the caller of Action and not this method.
-            log.Logger.Log(MethodBase.GetCurrentMethod().DeclaringType, LOG_ACTION_LEVEL, message, null);
-        }
-
-        /// <summary>
-        /// Logs an action to the extended log4net Logger
-        /// </summary>
-        /// <param name="log">A typed log4net Logger</param>
-        /// <param name="message">Log message</param>
-        public static void Action(this ILog log, LogMessageType message)
-        {
-            log.Logger.Log(MethodBase.GetCurrentMethod().DeclaringType, LOG_ACTION_LEVEL, message, null);
-        }
-
-        /// <summary>
-        /// Logs an action from the extended log4net Logger
-        /// </summary>
-        /// <param name="log">A typed log4net Logger</param>
-        /// <param name="message">A string message to log</param>
-        /// <param name="args">A package of objects to insert in the message</param>
-        public static void ActionFormat(this ILog log, string message, params object[] args)
-        {
-            // The text is formatted even when the level is disabled. A null or mismatched format
-            // throws here.
-            string formatted  = string.Format(message, args);
-            log.Logger.Log(MethodBase.GetCurrentMethod().DeclaringType, LOG_ACTION_LEVEL, formatted, null);
-        }
     }
 }

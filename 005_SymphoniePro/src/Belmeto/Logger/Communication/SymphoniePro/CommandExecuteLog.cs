@@ -4,7 +4,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
   using System.Globalization;
   using System.IO;
 
-  using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+  using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
   using SymProCommon;
 
   public class CommandExecuteLog

@@ -1,7 +1,7 @@
 namespace Belmeto.Logger.Communication.SymphoniePro
 {
   using System;
-  using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+  using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 
   /// <summary>Event args for when the RETRY routine is run.</summary>
   public class CommandRetryEventArgs : EventArgs

@@ -5,16 +5,13 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.Connecting;
-using Belmeto.Logger.Communication.SymphoniePro.Communication.Interfaces;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
-using Belmeto.Logger.Communication.SymphoniePro.Structures;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 using IPackMode = Belmeto.SymProCommon.Structures.IPackMode;
-using Belmeto.Logger.Communication.SymphoniePro.Interfaces;
 
 namespace Belmeto.Logger.Communication.SymphoniePro
 {
@@ -61,14 +58,14 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <exception cref="SymComException">When symcom isn't valid or SerialNumber isn't valid</exception>
         public GPPISV(ISymCom symCom)
         {
-            var symcom = symCom ?? throw new SymComException("Symcom must not be null");
+            var symcom = symCom ?? throw new SymComException("Symcom must not be null", null, 0);
             _symCom = symcom;
 
             // A zero serial number is refused, as is missing equipment or logger info. The object
             // is never created for such a connection.
             if (symCom.EquipInfo == null || symCom.EquipInfo.LoggerInfo == null || symCom.EquipInfo.LoggerInfo.SerialNumber == 0)
             {
-                throw new SymComException("Serial Number is missing");
+                throw new SymComException("Serial Number is missing", null, 0);
             }
 
             // Units with logger firmware version 20600 or above get the wide transport, all others
@@ -80,12 +77,11 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 new WideGppiTransport(MaxWideFlitPayload, (f, r, b) => SendGPPICommand(f, r, b), (f, r, b, sc) => SendGPPICommand(f, r, b, sc))
                 : new GPPITransport(MaxWideFlitPayload, (f, r, b) => SendGPPICommand(f, r, b), (f, r, b, sc) => SendGPPICommand(f, r, b, sc));
 
-            // The three calls pick different SubscribeErrorMessage overloads by handler type:
-            // error text, download progress and percent progress. All three are forwarded to this
-            // class's own events.
-            _gppiTransport.SubscribeErrorMessage(new EventHandler<string>(OnErrorMessage));
-            _gppiTransport.SubscribeErrorMessage(new EventHandler<FileDownloadProgressEventArgs>(OnFileDownloadProgress));
-            _gppiTransport.SubscribeErrorMessage(new EventHandler<byte>(OnProgress));
+            // The transport's three events (error text, download progress and percent progress)
+            // are forwarded to this class's own events.
+            _gppiTransport.GeneralErrorEvent += OnErrorMessage;
+            _gppiTransport.FileDownloadProgressChanged += OnFileDownloadProgress;
+            _gppiTransport.FirmwareUpdateProgressUpdated += OnProgress;
             // Must run after the transport exists. It reads the connection statistics and starts
             // the missing-byte timer, so the timer runs from construction until Terminate.
             OnChangeConnectionType();
@@ -180,7 +176,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public async Task<Tuple<byte[], string, DownloadPackageResult>> DownloadPackageAsync(uint packageNumber)
         {
-            return await _gppiTransport.DownloadPackage(packageNumber);
+            return await _gppiTransport.DownloadPackageAsync(packageNumber);
         }
 
         /// <inheritdoc />
@@ -198,7 +194,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public PackageDataSummary GetPackageDataSummary()
         {
-            return _gppiTransport.GetPackageDataSummary();
+            return _gppiTransport.GetDataSummaryInfo();
         }
 
         /// <inheritdoc />
@@ -210,7 +206,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void ClosePackage()
         {
-            _gppiTransport.ClosePackage();
+            _gppiTransport.ResetModemState();
         }
 
         /// <inheritdoc />
@@ -222,7 +218,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void MarkAllPackagesAllStreams()
         {
-            _gppiTransport.MarkAllPackagesAllStreams();
+            _gppiTransport.ResetLoggerPostFileUpload();
         }
 
         /// <inheritdoc />
@@ -240,19 +236,19 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public string GPackGetModemId()
         {
-            return _gppiTransport.GPackGetModemId();
+            return _gppiTransport.ReadIPackPLCTypeAndVersion();
         }
 
         /// <inheritdoc />
         public ModemTypes GPackSymCheckId()
         {
-            return _gppiTransport.GPackSymCheckId();
+            return _gppiTransport.ReadIPackModemType();
         }
 
         /// <inheritdoc />
         public byte GPackGetModemAntennaStrength()
         {
-            return _gppiTransport.GPackGetModemAntennaStrength();
+            return _gppiTransport.ReadBoardTemperature();
         }
 
         /// <inheritdoc />
@@ -264,13 +260,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public FwStoreResult StoreFirmwareImage(FirmwareFile firmwareFile)
         {
-            return _gppiTransport.StoreFirmwareImage(firmwareFile);
+            return _gppiTransport.CreateFirmwareFile(firmwareFile);
         }
 
         /// <inheritdoc />
         public FirmwareFileLoadOrOpenStatus OpenOrLoadFwFile(FirmwareFile firmwareFile)
         {
-            return _gppiTransport.OpenOrLoadFwFile(firmwareFile);
+            return _gppiTransport.StartStoreFirmwareFile(firmwareFile);
         }
 
         /// <inheritdoc />
@@ -282,7 +278,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public FwUploadState? FwGetUploadState()
         {
-            return _gppiTransport.FwGetUploadState();
+            return _gppiTransport.GetFwUploadState();
         }
 
         /// <inheritdoc />
@@ -294,7 +290,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void FwStartTowerUpload(uint pin)
         {
-            _gppiTransport.FwStartTowerUpload(pin);
+            _gppiTransport.SetPortConnectionTimeoutSeconds(pin);
         }
 
         /// <inheritdoc />
@@ -311,7 +307,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public FirmwareUpdateStatus GetFirmwareUpdateStatus(bool acknowledge)
         {
-            return _gppiTransport.GetFirmwareUpdateStatus(acknowledge);
+            return _gppiTransport.FirmwareUpdateStart(acknowledge);
         }
 
         /// <inheritdoc />
@@ -329,7 +325,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public DateTime GetTime()
         {
-            return _gppiTransport.GetTime();
+            return _gppiTransport.GetDateTime();
         }
 
         ///<inheritdoc />
@@ -347,31 +343,31 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         ///<inheritdoc />
         public DeviceMfgInfo GetLoggerDeviceMfgInfo()
         {
-            return _gppiTransport.GetLoggerDeviceMfgInfo();
+            return _gppiTransport.GetMfgInfo();
         }
 
         /// <inheritdoc />
         public DateTime? GetPackageDateTime(uint packageNumber)
         {
-            return _gppiTransport.GetPackageDateTime(packageNumber);
+            return _gppiTransport.RequestTimestamp(packageNumber);
         }
 
         /// <inheritdoc />
         public DeviceMfgInfo GetIPackDeviceMfgInfo()
         {
-            return _gppiTransport.GetIPackDeviceMfgInfo();
+            return _gppiTransport.GetMfgInfoAsProductCode();
         }
 
         /// <inheritdoc />
         public List<RecentEvent> GetRecentEvents()
         {
-            return _gppiTransport.GetRecentEvents();
+            return _gppiTransport.GetEvents();
         }
 
         /// <inheritdoc />
         public ChannelRates GetChannelRates()
         {
-            return _gppiTransport.GetChannelRates();
+            return _gppiTransport.GetAllChannelRates();
         }
 
         /// <inheritdoc />
@@ -431,7 +427,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public MostRecentMeasurement GetMeasurements()
         {
-            return _gppiTransport.GetMeasurements();
+            return _gppiTransport.MostRecentMeasurement();
         }
 
         /// <inheritdoc />
@@ -473,7 +469,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public EthernetInfo IPackGetEthernetInfo()
         {
-            return _gppiTransport.IPackGetEthernetInfo();
+            return _gppiTransport.GetEthernetInfo();
         }
 
         /// <inheritdoc />
@@ -497,7 +493,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public IPackStatus GetiPackStatus()
         {
-            return _gppiTransport.GetiPackStatus();
+            return _gppiTransport.GetIPackStatus();
         }
 
         /// <inheritdoc />
@@ -569,7 +565,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void TurnIPackOn(bool sendToLogger)
         {
-            _gppiTransport.TurnIPackOn(sendToLogger);
+            _gppiTransport.SetPowerOnTest(sendToLogger);
         }
 
         /// <inheritdoc />
@@ -593,13 +589,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public RealTimeGpsData GetIPackGpsData()
         {
-            return _gppiTransport.GetIPackGpsData();
+            return _gppiTransport.GetRealTimeGpsData();
         }
 
         /// <inheritdoc />
         public AnalogToDigitalConverterConstants GetAdcConstants()
         {
-            return _gppiTransport.GetAdcConstants();
+            return _gppiTransport.GetAnalogToDigitalConverterConstants();
         }
 
         /// <inheritdoc />
@@ -617,7 +613,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public string GetIPackActiveOperator()
         {
-            return _gppiTransport.GetIPackActiveOperator();
+            return _gppiTransport.GetIPackModel();
         }
 
         /// <inheritdoc />
@@ -665,13 +661,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public ExtendedEquipmentInfo GetExtendedEquipmentInfo()
         {
-            return _gppiTransport.GetExtendedEquipmentInfo();
+            return _gppiTransport.GetEquipmentInfo();
         }
 
         /// <inheritdoc />
         public uint Unlock(uint pin)
         {
-            return _gppiTransport.Unlock(pin);
+            return _gppiTransport.AuthenticateSession(pin);
         }
 
         /// <inheritdoc />
@@ -683,7 +679,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public string Convert2GtoTDD()
         {
-            return _gppiTransport.Convert2GtoTDD();
+            return _gppiTransport.ConvertIPackToTdd();
         }
 
         /// <inheritdoc />
@@ -701,8 +697,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public ISiteConnector SiteConnector
         {
-            get { return _gppiTransport.GetSiteConnector(); }
-            set { _gppiTransport.SetSiteConnector(value); }
+            get { return _gppiTransport.SiteConnector; }
+            set { _gppiTransport.SiteConnector = value; }
         }
 
         /// <summary>
@@ -971,7 +967,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// </summary>
         public List<IPackOperator> GetIPackOperators()
         {
-            _gppiTransport.CheckForSrtConnection();
+            _gppiTransport.KeepIPackAlive();
             var ipackOperators = new List<IPackOperator>();
             ulong elapsed = 0;
             const ulong timeout = 60000; //60 sec

@@ -7,12 +7,13 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.Connecting;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Crypt;
-using Belmeto.SymProCommon.Enums;
+using Belmeto.PortalStrings;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication.SymphoniePro
 {
@@ -1057,9 +1058,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             for (int i = 0; i < 12; i++)
             {
                 returningDescriptors[i] = SerialDescriptorMapper.ToSerialDescriptor(
-                    requestObject.GetPayload().GetDescriptor(i), storeSerialVerRestDiff);
+                    requestObject.GetPayload().ReadChannel(i), storeSerialVerRestDiff);
                 returningDescriptors[i + 12] = SerialDescriptorMapper.ToSerialDescriptor(
-                    secondRequestObject.GetPayload().GetDescriptor(i), storeSerialVerRestDiff);
+                    secondRequestObject.GetPayload().ReadChannel(i), storeSerialVerRestDiff);
             }
 
             return returningDescriptors;
@@ -1077,7 +1078,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 {
                     RaiseStatusMessage(ResourceStrings.GetString(192458870));
                     throw new BadPayloadException(
-                        $"{ResourceStrings.GetString(192498584)}{Utilities.GetFirmwareName(loggerFwVersion ?? 0)}",
+                        $"{ResourceStrings.GetString(192498584)}{StringsManager.GetFirmwareName(loggerFwVersion ?? 0)}",
                         (ushort)requestObject.GetCommand());
                 }
 
@@ -1085,16 +1086,16 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 {
                     RaiseStatusMessage(ResourceStrings.GetString(192458870));
                     throw new BadPayloadException(
-                        $"{ResourceStrings.GetString(192498521)}{Utilities.GetFirmwareName(loggerFwVersion ?? 0)}",
+                        $"{ResourceStrings.GetString(192498521)}{StringsManager.GetFirmwareName(loggerFwVersion ?? 0)}",
                         (ushort)requestObject.GetCommand());
                 }
             }
 
             for (int i = 0; i < 12; i++)
             {
-                requestObject.GetPayload().SetDescriptor(i,
+                requestObject.GetPayload().WriteChannel(i,
                     SerialDescriptorMapper.ToSerialDescriptorPayload(allDescriptors[i], storeSerialVerRestDiff));
-                secondRequestObject.GetPayload().SetDescriptor(i,
+                secondRequestObject.GetPayload().WriteChannel(i,
                     SerialDescriptorMapper.ToSerialDescriptorPayload(allDescriptors[i + 12], storeSerialVerRestDiff));
             }
 
@@ -1302,7 +1303,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             try
             {
                 requestObject.GetPayload().DecodeFlit(requestObject.GetCommand(), communicationObject);
-                return (WiringPanelTypeExtended)requestObject.GetPayload().GetWiringPanelType();
+                return (WiringPanelTypeExtended)requestObject.GetPayload().GetByte();
             }
             catch (Exception e)
             {
@@ -1324,7 +1325,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public void SetWiringPanelType(WiringPanelTypeExtended type)
         {
             var messageObject = new LoggerCommandRequest();
-            messageObject.GetPayload().SetWiringPanelType((byte)type);
+            messageObject.GetPayload().SetByte((byte)type);
             SendCommandWithPayload(messageObject.GetCommand(), messageObject.GetRoute(),
                 messageObject.GetPayload().EncodeToBytes());
         }
@@ -1533,9 +1534,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 requestObject.GetRoute(), tokenBytes);
             requestObject.GetPayload().DecodeFlit(requestObject.GetCommand(), communicationObject);
 
-            if (requestObject.GetPayload().GetToken() == token)
+            if (requestObject.GetPayload().Value() == token)
             {
-                return requestObject.GetPayload().GetTimestamp();
+                return requestObject.GetPayload().Timestamp();
             }
 
             return null;

@@ -5,7 +5,7 @@ using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 
 

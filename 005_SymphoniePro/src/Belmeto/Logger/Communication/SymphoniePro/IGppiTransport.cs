@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.SymProCommon.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 #pragma warning disable 1591            // This suppresses that an XML comment is missing

@@ -1,7 +1,7 @@
 using Belmeto.Logger.Communication.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro.Tunnel;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,10 +75,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// Returns the list of sites.
         /// </summary>
         /// <returns>list of sites on SiteInfoList</returns>
-        public List<SiteInfo> GetSiteInfoList()
+        public List<Monitor.SiteInfo> GetSiteInfoList()
         {
             // Local devices come first and tunnel sites are appended after them.
-            var result = new List<SiteInfo>();
+            var result = new List<Monitor.SiteInfo>();
 
             // The device list comes from the native enumeration in Monitor, with the same rule of
             // skipping a site that throws SymComException.
@@ -88,7 +88,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 {
                     ISymCom sym = new SymCom(site.DeviceName, _logFilePath);
                     ISiteConnector li = Monitor.CreateSiteConnector(sym, site);
-                    result.Add(new SiteInfo { SymCom = sym, Info = li });
+                    result.Add(new Monitor.SiteInfo { SymCom = sym, Info = li });
                 }
                 // ReSharper disable once EmptyGeneralCatchClause
                 catch (SymComException)
@@ -106,18 +106,18 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// Get list of SiteInfo from tunnel sites.
         /// </summary>
         /// <returns>List of tunnel sites</returns>
-        internal List<SiteInfo> GetTunnelSiteInfos(IConnectorsGateway gateway)
+        internal List<Monitor.SiteInfo> GetTunnelSiteInfos(IConnectorsGateway gateway)
         {
             // After any exception the list is rebuilt from scratch in one second attempt; if that
             // attempt fails too, the exception reaches the caller.
-            var result = new List<SiteInfo>();
+            var result = new List<Monitor.SiteInfo>();
             try
             {
                 FillTunnelSiteInfos(gateway, result);
             }
             catch (Exception)
             {
-                result = new List<SiteInfo>();
+                result = new List<Monitor.SiteInfo>();
                 FillTunnelSiteInfos(gateway, result);
             }
             
@@ -128,7 +128,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// Only collections of type TunnelSiteConnectorsCollection add sites; other collection
         /// types are skipped.
         /// </summary>
-        internal static void FillTunnelSiteInfos(IConnectorsGateway gateway, List<SiteInfo> sites)
+        internal static void FillTunnelSiteInfos(IConnectorsGateway gateway, List<Monitor.SiteInfo> sites)
         {
             foreach (var connectionCollection in gateway.SiteConnectorCollections)
             {
@@ -141,7 +141,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                         // Each tunnel site gets its own SymComTunnel made from the site name and
                         // the collection's aof value.
                         var commTunnel = new SymComTunnel(tunnelSite.Name, tunnelConnectorCollection.aof);
-                        sites.Add(new SiteInfo { SymCom = commTunnel, Info = tunnelSite });
+                        sites.Add(new Monitor.SiteInfo { SymCom = commTunnel, Info = tunnelSite });
                     }
                 }
             }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.PortalStrings;
 using static Belmeto.Logger.Communication.SymphoniePro.SymCom;
 
@@ -328,27 +328,17 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         private CommandExecuteLog StartLog(string command)
         {
-            var log = new CommandExecuteLog(
-                deviceHandle: Handle,
-                portName: DeviceName,
-                usb: false,
-                command: command,
-                logFilePath: _logFilePath);
+            var log = new CommandExecuteLog(0, command, false, string.Empty, _logFilePath);
             CommandExecuteLogs.Add(log);
             return log;
         }
 
         /// <summary>
-        /// Used for raw frames, hence logged as USB with the command number mapped to a code.
+        /// Used for raw frames, with the command number mapped to a code.
         /// </summary>
         private CommandExecuteLog StartLog(int command)
         {
-            var log = new CommandExecuteLog(
-                deviceHandle: Handle,
-                portName: DeviceName,
-                usb: true,
-                command: StringsManager.GetInstance().CID(ResourceStrings.GetString(192432447), command).Code,
-                logFilePath: _logFilePath);
+            var log = new CommandExecuteLog(0, StringsManager.GetInstance().CID(ResourceStrings.GetString(192432447), command).Code, false, string.Empty, _logFilePath);
             CommandExecuteLogs.Add(log);
             return log;
         }

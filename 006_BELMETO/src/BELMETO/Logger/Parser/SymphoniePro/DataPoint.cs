@@ -3,7 +3,7 @@ using System.Text;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.SymProCommon;
 using BELMETO.Common.ByteUtils;
-using RawFileReader;
+using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 
 namespace Belmeto.Logger.Parser.SymphoniePro
 {

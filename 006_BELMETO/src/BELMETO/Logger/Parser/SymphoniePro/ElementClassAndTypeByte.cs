@@ -1,7 +1,7 @@
 using System;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.SymProCommon.Enums;
-using RawFileReader;
+using static Belmeto.SymProCommon.Enums;
+using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 
 namespace Belmeto.Logger.Parser.SymphoniePro
 {

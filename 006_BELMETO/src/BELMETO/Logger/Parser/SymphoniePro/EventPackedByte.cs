@@ -1,6 +1,6 @@
 using System;
-using Belmeto.SymProCommon.Enums;
-using RawFileReader;
+using static Belmeto.SymProCommon.Enums;
+using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 
 namespace Belmeto.Logger.Parser.SymphoniePro
 {

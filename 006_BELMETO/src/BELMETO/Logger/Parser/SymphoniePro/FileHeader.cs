@@ -158,6 +158,8 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             set { _timeStamp = new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second); }
         }
 
+        public DateTime LoggerTime => TimeStamp;
+
         public uint SequenceNumber { get; set; }
 
         public byte ComponentType { get; internal set; }

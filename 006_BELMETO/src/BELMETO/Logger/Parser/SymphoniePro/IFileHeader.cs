@@ -13,6 +13,11 @@ namespace Belmeto.Logger.Parser.SymphoniePro
 
         DateTime TimeStamp { get; set; }
 
+        /// <summary>
+        /// The logger's time when it wrote the package; no data point is later.
+        /// </summary>
+        DateTime LoggerTime { get; }
+
         uint SequenceNumber { get; set; }
 
         Byte ComponentType { get; }

@@ -18,7 +18,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
         internal IFileReadResult ChangeSiteNumber(IFileReadResult source, uint newSiteNumber)
         {
             source.Header.SiteNumber = newSiteNumber;
-            var byteCounter = source.RootPackage.DataPoints.FirstOrDefault(e => e.Id == (uint)IdRecpts.BYTE_COUNTER);
+            var byteCounter = source.RootPackage.DataPoints.FirstOrDefault(e => e.DataPointType == DataPoint.DATAPOINTTYPES.DailySVLogger);
             if (byteCounter != null)
             {
                 var byteCounterResult = (DailySVLogger)byteCounter;

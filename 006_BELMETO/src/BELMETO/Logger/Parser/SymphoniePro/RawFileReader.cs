@@ -708,6 +708,22 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             return messages;
         }
 
+        /// <summary>
+        /// The points that repeat an earlier point of the same type, channel and time stamp; the
+        /// first of each stays in the package.
+        /// </summary>
+        internal static List<DataPoint> BuildDuplicatePointList(IPackage package)
+        {
+            var seen = new HashSet<Tuple<DataPoint.DATAPOINTTYPES, short, DateTime>>();
+            var duplicates = new List<DataPoint>();
+            foreach (var dataPoint in package.DataPoints)
+            {
+                if (!seen.Add(Tuple.Create(dataPoint.DataPointType, GetDataPointChannel(dataPoint), dataPoint.TimeStamp)))
+                    duplicates.Add(dataPoint);
+            }
+            return duplicates;
+        }
+
         internal static bool AllDataPointTimestampsInRangeForHeader(IFileReadResult fileReadResult)
         {
             return fileReadResult.RootPackage.DataPoints

@@ -1,7 +1,7 @@
 using Belmeto.Logger.Communication.Connecting;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Diagnostics;
 using System.Text;
@@ -203,7 +203,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
         {
             // Turns the numeric command into its display code, so the event carries a readable
             // name rather than the raw number.
-            string commandString = StringsManager.GetInstance().CID(nameof(GPPISendCommandID), command).Code;            
+            string commandString = StringsManager.GetInstance().CID("GPPISendCommandID", command).Code;            
             DeviceCommandSent?.Invoke(this, new CommandSentEventArgs(Name, commandString, timeBlockedByLock, timeToExecuteCommand, executeRawMsgCalled, errorNumber));
         }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Belmeto.Common;
 using Belmeto.Logger.Communication.Connecting;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 {
@@ -165,10 +165,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
                     // event.
                     if (!string.IsNullOrWhiteSpace(strDeviceName))
                     {
-                        var connector = new BelmetoComSiteConnector(siteName: strDeviceName);
+                        var connector = new BelmetoComSiteConnector(strDeviceName);
 
-                        connector.SetConnectionProtocol(eConnectionProtocol: inputProtocol);
-                        connector.SetDeviceNumber(deviceNumber: deviceNumber);
+                        connector.SetProtocol(inputProtocol);
+                        connector.SetConnectionId(deviceNumber);
 
                         var debugConnector = connector;
 
@@ -239,7 +239,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             // Any nonzero status from the name query is raised as a SymComException carrying that
             // status.
             if (Status != 0u)
-                throw new SymComException(callerName: "SMGetSiteName", lastError: null, statusValue: Status);
+                throw new SymComException("SMGetSiteName", null, Status);
 
             // The name is cut at the first null. If the returned string has no null, IndexOf
             // returns -1 and Substring throws ArgumentOutOfRangeException.

@@ -4,10 +4,9 @@ using System;
 using System.Text;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.Connecting;
-using Belmeto.Logger.Communication.SymphoniePro.Config;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Exceptions;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.Tunnel.Client;
+using ConnectionStatus = Belmeto.Logger.Communication.ConnectionStatus;
 
 /// <summary>
 /// Represents one logger reached through a tunnel. Its Status is driven entirely by tunnel events,

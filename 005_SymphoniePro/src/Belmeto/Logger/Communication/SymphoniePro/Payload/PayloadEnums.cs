@@ -2,7 +2,7 @@ using System;
 using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 
 namespace Belmeto.Logger.Communication.SymphoniePro.Payload

@@ -145,7 +145,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			// Every value printed here comes from Basic, the scaled record, not from the raw
 			// fields of this class.
 			sb.AppendLine("MeasureTime: " + Basic.MeasureTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo) + " 0x" + "0x" + Basic.MeasureTimeMs);
-			sb.AppendLine("ECode: " + Constants.ErrorCodes.GetName(Basic.ECode));
+			sb.AppendLine("ECode: " + SymphoniePro.Constants.ErrorCodes.GetName(Basic.ECode));
 			for (var i = 0; i < 14; i++)
 				sb.AppendLine(string.Format("Analog{0:00}: 0x{1:X4}", i + 1, Basic.AnalogSamples[i]));
 			for (var i = 0; i < 12; i++)

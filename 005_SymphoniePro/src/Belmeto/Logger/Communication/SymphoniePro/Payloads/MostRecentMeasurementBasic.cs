@@ -200,7 +200,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			sb.AppendLine("=======================================================");
 			sb.AppendLine();
 			sb.AppendLine("MeasureTime: " + MeasureTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo) + " 0x" + "0x" + MeasureTimeMs);
-			sb.AppendLine("ECode: " + Constants.ErrorCodes.GetName(ECode));
+			sb.AppendLine("ECode: " + SymphoniePro.Constants.ErrorCodes.GetName(ECode));
 			for (var i = 0; i < 14; i++)
 				sb.AppendLine(string.Format("Analog{0:00}: 0x{1:X4}", i + 1, AnalogSamples[i]));
 			for (var i = 0; i < 12; i++)

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 
 namespace Belmeto.Logger.Communication.SymphoniePro.Payloads

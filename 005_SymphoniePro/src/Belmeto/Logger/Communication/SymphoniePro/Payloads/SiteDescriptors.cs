@@ -1,6 +1,6 @@
 using System;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 {
@@ -19,7 +19,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
         public double DegLat;
         public Int16 AltInMeters;
         public double TimeZoneOffset;
-        public SVUnits Units;
+        public SvUnits Units;
 
         public SiteDescriptors()
         {
@@ -43,7 +43,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             AltInMeters = (Int16)Conversion.TwoByteToUShort(bytes, start + 72);
             // The time zone byte is signed quarter hours; for example -20 gives -5.0 hours.
             TimeZoneOffset = ConvertQuarterHourToHour((sbyte)bytes[start + 74]);
-            Units = (SVUnits)bytes[start + 75];
+            Units = (SvUnits)bytes[start + 75];
         }
         /// <summary>
         /// Converts quarter hours to hours

@@ -3,11 +3,11 @@
 using System;
 
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.SymProCommon;
 using Belmeto.Tunnel.Client;
 using Belmeto.SymProCommon.Crypt;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Tunnel;
 using System.Linq;
 
@@ -45,7 +45,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
             _tunnelClient = tunnelClient;
             _deviceName = deviceName;
 
-            var loggerInfo = tunnelClient?.ConnectedLoggers?.FirstOrDefault(z => z.PortName == deviceName);
+            var loggerInfo = tunnelClient?.ConnectedLoggers?.FirstOrDefault(z => z.DeviceName == deviceName);
 
             if (loggerInfo != null)
             {
@@ -151,7 +151,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
             var command = (ushort)GppiCommands.RequestEquipmentInfo;
             // Any failed reply returns an empty info object without replacing the stored one.
             var result = _tunnelClient.ProcessMetlinkCommand(DeviceName, command, 2, new byte[0]);
-            if (result.Error == ResponseError.NoError)
+            if (result.Error == ResponseError.None)
             {
                 var response = DecryptResponse(result);
 
@@ -193,7 +193,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
         /// </summary>
         private static byte[] DecryptResponse(TunnelResponse response)
         {
-            if (response.Error == ResponseError.NoError
+            if (response.Error == ResponseError.None
                 && response.ResponseBytes != null
                 && response.ResponseBytes.Length >= 8)
             {
@@ -206,7 +206,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
                         resp[i - 8] = response.ResponseBytes[i];
                     }
                     // Decrypts the copy in place, so the reply array itself stays encrypted.
-                    XTEA.DecryptTea(resp, GPPITransport.key);
+                    XTEA.DecryptTea(resp, GPPITransport.Key);
                     return resp;
                 }
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System.Collections;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 {
@@ -73,6 +73,8 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
                 public byte Flags;
             }
         }
+
+        private const string COMMA = ",";
 
         private DateTime _timeStamp;
         private DataPointStructure _elementStructure;

@@ -2,9 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Text;
-using RawFileReader;
+using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 {

@@ -1,7 +1,7 @@
 using System;
-using RawFileReader;
+using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
@@ -104,9 +104,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             pos += 4;
             Conversion.UIntToBytes(IPack.SerialNumber).CopyTo(buf, pos);
             pos += 4;
-            // This field is a ushort, but it is written with the four-byte helper while pos
-            // advances by only 2. The next write overwrites the two extra bytes.
-            Conversion.UIntToBytes(IPack.PCBVersionNumber).CopyTo(buf, pos);
+            Conversion.UShortToBytes(IPack.PCBVersionNumber).CopyTo(buf, pos);
             pos += 2;
             Conversion.UShortToBytes(IPack.FGVersionNumber).CopyTo(buf, pos);
             pos += 2;

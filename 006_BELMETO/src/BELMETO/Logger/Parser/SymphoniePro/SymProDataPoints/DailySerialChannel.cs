@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 {
@@ -348,7 +348,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 
         public override byte[] ToBytes()
         {
-            var elementClassAndType = new ElementClassAndTypeByte(RawFileReader.ElementClass.ExtendedElement, DataPointTypes.DailyAnalogChannel);
+            var elementClassAndType = new ElementClassAndTypeByte(RawFileReader.ElementClass.ExtendedElement, DATAPOINTTYPES.DailySerialChannel);
 
             // The structure is refreshed from Rate and Descriptor before it is serialized; without
             // this, ToBytes would write whatever FromBytes last loaded.

@@ -11,7 +11,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 
 
 
-	[global::System.Data.Linq.Mapping.TableAttribute()]
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DailyCalculatedChannel")]
 	public class DailyCalculatedChannel : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);

@@ -10,7 +10,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     /// must differ in TimeStamp. The type implements both notification interfaces so the data
     /// context can track changes without keeping a copy of the original values.
     /// </summary>
-    [global::System.Data.Linq.Mapping.TableAttribute()]
+    [global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DailySVDiagnostic")]
     public class DailySVDiagnostic : DataPoint, INotifyPropertyChanging, INotifyPropertyChanged
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 	/// Row keyed by the triple PackageID, TimeStamp and Channel; two rows may share any two of
 	/// these, but never all three.
 	/// </summary>
-	[global::System.Data.Linq.Mapping.TableAttribute()]
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DailySVDigital")]
 	public class DailySVDigitalChannel : DataPoint, INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		

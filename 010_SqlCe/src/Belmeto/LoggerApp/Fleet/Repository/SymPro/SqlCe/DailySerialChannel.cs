@@ -10,7 +10,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     /// Maps to a table named after the class; PackageID, TimeStamp and Channel together form the
     /// primary key, so one row holds one channel's setup for one package at one time.
     /// </summary>
-    [Table]
+    [Table(Name="Product_DailySerialChannel")]
     public class DailySerialChannel : INotifyPropertyChanging, INotifyPropertyChanged
     {
         private int _PackageID;

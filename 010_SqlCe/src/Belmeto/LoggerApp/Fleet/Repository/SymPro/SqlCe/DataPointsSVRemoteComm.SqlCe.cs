@@ -13,7 +13,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 	/// PropertyChanged after, and only when the value really differs, which lets a change-tracking
 	/// data context see just the fields that were edited.
 	/// </summary>
-	[global::System.Data.Linq.Mapping.TableAttribute()]
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DataPointsSVRemoteComm")]
 	public class DataPointsSVRemoteComm : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		private int _PackageID;

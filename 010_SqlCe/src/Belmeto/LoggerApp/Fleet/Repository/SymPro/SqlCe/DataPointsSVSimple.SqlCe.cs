@@ -1,7 +1,7 @@
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,7 +16,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 	/// One average per channel per time stamp in a package. The key is package, time stamp and
 	/// channel together.
 	/// </summary>
-	[global::System.Data.Linq.Mapping.TableAttribute()]
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DataPointsSVSimple")]
 	public class DataPointsSVSimple : SVChannelDataPoint, INotifyPropertyChanging, INotifyPropertyChanged
 	{
         #region constructor
@@ -52,9 +52,9 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         /// <param name="logger">The logger to get the statistical info from.</param>
         /// <param name="exportMode">The export mode.</param>
         /// <returns>An empty value.</returns>
-        public override ScaledStatisticalValues GetScaledValues(SensorHistory history, DailySVLogger logger,
-                                    ExportMode exportMode, bool applyFilters, ModbusDataType modbusDataType = ModbusDataType.None,
-                                    ScaleDivisor scaleDivisor = ScaleDivisor.None, ScaleDataType scaleDataType = ScaleDataType.None)
+        public override ScaledStatisticalValues GetScaledValues(Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory history, Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger logger,
+                                    ExportMode exportMode, bool applyFilters, ModbusDataType modbusDataType = ModbusDataType.NotApplicable,
+                                    ScaleDivisor scaleDivisor = ScaleDivisor.NotApplicable, ScaleDataType scaleDataType = ScaleDataType.NotApplicable)
         {
             // Always returns a new, empty value object, never null, so callers can use the result
             // without a null check.
@@ -65,7 +65,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         /// Empty method used for simple data point. For tabular use DataPointsSVTabular.
         /// </summary>
         /// <returns>Returns string.Empty.</returns>
-        public override string GetScaledTabular(SensorHistory history, DailySVLogger logger,
+        public override string GetScaledTabular(Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory history, Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger logger,
                                                 ExportMode exportMode, bool applyFilters)
         {
             return String.Empty;
@@ -84,7 +84,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         /// <summary>
 		/// SVDataPointClass
 		/// </summary>
-		public override DataPoint.DataPointClass Class
+		public override Belmeto.Logger.Repository.SymphoniePro.DataPoint.DataPointClass Class
 		{
 			get { return DataPointClass.simple; }
 		}

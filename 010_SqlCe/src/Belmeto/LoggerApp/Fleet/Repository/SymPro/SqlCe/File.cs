@@ -16,7 +16,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     /// PropertyChanged after it, which is what lets a LINQ to SQL DataContext track this entity as
     /// modified. Setting a property to its current value raises nothing and marks nothing dirty.
     /// </summary>
-    [global::System.Data.Linq.Mapping.TableAttribute(Name="Files")]
+    [global::System.Data.Linq.Mapping.TableAttribute(Name="Product_File")]
     public class File : INotifyPropertyChanging, INotifyPropertyChanged
     {
         /// <summary>

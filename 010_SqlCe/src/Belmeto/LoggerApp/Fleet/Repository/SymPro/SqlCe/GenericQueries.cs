@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belmeto.SymProCommon.WinComm.BLM;
-using Belmeto.SymProCommon.WinComm.UI.Screen;
-using Belmeto.SymProCommon.WinComm.UI.HTCtrl;
-using Belmeto.SymProCommon.WinComm.UI;
-using Belmeto.SymProCommon.WinComm.Utility;
-using Belmeto.SymProCommon.WinComm.DataModel;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 {

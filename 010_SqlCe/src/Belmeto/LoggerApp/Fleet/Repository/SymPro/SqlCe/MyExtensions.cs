@@ -1,6 +1,6 @@
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using Package = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.Package;
@@ -15,7 +15,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
     /// Only the package, report, sensor-history, file and event converters add anything after it,
     /// and list converters convert item by item.
     /// </summary>
-    public static class MyExtensions {
+    public static partial class MyExtensions {
 
         /// <summary>
         /// Shared core of every single-item converter. A null source yields null; otherwise a new T

@@ -13,7 +13,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 	/// through ParentID, so a package may be a root with a null parent or the child of another
 	/// package.
 	/// </summary>
-	[global::System.Data.Linq.Mapping.TableAttribute(Name="Packages")]
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="Product_Package")]
 	public class Package : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		

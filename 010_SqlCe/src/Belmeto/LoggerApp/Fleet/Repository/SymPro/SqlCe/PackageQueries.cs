@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.DataLog;
-using Belmeto.SymProCommon.Repository;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 {

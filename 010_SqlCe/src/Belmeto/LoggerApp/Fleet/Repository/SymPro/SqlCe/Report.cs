@@ -9,7 +9,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     /// LINQ to SQL entity mapped to the Reports table. It raises change notifications so the
     /// context can track edits without keeping a copy of the original values.
     /// </summary>
-    [Table(Name = "Reports")]
+    [Table(Name = "Product_Report")]
     public class Report : INotifyPropertyChanging, INotifyPropertyChanged
     {
         #region Column Properties

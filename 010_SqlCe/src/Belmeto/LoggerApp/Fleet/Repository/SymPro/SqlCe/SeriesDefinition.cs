@@ -9,7 +9,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 	/// through ReportID, and the Report side keeps the matching SeriesDefinitions collection in
 	/// step.
 	/// </summary>
-	[Table(Name="SeriesDefinitions")]
+	[Table(Name="Product_SeriesDefinition")]
 	public class SeriesDefinition : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		private int _DataSeriesID;

@@ -3,7 +3,7 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.SymProCommon.Structures;
 using System;
@@ -17,6 +17,10 @@ using System.Threading;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 {
+    // This namespace sits inside 009's, so these names point at 007, the layer this store implements.
+    using Types = Belmeto.Logger.Repository.SymphoniePro.Types;
+    using LogEventArgs = Belmeto.Logger.Repository.SymphoniePro.LogEventArgs;
+
     /// <summary>
     /// Provides a connection to the SVProvider.sdf database using LINQ
     /// </summary>
@@ -2169,7 +2173,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
             lock (m_SVContext.DbContextLock)
             {
                 // Reports are returned ordered by name.
-                var sql = m_SVContext.Reports.FindAll().Distinct().OrderBy(r => r.Name).ToList();
+                var sql = m_SVContext.Reports.FindAll().Distinct().OrderBy(r => r.ReportName).ToList();
                 return sql.ConvertToRepoType();
             }
         }

@@ -444,7 +444,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     /// One row per package, timestamp and channel, with the four statistics in stored raw units.
     /// The export members turn a row into comma-separated text.
     /// </summary>
-    [global::System.Data.Linq.Mapping.TableAttribute()]
+    [global::System.Data.Linq.Mapping.TableAttribute(Name="Product_DataPointsSVGeneric")]
     public class DataPointsSVGeneric : Logger.Repository.SymphoniePro.SVChannelDataPoint, INotifyPropertyChanging, INotifyPropertyChanged
     {
         
@@ -495,7 +495,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
             return ",,,,";
         }
 
-        public override Logger.Repository.SymphoniePro.DataPoint.ScaledStatisticalValues GetScaledValues(Logger.Repository.SymphoniePro.Types.SensorHistory history, Logger.Repository.SymphoniePro.Types.DailySVLogger logger, SymProCommon.Enums.ExportMode exportMode, bool applyFilters, SymProCommon.ModbusDataType modbusDataType = SymProCommon.ModbusDataType.phy, SymProCommon.ScaleDivisor scaleDivisor = SymProCommon.ScaleDivisor.one, SymProCommon.ScaleDataType scaleDataType = SymProCommon.ScaleDataType.not_applicable)
+        public override Logger.Repository.SymphoniePro.DataPoint.ScaledStatisticalValues GetScaledValues(Logger.Repository.SymphoniePro.Types.SensorHistory history, Logger.Repository.SymphoniePro.Types.DailySVLogger logger, SymProCommon.Enums.ExportMode exportMode, bool applyFilters, SymProCommon.ModbusDataType modbusDataType = SymProCommon.ModbusDataType.NotApplicable, SymProCommon.ScaleDivisor scaleDivisor = SymProCommon.ScaleDivisor.NotApplicable, SymProCommon.ScaleDataType scaleDataType = SymProCommon.ScaleDataType.NotApplicable)
         {
             var result = new Logger.Repository.SymphoniePro.DataPoint.ScaledStatisticalValues();
 

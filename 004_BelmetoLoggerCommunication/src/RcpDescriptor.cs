@@ -1,0 +1,13 @@
+namespace Belmeto.Logger.Communication
+{
+    /// <summary>
+    /// Primary and secondary host the logger sends its packages to over RCP.
+    /// </summary>
+    public class RcpDescriptor
+    {
+        public string PrimaryHostName { get; set; }
+        public ushort PrimaryHostPort { get; set; }
+        public string SecondaryHostName { get; set; }
+        public ushort SecondaryHostPort { get; set; }
+    }
+}

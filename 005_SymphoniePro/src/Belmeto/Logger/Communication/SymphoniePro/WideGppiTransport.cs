@@ -1,0 +1,18 @@
+using System;
+using Belmeto.Logger.Communication.Connecting;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+namespace Belmeto.Logger.Communication.SymphoniePro
+{
+    /// <summary>
+    /// The transport GPPISV picks for logger firmware 20600 and above; it sends every command the
+    /// way GPPITransport does.
+    /// </summary>
+    internal class WideGppiTransport : GPPITransport
+    {
+        public WideGppiTransport(ushort host, Func<ushort, RouteFlag, byte[], GPPIFlit> sendFlitMethod, Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> sendFlitMethodWithSiteConnector)
+            : base(host, sendFlitMethod, sendFlitMethodWithSiteConnector)
+        {
+        }
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for a data logger with an iPack (see LoggerStandInServer): runs the server until
+// Enter or Ctrl-C. Port: first argument, else BELMETO_LOGGER_PORT, else 47000.
+using System;
+using System.Threading;
+
+namespace Belmeto.Stubs.LoggerStandIn
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port;
+            if (args.Length == 0 || !int.TryParse(args[0], out port))
+            {
+                if (!int.TryParse(Environment.GetEnvironmentVariable(LoggerStandInServer.PortVariable), out port))
+                    port = 47000;
+            }
+
+            using (var server = new LoggerStandInServer())
+            {
+                server.Start(port);
+                Console.WriteLine("Logger stand-in (serial {0}) listening on 127.0.0.1:{1}", server.Device.State.LoggerSerial, server.Port);
+                var stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                if (!Console.IsInputRedirected)
+                    new Thread(() => { Console.ReadLine(); stop.Set(); }) { IsBackground = true }.Start();
+                stop.WaitOne();
+            }
+
+            return 0;
+        }
+    }
+}
