@@ -13,11 +13,13 @@ internal sealed class IPackOperatorMapper
   /// <returns></returns>
   public IPackOperator ToIPackOperator(MobileAccessPayload entry)
   {
-    // Only access type and name are mapped, both when reading and when writing.
+    // Access type and name are mapped both ways; the index the modem gave the operator (the
+    // payload's first byte) only when reading.
     return new IPackOperator
     {
       AccessType = entry.AccessType(),
       Name = entry.Name(),
+      PickedOperatorIndex = entry.ReadValue().Reserved,
     };
   }
 

@@ -8,4 +8,8 @@ internal interface IScriptRunner : IDisposable
 {
     void Run(string script);
     void Run<T>(IEnumerable<T> items);
+    /// <summary>
+    /// Writes what the runs before it gave: the items into the named table.
+    /// </summary>
+    void Run();
 }

@@ -39,11 +39,10 @@ namespace Belmeto.PortalStrings
     public const string RESETCODE_DATATYPE = "ResetCode";
 
     /// <summary>
-    /// Matches a token such as {param1@hex}, with an optional bracketed suffix after it. The whole
-    /// match is used as the lookup key, so a token that has a suffix is never found in the
-    /// dictionary.
+    /// Matches a token such as {param1@hex}, with an optional bracketed suffix after it. The name
+    /// inside the braces is the lookup key; the suffix is replaced along with the token.
     /// </summary>
-    private static readonly Regex _replaceSummaryRegex = new Regex(@"{([a-zA-Z0-9]+)}(?:\[((?:[^\[\]]+)|(?:\[?[^\[\]]+\]?))\]){0,1}", RegexOptions.Compiled);
+    private static readonly Regex _replaceSummaryRegex = new Regex(@"{([a-zA-Z0-9@]+)}(?:\[((?:[^\[\]]+)|(?:\[?[^\[\]]+\]?))\]){0,1}", RegexOptions.Compiled);
 
     /// <summary>
     /// Initialised when the class is first used, so that first use loads the XML and definitions
@@ -409,8 +408,8 @@ namespace Belmeto.PortalStrings
 
     /// <summary>
     /// Replaces tokens in the form {paramN@kind}, case-insensitive, plus {paragraph}, using the
-    /// supplied parameters. If any token has no entry, such as one for a null parameter or one with
-    /// a suffix, the whole summary comes back unexpanded. No partial replacement is done.
+    /// supplied parameters. If any token has no entry, such as one for a null parameter, the whole
+    /// summary comes back unexpanded. No partial replacement is done.
     /// </summary>
     public static string ParseEventSummary(string summary,
       uint? eventItemParam1,
@@ -441,7 +440,7 @@ namespace Belmeto.PortalStrings
       {
         // The delegate throws KeyNotFoundException on the first unknown token, and that abandons
         // the whole replacement.
-        return _replaceSummaryRegex.Replace(summary, delegate (Match m) { return lookup[m.Groups[0].Value]; });
+        return _replaceSummaryRegex.Replace(summary, delegate (Match m) { return lookup[m.Groups[1].Value]; });
       }
       catch (KeyNotFoundException)
       {

@@ -229,16 +229,8 @@ namespace Belmeto.Stubs.LoggerStandIn
                 State.Band = U8(r, 0);
                 return None;
             }));
-            On(441, r => IPack(() =>
-            {
-                State.ModbusEnabled = true;
-                return None;
-            }));
-            On(442, r => IPack(() =>
-            {
-                State.ModbusEnabled = false;
-                return None;
-            }));
+            On(441, r => IPack(() => SetModbus(true)));
+            On(442, r => IPack(() => SetModbus(false)));
             On(463, r => IPack(() =>
             {
                 State.IPackMode = U8(r, 0);
@@ -257,6 +249,16 @@ namespace Belmeto.Stubs.LoggerStandIn
                     State.IPackReboots++;
                 return None;
             });
+        }
+
+        /// <summary>Modbus on or off, as its descriptor's power-on flag shows it.</summary>
+        private byte[] SetModbus(bool enabled)
+        {
+            State.ModbusEnabled = enabled;
+            byte[] descriptor;
+            if (State.Blocks.TryGetValue(519, out descriptor))
+                descriptor[0] = (byte)(enabled ? 1 : 0);
+            return None;
         }
 
         /// <summary>An iPack command: fails as the modem does when the iPack is absent or off.</summary>

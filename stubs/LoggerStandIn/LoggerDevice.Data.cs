@@ -47,7 +47,10 @@ namespace Belmeto.Stubs.LoggerStandIn
             {
                 uint number = U32(r, 0);
                 var package = State.Packages.FirstOrDefault(p => p.Number == number);
-                State.PreparedFile = package?.Bytes ?? new byte[0];
+                // The file is kept in whole 8-byte blocks, so its length is a multiple of 8.
+                var bytes = package?.Bytes ?? new byte[0];
+                State.PreparedFile = new byte[(bytes.Length + 7) / 8 * 8];
+                bytes.CopyTo(State.PreparedFile, 0);
                 return new PayloadWriter().U32(0).U32((uint)State.PreparedFile.Length).U32(number).ToArray();
             });
             // Read a block of the prepared file: offset, size. Past the end reads zeros.

@@ -85,7 +85,7 @@ namespace Belmeto.Stubs.LoggerStandIn
             {
                 var s = State;
                 var w = EquipmentRecord(new PayloadWriter())
-                    .Text(s.ProjectName, 20).Text(s.SiteDescription, 20)
+                    .Text(s.ProjectName, 20).Text(s.LocationName, 20)
                     .I32((int)Math.Round(s.Longitude)).I32((int)Math.Round(s.Latitude))
                     .I16((short)Math.Round(s.Altitude)).U8((byte)s.TimeZoneOffset)
                     .U8((byte)((s.Units & 3) | (s.LocationLocked ? 4 : 0))).Zeros(4);

@@ -25,6 +25,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         public byte AttemptsRemaining = 5;
         public byte BatteryTenthsOfVolt = 128;
         public string ProjectName = "Standin Project";
+        public string LocationName = "North Ridge";
         public sbyte TimeZoneOffset = -5;
         /// <summary>Units of measure as the program's SvUnits numbers them.</summary>
         public byte Units = 1;

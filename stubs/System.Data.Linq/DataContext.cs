@@ -186,7 +186,19 @@ namespace System.Data.Linq
 
                             var key = meta.KeyOf(values);
                             object entity;
-                            if (!map.TryGetValue(key, out entity))
+                            if (map.TryGetValue(key, out entity))
+                            {
+                                // An entity not changed here takes the row as it now is, so
+                                // writes through another connection show on the next query.
+                                object[] original;
+                                if (snapshots.TryGetValue(entity, out original) && !deletes.Contains(entity) && original.SequenceEqual(meta.Values(entity)) && !original.SequenceEqual(values))
+                                {
+                                    for (var i = 0; i < values.Length; i++)
+                                        meta.Columns[i].Set(entity, values[i]);
+                                    snapshots[entity] = values;
+                                }
+                            }
+                            else
                             {
                                 entity = Activator.CreateInstance(type, true);
                                 for (var i = 0; i < values.Length; i++)

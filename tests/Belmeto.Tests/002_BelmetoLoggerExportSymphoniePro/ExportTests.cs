@@ -88,9 +88,18 @@ namespace Belmeto.Tests.Export
         }
 
         [Fact]
-        public void SamplesExportWritesHeadingAndNoRowsWithoutSamples()
+        public void SamplesExportWritesOneRowPerSampleTime()
         {
-            var file = ReadSample(_dir);
+            var start = RldBuilder.DefaultStart;
+            var built = RldBuilder.Build(820600042, 42, start);
+            built.RootPackage.DataPoints.Add(new AnemometerRawDataPoint
+            {
+                TimeStamp = start.AddMinutes(10), Channel = 1, SampleRateMs = 1000, Count = new[] { 10.0, 20.0, 30.0 },
+                RawLength = (uint)DataPoint.DATAPOINTLENGTHS.SVAnemRaw
+            });
+            var path = Path.Combine(_dir, "samples.rld");
+            new RawFileWriter().WriteFile(built, path);
+            var file = new RawFileReader().ReadFile(path, false, false, null);
             var histories = TransparentExporter.CreateSensorHistoriesFromRld(file);
             var logger = file.RootPackage.DataPoints.OfType<DailySVLogger>().Single();
             var writer = new StringWriter();
@@ -98,8 +107,10 @@ namespace Belmeto.Tests.Export
             var written = new TransparentSamplesExporter().Export(writer, file, histories, logger, 0, ExportMode.Default, new ExportConfiguration(), _dir);
 
             Assert.True(written);
-            Assert.Contains("Sensor History", writer.ToString());
-            Assert.EndsWith("Data" + Environment.NewLine, writer.ToString());
+            var lines = DataLines(writer.ToString());
+            Assert.StartsWith("Timestamp\tCh1_Anem_", lines[0]);
+            // Counts scaled with the channel's scale factor 0.765 and offset 0.35.
+            Assert.Equal(new[] { "2024-05-01 00:10:00\t8.000000", "2024-05-01 00:10:01\t15.650000", "2024-05-01 00:10:02\t23.300000" }, lines.Skip(1));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Belmeto.Tests.SymphoniePro
         {
             using (var logger = new StandInLogger())
             {
-                var site = Monitor.GetSiteInfoList().Single();
+                var site = StandInLogger.ListSites().Single();
                 Assert.Equal("USB#1", site.Info.Name);
                 Assert.Equal(logger.State.LoggerSerial, site.Info.EquipmentInfo.LoggerInfo.SerialNumber);
                 site.SymCom.Close();

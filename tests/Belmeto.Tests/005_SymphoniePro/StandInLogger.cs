@@ -29,9 +29,16 @@ namespace Belmeto.Tests.SymphoniePro
         public static StandInLogger Connected()
         {
             var logger = new StandInLogger();
-            var site = Monitor.GetSiteInfoList().Single();
+            var site = ListSites().Single();
             logger.Session = new GPPISV(site.SymCom);
             return logger;
+        }
+
+        /// <summary>As the program starts: the monitor is made with its log folder, then lists.</summary>
+        public static System.Collections.Generic.List<Monitor.SiteInfo> ListSites()
+        {
+            Monitor.GetInstance(System.IO.Path.GetTempPath());
+            return Monitor.GetSiteInfoList();
         }
 
         public void Dispose()

@@ -30,8 +30,9 @@ namespace Belmeto.Tests.SymphoniePro
                 logger.State.Events.Add(new LoggedEvent { Time = new DateTime(2024, 2, 2, 9, 0, 0), Class = 2, Code = 3307, Text = "Card full" });
 
                 var events = logger.Session.GetRecentEvents();
-                Assert.Equal(new ushort[] { 1201, 3307 }, events.Select(e => e.EventID).ToArray());
-                Assert.Equal(new DateTime(2024, 2, 2, 9, 0, 0), events[1].TimeStamp);
+                Assert.Equal(new ushort[] { 3307, 1201 }, events.Select(e => e.EventID).ToArray());
+                Assert.Equal(new DateTime(2024, 2, 2, 9, 0, 0), events[0].TimeStamp);
+                Assert.Equal("Power up", events[1].Text);
                 Assert.False(logger.State.EventLoggingPaused);
 
                 var card = logger.Session.GetCardStatus();
@@ -44,7 +45,9 @@ namespace Belmeto.Tests.SymphoniePro
                 Assert.True(statistics.TxByteCount > 0);
 
                 var measurement = logger.Session.GetMeasurements();
-                Assert.NotNull(measurement);
+                Assert.Equal(12.8, measurement.Batt12V, 3);
+                Assert.Equal(logger.State.AnalogCounts, measurement.AnalogSamples);
+                Assert.Equal(logger.State.DigitalCounts[5], measurement.DigitalSamples[5]);
             }
         }
     }

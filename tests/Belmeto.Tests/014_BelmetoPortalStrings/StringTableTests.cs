@@ -18,11 +18,13 @@ namespace Belmeto.Tests.PortalStrings
         }
 
         [Fact]
-        public void AFaultDefinitionMatchesOnItsErrorCode()
+        public void FaultSummariesMatchTheErrorCodeAndFillTheirTokens()
         {
             Assert.Equal("The sensor did not answer in time.", EventParser.LookupSummaryText(EventClass.Fault, 1, 5, null, null, 12));
             Assert.Equal("A sensor reported a fault.", EventParser.LookupSummaryText(EventClass.Fault, 1, 7, null, null, 12));
             Assert.Equal("Timeout: (5)", EventParser.LookupErrorCodeText(EventClass.Fault, 0x00010005));
+            // PARSE summaries fill {param1@fixedpoint2} and {paragraph}.
+            Assert.Equal("Battery at " + 12.34m + " V. Check the supply.", EventParser.LookupSummaryText(EventClass.Fault, 2, 1234, null, null, 12, " "));
         }
 
         [Fact]

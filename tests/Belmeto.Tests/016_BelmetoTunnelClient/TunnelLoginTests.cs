@@ -1,7 +1,4 @@
-using System.Linq;
-using Belmeto.Stubs.LoggerStandIn;
-using Belmeto.Stubs.TunnelServer;
-using Belmeto.Tunnel.Client;
+using Belmeto.Logger.Communication.Connecting;
 using Xunit;
 
 namespace Belmeto.Tests.Tunnel
@@ -9,29 +6,24 @@ namespace Belmeto.Tests.Tunnel
     public class TunnelLoginTests
     {
         [Fact]
-        public void LogsInWithTheTokenAndARefusedLoginIsReportedAsDisconnected()
+        public void Tunnel_logs_in_with_its_token_and_a_wrong_token_is_reported_as_disconnected()
         {
-            using (var logger = new LoggerStandInServer())
+            using (var tunnel = new StandInTunnel())
             {
-                logger.Start(0);
-                using (var server = new TunnelServer(new TunnelServerSettings { TunnelToken = "token-16", LoggerPort = logger.Port, LoggerDeviceName = "TUNNEL#1" }))
-                {
-                    server.Start(0);
+                var collection = tunnel.Collection();
+                collection.Connect();
+                Assert.Equal(SiteConnectorCollectionState.Connected, collection.ConnectionState);
+                Assert.Equal(StandInTunnel.DeviceName, Assert.Single(collection.SiteConnectors).Name);
+                collection.Disconnect();
+                Assert.Equal(SiteConnectorCollectionState.Disconnected, collection.ConnectionState);
 
-                    var client = new TunnelClient("127.0.0.1", server.Port, "token-16");
-                    client.Connect(5);
-                    Assert.True(client.IsAuthenticated);
-                    Assert.Equal(logger.Device.State.LoggerSerial, client.ConnectedLoggers.Single().LoggerSerialNumber);
-                    client.Disconnect();
-
-                    var refused = new TunnelClient("127.0.0.1", server.Port, "wrong");
-                    TunnelConnectionEventArgs reported = null;
-                    refused.TunnelConnectionStateChanged += (sender, args) => reported = args;
-                    refused.Connect(5);
-                    Assert.False(refused.IsAuthenticated);
-                    Assert.Equal(ConnectionState.Disconnected, reported.State);
-                    Assert.Equal("Authentication failed", reported.Message);
-                }
+                var refused = tunnel.Collection("wrong token");
+                CollectionConnectionStateChangedEventArgs reported = null;
+                refused.ConnectionStateChanged += (sender, args) => reported = args;
+                refused.Connect();
+                Assert.Equal(SiteConnectorCollectionState.Disconnected, reported.State);
+                Assert.Equal("Authentication failed", reported.Message);
+                Assert.Empty(refused.SiteConnectors);
             }
         }
     }

@@ -328,7 +328,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         private CommandExecuteLog StartLog(string command)
         {
-            var log = new CommandExecuteLog(0, command, false, string.Empty, _logFilePath);
+            var log = new CommandExecuteLog(0, command, false, string.Empty, _logFilePath ?? string.Empty);
             CommandExecuteLogs.Add(log);
             return log;
         }
@@ -338,7 +338,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// </summary>
         private CommandExecuteLog StartLog(int command)
         {
-            var log = new CommandExecuteLog(0, StringsManager.GetInstance().CID(ResourceStrings.GetString(192432447), command).Code, false, string.Empty, _logFilePath);
+            var log = new CommandExecuteLog(0, StringsManager.GetInstance().CID(ResourceStrings.GetString(192432447), command).Code, false, string.Empty, _logFilePath ?? string.Empty);
             CommandExecuteLogs.Add(log);
             return log;
         }

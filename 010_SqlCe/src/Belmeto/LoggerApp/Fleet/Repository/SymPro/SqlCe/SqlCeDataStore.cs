@@ -228,7 +228,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                             StringsManager strings = StringsManager.GetInstance();
                             m_DataStoreDescriptor.LastKnownEquipment.LoggerFW = lastConnection.LastLoggerFirmware;
                             m_DataStoreDescriptor.LastKnownEquipment.LoggerSN = lastConnection.LastLoggerSerialNumber;
-                            m_DataStoreDescriptor.LastKnownEquipment.LoggerModel = strings.CID(ActiveLanguage.ID, lastConnection.LastLoggerModel.GetValueOrDefault()).Printable;
+                            m_DataStoreDescriptor.LastKnownEquipment.LoggerModel = strings.CID("ComponentTypeT", lastConnection.LastLoggerModel.GetValueOrDefault()).Printable;
                             m_DataStoreDescriptor.LastKnownEquipment.LoggerModelNum = lastConnection.LastLoggerModel;
                             // Data from the newest package wins over the recorded connection when
                             // the package is newer, or when no connection time is known.
@@ -244,13 +244,13 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                                 { 
                                     m_DataStoreDescriptor.LastKnownEquipment.LoggerModelNum = model;
                                 }
-                                m_DataStoreDescriptor.LastKnownEquipment.LoggerModel = strings.CID(ActiveLanguage.ID, model).Printable;
+                                m_DataStoreDescriptor.LastKnownEquipment.LoggerModel = strings.CID("ComponentTypeT", model).Printable;
                             }
                             if (lastConnection.LastiPackFirmware != null)
                             {
                                 m_DataStoreDescriptor.LastKnownEquipment.iPackFW = lastConnection.LastiPackFirmware;
                                 m_DataStoreDescriptor.LastKnownEquipment.iPackSN = lastConnection.LastiPackSerialNumber;
-                                m_DataStoreDescriptor.LastKnownEquipment.iPackModel = strings.CID(ActiveLanguage.ID, lastConnection.LastiPackModel.GetValueOrDefault()).Printable;
+                                m_DataStoreDescriptor.LastKnownEquipment.iPackModel = strings.CID("iPackTypeT", lastConnection.LastiPackModel.GetValueOrDefault()).Printable;
                                 m_DataStoreDescriptor.LastKnownEquipment.iPackModelNum = lastConnection.LastiPackModel;
                             }
                         }
@@ -291,11 +291,11 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                             m_DataStoreDescriptor.Location.Elevation = siteProperty.Elevation;
                             m_DataStoreDescriptor.Location.Latitude = siteProperty.Latitude;
                             m_DataStoreDescriptor.Location.Longitude = siteProperty.Longitude;
-                            m_DataStoreDescriptor.Location.TimeZoneOffset = siteProperty.Timezone;
+                            m_DataStoreDescriptor.Location.TimeZoneOffset = (double)siteProperty.Timezone;
                             m_DataStoreDescriptor.RemoteSettings.DestinationHost = siteProperty.IPAddress;
                             m_DataStoreDescriptor.RemoteSettings.RemoteMode = siteProperty.RemoteMode;
                             m_DataStoreDescriptor.RemoteSettings.PhoneNumber = siteProperty.PhoneNumber;
-                            m_DataStoreDescriptor.RemoteSettings.Pin = siteProperty.Pin;
+                            m_DataStoreDescriptor.RemoteSettings.Pin = (uint?)siteProperty.Pin;
                             m_DataStoreDescriptor.LoggerInitiatedDescriptor.Enabled = siteProperty.CallOutEnabled;
                             m_DataStoreDescriptor.LoggerInitiatedDescriptor.Interval = siteProperty.CallOutInterval;
                             m_DataStoreDescriptor.LoggerInitiatedDescriptor.TimeOfDay = siteProperty.CallOutTimeOfDay;
@@ -2682,7 +2682,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                 // Runs are split on consecutive changes of serial or firmware, and the first row
                 // of each run is returned.
                 return result
-                    .ChunkBy(p => new { p.DatalogSerialNumber, p.DatalogFirmwareRevision })
+                    .ChunkBy(p => new { p.IPackSerial, p.IPackFW })
                     .Select(g => g.First())
                     .ToList()
                     .ConvertToRepoType();
@@ -3588,7 +3588,6 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                             sh.SCMType,
                             sh.SerialNumber,
                             sh.Units,
-                            sh.Channel2,
                             sh.VaneMountingAngle,
                             sh.Voltage,
                             sh.MathType,

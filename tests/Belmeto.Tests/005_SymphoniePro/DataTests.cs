@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Parser.SymphoniePro;
+using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
+using Belmeto.Tests.Parser;
+using Xunit;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+
+namespace Belmeto.Tests.SymphoniePro
+{
+    [Collection("Logger stand-in")]
+    public class DataTests
+    {
+        /// <summary>An .rld file of the project's own writer, as the logger stores it.</summary>
+        private static byte[] Rld(uint serial, uint site, int points)
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rld");
+            try
+            {
+                return File.ReadAllBytes(RldBuilder.Write(path, serial, site, points));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public async Task Packages_are_summarised_downloaded_marked_and_deleted()
+        {
+            using (var logger = StandInLogger.Connected())
+            {
+                var session = logger.Session;
+                uint serial = logger.State.LoggerSerial, site = logger.State.SiteNumber;
+                logger.Server.Device.AddPackage(11, new DateTime(2024, 5, 1, 0, 30, 0), Rld(serial, site, 3));
+                logger.Server.Device.AddPackage(12, new DateTime(2024, 5, 2, 0, 30, 0), Rld(serial, site, 150));
+
+                var range = session.GetPackageRangeSummary(new DateTime(2024, 4, 30), new DateTime(2024, 5, 3));
+                Assert.Equal(11u, range.FirstPackageNumber);
+                Assert.Equal(2u, range.PackageCount);
+                var summary = session.GetPackageDataSummary();
+                Assert.Equal(12u, summary.MostRecentPackageNumber);
+                Assert.Equal(11u, summary.SdOldestUnsentPackageNumber);
+
+                // Larger than one block read, so it comes in several.
+                var download = await session.DownloadPackageAsync(12);
+                Assert.Equal(DownloadPackageResult.Success, download.Item3);
+                Assert.True(download.Item1.Length > 1488);
+                Assert.Equal(0u, logger.State.PackageLock);
+                var file = new RawFileReader().ReadFile(download.Item1, false, false, null);
+                Assert.Empty(file.Errors);
+                Assert.Equal(serial, file.Header.Source);
+                var points = file.RootPackage.DataPoints.OfType<AnemometerDataPoint>().ToList();
+                Assert.Equal(150, points.Count);
+                Assert.Equal(155.0, points.Last().Average);
+
+                session.MarkPackage(11, PackageDataStream.GspmSDStream);
+                Assert.Equal(12u, session.GetPackageDataSummary().SdOldestUnsentPackageNumber);
+
+                session.DeleteMeasurementData();
+                Assert.Equal(0u, session.GetPackageRangeSummary(new DateTime(2024, 4, 30), new DateTime(2024, 5, 3)).PackageCount);
+            }
+        }
+    }
+}

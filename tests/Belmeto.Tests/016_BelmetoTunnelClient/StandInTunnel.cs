@@ -1,0 +1,58 @@
+using System;
+using System.Threading;
+using Belmeto.Logger.Communication.Connecting;
+using Belmeto.Logger.Communication.SymphoniePro.Connecting;
+using Belmeto.Stubs.LoggerStandIn;
+using Belmeto.Stubs.TunnelServer;
+using Xunit;
+
+namespace Belmeto.Tests.Tunnel
+{
+    /// <summary>
+    /// A logger stand-in behind a tunnel server stand-in, both on free 127.0.0.1 ports; the
+    /// tunnel lists the logger as TUNNEL#1 and takes the token Token.
+    /// </summary>
+    internal sealed class StandInTunnel : IDisposable
+    {
+        public const string Token = "token-16";
+        public const string DeviceName = "TUNNEL#1";
+
+        public StandInTunnel()
+        {
+            Logger = new LoggerStandInServer();
+            Logger.Start(0);
+            Server = new TunnelServer(new TunnelServerSettings { TunnelToken = Token, LoggerPort = Logger.Port, LoggerDeviceName = DeviceName });
+            Server.Start(0);
+        }
+
+        public LoggerStandInServer Logger { get; }
+
+        public TunnelServer Server { get; }
+
+        public TunnelSiteConnectorsCollection Collection(string token = Token)
+        {
+            return new TunnelSiteConnectorsCollection("Stand-in tunnel", "127.0.0.1", token, (ushort)Server.Port);
+        }
+
+        /// <summary>Adds a tunnel to the gateway, which connects it; waits until it is connected.</summary>
+        public TunnelSiteConnectorsCollection AddTo(ConnectorsGateway gateway)
+        {
+            var collection = Collection();
+            var connected = new ManualResetEventSlim();
+            collection.ConnectionStateChanged += (sender, args) =>
+            {
+                if (args.State == SiteConnectorCollectionState.Connected)
+                    connected.Set();
+            };
+            gateway.SiteConnectorCollections.Add(collection);
+            Assert.True(connected.Wait(10000));
+            return collection;
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Logger.Stop();
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Belmeto.Logger.Communication;
+using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Communication.SymphoniePro.Connecting;
+using Belmeto.Logger.Parser.SymphoniePro;
+using Belmeto.Tests.Parser;
+using Belmeto.Tunnel.Client;
+using Xunit;
+using static Belmeto.SymProCommon.Enums;
+
+namespace Belmeto.Tests.Tunnel
+{
+    [Collection("Logger stand-in")]
+    public class TunnelSiteTests
+    {
+        [Fact]
+        public void MonitorWithTunnel_lists_the_logger_behind_the_tunnel()
+        {
+            using (var tunnel = new StandInTunnel())
+            {
+                var gateway = new ConnectorsGateway();
+                var collection = tunnel.AddTo(gateway);
+
+                var site = new MonitorWithTunnel(gateway, string.Empty).GetSiteInfoList().Single(s => s.Info.Protocol == ConnectionProtocol.Tunnel);
+
+                Assert.Equal(StandInTunnel.DeviceName, site.Info.Name);
+                Assert.Equal(Belmeto.Logger.Communication.ConnectionStatus.Available, site.Info.Status);
+                Assert.Equal(tunnel.Logger.Device.State.LoggerSerial, site.SymCom.EquipInfo.LoggerInfo.SerialNumber);
+                collection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void A_used_tunnel_logger_gives_equipment_clock_and_a_package_and_refuses_a_second_user()
+        {
+            using (var tunnel = new StandInTunnel())
+            {
+                var state = tunnel.Logger.Device.State;
+                var start = new DateTime(2024, 5, 1);
+                var rld = File.ReadAllBytes(RldBuilder.Write(Path.GetTempFileName(), state.LoggerSerial, state.SiteNumber));
+                tunnel.Logger.Device.AddPackage(1, start, rld);
+                var gateway = new ConnectorsGateway();
+                var collection = tunnel.AddTo(gateway);
+                var site = new MonitorWithTunnel(gateway, string.Empty).GetSiteInfoList().Single(s => s.Info.Protocol == ConnectionProtocol.Tunnel);
+
+                var active = new ManualResetEventSlim();
+                collection.SiteConnectorActive += (sender, connector) => active.Set();
+                site.Info.OpenConnectionAsync().Wait();
+                Assert.True(active.Wait(5000));
+                Assert.Equal(Belmeto.Logger.Communication.ConnectionStatus.InUse, site.Info.Status);
+
+                var session = new GPPISV(site.SymCom);
+                try
+                {
+                    Assert.Equal(state.SiteNumber, session.GetEquipInfo().SiteNumber);
+                    Assert.InRange((session.GetTime() - state.Now).TotalSeconds, -5, 5);
+                    var download = session.DownloadPackageAsync(1).Result;
+                    Assert.Equal(rld, download.Item1);
+                    var read = new RawFileReader().ReadFile(download.Item1, false, false, null);
+                    Assert.Empty(read.Errors);
+                    Assert.Equal(state.SiteNumber, read.Header.SiteNumber);
+                }
+                finally
+                {
+                    session.Terminate();
+                }
+
+                var other = new TunnelClient("127.0.0.1", tunnel.Server.Port, StandInTunnel.Token);
+                other.Connect(5);
+                var refused = new ManualResetEventSlim();
+                RequestInUseErrorEventArgs error = null;
+                other.RequestInUseError += (sender, args) => { error = args; refused.Set(); };
+                other.RequestUseAsync(StandInTunnel.DeviceName).Wait();
+                Assert.True(refused.Wait(5000));
+                Assert.Equal(StandInTunnel.DeviceName, error.DeviceName);
+                other.Disconnect();
+
+                site.Info.CloseConnection();
+                collection.Disconnect();
+            }
+        }
+    }
+}
