@@ -287,7 +287,7 @@ EXPORT uint32_t nrgcom_Open(const uint16_t *device, uint32_t *handle)
 /*
  * The frame's payload length is in bytes 0-1 (big-endian), the payload follows the 8-byte header.
  * The reply frame is written back into the same buffer, which the caller sizes for the largest
- * frame.
+ * frame or for its own request, whichever is larger.
  */
 EXPORT uint32_t nrgcom_ExecuteRawMsg(uint32_t handle, uint8_t *bytes, uint32_t timeoutInMs)
 {
@@ -296,9 +296,7 @@ EXPORT uint32_t nrgcom_ExecuteRawMsg(uint32_t handle, uint8_t *bytes, uint32_t t
     if (bytes == NULL)
         return ERR_BAD_ARGUMENT;
     length = HEADER_SIZE + (((uint32_t)bytes[0] << 8) | bytes[1]);
-    if (length > MAX_FRAME)
-        return ERR_BAD_ARGUMENT;
-    return call(handle, OP_RAW, bytes, length, bytes, MAX_FRAME, NULL);
+    return call(handle, OP_RAW, bytes, length, bytes, length > MAX_FRAME ? length : MAX_FRAME, NULL);
 }
 
 EXPORT uint32_t nrgcom_Close(uint32_t handle)

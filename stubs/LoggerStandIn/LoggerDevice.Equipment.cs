@@ -79,14 +79,14 @@ namespace Belmeto.Stubs.LoggerStandIn
             On(465, r => Encrypted(EquipmentRecord(new PayloadWriter()).ToArray()));
 
             // Extended record: the equipment record, project and location names (20 each),
-            // longitude, latitude (whole degrees), altitude (m), time zone offset (h), flags (bits
+            // longitude, latitude (1e-7 degrees), altitude (m), time zone offset (h), flags (bits
             // 0-1 units, bit 2 location locked), 4 spare; encrypted.
             On(497, r =>
             {
                 var s = State;
                 var w = EquipmentRecord(new PayloadWriter())
                     .Text(s.ProjectName, 20).Text(s.LocationName, 20)
-                    .I32((int)Math.Round(s.Longitude)).I32((int)Math.Round(s.Latitude))
+                    .I32((int)Math.Round(s.Longitude * 1e7)).I32((int)Math.Round(s.Latitude * 1e7))
                     .I16((short)Math.Round(s.Altitude)).U8((byte)s.TimeZoneOffset)
                     .U8((byte)((s.Units & 3) | (s.LocationLocked ? 4 : 0))).Zeros(4);
                 return Encrypted(w.ToArray());

@@ -18,12 +18,13 @@ namespace Belmeto.Stubs.LoggerStandIn
             On(452, r => IPack(() => new PayloadWriter()
                 .U8((byte)(State.IPackOn ? 1 : 0)).U8(State.IPackMode).U16(0)
                 .U8((byte)State.Connections.Count).U8((byte)(State.ModbusEnabled ? 0x10 : 0)).U8(0).U8(0).ToArray()));
-            // Operator: reserved, access type, name (18). Reading gives the operator in use;
-            // writing picks one (added to the list when new).
+            // Operator: index, access type, name (18). The modem walks through the operators it
+            // sees, starting at the one in use: each read gives the next one. Writing picks one
+            // (added to the list when new); a keep-alive starts the walk again.
             On(450, r => IPack(() =>
             {
-                string name = State.Operators[State.PickedOperator % State.Operators.Count];
-                return new PayloadWriter().U8(0).U8(State.OperatorAccessType).Text(name, 18).ToArray();
+                int index = (State.PickedOperator + State.OperatorScan++) % State.Operators.Count;
+                return new PayloadWriter().U8((byte)index).U8(State.OperatorAccessType).Text(State.Operators[index], 18).ToArray();
             }));
             On(451, r => IPack(() =>
             {
@@ -31,18 +32,24 @@ namespace Belmeto.Stubs.LoggerStandIn
                 if (!State.Operators.Contains(name))
                     State.Operators.Add(name);
                 State.PickedOperator = (byte)State.Operators.IndexOf(name);
+                State.OperatorScan = 0;
                 State.OperatorAccessType = U8(r, 1);
                 return None;
             }));
-            // Ethernet status: MAC address (8), link channel, flags (bit 7 link up).
-            On(523, r => IPack(() => new PayloadWriter().U32(0x0000_02AB).U32(0xCDEF_0042).U8(0).U8(0x80).ToArray()));
+            // Ethernet status: MAC address (8, low 6 used), speed (Mbit/s), flags (bit 7 full
+            // duplex, bit 6 crossover).
+            On(523, r => IPack(() => new PayloadWriter().U32(0x0000_02AB).U32(0xCDEF_0042).U8(100).U8(0x80).ToArray()));
             // Keep-alive of the modem session.
-            On(511, r => IPack(() => None));
-            // GPS position: fix, error code, UTC time, latitude and longitude (whole degrees),
+            On(511, r => IPack(() =>
+            {
+                State.OperatorScan = 0;
+                return None;
+            }));
+            // GPS position: fix, error code, UTC time, latitude and longitude (1e-7 degrees),
             // satellites, their ids (12), PDOP, HDOP, VDOP, altitude (m).
             On(432, r => IPack(() => new PayloadWriter()
                 .U8(1).U16(0).U32(BigEndian.ToSeconds(State.Now))
-                .I32((int)Math.Round(State.Latitude)).I32((int)Math.Round(State.Longitude))
+                .I32((int)Math.Round(State.Latitude * 1e7)).I32((int)Math.Round(State.Longitude * 1e7))
                 .U8(7).Bytes(new byte[] { 3, 6, 9, 12, 15, 18, 21, 0, 0, 0, 0, 0 })
                 .U16(110).U16(90).U16(140).I16((short)Math.Round(State.Altitude)).ToArray()));
             // Manufacturing records: logger (155), iPack (157); 158 writes the iPack's.

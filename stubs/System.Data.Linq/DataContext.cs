@@ -207,6 +207,8 @@ namespace System.Data.Linq
                                 map[key] = entity;
                                 snapshots[entity] = values;
                             }
+                            foreach (var column in meta.Columns)
+                                column.SyncShadows(entity);
                             result.Add(entity);
                         }
                     }
@@ -614,6 +616,34 @@ namespace System.Data.Linq
 
         private sealed class TableRewriter : ExpressionVisitor
         {
+            /// <summary>
+            /// x.Equals(y) between numbers of different types is a comparison of values in SQL,
+            /// so it is run as one here too (short.Equals(object int) alone would be false).
+            /// </summary>
+            protected override Expression VisitMethodCall(MethodCallExpression node)
+            {
+                if (node.Method.Name == "Equals" && node.Object != null && node.Arguments.Count == 1)
+                {
+                    var argument = node.Arguments[0];
+                    while (argument.NodeType == ExpressionType.Convert && argument.Type == typeof(object))
+                        argument = ((UnaryExpression)argument).Operand;
+                    if (IsIntegral(node.Object.Type) && IsIntegral(argument.Type) && node.Object.Type != argument.Type)
+                    {
+                        return Expression.Equal(
+                            Expression.Convert(Visit(node.Object), typeof(long)),
+                            Expression.Convert(Visit(argument), typeof(long)));
+                    }
+                }
+                return base.VisitMethodCall(node);
+            }
+
+            private static bool IsIntegral(Type type)
+            {
+                type = Nullable.GetUnderlyingType(type) ?? type;
+                return type == typeof(byte) || type == typeof(sbyte) || type == typeof(short) || type == typeof(ushort)
+                    || type == typeof(int) || type == typeof(uint) || type == typeof(long);
+            }
+
             protected override Expression VisitConstant(ConstantExpression node)
             {
                 var table = node.Value as ITable;
@@ -764,6 +794,8 @@ namespace System.Data.Linq
         public readonly string Name;
         public readonly Type Type;
 
+        public readonly List<PropertyInfo> Shadows = new List<PropertyInfo>();
+
         public MetaColumn(Type owner, PropertyInfo member, ColumnAttribute attribute)
         {
             Member = member;
@@ -772,6 +804,25 @@ namespace System.Data.Linq
             if (!string.IsNullOrEmpty(attribute.Storage))
                 Storage = FindField(owner, attribute.Storage);
             Type = Storage != null ? Storage.FieldType : member.PropertyType;
+
+            // A base class may carry a property of the same name that the mapped one hides (the
+            // repository base types' TimeStamp, Channel...); queries written against the base type
+            // read that one, so it is kept equal to the column.
+            for (var type = member.DeclaringType.BaseType; type != null; type = type.BaseType)
+            {
+                var hidden = type.GetProperty(member.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (hidden != null && hidden.CanWrite && hidden.PropertyType == member.PropertyType)
+                    Shadows.Add(hidden);
+            }
+        }
+
+        public void SyncShadows(object entity)
+        {
+            if (Shadows.Count == 0)
+                return;
+            var value = Get(entity);
+            foreach (var shadow in Shadows)
+                shadow.SetValue(entity, value);
         }
 
         public object Get(object entity)

@@ -33,7 +33,7 @@ namespace Belmeto.Tests.SymphoniePro
 
                     var extended = session.GetExtendedEquipmentInfo();
                     Assert.Equal(logger.State.ProjectName, extended.ProjectName);
-                    Assert.Equal(44, extended.DegreesLatitude);
+                    Assert.Equal(444759000, extended.DegreesLatitude);
                     Assert.Equal(logger.State.TimeZoneOffset, extended.TimeZoneOffset);
                     Assert.Equal(logger.State.LoggerSerial, extended.EquipmentInfo.LoggerInfo.SerialNumber);
                 }

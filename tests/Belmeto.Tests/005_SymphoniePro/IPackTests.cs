@@ -51,7 +51,7 @@ namespace Belmeto.Tests.SymphoniePro
                 Assert.NotNull(session.GetIPackEthernetStatus());
                 var gps = session.GetIPackGpsData();
                 Assert.True(gps.IsFixValid);
-                Assert.Equal(44, gps.DegreesLatitude);
+                Assert.Equal(444759000, gps.DegreesLatitude);
 
                 session.SymComTestConnection(TestConnectionType.StartRcpOut, RouteFlag.IPACK);
                 Assert.Contains((byte)TestConnectionType.StartRcpOut, logger.State.TestConnections);

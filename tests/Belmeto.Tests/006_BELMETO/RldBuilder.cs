@@ -7,6 +7,8 @@ using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Tests.Parser
 {
+    using Package = Belmeto.Logger.Parser.SymphoniePro.Package;
+
     /// <summary>
     /// Reusable test helper: builds small .rld files with the project's own RawFileWriter. One
     /// package holds the daily logger record (site), a daily digital channel record (sensor

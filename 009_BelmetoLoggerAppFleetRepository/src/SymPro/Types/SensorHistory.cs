@@ -1,5 +1,6 @@
 using Belmeto.SymProCommon;
 using System;
+using static PortalStrings.Strings;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

@@ -63,13 +63,25 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
             {
                 context.CreateDatabase();
 
-                // DeletePackageData clears this table when the last package goes; nothing maps it.
-                using (var command = new SqlCeCommand("CREATE TABLE IF NOT EXISTS [Device_Index] ([DeviceIndexID] INTEGER PRIMARY KEY)", connection))
+                // The store's own SQL names a few columns under other names than the mapping
+                // (package Major/Minor for Revision/ComponentType, a file's TimeStamp for its first
+                // data point) and a Device_Index table that DeletePackageData clears; they are made
+                // here as columns computed from the mapped ones, and an empty table.
+                connection.Open();
+                foreach (var sql in new[]
                 {
-                    connection.Open();
-                    command.ExecuteNonQuery();
-                    connection.Close();
+                    "ALTER TABLE [Product_Package] ADD COLUMN [Major] SMALLINT GENERATED ALWAYS AS ([Revision]) VIRTUAL",
+                    "ALTER TABLE [Product_Package] ADD COLUMN [Minor] TINYINT GENERATED ALWAYS AS ([ComponentType]) VIRTUAL",
+                    "ALTER TABLE [Product_File] ADD COLUMN [TimeStamp] DATETIME GENERATED ALWAYS AS ([FirstDatapoint]) VIRTUAL",
+                    "CREATE TABLE IF NOT EXISTS [Device_Index] ([DeviceIndexID] INTEGER PRIMARY KEY)"
+                })
+                {
+                    using (var command = new SqlCeCommand(sql, connection))
+                    {
+                        command.ExecuteNonQuery();
+                    }
                 }
+                connection.Close();
 
                 context.SiteProperties.InsertOnSubmit(siteProperty);
                 context.LastConnections.InsertOnSubmit(new LastConnection { SiteNumber = siteProperty.SiteNumber });
