@@ -127,12 +127,15 @@ namespace Belmeto.Stubs.LoggerStandIn
                     throw Fail(LockNotHeld);
                 return None;
             });
+            // Releasing a lock that is not held changes nothing.
             On(517, r =>
             {
-                if (U32(r, 0) != State.PackageLock || State.PackageLock == 0)
-                    throw Fail(LockNotHeld);
-                State.PackageLock = 0;
-                State.PackageLockOwner = string.Empty;
+                if (U32(r, 0) == State.PackageLock)
+                {
+                    State.PackageLock = 0;
+                    State.PackageLockOwner = string.Empty;
+                }
+
                 return None;
             });
         }

@@ -93,6 +93,20 @@ namespace Belmeto.Stubs.LoggerStandIn
 
                 return None;
             });
+            // Time stamp of a package (the token is its number): version, reference, sequence,
+            // seconds since 1970, the token back (0 when there is no such package), reserved,
+            // checksum (sum of the bytes before it).
+            On(547, r =>
+            {
+                uint token = U32(r, 0);
+                var package = State.Packages.FirstOrDefault(p => p.Number == token);
+                var w = new PayloadWriter().U8(1).U8(0).U32(token)
+                    .U32(package == null ? 0 : BigEndian.ToSeconds(package.Time)).U32(package == null ? 0 : token).U8(0);
+                uint sum = 0;
+                foreach (var b in w.ToArray())
+                    sum += b;
+                return w.U32(sum).ToArray();
+            });
             // Erase the measurement data: every package goes.
             On(172, r =>
             {

@@ -1,8 +1,13 @@
 // Stands in for LINQ to SQL's DataContext, Table<T> and ITable (System.Data.Linq) as 010 calls
 // them, working over an ADO.NET connection (SQLite through Microsoft.Data.Sqlite). A query loads
-// the rows of its table and runs as LINQ to Objects; loaded entities are kept once per key and
-// their column values are compared at SubmitChanges, which writes inserts, updates and deletes
-// with parameters. CreateDatabase makes the tables from the [Table]/[Column] mapping.
+// the rows of its table and runs as LINQ to Objects (x.Equals(y) between numbers compares values,
+// as its SQL would); loaded entities are kept once per key (an entity not changed here takes the
+// row's current values on the next query) and their column values are compared at SubmitChanges,
+// which writes deletes, inserts (with the new items of their EntitySets) and updates with
+// parameters. DeleteOnSubmit of an entity this context did not load deletes the row with its key.
+// Base-class properties that a mapped column hides are kept equal to the column, since queries
+// written against the base type read them. CreateDatabase makes the tables from the
+// [Table]/[Column] mapping.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;

@@ -64,5 +64,25 @@ namespace Belmeto.Tests.SymphoniePro
                 Assert.Equal(0u, session.GetPackageRangeSummary(new DateTime(2024, 4, 30), new DateTime(2024, 5, 3)).PackageCount);
             }
         }
+
+        [Fact]
+        public async Task Download_reports_a_missing_package_and_a_lock_held_by_another()
+        {
+            using (var logger = StandInLogger.Connected())
+            {
+                logger.Server.Device.AddPackage(11, new DateTime(2024, 5, 1, 0, 30, 0), Rld(logger.State.LoggerSerial, logger.State.SiteNumber, 3));
+
+                var missing = await logger.Session.DownloadPackageAsync(12);
+                Assert.Equal(DownloadPackageResult.PackageNotFound, missing.Item3);
+                Assert.Empty(missing.Item1);
+                Assert.Equal(0u, logger.State.PackageLock);
+
+                logger.State.PackageLock = 77;
+                logger.State.PackageLockOwner = "OTHER-PC";
+                var locked = await logger.Session.DownloadPackageAsync(11);
+                Assert.Equal(DownloadPackageResult.CurrentlyLocked, locked.Item3);
+                Assert.Equal(77u, logger.State.PackageLock);
+            }
+        }
     }
 }

@@ -14,18 +14,21 @@ namespace Belmeto.Tests.SymphoniePro
             {
                 Assert.Equal(0u, logger.Session.Unlock(logger.State.Pin));
 
-                // A refused answer is retried four times with pauses; one attempt shows the result.
+                // A status answer is retried four times with pauses; one attempt shows the result.
                 GPPISV.IsSendGppiCommandRetryEnabled = false;
                 try
                 {
                     Assert.Equal(31301u, logger.Session.Unlock(logger.State.Pin + 1));
+                    Assert.Equal(4, logger.State.AttemptsRemaining);
+
+                    // A logger that needs no PIN answers "not required": unlocked.
+                    logger.State.PinRequired = false;
+                    Assert.Equal(0u, logger.Session.Unlock(logger.State.Pin + 1));
                 }
                 finally
                 {
                     GPPISV.IsSendGppiCommandRetryEnabled = true;
                 }
-
-                Assert.Equal(4, logger.State.AttemptsRemaining);
             }
         }
 

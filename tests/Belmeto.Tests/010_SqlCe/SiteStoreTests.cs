@@ -11,6 +11,8 @@ using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Tests.SiteStore
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
+
     /// <summary>
     /// The site database (010 over 007's IDataStore), used the way 012's ImportManager and site
     /// classes use it: DataStoreStorage makes and opens one file per site.

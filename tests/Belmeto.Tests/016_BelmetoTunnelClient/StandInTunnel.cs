@@ -1,10 +1,13 @@
 using System;
+using System.Linq;
 using System.Threading;
 using Belmeto.Logger.Communication.Connecting;
+using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Stubs.LoggerStandIn;
 using Belmeto.Stubs.TunnelServer;
 using Xunit;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.Tests.Tunnel
 {
@@ -47,6 +50,22 @@ namespace Belmeto.Tests.Tunnel
             gateway.SiteConnectorCollections.Add(collection);
             Assert.True(connected.Wait(10000));
             return collection;
+        }
+
+        /// <summary>
+        /// Connects a tunnel through a gateway, lists its site with MonitorWithTunnel and requests
+        /// use of the logger; waits until the tunnel reports it active.
+        /// </summary>
+        public Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo UsedSite(out TunnelSiteConnectorsCollection collection)
+        {
+            var gateway = new ConnectorsGateway();
+            collection = AddTo(gateway);
+            var site = new MonitorWithTunnel(gateway, string.Empty).GetSiteInfoList().Single(s => s.Info.Protocol == ConnectionProtocol.Tunnel);
+            var active = new ManualResetEventSlim();
+            collection.SiteConnectorActive += (sender, connector) => active.Set();
+            site.Info.OpenConnectionAsync().Wait();
+            Assert.True(active.Wait(5000));
+            return site;
         }
 
         public void Dispose()

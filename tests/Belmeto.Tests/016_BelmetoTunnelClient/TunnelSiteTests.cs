@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Parser.SymphoniePro;
@@ -10,6 +9,7 @@ using Belmeto.Tests.Parser;
 using Belmeto.Tunnel.Client;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
+using ConnectionStatus = Belmeto.Logger.Communication.ConnectionStatus;
 
 namespace Belmeto.Tests.Tunnel
 {
@@ -27,7 +27,7 @@ namespace Belmeto.Tests.Tunnel
                 var site = new MonitorWithTunnel(gateway, string.Empty).GetSiteInfoList().Single(s => s.Info.Protocol == ConnectionProtocol.Tunnel);
 
                 Assert.Equal(StandInTunnel.DeviceName, site.Info.Name);
-                Assert.Equal(Belmeto.Logger.Communication.ConnectionStatus.Available, site.Info.Status);
+                Assert.Equal(ConnectionStatus.Available, site.Info.Status);
                 Assert.Equal(tunnel.Logger.Device.State.LoggerSerial, site.SymCom.EquipInfo.LoggerInfo.SerialNumber);
                 collection.Disconnect();
             }
@@ -39,18 +39,11 @@ namespace Belmeto.Tests.Tunnel
             using (var tunnel = new StandInTunnel())
             {
                 var state = tunnel.Logger.Device.State;
-                var start = new DateTime(2024, 5, 1);
                 var rld = File.ReadAllBytes(RldBuilder.Write(Path.GetTempFileName(), state.LoggerSerial, state.SiteNumber));
-                tunnel.Logger.Device.AddPackage(1, start, rld);
-                var gateway = new ConnectorsGateway();
-                var collection = tunnel.AddTo(gateway);
-                var site = new MonitorWithTunnel(gateway, string.Empty).GetSiteInfoList().Single(s => s.Info.Protocol == ConnectionProtocol.Tunnel);
-
-                var active = new ManualResetEventSlim();
-                collection.SiteConnectorActive += (sender, connector) => active.Set();
-                site.Info.OpenConnectionAsync().Wait();
-                Assert.True(active.Wait(5000));
-                Assert.Equal(Belmeto.Logger.Communication.ConnectionStatus.InUse, site.Info.Status);
+                tunnel.Logger.Device.AddPackage(1, RldBuilder.DefaultStart, rld);
+                TunnelSiteConnectorsCollection collection;
+                var site = tunnel.UsedSite(out collection);
+                Assert.Equal(ConnectionStatus.InUse, site.Info.Status);
 
                 var session = new GPPISV(site.SymCom);
                 try
@@ -58,7 +51,8 @@ namespace Belmeto.Tests.Tunnel
                     Assert.Equal(state.SiteNumber, session.GetEquipInfo().SiteNumber);
                     Assert.InRange((session.GetTime() - state.Now).TotalSeconds, -5, 5);
                     var download = session.DownloadPackageAsync(1).Result;
-                    Assert.Equal(rld, download.Item1);
+                    Assert.Equal(DownloadPackageResult.Success, download.Item3);
+                    Assert.Equal(rld, download.Item1.Take(rld.Length));
                     var read = new RawFileReader().ReadFile(download.Item1, false, false, null);
                     Assert.Empty(read.Errors);
                     Assert.Equal(state.SiteNumber, read.Header.SiteNumber);
@@ -79,6 +73,20 @@ namespace Belmeto.Tests.Tunnel
                 other.Disconnect();
 
                 site.Info.CloseConnection();
+                collection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void A_status_the_logger_answers_comes_through_the_tunnel_as_the_SymComException_error()
+        {
+            using (var tunnel = new StandInTunnel())
+            {
+                TunnelSiteConnectorsCollection collection;
+                var site = tunnel.UsedSite(out collection);
+
+                var thrown = Assert.Throws<SymComException>(() => site.SymCom.SendCommand(new GPPIFlit(9999, new byte[0]).ToSymBytes(2)));
+                Assert.Equal(20035u, thrown.Error);
                 collection.Disconnect();
             }
         }
