@@ -70,12 +70,12 @@ namespace Belmeto.Tunnel.Client
                 _stream = _tcpClient.GetStream();
 
                 ProcessTunnelCommand(new ClientRequest { RequestType = ClientRequestType.AuthOne });
-                var challenge = ReadResponse();
+                var challenge = ReadResponse(_stream);
                 using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(_tunnelToken ?? string.Empty)))
                 {
                     ProcessTunnelCommand(new ClientRequest { RequestType = ClientRequestType.AuthTwo, RequestPayload = hmac.ComputeHash(challenge.ResponseBytes) });
                 }
-                var answer = ReadResponse();
+                var answer = ReadResponse(_stream);
                 var acknowledgment = answer.ResponseType == TunnelResponseType.AuthAcknowledgment
                     ? AuthAcknowledgment.Deserialize(answer.ResponseBytes)
                     : new AuthAcknowledgment();
@@ -204,19 +204,19 @@ namespace Belmeto.Tunnel.Client
             return granted.Task;
         }
 
-        private TunnelResponse ReadResponse()
+        private static TunnelResponse ReadResponse(Stream stream)
         {
-            var length = BitConverter.ToUInt16(ReadExactly(2), 0);
-            return TunnelResponse.Deserialize(ReadExactly(length));
+            var length = BitConverter.ToUInt16(ReadExactly(stream, 2), 0);
+            return TunnelResponse.Deserialize(ReadExactly(stream, length));
         }
 
-        private byte[] ReadExactly(int count)
+        private static byte[] ReadExactly(Stream stream, int count)
         {
             var buffer = new byte[count];
             var read = 0;
             while (read < count)
             {
-                var got = _stream.Read(buffer, read, count - read);
+                var got = stream.Read(buffer, read, count - read);
                 if (got == 0)
                 {
                     throw new EndOfStreamException("Tunnel server closed the connection");
@@ -233,7 +233,7 @@ namespace Belmeto.Tunnel.Client
             {
                 while (true)
                 {
-                    HandleResponse(ReadResponse());
+                    HandleResponse(ReadResponse(stream));
                 }
             }
             catch (Exception ex)

@@ -40,7 +40,7 @@ enum
 #define ERR_BAD_ARGUMENT 87u
 #define ERR_NO_MORE 18u          /* end of the connection list */
 
-#define MAX_HANDLES 64
+#define MAX_HANDLES 1024
 #define HEADER_SIZE 8
 #define MAX_FRAME (8 + 1494)     /* header + largest payload (GPPISV's limit); the caller's buffer holds this */
 #define EQUIP_INFO_SIZE 56       /* DeviceInfoPayload2.DeviceInfoData, Pack = 1 */

@@ -80,8 +80,8 @@ namespace Belmeto.Stubs.LoggerStandIn
 
                 return new PayloadWriter().U32(0).Text(State.PackageLockOwner, 20).ToArray();
             });
-            // CLOSE_OPEN_PACKAGE: the package being recorded is closed; with a package source the
-            // logger stores it as the next package.
+            // CLOSE_OPEN_PACKAGE: the package being recorded is closed and stored as the next
+            // package (made by PackageSource; none when it is null).
             On(45, r =>
             {
                 if (PackageSource != null)
@@ -116,8 +116,24 @@ namespace Belmeto.Stubs.LoggerStandIn
             });
         }
 
-        /// <summary>Makes the .rld bytes of a new package (number, time stamp); null: none.</summary>
+        /// <summary>Makes the .rld bytes of a new package (number, time stamp); PackageWriter by default.</summary>
         public Func<uint, DateTime, byte[]> PackageSource;
+
+        /// <summary>Records packages: count of them, one a day, the last ending at the logger's time.</summary>
+        public void Record(int count)
+        {
+            lock (_lock)
+            {
+                var end = State.Now;
+                end = new DateTime(end.Year, end.Month, end.Day, end.Hour, end.Minute / 10 * 10, 0);
+                for (int i = count - 1; i >= 0; i--)
+                {
+                    uint number = State.Packages.Count == 0 ? 1 : State.Packages.Max(p => p.Number) + 1;
+                    var time = end.AddDays(-i);
+                    State.Packages.Add(new StoredPackage { Number = number, Time = time, Bytes = PackageSource(number, time) });
+                }
+            }
+        }
 
         /// <summary>Stores a package (an .rld file) as the logger's.</summary>
         public void AddPackage(uint number, DateTime time, byte[] rld)

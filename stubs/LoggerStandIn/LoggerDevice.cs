@@ -24,6 +24,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         public LoggerDevice(LoggerState state)
         {
             State = state;
+            PackageSource = (number, time) => PackageWriter.Write(State, number, time);
             RegisterCommands();
         }
 
@@ -132,7 +133,7 @@ namespace Belmeto.Stubs.LoggerStandIn
                 Func<Request, byte[]> handler;
                 try
                 {
-                    if (!_handlers.TryGetValue(request.Command, out handler))
+                    if (!_handlers.TryGetValue(request.Command, out handler) || State.UnsupportedCommands.Contains(request.Command))
                         throw new StatusException(UnknownCommand);
                     payload = handler(request) ?? new byte[0];
                 }

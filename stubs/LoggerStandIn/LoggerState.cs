@@ -106,6 +106,9 @@ namespace Belmeto.Stubs.LoggerStandIn
         public byte UserMessageType;
         public string UserMessage = string.Empty;
 
+        /// <summary>Commands this logger's firmware does not know (answered as unknown commands).</summary>
+        public HashSet<ushort> UnsupportedCommands = new HashSet<ushort>();
+
         /// <summary>When set, every reply carries this command (a logger answering out of step).</summary>
         public ushort? MisreplyCommand;
 

@@ -1,5 +1,6 @@
 // Stand-in for a data logger with an iPack (see LoggerStandInServer): runs the server until
-// Enter or Ctrl-C. Port: first argument, else BELMETO_LOGGER_PORT, else 47000.
+// Enter or Ctrl-C, with three days of packages recorded. Port: first argument, else
+// BELMETO_LOGGER_PORT, else 47000.
 using System;
 using System.Threading;
 
@@ -18,6 +19,8 @@ namespace Belmeto.Stubs.LoggerStandIn
 
             using (var server = new LoggerStandInServer())
             {
+                // A logger in the field holds the packages of its last days.
+                server.Device.Record(3);
                 server.Start(port);
                 Console.WriteLine("Logger stand-in (serial {0}) listening on 127.0.0.1:{1}", server.Device.State.LoggerSerial, server.Port);
                 var stop = new ManualResetEvent(false);

@@ -60,6 +60,10 @@ namespace Belmeto.Tests.SymphoniePro
                 session.MarkPackage(11, PackageDataStream.GspmSDStream);
                 Assert.Equal(12u, session.GetPackageDataSummary().SdOldestUnsentPackageNumber);
 
+                // Closing the package being recorded adds it as the next one.
+                session.ClosePackage();
+                Assert.Equal(13u, session.GetPackageDataSummary().MostRecentPackageNumber);
+
                 session.DeleteMeasurementData();
                 Assert.Equal(0u, session.GetPackageRangeSummary(new DateTime(2024, 4, 30), new DateTime(2024, 5, 3)).PackageCount);
             }
