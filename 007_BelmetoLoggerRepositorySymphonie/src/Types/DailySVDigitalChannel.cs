@@ -1,4 +1,3 @@
-// Joined from 009 (src/SymPro/Types/DailySVDigitalChannel.cs), the only copy of this type; 007 names it in IDataStore.
 using System;
 using static Belmeto.SymProCommon.Enums;
 
