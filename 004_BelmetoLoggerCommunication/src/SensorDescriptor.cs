@@ -9,9 +9,6 @@ namespace Belmeto.Logger.Communication
     [Serializable]
     public class SensorDescriptor
     {
-        public SensorDescriptor()
-        {}
-
         public double? Height { get; set; }
         public double? Bearing { get; set; }
         public double Slope { get; set; }

@@ -1,5 +1,5 @@
 using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository
 {

@@ -230,7 +230,7 @@ namespace Belmeto.PortalStrings
 
     /// <summary>
     /// Both the LITERAL and the PARSE paths prefer the external definition over the bundled
-    /// Summary. Only param1, truncated to 16 bits, is passed as the error code, and only FaultClass
+    /// Summary. Only param1, truncated to 16 bits, is passed as the error code, and only Fault
     /// lookups match on it.
     /// </summary>
     public static string InterpretSummary(SummaryInterpret interpreter,
@@ -522,7 +522,7 @@ namespace Belmeto.PortalStrings
     }
 
     /// <summary>
-    /// Returns text only for FaultClass. The value is truncated to 16 bits, so 0x0001001E looks up
+    /// Returns text only for Fault. The value is truncated to 16 bits, so 0x0001001E looks up
     /// code 30. The number is appended even when there is no printable name, which gives "(30)".
     /// </summary>
     public static string LookupErrorCodeText(EventClass eventClass, uint? eventItemParam1, bool includeErrorNum = true)

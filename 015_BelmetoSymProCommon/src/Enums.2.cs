@@ -142,7 +142,7 @@ namespace Belmeto.SymProCommon
         Raw,
         [ResourceKey("EnumSVDataModeStatSmpl")]
         StatisticalAndRaw,
-        // Names used by 007's SensorHistory.DataMode, joined with the values above.
+        // Other names of the values above, as 007's SensorHistory.DataMode uses them.
         None = Disabled,
         Stat = Statistical,
         Both = StatisticalAndRaw
@@ -310,7 +310,7 @@ namespace Belmeto.SymProCommon
         /// 0x63 is 99, which marks an unused scale type outside the 0 to 4 range of real types.
         /// </summary>
         Unused = 0x63,
-        // Names used by 007's data point scaling, joined with the device values above.
+        // Names 007's data point scaling uses for the device values above.
         UNSIGNED_SHORT_WITH_SCALE = UInt16,
         SHORT_WITH_SCALE = SInt16,
         BOOLEAN_WITH_SCALE = 0x05,
@@ -333,7 +333,7 @@ namespace Belmeto.SymProCommon
         Divide10 = 0x04,
         Divide100 = 0x05,
         Divide1000 = 0x06,
-        // Names used by 007's data point scaling (power of ten), joined with the device values above.
+        // Names 007's data point scaling uses for the device values above (power of ten).
         EXP_0 = Factor1,
         EXP_POS1 = Factor10,
         EXP_POS2 = Factor100,
@@ -426,7 +426,7 @@ namespace Belmeto.SymProCommon
         /// Use the dataType and divisor defined in the control point to get the value to display.
         /// </summary>
         UseDataTypeAndDivisorScaling = 0x03,
-        // Names used by 007's data point scaling, joined with the device values above.
+        // Names 007's data point scaling uses for the device values above.
         USHORT = NoScaling,
         WORD_SWAP = Int16DivideBy100,
         CONVERTED = UInt16Subtract10000DivideBy10,

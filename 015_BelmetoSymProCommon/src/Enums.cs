@@ -85,7 +85,7 @@ namespace Belmeto.SymProCommon
             NoScaling = 0,
             UInt16DivideBy10 = 1,
             UInt16DivideBy100 = 2,
-            // Names used by 007's calculated channel scaling, joined with the values above.
+            // Names 007's calculated channel scaling uses for the values above.
             BOOLEAN = NoScaling,
             INTEGER_10x = UInt16DivideBy10,
             INTEGER_100x = UInt16DivideBy100
@@ -286,8 +286,8 @@ namespace Belmeto.SymProCommon
 
             Unknown = 99,
 
-            // Names used by 007's SensorHistory (older data type list), joined where a type above
-            // matches, otherwise numbered after Unknown.
+            // Types of 007's SensorHistory (older data type list): other names of the types above
+            // where one matches, the rest numbered after Unknown.
             Anemometer = Anem,
             VaneSpeedDirection = Vane,
             VaneSpeedDirectionDev = VaneWithOffset,
@@ -300,7 +300,7 @@ namespace Belmeto.SymProCommon
             Intensity,
             Other,
 
-            // Names used by the export (002) and import (013), joined with the types above.
+            // Names the export (002) and import (013) use for the types above.
             Therm = Thermistor,
             RTD = Thermistor,
             ModbusUserDefined = ModbusRTU,
@@ -546,7 +546,7 @@ namespace Belmeto.SymProCommon
             Transparent_Volts,
             Transparent_RawCount,
 
-            // Names used by 007's data point export, joined with the modes above: LEVEL/Raw stop at
+            // Names 007's data point export uses for the modes above: LEVEL/Raw stop at
             // the sensor signal, EU/Scm add the P-SCM scaling, RAW/Xml keep the stored value.
             LEVEL = SensorSignal,
             Raw = SensorSignal,

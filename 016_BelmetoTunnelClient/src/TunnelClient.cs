@@ -206,24 +206,11 @@ namespace Belmeto.Tunnel.Client
 
         private static TunnelResponse ReadResponse(Stream stream)
         {
-            var length = BitConverter.ToUInt16(ReadExactly(stream, 2), 0);
-            return TunnelResponse.Deserialize(ReadExactly(stream, length));
-        }
-
-        private static byte[] ReadExactly(Stream stream, int count)
-        {
-            var buffer = new byte[count];
-            var read = 0;
-            while (read < count)
-            {
-                var got = stream.Read(buffer, read, count - read);
-                if (got == 0)
-                {
-                    throw new EndOfStreamException("Tunnel server closed the connection");
-                }
-                read += got;
-            }
-            return buffer;
+            var length = new byte[2];
+            stream.ReadExactly(length);
+            var bytes = new byte[BitConverter.ToUInt16(length, 0)];
+            stream.ReadExactly(bytes);
+            return TunnelResponse.Deserialize(bytes);
         }
 
         private void ReadResponses()

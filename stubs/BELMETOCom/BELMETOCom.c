@@ -31,7 +31,7 @@
 enum
 {
     OP_OPEN = 1, OP_RAW = 2, OP_EQUIPINFO = 3, OP_STATS = 4, OP_USERMSG = 5, OP_CLEARCACHE = 6,
-    OP_CLOSE = 7, OP_DISCONNECT = 8, OP_LIST = 9, OP_PUMP = 10
+    OP_CLOSE = 7, OP_DISCONNECT = 8, OP_LIST = 9
 };
 
 /* Library-level statuses (the logger's own statuses come back unchanged from the stand-in). */
@@ -422,16 +422,10 @@ EXPORT uint32_t nrgcom_ListenerActive(void)
     return 0;
 }
 
-/* Called by the tray monitor every 10 s; lets the stand-in notice pending work. Returns quickly. */
+/* Called by the tray monitor every 10 s; the stand-in has no pending work, so it only answers
+ * whether the logger stand-in is reachable. Returns quickly. */
 EXPORT uint32_t nrgcom_Pump(int32_t a, uint32_t b, uint32_t c)
 {
-    uint32_t status;
-    int s;
     (void)a; (void)b; (void)c;
-    s = connect_standin(1000);
-    if (s < 0)
-        return ERR_NOT_CONNECTED;
-    status = exchange(s, OP_PUMP, NULL, 0, NULL, 0, NULL);
-    close(s);
-    return status;
+    return nrgcom_ListenerActive();
 }

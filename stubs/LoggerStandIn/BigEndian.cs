@@ -30,13 +30,6 @@ namespace Belmeto.Stubs.LoggerStandIn
             b[i + 1] = (byte)v;
         }
 
-        /// <summary>Fixed-length, null-padded ASCII.</summary>
-        public static void WriteString(byte[] b, int i, string text, int size)
-        {
-            var bytes = Encoding.ASCII.GetBytes(text ?? string.Empty);
-            Array.Copy(bytes, 0, b, i, Math.Min(bytes.Length, size));
-        }
-
         public static string ReadString(byte[] b, int i, int size)
         {
             int end = i;

@@ -43,11 +43,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         private void RegisterClockCommands()
         {
             // RESET: the unit restarts; its clock and settings stay.
-            On(1, r =>
-            {
-                State.ResetCount++;
-                return None;
-            });
+            On(1, r => None);
             On(16, r =>
             {
                 State.ClockOffset = BigEndian.FromSeconds(U32(r, 0)) - DateTime.UtcNow;

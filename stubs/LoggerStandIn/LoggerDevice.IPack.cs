@@ -38,7 +38,8 @@ namespace Belmeto.Stubs.LoggerStandIn
             }));
             // Ethernet status: MAC address (8, low 6 used), speed (Mbit/s), flags (bit 7 full
             // duplex, bit 6 crossover).
-            On(523, r => IPack(() => new PayloadWriter().U32(0x0000_02AB).U32(0xCDEF_0042).U8(100).U8(0x80).ToArray()));
+            On(523, r => IPack(() => new PayloadWriter().U32((uint)(State.EthernetMac >> 32)).U32((uint)State.EthernetMac)
+                .U8(State.EthernetSpeed).U8((byte)(State.EthernetFullDuplex ? 0x80 : 0)).ToArray()));
             // Keep-alive of the modem session.
             On(511, r => IPack(() =>
             {

@@ -10,12 +10,9 @@ namespace Belmeto.Stubs.LoggerStandIn
 {
     public sealed partial class LoggerDevice
     {
-        public ushort ChallengeCommand = 332;
-        public ushort AnswerCommand = 333;
-
         private void RegisterChallengeCommands()
         {
-            On(ChallengeCommand, r =>
+            On(332, r =>
             {
                 if (!State.PinRequired)
                     throw Fail(PinNotRequired);
@@ -32,7 +29,7 @@ namespace Belmeto.Stubs.LoggerStandIn
                 XTEA.EncryptTea(reply, key);
                 return reply;
             });
-            On(AnswerCommand, r =>
+            On(333, r =>
             {
                 if (!State.PinRequired)
                     throw Fail(PinNotRequired);
@@ -47,8 +44,6 @@ namespace Belmeto.Stubs.LoggerStandIn
                     throw Fail(AuthenticationFailed);
                 }
 
-                if (r.Connection != null)
-                    r.Connection.Authenticated = true;
                 State.AttemptsRemaining = 5;
                 return None;
             });

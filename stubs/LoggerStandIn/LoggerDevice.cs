@@ -30,9 +30,6 @@ namespace Belmeto.Stubs.LoggerStandIn
 
         public LoggerState State { get; }
 
-        /// <summary>Commands received, oldest first (command number, route, payload).</summary>
-        public List<Request> Received { get; } = new List<Request>();
-
         public sealed class Request
         {
             public ushort Command;
@@ -58,7 +55,7 @@ namespace Belmeto.Stubs.LoggerStandIn
             lock (_lock)
             {
                 status = 0;
-                var connection = new LoggerConnection { DeviceName = deviceName, Opened = DateTime.UtcNow };
+                var connection = new LoggerConnection { Opened = DateTime.UtcNow };
                 int hash = deviceName.IndexOf('#');
                 uint id;
                 if (hash > 0 && uint.TryParse(deviceName.Substring(hash + 1), out id))
@@ -71,25 +68,17 @@ namespace Belmeto.Stubs.LoggerStandIn
                     }
 
                     connection.Protocol = listed.Key;
-                    connection.Id = id;
                 }
                 else
                 {
                     // An outgoing TCP connection to a destination: the logger answers on it and it
                     // is listed from now on.
                     connection.Protocol = 4;
-                    connection.Id = 100 + (uint)State.Connections.Count;
-                    State.Connections.Add(new KeyValuePair<byte, uint>(connection.Protocol, connection.Id));
+                    State.Connections.Add(new KeyValuePair<byte, uint>(connection.Protocol, 100 + (uint)State.Connections.Count));
                 }
 
                 return connection;
             }
-        }
-
-        public void Close(LoggerConnection connection)
-        {
-            if (connection != null)
-                connection.Closed = true;
         }
 
         /// <summary>protocol (1 byte) + id (u32 big-endian) per listed connection.</summary>
@@ -127,7 +116,6 @@ namespace Belmeto.Stubs.LoggerStandIn
             byte[] payload;
             lock (_lock)
             {
-                Received.Add(request);
                 if (connection != null)
                     connection.Received += (uint)frame.Length;
                 Func<Request, byte[]> handler;
@@ -176,12 +164,8 @@ namespace Belmeto.Stubs.LoggerStandIn
 
     public sealed class LoggerConnection
     {
-        public string DeviceName;
         public byte Protocol;
-        public uint Id;
         public DateTime Opened;
-        public bool Closed;
-        public bool Authenticated;
         public uint Sent;
         public uint Received;
         /// <summary>Answer words the logger expects after its challenge (null: none pending).</summary>

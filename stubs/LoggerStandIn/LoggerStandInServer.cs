@@ -20,7 +20,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         public const string PortVariable = "BELMETO_LOGGER_PORT";
 
         private const byte OpOpen = 1, OpRaw = 2, OpEquipInfo = 3, OpStats = 4, OpUserMessage = 5,
-            OpClearCache = 6, OpClose = 7, OpDisconnect = 8, OpList = 9, OpPump = 10;
+            OpClearCache = 6, OpClose = 7, OpDisconnect = 8, OpList = 9;
 
         private TcpListener _listener;
         private Thread _acceptThread;
@@ -121,13 +121,12 @@ namespace Belmeto.Stubs.LoggerStandIn
                 using (var stream = client.GetStream())
                 {
                     var head = new byte[5];
-                    while (_running && ReadExactly(stream, head, 5))
+                    while (_running)
                     {
+                        stream.ReadExactly(head);
                         byte op = head[0];
-                        int length = (int)BigEndian.ReadUInt32(head, 1);
-                        var data = new byte[length];
-                        if (!ReadExactly(stream, data, length))
-                            break;
+                        var data = new byte[BigEndian.ReadUInt32(head, 1)];
+                        stream.ReadExactly(data);
 
                         uint status = 0;
                         byte[] reply = new byte[0];
@@ -155,13 +154,10 @@ namespace Belmeto.Stubs.LoggerStandIn
                                 break;
                             case OpClose:
                             case OpDisconnect:
-                                Device.Close(connection);
                                 connection = null;
                                 break;
                             case OpList:
                                 reply = Device.ConnectionList();
-                                break;
-                            case OpPump:
                                 break;
                             default:
                                 status = LoggerDevice.UnknownCommand;
@@ -184,26 +180,10 @@ namespace Belmeto.Stubs.LoggerStandIn
             }
             finally
             {
-                if (connection != null)
-                    Device.Close(connection);
                 lock (_clients)
                     _clients.Remove(client);
                 client.Close();
             }
-        }
-
-        private static bool ReadExactly(Stream stream, byte[] buffer, int count)
-        {
-            int read = 0;
-            while (read < count)
-            {
-                int n = stream.Read(buffer, read, count - read);
-                if (n <= 0)
-                    return false;
-                read += n;
-            }
-
-            return true;
         }
     }
 }

@@ -79,7 +79,6 @@ namespace Belmeto.Stubs.LoggerStandIn
         public uint FirmwareUploadTimeoutSeconds;
         public byte FirmwarePercent;
         public string FirmwareComponent = "IPACK";
-        public int ResetCount;
         public bool Rebooting;
 
         // iPack.
@@ -100,6 +99,10 @@ namespace Belmeto.Stubs.LoggerStandIn
         public int OperatorScan;
         public byte PickedOperator;
         public double Latitude = 44.4759, Longitude = -73.2121;
+        public ulong EthernetMac = 0x02ABCDEF0042;
+        /// <summary>Ethernet link speed in Mbit/s.</summary>
+        public byte EthernetSpeed = 100;
+        public bool EthernetFullDuplex = true;
         public float Altitude = 61.0f;
 
         // Messages shown on the logger (SetUserMessage and command 512).

@@ -9,8 +9,6 @@ namespace Belmeto.Stubs.LoggerStandIn
     {
         private readonly List<byte> _bytes = new List<byte>();
 
-        public int Length => _bytes.Count;
-
         public PayloadWriter U8(byte v)
         {
             _bytes.Add(v);
@@ -37,8 +35,6 @@ namespace Belmeto.Stubs.LoggerStandIn
 
         public PayloadWriter I32(int v) => U32((uint)v);
 
-        public PayloadWriter F32(float v) => U32((uint)System.BitConverter.SingleToInt32Bits(v));
-
         /// <summary>Fixed-length ASCII, null-padded (cut to size).</summary>
         public PayloadWriter Text(string text, int size)
         {
@@ -59,15 +55,6 @@ namespace Belmeto.Stubs.LoggerStandIn
             for (int i = 0; i < count; i++)
                 _bytes.Add(0);
             return this;
-        }
-
-        /// <summary>Pads (or cuts) to exactly size bytes.</summary>
-        public byte[] ToArray(int size)
-        {
-            var result = new byte[size];
-            for (int i = 0; i < size && i < _bytes.Count; i++)
-                result[i] = _bytes[i];
-            return result;
         }
 
         public byte[] ToArray() => _bytes.ToArray();

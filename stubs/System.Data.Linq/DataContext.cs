@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Linq.Mapping;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -25,12 +24,9 @@ namespace System.Data.Linq
 {
     public interface ITable : IQueryable
     {
-        DataContext Context { get; }
-        bool IsReadOnly { get; }
         void InsertOnSubmit(object entity);
         void InsertAllOnSubmit(IEnumerable entities);
         void DeleteOnSubmit(object entity);
-        void DeleteAllOnSubmit(IEnumerable entities);
     }
 
     public class DataContext : IDisposable
@@ -64,8 +60,6 @@ namespace System.Data.Linq
             get { return connection; }
         }
 
-        public TextWriter Log { get; set; }
-
         public Table<TEntity> GetTable<TEntity>() where TEntity : class
         {
             return (Table<TEntity>)GetTable(typeof(TEntity));
@@ -81,11 +75,6 @@ namespace System.Data.Linq
                 tables[type] = table;
             }
             return table;
-        }
-
-        public bool DatabaseExists()
-        {
-            return File.Exists(connection.DataSource);
         }
 
         /// <summary>
@@ -107,7 +96,6 @@ namespace System.Data.Linq
                     using (var command = create.CreateCommand())
                     {
                         command.CommandText = MetaTable.Get(property.PropertyType.GetGenericArguments()[0]).CreateSql();
-                        WriteLog(command.CommandText);
                         command.ExecuteNonQuery();
                     }
                 }
@@ -179,7 +167,6 @@ namespace System.Data.Linq
                 using (var command = connection.CreateCommand())
                 {
                     command.CommandText = "SELECT " + string.Join(", ", meta.Columns.Select(c => Quote(c.Name))) + " FROM " + Quote(meta.Name);
-                    WriteLog(command.CommandText);
                     using (var reader = command.ExecuteReader())
                     {
                         var map = IdentityOf(type);
@@ -262,7 +249,6 @@ namespace System.Data.Linq
                 command.CommandText = "INSERT INTO " + Quote(meta.Name) + " (" + string.Join(", ", columns.Select(c => Quote(c.Name))) + ") VALUES (" + string.Join(", ", columns.Select((c, i) => "@p" + i)) + ")";
                 for (var i = 0; i < columns.Count; i++)
                     AddParameter(command, "@p" + i, columns[i].Get(entity));
-                WriteLog(command.CommandText);
                 command.ExecuteNonQuery();
             }
 
@@ -302,7 +288,6 @@ namespace System.Data.Linq
                 command.CommandText = "UPDATE " + Quote(meta.Name) + " SET " + string.Join(", ", changed.Select(i => Quote(meta.Columns[i].Name) + " = @v" + i)) + KeyWhere(meta, original, command);
                 foreach (var i in changed)
                     AddParameter(command, "@v" + i, current[i]);
-                WriteLog(command.CommandText);
                 command.ExecuteNonQuery();
             }
 
@@ -323,7 +308,6 @@ namespace System.Data.Linq
             {
                 command.Transaction = transaction;
                 command.CommandText = "DELETE FROM " + Quote(meta.Name) + KeyWhere(meta, original, command);
-                WriteLog(command.CommandText);
                 command.ExecuteNonQuery();
             }
 
@@ -450,11 +434,6 @@ namespace System.Data.Linq
             command.Parameters.Add(parameter);
         }
 
-        private void WriteLog(string sql)
-        {
-            Log?.WriteLine(sql);
-        }
-
         internal static string Quote(string name)
         {
             return "[" + name + "]";
@@ -483,16 +462,6 @@ namespace System.Data.Linq
         internal Table(DataContext context)
         {
             this.context = context;
-        }
-
-        public DataContext Context
-        {
-            get { return context; }
-        }
-
-        public bool IsReadOnly
-        {
-            get { return false; }
         }
 
         public Type ElementType
@@ -530,21 +499,9 @@ namespace System.Data.Linq
             context.Insert(entity);
         }
 
-        public void InsertAllOnSubmit<TSubEntity>(IEnumerable<TSubEntity> entities) where TSubEntity : TEntity
-        {
-            foreach (var entity in entities.ToList())
-                context.Insert(entity);
-        }
-
         public void DeleteOnSubmit(TEntity entity)
         {
             context.Delete(entity);
-        }
-
-        public void DeleteAllOnSubmit<TSubEntity>(IEnumerable<TSubEntity> entities) where TSubEntity : TEntity
-        {
-            foreach (var entity in entities.ToList())
-                context.Delete(entity);
         }
 
         void ITable.InsertOnSubmit(object entity)
@@ -561,12 +518,6 @@ namespace System.Data.Linq
         void ITable.DeleteOnSubmit(object entity)
         {
             context.Delete((TEntity)entity);
-        }
-
-        void ITable.DeleteAllOnSubmit(IEnumerable entities)
-        {
-            foreach (var entity in entities.Cast<TEntity>().ToList())
-                context.Delete(entity);
         }
     }
 

@@ -86,16 +86,6 @@ namespace System.Data.Linq
             this.onRemove = onRemove;
         }
 
-        public bool HasLoadedOrAssignedValues
-        {
-            get { return loaded || items.Count > 0; }
-        }
-
-        public bool IsDeferred
-        {
-            get { return source != null && !loaded; }
-        }
-
         public void SetSource(IEnumerable<TEntity> entitySource)
         {
             source = entitySource;
@@ -114,11 +104,6 @@ namespace System.Data.Linq
                 if (!items.Contains(item))
                     items.Add(item);
             }
-        }
-
-        public void Load(bool unused)
-        {
-            Load();
         }
 
         /// <summary>

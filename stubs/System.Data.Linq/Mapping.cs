@@ -5,18 +5,12 @@ namespace System.Data.Linq.Mapping
 {
     public enum AutoSync
     {
-        Default = 0,
-        Always = 1,
-        Never = 2,
-        OnInsert = 3,
-        OnUpdate = 4
+        OnInsert = 3
     }
 
     public enum UpdateCheck
     {
-        Always = 0,
-        Never = 1,
-        WhenChanged = 2
+        Never = 1
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
@@ -46,11 +40,8 @@ namespace System.Data.Linq.Mapping
         }
 
         public string DbType { get; set; }
-        public string Expression { get; set; }
         public bool IsPrimaryKey { get; set; }
         public bool IsDbGenerated { get; set; }
-        public bool IsVersion { get; set; }
-        public bool IsDiscriminator { get; set; }
         public UpdateCheck UpdateCheck { get; set; }
         public AutoSync AutoSync { get; set; }
         public bool CanBeNull { get; set; }
@@ -61,10 +52,8 @@ namespace System.Data.Linq.Mapping
     {
         public string ThisKey { get; set; }
         public string OtherKey { get; set; }
-        public bool IsUnique { get; set; }
         public bool IsForeignKey { get; set; }
         public string DeleteRule { get; set; }
-        public bool DeleteOnNull { get; set; }
     }
 
     public abstract class MappingSource

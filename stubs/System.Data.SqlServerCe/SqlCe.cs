@@ -12,10 +12,6 @@ namespace System.Data.SqlServerCe
 {
     public class SqlCeConnection : SqliteConnection
     {
-        public SqlCeConnection()
-        {
-        }
-
         public SqlCeConnection(string connectionString) : base(ToSqlite(connectionString))
         {
         }
@@ -55,10 +51,6 @@ namespace System.Data.SqlServerCe
 
     public class SqlCeCommand : SqliteCommand
     {
-        public SqlCeCommand()
-        {
-        }
-
         public SqlCeCommand(string commandText, SqlCeConnection connection) : base(commandText, connection)
         {
         }

@@ -45,10 +45,8 @@ namespace Belmeto.Stubs.TunnelServer
         public static byte[] BuildFrame(ushort command, byte route, byte[] payload, int payloadLength)
         {
             var frame = new byte[8 + payloadLength];
-            frame[0] = (byte)(payloadLength >> 8);
-            frame[1] = (byte)payloadLength;
-            frame[2] = (byte)(command >> 8);
-            frame[3] = (byte)command;
+            Conversion.UShortToBytes((ushort)payloadLength).CopyTo(frame, 0);
+            Conversion.UShortToBytes(command).CopyTo(frame, 2);
             frame[7] = route;
             Array.Copy(payload, 0, frame, 8, Math.Min(payload.Length, payloadLength));
             return frame;
@@ -71,14 +69,14 @@ namespace Belmeto.Stubs.TunnelServer
             return new Belmeto.SymProCommon.Tunnel.LoggerInfo
             {
                 DeviceName = deviceName,
-                SiteNumber = U32(data, 0),
+                SiteNumber = Conversion.FourByteToUInt(data, 0),
                 SiteDescription = Encoding.ASCII.GetString(data, 4, 20).TrimEnd('\0'),
-                IPackSerialNumber = U32(data, 24),
-                IPackFirmwareVersion = U32(data, 28),
-                IPackModel = (ushort)((data[32] << 8) | data[33]),
-                LoggerSerialNumber = U32(data, 36),
-                LoggerFirmwareVersion = U32(data, 40),
-                LoggerModel = (ushort)((data[44] << 8) | data[45]),
+                IPackSerialNumber = Conversion.FourByteToUInt(data, 24),
+                IPackFirmwareVersion = Conversion.FourByteToUInt(data, 28),
+                IPackModel = Conversion.TwoByteToUShort(data, 32),
+                LoggerSerialNumber = Conversion.FourByteToUInt(data, 36),
+                LoggerFirmwareVersion = Conversion.FourByteToUInt(data, 40),
+                LoggerModel = Conversion.TwoByteToUShort(data, 44),
                 PinRequired = (flags & 0x80) != 0,
                 SdCardInserted = (flags & 0x40) != 0,
                 UserPresent = (flags & 0x10) != 0,
@@ -93,48 +91,23 @@ namespace Belmeto.Stubs.TunnelServer
             _client.Close();
         }
 
-        private static uint U32(byte[] data, int offset)
-        {
-            return (uint)((data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3]);
-        }
-
         private byte[] Exchange(byte op, byte[] data, out uint status)
         {
             lock (_lock)
             {
                 var request = new byte[5 + data.Length];
                 request[0] = op;
-                WriteU32(request, 1, (uint)data.Length);
+                Conversion.UIntToBytes((uint)data.Length).CopyTo(request, 1);
                 data.CopyTo(request, 5);
                 _stream.Write(request, 0, request.Length);
 
-                var head = ReadExactly(8);
-                status = U32(head, 0);
-                return ReadExactly((int)U32(head, 4));
+                var head = new byte[8];
+                _stream.ReadExactly(head);
+                status = Conversion.FourByteToUInt(head, 0);
+                var reply = new byte[Conversion.FourByteToUInt(head, 4)];
+                _stream.ReadExactly(reply);
+                return reply;
             }
-        }
-
-        private static void WriteU32(byte[] buffer, int offset, uint value)
-        {
-            buffer[offset] = (byte)(value >> 24);
-            buffer[offset + 1] = (byte)(value >> 16);
-            buffer[offset + 2] = (byte)(value >> 8);
-            buffer[offset + 3] = (byte)value;
-        }
-
-        private byte[] ReadExactly(int count)
-        {
-            var buffer = new byte[count];
-            int read = 0;
-            while (read < count)
-            {
-                int n = _stream.Read(buffer, read, count - read);
-                if (n <= 0)
-                    throw new EndOfStreamException("Logger stand-in closed the connection");
-                read += n;
-            }
-
-            return buffer;
         }
     }
 }

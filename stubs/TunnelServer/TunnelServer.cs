@@ -106,8 +106,11 @@ namespace Belmeto.Stubs.TunnelServer
             {
                 while (_running)
                 {
-                    var head = ReadExactly(session.Stream, 2);
-                    var request = ClientRequest.Deserialize(ReadExactly(session.Stream, BitConverter.ToUInt16(head, 0)));
+                    var head = new byte[2];
+                    session.Stream.ReadExactly(head);
+                    var bytes = new byte[BitConverter.ToUInt16(head, 0)];
+                    session.Stream.ReadExactly(bytes);
+                    var request = ClientRequest.Deserialize(bytes);
                     if (!Handle(session, request))
                         break;
                 }
@@ -327,21 +330,6 @@ namespace Belmeto.Stubs.TunnelServer
             bytes.CopyTo(frame, 2);
             lock (session)
                 session.Stream.Write(frame, 0, frame.Length);
-        }
-
-        private static byte[] ReadExactly(Stream stream, int count)
-        {
-            var buffer = new byte[count];
-            int read = 0;
-            while (read < count)
-            {
-                int n = stream.Read(buffer, read, count - read);
-                if (n <= 0)
-                    throw new EndOfStreamException();
-                read += n;
-            }
-
-            return buffer;
         }
 
         private sealed class Session

@@ -20,8 +20,6 @@ namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
             }, new ColumnHeaderFormatter())
         { }
 
-        public AnemometerFormatter(List<FormatterColumn> columns) : this(columns, new ColumnHeaderFormatter()) { }
-
         public AnemometerFormatter(List<FormatterColumn> columns, ColumnHeaderFormatter columnHeaderFormatter) : base(columns, columnHeaderFormatter) { }
 
         public override string GetColumnTypeName()

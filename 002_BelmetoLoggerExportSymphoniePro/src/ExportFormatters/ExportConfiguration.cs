@@ -31,11 +31,6 @@ namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
         }
 
         /// <summary>
-        /// One shared instance, so changing its properties affects every user of Empty.
-        /// </summary>
-        public static ExportConfiguration Empty { get; } = new ExportConfiguration();
-
-        /// <summary>
         /// The formatter for a data point type of the repository, or null for a type that has
         /// none.
         /// </summary>

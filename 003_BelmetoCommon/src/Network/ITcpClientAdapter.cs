@@ -10,8 +10,6 @@ namespace Belmeto.Common.Network
 
         void Close();
 
-        bool Connected { get; }
-
         int ReceiveTimeout { get; set; }
     }
 }

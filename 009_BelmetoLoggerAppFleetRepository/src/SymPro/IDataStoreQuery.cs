@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
 using Belmeto.SymProCommon.Objects;
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro
 {

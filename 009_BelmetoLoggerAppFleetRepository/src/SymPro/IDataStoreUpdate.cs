@@ -3,7 +3,7 @@ using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro
 {
     using System;
-    using static Belmeto.SymProCommon.Enums;
+    using Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Write side of the store; each overload of UpdateSiteProperty changes only the group of
@@ -43,7 +43,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro
         /// <param name="commissionDate">The commission date.</param>
         /// <param name="unit">The unit.</param>
         void UpdateSiteProperty(string siteDescription, string project,
-            string towerType, DateTime? commissionDate, SvUnits unit);
+            string towerType, DateTime? commissionDate, SVUnits unit);
 
         /// <summary>
         /// Updates the site property.

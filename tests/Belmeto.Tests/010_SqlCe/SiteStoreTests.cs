@@ -130,14 +130,14 @@ namespace Belmeto.Tests.SiteStore
             store.BulkCopy(LoggerTable.GenericChannels, Enumerable.Range(0, 6).Select(i => new DataPointsSVGeneric { PackageID = package.PackageID, TimeStamp = Day.AddMinutes(10 * i), Channel = (short)(13 + i % 2), Average = i, SD = 0.5, Minimum = i - 1, Maximum = i + 1 }).ToList());
             store.BulkCopy("Product_DataPointsSVAnem", new[] { new DataPointsSVAnemometer { PackageID = package.PackageID, TimeStamp = Day, Channel = 1, Average = 7.5, Gust = 12 } });
             store.BulkCopy(LoggerTable.DailyLoggers, new List<DailySVLogger> { new DailySVLogger { PackageID = package.PackageID, TimeStamp = Day, IPackSerial = 555, IPackFW = 3, SiteDescription = "Ridge" } });
-            store.Add(new DailySVDigitalChannel { PackageID = package.PackageID, TimeStamp = Day, Channel = 1, Description = "NRG #40C", SerialNum = "179500123" });
+            store.Add(new DailySVDigitalChannel { PackageID = package.PackageID, TimeStamp = Day, Channel = 1, Description = "Anemometer 1", SerialNum = "179500123" });
             store.Add(new Note { TimeStamp = Day, Username = "tech", Note1 = "saves the digital channel queued before it" });
 
             var generic = store.GetDataPointGenerics(Day.AddMinutes(10), Day.AddMinutes(50), 13).ToList();
             Assert.Equal(new[] { 2.0, 4.0 }, generic.Cast<DataPointsSVGeneric>().Select(p => p.Average));
             Assert.Equal(5, store.GetDataPointGenerics(Day.AddMinutes(10), null).Count());
             Assert.Equal(12, store.GetDataPointAnemometers(null, null).Cast<DataPointsSVAnemometer>().Single().Gust);
-            Assert.Equal("NRG #40C", store.GetDailyDigitalChannels(null, null).Single().Description);
+            Assert.Equal("Anemometer 1", store.GetDailyDigitalChannels(null, null).Single().Description);
             Assert.Equal(555, store.GetDistinctIPackSerials(null, null).Single().IPackSerial);
             var read = store.GetPackage(17);
             Assert.Equal(820600123, read.SerialNumber);

@@ -39,7 +39,9 @@ namespace Belmeto.Tests.Tunnel
             using (var tunnel = new StandInTunnel())
             {
                 var state = tunnel.Logger.Device.State;
-                var rld = File.ReadAllBytes(RldBuilder.Write(Path.GetTempFileName(), state.LoggerSerial, state.SiteNumber));
+                var path = Path.GetTempFileName();
+                var rld = File.ReadAllBytes(RldBuilder.Write(path, state.LoggerSerial, state.SiteNumber));
+                File.Delete(path);
                 tunnel.Logger.Device.AddPackage(1, RldBuilder.DefaultStart, rld);
                 TunnelSiteConnectorsCollection collection;
                 var site = tunnel.UsedSite(out collection);

@@ -1,6 +1,6 @@
 using System;
 using Belmeto.SymProCommon;
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

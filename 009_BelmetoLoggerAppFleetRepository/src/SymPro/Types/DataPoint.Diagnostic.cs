@@ -1,4 +1,4 @@
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

@@ -1,5 +1,5 @@
 using Belmeto.SymProCommon;
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 {

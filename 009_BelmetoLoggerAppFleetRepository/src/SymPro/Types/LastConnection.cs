@@ -1,4 +1,4 @@
-using static Belmeto.SymProCommon.Enums;
+using Belmeto.SymProCommon.Enums;
 using System;
 
 namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types

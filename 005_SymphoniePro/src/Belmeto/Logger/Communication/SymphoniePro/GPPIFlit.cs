@@ -1,4 +1,5 @@
 using System;
+using Belmeto.SymProCommon;
 
 namespace Belmeto.Logger.Communication.SymphoniePro
 {
@@ -33,10 +34,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public byte[] ToSymBytes(byte route)
         {
             var bytes = new byte[Math.Max(HeaderSize + MaxPayloadSize, HeaderSize + Payload.Length)];
-            bytes[0] = (byte)(Payload.Length >> 8);
-            bytes[1] = (byte)Payload.Length;
-            bytes[2] = (byte)(Command >> 8);
-            bytes[3] = (byte)Command;
+            Conversion.UShortToBytes((ushort)Payload.Length).CopyTo(bytes, 0);
+            Conversion.UShortToBytes(Command).CopyTo(bytes, 2);
             bytes[7] = route;
             Array.Copy(Payload, 0, bytes, HeaderSize, Payload.Length);
             return bytes;
@@ -56,13 +55,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             if (bytes == null || count < HeaderSize)
                 return null;
 
-            int length = (bytes[start] << 8) | bytes[start + 1];
+            int length = Conversion.TwoByteToUShort(bytes, start);
             if (HeaderSize + length > count)
                 return null;
 
             var payload = new byte[length];
             Array.Copy(bytes, start + HeaderSize, payload, 0, length);
-            return new GPPIFlit((ushort)((bytes[start + 2] << 8) | bytes[start + 3]), payload);
+            return new GPPIFlit(Conversion.TwoByteToUShort(bytes, start + 2), payload);
         }
 
         public override string ToString()

@@ -1,3 +1,6 @@
+using System.Linq;
+using Belmeto.SymProCommon;
+
 namespace Belmeto.Logger.Communication.SymphoniePro
 {
     internal partial class GPPITransport
@@ -7,7 +10,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             /// <summary>Package index (u32, big-endian) then the size byte, as the byte constructor reads them.</summary>
             public byte[] ToBytes()
             {
-                return new[] { (byte)(PackageIndex >> 24), (byte)(PackageIndex >> 16), (byte)(PackageIndex >> 8), (byte)PackageIndex, Size };
+                return Conversion.UIntToBytes(PackageIndex).Concat(new[] { Size }).ToArray();
             }
         }
     }

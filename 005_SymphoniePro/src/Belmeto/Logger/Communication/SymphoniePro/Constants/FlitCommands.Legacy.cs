@@ -4,8 +4,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
     {
         /// <summary>
         /// Command codes of the payload-carrying messages (the request classes name them). Get
-        /// and set of one setting sit next to each other; the numbers are the ones the code sends
-        /// (see FRAME.md of the logger stand-in for their payloads).
+        /// and set of one setting sit next to each other; the numbers are the ones the code sends.
         /// </summary>
         public enum LegacyCommand : ushort
         {

@@ -1,12 +1,9 @@
 namespace Belmeto.Logger.Communication.SymphoniePro.Payload
 {
     /// <summary>
-    /// A payload that holds its decoded structure: read it back or replace it.
+    /// A payload over a decoded structure (see BasePayload).
     /// </summary>
     internal interface IFlitCodec<TPayloadStructure>
     {
-        TPayloadStructure ReadValue();
-
-        void WriteValue22222222222222222222222222(TPayloadStructure value);
     }
 }

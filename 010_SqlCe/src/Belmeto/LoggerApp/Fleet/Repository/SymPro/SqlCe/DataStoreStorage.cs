@@ -58,7 +58,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                 siteProperty.TowerType = commonDescriptor.TowerType;
             }
 
-            using (var connection = new SqlCeConnection(SymproContext.GetDbConnectionString(path)))
+            using (var connection = new SqlCeConnection(SqlCeDataStore.GetDbConnectionString(path)))
             using (var context = new SymphonieContext(connection))
             {
                 context.CreateDatabase();

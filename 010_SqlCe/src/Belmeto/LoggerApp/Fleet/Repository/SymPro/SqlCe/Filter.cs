@@ -5,8 +5,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
     using System.Data.Linq.Mapping;
 
     /// <summary>
-    /// The site database's Filters table; the context names it, no query reads it yet, so it holds
-    /// only its key.
+    /// The site database's Filters table, which the context names; no query reads it, so only its
+    /// key is mapped.
     /// </summary>
     [global::System.Data.Linq.Mapping.TableAttribute()]
     public class Filter : INotifyPropertyChanging, INotifyPropertyChanged

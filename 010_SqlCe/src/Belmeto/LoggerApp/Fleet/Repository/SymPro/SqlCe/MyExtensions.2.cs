@@ -40,10 +40,6 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
             return item.ToSqlCeDailySerialChannel();
         }
 
-        public static DailyCalculatedChannel ConvertToSqlCeType(this Belmeto.Logger.Repository.SymphoniePro.Types.DailyCalculatedChannel item) {
-            return item.ToSqlCeDailyCalculatedChannel();
-        }
-
         public static DailySVDigitalChannel ConvertToSqlCeType(this Belmeto.Logger.Repository.SymphoniePro.Types.DailySVDigitalChannel item) {
             return item.ToSqlCeDailySVDigitalChannel();
         }

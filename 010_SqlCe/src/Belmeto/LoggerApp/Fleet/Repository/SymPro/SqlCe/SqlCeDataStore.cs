@@ -3761,7 +3761,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 
         #region SqlCe related utility functions
 
-        private string GetDbConnectionString(string dataSource)
+        internal static string GetDbConnectionString(string dataSource)
         {
             // SQL Server Compact reads Max Database Size in megabytes.
             return @"Data Source = " + dataSource + @"; Max Database Size = 4091;";

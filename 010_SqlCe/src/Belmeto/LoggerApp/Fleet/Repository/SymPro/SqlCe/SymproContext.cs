@@ -17,7 +17,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         public SymproContext(string path)
         {
             Path = path;
-            ConnectionString = GetDbConnectionString(path);
+            ConnectionString = SqlCeDataStore.GetDbConnectionString(path);
             m_Context = new SymphonieContext(new SqlCeConnection(ConnectionString));
 
             DataPointsSVAnemometers = new Repository<DataPointsSVAnemometer>(m_Context);
@@ -44,14 +44,6 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
             Files = new Repository<File>(m_Context);
             SerialNumberHistories = new Repository<SerialNumberHistory>(m_Context);
             DataPointsSVRemoteComms = new Repository<DataPointsSVRemoteComm>(m_Context);
-        }
-
-        /// <summary>
-        /// The connection string SqlCeDataStore builds for the same file.
-        /// </summary>
-        internal static string GetDbConnectionString(string dataSource)
-        {
-            return @"Data Source = " + dataSource + @"; Max Database Size = 4091;";
         }
 
         public object DbContextLock

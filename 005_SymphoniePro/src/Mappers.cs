@@ -259,13 +259,11 @@ internal static class CalculatedDescriptorMapper
 /// <summary>
 /// Serial (Modbus RS-485) channel descriptor over one ChannelTablePayload record. Mounting and
 /// scaling use the limit, gain, offset and text fields; the protocol settings use the byte
-/// fields (see FRAME.md of the logger stand-in). A control start address above 255 needs logger
-/// firmware 30412 or later (storeHighByte), which keeps its high byte in the Channel field.
+/// fields. A control start address above 255 needs logger firmware 30412 or later
+/// (storeHighByte), which keeps its high byte in the Channel field.
 /// </summary>
 internal static class SerialDescriptorMapper
 {
-    private const ushort NotSet = 65535;
-
     internal static SerialDescriptor ToSerialDescriptor(ModbusChannelSettings settings, bool storeHighByte)
     {
         byte flags = settings.Flags();

@@ -1,9 +1,10 @@
+using System.Linq;
 using Belmeto.Logger.Communication.SymphoniePro.Payload;
+using Belmeto.SymProCommon;
 using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using static Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands;
 
-// Request messages GPPITransport sends, each a payload type with its command code and route
-// (command numbers as in FRAME.md of the logger stand-in).
+// Request messages GPPITransport sends, each a payload type with its command code and route.
 
 /// <summary>Prepares a package file in the logger's transfer buffer (u32 package number, format byte).</summary>
 internal sealed class PackageReadRequest : PayloadHolder<PackageSource>
@@ -399,6 +400,6 @@ internal sealed class BlockReadRequest
 
     public byte[] EncodeToBytes()
     {
-        return new[] { (byte)(_offset >> 24), (byte)(_offset >> 16), (byte)(_offset >> 8), (byte)_offset, (byte)(_size >> 8), (byte)_size };
+        return Conversion.UIntToBytes(_offset).Concat(Conversion.UShortToBytes(_size)).ToArray();
     }
 }
