@@ -474,28 +474,28 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
             switch (dt)
             {
-                case (Enums.SVDataType.WindSpeed):
+                case (Enums.SVDataType.Anem):
                     {
                         nameswap = "Anem";
                         break;
                     }
 
-                case (Enums.SVDataType.Rainfall):
+                case (Enums.SVDataType.Totalizer):
                     {
                         nameswap = "Total";
                         break;
                     }
 
-                case (Enums.SVDataType.WindDirection):
+                case (Enums.SVDataType.VaneWithNoOffset):
                 case (Enums.SVDataType.Vane):
-                case (Enums.SVDataType.Alert):
+                case (Enums.SVDataType.VaneWithOffset):
                     {
                         nameswap = "Vane";
                         break;
                     }
 
-                case (Enums.SVDataType.Polled):
-                case (Enums.SVDataType.PolledOn):
+                case (Enums.SVDataType.Generic):
+                case (Enums.SVDataType.Simple):
                     {
                         nameswap = "Analog";
                         break;

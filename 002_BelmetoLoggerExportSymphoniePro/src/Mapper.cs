@@ -578,13 +578,13 @@ namespace Belmeto.Logger.Export.SymphoniePro
             // For both vane types, the parsed Offset field holds the mounting angle, so it is
             // compared against the stored VaneMountingAngle. Only the "with offset" type carries a
             // real offset, packed into the units text.
-            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.StandardVaneWithOffset ||
-                dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.RawStandardVane)
+            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset ||
+                dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithNoOffset)
             {
                 //In the dat file the offset is read as vane mounting angle
                 vaneOffsetVaneMountingAngle = dataPoint.Desc.Sensor.Offset;
 
-                if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.StandardVaneWithOffset)
+                if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset)
                 {
                     //Fixed place conversion for vane offset number
                     offset = GetVaneOffsetFromString(dataPoint.Desc.Units, 10, 8);
@@ -620,14 +620,14 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
             // The reference voltage takes part in the comparison only for referenced-voltage
             // channels. For other types, a difference in Voltage is ignored.
-            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.ReferencedVoltageChannel)
+            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.ExtendedAnalog)
             {
                 hasChanged = hasChanged && repositoryDataPoint.Voltage == (int)dataPoint.ReferenceVoltage;
             }
 
             // Thermistor coefficients are doubles, so they are compared with a tolerance of 1e-6
             // rather than exact equality. A difference of 0.0000005 counts as equal.
-            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.RTD)
+            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.Thermistor)
             {
                 hasChanged = hasChanged && repositoryDataPoint.MathType == (int)dataPoint.MathType;
                 hasChanged = hasChanged && Math.Abs(repositoryDataPoint.ThermistorA - dataPoint.ThermistorA) < 0.000001;
@@ -638,7 +638,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
             // The test is on the stored row's Mode, not the incoming one. Units are skipped when
             // the stored channel is a vane with offset, because there the raw units text also
             // carries the packed offset.
-            if (repositoryDataPoint.Mode != (int)Belmeto.SymProCommon.Enums.SVDataType.StandardVaneWithOffset)
+            if (repositoryDataPoint.Mode != (int)Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset)
             {
                 hasChanged = hasChanged && repositoryDataPoint.Units.Equals(units);
             }
@@ -757,12 +757,12 @@ namespace Belmeto.Logger.Export.SymphoniePro
             // Applies the same vane adjustment as CompareDailyAnalogs. If the two differ, the
             // comparison will no longer match a row built here. The order matters: Offset is
             // copied into VaneMountingAngle before Offset is overwritten.
-            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.StandardVaneWithOffset ||
-                dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.RawStandardVane)
+            if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset ||
+                dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithNoOffset)
             {
                 //In the dat file the offset is read as vane mounting angle
                 toReturn.VaneMountingAngle = toReturn.Offset;
-                if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.StandardVaneWithOffset)
+                if (dataPoint.Rate.DataType == Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset)
                 {
                     //Fixed place conversion for vane offset number
                     toReturn.Offset = GetVaneOffsetFromString(toReturn.Units, 10, 8);

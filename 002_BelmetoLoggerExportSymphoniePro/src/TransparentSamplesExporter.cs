@@ -96,7 +96,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 						rows.Add(key, new Dictionary<int, double?>());
 					}
 					double? num = null;
-					if ((SVDataType)sensorHistory2.DataType == SVDataType.Float || (SVDataType)sensorHistory2.DataType == SVDataType.VectorFloat)
+					if ((SVDataType)sensorHistory2.DataType == SVDataType.Anem || (SVDataType)sensorHistory2.DataType == SVDataType.Totalizer)
 					{
 						// The offset is applied only when the data type is 0; other float types
 						// are scaled without an offset.
@@ -183,7 +183,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 							num = RawScaling.TransferFunction((double)value.Count[i] / 100.0, 1.0, sensorHistory2.VaneMountingAngle + (sensorHistory2.BoomAngle ?? 0.0)) % 360.0;
 						}
 					}
-					else if (dataType == SVDataType.GenericScf && sensorHistory2.MathType == 3)
+					else if (dataType == SVDataType.Generic && sensorHistory2.MathType == 3)
 					{
 						if (exportMode != ExportMode.Transparent_RawCount)
 						{
@@ -192,15 +192,15 @@ namespace Belmeto.Logger.Export.SymphoniePro
 							num = RawScaling.TransferFunction((double)value.Count[i] * 0.01, sensorHistory2.ScaleFactor, sensorHistory2.Offset);
 						}
 					}
-					else if (dataType == SVDataType.GenericModbus)
+					else if (dataType == SVDataType.ModbusRTU)
 					{
 						num = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleModbusDataType(item2.SerialChannelDefinition.DataType, item2.SerialChannelDefinition.ScalingDivisor, item2.SerialChannelDefinition.ScalingDataType, exportMode, sensorHistory2, value.Count[i]);
 					}
-					else if (dataType == SVDataType.GenericCalculation)
+					else if (dataType == SVDataType.Calculated)
 					{
 						num = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleCalculatedDataType(exportMode, sensorHistory2, value.Count[i]);
 					}
-					else if (dataType == SVDataType.GenericScf || dataType == SVDataType.GenericIce || dataType == SVDataType.StandardVoltage)
+					else if (dataType == SVDataType.Generic || dataType == SVDataType.Simple || dataType == SVDataType.ExtendedAnalog)
 					{
 						double volts = RawScaling.RawToVolts(value.Count[i], loggerDaily.ADCRefVoltage, loggerDaily.ADCMaxValue);
 						double scaledVolts = RawScaling.SCMScale(volts, sensorHistory2.SCMType);

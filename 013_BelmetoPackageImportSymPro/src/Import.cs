@@ -173,11 +173,11 @@ namespace Belmeto.Package.Import.SymPro
         /// </summary>
         internal double ResolveValue(bool IsCalcChannel, SVDataType svType, double SensorTypeValue, string data)
         {
-            if (svType == SVDataType.SensorStateChangeValidFlaggedSpikeCheck)
+            if (svType == SVDataType.VaneWithOffset)
             {
                 return ParseScaledValue(svType, data);
             }
-            else if (svType == SVDataType.SensorStateChangeValidFlagged)
+            else if (svType == SVDataType.VaneWithNoOffset)
             {
                 SensorTypeValue = 0.0;
             }
@@ -190,7 +190,7 @@ namespace Belmeto.Package.Import.SymPro
         /// </summary>
         internal double ResolveNumericValue(bool IsCalcChannel, SVDataType svType, double SensorTypeValue, double value)
         {
-            if (svType == SVDataType.SensorStateChangeValidFlaggedSpikeCheck || svType == SVDataType.SensorStateChangeValidFlagged)
+            if (svType == SVDataType.VaneWithOffset || svType == SVDataType.VaneWithNoOffset)
             {
                 return value;
             }
@@ -202,7 +202,7 @@ namespace Belmeto.Package.Import.SymPro
         /// </summary>
         internal string TruncateText(SVDataType svType, string DevRefLength)
         {
-            if (svType == SVDataType.SensorStateChangeValidFlaggedSpikeCheck)
+            if (svType == SVDataType.VaneWithOffset)
             {
                 if (DevRefLength.Length > 8)
                 {
@@ -219,7 +219,7 @@ namespace Belmeto.Package.Import.SymPro
         {
             // Only spike-check values with exactly ten characters are decoded. Any other length or
             // data type yields 0.0.
-            if (svType == SVDataType.SensorStateChangeValidFlaggedSpikeCheck && data.Length == 10)
+            if (svType == SVDataType.VaneWithOffset && data.Length == 10)
             {
                 var dataBytes = new byte[10];
                 // On .NET Framework, Encoding.Default is the system ANSI code page, so each

@@ -333,14 +333,7 @@ namespace Belmeto.SymProCommon
         Divide10 = 0x04,
         Divide100 = 0x05,
         Divide1000 = 0x06,
-        // Names 007's data point scaling uses for the device values above (power of ten).
-        EXP_0 = Factor1,
-        EXP_POS1 = Factor10,
-        EXP_POS2 = Factor100,
-        EXP_POS3 = Factor1000,
-        EXP_NEG1 = Divide10,
-        EXP_NEG2 = Divide100,
-        EXP_NEG3 = Divide1000,
+        // Names 007's data point scaling uses where no divisor applies.
         NotApplicable = 0xFF,
         Unknown = NotApplicable,
         ModbusSD = NotApplicable,

@@ -286,11 +286,7 @@ namespace Belmeto.SymProCommon
 
             Unknown = 99,
 
-            // Types of 007's SensorHistory (older data type list): other names of the types above
-            // where one matches, the rest numbered after Unknown.
-            Anemometer = Anem,
-            VaneSpeedDirection = Vane,
-            VaneSpeedDirectionDev = VaneWithOffset,
+            // Types of 007's SensorHistory (older data type list) that the list above lacks.
             StatusResponse = 100,
             RangeCheckStatus,
             Temperature,
@@ -299,31 +295,6 @@ namespace Belmeto.SymProCommon
             HeaterStatus,
             Intensity,
             Other,
-
-            // Names the export (002) and import (013) use for the types above.
-            Therm = Thermistor,
-            RTD = Thermistor,
-            ModbusUserDefined = ModbusRTU,
-            GenericModbus = ModbusRTU,
-            GenericCalculation = Calculated,
-            WindSpeed = Anem,
-            Float = Anem,
-            Rainfall = Totalizer,
-            VectorFloat = Totalizer,
-            WindDirection = VaneWithNoOffset,
-            RawStandardVane = VaneWithNoOffset,
-            SensorStateChangeValidFlagged = VaneWithNoOffset,
-            Alert = VaneWithOffset,
-            StandardVaneWithOffset = VaneWithOffset,
-            SensorStateChangeValidFlaggedSpikeCheck = VaneWithOffset,
-            Polled = Generic,
-            GenericScf = Generic,
-            PolledOn = Simple,
-            GenericIce = Simple,
-            ReferencedVoltageChannel = ExtendedAnalog,
-            StandardVoltage = ExtendedAnalog,
-            // Name used by 005's default diagnostic rate.
-            FourBytesSignedInteger = Diagnostic,
         }
 
         /// <summary>

@@ -29,9 +29,9 @@ namespace Belmeto.Logger.Export.SymphoniePro.ExportFormatters
             {
                 case (byte)SVDataType.Calculated:
                     return "Calculated";
-                case (byte)SVDataType.Therm:
+                case (byte)SVDataType.Thermistor:
                     return "Therm";
-                case (byte)SVDataType.ModbusUserDefined:
+                case (byte)SVDataType.ModbusRTU:
                     return "ModbusRTU";
                 default:
                     return "Analog";

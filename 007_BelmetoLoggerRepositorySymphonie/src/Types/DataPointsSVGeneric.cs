@@ -123,7 +123,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
             throw new NotSupportedException("The method or operation is not implemented.");
         }
 
-        public override ScaledStatisticalValues GetScaledValues(SensorHistory history, DailySVLogger logger, ExportMode exportMode, bool applyFilters, ModbusDataType modbusDataType = ModbusDataType.USHORT, ScaleDivisor scaleDivisor = ScaleDivisor.EXP_0, ScaleDataType scaleDataType = ScaleDataType.NONE)
+        public override ScaledStatisticalValues GetScaledValues(SensorHistory history, DailySVLogger logger, ExportMode exportMode, bool applyFilters, ModbusDataType modbusDataType = ModbusDataType.USHORT, ScaleDivisor scaleDivisor = ScaleDivisor.Factor1, ScaleDataType scaleDataType = ScaleDataType.NONE)
         {
             // Works on a copy of the four statistics, so the stored Average, SD, Minimum and
             // Maximum are never changed by scaling. Each call starts again from the stored values.
@@ -303,34 +303,34 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                     int exp = 0;
                     switch (scaleDivisor)
                     {
-                        case ScaleDivisor.EXP_0: //Do nothing, didn't do anything in V2 Logger product
+                        case ScaleDivisor.Factor1: //Do nothing, didn't do anything in V2 Logger product
 
                             exp = 0;
                             break;
 
-                        case ScaleDivisor.EXP_NEG1:
+                        case ScaleDivisor.Divide10:
                             exp = -1;
                             break;
 
-                        case ScaleDivisor.EXP_NEG2:
+                        case ScaleDivisor.Divide100:
 
                             exp = -2;
                             break;
 
-                        case ScaleDivisor.EXP_NEG3:
+                        case ScaleDivisor.Divide1000:
                             exp = -3;
                             break;
 
-                        case ScaleDivisor.EXP_POS1:
+                        case ScaleDivisor.Factor10:
                             exp = 1;
                             break;
 
-                        case ScaleDivisor.EXP_POS2:
+                        case ScaleDivisor.Factor100:
 
                             exp = 2;
                             break;
 
-                        case ScaleDivisor.EXP_POS3:
+                        case ScaleDivisor.Factor1000:
                             exp = 3;
                             break;
 

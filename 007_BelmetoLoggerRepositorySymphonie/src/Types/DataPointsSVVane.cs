@@ -64,7 +64,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
             };
             // When the history marks this channel as wind speed, gust direction is zeroed before
             // any scaling, so it stays 0 in every export mode.
-            if (history.DataType == (short)SVDataType.WindSpeed)
+            if (history.DataType == (short)SVDataType.Anem)
             {
                 scaledValues.GustDirection = 0.0;
             }
@@ -80,7 +80,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                 // Wind-speed histories take Offset plus boom angle as the rotation and leave gust
                 // direction at its zeroed value; vane histories rotate both average and gust by
                 // mounting angle plus boom angle. A missing boom angle counts as 0.
-                if (history.DataType == (short)SVDataType.WindSpeed)
+                if (history.DataType == (short)SVDataType.Anem)
                 {
                     scaledValues.Average = (RawScaling.TransferFunction(scaledValues.Average, 1.0, history.Offset + (history.BoomAngle ?? 0.0)) % 360.0);
                 }

@@ -217,14 +217,14 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                 // null.
                 switch ((SVDataType) DataType)
                 {
-                    case SVDataType.Anemometer:
+                    case SVDataType.Anem:
                         return BelmetoStrings.Generic_MeterPerSecond;
 
                     case SVDataType.Totalizer:
                         return BelmetoStrings.SensorHistory_Revolutions;
 
-                    case SVDataType.VaneSpeedDirection:
-                    case SVDataType.VaneSpeedDirectionDev:
+                    case SVDataType.Vane:
+                    case SVDataType.VaneWithOffset:
                         return BelmetoStrings.Generic_MeterPerSecond;
 
                     default:
@@ -241,13 +241,13 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                 // AppliesTo.
                 switch ((SVDataType) DataType)
                 {
-                    case SVDataType.Anemometer:
+                    case SVDataType.Anem:
                         return BelmetoStrings.SensorHistory_Anemometer;
 
                     case SVDataType.Totalizer:
                         return BelmetoStrings.SensorHistory_Totalizer;
 
-                    case SVDataType.VaneSpeedDirection:
+                    case SVDataType.Vane:
                     case SVDataType.StatusResponse:
                         return BelmetoStrings.SensorHistory_Vane;
 
@@ -269,7 +269,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                     case SVDataType.Intensity:
                         return BelmetoStrings.SensorHistory_Intensity;
 
-                    case SVDataType.VaneSpeedDirectionDev:
+                    case SVDataType.VaneWithOffset:
                         return BelmetoStrings.SensorHistory_VaneWithStandardDeviation;
 
                     case SVDataType.Other:
@@ -386,14 +386,14 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         {
             switch ((SVDataType) DataType)
             {
-                case SVDataType.Anemometer:
+                case SVDataType.Anem:
                     return (dp as DataPointsSVAnemometer) != null;
 
                 case SVDataType.Totalizer:
                     return (dp as DataPointsSVTotalizer) != null;
 
-                case SVDataType.VaneSpeedDirection:
-                case SVDataType.VaneSpeedDirectionDev:
+                case SVDataType.Vane:
+                case SVDataType.VaneWithOffset:
                 case SVDataType.StatusResponse:
                     return (dp as DataPointsSVVane) != null;
 

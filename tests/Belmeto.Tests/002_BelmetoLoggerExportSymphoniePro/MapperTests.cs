@@ -46,7 +46,7 @@ namespace Belmeto.Tests.Export
             var read = RldBuilder.Build(820600042, 42, RldBuilder.DefaultStart).RootPackage;
             var loggerDaily = Mapper.MapDP(read.DataPoints.OfType<DailySVLogger>().Single(), 0);
             var vane = new DailyAnalogChannel { Channel = 13, TimeStamp = RldBuilder.DefaultStart };
-            vane.Rate.DataType = SVDataType.StandardVaneWithOffset;
+            vane.Rate.DataType = SVDataType.VaneWithOffset;
             vane.Desc.Sensor.Offset = 12;
             // The offset 1.2345 is packed as 12345 (0x3039, little-endian) behind 8 characters of units.
             vane.Desc.Units = "deg     " + (char)0x39 + (char)0x30;

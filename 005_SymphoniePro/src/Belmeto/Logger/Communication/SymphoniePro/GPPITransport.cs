@@ -785,7 +785,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             rate.DataPointPeriodSec = 600;
             rate.SampleRateMs = 1000;
             rate.IsStatisticalDataEnabled = true;
-            rate.DataType = SVDataType.FourBytesSignedInteger;
+            rate.DataType = SVDataType.Diagnostic;
         }
 
         private void ApplyDataLoggingDefaults(ChannelRate[] rateArray, ushort dataDefaultRate)
