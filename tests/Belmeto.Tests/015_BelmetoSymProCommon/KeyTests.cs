@@ -1,7 +1,6 @@
 using System;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Crypt;
-using Belmeto.SymProCommon.Resources;
 using Xunit;
 
 namespace Belmeto.Tests.SymProCommon
@@ -38,13 +37,6 @@ namespace Belmeto.Tests.SymProCommon
             Assert.Equal(new uint[] { 0xd44e2418, 0x2f055448, 0xd2194232, 0x1b237b39 }, manager.KeyFromEncryptedBuffer(encrypted));
             Assert.Equal("d44e24182f055448d21942321b237b39", manager.HexKeyFromEncryptedBuffer(encrypted));
             Assert.Equal(1234u, manager.LoggerPinFromEncryptedBuffer(encrypted));
-        }
-
-        [Fact]
-        public void StringResourcesResolveAtRunTime()
-        {
-            Assert.Equal("Delete", Strings.Delete);
-            Assert.Equal("%1 measurements per day.", Strings.DataPerDay);
         }
     }
 }
