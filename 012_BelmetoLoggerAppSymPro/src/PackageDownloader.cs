@@ -6,9 +6,9 @@ namespace Belmeto.LoggerApp.SymPro
     using LoggerApp.SymPro.Managers;
     using LoggerApp.SymPro.Models;
     using Belmeto.Common.IO;
-    using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+    using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
     using Belmeto.SymProCommon.Interfaces;
 
     /// <summary>

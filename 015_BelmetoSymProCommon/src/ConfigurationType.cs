@@ -25,5 +25,7 @@ namespace Belmeto.SymProCommon
 		Serial = 6,
 		SDI12 = 7,
 		ModbusRtu = 8,
+		// Names 012 uses that the list above lacks.
+		DIGITAL
 	}
 }

@@ -125,7 +125,17 @@ namespace Belmeto.SymProCommon
 
         [Description("Continuous")]
         [ResourceKey("EnumDurationCont")]
-        Continuous = 8
+        Continuous = 8,
+        // Names 012 uses that the list above lacks.
+        Roll_over,
+        _1m,
+        _10m,
+        _30m,
+        _60m,
+        _2h,
+        _4h,
+        _6h,
+        _12h
     }
 
     public enum SVDataMode
@@ -145,7 +155,20 @@ namespace Belmeto.SymProCommon
         // Other names of the values above, as 007's SensorHistory.DataMode uses them.
         None = Disabled,
         Stat = Statistical,
-        Both = StatisticalAndRaw
+        Both = StatisticalAndRaw,
+        // Names 012 uses that the list above lacks.
+        eSVDMStatsRaw,
+        eSVDMInactive,
+        eSVDMStatsOnly,
+        eSVDMRawOnly,
+        NOTAPPLICABLE,
+        MILIVOLTS,
+        LogAndSaveStatData,
+        RealTimeValueOnly,
+        LogScheduled,
+        RecordAll,
+        EventTriggered,
+        SVNoData
     }
 
     /// <summary>
@@ -173,7 +196,11 @@ namespace Belmeto.SymProCommon
         PassPhraseChange,
         AutomationSettingsChanged,
         AutomationStatusChanged,
-        LanguageChanged
+        LanguageChanged,
+        // Names 012 uses that the list above lacks.
+        AutomationManagerEnabledStateChanged,
+        ResetSingleImportButtonText,
+        RemoteStatusChanged
     }
 
     public enum ExportFileTypes
@@ -241,7 +268,13 @@ namespace Belmeto.SymProCommon
     {
         UsePrimary = 1,
         UseSecondary = 2,
-        EnableBackup = 4
+        EnableBackup = 4,
+        // Names 012 uses that the list above lacks.
+        EMAIL,
+        NONE,
+        RCP_OUT_BACKUP_ENABLED,
+        RCP_OUT_PRIMARY_ENABLED,
+        RCP_OUT_SECONDARY_ENABLED
     }
 
     /// <summary>
@@ -295,7 +328,19 @@ namespace Belmeto.SymProCommon
         NRGHWTARG_THM_OS = 7522,        // HSM Spectrum Optical Sensor
         NRGHWTARG_THM_ODS = 8144,       // HSM Spectrum Office Display Station II
 
-        NRGHWTARG_AVENTKI = 8490,       // Symphonie Pro Express aka Aventki (and any Symphonie Pro device with a WiFi port)
+        NRGHWTARG_AVENTKI = 8490,       // Symphonie Pro Express aka Aventki (and any Symphonie Pro device with a WiFi port),
+        // Names 012 uses that the list above lacks.
+        Silver,
+        Bronze,
+        D5Series,
+        Silver3G,
+        HTTGpsLogger,
+        Gps,
+        Access,
+        Logger,
+        logger_miniPGS,
+        logger_miniVLCPU871,
+        logger_minifanless
 
     }
 
@@ -317,7 +362,12 @@ namespace Belmeto.SymProCommon
         NONE = Unused,
         NotApplicable = Unused,
         Default = Unused,
-        ScaleSpeed = Unused
+        ScaleSpeed = Unused,
+        // Names 012 uses that the list above lacks.
+        AddressStartsForRegisterLookup,
+        Float_UnsignedInt16,
+        Float_UnsignedInt16New1,
+        Float_UnsignedInt16New2
     }
 
     public enum ScaleDivisor : byte
@@ -339,7 +389,15 @@ namespace Belmeto.SymProCommon
         ModbusSD = NotApplicable,
         // Names used by the export (002) for no divisor.
         NoScaleDivisor = Factor1,
-        DIVIDE_BY_NONE = Factor1
+        DIVIDE_BY_NONE = Factor1,
+        // Names 012 uses that the list above lacks.
+        None,
+        DivideBy10,
+        DivideBy100,
+        DivideBy1000,
+        MultiplyBy10,
+        MultiplyBy100,
+        MultiplyBy1000
     }
 
     /// <summary>
@@ -430,7 +488,11 @@ namespace Belmeto.SymProCommon
         // Names used by the export (002) for the default, unscaled 16-bit register.
         UnsignedInteger16Bit = NoScaling,
         Unsigned = NoScaling,
-        UNSIGNED_INT_16BIT = NoScaling
+        UNSIGNED_INT_16BIT = NoScaling,
+        // Names 012 uses that the list above lacks.
+        UnsignedShortScaled10,
+        SignedInteger,
+        Float
     }
 
     /// <summary>
@@ -449,6 +511,9 @@ namespace Belmeto.SymProCommon
 
         // Name used by 006's serial channel record: the port whose option bit is set.
         COM2 = PortB,
+        // Names 012 uses that the list above lacks.
+        ChannelB,
+        Off
     }
 
     public enum Duplex : byte

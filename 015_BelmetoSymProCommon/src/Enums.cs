@@ -152,6 +152,14 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVRptPeriod60Mins")]
             [XmlEnum("60")]
             _60Minutes = 3600,
+            // Names 012 uses that the list above lacks.
+            SixtySeconds,
+            TwoMinutes,
+            FiveMinutes,
+            TenMinutes,
+            FifteenMinutes,
+            ThirtyMinutes,
+            SixtyMinutes
         }
 
         /// <summary>
@@ -172,7 +180,11 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVAnalogModeUniPolarCommGround")]
             UnipolarComGnd = 0x6,
             [ResourceKey("EnumSVAnalogModeUniPolarGround")]
-            UnipolarGnd = 0x7
+            UnipolarGnd = 0x7,
+            // Names 012 uses that the list above lacks.
+            WINDSENSOR,
+            Voltage,
+            SVAutoRange
         }
 
         [Serializable]
@@ -187,7 +199,17 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannTypeDiag")]
             Diagnostic,
             [ResourceKey("EnumSVChannTypeCalculation")]
-            Calculation
+            Calculation,
+            // Names 012 uses that the list above lacks.
+            CHTYPE_EXTERNALSENS,
+            CHTYPE_DATALOGGER,
+            CounterCoilConfiguration,
+            ChanMATH,
+            Serial,
+            Calculated,
+            Anemometer,
+            Power,
+            SVCHT3S
         }
 
         [Serializable]
@@ -210,7 +232,15 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannGroupDiag")]
             Diagnostic,
             [ResourceKey("EnumSVChannGroupCalculated")]
-            Calculated
+            Calculated,
+            // Names 012 uses that the list above lacks.
+            DIGITAL,
+            ANALOG_A,
+            ANALOG_B,
+            ANALOG_AUX,
+            MODBUS,
+            MATH,
+            ANEMOMETER
         }
 
         [Serializable]
@@ -223,7 +253,15 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannExcit5V")]
             Exc_5V0,
             [ResourceKey("EnumSVChannExcit12V")]
-            ExcBatt
+            ExcBatt,
+            // Names 012 uses that the list above lacks.
+            SVEXCITATION_SWITCHED,
+            SVEXCITATION_5VOLT,
+            SVEXCITATION_EXTERNAL,
+            Value5V,
+            None,
+            Excitation2_5V,
+            Excitation15mV
         }
 
         [Serializable]
@@ -234,7 +272,15 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannExcitModeConstOn")]
             On,
             [ResourceKey("EnumSVChannExcitModePulseOn")]
-            Pulsed
+            Pulsed,
+            // Names 012 uses that the list above lacks.
+            SWITCHED,
+            MIXED,
+            ANALOG_OUTPUT,
+            Constant,
+            Disabled,
+            OnScan,
+            AlwaysOn
         }
 
         [Serializable]
@@ -295,6 +341,40 @@ namespace Belmeto.SymProCommon
             HeaterStatus,
             Intensity,
             Other,
+            // Names 012 uses that the list above lacks.
+            eSVDTSD3DMinimum,
+            eSVDTRMS3DMinimum,
+            eSVDTTypeMaximum,
+            NORMAL,
+            VECTOR,
+            VECTORCLEARED,
+            VOLTAGE,
+            TC_CELCIUS,
+            VECTOREXTENDED,
+            VaneSlope1440,
+            VaneSlope144,
+            VaneWeslo,
+            OldVane,
+            Modbus,
+            Event,
+            Voltage,
+            Direction,
+            DirectionMag,
+            LogicalChange,
+            Analog,
+            WattHours,
+            Transition,
+            BinaryWave,
+            WattHourHr,
+            Accumulation,
+            AnalogPlusBinaryWave,
+            Counter,
+            Frequency,
+            SVDTSerialPort,
+            PRES,
+            THIRD_PARTY,
+            AdvWindMaxVane,
+            VaneV5
         }
 
         /// <summary>
@@ -365,7 +445,36 @@ namespace Belmeto.SymProCommon
             Constant5_0_5V_9410,
             [Description("P-SCM #9420 (0-5)V, Diff Input, Const 15uA No Exc, 2/4w")]
             [ResourceKey("EnumSVSCMTypeThermistor9420")]
-            Thermistor9420
+            Thermistor9420,
+            // Names 012 uses that the list above lacks.
+            SCM200P_VOLTAGE_TEMP,
+            SCM200P_WINDDIR,
+            SCM200P_ANALOG_5V,
+            SCM200P_ANALOG_EXT,
+            SCM200P_ANALOG_THM,
+            SCM200P_ANALOG_MIXED2,
+            SCM200P_FREQMETEREXT,
+            SCM200P_FREQMETEREXT2,
+            SVSCM200PPULSECOUNTER3,
+            SV2C,
+            SV2F,
+            Pyranometer,
+            Pyrgeometer,
+            WP2,
+            Undefined,
+            ISCMVersion1xUnknown,
+            ISCMVersion2xStarter,
+            ISCMVersion2xStandard,
+            ISCMVersion2xWithNic,
+            ISCMVersion3xStandard,
+            ISCMVersion3xExtended,
+            ISCMVersion3xStandardWithNic,
+            ISCMVersion3xExtendedWithNic,
+            XLREVersion1xNic,
+            ISPVersion1x,
+            ISPVersion2x,
+            ISPVersion2xWithNic,
+            SVNotSCM
         }
 
         [Serializable]
@@ -394,7 +503,13 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumWiringPanelType26Channel")]
             Channel26 = 3,
             // Name(s) used by 005 (logger protocol).
-            Regular
+            Regular,
+            // Names 012 uses that the list above lacks.
+            Swept,
+            WagonMountInternal,
+            WagonMountExternal05V,
+            StandAloneInternal,
+            StandAloneExternal05V
         }
 
 
@@ -430,7 +545,29 @@ namespace Belmeto.SymProCommon
             PositionScaler,
             IsoSuite,
             IceProb,
-            Sum
+            Sum,
+            // Names 012 uses that the list above lacks.
+            GHIDIRTOGHI,
+            PowerDifference,
+            DifferenceRatio,
+            DifferenceMeanInterval,
+            DifferenceInterval,
+            Integrate,
+            PP,
+            SE,
+            NS,
+            EW,
+            Avg,
+            OnOff,
+            GHI,
+            DIF,
+            Insolation,
+            DILChannelDerivation,
+            DIHChannelDerivation,
+            RatioChannelDerivation,
+            BonoChannelDerivation,
+            GenericChannelDerivation,
+            BifacialChannelDerivation
         }
 
         /// <summary>
@@ -444,7 +581,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVUnitsIntSys")]
             SI,
             // Name used by the import (013).
-            Metric = SI
+            Metric = SI,
+            // Names 012 uses that the list above lacks.
+            English
         }
 
         [Serializable]
@@ -466,7 +605,11 @@ namespace Belmeto.SymProCommon
             Wind,
             Temperature,
             // Name(s) used by 005 (logger protocol).
-            Calculated
+            Calculated,
+            // Names 012 uses that the list above lacks.
+            None,
+            CommonMode,
+            CumulativeStairStep
         }
 
 
@@ -527,7 +670,9 @@ namespace Belmeto.SymProCommon
             Xml = Unscaled,
             LOGGER = Transparent_RawCount + 1,
             // Mode named by 010's stored generic data point (no scaling at all).
-            Universal
+            Universal,
+            // Default mode of 012's scaling of a file's channels.
+            GHITiltCorrected
         }
 
         /// <summary>
@@ -610,6 +755,14 @@ namespace Belmeto.SymProCommon
             // Names used by the export (002).
             Low = VoltageValue2V5,
             High = VoltageValue5V0,
+            // Names 012 uses that the list above lacks.
+            ADREFERENCE_EXTERNAL,
+            ADREFERENCE_5VOLT,
+            Voltage5V,
+            Voltage10V,
+            Volt_2_5,
+            Volt_5,
+            None
         }
 
 
@@ -701,7 +854,43 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModelAccessLteG")] iPackAccessLteG,
             [ResourceKey("EnumIPackModelLteG")] iPackGpsLteG,
             [ResourceKey("EnumIPackModelNone")] None,
-            [ResourceKey("EnumIPackModelUnknown")] Unknown = 17
+            [ResourceKey("EnumIPackModelUnknown")] Unknown = 17,
+            // Names 012 uses that the list above lacks.
+            NoneConfigured,
+            I2,
+            I3,
+            NoneNone,
+            WagonMountNone,
+            WagonMountThermistor,
+            WagonMountCurrent,
+            WagonMountAcDc,
+            WagonMountDcRemote,
+            WagonMountAnalog,
+            WagonMountUltrasonic,
+            WagonMountRainGuage,
+            WagonMountTippingBucket,
+            ReLDR,
+            StandAlone,
+            DetachableVer2x,
+            DetachableVer3x,
+            DetachableTristar,
+            HydrogenWagMountAnalog,
+            WagonMountInternal,
+            WagonMountExternal,
+            GSM,
+            CDMA,
+            ICDMA,
+            CDV,
+            TimeModem,
+            VaiSala,
+            Iridium,
+            ILink,
+            IPack,
+            BgX2,
+            Rockblock,
+            ISAT,
+            BgFx,
+            BgX1
         }
 
         //  <summary>
@@ -770,7 +959,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModemBand3Cdma1800")]
             Cdma3G1800,
             // Name(s) used by 005 (logger protocol).
-            Invalid
+            Invalid,
+            // Names 012 uses that the list above lacks.
+            Unknown
         }
 
         /// <summary>
@@ -842,7 +1033,13 @@ namespace Belmeto.SymProCommon
             /// the same label.
             /// </summary>
             [ResourceKey("EnumIPackModemRunModeGetTime")]
-            GetTime = 0x9A
+            GetTime = 0x9A,
+            // Names 012 uses that the list above lacks.
+            PPP,
+            PPP_TCP,
+            PPP_MODBUS_TCP,
+            TCP,
+            MODBUS_TCP
         }
 
         /// <summary>
@@ -907,7 +1104,11 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModemRunStateStartGPS")]
             NRGCOMStartGPSState,
             [ResourceKey("EnumIPackModemRunStateShutdown")]
-            NRGCOMShutdownState
+            NRGCOMShutdownState,
+            // Names 012 uses that the list above lacks.
+            ModemOff,
+            HoldingForReset,
+            RUN_STATE_PASS
         }
 
         public enum ModbusServerState : byte
@@ -955,7 +1156,20 @@ namespace Belmeto.SymProCommon
             Unknown,
             NotConnected,
             GenericConnectionCollection,
-            DeviceComm
+            DeviceComm,
+            // Names 012 uses that the list above lacks.
+            Bluetooth,
+            Inetra,
+            RFMessageEngine,
+            PhoneHome,
+            Wifi,
+            BluetoothCE,
+            SerialPort,
+            MANUAL_LISTEN_STORE,
+            MANUAL_CALL_STORE,
+            LOGGER_CALL_STORE,
+            LOGGER_LISTEN_STORE,
+            LOGGER_DIRECT_STORE
         }
 
         /// <summary>
@@ -979,7 +1193,11 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumConnStatInUse")]
             InUse = 0x03,
             [ResourceKey("EnumConnStatDisconnected")]
-            Disconnected = 0x04
+            Disconnected = 0x04,
+            // States of a logger connection that 012's managers use.
+            Connected,
+            ConnectedDirect,
+            ConnectedRemote
         }
 
         public enum DigitalSignalType : int

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Globalization;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.AppCode
 {

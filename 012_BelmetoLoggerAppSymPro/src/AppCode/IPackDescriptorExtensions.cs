@@ -1,5 +1,5 @@
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.AppCode
 {

@@ -1,5 +1,5 @@
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -4,13 +4,13 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using static Belmeto.LoggerApp.SymPro.Models.UserSettings;
+using static Belmeto.LoggerApp.SymPro.UserSettings;
 
 namespace Belmeto.LoggerApp.SymPro.Data
 {
@@ -560,7 +560,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels13To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
                 Excitation = SVChannelExcitation.SVEXCITATION_EXTERNAL,
@@ -578,7 +578,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels13To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -597,7 +597,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
@@ -666,7 +666,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -684,7 +684,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels13To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -703,7 +703,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels13To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -722,7 +722,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels13To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -741,7 +741,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -760,7 +760,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 DataMode = SVDataMode.MILIVOLTS,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
@@ -779,7 +779,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -797,7 +797,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -814,7 +814,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT2,
@@ -831,7 +831,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -848,7 +848,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -865,7 +865,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -882,7 +882,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -899,7 +899,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SCM200P_FREQMETEREXT,
@@ -916,7 +916,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -934,7 +934,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -952,7 +952,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -970,7 +970,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.ANALOG_OUTPUT,
                 SCMType = SVSCMTYPE.SVSCM200PPULSECOUNTER3,
@@ -987,7 +987,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -1005,7 +1005,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels20To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.SWITCHED,
                 Excitation = SVChannelExcitation.SVEXCITATION_SWITCHED,
@@ -1071,7 +1071,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ClearSN = true,
                 ChannelType = SVChannelType.CHTYPE_EXTERNALSENS,
                 ApplicableChannels = Channels16To26,
-                DataType = SVDataType.TEMPERATURE,
+                DataType = SVDataType.Temperature,
                 AnalogMode = SVAnalogMode.WINDSENSOR,
                 ExcitationMode = SVChannelExcitationMode.MIXED,
                 Excitation = SVChannelExcitation.SVEXCITATION_EXTERNAL,
@@ -1115,7 +1115,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 // Files that parse to null, or whose type is neither ANALOG nor DIGITAL, are
                 // skipped without a log entry.
                 if (readSensorConfiguration != null
-                    && (readSensorConfiguration.ConfigurationType == ConfigurationType.ANALOG
+                    && (readSensorConfiguration.ConfigurationType == ConfigurationType.Analog
                     || readSensorConfiguration.ConfigurationType == ConfigurationType.DIGITAL))
                 {
                     resultList.Add(file.FullName);

@@ -7,6 +7,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using Belmeto.Common.IO;
 using Belmeto.LoggerApp.SymPro.Properties;
+using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 
 namespace Belmeto.LoggerApp.SymPro.Export
 {

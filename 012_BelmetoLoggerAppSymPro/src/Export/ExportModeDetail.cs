@@ -1,7 +1,7 @@
 namespace Belmeto.LoggerApp.SymPro.Export
 {
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
 
     /// <summary>
     /// Container for <see cref="ExportMode"/> values.

@@ -1,13 +1,15 @@
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
+using SiteInfo = Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo;
 
 namespace Belmeto.LoggerApp.SymPro.Interfaces
 {

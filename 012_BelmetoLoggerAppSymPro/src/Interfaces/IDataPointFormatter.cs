@@ -1,5 +1,5 @@
-using Belmeto.LoggerApp.Fleet.Repository.DataPoint;
-using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
+using static Belmeto.Logger.Repository.SymphoniePro.DataPoint;
+using Belmeto.Logger.Repository.SymphoniePro.Types;
 
 namespace Belmeto.LoggerApp.SymPro.Interfaces
 {
@@ -11,7 +11,7 @@ namespace Belmeto.LoggerApp.SymPro.Interfaces
     {
         bool ApplyFilters { get; set; }
         bool Filtered { get; set; }
-        string FormatScaledDataPoint(GetScaledValuesResponse dataPoint);
+        string FormatScaledDataPoint(ScaledStatisticalValues dataPoint);
         string GetColumnHeaders(SensorHistory sensorHistory);
         string GetPlaceHolder();
     }

@@ -8,11 +8,15 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using MostRecentMeasurement = Belmeto.Logger.Communication.MostRecentMeasurement;
 
 namespace Belmeto.LoggerApp.SymPro.Interfaces
 {

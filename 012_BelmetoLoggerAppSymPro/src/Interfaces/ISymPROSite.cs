@@ -1,4 +1,4 @@
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Managers;

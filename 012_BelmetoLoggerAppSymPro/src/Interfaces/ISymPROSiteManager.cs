@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
+using SiteInfo = Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo;
 
 namespace Belmeto.LoggerApp.SymPro.Interfaces
 {

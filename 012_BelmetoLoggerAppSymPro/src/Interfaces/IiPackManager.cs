@@ -4,7 +4,7 @@ using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Structures;
 using System.Collections.Generic;
 

@@ -403,7 +403,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             // When import is enabled the download processes the package files as well; otherwise
             // it only saves them.
-            DownloadPackageFileMode fileMode = this._autosetting.AutoActionImportFiles.GetValueOrDefault() ? DownloadPackageFileMode.DownloadPackageFilesAndProcess : DownloadPackageFileMode.DownloadPackageFilesOnly;
+            DownloadPackageFileMode fileMode = this._autosetting.AutoActionImportFiles.GetValueOrDefault() ? DownloadPackageFileMode.ToAutomatedImportFolder : DownloadPackageFileMode.ToRawFolderForAutomatedActions;
 
             downloadResult = await this._site.ConnectedDevices.Logger.DownloadUnsentFilesAsync(this._site, this._sitecommonlogger, fileMode, username, this._autosetting.EarliestFileToRetrieveDate);
 

@@ -1,9 +1,10 @@
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Threading.Tasks;
+using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -16,8 +17,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         #endregion
 
         #region Delegates
-
-        public delegate void DelegateCachedConnectionChanged(bool isConnected, bool isCached);
 
         public event DelegateCachedConnectionChanged CachedConnectionChanged;
 

@@ -6,14 +6,15 @@ using GalaSoft.MvvmLight.Messaging;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
+using SiteInfo = Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -290,7 +291,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         if (Gateways != null)
           foreach (ISiteConnectorCollection parent in Gateways.SiteConnectorCollections)
             foreach (ISiteConnector sitecon in parent.SiteConnectors)
-              if (sitecon.DeviceHandle == GetPrimaryConnection().__n5d636f2a227e8293da2c8df7())
+              if (sitecon.DeviceHandle == GetPrimaryConnection()._DeviceHandle)
               {
                 site = parent.Name;
                 // The break leaves only the inner loop. The outer loop keeps scanning, so a later
@@ -312,7 +313,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       {
         if (ConnectedDevicesManager.Gateways == null) return false;
         foreach (var parent in ConnectedDevicesManager.Gateways.SiteConnectorCollections)
-          if (parent.SiteConnectors.Any(x => x.DeviceHandle.Equals(GetPrimaryConnection().__n5d636f2a227e8293da2c8df7())))
+          if (parent.SiteConnectors.Any(x => x.DeviceHandle.Equals(GetPrimaryConnection()._DeviceHandle)))
             return true;
         return false;
       }
@@ -346,9 +347,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       if(info.LoggerInfo.Model != LoggerModel.None)
       {
         // Update GppiCom
-        if (GetPrimaryConnection() == null || GetPrimaryConnection().bsk() != null)
+        if (GetPrimaryConnection() == null || GetPrimaryConnection()._GppiSV != null)
         {
-          Logger.SetGppiCom(GetPrimaryConnection()?.bsk());
+          Logger.SetGppiCom(GetPrimaryConnection()?._GppiSV);
         }
         // Update Logger Info
         if (this.HasLogger() && Logger.IsConnected) { await Logger.UpdateInfoAsync(info); }
@@ -359,7 +360,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       if (Logger != null && (Logger.Descriptor.IPackPresent || (info.iPackInfo.Model != IPackModel.None && Logger != null)))
       {
         if (IPack == null)
-          IPack = new IPackManager(GetPrimaryConnection().bsk(), SiteNumber);
+          IPack = new IPackManager(GetPrimaryConnection()._GppiSV, SiteNumber);
 
         // Update IPack Info
         await IPack.UpdateInfoAsync(info);
@@ -566,18 +567,18 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       var pcon = new DeviceConnection(siteInfo);
 
       // Hook up communication events
-      if (ActiveConnections.All(x => x.bsk() != pcon.bsk()))
+      if (ActiveConnections.All(x => x._GppiSV != pcon._GppiSV))
       {
-        // Each handler is removed before it is added, so a bsk() that was once registered and then
+        // Each handler is removed before it is added, so a _GppiSV that was once registered and then
         // removed does not deliver each event twice.
-        pcon.bsk().GotFlit -= BusinessLayer.Context.gppi_GotFlit;
-        pcon.bsk().GotFlit += BusinessLayer.Context.gppi_GotFlit;
-        pcon.bsk().GotBadBytes -= BusinessLayer.Context.gppi_GotBadBytes;
-        pcon.bsk().GotBadBytes += BusinessLayer.Context.gppi_GotBadBytes;
-        pcon.bsk().SentFlit -= BusinessLayer.Context.gppi_SentFlit;
-        pcon.bsk().SentFlit += BusinessLayer.Context.gppi_SentFlit;
-        pcon.bsk().ErrorMessage -= BusinessLayer.Context.gppi_ErrorMessage;
-        pcon.bsk().ErrorMessage += BusinessLayer.Context.gppi_ErrorMessage;
+        pcon._GppiSV.GotFlit -= BusinessLayer.Context.gppi_GotFlit;
+        pcon._GppiSV.GotFlit += BusinessLayer.Context.gppi_GotFlit;
+        pcon._GppiSV.GotBadBytes -= BusinessLayer.Context.gppi_GotBadBytes;
+        pcon._GppiSV.GotBadBytes += BusinessLayer.Context.gppi_GotBadBytes;
+        pcon._GppiSV.SentFlit -= BusinessLayer.Context.gppi_SentFlit;
+        pcon._GppiSV.SentFlit += BusinessLayer.Context.gppi_SentFlit;
+        pcon._GppiSV.ErrorMessage -= BusinessLayer.Context.gppi_ErrorMessage;
+        pcon._GppiSV.ErrorMessage += BusinessLayer.Context.gppi_ErrorMessage;
 
         // Register the connection
         ActiveConnections.Add(pcon);
@@ -650,7 +651,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     
 
     /// <summary>
-    /// Every activation rebinds the logger and iPack to this link's bsk() and builds a fresh
+    /// Every activation rebinds the logger and iPack to this link's _GppiSV and builds a fresh
     /// FirmwareUpdateManager. A firmware run in progress on the old manager no longer reports
     /// through this class.
     /// </summary>
@@ -662,9 +663,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       SetPrimaryConnection(pcon);
       PrimaryConnectionType = pcon.Protocol;
       if (this.HasIPack())
-        IPack.SetGppiCom(GetPrimaryConnection().bsk());
+        IPack.SetGppiCom(GetPrimaryConnection()._GppiSV);
       if (this.HasLogger())
-        Logger.SetGppiCom(GetPrimaryConnection().bsk());
+        Logger.SetGppiCom(GetPrimaryConnection()._GppiSV);
       // Only Tunnel counts as a remote status here. Inetra, RFMessageEngine and PhoneHome are
       // reported as ConnectedDirect, although PrimaryConnectionIsRemote treats them as remote.
       ConnectionStatus = pcon.Protocol == ConnectionProtocol.Tunnel ? ConnectionStatus.ConnectedRemote : ConnectionStatus.ConnectedDirect;
@@ -676,9 +677,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       // ID
       SetConnectionId(GetPrimaryConnection().__n1c475d7313c801aeaea2e2ad());
       // Handle
-      SetDeviceHandle(GetPrimaryConnection().__n5d636f2a227e8293da2c8df7());
+      SetDeviceHandle(GetPrimaryConnection()._DeviceHandle);
       // Firmware updater
-      SetFirmwareManager(new FirmwareUpdateManager(GetPrimaryConnection().bsk(), pcon.SiteInfo.Info.EquipmentInfo.SiteNumber));
+      SetFirmwareManager(new FirmwareUpdateManager(GetPrimaryConnection()._GppiSV, pcon.SiteInfo.Info.EquipmentInfo.SiteNumber));
       // Removing before adding keeps one handler per event on the new manager, even if the handler
       // is already attached.
       GetFirmwareManager().IsUpdatingFWChanged -= SetIsUpdatingFirmwareChanged;
@@ -759,7 +760,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         ISiteConnector sitecon = null;
         foreach (ISiteConnectorCollection parent in ConnectedDevicesManager.Gateways.SiteConnectorCollections)
         {
-          sitecon = parent.SiteConnectors.FirstOrDefault(x => x.DeviceHandle.Equals(GetPrimaryConnection().__n5d636f2a227e8293da2c8df7()));
+          sitecon = parent.SiteConnectors.FirstOrDefault(x => x.DeviceHandle.Equals(GetPrimaryConnection()._DeviceHandle));
           // Only one remote site will have this device
           if(sitecon != null) { break; }
         }
@@ -787,7 +788,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         ISiteConnector sitecon = null;
         foreach (ISiteConnectorCollection parent in ConnectedDevicesManager.Gateways.SiteConnectorCollections)
         {
-          sitecon = parent.SiteConnectors.FirstOrDefault(x => x.DeviceHandle.Equals(GetPrimaryConnection().__n5d636f2a227e8293da2c8df7()));
+          sitecon = parent.SiteConnectors.FirstOrDefault(x => x.DeviceHandle.Equals(GetPrimaryConnection()._DeviceHandle));
           if(sitecon != null) { break; }
         }
         // Only one remote site will have this device

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.Package.Import.SymPro;
@@ -398,7 +398,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The firmware file system on the logger route is formatted only for a fresh
                     // transfer (offset 0 or ReadyForTransfer), never when resuming from a nonzero
                     // offset, so a partial upload is kept.
-                    GppiObject.FormatFwFileSystem(false, RouteFlag.Logger);
+                    GppiObject.FormatFwFileSystem(false, RouteFlag.LOGGER);
 
                     UpdateFirmwareStatus(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, false), Image.Name), false);
                     UpdateMessageLogger(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, true), Image.Name));
@@ -409,7 +409,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     UpdateFirmwareStatus(App.GetUIString(StringId.SP_FW_LOAD_START, false), false);
                     UpdateMessageLogger(App.GetUIString(StringId.SP_FW_LOAD_START, true));
 
-                    GppiObject.FormatFwFileSystem(false, RouteFlag.Logger);
+                    GppiObject.FormatFwFileSystem(false, RouteFlag.LOGGER);
 
                     UpdateFirmwareStatus(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, false), Image.Name), false);
                     UpdateMessageLogger(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, true), Image.Name));

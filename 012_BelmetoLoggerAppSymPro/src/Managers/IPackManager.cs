@@ -3,15 +3,16 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Extensions;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using RealTimeGpsData = Belmeto.Logger.Communication.RealTimeGpsData;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {

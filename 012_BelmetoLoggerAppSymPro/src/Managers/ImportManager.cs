@@ -1,5 +1,6 @@
 using Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe;
 using Belmeto.LoggerApp.SymPro.AppCode;
+using Belmeto.LoggerApp.SymPro.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
@@ -19,6 +20,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using ErrorEventArgs = Belmeto.SymProCommon.Structures.ErrorEventArgs;
+using SensorHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory;
+using DailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {

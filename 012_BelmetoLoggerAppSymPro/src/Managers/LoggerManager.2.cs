@@ -1,14 +1,11 @@
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
-using Belmeto.Logger.Parser.SymphoniePro.PacketParsers.StreamParsers.MeasurementSeries;
-using Belmeto.Logger.Parser.SymphoniePro.PayloadParsers.DatabaseParsers.StreamMeasurementStructParsers;
-using Belmeto.Logger.Parser.SymphoniePro.PayloadParsers.MeasurementSeriesParsers;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,12 +13,9 @@ using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.LoggerApp.SymPro.Extensions;
-using Belmeto.LoggerApp.SymPro.Models.WPF.Controls.ChannelConfiguration;
-using Belmeto.LoggerApp.SymPro.SymphonyPROAutoEventsDataSetTableAdapters;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymPROOffload;
-using Belmeto.SymPROOffload.Lb;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -397,19 +391,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// set call parameters
-        /// </summary>
-        /// <param name="descriptors"></param>
-        /// <returns></returns>
-        public virtual async Task SetCallScheduleAsync(LoggerDescriptor descriptors)
-        {
-            await Task.Run(() => Gppi.SetCallSchedule(descriptors.CallSchedule.IntervalMinutes,
-                descriptors.CallSchedule.CallFlag,
-                descriptors.CallSchedule.CallFailedWaitMinutes,
-                descriptors.CallSchedule.RetryFailedConnection)).ConfigureAwait(false);
-        }
-
-        /// <summary>
         /// set smtp descriptor paramters
         /// </summary>
         /// <param name="descriptors"></param>
@@ -456,16 +437,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 descriptors.TimeServiceConfiguration.WindowSize,
                 descriptors.TimeServiceConfiguration.ServerName
                 )).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// Set data configuration (Data Configuration and Channel Descriptors array)
-        /// </summary>
-        /// <param name="rates"></param>
-        /// <returns></returns>
-        public virtual async Task SetChannelRatesCollectionAsync(ChannelRatesCollection rates)
-        {
-            await SetChannelRatesCollectionInternalAsync(rates).ConfigureAwait(false);
         }
 
         internal async Task SetChannelRatesCollectionInternalAsync(ChannelRatesCollection rates)
@@ -592,31 +563,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// reset logger
-        /// </summary>
-        /// <returns></returns>
-        public virtual async Task ResetAsync()
-        {
-            await Task.Run(() => ResetDevice()).ConfigureAwait(false);
-        }
-
-        /// <summary>
         /// disconnect logger
         /// </summary>
         /// <returns></returns>
         public virtual async Task DisconnectAsync()
         {
             await Task.Run(() => DisconnectDevice()).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// test connection
-        /// </summary>
-        /// <param name="type"></param>
-        /// <returns></returns>
-        public virtual  async Task TestConnectionAsync(TestConnectionType type)
-        {
-            await Task.Run(() => Gppi.SymComTest(type)).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -8,11 +8,10 @@ using Newtonsoft.Json;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.LoggerApp.Diagnostics;
-using Belmeto.LoggerApp.SymPro.Helpers;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using ConfigurationSettings = Belmeto.LoggerApp.SymPro.Properties.Settings;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -310,32 +309,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 .ContinueWith((prevStep) => Task.Run(() => Gppi.GetSerialChannelRates(true)))
                 .ContinueWith((prevStep) => Task.Run(() => Gppi.GetCalculatedChannelRates(true)))
                 .ContinueWith((prevStep) => ChannelRatesCollection.FromLoggerInterface(Gppi));
-        }
-
-        public async Task QueryChannelConfigurationDataAsync()
-        {
-            await Task.Run(() =>
-                {
-                    var brc = Gppi.GetChannelRates(true);
-                    var cco = Gppi.GetChannelConfig(false);
-
-                    // Serial channel rates are appended only for firmware with Modbus RTU support,
-                    // and calculated channel rates only for firmware with calculated channel
-                    // support.
-                    if (FirmwareSupportsModbusRtu())
-                    {
-                        brc.AddRange(Gppi.GetSerialChannelRates(true));
-                        cco.Union<ChannelConfigItem>(Gppi.GetSerialChannelConfig(true));
-                    }
-
-                    if (FirmwareSupportsCalculatedChannels())
-                    {
-                        brc.AddRange(Gppi.GetCalculatedChannelRates(true));
-                        cco.Union<ChannelConfigItem>(Gppi.GetCalculatedChannelConfig(true));
-                    }
-
-                    return new ChannelRatesCollection(brc, cco);
-                }).ContinueWith(t => Descriptor.GetCurrentChannelRatesCollection(false));
         }
 
         public async Task SetChannelRatesCollectionAsync(ChannelRatesCollection pendingRates)

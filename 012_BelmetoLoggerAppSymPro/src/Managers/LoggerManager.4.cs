@@ -5,38 +5,15 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
-using Belmeto.LoggerApp.SymPro.Services;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Messages;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Microsoft.Win32;
-using Belmeto.Logger.Communication.SymphoniePro.Strategies.Constants;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymConnection;
-using Belmeto.LoggerApp.SymPro.Models.EventLogs;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
-using Belmeto.LoggerApp.SymPro.Common;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymCom;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymCom.Models;
-using Belmeto.LoggerApp.SymPro.Models.ChannelItems;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymDiagnostics;
 using System.Windows.Threading;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.LoggerApp.SymPro.Repositories;
-using Belmeto.SymProCommon.Frameworks.Components;
-using Belmeto.LoggerApp.SymPro.Models.SymCom.Authentication;
-using Belmeto.LoggerApp.SymPro.Feature;
-using Belmeto.LoggerApp.SymPro.Client.Models;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis.Evaluators;
-using AO = Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis.PackageDataMonitor.ActivityOptions;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.Evaluators;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymConnection.Monitors;
-using NPP = Belmeto.Logger.Communication.SymphoniePro.Packages.Package;
-using Package = Belmeto.LoggerApp.SymPro.Models.Logger.Package;
+using static Belmeto.SymProCommon.Enums;
 using GalaSoft.MvvmLight.Messaging;
 using RouteFlag = Belmeto.Logger.Communication.SymphoniePro.Constants.Enums.RouteFlag;
 using TestConnectionType = Belmeto.Logger.Communication.SymphoniePro.Constants.Enums.TestConnectionType;
@@ -181,7 +158,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // The flag is set before the reset begins so other code can ignore the connection loss
             // it causes.
             IsResetting = true;
-            await Task.Run(this.ResetLogger);
+            await Task.Run(this.ResetDevice);
         }
 
         public async Task StopModemAsync()

@@ -9,13 +9,10 @@ using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.AppCode;
-using Belmeto.LoggerApp.SymPro.Collections;
-using Belmeto.LoggerApp.SymPro.Events;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Package.Import;
-using Belmeto.SymProCommon.DataType;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 
 using System;

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
@@ -17,9 +17,10 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.Package.Import.SymPro;
-using Belmeto.Package.Import.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {

@@ -9,10 +9,6 @@ using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 
 using Belmeto.Common;
-using Belmeto.Common.BinaryExecutableLibrary;
-using Belmeto.Common.Extensions;
-using Belmeto.Common.LoggerLibrary;
-using Belmeto.FleetRepository.SqlCeModel;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro;
@@ -21,16 +17,11 @@ using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.AddOn;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Extensions;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 
-using Belmeto.LoggerApp.SymPro.Messages;
 
-using ActionItem = Belmeto.LoggerApp.SymPro.Models.ActionItem;
-using Server = Belmeto.LoggerApp.SymPro.Models.Server;
 using ChannelRates = Belmeto.LoggerApp.SymPro.Models.ChannelRates;
 
 namespace Belmeto.LoggerApp.SymPro.Managers

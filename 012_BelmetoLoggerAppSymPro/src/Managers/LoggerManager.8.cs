@@ -1,12 +1,13 @@
 using System;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {

@@ -9,11 +9,9 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 using Belmeto.Common.IO;
-using Belmeto.Common.BELMETORegistry;
 
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymProCommon.Models;
 
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
@@ -26,6 +24,10 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.LoggerApp.SymPro.AppCode;
+using Belmeto.LoggerApp.SymPro.Properties;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using MostRecentMeasurement = Belmeto.Logger.Communication.MostRecentMeasurement;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -379,21 +381,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 this.LiveData.RecentEvents = await this.QueryLoggerRecentEventsAsync(this.Site).ConfigureAwait(false);
                 this.LiveData.LoggerPackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, this.Site).ConfigureAwait(false);
             }
-        }
-
-        public virtual async Task<LoggerCardStatusInfo> QueryLoggerCardStatusAsync()
-        {
-            LoggerCardStatusInfo result = null;
-            if (IsConnected)
-            {
-                ConnectedEquipmentInfo info = await Task.Run(() => Gppi.GetEquipmentInfoRev5()).ConfigureAwait(false);
-                // Two separate logger calls are made, so the equipment info and site descriptors
-                // may reflect slightly different moments.
-                SiteDescriptors sites = await Task.Run(() => this.Gppi.GetSiteDescriptor()).ConfigureAwait(false);
-                result = new LoggerCardStatusInfo(info, sites);               
-                return result;
-            }
-            return result;
         }
 
         public virtual async Task<List<EventItemDetail>> QueryLoggerRecentEventsAsync(ISymPROSite site)

@@ -8,8 +8,9 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models.Timeline;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using SensorHistory = Belmeto.LoggerApp.SymPro.Models.Timeline.SensorHistory;
+using DataPoint = Belmeto.Logger.Repository.SymphoniePro.DataPoint;
 
 namespace Belmeto.LoggerApp.SymPro.MeasurementData
 {
@@ -159,7 +160,7 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
         public static List<DataPoint> ScaleFromFile(List<SVChannel> svChannels, SortedDictionary<int, Logger.Repository.SymphoniePro.Types.SensorHistory> histories, SortedList<int, DailySVLogger> loggers, ExportMode exportMode = ExportMode.GHITiltCorrected)
         {
             // One DataPoint per channel, in input order; Scale fills them in place.
-            var resultList = svChannels.Select((svchannel) => new DataPoint(svchannel)).ToList();
+            var resultList = svChannels.Select((svchannel) => Mapper.MapDP(svchannel, null)).ToList();
             ScalingStrategy.Scale(resultList, ScalingStrategy.ConvertSensorHistoryToSymProFormat(histories), loggers, UserSettings.SensorConfigurationsPath.Value, exportMode);
 
             return resultList;

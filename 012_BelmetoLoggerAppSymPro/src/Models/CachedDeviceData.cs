@@ -4,7 +4,7 @@ using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -572,6 +572,12 @@ namespace Belmeto.LoggerApp.SymPro.Models
             CalculatedChannelDescriptors,
 
             CalculatedChannelRates,
+            // Names 012 uses that the list above lacks.
+            Time,
+            FwUpdateStatus,
+            iPackStatus,
+            TimeServiceConfig,
+            SiteDescriptor
         }
 
         public enum LoadType

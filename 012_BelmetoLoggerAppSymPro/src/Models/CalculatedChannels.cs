@@ -2,7 +2,7 @@ using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.Logger.Communication;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                        ChannelType = SVChannelType.ChanMATH,
                        IsVisible = true,
                        DataMode = SVDataMode.None,
-                       DataType = SVDataType.Float,
+                       DataType = SVDataType.Anem,
                        Description = string.Empty,
                        Slope = 1,
                        Offset = 0,

@@ -13,19 +13,14 @@ using GalaSoft.MvvmLight.Command;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.LoggerApp.Common.Sharepoint;
 using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Data;
-using Belmeto.LoggerApp.SymPro.Infrastructure;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.LoggerApp.SymPro.ViewModels;
-using Belmeto.LoggerApp.SymPro.ViewModels.Configuration.Channels;
 using Belmeto.Package.Import.SymPro;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Logging;
+using static Belmeto.SymProCommon.Enums;
 
 // ReSharper disable ObjectCreationAsStatement
 
@@ -36,7 +31,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 	/// channels count from 13, digital from 1, and calculated channels from 100.
 	/// </summary>
 	[DebuggerDisplay("{Description} : {ChannelType}, {DataType}")]
-	public class ChannelRates : ChannelRatesCalculatedBase
+	public partial class ChannelRates : ChannelRatesCalculatedBase
 	{
 		internal uint RadioId;
 
@@ -381,7 +376,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 										switch (sensorChannel.DataType)
 										{
-											case ModbusDataType.UShort:
+											case ModbusDataType.USHORT:
 												newValue = (decimal)DataPointsSVGeneric.ConvertRldDoubleToShort((double)this._liveDataValueUnscaled);
 												newValue /= (decimal)1E2;
 												break;

@@ -9,7 +9,7 @@ using Belmeto.Logger.Communication;
 using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Models;
 
@@ -527,7 +527,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 			{
 				DataPointPeriodSec = channelRates.DataPointPeriodSec,
 				SampleRateMs = channelRates.SampleRateMs,
-				DataType = SVDataType.Float,
+				DataType = SVDataType.Anem,
 				IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, channelRates.DataMode),
 				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, channelRates.DataMode)
 			};

@@ -1,4 +1,3 @@
-using Belmeto.LoggerApp.SymPro.Common;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.SymProCommon;
 using System;

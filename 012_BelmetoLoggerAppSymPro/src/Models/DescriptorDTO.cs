@@ -1,4 +1,5 @@
 using Belmeto.SymProCommon.Objects;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {

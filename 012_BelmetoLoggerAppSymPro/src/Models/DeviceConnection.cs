@@ -1,10 +1,9 @@
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
-using Belmeto.LoggerApp.SymPro.Common;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {

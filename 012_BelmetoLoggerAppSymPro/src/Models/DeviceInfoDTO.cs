@@ -1,4 +1,5 @@
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {

@@ -1,3 +1,5 @@
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+
 namespace Belmeto.LoggerApp.SymPro.Models
 {
     public class DeviceLocationDTO

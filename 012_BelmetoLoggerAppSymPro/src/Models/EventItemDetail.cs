@@ -45,7 +45,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             SetProperties();
         }
 
-        public EventItemDetail(Belmeto.LoggerApp.Fleet.Repository.SymPro.Types.EventItem eventItem, double timezone = 0)
+        public EventItemDetail(Belmeto.Logger.Repository.SymphoniePro.Types.EventItem eventItem, double timezone = 0)
         {
             TimeStamp = eventItem.TimeStamp.AddHours(timezone);
             Class = eventItem.Class;

@@ -1,8 +1,8 @@
 namespace Belmeto.LoggerApp.SymPro.Models
 {
     using System;
-    using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+    using static Belmeto.SymProCommon.Enums;
     using Belmeto.SymProCommon.Objects;
 
     /// <summary>

@@ -1,5 +1,5 @@
-using Belmeto.LoggerApp.Fleet.Repository.SymPro;
-using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
+using Belmeto.Logger.Repository.SymphoniePro;
+using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using System;
 using System.Linq;

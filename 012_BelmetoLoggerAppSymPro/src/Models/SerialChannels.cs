@@ -4,7 +4,7 @@ using Belmeto.Logger.Communication;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {

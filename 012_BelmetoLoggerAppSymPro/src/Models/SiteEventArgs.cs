@@ -1,8 +1,6 @@
 using System;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.Logger.Repository.SymphoniePro.Model;
-using Belmeto.Logger.Communication.SymphoniePro.Models;
 using Belmeto.Package.Import.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 

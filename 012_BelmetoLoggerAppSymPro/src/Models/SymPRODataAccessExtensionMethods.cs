@@ -10,7 +10,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         /// Each list is checked at its first entry only, so it assumes lists are in time order;
         /// empty lists are skipped.
         /// </summary>
-        public static System.DateTime FirstDate(this Package p)
+        public static System.DateTime FirstDate(this Belmeto.Logger.Repository.SymphoniePro.Types.Package p)
         {
             System.DateTime result = p.TimeStamp;
             // Example: package at 10:00, first event 09:30, result becomes 09:30.

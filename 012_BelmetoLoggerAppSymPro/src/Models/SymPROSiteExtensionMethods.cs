@@ -6,13 +6,14 @@ using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {
@@ -125,7 +126,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             }
             else if (commonDescriptor.LoggerInitiatedDescriptor.Enabled == false && commonDescriptor.LoggerListeningDescriptor.Enabled == false)
             {
-                nextConnectionDescriptor.Protocol = ConnectionProtocol.NONE;
+                nextConnectionDescriptor.Protocol = ConnectionProtocol.None;
                 nextConnectionDescriptor.Start = null;
                 nextConnectionDescriptor.DurationSec = 0;
             }
@@ -169,7 +170,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 // schedules.
                 if (nextLoggerInitiated == null && nextLoggerListening == null)
                 {
-                    nextConnectionDescriptor.Protocol = ConnectionProtocol.NONE;
+                    nextConnectionDescriptor.Protocol = ConnectionProtocol.None;
                     nextConnectionDescriptor.Start = null;
                     nextConnectionDescriptor.DurationSec = 0;
                 }
@@ -414,7 +415,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     break;
                 default:
                     // Any other protocol, including NONE, falls back to the label for NONE.
-                    connectType = App.GetUIString(ConnectionProtocol.NONE.GetResourceKeyID());
+                    connectType = App.GetUIString(ConnectionProtocol.None.GetResourceKeyID());
                     break;
             }
 

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.UserSettings;
+using static Belmeto.SymProCommon.UserSettings;
 using Environment = System.Environment;
 using MessageBox = System.Windows.MessageBox;
 

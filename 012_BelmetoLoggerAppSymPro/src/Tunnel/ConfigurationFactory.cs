@@ -8,6 +8,7 @@ namespace Belmeto.LoggerApp.SymPro.Tunnel
     using System.Xml.Serialization;
     using Belmeto.Common.IO;
     using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
+    using Belmeto.LoggerApp.SymPro.Export;
 
     public class ConfigurationFactory
     {

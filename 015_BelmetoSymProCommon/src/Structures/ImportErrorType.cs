@@ -14,6 +14,11 @@ namespace Belmeto.SymProCommon.Structures
         // Names the import (013) raises: a timestamp held by several data points, and a sensor
         // history already stored for the channel and time.
         T1DuplicateTimestamp = DuplicateDataPointsFound,
-        DuplicateSensorHistory = DuplicateSensorHistoryKeyFound
+        DuplicateSensorHistory = DuplicateSensorHistoryKeyFound,
+        // Names 012 uses that the list above lacks.
+        InvalidLogger,
+        AddingSite,
+        Analytics,
+        InvalidImport
     }
 }

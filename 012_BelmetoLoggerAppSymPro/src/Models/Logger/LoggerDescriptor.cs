@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.Logger.Repository.SymphoniePro;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Objects;
 

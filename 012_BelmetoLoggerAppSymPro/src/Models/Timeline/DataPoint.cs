@@ -2,7 +2,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
 {
     #region Using Directives
     using Belmeto.LoggerApp.SymPro.Interfaces;
-    using Belmeto.LoggerApp.SymPro.Resources.Strings;
+    using static Belmeto.LoggerApp.SymPro.Properties.Resources;
     using System;
     using System.Windows;
     #endregion

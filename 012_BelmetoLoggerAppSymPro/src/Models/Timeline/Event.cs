@@ -1,10 +1,8 @@
-using Belmeto.LoggerApp.SymPro.Converters;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Parser.SymphoniePro.Listeners;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Resources.Strings;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.LoggerApp.SymPro.Properties.Resources;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using System.Collections.Generic;
 

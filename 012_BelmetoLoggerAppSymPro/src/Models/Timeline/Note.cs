@@ -1,6 +1,5 @@
-using Belmeto.LoggerApp.SymPro.Converters;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Resources.Strings;
+using static Belmeto.LoggerApp.SymPro.Properties.Resources;
 using Belmeto.PortalStrings;
 using System;
 using System.Collections.Generic;

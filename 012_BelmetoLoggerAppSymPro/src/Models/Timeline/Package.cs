@@ -1,9 +1,6 @@
-using Belmeto.LoggerApp.SymPro.Converters;
 using Belmeto.Logger.Export.SymphoniePro;
-using Belmeto.Logger.Parser.SymphoniePro.Listeners;
-using Belmeto.Logger.Parser.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Resources.Strings;
+using static Belmeto.LoggerApp.SymPro.Properties.Resources;
 using Belmeto.PortalStrings;
 using System;
 using System.Collections.Generic;

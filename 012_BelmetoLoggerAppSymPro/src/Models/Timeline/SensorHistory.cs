@@ -2,13 +2,12 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
 {
     using Interfaces;
     using Belmeto.SymProCommon;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
     using Belmeto.SymProCommon.Resources;
     using SvPortalStrings = Belmeto.PortalStrings.Resources.Strings;
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using SVConversions;
 
     public class SensorHistory : ITimelineElement
     {

@@ -49,7 +49,14 @@ namespace Belmeto.LoggerApp.Diagnostics
         /// Logs Automation messages
         /// </summary>
         [Description("Automation")]
-        AUTOMATION
+        AUTOMATION,
+        // Names 012 uses that the list above lacks.
+        File,
+        Database,
+        EndOfFlowReport,
+        Detailed,
+        Default,
+        Off
     }
 
     /// <summary>

@@ -11,6 +11,14 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 		VerifyingLocal,
 		VerifyingInstall,
 		RebootingIPack,
-		TimedOut
+		TimedOut,
+		// Names 012 uses that the list above lacks.
+		None,
+		DisconnectingFromLogger,
+		WaitingToReconnectToLogger,
+		UpgradingLogger,
+		RebootingLogger,
+		Completed,
+		ReconnectTimedOut
 	}
 }

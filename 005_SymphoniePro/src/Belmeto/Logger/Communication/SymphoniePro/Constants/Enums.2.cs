@@ -8,7 +8,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 		{
 			CommunicationDataPoint = 0,
 			MetLink = 1,
-			Popup = 2
+			Popup = 2,
+			// Names 012 uses that the list above lacks.
+			PackageDownloading
 		}
 
 		[Serializable]
@@ -37,7 +39,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			GspmSDStream = 0,
 			GspmRCPStream = 1,
 			GspmSMTPStream = 2,
-			GspmFTPStream = 3
+			GspmFTPStream = 3,
+			// Names 012 uses that the list above lacks.
+			Rcp
 		}
 
 		/// <summary>
@@ -53,6 +57,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			/// BOTH equals IPACK | LOGGER (1 | 2 = 3), so the values combine like flags.
 			/// </summary>
 			BOTH = 3,
+			// Names 012 uses for the routes above: the logger's reset, the cell modem's test.
+			Comm = LOGGER,
+			CellModem = IPACK
 		}
 
 		/// <remarks>
