@@ -88,7 +88,11 @@ namespace Belmeto.SymProCommon
             // Names 007's calculated channel scaling uses for the values above.
             BOOLEAN = NoScaling,
             INTEGER_10x = UInt16DivideBy10,
-            INTEGER_100x = UInt16DivideBy100
+            INTEGER_100x = UInt16DivideBy100,
+            // Names 012 uses that the list above lacks.
+            SignedInteger,
+            SignedIntegerTwoDecimals,
+            SignedIntegerOneDecimal
         }
 
         public enum ChannelDataType : int
@@ -209,7 +213,9 @@ namespace Belmeto.SymProCommon
             Calculated,
             Anemometer,
             Power,
-            SVCHT3S
+            SVCHT3S,
+            // Names 012 uses that the list above lacks.
+            Counter
         }
 
         [Serializable]
@@ -1131,6 +1137,14 @@ namespace Belmeto.SymProCommon
             InvalidState = Unknown
         }
 
+        /// <summary>
+        /// Logger model number of the equipment info; None (0) when no logger answered.
+        /// </summary>
+        public enum LoggerModel : ushort
+        {
+            None = 0
+        }
+
         public enum ConnectionProtocol : byte
         {
             [ResourceKey("EnumSVConnProtoNoConn")]
@@ -1169,7 +1183,11 @@ namespace Belmeto.SymProCommon
             MANUAL_CALL_STORE,
             LOGGER_CALL_STORE,
             LOGGER_LISTEN_STORE,
-            LOGGER_DIRECT_STORE
+            LOGGER_DIRECT_STORE,
+            // Names 012 uses that the list above lacks.
+            ModbusTcp,
+            // The lowest value, which 012 reports when no connection is up.
+            Modem = None
         }
 
         /// <summary>

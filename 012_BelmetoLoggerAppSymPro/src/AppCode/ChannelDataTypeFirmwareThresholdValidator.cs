@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Globalization;
 using Belmeto.SymProCommon;
+using Belmeto.PortalStrings;
 using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.AppCode
@@ -123,8 +124,8 @@ namespace Belmeto.LoggerApp.SymPro.AppCode
 
             // Both numbers go through firmware names into Version objects, so the comparison is by
             // version parts, not raw integers.
-            var version20600 = new Version(Utilities.GetFirmwareName(20600));
-            var ourVersion = new Version(Utilities.GetFirmwareName(firmwareVersion));
+            var version20600 = new Version(StringsManager.GetFirmwareName(20600));
+            var ourVersion = new Version(StringsManager.GetFirmwareName(firmwareVersion));
             
             // Valid when our version is equal to or newer than 20600's.
             return 0 >= version20600.CompareTo(ourVersion);

@@ -10,6 +10,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.SymProCommon;
+    using Belmeto.PortalStrings;
 
     /// <summary>
     /// Exports site descriptor data to tab deliminited file.
@@ -230,7 +231,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
                     case SiteListExportColumns.LoggerFirmware:
                         if (equipDescriptor.LoggerFW.HasValue)
                         {
-                            result = Utilities.GetFirmwareName((uint)equipDescriptor.LoggerFW.Value);
+                            result = StringsManager.GetFirmwareName((uint)equipDescriptor.LoggerFW.Value);
                         }
 
                         break;
@@ -240,7 +241,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
                     case SiteListExportColumns.iPackFirmware:
                         if (equipDescriptor.iPackFW.HasValue)
                         {
-                            result = Utilities.GetFirmwareName((uint)equipDescriptor.iPackFW.Value);
+                            result = StringsManager.GetFirmwareName((uint)equipDescriptor.iPackFW.Value);
                         }
 
                         break;

@@ -15,7 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     using System.Threading.Tasks;
     using System.Windows.Threading;
 
-    public class AutomationManager : IDisposable, IImportFileTracking
+    public partial class AutomationManager : IDisposable, IImportFileTracking
     {
         private bool _busy;
         private ISymPROSite _site;
@@ -448,7 +448,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             this._site.CommonDescriptor.LastConnection.AutomationCurrentStatus = App.GetUIStringFormatted(
                 key: "FileDownloadStatusFormat", 
-                returnFullKey: false, 
+                forceEnglish: false, 
                 fileNumber.ToString(), 
                 "NumberOfFilesDownloaded_Label_Text", 
                 "Setting_Downloaded_Text", 
@@ -487,7 +487,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             foreach (var file in files)
             {
                 bool tempFromExport;
-                var result = nsdImport.Import(file, true, usercode, password, out tempFromExport, fromExport: false);
+                var result = nsdImport.Import(file, true, usercode, password, out tempFromExport, skipPromptForDatabaseCreation: false);
                
                 // Every result except Partial is logged as an import failure first, Success
                 // included; the switch below then adds the specific entry.
@@ -554,7 +554,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             this._site.ConnectedDevices.FirmwareStatusUpdate += this.FirmwareStatusUpdateEvent;
             // Returns whether an update took place. The revert tools are uploaded for the add-on
             // only, not for the logger.
-            var updated = await this._site.ConnectedDevices.UpdateFirmwareAsync(filepath, allowSameVersion: true, uploadRevertFirmTools: true);
+            var updated = await this._site.ConnectedDevices.UpdateFirmwareAsync(filepath, isAutomated: true, isIPack: true);
 
             // When nothing was uploaded, the file is read again only to name its version in the
             // log.
@@ -573,7 +573,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             this._site.ConnectedDevices.FirmwareStatusUpdate += this.FirmwareStatusUpdateEvent;
             this._site.ConnectedDevices.FirmwareProgress -= DeviceManagerOnFirmwareProgress;
             this._site.ConnectedDevices.FirmwareProgress += DeviceManagerOnFirmwareProgress;
-            var updated = await this._site.ConnectedDevices.UpdateFirmwareAsync(filepath, allowSameVersion: true, uploadRevertFirmTools: false);
+            var updated = await this._site.ConnectedDevices.UpdateFirmwareAsync(filepath, isAutomated: true, isIPack: false);
             if (!updated)
             {
                 var ffile = await new SymphonieProFirmwareFileFactory().GetFirmwareFileAsync(filepath);

@@ -344,7 +344,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     public virtual async Task UpdateInfoAsync(ConnectedEquipmentInfo info, bool isTurningModemOn = false)
     {
       // Are we connected?
-      if(info.LoggerInfo.Model != LoggerModel.None)
+      if((LoggerModel)info.LoggerInfo.Model != LoggerModel.None)
       {
         // Update GppiCom
         if (GetPrimaryConnection() == null || GetPrimaryConnection()._GppiSV != null)
@@ -357,7 +357,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       else Logger.Dispose();
 
       // Check for IPack
-      if (Logger != null && (Logger.Descriptor.IPackPresent || (info.iPackInfo.Model != IPackModel.None && Logger != null)))
+      if (Logger != null && (Logger.Descriptor.IPackPresent || ((IPackModel)info.iPackInfo.Model != IPackModel.None && Logger != null)))
       {
         if (IPack == null)
           IPack = new IPackManager(GetPrimaryConnection()._GppiSV, SiteNumber);
@@ -455,7 +455,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
           {
             var status = await Logger.QueryIPackStatusAsync();
             // An empty status is dropped, so the descriptor keeps its last real status.
-            if(!status.Equals(IPackStatus.Empty))
+            if(!status.Equals(Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus.Empty))
             {
               IPack.Descriptor.AddIPackStatus(status);
             }
@@ -671,11 +671,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       ConnectionStatus = pcon.Protocol == ConnectionProtocol.Tunnel ? ConnectionStatus.ConnectedRemote : ConnectionStatus.ConnectedDirect;
 
       // Name
-      SetDeviceName(GetPrimaryConnection().__nfad5cd0cb52258985dceb9e1());
+      SetDeviceName(GetPrimaryConnection()._DeviceName);
       // Type
       SetConnectionType(GetPrimaryConnection().Protocol);
       // ID
-      SetConnectionId(GetPrimaryConnection().__n1c475d7313c801aeaea2e2ad());
+      SetConnectionId(GetPrimaryConnection()._ConnectionId);
       // Handle
       SetDeviceHandle(GetPrimaryConnection()._DeviceHandle);
       // Firmware updater

@@ -12,6 +12,7 @@ using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Belmeto.PortalStrings;
 using RealTimeGpsData = Belmeto.Logger.Communication.RealTimeGpsData;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
@@ -107,7 +108,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             await Task.Run(() =>
                 {
-                    Descriptor.FirmwareVersion = Utilities.GetFirmwareName(info.iPackInfo.FirmwareVersion);
+                    Descriptor.FirmwareVersion = StringsManager.GetFirmwareName(info.iPackInfo.FirmwareVersion);
                     Descriptor.SerialNumber = info.iPackInfo.SerialNumber;
                     Descriptor.UpdateModel(info.iPackInfo.Model);
                 });

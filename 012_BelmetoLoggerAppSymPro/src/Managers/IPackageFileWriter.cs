@@ -59,6 +59,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         ToMemory,
         // Names 012 uses that the list above lacks.
-        ToTempFolderForPeek
+        ToTempFolderForPeek,
+        // Names 012 uses that the list above lacks.
+        Download4X,
+        DownloadNoLogger
     }
 }

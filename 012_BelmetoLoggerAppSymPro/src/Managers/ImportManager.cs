@@ -1,4 +1,4 @@
-using Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe;
+using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;

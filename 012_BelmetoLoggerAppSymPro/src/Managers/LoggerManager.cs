@@ -27,6 +27,7 @@ using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Properties;
 using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Belmeto.PortalStrings;
 using MostRecentMeasurement = Belmeto.Logger.Communication.MostRecentMeasurement;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
@@ -217,7 +218,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // version counts as unsupported.
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(20600));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(20600));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -228,7 +229,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30100));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30100));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -239,7 +240,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30200));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30200));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -250,7 +251,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30301));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30301));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -263,7 +264,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // This uses the same minimum as FirmwareSupportsExtendedAnalog, so both features
                 // turn on together.
-                Version featureVersion = new Version(Utilities.GetFirmwareName(20600));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(20600));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -274,7 +275,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30402));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30402));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -285,7 +286,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30404));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30404));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -296,7 +297,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30407));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30407));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -307,7 +308,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30412));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30412));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }

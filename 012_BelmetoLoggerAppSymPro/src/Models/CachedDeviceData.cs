@@ -13,6 +13,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
+using Belmeto.PortalStrings;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {
@@ -481,8 +482,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
             var info = this.GetCachedItem(ItemType.EquipmentInfo) as ConnectedEquipmentInfo;
             if(info.IsNotNull())
             {
-                Version required = new Version(Utilities.GetFirmwareName(30100));
-                Version actual = new Version(Utilities.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
+                Version required = new Version(StringsManager.GetFirmwareName(30100));
+                Version actual = new Version(StringsManager.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
                 return !(0 < required.CompareTo(actual));
             }
             return false;
@@ -493,8 +494,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
             var info = this.GetCachedItem(ItemType.EquipmentInfo) as ConnectedEquipmentInfo;
             if (info.IsNotNull())
             {
-                Version required = new Version(Utilities.GetFirmwareName(30200));
-                Version actual = new Version(Utilities.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
+                Version required = new Version(StringsManager.GetFirmwareName(30200));
+                Version actual = new Version(StringsManager.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
                 return !(0 < required.CompareTo(actual));
             }
             return false;
@@ -577,7 +578,12 @@ namespace Belmeto.LoggerApp.SymPro.Models
             FwUpdateStatus,
             iPackStatus,
             TimeServiceConfig,
-            SiteDescriptor
+            SiteDescriptor,
+            // Names 012 uses that the list above lacks.
+            RcpDescriptors,
+            CardInfo,
+            TimeService,
+            ConnectedEquipment
         }
 
         public enum LoadType
@@ -590,7 +596,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
             Channels,
 
-            Schedules
+            Schedules,
+            // Names 012 uses that the list above lacks.
+            ChannelDescriptions,
+            Calibration
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             DegLat = siteDescriptors.DegLat;
             DegLon = siteDescriptors.DegLon;
             AltInMeters = siteDescriptors.AltInMeters;
-            TimeZoneOffset = siteDescriptors.TimeZoneOffset;
+            TimeZoneOffset = (decimal)siteDescriptors.TimeZoneOffset;
             IsLocationLocked = siteDescriptors.IsLocationLocked;
         }
 

@@ -27,7 +27,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         public EventItemDetail(Belmeto.Logger.Parser.SymphoniePro.EventItem eventItem, double timezone = 0)
         {
             TimeStamp = eventItem.TimeStamp.AddHours(timezone);
-            Class = eventItem.EventClass;
+            Class = (byte)eventItem.EventClass;
             Code = eventItem.EventCode;
             Param1 = eventItem.Parameters[0];
             if ((eventItem.ErrorCode == 0) && (Param1 > 0))
@@ -48,7 +48,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         public EventItemDetail(Belmeto.Logger.Repository.SymphoniePro.Types.EventItem eventItem, double timezone = 0)
         {
             TimeStamp = eventItem.TimeStamp.AddHours(timezone);
-            Class = eventItem.Class;
+            Class = (byte)eventItem.Class;
             Code = (ushort)eventItem.Code;
             Param1 = (uint?)eventItem.Param1;
             Param2 = (uint?)eventItem.Param2;
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         public EventItemDetail(Belmeto.LoggerApp.SymPro.Models.Timeline.Event eventItem, double timezone = 0)
         {
             TimeStamp = eventItem.TimeStamp.AddHours(timezone);
-            Class = eventItem.Class;
+            Class = (byte)eventItem.Class;
             Code = (ushort)eventItem.Code;
             Param1 = (uint?)eventItem.Param1;
             Param2 = (uint?)eventItem.Param2;
@@ -92,9 +92,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 // The cast to int shows a sign-extended code as eight hex digits, e.g. 0xFFFFFFFF.
                 Error = "0x" + ((int)ErrorCode).ToString("X");
             }
-            CodeText = PortalStrings.EventParser.LookupCodeText(Class, Code);
-            SummaryText = PortalStrings.EventParser.LookupSummaryText(Class, Code, Param1, Param2, Param3, 12, " ", true);
-            EventName = PortalStrings.EventParser.LookupDescriptionText(Class, Code, Param1, Param2, Param3, 12, "<br/><br/>");
+            CodeText = PortalStrings.EventParser.LookupCodeText((EventClass)Class, Code);
+            SummaryText = PortalStrings.EventParser.LookupSummaryText((EventClass)Class, Code, Param1, Param2, Param3, 12, " ", true);
+            EventName = PortalStrings.EventParser.LookupDescriptionText((EventClass)Class, Code, Param1, Param2, Param3, 12, "<br/><br/>");
             // HelpText always mirrors the single-line summary rather than the longer description.
             HelpText = SummaryText;
         }

@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         /// </returns>
         public static bool HasDataStoreFile(this ISymPROSite site)
         {
-            return site != null && site.DataStore != null && File.Exists(site.DataStore.Path);
+            return site != null && site.DataStore != null && System.IO.File.Exists(site.DataStore.Path);
         }
 
         /// <summary>

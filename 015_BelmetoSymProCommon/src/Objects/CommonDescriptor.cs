@@ -73,6 +73,9 @@ namespace Belmeto.SymProCommon.Objects
         public int? SignalStrength { get; set; }
         public string AutomationSummary { get; set; }
         public bool AutomationRunning { get; set; }
+        public bool AutomationError { get; set; }
+        public bool AutomationHasCompleted { get; set; }
+        public string AutomationCurrentStatus { get; set; }
     }
 
     /// <summary>

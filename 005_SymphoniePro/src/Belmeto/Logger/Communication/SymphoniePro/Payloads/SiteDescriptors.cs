@@ -9,7 +9,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
     /// coordinates, altitude, time zone and units.
     /// </summary>
     [Serializable()]
-    public class SiteDescriptors
+    public partial class SiteDescriptors
     {
         public uint SiteNumber;
         public string SiteDescription;
