@@ -3,6 +3,11 @@ namespace Belmeto.SymProCommon
     public static class Constants
     {
         /// <summary>
+        /// One space, between the parts of a composed message.
+        /// </summary>
+        public const string Space = " ";
+
+        /// <summary>
         /// 5 * 60 * 1000 is 300000, so this and the live data interval are in milliseconds.
         /// </summary>
         public const int SITE_REFRESH_INTERVAL = 5 * 60 * 1000; // 5 minutes

@@ -422,17 +422,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, false),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)), true);
+                            GetTargetString(!Image.IsLogger, false)), true);
                     UpdateMessageLogger(
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)));
+                            GetTargetString(!Image.IsLogger, false)));
                     this.SetErrorMessage(
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)));
+                            GetTargetString(!Image.IsLogger, false)));
                 }
             }
             catch (Exception e)
@@ -441,15 +441,15 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 UpdateFirmwareStatus(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, false),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message), true);
+                        GetTargetString(!Image.IsLogger, false), e.Message), true);
                 UpdateMessageLogger(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message));
+                        GetTargetString(!Image.IsLogger, false), e.Message));
                 this.SetErrorMessage(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message));
+                        GetTargetString(!Image.IsLogger, false), e.Message));
             }
             // The Progress handler is attached only around StoreFirmwareImage and detached right
             // after, so progress events from other commands never reach FirmwareProgress. The
@@ -516,7 +516,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         private void FirmwareUpdateProgress(Object sender, PercentCompletedEventArgs args)
         {
-            this.UpdateFWProgress(args.ProgressPercentage, false, false);
+            this.UpdateFWProgress((uint?)args.ProgressPercentage, false, false);
         }
 
         /// <summary>

@@ -59,9 +59,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         ToMemory,
         // Names 012 uses that the list above lacks.
-        ToTempFolderForPeek,
-        // Names 012 uses that the list above lacks.
-        Download4X,
-        DownloadNoLogger
+        ToTempFolderForPeek
     }
 }

@@ -195,7 +195,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     bool fileLockReadOnly;
                     // The First call relies on the check above: a successful read always holds at
                     // least one DailySVLogger data point.
-                    var dataStore = DetermineImportAndCreateDataStoreIfNeeded(readResult.Header, ref isDataStoreCreated, ref liveUpdateDBPath, (DailySVLogger)readResult.RootPackage.DataPoints.First(w => w.Type == DataPoint.DataType.DailySVLogger), databaseSearch, databaseExtension, skipPromptForDatabaseCreation);
+                    var dataStore = DetermineImportAndCreateDataStoreIfNeeded(readResult.Header, ref isDataStoreCreated, ref liveUpdateDBPath, (DailySVLogger)readResult.RootPackage.DataPoints.First(w => w.DataPointType == Belmeto.Logger.Parser.SymphoniePro.DataPoint.DATAPOINTTYPES.DailySVLogger), databaseSearch, databaseExtension, skipPromptForDatabaseCreation);
                     if (dataStore != null)
                     {
                         // SiteNumber is reset to 0 at the start of every call and set only once a
@@ -306,7 +306,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 this.LogErrorMessage(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", false), Path.GetFileName(path)));
                 this.messageLogger.LogError(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", true), Path.GetFileName(path)));
             }
-            else if (readResult.Header.Format == FileHeader.PackageFileFormat.Encrypted)
+            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED)
             {
                 importResult = ImportEncrypted(path, ref readResult, ref encryptionTokenAsBytes);
             }
@@ -317,9 +317,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // (by user or on next scan).  Otherwise, move along.
                 if (readResult.ByteMismatchError)
                 {
-                    if (!File.Exists(path + Resources.PreviousAttemptFailedFileExtension))
+                    if (!System.IO.File.Exists(path + Resources.PreviousAttemptFailedFileExtension))
                     {
-                        File.Move(path, path + Resources.PreviousAttemptFailedFileExtension);
+                        System.IO.File.Move(path, path + Resources.PreviousAttemptFailedFileExtension);
                     }
 
                     // This return skips the revision, sensor configuration and range checks below.
@@ -779,7 +779,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The time shown to the user is the change time shifted by the site's
                     // timezone, given in hours. Worked example: 10:00 with timezone -5 displays as
                     // 05:00.
-                    SensorChangePromptEventArgs sensorChangePromptEventArgs = new SensorChangePromptEventArgs(sensorChange.OldHistory, sensorChange.NewHistory, Path.GetFileName(((IDataStoreFoundation)dataStore).Path), sensorChange.NewHistory.TimeStamp.AddHours((double)((IDataStoreFoundation)dataStore).GetSiteProperty().Timezone).ToString("G", CultureInfo.CurrentCulture));
+                    SensorChangePromptEventArgs sensorChangePromptEventArgs = new SensorChangePromptEventArgs(sensorChange.OldHistory, sensorChange.NewHistory, Path.GetFileName(((IDataStoreFoundation)dataStore).Path), sensorChange.NewHistory.TimeStamp.AddHours((double)dataStore.GetSiteProperty().Timezone).ToString("G", CultureInfo.CurrentCulture));
 
                     // Let the user know that the file being viewed read only has sensor files which will need to be updated
                     // when importing into the datastore.

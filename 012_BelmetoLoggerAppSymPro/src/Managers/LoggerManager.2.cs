@@ -391,6 +391,23 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
+        /// Sets the call and sample schedules.
+        /// </summary>
+        /// <param name="loggerDescriptor">The <see cref="LoggerDescriptor"/> containing the schedule information.</param>
+        public async Task SetCallScheduleAsync(LoggerDescriptor loggerDescriptor)
+        {
+            CallSchedule callSchedule = loggerDescriptor.ToCallSchedule();
+            // The schedule is written before the equipment info cache is cleared and schedules
+            // reloaded, so the reload reads back what the logger now holds.
+            Gppi.SetCallSchedule(callSchedule);
+
+            Gppi.SymComClearEquipmentInfoCache();
+
+            // Now load the new schedules, since they may be needed somewhere
+            await CachedData.LoadDataFromLoggerAsync(this, string.Empty, CachedDeviceData.LoadType.Schedules);
+        }
+
+        /// <summary>
         /// set smtp descriptor paramters
         /// </summary>
         /// <param name="descriptors"></param>
@@ -437,6 +454,60 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 descriptors.TimeServiceConfiguration.WindowSize,
                 descriptors.TimeServiceConfiguration.ServerName
                 )).ConfigureAwait(false);
+        }
+
+        public async Task SetChannelRatesCollectionAsync(ChannelRatesCollection pendingRates)
+        {
+            await Task.Run(() =>
+            {
+                // Writes run in a fixed order: channel config, base rates, recording descriptors,
+                // then serial data and calculated data. Each block depends on the firmware
+                // capability checks below.
+                if (pendingRates.ContainsConfigData())
+                {
+                    Gppi.SetChannelConfig(pendingRates.ConfigItems);
+                }
+
+                if (pendingRates.ContainsBaseRateData())
+                {
+                    Gppi.SetChannelRates(pendingRates.BaseRates, true);
+                }
+
+                // On firmware without Modbus RTU support, the descriptors are written even when
+                // the pending collection has no additional recording data.
+                if (pendingRates.ContainsAdditionalRecordingData() || !FirmwareSupportsModbusRtu())
+                {
+                    Gppi.SetChannelDescriptors(pendingRates.AdditionalRecordingItems);
+                }
+
+                if (FirmwareSupportsModbusRtu())
+                {
+                    if (pendingRates.ContainsSerialRecordingData())
+                    {
+                        Gppi.SetSerialChannelDescriptors(pendingRates.SerialRecordingItems);
+                    }
+
+                    // On firmware that has Modbus RTU but lacks calculated channels, serial rates
+                    // are written even when no serial rate data is pending.
+                    if (pendingRates.ContainsSerialDataRates() || !FirmwareSupportsCalculatedChannels())
+                    {
+                        Gppi.SetSerialChannelRates(pendingRates.SerialDataRates, true);
+                    }
+                }
+
+                if (FirmwareSupportsCalculatedChannels())
+                {
+                    if (pendingRates.ContainsCalculatedRecordingData())
+                    {
+                        Gppi.SetCalculatedChannelDescriptors(pendingRates.CalculatedRecordingItems);
+                    }
+
+                    // When calculated channels are supported, their rates are always written,
+                    // whether or not any calculated data is pending.
+                    Gppi.SetCalculatedChannelRates(pendingRates.CalculatedDataRates, true);
+                }
+            }).ConfigureAwait(false);
+
         }
 
         internal async Task SetChannelRatesCollectionInternalAsync(ChannelRatesCollection rates)

@@ -311,59 +311,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 .ContinueWith((prevStep) => ChannelRatesCollection.FromLoggerInterface(Gppi));
         }
 
-        public async Task SetChannelRatesCollectionAsync(ChannelRatesCollection pendingRates)
-        {
-            await Task.Run(() =>
-            {
-                // Writes run in a fixed order: channel config, base rates, recording descriptors,
-                // then serial data and calculated data. Each block depends on the firmware
-                // capability checks below.
-                if (pendingRates.ContainsConfigData())
-                {
-                    Gppi.SetChannelConfig(pendingRates.ConfigItems);
-                }
-
-                if (pendingRates.ContainsBaseRateData())
-                {
-                    Gppi.SetChannelRates(pendingRates.BaseRates, true);
-                }
-
-                // On firmware without Modbus RTU support, the descriptors are written even when
-                // the pending collection has no additional recording data.
-                if (pendingRates.ContainsAdditionalRecordingData() || !FirmwareSupportsModbusRtu())
-                {
-                    Gppi.SetChannelDescriptors(pendingRates.AdditionalRecordingItems);
-                }
-
-                if (FirmwareSupportsModbusRtu())
-                {
-                    if (pendingRates.ContainsSerialRecordingData())
-                    {
-                        Gppi.SetSerialChannelDescriptors(pendingRates.SerialRecordingItems);
-                    }
-
-                    // On firmware that has Modbus RTU but lacks calculated channels, serial rates
-                    // are written even when no serial rate data is pending.
-                    if (pendingRates.ContainsSerialDataRates() || !FirmwareSupportsCalculatedChannels())
-                    {
-                        Gppi.SetSerialChannelRates(pendingRates.SerialDataRates, true);
-                    }
-                }
-
-                if (FirmwareSupportsCalculatedChannels())
-                {
-                    if (pendingRates.ContainsCalculatedRecordingData())
-                    {
-                        Gppi.SetCalculatedChannelDescriptors(pendingRates.CalculatedRecordingItems);
-                    }
-
-                    // When calculated channels are supported, their rates are always written,
-                    // whether or not any calculated data is pending.
-                    Gppi.SetCalculatedChannelRates(pendingRates.CalculatedDataRates, true);
-                }
-            }).ConfigureAwait(false);
-
-        }
 
         private async Task LoadIgnitionStatus()
         {

@@ -102,22 +102,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return callSchedule;
         }
 
-        /// <summary>
-        /// Sets the call and sample schedules.
-        /// </summary>
-        /// <param name="loggerDescriptor">The <see cref="LoggerDescriptor"/> containing the schedule information.</param>
-        public async Task SetCallScheduleAsync(LoggerDescriptor loggerDescriptor)
-        {
-            CallSchedule callSchedule = loggerDescriptor.ToCallSchedule();
-            // The schedule is written before the equipment info cache is cleared and schedules
-            // reloaded, so the reload reads back what the logger now holds.
-            Gppi.SetCallSchedule(callSchedule);
-
-            Gppi.SymComClearEquipmentInfoCache();
-
-            // Now load the new schedules, since they may be needed somewhere
-            await CachedData.LoadDataFromLoggerAsync(this, string.Empty, CachedDeviceData.LoadType.Schedules);
-        }
 
         /// <summary>
         /// Gets new equipment info.

@@ -92,9 +92,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 // The cast to int shows a sign-extended code as eight hex digits, e.g. 0xFFFFFFFF.
                 Error = "0x" + ((int)ErrorCode).ToString("X");
             }
-            CodeText = PortalStrings.EventParser.LookupCodeText((EventClass)Class, Code);
-            SummaryText = PortalStrings.EventParser.LookupSummaryText((EventClass)Class, Code, Param1, Param2, Param3, 12, " ", true);
-            EventName = PortalStrings.EventParser.LookupDescriptionText((EventClass)Class, Code, Param1, Param2, Param3, 12, "<br/><br/>");
+            CodeText = PortalStrings.EventParser.LookupCodeText((Belmeto.SymProCommon.Enums.EventClass)Class, Code);
+            SummaryText = PortalStrings.EventParser.LookupSummaryText((Belmeto.SymProCommon.Enums.EventClass)Class, Code, Param1, Param2, Param3, 12, " ", true);
+            EventName = PortalStrings.EventParser.LookupDescriptionText((Belmeto.SymProCommon.Enums.EventClass)Class, Code, Param1, Param2, Param3, 12, "<br/><br/>");
             // HelpText always mirrors the single-line summary rather than the longer description.
             HelpText = SummaryText;
         }
