@@ -111,5 +111,16 @@ namespace Belmeto.SymProCommon
         /// A raw built-in thermistor reading is multiplied by 0.01, so 2534 becomes 25.34.
         /// </summary>
         public const double ThermistorBuiltInScaleFactor = 0.01;
+
+        /// <summary>
+        /// Messages the logger manager logs about unlocking a logger; the attempts message takes the
+        /// attempts remaining.
+        /// </summary>
+        public static class PortalApp
+        {
+            public const string UnlockDeviceSucceededMessage = "Logger unlocked.";
+            public const string UnlockDeviceLockedMessage = "Logger unlock failed: the logger is locked out.";
+            public const string UnlockDeviceAttemptFailedMessage = "Logger unlock failed: {0} attempts remaining.";
+        }
     }
 }

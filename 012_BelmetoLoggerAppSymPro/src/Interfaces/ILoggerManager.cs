@@ -89,9 +89,9 @@ namespace Belmeto.LoggerApp.SymPro.Interfaces
         /// </summary>
         Task<Tuple<bool, string, byte[]>> DownloadPackageFileAsync(IMessageLogger messageLogger, uint siteNumber, int packageNumber, DownloadPackageFileMode downloadMode, string rawFileSearch, uint[] encryptionKey, IRawFileReader rawFileReader);
         /// <summary>
-        /// Packages dated before ignorePackagesBeforeDate are skipped; null skips nothing by date.
+        /// Packages dated before startDate are skipped; null skips nothing by date.
         /// </summary>
-        Task<DownloadUnsentResult> DownloadUnsentFilesAsync(ISymPROSite site, IMessageLogger messageLogger, DownloadPackageFileMode downloadMode, string rawFileSearch, DateTime? ignorePackagesBeforeDate);
+        Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string address, DownloadPackageFileMode downloadMode, DateTime? startDate);
         Task QueryChannelConfigurationDataAsync();
         Task QueryLoggerDataAsync(string rawFileSearch);
         Task<CallSchedule> QueryCallScheduleAsync();

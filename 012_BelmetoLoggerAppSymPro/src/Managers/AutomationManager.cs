@@ -405,7 +405,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // it only saves them.
             DownloadPackageFileMode fileMode = this._autosetting.AutoActionImportFiles.GetValueOrDefault() ? DownloadPackageFileMode.ToAutomatedImportFolder : DownloadPackageFileMode.ToRawFolderForAutomatedActions;
 
-            downloadResult = await this._site.ConnectedDevices.Logger.DownloadUnsentFilesAsync(this._site, this._sitecommonlogger, fileMode, username, this._autosetting.EarliestFileToRetrieveDate);
+            downloadResult = await this._site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(this._sitecommonlogger, this._site, username, fileMode, this._autosetting.EarliestFileToRetrieveDate);
 
             if (!downloadResult.Error)
             {

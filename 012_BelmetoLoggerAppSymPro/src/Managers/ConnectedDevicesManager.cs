@@ -609,6 +609,14 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
 
     /// <summary>
+    /// Sets found when the connection is the current primary connection.
+    /// </summary>
+    private void CheckPrimaryConnection(DeviceConnection connection, ref bool found)
+    {
+      if (connection == GetPrimaryConnection()) found = true;
+    }
+
+    /// <summary>
     /// Selects the primary connection among the active connections.
     /// </summary>
     internal async Task UpdatePrimaryConnectionAsync()

@@ -376,7 +376,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             try
             {
-                await Task.Run(() => SetIPackMode(iPackMode));
+                await Task.Run(() => Gppi.SetIPackMode(iPackMode));
             }
             finally
             {
@@ -395,7 +395,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task UpdateIPackGSMNetworkSettingsAsync(IPackDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackGSMNetworkSettingsHelper(descriptor));
+            await Task.Run(() => Gppi.SetPppInfo(descriptor.ToSVPppInfo()));
         }
 
         /// <summary>
@@ -408,17 +408,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task UpdateIPackEthernetNetworkSettingsAsync(IPackDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackEthernetNetworkSettingsHelper(descriptor));
+            await Task.Run(() => Gppi.IPackSetEthernetInfo(descriptor.ToEthernetInfo()));
         }
 
         public virtual async Task SetIPackCellularBandAsync(IPackModemBand band)
         {
-            await Task.Run(() => SetIPackCellularBand(band));
+            await Task.Run(() => Gppi.SetIPackBand(band));
         }
 
         public virtual async Task SetIPackCarrierAsync(IPackOperator iPackOperator)
         {
-            await Task.Run(() => SetIPackCarrier(iPackOperator));
+            await Task.Run(() => Gppi.SetIPackOperator(iPackOperator));
         }
 
         private void QueryIPackNetworkGSMSettings()
@@ -519,7 +519,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task SetIPackModbusDescriptorAsync(ModbusDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackModbusDescriptor(descriptor));
+            await Task.Run(() => Gppi.SetModbusDescriptor(descriptor));
         }
 
         private ModbusDescriptor QueryIPackModbusDescriptor()
@@ -529,12 +529,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task EnableModbusAsync()
         {
-            await Task.Run(() => Gppi.IPackEnableModbusRelay());
+            await Task.Run(() => Gppi.EnableModbus());
         }
 
         public virtual async Task DisableModbusAsync()
         {
-            await Task.Run(() => Gppi.IPackDisableModbusRelay());
+            await Task.Run(() => Gppi.DisableModbus());
         }
     }
 }

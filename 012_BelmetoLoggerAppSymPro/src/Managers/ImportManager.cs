@@ -568,12 +568,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // Look for outdated site files if no match was found among the existing sites
                 if (existingSitesCount == 0 && IncludeOutdatedSiteFiles)
                 {
-                    var outdatedSiteFiles = AsyncHelpers.RunSync(() => this.siteManager.FindSiteFilesAsync(header.SiteNumber)).Item1.Where(file => file.EndsWith(stationSearch, StringComparison.OrdinalIgnoreCase));
+                    // Item1 of the database version check lists the site files of an older version.
+                    var outdatedSiteFiles = AsyncHelpers.RunSync(() => this.siteManager.CheckDatabaseVersionsAsync(stationSearch, stationReplace)).Item1.Where(file => file.Contains(header.SiteNumber.ToString()) && file.EndsWith(stationSearch, StringComparison.OrdinalIgnoreCase));
                     IList<string> outdatedFiles = outdatedSiteFiles as IList<string> ?? outdatedSiteFiles.ToList();
                     if (outdatedFiles.Count == 1)
                     {
                         // Only one site matched, ask to see if that's who the file is for
-                        BusinessLayer.Context.LoadDatabase(outdatedFiles.ToList());
+                        BusinessLayer.Context.RaiseDatabaseUpgradeRequested(outdatedFiles.ToList());
                         // The matching count is raised here, but existingSites is not refilled.
                         // When it is empty, the loop below finds nothing and the prompt lists no
                         // sites.
@@ -685,7 +686,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 var dsStorage = new DataStoreStorage();
                 // dataStoreCreated is set from Create's result before the site is loaded. If
                 // loading then throws, Import still sees true and deletes the new file.
-                dataStoreCreated = dsStorage.Create(dataStorePath, new DescriptorDTO(new SiteDescriptors(dEvent.SiteDesc)), DataStoreUtilities.CURRENT_DATABASE_SPEC);
+                dataStoreCreated = dsStorage.Create(dataStorePath, new DescriptorDTO(new Belmeto.Logger.Communication.SymphoniePro.Payloads.SiteDescriptors(dEvent.SiteDesc.ToBytes())), DataStoreUtilities.CURRENT_DATABASE_SPEC);
 
                 if (dataStoreCreated)
                 {
@@ -697,7 +698,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The new database is loaded into the site manager first, so later lookups by
                     // site number find it. Its first serial number history entry ties it to this
                     // logger.
-                    dataStore = AsyncHelpers.RunSync(() => this.siteManager.LoadNewSite(inMemoryDBPath)).DataStore;
+                    dataStore = AsyncHelpers.RunSync(() => this.siteManager.AddDataStoreAsync(inMemoryDBPath)).DataStore;
                     dataStore.Add(new SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)serialNumber });
 
                     this.OnNewSiteCreationSucceeded();

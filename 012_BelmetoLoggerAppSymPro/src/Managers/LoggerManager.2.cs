@@ -16,6 +16,7 @@ using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.SymProCommon.Interfaces;
 using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Constants = Belmeto.SymProCommon.Constants;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -97,7 +98,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                     // The plural "s" is added only when more than one channel was changed. Logging
                     // is skipped when ahf is null, but the periods are still changed.
-                    ahf?.LogInfoMessage($"Channel{(updatedChannelsArray.Count > 1 ? "s" : string.Empty)} {updatedChannels} updated to run at {masterDataPointPeriodSec} second interval.");
+                    _logger?.LogInfoMessage($"Channel{(updatedChannelsArray.Count > 1 ? "s" : string.Empty)} {updatedChannels} updated to run at {masterDataPointPeriodSec} second interval.");
                     return true;
                 }
 
@@ -326,7 +327,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task SetUserMessageAsync(UserMessageType type, string message)
         {
-            await Task.Run(() => Gppi.ControlGuiAppMessaging(type, message)).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SendUserMessage(type, message)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -383,11 +384,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSiteDescriptorsAsync(SiteDescriptors descriptors)
         {
-            await Task.Run(() => Gppi.SetSiteDescriptors(descriptors.SiteNumber,
-                descriptors.SiteName,
-                descriptors.TowerId,
-                descriptors.Project,
-                descriptors.Client)).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SetSiteDescriptor(descriptors.ToSiteDescriptor())).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -414,17 +411,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSmtpDescriptorsAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() => Gppi.SetSmtpDescriptor(
-                    emailFlags: descriptors.SmtpDescriptor.EmailFlags,
-                    smtpServer: descriptors.SmtpDescriptor.SmtpServer,
-                    smtpDomainName: descriptors.SmtpDescriptor.SmtpDomainName,
-                    smtpUserName: descriptors.SmtpDescriptor.SmtpUserName,
-                    smtpPassword: descriptors.SmtpDescriptor.SmtpPassword,
-                    authLogin: descriptors.SmtpDescriptor.AuthLogin,
-                    authPlain: descriptors.SmtpDescriptor.AuthPlain,
-                    smtpPort: descriptors.SmtpDescriptor.SmtpPort,
-                    extFlags: descriptors.SmtpDescriptor.ExtFlags)
-            ).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SetSmtpDescriptor(descriptors.ToSmtpDescriptor())).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -434,12 +421,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetRcpDescriptorsAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() => Gppi.SetRcpDescriptor(
-                    flags: descriptors.RcpDescriptor.Flags,
-                    serverName: descriptors.RcpDescriptor.ServerName,
-                    outgoingUser: descriptors.RcpDescriptor.OutgoingUserName,
-                    outgoingPassword: descriptors.RcpDescriptor.OutgoingPassword)
-            ).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SetRcpDescriptor(descriptors.ToRcpDescriptor())).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -449,11 +431,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual  async Task SetTimeServiceConfigAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() =>  Gppi.SetTimeServiceConfiguration(
-                descriptors.TimeServiceConfiguration.Period,
-                descriptors.TimeServiceConfiguration.WindowSize,
-                descriptors.TimeServiceConfiguration.ServerName
-                )).ConfigureAwait(false);
+            await Task.Run(() =>  Gppi.SetTimeServiceConfiguration(descriptors.ToTimeServiceConfiguration())).ConfigureAwait(false);
         }
 
         public async Task SetChannelRatesCollectionAsync(ChannelRatesCollection pendingRates)
@@ -463,53 +441,59 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // Writes run in a fixed order: channel config, base rates, recording descriptors,
                 // then serial data and calculated data. Each block depends on the firmware
                 // capability checks below.
-                if (pendingRates.ContainsConfigData())
+                if (pendingRates.IsChConfigDirty())
                 {
-                    Gppi.SetChannelConfig(pendingRates.ConfigItems);
+                    Gppi.SetChannelConfig(pendingRates.GetCollectionChannelConfig());
                 }
 
-                if (pendingRates.ContainsBaseRateData())
+                if (pendingRates.IsChRatesDirty())
                 {
-                    Gppi.SetChannelRates(pendingRates.BaseRates, true);
+                    Gppi.SetChannelRates(pendingRates.GetCollectionAnalogRates(), true);
                 }
 
                 // On firmware without Modbus RTU support, the descriptors are written even when
                 // the pending collection has no additional recording data.
-                if (pendingRates.ContainsAdditionalRecordingData() || !FirmwareSupportsModbusRtu())
+                if (pendingRates.IsChSensorConfigDirty() || !FirmwareSupportsModbusRtu())
                 {
-                    Gppi.SetChannelDescriptors(pendingRates.AdditionalRecordingItems);
+                    Gppi.SetChannelDescriptors(pendingRates.GetCollectionSensorDescriptors());
                 }
 
                 if (FirmwareSupportsModbusRtu())
                 {
-                    if (pendingRates.ContainsSerialRecordingData())
+                    if (pendingRates.IsSerialChannelsDirty())
                     {
-                        Gppi.SetSerialChannelDescriptors(pendingRates.SerialRecordingItems);
+                        Gppi.SetSerialChannelDescriptors(pendingRates.GetCollectionSerialDescriptors());
                     }
 
                     // On firmware that has Modbus RTU but lacks calculated channels, serial rates
                     // are written even when no serial rate data is pending.
-                    if (pendingRates.ContainsSerialDataRates() || !FirmwareSupportsCalculatedChannels())
+                    if (pendingRates.IsSerialRegDirty() || !FirmwareSupportsCalculatedChannels())
                     {
-                        Gppi.SetSerialChannelRates(pendingRates.SerialDataRates, true);
+                        Gppi.SetSerialChannelRates(pendingRates.GetCollectionSerialRates(), true);
                     }
                 }
 
                 if (FirmwareSupportsCalculatedChannels())
                 {
-                    if (pendingRates.ContainsCalculatedRecordingData())
+                    if (pendingRates.IsControlRegDirty())
                     {
-                        Gppi.SetCalculatedChannelDescriptors(pendingRates.CalculatedRecordingItems);
+                        Gppi.SetCalculatedChannelDescriptors(pendingRates.GetCollectionCalculatedDescriptors());
                     }
 
                     // When calculated channels are supported, their rates are always written,
                     // whether or not any calculated data is pending.
-                    Gppi.SetCalculatedChannelRates(pendingRates.CalculatedDataRates, true);
+                    Gppi.SetCalculatedChannelRates(pendingRates.GetCollectionPowerRates(), true);
                 }
             }).ConfigureAwait(false);
 
         }
 
+#if OTHER_VERSION_CALCULATED_DEPENDENCIES
+        // Left out of the build (see the project file): the thinner SetChannelRatesCollectionAsync
+        // that called this was replaced by the fuller one above, and it needs a model of
+        // calculated-channel dependencies that exists nowhere here (ValidateConfiguration,
+        // CalculatedChannels.UpdatePackageTimeFromAllDependencies..., DiscardData,
+        // ChannelRatesCollectionToIgpStatic).
         internal async Task SetChannelRatesCollectionInternalAsync(ChannelRatesCollection rates)
         {
             // Validation runs before anything is changed or sent, so an invalid configuration is
@@ -530,6 +514,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             var igpChannelRates = ChannelRatesCollectionToIgpStatic.ToIgp(rates, this.Gppi);
             await Task.Run(() => Gppi.SetChannelRates(igpChannelRates)).ConfigureAwait(false);
         }
+#endif
 
         /// <summary>
         /// set wiring panel type 
@@ -568,7 +553,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task UpdateLoggerDeviceInfoAsync()
         {
-            await Gppi.UpdateLoggerDeviceInfoAsync().ConfigureAwait(false);
+            await CachedData.LoadDataFromLoggerAsync(this, string.Empty, CachedDeviceData.LoadType.Common).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -576,7 +561,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         public async Task UpdateLoggerSecurityInfoAsync()
         {
-            await Gppi.UpdateLoggerSecurityInfoAsync().ConfigureAwait(false);
+            await UpdateSecurityStatusAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -602,20 +587,20 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 {
                     // The PIN is kept only after a successful unlock; on failure it is cleared
                     // with null.
-                    SetSecurityCode(pin);
+                    SetLastSuccessfulPIN(pin);
                     Descriptor.Authenticated = true;
                     OnUpdateLoggerInfo();
-                    ahf.LogActionMessage(Descriptor.Identification.SiteNumber, Constants.PortalApp.UnlockDeviceSucceededMessage);
+                    _logger.LogActionMessage(Descriptor.Identification.SiteNumber, Constants.PortalApp.UnlockDeviceSucceededMessage);
                 }
                 else
                 {
-                    SetSecurityCode(null);
+                    SetLastSuccessfulPIN(null);
                     // A failed unlock still counts as authenticated when the logger does not
                     // require a PIN.
                     Descriptor.Authenticated = !equipInfo.PinRequired;
                     // A lockout message is shown when LockoutDays is above zero; otherwise the
                     // message includes the number of attempts remaining.
-                    ahf.LogActionMessage(Descriptor.Identification.SiteNumber,
+                    _logger.LogActionMessage(Descriptor.Identification.SiteNumber,
                         equipInfo.LockoutDays > 0
                             ? Constants.PortalApp.UnlockDeviceLockedMessage
                             : string.Format(Constants.PortalApp.UnlockDeviceAttemptFailedMessage, equipInfo.AttemptsRemaining)
@@ -709,18 +694,18 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                         var item = new EventItem
                         {
-                            EventClass = ev.Class,
+                            EventClass = (EventClass)ev.Class,
                             TimeStamp = ev.TimeStamp,
-                            EventCode = ev.EventId
+                            EventCode = ev.EventID
                         };
                         // Only texts that contain "Error: <EventId> (0x" are parsed, and the hex
                         // digits up to the next ")" become the error code.
-                        if (ev.Text.Contains("Error: " + ev.EventId + " (0x"))
+                        if (ev.Text.Contains("Error: " + ev.EventID + " (0x"))
                         {
                             try
                             {
                                 string error = String.Empty;
-                                string searchString = "Error: " + ev.EventId + " (0x";
+                                string searchString = "Error: " + ev.EventID + " (0x";
                                 int location = (ev.Text.IndexOf(searchString, StringComparison.Ordinal) + searchString.Length);
                                 string rest = ev.Text.Substring(location);
                                 for (int i = 0; i < rest.Length; i++)

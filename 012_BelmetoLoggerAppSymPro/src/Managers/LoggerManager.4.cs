@@ -32,7 +32,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // nothing was ever loaded.
             if (IsConnected)
             {
-                CachedData.SetCachedItem(loadedItemType, await Task.Run(GetLoggerRcpDescriptors));
+                CachedData.SetCachedItem(loadedItemType, await Task.Run(ReadRcpDescriptor));
             }
 
             var loaded = (RcpDescriptor)CachedData.GetCachedItem(loadedItemType);
@@ -75,7 +75,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // copy is used.
             if (IsConnected && Descriptor.Authenticated)
             {
-                var adcConstants = await Task.Run(this.GetAdcConstants);
+                var adcConstants = await Task.Run(this.ReadAdcConstants);
                 CachedData.SetCachedItem(loadedItemType, adcConstants);
             }
             // The cast assumes a cached item always exists for this type; a null here would throw
@@ -133,19 +133,19 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public async Task StartResetAsync()
         {
-            this.KeepAlive();
-            await Task.Run(this.Reset);
+            Gppi.KeepIPackAlive();
+            await Task.Run(this.ResetDevice);
 
             int elapsed = 0;
             IPackStatus lStatus = await QueryIPackStatusAsync();
             // Polls about once a second until the modem reports HoldingForReset or roughly eleven
             // polls have passed (elapsed checked with <= 10000); on timeout it returns without
             // error, so callers cannot tell success from giving up.
-            while (lStatus.RunState != IPackModemRunState.HoldingForReset && elapsed <= 10000)
+            while ((IPackModemRunState)lStatus.RunState != IPackModemRunState.HoldingForReset && elapsed <= 10000)
             {
                 // Keep-alive is sent each pass so the link does not drop while waiting for the
                 // modem to settle.
-                this.KeepAlive();
+                Gppi.KeepIPackAlive();
                 await Task.Delay(1000);
 
                 elapsed = elapsed + 1000;
@@ -163,7 +163,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public async Task StopModemAsync()
         {
-            await Task.Run(this.StopModem);
+            await Task.Run(this.TurnIPackOffForced);
         }
 
         #endregion Operations

@@ -26,7 +26,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     {
         public async Task<ConnectionStatistics> GetLastConnectionStatistics()
         {
-            return await Task.Run(() => Gppi.GetLastConnectionStatistics());
+            return await Task.Run(() => Gppi.GetConnectionStatistics());
         }
 
         public async Task<TimeServiceConfiguration> GetTimeServiceConfiguration()
@@ -88,7 +88,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public async Task<FirmwareUpdateStatus> ResetMeterUpdateStatus()
         {
-            return await Task.Run(() => Gppi.ResetMeterUpdateStatus());
+            return await Task.Run(() => Gppi.GetFirmwareUpdateStatus(true));
         }
 
         public async Task SetWiringPanelType(WiringPanelTypeExtended wiringPanelType)
@@ -100,7 +100,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             // Only EPM2000 series devices report a wiring panel type. Every other device gets
             // Unknown without asking the logger.
-            if (!Descriptor.IsEPM2000Series)
+            if (!FirmwareSupportsWiringPanelType())
             {
                 return WiringPanelTypeExtended.Unknown;
             }
@@ -144,36 +144,36 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 //make prepared location file
                 var cleanupRequired = false;
-                // Set by TryPrepareRecord. Used later to release the same record.
+                // Set by GetPackageFileLockInfo. Used later to release the same record.
                 uint recordNumber = 0;
 
                 // A prepared record has to exist on the logger before PreparePackageFile can be
                 // called. If preparation fails, nothing was prepared, so there is nothing to
                 // release.
-                if (!TryPrepareRecord(messageLogger, location, out string errorMessage, out recordNumber, out cleanupRequired))
+                if (!GetPackageFileLockInfo(messageLogger, location, out string errorMessage, out recordNumber, out cleanupRequired))
                 {
-                    return LoggerManager.MakeErrorReturnStructure($"TryPrepare failure[{errorMessage}");
+                    return LoggerManager.GetInvalidDataReturnMessage($"TryPrepare failure[{errorMessage}");
                 }
 
-                var result = Gppi.PreparePackageFile((uint)packageNumber, PackageFileFormat.Binary);
+                var result = Gppi.PreparePackageFile((uint)packageNumber, PackageFileFormat.GoldenWord);
                 if (result is null)
                 {
-                    return MakeErrorReturnStructure($"PreparePackageFile({packageNumber}) returned null");
+                    return GetInvalidDataReturnMessage($"PreparePackageFile({packageNumber}) returned null");
                 }
 
-                // The length reported by the prepared package file tells DownloadBytes how many
-                // bytes to read for this mode.
-                var bytes = await DownloadBytes(packageNumber, result.Length, mode, recordNumber, new BelmetoStopwatch());
+                // The length reported by the prepared package file tells ReadPreparedFile how many
+                // bytes to read.
+                var bytes = await Task.Run(() => Gppi.ReadPreparedFile((uint)packageNumber, result.Length));
 
                 //clean up logger
-                ReleasePreparedRecord(cleanupRequired, recordNumber);
+                ForceFreeLocks(cleanupRequired, recordNumber);
 
                 // Read before saving so that quarantined and saved files use the same offset.
                 double timeOffset = Descriptor.Location.TimeZoneOffset;
 
-                // Overload that checks the downloaded bytes against otherRecords and the raw file
+                // Checks the downloaded bytes with otherRecords (the key words) and the raw file
                 // reader. Its tuple is returned unchanged when it fails.
-                var downloadBytesReturn = DownloadBytes(packageNumber, bytes, otherRecords, rawFileReader, mode);
+                var downloadBytesReturn = ValidateMeasurementFile(packageNumber, bytes, otherRecords, rawFileReader, mode);
 
                 if (!downloadBytesReturn.Item1)
                 {

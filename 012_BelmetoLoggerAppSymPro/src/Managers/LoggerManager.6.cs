@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns>The list of events.</returns>
         public async Task<List<EventItemDetail>> GetLoggerEvents()
         {
-            var events = await Task.Run(() => GetLoggerEvents1());
+            var events = await Task.Run(() => ReadRecentEvents());
             // The fetched list replaces the descriptor's recent events before it is returned.
             Descriptor.RecentEvents = events;
             return events;
@@ -58,7 +58,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 #pragma warning disable CS0618 // Type or member is obsolete
             // The descriptor is read back from the cache instead of using the local item, so the
             // cache stays the single source the descriptor is built from.
-            Descriptor.UpdateWithSiteDescriptor((SiteDescriptor)CachedData.GetCachedItem(key));
+            Descriptor.UpdateWithSiteDescriptors((SiteDescriptor)CachedData.GetCachedItem(key));
 #pragma warning restore CS0618 // Type or member is obsolete
         }
 
@@ -116,7 +116,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 return;
             }
 
-            await Task.Run(() => { Gppi.SendMessageToLogger(userMessageType, description); });
+            await Task.Run(() => { Gppi.SendUserMessage(userMessageType, description); });
         }
 
         #endregion
@@ -128,6 +128,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         /// <param name="forceBypassMode">Set the bypass handling even when the modem is not in pass mode.</param>
         /// <returns></returns>
+#if OTHER_VERSION_BYPASS_MODE
+        // Left out of the build (see the project file): nothing calls it, and the bypass-mode
+        // commands it needs (Set429Mode, UpdateByPassClockInfo, GetRemIpackStatus) exist nowhere.
         private async Task CheckAndSetBypassModeIfNeeded(bool forceBypassMode)
         {
             var isByPassModeOn = false;
@@ -165,6 +168,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 await Task.Run(() => { UpdateByPassClockInfo(); });
             }
         }
+#endif
 
         private async Task<DateTime> QueryLoggerCurrentDateAndTime()
         {
@@ -190,11 +194,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             if (IsConnected && Descriptor.Authenticated)
             {
                 CachedData.SetCachedItem(CachedDeviceData.ItemType.TimeServiceConfiguration,
-                    await Task.Run(() => Gppi.GetTimeSvcCfg()));
+                    await Task.Run(() => Gppi.GetTimeServiceConfiguration()));
 
-                await Task.Run(async () =>
+                await Task.Run(() =>
                 {
-                    cardStatus = await Gppi.GetCardStatusAsync();
+                    cardStatus = Gppi.GetCardStatus();
                     CachedData.SetCachedItem(key, cardStatus);
                 });
             }
@@ -223,7 +227,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             if (IsConnected)
             {
-                var securityStatus = await Task.Run(() => GetSecurityStatus());
+                var securityStatus = await Task.Run(() => ReadSecurityStatus());
                 CachedData.SetCachedItem(key, securityStatus);
             }
 
@@ -238,13 +242,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // Each group is fetched from the logger only when the collection reports it
                 // changed, to avoid needless reads.
-                if (collection.ChannelsConfigChanged())
+                if (collection.IsChConfigDirty())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelConfig,
                         Gppi.GetChannelConfig());
                 }
 
-                if (collection.ChannelRatesChanged())
+                if (collection.IsChRatesDirty())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelRates,
                         Gppi.GetChannelRates());
@@ -252,7 +256,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 // Without Modbus RTU support the channel descriptors are always refetched,
                 // whatever the collection reports.
-                if (collection.ChannelDescriptorsChanged() || !FirmwareSupportsModbusRtu())
+                if (collection.IsChSensorConfigDirty() || !FirmwareSupportsModbusRtu())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelDescriptors,
                         Gppi.GetChannelDescriptors());
@@ -260,13 +264,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 if (FirmwareSupportsModbusRtu())
                 {
-                    if (collection.SerialChannelDescriptorsChanged())
+                    if (collection.IsSerialChannelsDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.SerialChannelDescriptors,
                             Gppi.GetSerialChannelDescriptors());
                     }
 
-                    if (collection.SerialChannelRatesChanged())
+                    if (collection.IsSerialRegDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.SerialChannelRates,
                             Gppi.GetSerialChannelRates());
@@ -277,7 +281,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // calculated channel functionality was added.
                 if (FirmwareSupportsCalculatedChannels())
                 {
-                    if (collection.CalcChannelDescriptorsChanged())
+                    if (collection.IsControlRegDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.CalculatedChannelDescriptors, Gppi.GetCalculatedChannelDescriptors());
                     }

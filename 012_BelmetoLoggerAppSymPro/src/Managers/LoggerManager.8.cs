@@ -72,7 +72,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                     if (downloadMode == DownloadPackageFileMode.ToAutomatedImportFolder)
                     {
-                        PrepareAutomatedImportFolder(eventLog);
+                        EnsureRawDataIsDownloaded(eventLog);
                     }
 
                     // With no start date, firstPackage stays 0, no package number is below it, and
@@ -162,10 +162,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // The refresh runs on a worker thread so the caller's thread is not blocked by
                 // device traffic; when disconnected, the cached copy is used as it is.
-                await Task.Run(() => RefreshCachedItem(itemType));
+                await Task.Run(() => CachedData.SetCachedItem(itemType, Gppi.GetSiteDescriptor()));
             }
 
-            var siteDescriptors = new SiteDescriptors((SiteDescriptor)CachedData.GetCachedItem(itemType));
+            SiteDescriptors siteDescriptors = (SiteDescriptor)CachedData.GetCachedItem(itemType);
             // The descriptor is updated from whatever the cache holds, whether or not it was
             // refreshed.
             Descriptor.UpdateWithSiteDescriptors(siteDescriptors);

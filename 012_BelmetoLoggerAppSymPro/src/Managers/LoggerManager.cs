@@ -24,6 +24,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.LoggerApp.SymPro.AppCode;
+using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Properties;
 using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
@@ -320,7 +321,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public override async Task UpdateInfoAsync(ConnectedEquipmentInfo info)
         {
-            await base.UpdateInfoAsync(info).ConfigureAwait(false);
+            await Task.Run(() => Descriptor.UpdateWithConnectedEquipmentInfo(info)).ConfigureAwait(false);
         }
 
         public virtual async Task<ConnectionStatistics> GetConnectionStatisticsAsync()
@@ -369,18 +370,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             if (this.IsConnected)
             {
                 //  Query card status         
-                this.LiveData.LoggerCardStatusInfo = await this.QueryLoggerCardStatusAsync().ConfigureAwait(false);
-
-                // Title is copied only when the card status could be read; otherwise the previous
-                // title stays.
-                if (this.LiveData.LoggerCardStatusInfo != null)
-                {
-                    this.LiveData.Title = this.LiveData.LoggerCardStatusInfo.Title;
-                }
+                this.Descriptor.CardStatusInfo = await this.QueryLoggerCardStatusAsync().ConfigureAwait(false);
 
                 //  Query current measurements and last 5 events
-                this.LiveData.RecentEvents = await this.QueryLoggerRecentEventsAsync(this.Site).ConfigureAwait(false);
-                this.LiveData.LoggerPackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, this.Site).ConfigureAwait(false);
+                this.Descriptor.RecentEvents = await this.QueryLoggerRecentEventsAsync(null).ConfigureAwait(false);
+                this.Descriptor.PackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, null).ConfigureAwait(false);
             }
         }
 
@@ -388,10 +382,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             List<EventItemDetail> result = null;
             // Events are fetched unless the descriptor turns error messages off; a null descriptor
-            // counts as on. The site argument is not used; this.Site supplies the number.
+            // counts as on. The site argument is not used.
             if (IsConnected && (this.Descriptor?.ShowErrorMessages ?? true))
             {
-                result = await Task.Run(() => Gppi.GetMostRecentEvents(this.Site.SiteNumber, 5)).ConfigureAwait(false);
+                result = await Task.Run(() => ReadRecentEvents()).ConfigureAwait(false);
             }
             return result;
         }
@@ -400,26 +394,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (this.IsConnected)
             {
-                // pull the current packages and set all of the lastsentsequencenumber to last sequence number.
-                PackageStatus thePackageStatus = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
-
-                // Every entry's sent marker is set to its last sequence number and the whole list
-                // is written back, so all packages on the logger count as sent. An empty status
-                // writes nothing.
-                if (thePackageStatus.StatusEntries.Count > 0)
-                {
-                    // go through entries and mark them as sent
-                    List<PackageStatusDetail> temp = new List<PackageStatusDetail>();
-
-                    foreach (var pkg in thePackageStatus.StatusEntries)
-                    {
-                        pkg.LastSentSequenceNumber = pkg.LastSequenceNumber;
-                        temp.Add(pkg);
-                    }
-
-                    thePackageStatus.StatusEntries = temp;
-                    SetPackageStatus(thePackageStatus);
-                }
+                // All packages on the logger are marked sent, on all streams.
+                await Task.Run(() => MarkAllPackagesAllStreams()).ConfigureAwait(false);
             }
         }
 
@@ -428,24 +404,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             LoggerPackageStatusInfo result = null;
             if (this.IsConnected)
             {
-                var s = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
-                if (s != null)
-                {
-                    await this.UpdateFilesWaitingToBeSentAsync(s, rawFileSearch).ConfigureAwait(false);
-                }
-                result = new LoggerPackageStatusInfo(s);
-                // The status is dereferenced here even when it was null above. A missing package
-                // range on the site triggers UpdateLoggerInfo so listeners can reload the ranges.
-                if (s.StatusEntries.Any())
-                {
-                    if (site.PackageRange == null)
-                    {
-                        // never wanted to use the event in this manner in the logger manager; but there be times where pkgstatus can be
-                        // update and this event is needed to get the package ranges updated and so forth. Once the package manager is
-                        // refactored this shouldn't be a problem.
-                        this.OnUpdateLoggerInfo();
-                    }
-                }
+                var s = await Task.Run(() => Gppi.GetPackageDataSummary()).ConfigureAwait(false);
+                CachedData.SetCachedItem(CachedDeviceData.ItemType.PackageStatus, s);
+                // The summary also becomes the descriptor's package status.
+                result = Descriptor.SetPackageStatusInfo(s, null);
                 return result;
             }
             return result;
@@ -517,29 +479,25 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             var data = new byte[0];
             for (int i = 0; i < 10; i++)
             {
-                data = await Task.Run(() => Gppi.DownloadMeasurementPackage(packageNumber, false)).ConfigureAwait(false);
+                data = (await Gppi.DownloadPackageAsync((uint)packageNumber).ConfigureAwait(false)).Item1;
 
                 var help = this.ValidateMeasurementFile(packageNumber, data, encryptionKey, rawFileReader, downloadMode);
 
                 // check the result
                 if (help.Item1)
                 {
-                    this.PackageFileWriter.WriteToFile(messageLogger, siteNumber, help.Item3, downloadMode, rawFileSearch);
+                    this.PackageFileWriter.Save(downloadMode, rawFileSearch, help.Item3, Descriptor.Location.TimeZoneOffset);
                     break;
                 }
             }
 
             //  Get current data from logger
-            PackageStatus thePackageStatus = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
+            var thePackageStatus = await Task.Run(() => Gppi.GetPackageDataSummary()).ConfigureAwait(false);
 
-            // Go See if there are other packages to delete from the logger due to no deletion o the logger
-            this.ClearPackagesFromLogger();
-
-            // The package status is refreshed and cleared whether or not any attempt validated.
+            // The package status is refreshed whether or not any attempt validated.
             if (thePackageStatus != null)
             {
-                thePackageStatus.IsFull = true;
-                this.UpdateFilesWaitingToBeSent(thePackageStatus, rawFileSearch);
+                Descriptor.SetPackageStatusInfo(thePackageStatus, null);
             }
 
             // Item1 reports only whether the status could be read, not whether the package
@@ -686,6 +644,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return new Tuple<bool, string, byte[]>(false, message, new byte[] { });
         }
 
+#if OTHER_VERSION_PACKAGE_STATUS_LIST
+        // Left out of the build (see the project file): this and DownloadUnsentFilesAsync below are
+        // written against a per-package status list that exists nowhere here (GetPackageStatus,
+        // StatusEntries, SetPackageStatus, site.WaitingPackages). DownloadUnsentPackagesAsync
+        // (LoggerManager.8.cs) downloads the unsent packages through the logger session.
         internal async Task<byte[]> GetNextMeasurementPackageDataAsync(int packageNumber, uint siteNumber, DownloadPackageFileMode downloadMode, uint lockValue, IStopwatch stopwatch)
         {
             // The stopwatch is stopped after each package, so the time reported is the total
@@ -996,6 +959,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Ensures the raw data folder is set
@@ -1047,7 +1011,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             SmtpDescriptor result = null;
             if (IsConnected)
             {
-                result = await Task.Run(() => Gppi.GetSmtpProperties()).ConfigureAwait(false);
+                result = await Task.Run(() => Gppi.GetSmtpDescriptor()).ConfigureAwait(false);
             }
             return result;
         }
@@ -1057,7 +1021,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             RcpDescriptor result = null;
             if (IsConnected)
             {
-                result = await Task.Run(() => Gppi.GetRcp()).ConfigureAwait(false);
+                result = await Task.Run(() => Gppi.GetRcpDescriptor()).ConfigureAwait(false);
             }
             return result;
         }
@@ -1066,7 +1030,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             PackageRangeSummary result = null;
             if (IsConnected)
             {
-                result = await Task.Run(() => Gppi.GetPackageRange(from, to)).ConfigureAwait(false);
+                result = await Task.Run(() => Gppi.GetPackageRangeSummary(from, to)).ConfigureAwait(false);
             }
             return result;
         }

@@ -347,6 +347,12 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
             set { this._RecentEvents = value; }
         }
 
+        /// <summary>
+        /// Whether the logger's recent events are read (QueryLoggerRecentEventsAsync); on unless a
+        /// caller turns it off.
+        /// </summary>
+        public virtual bool ShowErrorMessages { get; set; } = true;
+
         public virtual AnalogToDigitalConverterConstants Constants
         {
             get { return this._Constants; }

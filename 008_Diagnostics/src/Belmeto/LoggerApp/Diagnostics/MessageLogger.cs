@@ -56,7 +56,8 @@ namespace Belmeto.LoggerApp.Diagnostics
         EndOfFlowReport,
         Detailed,
         Default,
-        Off
+        Off,
+        Memory
     }
 
     /// <summary>

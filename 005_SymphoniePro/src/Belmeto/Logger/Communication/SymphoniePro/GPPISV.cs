@@ -1024,6 +1024,11 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
         }
 
+        public bool KeepIPackAlive()
+        {
+            return _gppiTransport.KeepIPackAlive();
+        }
+
         public void RebootiPack()
         {
             // The reset request is sent as a test-connection command routed to the logger, not to

@@ -34,6 +34,11 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
 		void RebootiPack();
 
+		/// <summary>
+		/// Keeps the iPack session alive.
+		/// </summary>
+		bool KeepIPackAlive();
+
 		void SetIPackMode(IPackMode iPackMode);
 
 		event EventHandler<CommandRetryEventArgs> CommandRetrySucceeded;

@@ -187,6 +187,11 @@ namespace Belmeto.Logger.Parser.SymphoniePro
         public byte FileHeaderLength { get; }
 
         /// <summary>
+        /// The start of the name GetFileName gives a logger header whose site number is 0.
+        /// </summary>
+        public const string FileHeaderNoSiteNumberId = "SITE-0_";
+
+        /// <summary>
         /// Converts the file header to a byte array format.
         /// </summary>
         public byte[] ToBytes()

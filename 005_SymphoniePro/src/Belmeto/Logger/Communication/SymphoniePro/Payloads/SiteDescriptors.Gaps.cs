@@ -32,5 +32,26 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
                 IsLocationLocked = descriptor.IsLocationLocked
             };
         }
+
+        /// <summary>
+        /// These descriptors as the site descriptor the logger session writes
+        /// (IGppiSV.SetSiteDescriptor).
+        /// </summary>
+        public SiteDescriptor ToSiteDescriptor()
+        {
+            return new SiteDescriptor
+            {
+                SiteNumber = SiteNumber,
+                SiteDescription = SiteDescription,
+                Location = Location,
+                Project = Project,
+                DegreesLongitude = DegLon,
+                DegreesLatitude = DegLat,
+                AltitudeInMeters = AltInMeters,
+                TimeZoneOffset = TimeZoneOffset,
+                Units = Units,
+                IsLocationLocked = IsLocationLocked
+            };
+        }
     }
 }
