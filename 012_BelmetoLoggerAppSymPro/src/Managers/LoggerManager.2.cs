@@ -28,19 +28,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<TimeServiceConfiguration> QueryTimeServiceConfigAsync()
         {
-
-            // Pattern used by the Query methods: the cache is refreshed only while connected. When
-            // disconnected, the last cached value is returned, which may be stale or null.
-            CachedDeviceData.ItemType item = CachedDeviceData.ItemType.TimeServiceConfig;
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(item,  Gppi.GetTimeServiceConfiguration());
-                }
-            }).ConfigureAwait(false);
-            // If nothing was ever cached for this item, this returns null.
-            return (TimeServiceConfiguration)CachedData.GetCachedItem(item);
+            // The fuller copy (LoggerManager.5.cs) keeps it under the item the cached device data
+            // checks and updates the descriptor too.
+            return await GetTimeServiceConfiguration().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -252,9 +242,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task QueryHWInfoAsync()
         {
-            // This only loads the wiring panel type, the same work as
-            // QueryLoggerWiringPanelTypeAsync.
-            await Task.Run(() => LoadWiringPanelType()).ConfigureAwait(false);
+            // The hardware (manufacturing) info, kept as the cached device data's DeviceMfgInfo.
+            await CheckForDeviceMfgInfoAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -263,20 +252,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<DateTime> QueryTimeAsync()
         {
-            CachedDeviceData.ItemType cachedType = CachedDeviceData.ItemType.Time;
-
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(cachedType,  Gppi.GetTime());
-                }
-            })
-            .ConfigureAwait(false);
-
-            // DateTime is a value type, so this unboxing cast throws if no time was ever cached,
-            // for example when the first query happens while disconnected.
-            return (DateTime)CachedData.GetCachedItem(cachedType);
+            // The fuller copy (LoggerManager.6.cs) keeps it as the cached device data's
+            // LoggerDateTime.
+            return await QueryLoggerCurrentDateAndTime().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -317,7 +295,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task QueryADCConstantsAsync()
         {
-            await Task.Run(() => ReadAdcConstants()).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) keeps the constants in the cache and the
+            // descriptor, where live data scaling reads them.
+            await CheckForAdcConstantsAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -327,7 +307,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task SetUserMessageAsync(UserMessageType type, string message)
         {
-            await Task.Run(() => Gppi.SendUserMessage(type, message)).ConfigureAwait(false);
+            await SendMessageToLoggerAsync(type, message).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -356,7 +336,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetEncryptionKeyAsync(byte[] key)
         {
-            await Task.Run(() => Gppi.SetEncryptionKey(key)).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.5.cs) reloads the common cached data afterwards.
+            await SetEncryptionKey(key).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -384,7 +365,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSiteDescriptorsAsync(SiteDescriptors descriptors)
         {
-            await Task.Run(() => Gppi.SetSiteDescriptor(descriptors.ToSiteDescriptor())).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) reloads the logger data and updates the
+            // descriptor afterwards.
+            await CheckForSiteDescriptorsAsync(descriptors).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -544,7 +527,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetTimeAsync(DateTime time)
         {
-            await Task.Run(() => Gppi.SetTime(time)).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) reloads the common cached data afterwards.
+            await SynchroniseTimeAsync(time).ConfigureAwait(false);
         }
 
         /// <summary>

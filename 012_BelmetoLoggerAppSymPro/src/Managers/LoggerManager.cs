@@ -335,34 +335,22 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return result;
         }
         
+        // These three Query methods (and QueryRcpDescriptorAsync) hand on to the fuller copies of
+        // their jobs in the other pieces, which also keep the answer in the cached device data and
+        // the descriptor.
         public virtual async Task<SecurityStatus> QuerySecurityStatusAsync()
         {
-            SecurityStatus result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetSecurityStatus()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetLoggerSecurityStatusAsync().ConfigureAwait(false);
         }
 
         public virtual async Task<ExtendedEquipmentInfo> QueryExtEquipmentInfoAsync()
         {
-            ExtendedEquipmentInfo result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetExtendedEquipmentInfo()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetExtendedEquipmentInfo().ConfigureAwait(false);
         }
 
         public virtual async Task<SiteDescriptors> QuerySiteDescriptorsAsync()
         {
-            SiteDescriptors result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetSiteDescriptor()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetSiteDescriptorsAsync().ConfigureAwait(false);
         }
 
         public async Task QueryLoggerDataAsync(string rawFileSearch)
@@ -1018,12 +1006,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task<RcpDescriptor> QueryRcpDescriptorAsync()
         {
-            RcpDescriptor result = null;
-            if (IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetRcpDescriptor()).ConfigureAwait(false);
-            }
-            return result;
+            return await CheckForRcpDescriptorsAsync().ConfigureAwait(false);
         }
         public virtual async Task<PackageRangeSummary> QueryPackageRangeAsync(DateTime @from, DateTime to)
         {
