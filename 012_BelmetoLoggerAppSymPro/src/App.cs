@@ -27,6 +27,11 @@ namespace Belmeto.LoggerApp.SymPro
         public static IAnalyticsMonitor Monitor = AnalyticsMonitorFactory.CreateMonitor(StringTable.Get(-391303199));
 
         /// <summary>
+        /// Decimals shown for thermistor coefficients, as many as their validation allows.
+        /// </summary>
+        public const int DefaultPrecision = 9;
+
+        /// <summary>
         /// Holds one entry per site number. Use it only while holding cachedDeviceDataLock.
         /// </summary>
         private static Dictionary<uint, CachedDeviceData> cachedDeviceData = new Dictionary<uint, CachedDeviceData>();

@@ -125,17 +125,7 @@ namespace Belmeto.SymProCommon
 
         [Description("Continuous")]
         [ResourceKey("EnumDurationCont")]
-        Continuous = 8,
-        // Names 012 uses that the list above lacks.
-        Roll_over,
-        _1m,
-        _10m,
-        _30m,
-        _60m,
-        _2h,
-        _4h,
-        _6h,
-        _12h
+        Continuous = 8
     }
 
     public enum SVDataMode
@@ -268,13 +258,7 @@ namespace Belmeto.SymProCommon
     {
         UsePrimary = 1,
         UseSecondary = 2,
-        EnableBackup = 4,
-        // Names 012 uses that the list above lacks.
-        EMAIL,
-        NONE,
-        RCP_OUT_BACKUP_ENABLED,
-        RCP_OUT_PRIMARY_ENABLED,
-        RCP_OUT_SECONDARY_ENABLED
+        EnableBackup = 4
     }
 
     /// <summary>

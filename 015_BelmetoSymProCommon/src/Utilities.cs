@@ -1,6 +1,6 @@
 namespace Belmeto.SymProCommon
 {
-    public static class Utilities
+    public static partial class Utilities
     {
         /// <summary>
         /// The state of one SCM card from its two status bits: the bit of the first byte says a

@@ -52,7 +52,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
 
             if (timeout.HasValue)
             {
-                var duration = Utilities.ConvertIntToDuration((int)timeout.Value);
+                var duration = Belmeto.SymProCommon.Utilities.ConvertIntToDuration((int)timeout.Value);
                 // The duration name is looked up as an enum member, and its Description attribute
                 // is read; if that member has no Description attribute, indexing [0] throws.
                 result = ((DescriptionAttribute[])typeof(Duration).GetMember(duration.ToString())[0].GetCustomAttributes(typeof(DescriptionAttribute), false))[0].Description;

@@ -518,7 +518,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             return bRetVal;
         }
 
-        public string DateCachedString { get { return (this.cachedData.CachedDataItems.AnyAndNotNull()) ? this.cachedData.CachedDataItems.Max(n => n.DateTimeAdded).ToString("MMMM d, yyyy - h:mm:ss tt") : string.Empty; } }
+        public string DateCachedString { get { return (this.cachedData.CachedDataItems.AnyAndNotNull()) ? this.cachedData.CachedDataItems.Max(n => n.TimeStamp).ToString("MMMM d, yyyy - h:mm:ss tt") : string.Empty; } }
 
         #endregion
 

@@ -77,7 +77,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 {
                     ChannelRates calculatedChannel = new ChannelRates(allChannelRates)
                     {
-                        boi = symProSite,
+                        AppSite = symProSite,
                         Index = ch - 1,
                         Channel = ch,
                         ChannelType = SVChannelType.ChanMATH,

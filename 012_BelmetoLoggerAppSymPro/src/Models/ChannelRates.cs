@@ -123,7 +123,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 		private RelayCommand<object> helpClickCommand;
 
-		public ICommand HelpClickCommand => this.helpClickCommand ?? (this.helpClickCommand = new RelayCommand<object>(BusinessLayer.Context.ShowHelp));
+		public ICommand HelpClickCommand => this.helpClickCommand ?? (this.helpClickCommand = new RelayCommand<object>(BusinessLayer.Context.RaiseHelpCommand));
 
 		private RelayCommand calibrationReportFileOpenCommand;
 
@@ -267,7 +267,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			}
 			catch (Exception)
 			{
-				BusinessLayer.Context.ShowMessage(App.GetUIString(Local.UI.resx.ViewModels.Configuration.ConfigurationViewModel.ChannelRatesCalibrationReport));
+				BusinessLayer.Context.RaiseMessageBoxShown(App.GetUIString(Local.UI.resx.ViewModels.Configuration.ConfigurationViewModel.ChannelRatesCalibrationReport));
 			}
 		}
 
@@ -916,12 +916,12 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				}
 
 				// Old vanes on channel 20 and above use the WP2 SCM.
-				if ((ChannelNumber >= 20) && (SVDataTypeUtilities.IsOldVane(this.dataType)))
+				if ((ChannelNumber >= 20) && (Enums.IsOldVane(this.dataType)))
 				{
 					SCMType = SVSCMTYPE.WP2;
 				}
 
-				if (SVDataTypeUtilities.IsAnyVane(this.dataType))
+				if (Enums.IsAnyVane(this.dataType))
 				{
 					Units = Local.SymPro.resx.Models.Constants.Degrees;
 				}
@@ -1146,7 +1146,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			}
 		}
 
-		public bool IsOldVane => SVDataTypeUtilities.IsOldVane(DataType);
+		public bool IsOldVane => Enums.IsOldVane(DataType);
 
 		public bool IsNewVane => this.DataType == SVDataType.VaneSlope1440;
 
@@ -1564,7 +1564,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				this._defaultSensor = value;
 				if (this._defaultSensor != null)
 				{
-					var rate = new SensorList(this.ChannelNumber, this.IsExtendedAnalogSupported).GetChannelRateFromSensor(this._defaultSensor);
+					var rate = new SensorList(this.ChannelNumber, this.IsExtendedAnalogSupported).GetByDescription(this._defaultSensor);
 
 					Description = rate.Description;
 					LongDescription = rate.LongDescription;
@@ -1897,7 +1897,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					break;
 			}
 
-			if (SVDataTypeUtilities.IsOldVane(DataType))
+			if (Enums.IsOldVane(DataType))
 			{
 				if (!Offset.HasValue)
 				{
@@ -1905,7 +1905,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				}
 			}
 
-			if (SVDataTypeUtilities.IsAnyVane(DataType))
+			if (Enums.IsAnyVane(DataType))
 			{
 				Units = Local.SymPro.resx.Models.Constants.Degrees;
 			}
@@ -2076,7 +2076,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 			WatchList[keyName].ValidationRules.Clear();
 
-			if (SVDataTypeUtilities.IsAnyVane(DataType))
+			if (Enums.IsAnyVane(DataType))
 			{
 				WatchProperty(VaneMountingAngle, keyName, new DoubleRangeValidationRule(0, 359.9, VaneDecimals));
 			}
@@ -2086,7 +2086,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 		public IList<string> Validate()
 		{
-			return ChannelRatesValidator.Validator.GetInvalidProperties(this);
+			return ChannelRatesValidator.Validator.Validate(this);
 		}
 
 		public event ChannelSelectedEventHandler ChannelSelected;
@@ -2728,11 +2728,11 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					return new List<SerialSensorConfiguration>();
 				}
 
-				// Firmware without long control start addresses hides fan and heater
-				// configurations.
+				// Firmware without long control start addresses hides the configurations that
+				// need them (fan and heater controls).
 				if (AppSite.HasLogger() && !AppSite.ConnectedDevices.Logger.FirmwareSupportsLongControlStartAddress())
 				{
-					return this.sensorConfigurationFactory.ExistingSerialConfigurations.Where(conf => conf.ConfigType != SerialSensorConfigurationType.FANS && conf.ConfigType != SerialSensorConfigurationType.HEAT).ToList();
+					return this.sensorConfigurationFactory.ExistingSerialConfigurations.Where(conf => !conf.RequiresLongControlStartAddress).ToList();
 				}
 				else
 				{

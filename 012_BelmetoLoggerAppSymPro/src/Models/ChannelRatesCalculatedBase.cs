@@ -100,13 +100,13 @@ public abstract class ChannelRatesCalculatedBase : DirtyableObject
 		{
 			return CalculationType switch
 			{
-				CalculatedMathFunction.Dni => App.GetUIString("Portal_NaturalLight_DNI", useUpdated: false), 
-				CalculatedMathFunction.GHI => App.GetUIString("Portal_NaturalLight_InstantaneousGHI", useUpdated: false), 
-				CalculatedMathFunction.DIF => App.GetUIString("Portal_NaturalLight_DIF", useUpdated: false), 
-				CalculatedMathFunction.Albedo => App.GetUIString("Portal_NaturalLight_Albedo", useUpdated: false), 
-				CalculatedMathFunction.Ratio => App.GetUIString("Portal_NaturalLight_Ratio", useUpdated: false), 
-				CalculatedMathFunction.Insolation => App.GetUIString("Portal_NaturalLight_TimeAveragedGHITooltip", useUpdated: false), 
-				CalculatedMathFunction.DailySum => App.GetUIString("Portal_NaturalLight_DailySumLabel", useUpdated: false), 
+				CalculatedMathFunction.Dni => App.GetUIString("Portal_NaturalLight_DNI", forceEnglish: false), 
+				CalculatedMathFunction.GHI => App.GetUIString("Portal_NaturalLight_InstantaneousGHI", forceEnglish: false), 
+				CalculatedMathFunction.DIF => App.GetUIString("Portal_NaturalLight_DIF", forceEnglish: false), 
+				CalculatedMathFunction.Albedo => App.GetUIString("Portal_NaturalLight_Albedo", forceEnglish: false), 
+				CalculatedMathFunction.Ratio => App.GetUIString("Portal_NaturalLight_Ratio", forceEnglish: false), 
+				CalculatedMathFunction.Insolation => App.GetUIString("Portal_NaturalLight_TimeAveragedGHITooltip", forceEnglish: false), 
+				CalculatedMathFunction.DailySum => App.GetUIString("Portal_NaturalLight_DailySumLabel", forceEnglish: false), 
 				_ => string.Empty, 
 			};
 		}

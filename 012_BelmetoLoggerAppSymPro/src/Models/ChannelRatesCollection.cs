@@ -126,8 +126,8 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 					DataPointPeriodSec = item.DataPointPeriodSec,
 					SampleRateMs = item.SampleRateMs,
 					DataType = item.DataType,
-					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, item.DataMode),
-					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, item.DataMode)
+					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: false, item.DataMode),
+					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, item.DataMode)
 				};
 				break;
 			case SVChannelType.Digital:
@@ -136,8 +136,8 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 					DataPointPeriodSec = item.DataPointPeriodSec,
 					SampleRateMs = item.SampleRateMs,
 					DataType = item.DataType,
-					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, item.DataMode),
-					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, item.DataMode)
+					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: false, item.DataMode),
+					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, item.DataMode)
 				};
 				break;
 			case SVChannelType.Diagnostic:
@@ -146,8 +146,8 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 					DataPointPeriodSec = item.DataPointPeriodSec,
 					SampleRateMs = item.SampleRateMs,
 					DataType = item.DataType,
-					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, item.DataMode),
-					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, item.DataMode)
+					IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: false, item.DataMode),
+					IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, item.DataMode)
 				};
 				break;
 			}
@@ -335,7 +335,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				switch (item.DataType)
 				{
 				case SVDataType.Direction:
-					units = ChannelRates.GetDirectionUnits(item.Units, item.Offset);
+					units = ChannelRates.SerialCombineUnitData(item.Units, item.Offset);
 					offset = vaneMountingAngle;
 					break;
 				case SVDataType.DirectionMag:
@@ -508,8 +508,8 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				DataPointPeriodSec = channelRates.DataPointPeriodSec,
 				SampleRateMs = channelRates.SampleRateMs,
 				DataType = channelRates.DataType,
-				IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, channelRates.DataMode),
-				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, channelRates.DataMode)
+				IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: false, channelRates.DataMode),
+				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, channelRates.DataMode)
 			};
 		}
 		return array;
@@ -528,8 +528,8 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				DataPointPeriodSec = channelRates.DataPointPeriodSec,
 				SampleRateMs = channelRates.SampleRateMs,
 				DataType = SVDataType.Anem,
-				IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: false, channelRates.DataMode),
-				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(isStatisticalData: true, channelRates.DataMode)
+				IsRawSampleEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: false, channelRates.DataMode),
+				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, channelRates.DataMode)
 			};
 		}
 		return array;

@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 {
                     returnValues.Add(new ChannelRates(sensorConfigurationFactory)
                     {
-                        symProSite = symProSite,
+                        AppSite = symProSite,
                         Index = serialChannel - 14 + 1,
                         Channel = serialChannel,
                         ChannelType = SVChannelType.SVCHT3S,
@@ -84,7 +84,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     });
                     // The device is found by DeviceID among the sensor definitions. If no
                     // definition matches, or the list is null, the fallback below is used.
-                    var device = returnValues[serialChannelIndex].SensorDefinitions?.FirstOrDefault(x => x.DeviceId == serialDescriptors[serialChannelIndex].DeviceID);
+                    var device = returnValues[serialChannelIndex].SensorDefinitions?.FirstOrDefault(x => x.DeviceId == serialDescriptors[serialChannelIndex].DeviceId);
                     if (device == null)
                     {
                         // This is a fallback in case the desired device cannot be located in the configuration file
@@ -93,7 +93,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     else
                     {
                         returnValues[serialChannelIndex].Device = device;
-                        returnValues[serialChannelIndex].Measurand = returnValues[serialChannelIndex].Device?.SensorChannels?.FirstOrDefault(x => x.MeasurementId == serialDescriptors[serialChannelIndex].MeasurementID);
+                        returnValues[serialChannelIndex].Measurand = returnValues[serialChannelIndex].Device?.SensorChannels?.FirstOrDefault(x => x.StartingRegister == serialDescriptors[serialChannelIndex].StartingRegister);
 
                         // The fan counts as on when the stored command code equals the measurand's
                         // code. A fan channel with no matching measurand throws here. Channels

@@ -14,6 +14,7 @@ using System.IO;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {
@@ -541,7 +542,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
         public static void UpdateModel(this IPackDescriptor descriptor, int modelNum)
         {
-            string modelString = StringsManager.GetInstance().CID(NERILink.StringGroup.Devices, modelNum).Printable;
+            string modelString = StringsManager.GetInstance().CID("iPackTypeT", modelNum).Printable;
 
             // When the string table has no printable name, the raw number is parsed instead. That
             // succeeds only if it matches a numeric enum value.
@@ -569,7 +570,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
         public static void UpdateWithSecurityStatus(this LoggerDescriptor descriptor, SecurityStatus secInfo)
         {
-            descriptor.IsPINEnabled = secInfo.PinEnabled;
+            descriptor.IsPINEnabled = secInfo.PINEnabled;
             descriptor.IsEncryptionEnabled = secInfo.EncryptionEnabled;
         }
 
@@ -592,10 +593,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
             descriptor.Identification.SiteDescription =
                 info.SiteDescription;
 
-            descriptor.FirmwareVersion = info.LoggerInfo.FirmwareVersion.GetFirmwareName();
+            descriptor.FirmwareVersion = StringsManager.GetFirmwareName(info.LoggerInfo.FirmwareVersion);
             descriptor.IPackPresent = info.iPackPresent;
 
-            string model = StringsManager.GetInstance().CID(NERILink.StringGroup.Devices, (int)info.LoggerInfo.Model).Printable;
+            string model = StringsManager.GetInstance().CID("ComponentTypeT", (int)info.LoggerInfo.Model).Printable;
 
             if (model == string.Empty)
             {
@@ -630,22 +631,22 @@ namespace Belmeto.LoggerApp.SymPro.Models
             // A magnitude under 4 is taken as quarter-hours, so 2 becomes 30. Anything else is
             // taken as minutes and scaled by 15/60, so 120 becomes 30. Both cases are scaled by
             // 15.
-            descriptor.Location.TimeZoneOffset = (decimal)(Math.Abs(temp) < 4 ? temp * 15.0 : temp * 15 / 60.0);
+            descriptor.Location.TimeZoneOffset = (Math.Abs(temp) < 4 ? temp * 15.0 : temp * 15 / 60.0);
         }
 
         public static void UpdateWithCallSchedule(this LoggerDescriptor descriptor, CallSchedule callSchedule)
         {
-            // A disabled call stores NONE as its frequency, but the raw interval and enabled flag
+            // A disabled call stores Disabled as its frequency, but the raw interval and enabled flag
             // are still copied to the call descriptors below.
-            descriptor.EmailFrequency = callSchedule.SmtpCall.Enabled ? ((int)callSchedule.SmtpCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.NONE;
+            descriptor.EmailFrequency = callSchedule.SmtpCall.Enabled ? ((int)callSchedule.SmtpCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.Disabled;
             descriptor.EmailTime = TimeSpan.FromMinutes(callSchedule.SmtpCall.CallTimeOfDayInMin);
-            descriptor.LoggerInitiatedFrequency = callSchedule.RcpOutCall.Enabled ? ((int)callSchedule.RcpOutCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.NONE;
+            descriptor.LoggerInitiatedFrequency = callSchedule.RcpOutCall.Enabled ? ((int)callSchedule.RcpOutCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.Disabled;
             descriptor.LoggerInitiatedTime = TimeSpan.FromMinutes(callSchedule.RcpOutCall.CallTimeOfDayInMin);
-            descriptor.LoggerListeningFrequency = callSchedule.RcpInCall.Enabled ? ((int)callSchedule.RcpInCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.NONE;
+            descriptor.LoggerListeningFrequency = callSchedule.RcpInCall.Enabled ? ((int)callSchedule.RcpInCall.CallIntervalMin).ConvertIntToFrequencyInterval() : FrequencyInterval.Disabled;
             descriptor.LoggerListeningTime = TimeSpan.FromMinutes(callSchedule.RcpInCall.CallTimeOfDayInMin);
             descriptor.LoggerListeningDuration = ((int)callSchedule.ListenTimeoutMin).ConvertIntToDuration();
             // Bit 0x04 of the out-call mode carries the backup flag. ToCallSchedule writes it back
-            // through RCP_OUT_BACKUP_ENABLED.
+            // through EnableBackup.
             descriptor.BackupEnabled = (callSchedule.RcpOutCall.Mode & 0x04) > 0;
             descriptor.LoggerInitiatedDescriptor.Enabled = callSchedule.RcpOutCall.Enabled;
             descriptor.LoggerInitiatedDescriptor.Interval = (int)callSchedule.RcpOutCall.CallIntervalMin;
@@ -667,7 +668,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 IdleTimeoutMin = 10,
                 SmtpCall =
                 {
-                    Mode = (byte) SVCallTimeMode.EMAIL,
+                    Mode = (byte) SVCallTimeMode.UsePrimary,
                     Enabled = (int)descriptor.EmailFrequency > 0,
                     CallIntervalMin = (ushort)descriptor.EmailFrequency.ConvertToInt()
                 }
@@ -677,11 +678,11 @@ namespace Belmeto.LoggerApp.SymPro.Models
             retCallSchedule.SmtpCall.CallTimeOfDayInMin = (ushort)descriptor.EmailTime.TotalMinutes;
             retCallSchedule.SmtpCall.CallDayOfWeek = 0;
 
-            SVCallTimeMode outCallMode = descriptor.BackupEnabled ? SVCallTimeMode.RCP_OUT_BACKUP_ENABLED : SVCallTimeMode.NONE;
+            SVCallTimeMode outCallMode = descriptor.BackupEnabled ? SVCallTimeMode.EnableBackup : default;
             // An address counts as set only when it has both a host name and a non-zero port.
             // Otherwise its bit stays clear.
-            outCallMode |= !string.IsNullOrEmpty(descriptor.PrimaryHostName) && descriptor.PrimaryPort != 0 ? SVCallTimeMode.RCP_OUT_PRIMARY_ENABLED : SVCallTimeMode.NONE;
-            outCallMode |= !string.IsNullOrEmpty(descriptor.SecondaryHostName) && descriptor.SecondaryPort != 0 ? SVCallTimeMode.RCP_OUT_SECONDARY_ENABLED : SVCallTimeMode.NONE;
+            outCallMode |= !string.IsNullOrEmpty(descriptor.PrimaryHostName) && descriptor.PrimaryPort != 0 ? SVCallTimeMode.UsePrimary : default;
+            outCallMode |= !string.IsNullOrEmpty(descriptor.SecondaryHostName) && descriptor.SecondaryPort != 0 ? SVCallTimeMode.UseSecondary : default;
 
             retCallSchedule.RcpOutCall.Mode = (byte)outCallMode;
             retCallSchedule.RcpOutCall.Enabled = (int)descriptor.LoggerInitiatedFrequency > 0;
@@ -903,7 +904,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             descriptor.RunState = (IPackModemRunState)Enum.Parse(typeof(IPackModemRunState), status.RunState.ToString());
             descriptor.LastErrorCode = status.LastError;
             descriptor.ClientCount = (uint)status.ClientCount;
-            descriptor.ModbusClientCount = status.ModbusClientCount;
+            descriptor.ModbusClientCount = (uint)status.ModbusClientCount;
             descriptor.EnableModbus = status.IsModbusEnabled;
             descriptor.ModbusServerState = status.ModbusServerState;
         }

@@ -288,7 +288,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                                                     {
                                                         try
                                                         {
-                                                            var firmFile = new SymphonieProFirmwareFileFactory().GetFirmwareFile(file);
+                                                            var firmFile = new SymphonieProFirmwareFileFactory().GetFirmwareFileAsync(file).GetAwaiter().GetResult();
                                                             if ((firmFile.HardwareTarget.Equals(HardwareTargetT.Gps) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackGPS)
                                                                 || (firmFile.HardwareTarget.Equals(HardwareTargetT.Access) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackAccess)
                                                                 || (firmFile.HardwareTarget.Equals(HardwareTargetT.Logger) && itm.SoftwareItemID == SoftwareItemId.FirmwareLogger))

@@ -30,6 +30,12 @@ namespace Belmeto.SymProCommon.Objects
         public string ProjectDescription { get; set; }
         public Enums.SvUnits Units { get; set; }
         public DateTime? CommissionDate { get; set; }
+
+        /// <summary>
+        /// The site as lists show it: the number in six digits and the description, e.g.
+        /// "000123 North ridge".
+        /// </summary>
+        public string PrintableSiteDescription => $"{SiteNumber:000000} {SiteDescription}";
     }
 
     /// <summary>
@@ -60,6 +66,13 @@ namespace Belmeto.SymProCommon.Objects
         public int? iPackSN { get; set; }
         public string iPackModel { get; set; }
         public int? iPackModelNum { get; set; }
+
+        /// <summary>
+        /// Model number and serial number as one, as the connected devices show it (e.g.
+        /// 820600042); empty while the serial number is unknown.
+        /// </summary>
+        public string LoggerSerialWithModel => LoggerSN.HasValue ? LoggerModelNum.GetValueOrDefault().ToString("000") + LoggerSN.Value.ToString("00000") : string.Empty;
+        public string iPackSerialWithModel => iPackSN.HasValue ? iPackModelNum.GetValueOrDefault().ToString("000") + iPackSN.Value.ToString("00000") : string.Empty;
     }
 
     /// <summary>
@@ -76,6 +89,8 @@ namespace Belmeto.SymProCommon.Objects
         public bool AutomationError { get; set; }
         public bool AutomationHasCompleted { get; set; }
         public string AutomationCurrentStatus { get; set; }
+        public int? DurationSec { get; set; }
+        public Enums.ConnectionProtocol? Protocol { get; set; }
     }
 
     /// <summary>

@@ -319,35 +319,35 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "lowfreqdisabled":
-                    return FrequencyInterval.LowFreqDisabled;
+                    return FrequencyInterval.Disabled;
                 case "15s":
-                    return FrequencyInterval._15s;
+                    return FrequencyInterval.Minutes10;
                 case "30s":
-                    return FrequencyInterval._30s;
+                    return FrequencyInterval.Minutes30;
                 case "1m":
-                    return FrequencyInterval._1m;
+                    return FrequencyInterval.Hour1;
                 case "2m":
-                    return FrequencyInterval._2m;
+                    return FrequencyInterval.Hour2;
                 case "5m":
-                    return FrequencyInterval._5m;
+                    return FrequencyInterval.Hour4;
                 case "6m":
-                    return FrequencyInterval._6m;
+                    return FrequencyInterval.Hour6;
                 case "10m":
-                    return FrequencyInterval._10m;
+                    return FrequencyInterval.Hour12;
                 case "12m":
-                    return FrequencyInterval._12m;
+                    return FrequencyInterval.Daily;
                 case "20m":
-                    return FrequencyInterval._20m;
+                    return FrequencyInterval.Day2;
                 case "30m":
-                    return FrequencyInterval._30m;
+                    return FrequencyInterval.Day3;
                 case "40m":
-                    return FrequencyInterval._40m;
+                    return FrequencyInterval.Day4;
                 case "50m":
-                    return FrequencyInterval._50m;
+                    return FrequencyInterval.Day5;
                 case "1h":
-                    return FrequencyInterval._1h;
+                    return FrequencyInterval.Day6;
                 case "4h":
-                    return FrequencyInterval._4h;
+                    return FrequencyInterval.Weekly;
                 default:
                     throw new InvalidCastException("Unable to convert string into Frequency Interval");
             }
@@ -361,23 +361,23 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "roll-over":
-                    return Duration.Roll_over;
+                    return Duration.Minute1;
                 case "1m":
-                    return Duration._1m;
+                    return Duration.Minutes10;
                 case "10m":
-                    return Duration._10m;
+                    return Duration.Minutes30;
                 case "30m":
-                    return Duration._30m;
+                    return Duration.Hour1;
                 case "60m":
-                    return Duration._60m;
+                    return Duration.Hour2;
                 case "2h":
-                    return Duration._2h;
+                    return Duration.Hour4;
                 case "4h":
-                    return Duration._4h;
+                    return Duration.Hour6;
                 case "6h":
-                    return Duration._6h;
+                    return Duration.Hour12;
                 case "12h":
-                    return Duration._12h;
+                    return Duration.Continuous;
                 default:
                     throw new InvalidCastException("Unable to convert string into Frequency Duration");
             }
@@ -391,23 +391,23 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         {
             switch (duration)
             {
-                case (Duration.Roll_over):
+                case (Duration.Minute1):
                     return 1;
-                case (Duration._1m):
+                case (Duration.Minutes10):
                     return 10;
-                case (Duration._10m):
+                case (Duration.Minutes30):
                     return 30;
-                case (Duration._30m):
+                case (Duration.Hour1):
                     return 60;
-                case (Duration._60m):
+                case (Duration.Hour2):
                     return 120;
-                case (Duration._2h):
+                case (Duration.Hour4):
                     return 240;
-                case (Duration._4h):
+                case (Duration.Hour6):
                     return 360;
-                case (Duration._6h):
+                case (Duration.Hour12):
                     return 720;
-                case (Duration._12h):
+                case (Duration.Continuous):
                     return 0;
                 default:
                     throw new InvalidCastException("Unable to convert string into Frequency Duration");
@@ -415,42 +415,42 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         }
 
         /// <summary>
-        /// Maps each FrequencyInterval to a fixed integer, with LowFreqDisabled giving 0. Any value
+        /// Maps each FrequencyInterval to a fixed integer, with Disabled giving 0. Any value
         /// not listed throws InvalidCastException.
         /// </summary>
         public static int ConvertToInt(this FrequencyInterval frequency)
         {
             switch (frequency)
             {
-                case (FrequencyInterval.LowFreqDisabled):
+                case (FrequencyInterval.Disabled):
                     return 0;
-                case (FrequencyInterval._15s):
+                case (FrequencyInterval.Minutes10):
                     return 10;
-                case (FrequencyInterval._30s):
+                case (FrequencyInterval.Minutes30):
                     return 30;
-                case (FrequencyInterval._1m):
+                case (FrequencyInterval.Hour1):
                     return 60;
-                case (FrequencyInterval._2m):
+                case (FrequencyInterval.Hour2):
                     return 120;
-                case (FrequencyInterval._5m):
+                case (FrequencyInterval.Hour4):
                     return 240;
-                case (FrequencyInterval._6m):
+                case (FrequencyInterval.Hour6):
                     return 360;
-                case (FrequencyInterval._10m):
+                case (FrequencyInterval.Hour12):
                     return 720;
-                case (FrequencyInterval._12m):
+                case (FrequencyInterval.Daily):
                     return 1440;
-                case (FrequencyInterval._20m):
+                case (FrequencyInterval.Day2):
                     return 2880;
-                case (FrequencyInterval._30m):
+                case (FrequencyInterval.Day3):
                     return 4320;
-                case (FrequencyInterval._40m):
+                case (FrequencyInterval.Day4):
                     return 5760;
-                case (FrequencyInterval._50m):
+                case (FrequencyInterval.Day5):
                     return 7200;
-                case (FrequencyInterval._1h):
+                case (FrequencyInterval.Day6):
                     return 8640;
-                case (FrequencyInterval._4h):
+                case (FrequencyInterval.Weekly):
                     return 10080;
                 default:
                     throw new InvalidCastException("Unable to convert string into Frequency Interval");
@@ -685,6 +685,15 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         public static string StripAllWhiteSpace(this string str)
         {
             return Regex.Replace(str, @"\s", string.Empty);
+        }
+
+        /// <summary>
+        /// Trims whitespace and the double quotes a modem puts around its values from both ends,
+        /// so " \"internet\" " gives internet. Null stays null.
+        /// </summary>
+        public static string TrimQuotesAndWhiteSpace(this string str)
+        {
+            return str?.Trim().Trim('"').Trim();
         }
 
         /// <summary>

@@ -132,6 +132,13 @@ namespace Belmeto.LoggerApp.Diagnostics
         }
 
         /// <summary>
+        /// Constructor for the default log
+        /// </summary>
+        public MessageLogger() : this(MessageLogMode.Default)
+        {
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="logMode"><see cref="MessageLogMode"/> Log Message Mode</param>
