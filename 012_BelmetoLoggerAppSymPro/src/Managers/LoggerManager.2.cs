@@ -463,48 +463,48 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // Writes run in a fixed order: channel config, base rates, recording descriptors,
                 // then serial data and calculated data. Each block depends on the firmware
                 // capability checks below.
-                if (pendingRates.ContainsConfigData())
+                if (pendingRates.IsChConfigDirty())
                 {
-                    Gppi.SetChannelConfig(pendingRates.ConfigItems);
+                    Gppi.SetChannelConfig(pendingRates.GetCollectionChannelConfig());
                 }
 
-                if (pendingRates.ContainsBaseRateData())
+                if (pendingRates.IsChRatesDirty())
                 {
-                    Gppi.SetChannelRates(pendingRates.BaseRates, true);
+                    Gppi.SetChannelRates(pendingRates.GetCollectionAnalogRates(), true);
                 }
 
                 // On firmware without Modbus RTU support, the descriptors are written even when
                 // the pending collection has no additional recording data.
-                if (pendingRates.ContainsAdditionalRecordingData() || !FirmwareSupportsModbusRtu())
+                if (pendingRates.IsChSensorConfigDirty() || !FirmwareSupportsModbusRtu())
                 {
-                    Gppi.SetChannelDescriptors(pendingRates.AdditionalRecordingItems);
+                    Gppi.SetChannelDescriptors(pendingRates.GetCollectionSensorDescriptors());
                 }
 
                 if (FirmwareSupportsModbusRtu())
                 {
-                    if (pendingRates.ContainsSerialRecordingData())
+                    if (pendingRates.IsSerialChannelsDirty())
                     {
-                        Gppi.SetSerialChannelDescriptors(pendingRates.SerialRecordingItems);
+                        Gppi.SetSerialChannelDescriptors(pendingRates.GetCollectionSerialDescriptors());
                     }
 
                     // On firmware that has Modbus RTU but lacks calculated channels, serial rates
                     // are written even when no serial rate data is pending.
-                    if (pendingRates.ContainsSerialDataRates() || !FirmwareSupportsCalculatedChannels())
+                    if (pendingRates.IsSerialRegDirty() || !FirmwareSupportsCalculatedChannels())
                     {
-                        Gppi.SetSerialChannelRates(pendingRates.SerialDataRates, true);
+                        Gppi.SetSerialChannelRates(pendingRates.GetCollectionSerialRates(), true);
                     }
                 }
 
                 if (FirmwareSupportsCalculatedChannels())
                 {
-                    if (pendingRates.ContainsCalculatedRecordingData())
+                    if (pendingRates.IsControlRegDirty())
                     {
-                        Gppi.SetCalculatedChannelDescriptors(pendingRates.CalculatedRecordingItems);
+                        Gppi.SetCalculatedChannelDescriptors(pendingRates.GetCollectionCalculatedDescriptors());
                     }
 
                     // When calculated channels are supported, their rates are always written,
                     // whether or not any calculated data is pending.
-                    Gppi.SetCalculatedChannelRates(pendingRates.CalculatedDataRates, true);
+                    Gppi.SetCalculatedChannelRates(pendingRates.GetCollectionPowerRates(), true);
                 }
             }).ConfigureAwait(false);
 

@@ -238,13 +238,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // Each group is fetched from the logger only when the collection reports it
                 // changed, to avoid needless reads.
-                if (collection.ChannelsConfigChanged())
+                if (collection.IsChConfigDirty())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelConfig,
                         Gppi.GetChannelConfig());
                 }
 
-                if (collection.ChannelRatesChanged())
+                if (collection.IsChRatesDirty())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelRates,
                         Gppi.GetChannelRates());
@@ -252,7 +252,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 // Without Modbus RTU support the channel descriptors are always refetched,
                 // whatever the collection reports.
-                if (collection.ChannelDescriptorsChanged() || !FirmwareSupportsModbusRtu())
+                if (collection.IsChSensorConfigDirty() || !FirmwareSupportsModbusRtu())
                 {
                     CachedData.SetCachedItem(CachedDeviceData.ItemType.ChannelDescriptors,
                         Gppi.GetChannelDescriptors());
@@ -260,13 +260,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 if (FirmwareSupportsModbusRtu())
                 {
-                    if (collection.SerialChannelDescriptorsChanged())
+                    if (collection.IsSerialChannelsDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.SerialChannelDescriptors,
                             Gppi.GetSerialChannelDescriptors());
                     }
 
-                    if (collection.SerialChannelRatesChanged())
+                    if (collection.IsSerialRegDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.SerialChannelRates,
                             Gppi.GetSerialChannelRates());
@@ -277,7 +277,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // calculated channel functionality was added.
                 if (FirmwareSupportsCalculatedChannels())
                 {
-                    if (collection.CalcChannelDescriptorsChanged())
+                    if (collection.IsControlRegDirty())
                     {
                         CachedData.SetCachedItem(CachedDeviceData.ItemType.CalculatedChannelDescriptors, Gppi.GetCalculatedChannelDescriptors());
                     }
