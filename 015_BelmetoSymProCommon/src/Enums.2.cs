@@ -147,10 +147,6 @@ namespace Belmeto.SymProCommon
         Stat = Statistical,
         Both = StatisticalAndRaw,
         // Names 012 uses that the list above lacks.
-        eSVDMStatsRaw,
-        eSVDMInactive,
-        eSVDMStatsOnly,
-        eSVDMRawOnly,
         NOTAPPLICABLE,
         MILIVOLTS,
         LogAndSaveStatData,

@@ -208,12 +208,10 @@ namespace Belmeto.SymProCommon
             CHTYPE_EXTERNALSENS,
             CHTYPE_DATALOGGER,
             CounterCoilConfiguration,
-            ChanMATH,
             Serial,
             Calculated,
             Anemometer,
             Power,
-            SVCHT3S,
             // Names 012 uses that the list above lacks.
             Counter
         }

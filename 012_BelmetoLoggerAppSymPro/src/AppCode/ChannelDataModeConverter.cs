@@ -27,15 +27,15 @@ namespace Belmeto.LoggerApp.SymPro.AppCode
             // only.
             if (statistics && raw)
             {
-                return SVDataMode.eSVDMStatsRaw;
+                return SVDataMode.StatisticalAndRaw;
             } 
             
             if (!statistics && !raw)
             {
-                return SVDataMode.eSVDMInactive;
+                return SVDataMode.Disabled;
             }
 
-            return (statistics) ? SVDataMode.eSVDMStatsOnly : SVDataMode.eSVDMRawOnly;
+            return (statistics) ? SVDataMode.Statistical : SVDataMode.Raw;
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace Belmeto.LoggerApp.SymPro.AppCode
             // statNotraw selects which flag to read back; StatsRaw yields true for either flag.
             if (statNotraw)
             {
-                return mode == SVDataMode.eSVDMStatsOnly || mode == SVDataMode.eSVDMStatsRaw;
+                return mode == SVDataMode.Statistical || mode == SVDataMode.StatisticalAndRaw;
             }
 
-            return mode == SVDataMode.eSVDMRawOnly || mode == SVDataMode.eSVDMStatsRaw;
+            return mode == SVDataMode.Raw || mode == SVDataMode.StatisticalAndRaw;
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Belmeto.LoggerApp.SymPro.AppCode
         public override ValidationResult Validate(object value,CultureInfo cultureInfo)
         {
             // An inactive channel needs no value, so any input passes.
-            if(this.DataMode == SVDataMode.eSVDMInactive)
+            if(this.DataMode == SVDataMode.Disabled)
             {
                 return new ValidationResult(true,null);
             }

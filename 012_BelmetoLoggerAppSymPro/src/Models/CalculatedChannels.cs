@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                    {
                        Index = ch - 1,
                        Channel = ch,
-                       ChannelType = SVChannelType.ChanMATH,
+                       ChannelType = SVChannelType.Calculated,
                        IsVisible = true,
                        DataMode = SVDataMode.None,
                        DataType = SVDataType.Anem,
@@ -80,7 +80,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                         AppSite = symProSite,
                         Index = ch - 1,
                         Channel = ch,
-                        ChannelType = SVChannelType.ChanMATH,
+                        ChannelType = SVChannelType.Calculated,
                         IsVisible = true,
                         DataType = channelRates[index].DataType,
                         Description = calculatedDescriptors[index].Description,

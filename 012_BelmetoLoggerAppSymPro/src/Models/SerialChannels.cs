@@ -37,7 +37,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     {
                         Index = serialChannel - 14 + 1,
                         Channel = serialChannel,
-                        ChannelType = SVChannelType.SVCHT3S,
+                        ChannelType = SVChannelType.Serial,
                         IsVisible = true,
                         DataMode = SVDataMode.SVNoData,
                         DataType = SVDataType.SVDTSerialPort,
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                         AppSite = symProSite,
                         Index = serialChannel - 14 + 1,
                         Channel = serialChannel,
-                        ChannelType = SVChannelType.SVCHT3S,
+                        ChannelType = SVChannelType.Serial,
                         IsVisible = true,
                         DataType = channelRates[serialChannelIndex].DataType,
                         Height = serialDescriptors[serialChannelIndex].Height,
