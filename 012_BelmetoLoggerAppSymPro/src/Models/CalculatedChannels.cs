@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                    {
                        Index = ch - 1,
                        Channel = ch,
-                       ChannelType = SVChannelType.ChanMATH,
+                       ChannelType = SVChannelType.Calculated,
                        IsVisible = true,
                        DataMode = SVDataMode.None,
                        DataType = SVDataType.Anem,
@@ -77,10 +77,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 {
                     ChannelRates calculatedChannel = new ChannelRates(allChannelRates)
                     {
-                        boi = symProSite,
+                        AppSite = symProSite,
                         Index = ch - 1,
                         Channel = ch,
-                        ChannelType = SVChannelType.ChanMATH,
+                        ChannelType = SVChannelType.Calculated,
                         IsVisible = true,
                         DataType = channelRates[index].DataType,
                         Description = calculatedDescriptors[index].Description,
