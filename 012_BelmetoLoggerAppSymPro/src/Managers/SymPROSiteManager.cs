@@ -82,12 +82,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         public ISymPROSite GetSiteByPath(string path)
         {
             var site = FindSiteByPath(path);
-            if (site == null && storage.Exists(path))
+            var store = site == null && storage.Exists(path) ? OpenStore(path) : null;
+            if (store != null)
             {
                 // A file of another version is handed out without joining the list, so it is read
                 // again once upgraded.
-                site = new SymPROSite(storage.Open(path));
-                if (DataStoreUtilities.IsLatestVersion(site.DataStore))
+                site = new SymPROSite(store);
+                if (DataStoreUtilities.IsLatestVersion(store))
                 {
                     AllSites.Add(site);
                 }
@@ -220,24 +221,32 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// Opens a site database of the current version; other versions, and files that are no site
-        /// database, give null.
+        /// Opens a site database of the current version; other versions give null.
         /// </summary>
         private IDataStore OpenLatestVersion(string path)
         {
+            var store = OpenStore(path);
+            if (store != null && !DataStoreUtilities.IsLatestVersion(store))
+            {
+                store.Dispose();
+                store = null;
+            }
+            return store;
+        }
+
+        /// <summary>
+        /// A file that is no site database gives null.
+        /// </summary>
+        private IDataStore OpenStore(string path)
+        {
             try
             {
-                var store = storage.Open(path);
-                if (DataStoreUtilities.IsLatestVersion(store))
-                {
-                    return store;
-                }
-                store.Dispose();
+                return storage.Open(path);
             }
             catch (Exception)
             {
+                return null;
             }
-            return null;
         }
 
         internal IUserSettingsWrapper GetUserSettingsWrapper()
@@ -275,7 +284,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return Task.Run(() =>
             {
                 var result = Tuple.Create(new List<string>(), new List<string>());
-                using (var store = storage.Open(file))
+                // A file that is no site database is neither older nor newer.
+                using (var store = OpenStore(file))
                 {
                     if (DataStoreUtilities.IsOlderVersion(store))
                     {
@@ -343,7 +353,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 site.ConnectedDevices.StartAutomation(site, databaseExtension, rawFileSearch);
             }
 
-            CurrentSite = site;
             return site;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Ioc;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
@@ -30,8 +31,11 @@ namespace Belmeto.LoggerApp.SymPro.Models
         public event EventHandler FirstConnectionEstablished;
 
         /// <summary>
-        /// A site with no data store, numbered siteNumber.
+        /// A site with no data store, numbered siteNumber. Marked for the view model locator's
+        /// container, which registers this class and refuses a class of several constructors
+        /// without one marked.
         /// </summary>
+        [PreferredConstructor]
         public SymPROSite(uint siteNumber)
         {
             commonDescriptor.Identification.SiteNumber = siteNumber;
