@@ -87,7 +87,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // A file of another version is handed out without joining the list, so it is read
                 // again once upgraded.
-                site = new SymPROSite(store);
+                site = NewSite(store.Descriptor.Identification.SiteNumber, store);
                 if (DataStoreUtilities.IsLatestVersion(store))
                 {
                     AllSites.Add(site);
@@ -112,6 +112,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         public IEnumerable<ISymPROSite> GetSitesBySiteNumber(uint siteNumber)
         {
             return AllSites.Where(s => s.DataStore != null && s.CommonDescriptor.Identification.SiteNumber == siteNumber).ToList();
+        }
+
+        /// <summary>
+        /// Every site has its connected devices, connected or not: they hold the device data cached
+        /// for its site number.
+        /// </summary>
+        private static ISymPROSite NewSite(uint siteNumber, IDataStore store)
+        {
+            var site = new SymPROSite(siteNumber) { DataStore = store };
+            site.SetConnectedDevices(new ConnectedDevicesManager(siteNumber));
+            return site;
         }
 
         private ISymPROSite FindSiteByPath(string path)
@@ -139,7 +150,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             var stores = await Task.Run(() => newFiles.Select(OpenLatestVersion).Where(s => s != null).ToList());
             foreach (var store in stores)
             {
-                AllSites.Add(new SymPROSite(store));
+                AllSites.Add(NewSite(store.Descriptor.Identification.SiteNumber, store));
             }
         }
 
@@ -191,7 +202,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 }
                 else
                 {
-                    site = new SymPROSite(store);
+                    site = NewSite(store.Descriptor.Identification.SiteNumber, store);
                     AllSites.Add(site);
                 }
             }
@@ -337,14 +348,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                        ?? GetSitesBySiteNumber(equipment.SiteNumber).FirstOrDefault(s => HasSerialNumber(s, equipment.LoggerInfo.SerialNumber));
             if (site == null)
             {
-                site = new SymPROSite(equipment.SiteNumber);
+                site = NewSite(equipment.SiteNumber, null);
                 AllSites.Add(site);
             }
 
-            if (site.ConnectedDevices == null)
-            {
-                site.SetConnectedDevices(new ConnectedDevicesManager(site.CommonDescriptor.Identification.SiteNumber));
-            }
             await site.ConnectedDevices.AddConnectionTypeAsync(siteInfo);
             site.RefreshLastKnownEquipmentInfo(siteInfo);
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Ioc;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
@@ -31,22 +30,12 @@ namespace Belmeto.LoggerApp.SymPro.Models
         public event EventHandler FirstConnectionEstablished;
 
         /// <summary>
-        /// A site with no data store, numbered siteNumber. Marked for the view model locator's
-        /// container, which registers this class and refuses a class of several constructors
-        /// without one marked.
+        /// A site numbered siteNumber, until it is given a data store. The view model locator's
+        /// container registers this class, which takes one public constructor.
         /// </summary>
-        [PreferredConstructor]
         public SymPROSite(uint siteNumber)
         {
             commonDescriptor.Identification.SiteNumber = siteNumber;
-        }
-
-        /// <summary>
-        /// The site of an opened site database.
-        /// </summary>
-        public SymPROSite(IDataStore dataStore) : this(dataStore.Descriptor.Identification.SiteNumber)
-        {
-            DataStore = dataStore;
         }
 
         public IDataStore DataStore { get; set; }
