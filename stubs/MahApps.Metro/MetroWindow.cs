@@ -1,0 +1,13 @@
+// Stands in for MahApps.Metro's MetroWindow: a plain WPF window (no Metro chrome), mapped to the
+// XAML namespace http://metro.mahapps.com/winfx/xaml/controls that 020's dialogs declare.
+using System.Windows;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://metro.mahapps.com/winfx/xaml/controls", "MahApps.Metro.Controls")]
+
+namespace MahApps.Metro.Controls
+{
+    public class MetroWindow : Window
+    {
+    }
+}
