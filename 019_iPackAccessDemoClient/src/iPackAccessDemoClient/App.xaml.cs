@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows;
 
 using iPackAccessDemoClient.Models;
-using iPackAccessDemoClient.Models.Enums;
+using static iPackAccessDemoClient.Models.Enums;
 
 namespace iPackAccessDemoClient
 {

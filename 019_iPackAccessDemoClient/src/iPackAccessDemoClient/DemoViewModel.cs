@@ -10,8 +10,10 @@ using System.Windows;
 
 using Microsoft.Win32;
 
+using Belmeto.SymProCommon;
+
 using iPackAccessDemoClient.Models;
-using iPackAccessDemoClient.Models.Enums;
+using static iPackAccessDemoClient.Models.Enums;
 
 namespace iPackAccessDemoClient
 {
@@ -557,7 +559,7 @@ namespace iPackAccessDemoClient
                 {
                     var winDumpFileName = df.FileName.Replace(@".txt", @".pcap");
                     var exeName = AppCode.AssemblyLocation + @"\windump.exe";
-                    var exeArgs = @"-i " + App.WinDumpInterface + @" - w """ + winDumpFileName + @"""";
+                    var exeArgs = @"-i " + App.WinDumpInterface + @" -w """ + winDumpFileName + @"""";
                     try
                     {
                         WinDumpProcess = Process.Start(exeName, exeArgs);
@@ -781,7 +783,7 @@ namespace iPackAccessDemoClient
                 if (Columndata.Count > 0)
                     TargetDataFile.WriteLine(string.Join("\t", Columndata.ToArray()));
                 TargetDataFile.WriteLine(string.Join("\t", Items.ToArray()));
-                
+                StartWinDump();
 
             }
         }

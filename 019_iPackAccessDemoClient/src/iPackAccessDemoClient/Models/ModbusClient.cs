@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 
+using Belmeto.SymProCommon;
+
 namespace iPackAccessDemoClient.Models
 {
     /// <summary>
