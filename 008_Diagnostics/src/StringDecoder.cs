@@ -206,6 +206,11 @@ internal static partial class StringDecoder
                     code = 1453103677 + baseA ^ baseB;
                     builder.Append((char)(code >> 16)).Append((char)code);
                     Stream file = currentAssembly.GetManifestResourceStream(builder.ToString());
+                    // The embedded table does not ship with this build: the id is answered as text.
+                    if (file == null)
+                    {
+                        return index.ToString();
+                    }
 
                     int depth = 1;
                     StackTrace stackTrace = new StackTrace(depth, false);
@@ -231,8 +236,6 @@ internal static partial class StringDecoder
                         }
                     }
 
-                    // The reader is opened without checking whether the stream returned above is
-                    // null.
                     if (untrusted == (stackTrace != null))
                     {
                         state ^= 32;
