@@ -23,7 +23,9 @@ namespace Belmeto.LoggerApp.SymPro
 
             public UserSetting(string valueName)
             {
-                this.SymPROSubKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Nomad Ltd\\Logger 4 SymPRO");
+                // The registry exists only on Windows: elsewhere the key is null and each setting
+                // keeps its default for the run.
+                this.SymPROSubKey = Registry.CurrentUser?.CreateSubKey("SOFTWARE\\Nomad Ltd\\Logger 4 SymPRO");
                 this.KeyValueName = valueName;
             }
         }
@@ -40,7 +42,7 @@ namespace Belmeto.LoggerApp.SymPro
             {
                 // Reads go through ToString, so a value stored as the string "True" and one
                 // written by SetAndSave both parse back to true.
-                bool.TryParse(SymPROSubKey.GetValue(KeyValueName, defaultValue).ToString(), out var result);
+                bool.TryParse((SymPROSubKey?.GetValue(KeyValueName, defaultValue) ?? defaultValue).ToString(), out var result);
                 Value = result;
             }
 
@@ -48,7 +50,7 @@ namespace Belmeto.LoggerApp.SymPro
             {
                 // SetValue with a bool stores it as a string value, which the constructor's parse
                 // then reads.
-                SymPROSubKey.SetValue(KeyValueName, value);
+                SymPROSubKey?.SetValue(KeyValueName, value);
                 Value = value;
             }
         }
@@ -63,7 +65,7 @@ namespace Belmeto.LoggerApp.SymPro
             /// </summary>
             public UserSettingString(string valueName, string defaultValue, bool saveToRegistryNotExist = false) : base(valueName)
             {
-                Value = (string)SymPROSubKey.GetValue(KeyValueName);
+                Value = (string)SymPROSubKey?.GetValue(KeyValueName);
                 if (Value == null)
                 {
                     if (saveToRegistryNotExist)
@@ -73,13 +75,13 @@ namespace Belmeto.LoggerApp.SymPro
 
                     // Reading again rather than assigning defaultValue keeps whatever SetAndSave
                     // just wrote.
-                    Value = (string)SymPROSubKey.GetValue(KeyValueName, defaultValue);
+                    Value = (string)(SymPROSubKey?.GetValue(KeyValueName, defaultValue) ?? defaultValue);
                 }
             }
 
             public void SetAndSave(string value)
             {
-                SymPROSubKey.SetValue(KeyValueName, value);
+                SymPROSubKey?.SetValue(KeyValueName, value);
                 Value = value;
             }
 
