@@ -1209,11 +1209,7 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumConnStatInUse")]
             InUse = 0x03,
             [ResourceKey("EnumConnStatDisconnected")]
-            Disconnected = 0x04,
-            // States of a logger connection that 012's managers use.
-            Connected,
-            ConnectedDirect,
-            ConnectedRemote
+            Disconnected = 0x04
         }
 
         public enum DigitalSignalType : int

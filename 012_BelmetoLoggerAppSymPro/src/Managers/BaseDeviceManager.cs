@@ -61,7 +61,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 // If we're using a modbus tcp protocol and we're not connected, flag the connection as disconnected
                 if (Gppi.ConnectionType == ConnectionProtocol.ModbusTcp
-                    && ConnectionStatus != ConnectionStatus.Connected)
+                    && ConnectionStatus != ConnectionStatus.Active)
                 {
                     return false;
                 }
@@ -81,9 +81,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     return ConnectionProtocol.Modem; // modem is lowest value
                 }
 
-                // Any state other than Connected reports Modem rather than the configured
+                // Any state other than Active reports Modem rather than the configured
                 // protocol.
-                if (ConnectionStatus != ConnectionStatus.Connected)
+                if (ConnectionStatus != ConnectionStatus.Active)
                 {
                     return ConnectionProtocol.Modem; // modem is lowest value
                 }

@@ -260,8 +260,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     {
       get
       {
-        // Tunnel is absent from this list even though ActivateConnectionAsync reports Tunnel as
-        // ConnectedRemote.
+        // Tunnel is absent from this list.
         return PrimaryConnectionType == ConnectionProtocol.Inetra ||
           PrimaryConnectionType == ConnectionProtocol.RFMessageEngine ||
           PrimaryConnectionType == ConnectionProtocol.PhoneHome;
@@ -461,7 +460,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             }
           }
         }
-        else if (this.HasIPack() && !this.HasLogger() && ConnectionStatus == ConnectionStatus.ConnectedDirect)
+        else if (this.HasIPack() && !this.HasLogger() && ConnectionStatus == ConnectionStatus.Active)
           await IPack.QueryIPackStatusAsync();   
       }
     }
@@ -589,7 +588,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         await UpdatePrimaryConnectionAsync();
 
         // Is the tunnelled site connected or in use?
-        if (IsTunnelConnected(siteInfo, pcon)) { ConnectionStatus = ConnectionStatus.ConnectedDirect; }
+        if (IsTunnelConnected(siteInfo, pcon)) { ConnectionStatus = ConnectionStatus.Active; }
         else
         if (IsTunnelInUse(siteInfo, pcon)) { ConnectionStatus = ConnectionStatus.InUse; InUseBy = siteInfo.Info.InUseBy;}
       }
@@ -674,9 +673,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         IPack.SetGppiCom(GetPrimaryConnection()._GppiSV);
       if (this.HasLogger())
         Logger.SetGppiCom(GetPrimaryConnection()._GppiSV);
-      // Only Tunnel counts as a remote status here. Inetra, RFMessageEngine and PhoneHome are
-      // reported as ConnectedDirect, although PrimaryConnectionIsRemote treats them as remote.
-      ConnectionStatus = pcon.Protocol == ConnectionProtocol.Tunnel ? ConnectionStatus.ConnectedRemote : ConnectionStatus.ConnectedDirect;
+      ConnectionStatus = ConnectionStatus.Active;
 
       // Name
       SetDeviceName(GetPrimaryConnection()._DeviceName);

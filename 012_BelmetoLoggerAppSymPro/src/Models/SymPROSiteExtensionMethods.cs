@@ -76,8 +76,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
         {
             // Logger is dereferenced without a null check, so a manager whose Logger is null
             // throws here. A descriptor alone is not enough; the connection status must also be
-            // Connected.
-            return conDevMan != null && conDevMan.Logger.Descriptor != null && conDevMan.ConnectionStatus == ConnectionStatus.Connected;
+            // Active.
+            return conDevMan != null && conDevMan.Logger.Descriptor != null && conDevMan.ConnectionStatus == ConnectionStatus.Active;
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
                     // Visible only when cached data exists, is available and the device is not
                     // connected; the null check comes first so Available is never read on null.
                     if (connectDevs.CachedData != null && connectDevs.CachedData.Available && 
-                                                                connectDevs.ConnectionStatus != ConnectionStatus.Connected)
+                                                                connectDevs.ConnectionStatus != ConnectionStatus.Active)
                     {
                         isVisible = true;
                     }

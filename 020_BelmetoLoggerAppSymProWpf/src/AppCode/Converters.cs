@@ -289,7 +289,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         // the flag is true and the device is not connected. Every other case, including unset
         // inputs and exceptions, gives white.
         if (values[1] != DependencyProperty.UnsetValue && values[1] != null && (bool)values[1] &&
-            values[0] != DependencyProperty.UnsetValue && values[0] != null && ((ConnectedDevicesManager)values[0]).ConnectionStatus != Belmeto.SymProCommon.Enums.ConnectionStatus.Connected)
+            values[0] != DependencyProperty.UnsetValue && values[0] != null && ((ConnectedDevicesManager)values[0]).ConnectionStatus != Belmeto.SymProCommon.Enums.ConnectionStatus.Active)
           return (new SolidColorBrush(System.Windows.Media.Colors.Gray)).Color;
       }
       catch (Exception ex)
@@ -342,7 +342,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
           var dev = (ConnectedDevicesManager)values[2];
           // A disconnected device still shows white when it has cached data available. Otherwise
           // it stays gray, unless it is selected.
-          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Connected || dev.CachedData.Available)
+          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Active || dev.CachedData.Available)
             theColor = new SolidColorBrush(System.Windows.Media.Colors.White);
           // The selected colour is checked last, so a selected tab wins over the gray or white
           // state.
@@ -394,7 +394,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         else if (values[2] != DependencyProperty.UnsetValue && values[2] != null)
         {
           var dev = (ConnectedDevicesManager)values[2];
-          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Connected || dev.CachedData.Available)
+          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Active || dev.CachedData.Available)
             theColor = new SolidColorBrush(System.Windows.Media.Colors.White);
           if (values[0] != DependencyProperty.UnsetValue && values[1] != DependencyProperty.UnsetValue && (values[0] as string) == (values[1] as string))
             theColor = (SolidColorBrush)(new BrushConverter().ConvertFrom("#097591"));
@@ -442,7 +442,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
           var dev = (ConnectedDevicesManager)values[2];
           // The module tab becomes white only when the device is connected and the module is
           // present. Cached data does not count here, unlike the device tab.
-          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Connected && dev.IPackPresent())
+          if (dev.ConnectionStatus == Belmeto.SymProCommon.Enums.ConnectionStatus.Active && dev.IPackPresent())
             theColor = new SolidColorBrush(System.Windows.Media.Colors.White);
           if (values[0] != DependencyProperty.UnsetValue && values[1] != DependencyProperty.UnsetValue && (values[0] as string) == (values[1] as string))
             theColor = new SolidColorBrush(System.Windows.Media.Colors.Black);

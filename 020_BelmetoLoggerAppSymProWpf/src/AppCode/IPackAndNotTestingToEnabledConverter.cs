@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
                     var connectedDevices = (ConnectedDevicesManager)values[0];
                     // All three checks must hold: connection status, logger connection and iPack
                     // presence.
-                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Connected && connectedDevices.Logger.IsConnected && connectedDevices.IPackPresent())
+                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Active && connectedDevices.Logger.IsConnected && connectedDevices.IPackPresent())
                     {
                         status = true;
                     }

@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
                     }
 
                     // Unlike the testing converters, this does not check Logger.IsConnected.
-                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Connected && connectedDevices.IPackPresent())
+                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Active && connectedDevices.IPackPresent())
                     {
                         iPackConnected = true;
                     }

@@ -32,7 +32,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
                     // The logger connection state is kept separately, but the iPack check below
                     // also requires it.
                     cached = connectedDevices.Logger.IsConnected;
-                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Connected && connectedDevices.Logger.IsConnected && connectedDevices.IPackPresent())
+                    if (connectedDevices.ConnectionStatus == ConnectionStatus.Active && connectedDevices.Logger.IsConnected && connectedDevices.IPackPresent())
                     {
                         iPackConnected = true;
                     }

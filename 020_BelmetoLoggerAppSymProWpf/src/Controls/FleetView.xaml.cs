@@ -194,10 +194,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             if (connectedDevices == null)
                 return;
 
-            // Statuses other than Connected and TunnelSessionOnline do nothing.
+            // Statuses other than Active and TunnelSessionOnline do nothing.
             switch (connectedDevices.ConnectionStatus)
             {
-                case ConnectionStatus.Connected:
+                case ConnectionStatus.Active:
                     // Perform a remote dial as normal.
                     await fleetViewModel.OnRemoteConnectAsync(selectedSite.CommonDescriptor.Identification.PrintableSiteDescription);
                     break;
@@ -210,7 +210,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
                         // depends on the claim.
                         var ability = await selectedSite.ConnectedDevices.ClaimConnectionUseAsync();
                         if (ability)
-                            connectedDevices.ConnectionStatus = ConnectionStatus.Connected;
+                            connectedDevices.ConnectionStatus = ConnectionStatus.Active;
                         await SymProAppContext.Instance.NewConnectionAsync(tunnelConnection.SiteInfo); 
                     }
                     break;

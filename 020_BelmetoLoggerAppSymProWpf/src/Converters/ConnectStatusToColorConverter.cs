@@ -25,7 +25,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 if (value != null)
                     switch (((ConnectedDevicesManager)value).ConnectionStatus)
                     {
-                        case ConnectionStatus.Connected:
+                        case ConnectionStatus.Active:
                             // Bright green marks connected, red marks in use, and grey covers
                             // offline, available and not set.
                             return ((SolidColorBrush)(new BrushConverter().ConvertFrom("#00FF00"))).Color;

@@ -35,7 +35,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     var fConnectedDevicesManager = (IConnectedDevicesManager) connectedDevicesManagerValue;
 
                     if (fConnectedDevicesManager.CachedData != null && fConnectedDevicesManager.CachedData.Available &&
-                        fConnectedDevicesManager.ConnectionStatus != ConnectionStatus.Connected)
+                        fConnectedDevicesManager.ConnectionStatus != ConnectionStatus.Active)
                     {
                         fShouldBeRevealed = true;
                     }

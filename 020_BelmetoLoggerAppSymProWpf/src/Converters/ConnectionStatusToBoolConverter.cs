@@ -31,7 +31,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
 					// Cached data alone also enables, so a disconnected device with stored data
 					// still counts; a null CachedData throws and the catch leaves false.
-					if (fConnectedDevicesManager.ConnectionStatus == ConnectionStatus.Connected ||
+					if (fConnectedDevicesManager.ConnectionStatus == ConnectionStatus.Active ||
 						fConnectedDevicesManager.CachedData.Available)
 					{
 						returnValue = true;

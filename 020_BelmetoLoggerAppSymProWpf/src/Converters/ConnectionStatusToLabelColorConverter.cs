@@ -26,7 +26,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 // every other case, including unset or null values, gives white.
                 if (values[1] != DependencyProperty.UnsetValue && values[1] != null && (bool)values[1] &&
                     values[0] != DependencyProperty.UnsetValue && values[0] != null &&
-                    ((ConnectedDevicesManager)values[0]).ConnectionStatus != ConnectionStatus.Connected)
+                    ((ConnectedDevicesManager)values[0]).ConnectionStatus != ConnectionStatus.Active)
                 {
                     return new SolidColorBrush(Colors.Gray).Color;
                 }

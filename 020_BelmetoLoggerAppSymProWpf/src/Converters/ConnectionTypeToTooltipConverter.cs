@@ -50,7 +50,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
                 switch (status)
                 {
-                    case ConnectionStatus.Connected:
+                    case ConnectionStatus.Active:
                         returnString = String.Format("{0} {1}",
                                                      App.GetUIString("ConnectedTooltip"),
                                                      App.GetUIString(EnumExtensions.GetResourceKeyID(protocol)));

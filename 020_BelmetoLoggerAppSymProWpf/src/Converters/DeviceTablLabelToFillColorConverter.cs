@@ -39,7 +39,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
                     // With the flag unset or true, the colour is white only for a connected device
                     // or one with cached data. Otherwise it stays gray, unless the label is
                     // selected.
-                    if (newDevice.ConnectionStatus == ConnectionStatus.Connected || newDevice.CachedData.Available) {
+                    if (newDevice.ConnectionStatus == ConnectionStatus.Active || newDevice.CachedData.Available) {
                         newColor = new SolidColorBrush(Colors.White);
                     }
 

@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
                     // An iPack counts only while the manager reports Connected, the logger is
                     // connected and an iPack is present.
-                    if (device.ConnectionStatus == ConnectionStatus.Connected && device.Logger.IsConnected && device.IPackPresent())
+                    if (device.ConnectionStatus == ConnectionStatus.Active && device.Logger.IsConnected && device.IPackPresent())
                     {
                         iPackPresent = true;
                     }

@@ -37,7 +37,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                         return false;
                     }
 
-                    if (device.ConnectionStatus == ConnectionStatus.Connected && device.IPackPresent())
+                    if (device.ConnectionStatus == ConnectionStatus.Active && device.IPackPresent())
                     {
                         iPackPresent = true;
                     }

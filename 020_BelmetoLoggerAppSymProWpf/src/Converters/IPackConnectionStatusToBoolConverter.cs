@@ -26,7 +26,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     // A value that is not a ConnectedDevicesManager throws here; the exception is
                     // tracked and the result stays false.
                     ConnectedDevicesManager cdm = (ConnectedDevicesManager)values[0];
-                    if (cdm.ConnectionStatus == ConnectionStatus.Connected && cdm.IPackPresent())
+                    if (cdm.ConnectionStatus == ConnectionStatus.Active && cdm.IPackPresent())
                         retval = true;
 
                 }

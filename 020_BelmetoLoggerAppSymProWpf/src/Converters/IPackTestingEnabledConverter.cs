@@ -29,7 +29,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     ConnectedDevicesManager cdm = (ConnectedDevicesManager)values[0];
                     // Throws if the manager has no Logger; the catch then returns false.
                     IsPortableLoggerConnected = cdm.Logger.IsConnected;
-                    if (cdm.ConnectionStatus == ConnectionStatus.Connected &&  cdm.Logger.IsConnected && cdm.IPackPresent())
+                    if (cdm.ConnectionStatus == ConnectionStatus.Active &&  cdm.Logger.IsConnected && cdm.IPackPresent())
                         retval = true;
                 }
                 if (values[1] != null && values[1] != DependencyProperty.UnsetValue)

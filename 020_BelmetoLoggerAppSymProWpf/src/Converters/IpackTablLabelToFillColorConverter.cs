@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 else if (values[2] != DependencyProperty.UnsetValue && values[2] != null)
                 {
                     ConnectedDevicesManager cdm = (ConnectedDevicesManager)values[2];
-                    if (cdm.ConnectionStatus == ConnectionStatus.Connected && cdm.IPackPresent())
+                    if (cdm.ConnectionStatus == ConnectionStatus.Active && cdm.IPackPresent())
                         solidColor = new SolidColorBrush(Colors.White);
 
                     // The label match is checked after the connection test, so black wins even

@@ -74,7 +74,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             if (SymProAppContext.Instance.BusinessContext.ExpectingFirmwareDisconnect)
             {
                 await LoadControlAsync(SymPROSite.ConnectedDevices != null &&
-                                       SymPROSite.ConnectedDevices.ConnectionStatus == ConnectionStatus.Connected
+                                       SymPROSite.ConnectedDevices.ConnectionStatus == ConnectionStatus.Active
                     ? "Logger"
                     : "SiteGeneral");
             }

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Communication.SymphoniePro.Connecting;
+using Belmeto.LoggerApp.SymPro;
+using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.LoggerApp.SymPro.Managers;
+using Belmeto.Tests.SymphoniePro;
+using Xunit;
+using static Belmeto.SymProCommon.Enums;
+
+namespace Belmeto.Tests.LoggerApp
+{
+    /// <summary>
+    /// A logger stand-in connected the way 020's SymProAppContext connects one: the connector's
+    /// site info handed to SymPROSiteManager.OnNewDeviceConnectionAsync.
+    /// </summary>
+    internal sealed class ConnectedStandIn : IDisposable
+    {
+        private readonly string m_OldSiteFolder = UserSettings.SiteFilePath.Value;
+
+        public ConnectedStandIn()
+        {
+            Directory.CreateDirectory(Folder);
+            UserSettings.SiteFilePath.SetAndSave(Folder);
+            Logger = new StandInLogger();
+            Manager = new SymPROSiteManager(Monitor.GetInstance(Path.GetTempPath()), new List<ISymPROSite>(), new ConnectorsGateway());
+        }
+
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "connect-" + Guid.NewGuid().ToString("N"));
+
+        public StandInLogger Logger { get; }
+
+        public SymPROSiteManager Manager { get; }
+
+        public Monitor.SiteInfo SiteInfo { get; private set; }
+
+        public async Task<ISymPROSite> ConnectAsync()
+        {
+            SiteInfo = StandInLogger.ListSites().Single();
+            return await Manager.OnNewDeviceConnectionAsync(SiteInfo.Info.ConnectionId, SiteInfo.Info.Protocol, "*.rld", ".sdf", SiteInfo);
+        }
+
+        public void Dispose()
+        {
+            foreach (var site in Manager.AllSites)
+                site.Dispose();
+            Logger.Dispose();
+            UserSettings.SiteFilePath.SetAndSave(m_OldSiteFolder);
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    [Collection("Logger stand-in")]
+    public class ConnectTests
+    {
+        [Fact]
+        public async Task A_new_connection_gives_a_site_whose_logger_reads_equipment_and_clock_and_disconnection_removes_it()
+        {
+            using (var connected = new ConnectedStandIn())
+            {
+                var site = await connected.ConnectAsync();
+
+                Assert.True(site.IsConnected);
+                Assert.Contains(site, connected.Manager.AllSites);
+                Assert.Equal(ConnectionProtocol.Usb, site.ConnectedDevices.PrimaryConnectionType);
+                Assert.Equal(ConnectionStatus.Active, site.ConnectedDevices.ConnectionStatus);
+                Assert.Equal(connected.Logger.State.LoggerSerial, site.ConnectedDevices.Logger.QueryEquipInfo().LoggerInfo.SerialNumber);
+                Assert.Equal(connected.Logger.State.LoggerSerial, site.ConnectedDevices.Logger.Descriptor.SerialNumber);
+                var clock = await site.ConnectedDevices.Logger.QueryTimeAsync();
+                Assert.InRange(clock, connected.Logger.State.Now.AddMinutes(-1), connected.Logger.State.Now.AddMinutes(1));
+                Assert.Same(site, connected.Manager.GetSiteBySerialNumber(connected.Logger.State.LoggerSerial));
+
+                var gone = await connected.Manager.OnDeviceDisconnectionAsync(connected.SiteInfo.Info.ConnectionId, connected.SiteInfo.Info.Protocol);
+
+                Assert.Same(site, gone);
+                Assert.False(site.IsConnected);
+                Assert.Equal(ConnectionStatus.Disconnected, site.ConnectedDevices.ConnectionStatus);
+                Assert.DoesNotContain(site, connected.Manager.AllSites);
+            }
+        }
+    }
+}
