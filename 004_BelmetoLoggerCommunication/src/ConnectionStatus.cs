@@ -14,7 +14,6 @@ namespace Belmeto.Logger.Communication
         Unavailable  = 5,
         Connecting   = 6,
         InUseByOther = 7,
-        Closed       = 8,
-        Connected    = 9
+        Closed       = 8
     }
 }

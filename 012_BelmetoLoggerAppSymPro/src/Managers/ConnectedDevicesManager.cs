@@ -597,7 +597,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     private bool IsTunnelConnected(SiteInfo siteInfo, DeviceConnection pcon)
     {
       return pcon.Protocol == ConnectionProtocol.Tunnel 
-      && this.PrimaryConnectionType == ConnectionProtocol.Tunnel && siteInfo.Info.Status == Belmeto.Logger.Communication.ConnectionStatus.Connected;
+      && this.PrimaryConnectionType == ConnectionProtocol.Tunnel && siteInfo.Info.Status == Belmeto.Logger.Communication.ConnectionStatus.Active;
     }
 
     private bool IsTunnelInUse(SiteInfo siteInfo, DeviceConnection pcon)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
@@ -9,8 +10,11 @@ using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.Tests.SymphoniePro;
+using Belmeto.Tests.Tunnel;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
+using Monitor = Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using SymComTunnel = Belmeto.Logger.Communication.SymphoniePro.Tunnel.SymComTunnel;
 
 namespace Belmeto.Tests.LoggerApp
 {
@@ -80,6 +84,46 @@ namespace Belmeto.Tests.LoggerApp
                 Assert.False(site.IsConnected);
                 Assert.Equal(ConnectionStatus.Disconnected, site.ConnectedDevices.ConnectionStatus);
                 Assert.DoesNotContain(site, connected.Manager.AllSites);
+            }
+        }
+
+        [Fact]
+        public async Task A_tunnel_site_connects_through_the_gateway_and_its_logger_answers_once_its_use_is_claimed()
+        {
+            using (var tunnel = new StandInTunnel())
+            {
+                // As SymProAppContext loads its tunnels: the gateway is shared with every site's
+                // connected devices, and an available site becomes a new connection.
+                var gateway = new ConnectorsGateway();
+                ConnectedDevicesManager.Gateways = gateway;
+                Monitor.SiteInfo available = null;
+                var listed = new ManualResetEventSlim();
+                gateway.SiteConnectionAvailable += (sender, info) => { available = info; listed.Set(); };
+                var collection = tunnel.AddTo(gateway);
+                Assert.True(listed.Wait(5000));
+                var manager = new SymPROSiteManager(Monitor.GetInstance(Path.GetTempPath()), new List<ISymPROSite>(), gateway);
+                try
+                {
+                    var site = await manager.OnNewDeviceConnectionAsync(available.Info.ConnectionId, available.Info.Protocol, "*.rld", ".sdf", available);
+
+                    Assert.IsType<SymComTunnel>(available.SymCom);
+                    Assert.Equal(ConnectionProtocol.Tunnel, site.ConnectedDevices.PrimaryConnectionType);
+                    Assert.Equal("Stand-in tunnel", ((ConnectedDevicesManager)site.ConnectedDevices).TunnelSourceName);
+                    Assert.True(await site.ConnectedDevices.ClaimConnectionUseAsync());
+                    var state = tunnel.Logger.Device.State;
+                    Assert.True(SpinWait.SpinUntil(() => available.Info.Status == Belmeto.Logger.Communication.ConnectionStatus.InUse, 5000));
+                    Assert.Equal(state.LoggerSerial, site.ConnectedDevices.Logger.QueryEquipInfo().LoggerInfo.SerialNumber);
+                    Assert.InRange(await site.ConnectedDevices.Logger.QueryTimeAsync(), state.Now.AddMinutes(-1), state.Now.AddMinutes(1));
+                    site.ConnectedDevices.ReleaseConnectionUse();
+
+                    Assert.Same(site, await manager.OnDeviceDisconnectionAsync(available.Info.ConnectionId, ConnectionProtocol.Tunnel));
+                    Assert.Empty(manager.AllSites);
+                }
+                finally
+                {
+                    ConnectedDevicesManager.Gateways = null;
+                    collection.Disconnect();
+                }
             }
         }
     }

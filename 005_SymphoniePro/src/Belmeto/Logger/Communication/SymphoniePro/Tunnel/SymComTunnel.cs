@@ -221,7 +221,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
         {
             return new ConnectionStatistics
             {
-                ConnectionType = ConnectionProtocol.DeviceComm
+                ConnectionType = ConnectionProtocol.Tunnel
             };
         }
 
