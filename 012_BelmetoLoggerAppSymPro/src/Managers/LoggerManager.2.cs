@@ -97,11 +97,18 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         private async Task<ChannelRatesCollection> QConfigDataAndGenerateChannelRatesCollection(ISymPROSite site, bool isMetric, SensorConfigurationFactory sensorConfigurationFactory)
         {
-            var channelRatesCollection = new ChannelRatesCollection();
-
-            // Channel configuration is reloaded into the cache first, because the serial and
-            // calculated channel builders below read their descriptors and rates from that cache.
+            // Channel configuration is reloaded into the cache first, because the collection and
+            // the serial and calculated channel builders below read their descriptors and rates
+            // from that cache.
             await QueryChannelConfigurationDataAsync().ConfigureAwait(false);
+
+            // The analog, digital, RS-485 and diagnostic channels of the logger; the RS-485 and
+            // diagnostic ones leave, so the serial channels start at position 26.
+            var channelRatesCollection = new ChannelRatesCollection(site,
+                (Belmeto.Logger.Communication.ChannelRates)CachedData.GetCachedItem(CachedDeviceData.ItemType.ChannelRates),
+                (ChannelConfig)CachedData.GetCachedItem(CachedDeviceData.ItemType.ChannelConfig),
+                (ChannelDescriptors)CachedData.GetCachedItem(CachedDeviceData.ItemType.ChannelDescriptors), isMetric);
+            RemoveCtsGadsAndDm20(channelRatesCollection);
 
             AddSerialChannels(site, sensorConfigurationFactory, channelRatesCollection);
 

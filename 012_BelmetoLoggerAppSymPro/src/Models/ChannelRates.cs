@@ -1971,6 +1971,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			WatchProperty(Measurand, nameof(Measurand), new RequiredIfChannelIsOnValidationRule(DataMode));
 			WatchProperty(IsFanOn, nameof(IsFanOn));
 			WatchProperty(DataPointPeriodSec, nameof(DataPointPeriodSec));
+			WatchProperty(SampleRateMs, nameof(SampleRateMs));
+			WatchProperty(RegisterAddress, nameof(RegisterAddress));
+			WatchProperty(NumberOfRegisters, nameof(NumberOfRegisters));
 			WatchProperty(CalculationType, nameof(CalculationType));
 			WatchProperty(CalculatedDataType, nameof(CalculatedDataType));
 			WatchProperty(DifSourceChannel, nameof(DifSourceChannel));

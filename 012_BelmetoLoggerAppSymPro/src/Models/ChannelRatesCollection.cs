@@ -204,13 +204,13 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 			switch (item.ChannelType)
 			{
 			case SVChannelType.Analog:
-				if (item.Index < 7 && (item.WatchList["Excitation"].IsDirty || item.WatchList["ExcitationMode"].IsDirty || item.WatchList["Label"].IsDirty))
+				if (item.Index < 7 && (item.WatchList["Excitation"].IsDirty || item.WatchList["ExcitationMode"].IsDirty || item.WatchList["Description"].IsDirty))
 				{
 					flag = true;
 				}
 				break;
 			case SVChannelType.Digital:
-				if (item.WatchList["Pullup"].IsDirty || item.WatchList["Coil"].IsDirty || item.WatchList["Label"].IsDirty)
+				if (item.WatchList["Pullup"].IsDirty || item.WatchList["Coil"].IsDirty || item.WatchList["Description"].IsDirty)
 				{
 					flag = true;
 				}
@@ -228,7 +228,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	{
 		foreach (ChannelRates item in this)
 		{
-			if (item.WatchList["IsEnabled"].IsDirty || item.WatchList["DataMode"].IsDirty || item.WatchList["SampleRateMs"].IsDirty || item.WatchList["DataPointPeriodSec"].IsDirty || item.WatchList["Bearing"].IsDirty || item.WatchList["Height"].IsDirty || item.WatchList["Slope"].IsDirty || item.WatchList["Offset"].IsDirty || item.WatchList["Description"].IsDirty || item.WatchList["Units"].IsDirty || item.WatchList["SerialNum"].IsDirty || item.WatchList["AnalogMode"].IsDirty || item.WatchList["VaneDeadBandEast"].IsDirty || item.WatchList["VaneDeadBandWest"].IsDirty || item.WatchList["VaneMountingAngle"].IsDirty || item.WatchList["ThermistorA"].IsDirty)
+			if (item.WatchList["DataMode"].IsDirty || item.WatchList["SampleRateMs"].IsDirty || item.WatchList["DataPointPeriodSec"].IsDirty || item.WatchList["Bearing"].IsDirty || item.WatchList["Height"].IsDirty || item.WatchList["Slope"].IsDirty || item.WatchList["Offset"].IsDirty || item.WatchList["Description"].IsDirty || item.WatchList["Units"].IsDirty || item.WatchList["SerialNum"].IsDirty || item.WatchList["AnalogMode"].IsDirty || item.WatchList["VaneDeadBandEast"].IsDirty || item.WatchList["VaneDeadBandWest"].IsDirty || item.WatchList["VaneMountingAngle"].IsDirty || item.WatchList["ThermistorA"].IsDirty)
 			{
 				return true;
 			}
@@ -254,7 +254,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 		{
 			// Serial and power channels are left out here; IsSerialRegDirty and IsPowerRegDirty
 			// check the same three fields for those types.
-			if (item.ChannelType != SVChannelType.Serial && item.ChannelType != SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
+			if (item.ChannelType != SVChannelType.Serial && item.ChannelType != SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["DataMode"].IsDirty))
 			{
 				return true;
 			}
@@ -266,7 +266,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	{
 		foreach (ChannelRates item in this)
 		{
-			if (item.ChannelType == SVChannelType.Serial && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
+			if (item.ChannelType == SVChannelType.Serial && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["DataMode"].IsDirty))
 			{
 				return true;
 			}
@@ -278,7 +278,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	{
 		foreach (ChannelRates item in this)
 		{
-			if (item.ChannelType == SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
+			if (item.ChannelType == SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["DataMode"].IsDirty))
 			{
 				return true;
 			}
@@ -291,7 +291,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 		foreach (ChannelRates item in this)
 		{
 			// The calculated-channel fields are checked only on Power-type items.
-			if (item.ChannelType == SVChannelType.Power && (item.WatchList["Description"].IsDirty || item.WatchList["IsEnabled"].IsDirty || item.WatchList["CalculationType"].IsDirty || item.WatchList["GhiSourceChannel"].IsDirty || item.WatchList["DifSourceChannel"].IsDirty || item.WatchList["NumeratorSourceChannel"].IsDirty || item.WatchList["DenominatorSourceChannel"].IsDirty || item.WatchList["InputChannel"].IsDirty))
+			if (item.ChannelType == SVChannelType.Power && (item.WatchList["Description"].IsDirty || item.WatchList["DataMode"].IsDirty || item.WatchList["CalculationType"].IsDirty || item.WatchList["GhiSourceChannel"].IsDirty || item.WatchList["DifSourceChannel"].IsDirty || item.WatchList["NumeratorSourceChannel"].IsDirty || item.WatchList["DenominatorSourceChannel"].IsDirty || item.WatchList["InputChannel"].IsDirty))
 			{
 				return true;
 			}
@@ -308,7 +308,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 			{
 				continue;
 			}
-			result = item.WatchList["Bearing"].IsDirty || item.WatchList["Height"].IsDirty || item.WatchList["Slope"].IsDirty || item.WatchList["Offset"].IsDirty || item.WatchList["Description"].IsDirty || item.WatchList["Units"].IsDirty || item.WatchList["IsEnabled"].IsDirty || item.WatchList["RegisterAddress"].IsDirty || item.WatchList["NumberOfRegisters"].IsDirty || item.WatchList["DataTypeName"].IsDirty || item.WatchList["SelectedDevice"].IsDirty || item.WatchList["SelectedMeasurand"].IsDirty || item.WatchList["Measurand"].IsDirty || item.WatchList["Device"].IsDirty || item.IsConfigFileDataDirty;
+			result = item.WatchList["Bearing"].IsDirty || item.WatchList["Height"].IsDirty || item.WatchList["Slope"].IsDirty || item.WatchList["Offset"].IsDirty || item.WatchList["Description"].IsDirty || item.WatchList["Units"].IsDirty || item.WatchList["DataMode"].IsDirty || item.WatchList["RegisterAddress"].IsDirty || item.WatchList["NumberOfRegisters"].IsDirty || item.WatchList["DataType"].IsDirty || item.WatchList["Measurand"].IsDirty || item.WatchList["Device"].IsDirty || item.IsConfigFileDataDirty;
 			if (result)
 			{
 				break;

@@ -109,7 +109,9 @@ namespace Belmeto.Tests.LoggerApp
                     Assert.IsType<SymComTunnel>(available.SymCom);
                     Assert.Equal(ConnectionProtocol.Tunnel, site.ConnectedDevices.PrimaryConnectionType);
                     Assert.Equal("Stand-in tunnel", ((ConnectedDevicesManager)site.ConnectedDevices).TunnelSourceName);
-                    Assert.True(await site.ConnectedDevices.ClaimConnectionUseAsync());
+                    // Waited for here: an await would go on in the tunnel client's reader thread,
+                    // which grants the use (the program goes on in its UI thread).
+                    Assert.True(site.ConnectedDevices.ClaimConnectionUseAsync().Result);
                     var state = tunnel.Logger.Device.State;
                     Assert.True(SpinWait.SpinUntil(() => available.Info.Status == Belmeto.Logger.Communication.ConnectionStatus.InUse, 5000));
                     Assert.Equal(state.LoggerSerial, site.ConnectedDevices.Logger.QueryEquipInfo().LoggerInfo.SerialNumber);

@@ -37,7 +37,7 @@ namespace Belmeto.Tests.Tunnel
             return new TunnelSiteConnectorsCollection("Stand-in tunnel", "127.0.0.1", token, (ushort)Server.Port);
         }
 
-        /// <summary>Adds a tunnel to the gateway, which connects it; waits until it is connected.</summary>
+        /// <summary>Adds a tunnel to the gateway, which connects it; waits until it lists the logger.</summary>
         public TunnelSiteConnectorsCollection AddTo(ConnectorsGateway gateway)
         {
             var collection = Collection();
@@ -49,6 +49,8 @@ namespace Belmeto.Tests.Tunnel
             };
             gateway.SiteConnectorCollections.Add(collection);
             Assert.True(connected.Wait(10000));
+            // The client reports the connection before it hands on the logger list.
+            Assert.True(SpinWait.SpinUntil(() => collection.SiteConnectors.Count > 0, 10000));
             return collection;
         }
 
