@@ -88,6 +88,27 @@ namespace Belmeto.Tests.LoggerApp
         }
 
         [Fact]
+        public async Task A_connection_joins_the_site_database_that_recorded_its_logger_which_stays_listed_after_it()
+        {
+            using (var connected = new ConnectedStandIn())
+            {
+                var state = connected.Logger.State;
+                var path = SiteListTests.CreateSite(connected.Folder, "004711.sdf", state.SiteNumber, (int)state.LoggerSerial);
+                await connected.Manager.RefreshSiteListAsync(true, "*.sdf", ".sdf");
+
+                var site = await connected.ConnectAsync();
+
+                Assert.Equal(path, site.DataStore.Path);
+                Assert.Single(connected.Manager.AllSites);
+                Assert.Equal((int)state.LoggerSerial, site.DataStore.GetLastConnection().LastLoggerSerialNumber);
+
+                await connected.Manager.OnDeviceDisconnectionAsync(connected.SiteInfo.Info.ConnectionId, connected.SiteInfo.Info.Protocol);
+                Assert.False(site.IsConnected);
+                Assert.Contains(site, connected.Manager.AllSites);
+            }
+        }
+
+        [Fact]
         public async Task A_tunnel_site_connects_through_the_gateway_and_its_logger_answers_once_its_use_is_claimed()
         {
             using (var tunnel = new StandInTunnel())
