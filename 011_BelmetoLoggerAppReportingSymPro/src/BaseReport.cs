@@ -5,7 +5,7 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.UserSettings;
+using static Belmeto.LoggerApp.SymPro.UserSettings;
 using Belmeto.SymProCommon.Interfaces;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro

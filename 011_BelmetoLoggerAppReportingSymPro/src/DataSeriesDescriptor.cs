@@ -1,4 +1,4 @@
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro
 {
@@ -19,6 +19,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
     /// </summary>
     private ChannelDataType dataType;
     private string units;
+    private int colorGroup;
 
     #endregion
 
@@ -70,6 +71,13 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
       get { return this.units; }
 
       set { this.units = value; }
+    }
+
+    public int ColorGroup
+    {
+      get { return this.colorGroup; }
+
+      set { this.colorGroup = value; }
     }
 
     #endregion // Public Methods and Operators

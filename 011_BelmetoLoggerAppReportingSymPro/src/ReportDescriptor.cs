@@ -4,12 +4,11 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
-using Belmeto.LoggerApp.Reporting.SymPro.HeightCategory;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Site;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro
 {

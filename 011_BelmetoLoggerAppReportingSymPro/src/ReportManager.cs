@@ -2,12 +2,11 @@ using System;
 using System.Threading.Tasks;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
-using Belmeto.LoggerApp.Reporting.SymPro.HeightCategory;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Site;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Reporting;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro
@@ -46,7 +45,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
       DateTime? stopLocal,
       SummaryReportChannels reportChannels)
     {
-      if (reportDescriptor.Type == ReportType.SummaryReport)
+      if (reportDescriptor.Type == ReportType.Summary)
       {
         var report = new SummaryReport.SummaryReport(site);
         // reportChannels is used only by the summary report.

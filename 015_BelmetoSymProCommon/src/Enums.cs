@@ -100,7 +100,9 @@ namespace Belmeto.SymProCommon
             [ResourceKey("DataTypeMax")]
             Max = 2,
             [ResourceKey("DataTypeSD")]
-            StandardDeviation = 3
+            StandardDeviation = 3,
+            // Used by 011's time series report.
+            RMS = 4
         }
 
         /// <summary>
@@ -295,6 +297,17 @@ namespace Belmeto.SymProCommon
             HeaterStatus,
             Intensity,
             Other,
+
+            // Types of 011's time series report (a newer data type list) that the lists above lack.
+            AirTemperature,
+            RelativeHumidity,
+            SonicVertWind,
+            SonicWindDirection,
+            BarometricPressure,
+            Precipitation,
+            ExternalVoltage,
+            ExternalCurrent,
+            Logger,
         }
 
         /// <summary>
@@ -527,7 +540,9 @@ namespace Belmeto.SymProCommon
             Xml = Unscaled,
             LOGGER = Transparent_RawCount + 1,
             // Mode named by 010's stored generic data point (no scaling at all).
-            Universal
+            Universal,
+            // Mode named by 011's frequency distribution report.
+            Unknown
         }
 
         /// <summary>

@@ -6,8 +6,8 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
-using Belmeto.LoggerApp.SymPro.UserSettings;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.LoggerApp.SymPro.UserSettings;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
 {
@@ -55,10 +55,10 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
         // are kept. Other sensor types add nothing and give a series of zeros.
         switch (dataSeriesDescriptor.SensorType)
         {
-          case SVDataType.Sc200:
+          case SVDataType.Generic:
             lstDataPoints.AddRange(this.Site.DataStore.GetDataPointGenerics(this.LocalStart, this.LocalStop).Where(dp => dp.Channel == dataSeriesDescriptor.Channel));
             break;
-          case SVDataType.EcThreeCup:
+          case SVDataType.Anem:
             lstDataPoints.AddRange(this.Site.DataStore.GetDataPointAnemometers(this.LocalStart, this.LocalStop).Where(dp => dp.Channel == dataSeriesDescriptor.Channel));
             break;
           case SVDataType.Totalizer:
@@ -67,15 +67,15 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
           case SVDataType.Simple:
             lstDataPoints.AddRange(this.Site.DataStore.GetDataPointSimples(this.LocalStart, this.LocalStop).Where(dp => dp.Channel == dataSeriesDescriptor.Channel));
             break;
-          case SVDataType.WindVane:
-          case SVDataType.LightningReed:
-          case SVDataType.Sc200Vz11:
-            // Vane, lightning-reed and Sc200Vz11 channels are all read through the vane query.
+          case SVDataType.VaneWithNoOffset:
+          case SVDataType.VaneWithOffset:
+          case SVDataType.Vane:
+            // The three vane types are all read through the vane query.
             lstDataPoints.AddRange(this.Site.DataStore.GetDataPointVanes(this.LocalStart, this.LocalStop).Where(dp => dp.Channel == dataSeriesDescriptor.Channel));
             break;
         }
 
-        ScalingStrategy.Scale(lstDataPoints, this.SensorHistories, this.DailyLoggers, UserSettingString.SensorConfigurationsPath.Value, ExportMode.Unknown);
+        ScalingStrategy.Scale(lstDataPoints, this.SensorHistories, this.DailyLoggers, SensorConfigurationsPath.Value, ExportMode.Unknown);
         // The bins run from 0 to 45 inclusive, so each series has 46 categories whether or not
         // values fall in them.
         var fd = new SymPro.FrequencyDistribution.FrequencyDistribution(min: 0, max: 45);
@@ -93,7 +93,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
             case ChannelDataType.Max:
               fd.AddDataPointValue(dp.ScaledValues.Maximum);
               break;
-            case ChannelDataType.Sd:
+            case ChannelDataType.StandardDeviation:
               fd.AddDataPointValue(dp.ScaledValues.Sd);
               break;
           }

@@ -7,6 +7,9 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.LoggerApp.SymPro.MeasurementData;
+using Belmeto.Logger.Export.SymphoniePro;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
 {
@@ -46,32 +49,26 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
             // access occurs.
             await Task.Run(() =>
             {
-                var windChannels = Site.DataStore.GetAnemometerDataPoints(new QueryDefinition
-                {
-                    Status = QueryResultStatus.All,
-                    Start = startLocal,
-                    Stop = stopLocal,
-                    TotalRecords = QueryResultTotals.All
-                })
+                // The daily loggers and sensor histories that scaling and the row labels read.
+                LoadDailyLoggers();
+                SensorHistories = SensorHistoryUtilities.GetSortedHistories(Site, false);
+
+                var windChannels = Site.DataStore.GetDataPointAnemometers(startLocal, stopLocal)
                 .Where(dataPoint => includeChannel((int)dataPoint.Channel, reportChannels))
                 .Cast<DataPoint>()
                 .ToList();
+                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value, ExportMode.Unknown);
 
                 var tws = processDataSimpleCollectionOfTuples(windChannels, getDataPeriod(startLocal, stopLocal));
                 sensorHistoryChanged = tws.Item2;
                 channelSummaries.AddRange(tws.Item1);
 
                 // Wind speed mean with prevailing wind direction, which should always get the wind directions
-                windChannels = Site.DataStore.GetVaneDataPoints(new QueryDefinition
-                {
-                    Status = QueryResultStatus.All,
-                    Start = startLocal,
-                    Stop = stopLocal,
-                    TotalRecords = QueryResultTotals.All
-                })
+                windChannels = Site.DataStore.GetDataPointVanes(startLocal, stopLocal)
                 .Where(dataPoint => includeChannel((int)dataPoint.Channel, reportChannels))
                 .Cast<DataPoint>()
                 .ToList();
+                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value, ExportMode.Unknown);
 
                 // Skipping this when there are no vane points avoids adding empty summaries.
                 if (windChannels.Any())

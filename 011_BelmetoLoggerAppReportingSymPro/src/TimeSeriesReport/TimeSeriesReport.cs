@@ -5,12 +5,11 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeries;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
-using Belmeto.LoggerApp.Diagnostics.Logging;
 using Belmeto.LoggerApp.SymPro.Models;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
@@ -223,7 +222,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                     // dataType is passed by ref, so group numbers keep increasing across all
                     // series and stay unique among them. Each series gets the full combined
                     // measurement list, with every descriptor's readings mixed in.
-                    resultList.AddRange(BuildSeriesPoints((SVDataType)eachSeries.ChannelSVType, eachSeries.ChannelDataType, measurements, eachSeries.ChannelFullDescription, eachSeries.ColorGroup, ref dataType));
+                    resultList.AddRange(BuildSeriesPoints(eachSeries.SensorType, eachSeries.DataType, measurements, eachSeries.DisplayName, eachSeries.ColorGroup, ref dataType));
                 }
             });
 
@@ -247,7 +246,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                 case SVDataType.SonicWindDirection:
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {App.GetUIString(EnumExtensions.GetResourceKeyID(dataType), true)}";
                     break;
-                case SVDataType.WindDirection:
+                case SVDataType.VaneWithNoOffset:
                     // Wind direction uses the fixed angle symbol instead of a localized data-type
                     // label.
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {Constants.Angle}";
@@ -422,10 +421,10 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                     case ChannelDataType.Average:
                         measuredValue = measurements.Average(m => m.Value);
                         break;
-                    case ChannelDataType.Maximum:
+                    case ChannelDataType.Max:
                         measuredValue = measurements.Max(m => m.Value);
                         break;
-                    case ChannelDataType.Minimum:
+                    case ChannelDataType.Min:
                         measuredValue = measurements.Min(m => m.Value);
                         break;
                     case ChannelDataType.RMS:
