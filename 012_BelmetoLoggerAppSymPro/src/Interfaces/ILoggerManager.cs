@@ -8,11 +8,15 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ConnectionStatus = Belmeto.SymProCommon.Enums.ConnectionStatus;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using MostRecentMeasurement = Belmeto.Logger.Communication.MostRecentMeasurement;
 
 namespace Belmeto.LoggerApp.SymPro.Interfaces
 {
@@ -85,9 +89,9 @@ namespace Belmeto.LoggerApp.SymPro.Interfaces
         /// </summary>
         Task<Tuple<bool, string, byte[]>> DownloadPackageFileAsync(IMessageLogger messageLogger, uint siteNumber, int packageNumber, DownloadPackageFileMode downloadMode, string rawFileSearch, uint[] encryptionKey, IRawFileReader rawFileReader);
         /// <summary>
-        /// Packages dated before ignorePackagesBeforeDate are skipped; null skips nothing by date.
+        /// Packages dated before startDate are skipped; null skips nothing by date.
         /// </summary>
-        Task<DownloadUnsentResult> DownloadUnsentFilesAsync(ISymPROSite site, IMessageLogger messageLogger, DownloadPackageFileMode downloadMode, string rawFileSearch, DateTime? ignorePackagesBeforeDate);
+        Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string address, DownloadPackageFileMode downloadMode, DateTime? startDate);
         Task QueryChannelConfigurationDataAsync();
         Task QueryLoggerDataAsync(string rawFileSearch);
         Task<CallSchedule> QueryCallScheduleAsync();

@@ -3,15 +3,17 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
-using Belmeto.Logger.Communication.SymphoniePro.Extensions;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Belmeto.PortalStrings;
+using RealTimeGpsData = Belmeto.Logger.Communication.RealTimeGpsData;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -106,7 +108,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             await Task.Run(() =>
                 {
-                    Descriptor.FirmwareVersion = Utilities.GetFirmwareName(info.iPackInfo.FirmwareVersion);
+                    Descriptor.FirmwareVersion = StringsManager.GetFirmwareName(info.iPackInfo.FirmwareVersion);
                     Descriptor.SerialNumber = info.iPackInfo.SerialNumber;
                     Descriptor.UpdateModel(info.iPackInfo.Model);
                 });
@@ -374,7 +376,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             try
             {
-                await Task.Run(() => SetIPackMode(iPackMode));
+                await Task.Run(() => Gppi.SetIPackMode(iPackMode));
             }
             finally
             {
@@ -393,7 +395,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task UpdateIPackGSMNetworkSettingsAsync(IPackDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackGSMNetworkSettingsHelper(descriptor));
+            await Task.Run(() => Gppi.SetPppInfo(descriptor.ToSVPppInfo()));
         }
 
         /// <summary>
@@ -406,17 +408,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task UpdateIPackEthernetNetworkSettingsAsync(IPackDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackEthernetNetworkSettingsHelper(descriptor));
+            await Task.Run(() => Gppi.IPackSetEthernetInfo(descriptor.ToEthernetInfo()));
         }
 
         public virtual async Task SetIPackCellularBandAsync(IPackModemBand band)
         {
-            await Task.Run(() => SetIPackCellularBand(band));
+            await Task.Run(() => Gppi.SetIPackBand(band));
         }
 
         public virtual async Task SetIPackCarrierAsync(IPackOperator iPackOperator)
         {
-            await Task.Run(() => SetIPackCarrier(iPackOperator));
+            await Task.Run(() => Gppi.SetIPackOperator(iPackOperator));
         }
 
         private void QueryIPackNetworkGSMSettings()
@@ -517,7 +519,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task SetIPackModbusDescriptorAsync(ModbusDescriptor descriptor)
         {
-            await Task.Run(() => SetIPackModbusDescriptor(descriptor));
+            await Task.Run(() => Gppi.SetModbusDescriptor(descriptor));
         }
 
         private ModbusDescriptor QueryIPackModbusDescriptor()
@@ -527,12 +529,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public virtual async Task EnableModbusAsync()
         {
-            await Task.Run(() => Gppi.IPackEnableModbusRelay());
+            await Task.Run(() => Gppi.EnableModbus());
         }
 
         public virtual async Task DisableModbusAsync()
         {
-            await Task.Run(() => Gppi.IPackDisableModbusRelay());
+            await Task.Run(() => Gppi.DisableModbus());
         }
     }
 }

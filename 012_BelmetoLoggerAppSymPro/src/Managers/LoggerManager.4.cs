@@ -5,38 +5,15 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
-using Belmeto.LoggerApp.SymPro.Services;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Messages;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Microsoft.Win32;
-using Belmeto.Logger.Communication.SymphoniePro.Strategies.Constants;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymConnection;
-using Belmeto.LoggerApp.SymPro.Models.EventLogs;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
-using Belmeto.LoggerApp.SymPro.Common;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymCom;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymCom.Models;
-using Belmeto.LoggerApp.SymPro.Models.ChannelItems;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymDiagnostics;
 using System.Windows.Threading;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.LoggerApp.SymPro.Repositories;
-using Belmeto.SymProCommon.Frameworks.Components;
-using Belmeto.LoggerApp.SymPro.Models.SymCom.Authentication;
-using Belmeto.LoggerApp.SymPro.Feature;
-using Belmeto.LoggerApp.SymPro.Client.Models;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis.Evaluators;
-using AO = Belmeto.LoggerApp.SymPro.AppCode.Tools.DataAnalysis.PackageDataMonitor.ActivityOptions;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.Evaluators;
-using Belmeto.LoggerApp.SymPro.AppCode.Tools.SymConnection.Monitors;
-using NPP = Belmeto.Logger.Communication.SymphoniePro.Packages.Package;
-using Package = Belmeto.LoggerApp.SymPro.Models.Logger.Package;
+using static Belmeto.SymProCommon.Enums;
 using GalaSoft.MvvmLight.Messaging;
 using RouteFlag = Belmeto.Logger.Communication.SymphoniePro.Constants.Enums.RouteFlag;
 using TestConnectionType = Belmeto.Logger.Communication.SymphoniePro.Constants.Enums.TestConnectionType;
@@ -55,7 +32,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // nothing was ever loaded.
             if (IsConnected)
             {
-                CachedData.SetCachedItem(loadedItemType, await Task.Run(GetLoggerRcpDescriptors));
+                CachedData.SetCachedItem(loadedItemType, await Task.Run(ReadRcpDescriptor));
             }
 
             var loaded = (RcpDescriptor)CachedData.GetCachedItem(loadedItemType);
@@ -98,7 +75,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // copy is used.
             if (IsConnected && Descriptor.Authenticated)
             {
-                var adcConstants = await Task.Run(this.GetAdcConstants);
+                var adcConstants = await Task.Run(this.ReadAdcConstants);
                 CachedData.SetCachedItem(loadedItemType, adcConstants);
             }
             // The cast assumes a cached item always exists for this type; a null here would throw
@@ -156,19 +133,19 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public async Task StartResetAsync()
         {
-            this.KeepAlive();
-            await Task.Run(this.Reset);
+            Gppi.KeepIPackAlive();
+            await Task.Run(this.ResetDevice);
 
             int elapsed = 0;
             IPackStatus lStatus = await QueryIPackStatusAsync();
             // Polls about once a second until the modem reports HoldingForReset or roughly eleven
             // polls have passed (elapsed checked with <= 10000); on timeout it returns without
             // error, so callers cannot tell success from giving up.
-            while (lStatus.RunState != IPackModemRunState.HoldingForReset && elapsed <= 10000)
+            while ((IPackModemRunState)lStatus.RunState != IPackModemRunState.HoldingForReset && elapsed <= 10000)
             {
                 // Keep-alive is sent each pass so the link does not drop while waiting for the
                 // modem to settle.
-                this.KeepAlive();
+                Gppi.KeepIPackAlive();
                 await Task.Delay(1000);
 
                 elapsed = elapsed + 1000;
@@ -181,12 +158,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // The flag is set before the reset begins so other code can ignore the connection loss
             // it causes.
             IsResetting = true;
-            await Task.Run(this.ResetLogger);
+            await Task.Run(this.ResetDevice);
         }
 
         public async Task StopModemAsync()
         {
-            await Task.Run(this.StopModem);
+            await Task.Run(this.TurnIPackOffForced);
         }
 
         #endregion Operations

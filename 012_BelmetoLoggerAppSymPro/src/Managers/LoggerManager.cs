@@ -9,11 +9,9 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 using Belmeto.Common.IO;
-using Belmeto.Common.BELMETORegistry;
 
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymProCommon.Models;
 
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
@@ -26,6 +24,12 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.LoggerApp.SymPro.AppCode;
+using Belmeto.LoggerApp.Diagnostics;
+using Belmeto.LoggerApp.SymPro.Properties;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Belmeto.PortalStrings;
+using MostRecentMeasurement = Belmeto.Logger.Communication.MostRecentMeasurement;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -215,7 +219,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // version counts as unsupported.
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(20600));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(20600));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -226,7 +230,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30100));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30100));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -237,7 +241,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30200));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30200));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -248,7 +252,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30301));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30301));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -261,7 +265,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // This uses the same minimum as FirmwareSupportsExtendedAnalog, so both features
                 // turn on together.
-                Version featureVersion = new Version(Utilities.GetFirmwareName(20600));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(20600));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -272,7 +276,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30402));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30402));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -283,7 +287,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30404));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30404));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -294,7 +298,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30407));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30407));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -305,7 +309,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (Descriptor?.FirmwareVersion != null)
             {
-                Version featureVersion = new Version(Utilities.GetFirmwareName(30412));
+                Version featureVersion = new Version(StringsManager.GetFirmwareName(30412));
                 Version currentVersion = new Version(Descriptor.FirmwareVersion);
                 return (featureVersion.CompareTo(currentVersion) <= 0);
             }
@@ -317,7 +321,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public override async Task UpdateInfoAsync(ConnectedEquipmentInfo info)
         {
-            await base.UpdateInfoAsync(info).ConfigureAwait(false);
+            await Task.Run(() => Descriptor.UpdateWithConnectedEquipmentInfo(info)).ConfigureAwait(false);
         }
 
         public virtual async Task<ConnectionStatistics> GetConnectionStatisticsAsync()
@@ -331,34 +335,22 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return result;
         }
         
+        // These three Query methods (and QueryRcpDescriptorAsync) hand on to the fuller copies of
+        // their jobs in the other pieces, which also keep the answer in the cached device data and
+        // the descriptor.
         public virtual async Task<SecurityStatus> QuerySecurityStatusAsync()
         {
-            SecurityStatus result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetSecurityStatus()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetLoggerSecurityStatusAsync().ConfigureAwait(false);
         }
 
         public virtual async Task<ExtendedEquipmentInfo> QueryExtEquipmentInfoAsync()
         {
-            ExtendedEquipmentInfo result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetExtendedEquipmentInfo()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetExtendedEquipmentInfo().ConfigureAwait(false);
         }
 
         public virtual async Task<SiteDescriptors> QuerySiteDescriptorsAsync()
         {
-            SiteDescriptors result = null;
-            if (this.IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetSiteDescriptor()).ConfigureAwait(false);
-            }
-            return result;
+            return await GetSiteDescriptorsAsync().ConfigureAwait(false);
         }
 
         public async Task QueryLoggerDataAsync(string rawFileSearch)
@@ -366,44 +358,22 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             if (this.IsConnected)
             {
                 //  Query card status         
-                this.LiveData.LoggerCardStatusInfo = await this.QueryLoggerCardStatusAsync().ConfigureAwait(false);
-
-                // Title is copied only when the card status could be read; otherwise the previous
-                // title stays.
-                if (this.LiveData.LoggerCardStatusInfo != null)
-                {
-                    this.LiveData.Title = this.LiveData.LoggerCardStatusInfo.Title;
-                }
+                this.Descriptor.CardStatusInfo = await this.QueryLoggerCardStatusAsync().ConfigureAwait(false);
 
                 //  Query current measurements and last 5 events
-                this.LiveData.RecentEvents = await this.QueryLoggerRecentEventsAsync(this.Site).ConfigureAwait(false);
-                this.LiveData.LoggerPackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, this.Site).ConfigureAwait(false);
+                this.Descriptor.RecentEvents = await this.QueryLoggerRecentEventsAsync(null).ConfigureAwait(false);
+                this.Descriptor.PackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, null).ConfigureAwait(false);
             }
-        }
-
-        public virtual async Task<LoggerCardStatusInfo> QueryLoggerCardStatusAsync()
-        {
-            LoggerCardStatusInfo result = null;
-            if (IsConnected)
-            {
-                ConnectedEquipmentInfo info = await Task.Run(() => Gppi.GetEquipmentInfoRev5()).ConfigureAwait(false);
-                // Two separate logger calls are made, so the equipment info and site descriptors
-                // may reflect slightly different moments.
-                SiteDescriptors sites = await Task.Run(() => this.Gppi.GetSiteDescriptor()).ConfigureAwait(false);
-                result = new LoggerCardStatusInfo(info, sites);               
-                return result;
-            }
-            return result;
         }
 
         public virtual async Task<List<EventItemDetail>> QueryLoggerRecentEventsAsync(ISymPROSite site)
         {
             List<EventItemDetail> result = null;
             // Events are fetched unless the descriptor turns error messages off; a null descriptor
-            // counts as on. The site argument is not used; this.Site supplies the number.
+            // counts as on. The site argument is not used.
             if (IsConnected && (this.Descriptor?.ShowErrorMessages ?? true))
             {
-                result = await Task.Run(() => Gppi.GetMostRecentEvents(this.Site.SiteNumber, 5)).ConfigureAwait(false);
+                result = await Task.Run(() => ReadRecentEvents()).ConfigureAwait(false);
             }
             return result;
         }
@@ -412,26 +382,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
             if (this.IsConnected)
             {
-                // pull the current packages and set all of the lastsentsequencenumber to last sequence number.
-                PackageStatus thePackageStatus = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
-
-                // Every entry's sent marker is set to its last sequence number and the whole list
-                // is written back, so all packages on the logger count as sent. An empty status
-                // writes nothing.
-                if (thePackageStatus.StatusEntries.Count > 0)
-                {
-                    // go through entries and mark them as sent
-                    List<PackageStatusDetail> temp = new List<PackageStatusDetail>();
-
-                    foreach (var pkg in thePackageStatus.StatusEntries)
-                    {
-                        pkg.LastSentSequenceNumber = pkg.LastSequenceNumber;
-                        temp.Add(pkg);
-                    }
-
-                    thePackageStatus.StatusEntries = temp;
-                    SetPackageStatus(thePackageStatus);
-                }
+                // All packages on the logger are marked sent, on all streams.
+                await Task.Run(() => MarkAllPackagesAllStreams()).ConfigureAwait(false);
             }
         }
 
@@ -440,24 +392,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             LoggerPackageStatusInfo result = null;
             if (this.IsConnected)
             {
-                var s = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
-                if (s != null)
-                {
-                    await this.UpdateFilesWaitingToBeSentAsync(s, rawFileSearch).ConfigureAwait(false);
-                }
-                result = new LoggerPackageStatusInfo(s);
-                // The status is dereferenced here even when it was null above. A missing package
-                // range on the site triggers UpdateLoggerInfo so listeners can reload the ranges.
-                if (s.StatusEntries.Any())
-                {
-                    if (site.PackageRange == null)
-                    {
-                        // never wanted to use the event in this manner in the logger manager; but there be times where pkgstatus can be
-                        // update and this event is needed to get the package ranges updated and so forth. Once the package manager is
-                        // refactored this shouldn't be a problem.
-                        this.OnUpdateLoggerInfo();
-                    }
-                }
+                var s = await Task.Run(() => Gppi.GetPackageDataSummary()).ConfigureAwait(false);
+                CachedData.SetCachedItem(CachedDeviceData.ItemType.PackageStatus, s);
+                // The summary also becomes the descriptor's package status.
+                result = Descriptor.SetPackageStatusInfo(s, null);
                 return result;
             }
             return result;
@@ -529,29 +467,25 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             var data = new byte[0];
             for (int i = 0; i < 10; i++)
             {
-                data = await Task.Run(() => Gppi.DownloadMeasurementPackage(packageNumber, false)).ConfigureAwait(false);
+                data = (await Gppi.DownloadPackageAsync((uint)packageNumber).ConfigureAwait(false)).Item1;
 
                 var help = this.ValidateMeasurementFile(packageNumber, data, encryptionKey, rawFileReader, downloadMode);
 
                 // check the result
                 if (help.Item1)
                 {
-                    this.PackageFileWriter.WriteToFile(messageLogger, siteNumber, help.Item3, downloadMode, rawFileSearch);
+                    this.PackageFileWriter.Save(downloadMode, rawFileSearch, help.Item3, Descriptor.Location.TimeZoneOffset);
                     break;
                 }
             }
 
             //  Get current data from logger
-            PackageStatus thePackageStatus = await Task.Run(() => Gppi.GetPackageStatus()).ConfigureAwait(false);
+            var thePackageStatus = await Task.Run(() => Gppi.GetPackageDataSummary()).ConfigureAwait(false);
 
-            // Go See if there are other packages to delete from the logger due to no deletion o the logger
-            this.ClearPackagesFromLogger();
-
-            // The package status is refreshed and cleared whether or not any attempt validated.
+            // The package status is refreshed whether or not any attempt validated.
             if (thePackageStatus != null)
             {
-                thePackageStatus.IsFull = true;
-                this.UpdateFilesWaitingToBeSent(thePackageStatus, rawFileSearch);
+                Descriptor.SetPackageStatusInfo(thePackageStatus, null);
             }
 
             // Item1 reports only whether the status could be read, not whether the package
@@ -698,6 +632,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return new Tuple<bool, string, byte[]>(false, message, new byte[] { });
         }
 
+#if OTHER_VERSION_PACKAGE_STATUS_LIST
+        // Left out of the build (see the project file): this and DownloadUnsentFilesAsync below are
+        // written against a per-package status list that exists nowhere here (GetPackageStatus,
+        // StatusEntries, SetPackageStatus, site.WaitingPackages). DownloadUnsentPackagesAsync
+        // (LoggerManager.8.cs) downloads the unsent packages through the logger session.
         internal async Task<byte[]> GetNextMeasurementPackageDataAsync(int packageNumber, uint siteNumber, DownloadPackageFileMode downloadMode, uint lockValue, IStopwatch stopwatch)
         {
             // The stopwatch is stopped after each package, so the time reported is the total
@@ -1008,6 +947,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Ensures the raw data folder is set
@@ -1059,26 +999,21 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             SmtpDescriptor result = null;
             if (IsConnected)
             {
-                result = await Task.Run(() => Gppi.GetSmtpProperties()).ConfigureAwait(false);
+                result = await Task.Run(() => Gppi.GetSmtpDescriptor()).ConfigureAwait(false);
             }
             return result;
         }
 
         public virtual async Task<RcpDescriptor> QueryRcpDescriptorAsync()
         {
-            RcpDescriptor result = null;
-            if (IsConnected)
-            {
-                result = await Task.Run(() => Gppi.GetRcp()).ConfigureAwait(false);
-            }
-            return result;
+            return await CheckForRcpDescriptorsAsync().ConfigureAwait(false);
         }
         public virtual async Task<PackageRangeSummary> QueryPackageRangeAsync(DateTime @from, DateTime to)
         {
             PackageRangeSummary result = null;
             if (IsConnected)
             {
-                result = await Task.Run(() => Gppi.GetPackageRange(from, to)).ConfigureAwait(false);
+                result = await Task.Run(() => Gppi.GetPackageRangeSummary(from, to)).ConfigureAwait(false);
             }
             return result;
         }

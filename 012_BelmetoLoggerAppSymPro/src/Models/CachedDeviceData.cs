@@ -4,7 +4,7 @@ using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,6 +13,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
+using Belmeto.PortalStrings;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {
@@ -481,8 +482,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
             var info = this.GetCachedItem(ItemType.EquipmentInfo) as ConnectedEquipmentInfo;
             if(info.IsNotNull())
             {
-                Version required = new Version(Utilities.GetFirmwareName(30100));
-                Version actual = new Version(Utilities.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
+                Version required = new Version(StringsManager.GetFirmwareName(30100));
+                Version actual = new Version(StringsManager.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
                 return !(0 < required.CompareTo(actual));
             }
             return false;
@@ -493,8 +494,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
             var info = this.GetCachedItem(ItemType.EquipmentInfo) as ConnectedEquipmentInfo;
             if (info.IsNotNull())
             {
-                Version required = new Version(Utilities.GetFirmwareName(30200));
-                Version actual = new Version(Utilities.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
+                Version required = new Version(StringsManager.GetFirmwareName(30200));
+                Version actual = new Version(StringsManager.GetFirmwareName(info.LoggerInfo.FirmwareVersion));
                 return !(0 < required.CompareTo(actual));
             }
             return false;
@@ -517,7 +518,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             return bRetVal;
         }
 
-        public string DateCachedString { get { return (this.cachedData.CachedDataItems.AnyAndNotNull()) ? this.cachedData.CachedDataItems.Max(n => n.DateTimeAdded).ToString("MMMM d, yyyy - h:mm:ss tt") : string.Empty; } }
+        public string DateCachedString { get { return (this.cachedData.CachedDataItems.AnyAndNotNull()) ? this.cachedData.CachedDataItems.Max(n => n.TimeStamp).ToString("MMMM d, yyyy - h:mm:ss tt") : string.Empty; } }
 
         #endregion
 
@@ -572,6 +573,17 @@ namespace Belmeto.LoggerApp.SymPro.Models
             CalculatedChannelDescriptors,
 
             CalculatedChannelRates,
+            // Names 012 uses that the list above lacks.
+            Time,
+            FwUpdateStatus,
+            iPackStatus,
+            TimeServiceConfig,
+            SiteDescriptor,
+            // Names 012 uses that the list above lacks.
+            RcpDescriptors,
+            CardInfo,
+            TimeService,
+            ConnectedEquipment
         }
 
         public enum LoadType
@@ -584,7 +596,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
             Channels,
 
-            Schedules
+            Schedules,
+            // Names 012 uses that the list above lacks.
+            ChannelDescriptions,
+            Calibration
         }
     }
 }

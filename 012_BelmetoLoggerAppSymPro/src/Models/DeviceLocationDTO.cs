@@ -1,3 +1,5 @@
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+
 namespace Belmeto.LoggerApp.SymPro.Models
 {
     public class DeviceLocationDTO
@@ -13,7 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             DegLat = siteDescriptors.DegLat;
             DegLon = siteDescriptors.DegLon;
             AltInMeters = siteDescriptors.AltInMeters;
-            TimeZoneOffset = siteDescriptors.TimeZoneOffset;
+            TimeZoneOffset = (decimal)siteDescriptors.TimeZoneOffset;
             IsLocationLocked = siteDescriptors.IsLocationLocked;
         }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.Logger.Repository.SymphoniePro;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Objects;
 
@@ -346,6 +346,12 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
             get { return this._RecentEvents; }
             set { this._RecentEvents = value; }
         }
+
+        /// <summary>
+        /// Whether the logger's recent events are read (QueryLoggerRecentEventsAsync); on unless a
+        /// caller turns it off.
+        /// </summary>
+        public virtual bool ShowErrorMessages { get; set; } = true;
 
         public virtual AnalogToDigitalConverterConstants Constants
         {
