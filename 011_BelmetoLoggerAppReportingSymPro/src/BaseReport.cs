@@ -18,7 +18,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
   {
     #region Variables
 
-    internal readonly IMessageLogger Logger = new Diagnostics.MessageLogger(Diagnostics.MessageLogMode.None);
+    internal readonly IMessageLogger Logger = new Diagnostics.MessageLogger(Diagnostics.MessageLogMode.Off);
     internal ISymPROSite Site;
     internal ReportDescriptor Descriptor;
     internal DateTime? LocalStop;
@@ -127,7 +127,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
         return null; // Sensor history improperly configured, but cannot detect
       // Only entries strictly before the timestamp are taken, and the sorted key order keeps them
       // ascending. TakeWhile stops at the first key at or after the timestamp.
-      var minimum = packageSensorHistories[dataPointImpl.Channel].TakeWhile(k => k.Key < dataPointImpl.TimeStamp).Where(k => SensorHistory.AppliesTo(k.Value.SerialID, k.Value.IPAddress, dataPointImpl));
+      var minimum = packageSensorHistories[dataPointImpl.Channel].TakeWhile(k => k.Key < dataPointImpl.TimeStamp).Where(k => k.Value.AppliesTo(dataPointImpl));
       IList<KeyValuePair<DateTime, SensorHistory>> source = minimum as IList<KeyValuePair<DateTime, SensorHistory>> ?? minimum.ToList();
       if (!source.Any())
         return null; // none found, sensor history improperly configured, cannot detect

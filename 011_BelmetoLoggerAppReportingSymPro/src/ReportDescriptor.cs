@@ -5,7 +5,6 @@ using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Site;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using static Belmeto.SymProCommon.Enums;

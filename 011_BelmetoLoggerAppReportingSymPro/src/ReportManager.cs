@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Site;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using static Belmeto.SymProCommon.Enums;

@@ -247,9 +247,9 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {App.GetUIString(EnumExtensions.GetResourceKeyID(dataType), true)}";
                     break;
                 case SVDataType.VaneWithNoOffset:
-                    // Wind direction uses the fixed angle symbol instead of a localized data-type
-                    // label.
-                    description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {Constants.Angle}";
+                    // Wind direction uses the fixed degree abbreviation instead of a localized
+                    // data-type label.
+                    description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {Constants.DEGREE_ABBREV}";
                     break;
                 case SVDataType.BarometricPressure:
                 case SVDataType.Precipitation:
