@@ -149,12 +149,10 @@ namespace Belmeto.SymProCommon
         // Names 012 uses that the list above lacks.
         NOTAPPLICABLE,
         MILIVOLTS,
-        LogAndSaveStatData,
         RealTimeValueOnly,
         LogScheduled,
         RecordAll,
-        EventTriggered,
-        SVNoData
+        EventTriggered
     }
 
     /// <summary>
@@ -184,7 +182,6 @@ namespace Belmeto.SymProCommon
         AutomationStatusChanged,
         LanguageChanged,
         // Names 012 uses that the list above lacks.
-        AutomationManagerEnabledStateChanged,
         ResetSingleImportButtonText,
         RemoteStatusChanged
     }
@@ -308,19 +305,7 @@ namespace Belmeto.SymProCommon
         NRGHWTARG_THM_OS = 7522,        // HSM Spectrum Optical Sensor
         NRGHWTARG_THM_ODS = 8144,       // HSM Spectrum Office Display Station II
 
-        NRGHWTARG_AVENTKI = 8490,       // Symphonie Pro Express aka Aventki (and any Symphonie Pro device with a WiFi port),
-        // Names 012 uses that the list above lacks.
-        Silver,
-        Bronze,
-        D5Series,
-        Silver3G,
-        HTTGpsLogger,
-        Gps,
-        Access,
-        Logger,
-        logger_miniPGS,
-        logger_miniVLCPU871,
-        logger_minifanless
+        NRGHWTARG_AVENTKI = 8490,       // Symphonie Pro Express aka Aventki (and any Symphonie Pro device with a WiFi port)
 
     }
 
@@ -344,10 +329,7 @@ namespace Belmeto.SymProCommon
         Default = Unused,
         ScaleSpeed = Unused,
         // Names 012 uses that the list above lacks.
-        AddressStartsForRegisterLookup,
-        Float_UnsignedInt16,
-        Float_UnsignedInt16New1,
-        Float_UnsignedInt16New2
+        AddressStartsForRegisterLookup
     }
 
     public enum ScaleDivisor : byte
@@ -369,15 +351,7 @@ namespace Belmeto.SymProCommon
         ModbusSD = NotApplicable,
         // Names used by the export (002) for no divisor.
         NoScaleDivisor = Factor1,
-        DIVIDE_BY_NONE = Factor1,
-        // Names 012 uses that the list above lacks.
-        None,
-        DivideBy10,
-        DivideBy100,
-        DivideBy1000,
-        MultiplyBy10,
-        MultiplyBy100,
-        MultiplyBy1000
+        DIVIDE_BY_NONE = Factor1
     }
 
     /// <summary>
@@ -468,11 +442,7 @@ namespace Belmeto.SymProCommon
         // Names used by the export (002) for the default, unscaled 16-bit register.
         UnsignedInteger16Bit = NoScaling,
         Unsigned = NoScaling,
-        UNSIGNED_INT_16BIT = NoScaling,
-        // Names 012 uses that the list above lacks.
-        UnsignedShortScaled10,
-        SignedInteger,
-        Float
+        UNSIGNED_INT_16BIT = NoScaling
     }
 
     /// <summary>
@@ -492,7 +462,6 @@ namespace Belmeto.SymProCommon
         // Name used by 006's serial channel record: the port whose option bit is set.
         COM2 = PortB,
         // Names 012 uses that the list above lacks.
-        ChannelB,
         Off
     }
 

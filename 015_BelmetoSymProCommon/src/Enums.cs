@@ -88,11 +88,7 @@ namespace Belmeto.SymProCommon
             // Names 007's calculated channel scaling uses for the values above.
             BOOLEAN = NoScaling,
             INTEGER_10x = UInt16DivideBy10,
-            INTEGER_100x = UInt16DivideBy100,
-            // Names 012 uses that the list above lacks.
-            SignedInteger,
-            SignedIntegerTwoDecimals,
-            SignedIntegerOneDecimal
+            INTEGER_100x = UInt16DivideBy100
         }
 
         public enum ChannelDataType : int
@@ -156,14 +152,6 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVRptPeriod60Mins")]
             [XmlEnum("60")]
             _60Minutes = 3600,
-            // Names 012 uses that the list above lacks.
-            SixtySeconds,
-            TwoMinutes,
-            FiveMinutes,
-            TenMinutes,
-            FifteenMinutes,
-            ThirtyMinutes,
-            SixtyMinutes
         }
 
         /// <summary>
@@ -205,15 +193,7 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannTypeCalculation")]
             Calculation,
             // Names 012 uses that the list above lacks.
-            CHTYPE_EXTERNALSENS,
-            CHTYPE_DATALOGGER,
-            CounterCoilConfiguration,
-            Serial,
-            Calculated,
-            Anemometer,
-            Power,
-            // Names 012 uses that the list above lacks.
-            Counter
+            Power
         }
 
         [Serializable]
@@ -236,15 +216,7 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannGroupDiag")]
             Diagnostic,
             [ResourceKey("EnumSVChannGroupCalculated")]
-            Calculated,
-            // Names 012 uses that the list above lacks.
-            DIGITAL,
-            ANALOG_A,
-            ANALOG_B,
-            ANALOG_AUX,
-            MODBUS,
-            MATH,
-            ANEMOMETER
+            Calculated
         }
 
         [Serializable]
@@ -260,11 +232,7 @@ namespace Belmeto.SymProCommon
             ExcBatt,
             // Names 012 uses that the list above lacks.
             SVEXCITATION_SWITCHED,
-            SVEXCITATION_5VOLT,
             SVEXCITATION_EXTERNAL,
-            Value5V,
-            None,
-            Excitation2_5V,
             Excitation15mV
         }
 
@@ -280,11 +248,7 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             SWITCHED,
             MIXED,
-            ANALOG_OUTPUT,
-            Constant,
-            Disabled,
-            OnScan,
-            AlwaysOn
+            ANALOG_OUTPUT
         }
 
         [Serializable]
@@ -357,15 +321,9 @@ namespace Belmeto.SymProCommon
             VECTOREXTENDED,
             VaneSlope1440,
             VaneSlope144,
-            VaneWeslo,
-            OldVane,
-            Modbus,
             Event,
             Voltage,
-            Direction,
-            DirectionMag,
             LogicalChange,
-            Analog,
             WattHours,
             Transition,
             BinaryWave,
@@ -374,8 +332,6 @@ namespace Belmeto.SymProCommon
             AnalogPlusBinaryWave,
             Counter,
             Frequency,
-            SVDTSerialPort,
-            PRES,
             THIRD_PARTY,
             AdvWindMaxVane,
             VaneV5
@@ -477,8 +433,7 @@ namespace Belmeto.SymProCommon
             XLREVersion1xNic,
             ISPVersion1x,
             ISPVersion2x,
-            ISPVersion2xWithNic,
-            SVNotSCM
+            ISPVersion2xWithNic
         }
 
         [Serializable]
@@ -551,27 +506,11 @@ namespace Belmeto.SymProCommon
             IceProb,
             Sum,
             // Names 012 uses that the list above lacks.
-            GHIDIRTOGHI,
-            PowerDifference,
-            DifferenceRatio,
-            DifferenceMeanInterval,
-            DifferenceInterval,
-            Integrate,
             PP,
             SE,
-            NS,
-            EW,
-            Avg,
-            OnOff,
             GHI,
             DIF,
-            Insolation,
-            DILChannelDerivation,
-            DIHChannelDerivation,
-            RatioChannelDerivation,
-            BonoChannelDerivation,
-            GenericChannelDerivation,
-            BifacialChannelDerivation
+            DILChannelDerivation
         }
 
         /// <summary>
@@ -585,9 +524,7 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVUnitsIntSys")]
             SI,
             // Name used by the import (013).
-            Metric = SI,
-            // Names 012 uses that the list above lacks.
-            English
+            Metric = SI
         }
 
         [Serializable]
@@ -674,9 +611,7 @@ namespace Belmeto.SymProCommon
             Xml = Unscaled,
             LOGGER = Transparent_RawCount + 1,
             // Mode named by 010's stored generic data point (no scaling at all).
-            Universal,
-            // Default mode of 012's scaling of a file's channels.
-            GHITiltCorrected
+            Universal
         }
 
         /// <summary>
@@ -761,12 +696,7 @@ namespace Belmeto.SymProCommon
             High = VoltageValue5V0,
             // Names 012 uses that the list above lacks.
             ADREFERENCE_EXTERNAL,
-            ADREFERENCE_5VOLT,
-            Voltage5V,
-            Voltage10V,
-            Volt_2_5,
-            Volt_5,
-            None
+            Voltage10V
         }
 
 
@@ -860,7 +790,6 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModelNone")] None,
             [ResourceKey("EnumIPackModelUnknown")] Unknown = 17,
             // Names 012 uses that the list above lacks.
-            NoneConfigured,
             I2,
             I3,
             NoneNone,
@@ -881,13 +810,10 @@ namespace Belmeto.SymProCommon
             HydrogenWagMountAnalog,
             WagonMountInternal,
             WagonMountExternal,
-            GSM,
-            CDMA,
             ICDMA,
             CDV,
             TimeModem,
             VaiSala,
-            Iridium,
             ILink,
             IPack,
             BgX2,
@@ -1173,19 +1099,11 @@ namespace Belmeto.SymProCommon
             Bluetooth,
             Inetra,
             RFMessageEngine,
-            PhoneHome,
             Wifi,
             BluetoothCE,
-            SerialPort,
             MANUAL_LISTEN_STORE,
             MANUAL_CALL_STORE,
-            LOGGER_CALL_STORE,
-            LOGGER_LISTEN_STORE,
-            LOGGER_DIRECT_STORE,
-            // Names 012 uses that the list above lacks.
-            ModbusTcp,
-            // The lowest value, which 012 reports when no connection is up.
-            Modem = None
+            ModbusTcp
         }
 
         /// <summary>

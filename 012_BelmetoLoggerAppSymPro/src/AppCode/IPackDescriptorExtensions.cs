@@ -29,7 +29,7 @@ namespace Belmeto.LoggerApp.SymPro.AppCode
         public static bool IsNotNullOrNoneOrUnknownModel(this IPackDescriptor descriptor)
         {
             // The null check comes first so Model is never read from a null descriptor.
-            return descriptor != null && !descriptor.Model.Equals(IPackModel.NoneConfigured) && !descriptor.Model.Equals(IPackModel.Unknown);
+            return descriptor != null && !descriptor.Model.Equals(IPackModel.None) && !descriptor.Model.Equals(IPackModel.Unknown);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             set
             {
                 _busy = value;
-                GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(SymProCommon.MessengerType.AutomationManagerEnabledStateChanged);
+                GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(SymProCommon.MessengerType.AutomationStatusChanged);
             }
         }
 

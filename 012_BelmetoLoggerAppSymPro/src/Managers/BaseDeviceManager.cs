@@ -78,14 +78,14 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 if (Gppi == null)
                 {
-                    return ConnectionProtocol.Modem; // modem is lowest value
+                    return ConnectionProtocol.None; // modem is lowest value
                 }
 
                 // Any state other than Connected reports Modem rather than the configured
                 // protocol.
                 if (ConnectionStatus != ConnectionStatus.Connected)
                 {
-                    return ConnectionProtocol.Modem; // modem is lowest value
+                    return ConnectionProtocol.None; // modem is lowest value
                 }
 
                 return Gppi.ConnectionType;

@@ -264,7 +264,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         // ConnectedRemote.
         return PrimaryConnectionType == ConnectionProtocol.Inetra ||
           PrimaryConnectionType == ConnectionProtocol.RFMessageEngine ||
-          PrimaryConnectionType == ConnectionProtocol.PhoneHome;
+          PrimaryConnectionType == ConnectionProtocol.TcpIn;
       }
     }
 
@@ -628,7 +628,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
       // Second pass picks the primary. Any Usb link always wins. Otherwise the first link is
       // activated when CheckPrimaryConnection found nothing. Each later link is activated only if
       // the current primary is of a lower rank in the order Usb, Wifi, Inetra, RFMessageEngine,
-      // Tunnel, PhoneHome. Several links can be activated in turn, so the last one that qualifies
+      // Tunnel, TcpIn. Several links can be activated in turn, so the last one that qualifies
       // is primary.
       foreach (var pcon in ActiveConnections)
       {
@@ -649,7 +649,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         PrimaryConnectionType != ConnectionProtocol.Inetra && PrimaryConnectionType != ConnectionProtocol.Wifi && 
         PrimaryConnectionType != ConnectionProtocol.Usb) 
           await ActivateConnectionAsync(pcon);
-        else if (pcon.Protocol == ConnectionProtocol.PhoneHome && PrimaryConnectionType != ConnectionProtocol.Tunnel && 
+        else if (pcon.Protocol == ConnectionProtocol.TcpIn && PrimaryConnectionType != ConnectionProtocol.Tunnel && 
         PrimaryConnectionType != ConnectionProtocol.RFMessageEngine && PrimaryConnectionType != ConnectionProtocol.Inetra && 
         PrimaryConnectionType != ConnectionProtocol.Wifi && PrimaryConnectionType != ConnectionProtocol.Usb) 
           await ActivateConnectionAsync(pcon);

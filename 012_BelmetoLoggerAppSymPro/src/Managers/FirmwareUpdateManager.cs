@@ -129,12 +129,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 var factory = new SymphonieProFirmwareFileFactory();
                 FirmwareFile image = await factory.GetFirmwareFileAsync(filePath);
 
-                // A communication-module package must target D5Series, Silver or Bronze hardware;
-                // a logger package must target Silver3G. Any other target fails before any device
-                // command is sent.
+                // A communication-module package must target the GPS, Access or Access GPS iPack;
+                // a logger package must target the logger. Any other target fails before any
+                // device command is sent.
                 if(isIPack)
                 {
-                    if(!(image.HardwareTarget.Equals(HardwareTargetT.D5Series) || image.HardwareTarget.Equals(HardwareTargetT.Silver) || image.HardwareTarget.Equals(HardwareTargetT.Bronze)))
+                    if(!(image.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_IPACK_GPS) || image.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_IPACK_ACCESS) || image.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_IPACK_ACCESS_GPS)))
                     {
                         msg = string.Format(App.GetUIString(StringId.SP_FWUPD_INVALIDFIRMWARE_FORMAT, false), GetTargetString(isIPack, false));
                         result = true;
@@ -143,7 +143,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 }
                 else
                 {
-                    if(!(image.HardwareTarget.Equals(HardwareTargetT.Silver3G)))
+                    if(!(image.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_SYMPHONIE_PRO)))
                     {
                         msg = string.Format(App.GetUIString(StringId.SP_FWUPD_INVALIDFIRMWARE_FORMAT, false), GetTargetString(isIPack, false));
                         result = true;
@@ -261,7 +261,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         GppiObject.FirmwareUpdateStateChanged -= FirmwareUpdateStateChanged;
                         GppiObject.FirmwareUpdateProgress -= FirmwareUpdateProgress;
                     }
-                    else if (GppiObject.ConnectionType == Belmeto.SymProCommon.Enums.ConnectionProtocol.SerialPort || (GppiObject.ConnectionType == Belmeto.SymProCommon.Enums.ConnectionProtocol.Bluetooth & isLogger))
+                    else if (GppiObject.ConnectionType == Belmeto.SymProCommon.Enums.ConnectionProtocol.Serial || (GppiObject.ConnectionType == Belmeto.SymProCommon.Enums.ConnectionProtocol.Bluetooth & isLogger))
                     {
                         this.UpdateFWProgress(null, false, true);
                     }
@@ -465,15 +465,15 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// States None through RebootingLogger are mapped to string ids and shown as progress text;
-        /// Completed only writes the device message to the log.
+        /// Unknown, the disconnect and reconnect states, UpgradingIPack and RebootingIPack are mapped
+        /// to string ids and shown as progress text; Completed only writes the device message to the log.
         /// </summary>
         private void FirmwareUpdateStateChanged(FirmwareUpdateState State, string Message)
         {
             string msg = string.Empty;
             switch (State)
             {
-                case FirmwareUpdateState.None:
+                case FirmwareUpdateState.Unknown:
                     msg = StringId.SP_IPACK_INITIALIZING;
                     break;
                 case FirmwareUpdateState.DisconnectingFromLogger:
@@ -482,16 +482,16 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 case FirmwareUpdateState.WaitingToReconnectToLogger:
                     msg = StringId.SP_IPACK_RECONNECTING;
                     break;
-                case FirmwareUpdateState.UpgradingLogger:
+                case FirmwareUpdateState.UpgradingIPack:
                     msg = StringId.SP_IPACK_UPGRADING;
                     break;
-                case FirmwareUpdateState.RebootingLogger:
+                case FirmwareUpdateState.RebootingIPack:
                     msg = StringId.SP_IPACK_REBOOTING;
                     break;
                 case FirmwareUpdateState.Completed:
                     UpdateMessageLogger(Message);
                     break;
-                case FirmwareUpdateState.ReconnectTimedOut:
+                case FirmwareUpdateState.TimedOut:
                     UpdateMessageLogger(string.Format(App.GetUIString(StringId.SP_IPACK_TIMEOUT_LOGGER, true), "Reconnect time out") + ". " + Message);
                     if (IsAutomated)
                     {

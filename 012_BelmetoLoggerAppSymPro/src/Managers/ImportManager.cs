@@ -208,7 +208,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         // store just created for the file is deleted below.
                         if (readResult.RootPackage.TimeStamp < new DateTime(2013, 1, 1))
                         {
-                            LogEvent(new ImportErrorEventArgs(ImportErrorType.InvalidLogger, readResult.RootPackage.TimeStamp.ToString("d", CultureInfo.CurrentCulture), rawFile.Name));
+                            LogEvent(new ImportErrorEventArgs(ImportErrorType.ImportPackageInvalidDateMessage, readResult.RootPackage.TimeStamp.ToString("d", CultureInfo.CurrentCulture), rawFile.Name));
 
                             // Invalid logger date, most likely an invalid file
                             return ImportResult.Invalid;
@@ -918,7 +918,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 case ImportErrorType.Analytics:
                     LogAnalyticsEvent(Resources.SaveSiteButton, null);
                     break;
-                case ImportErrorType.InvalidLogger:
+                case ImportErrorType.ImportPackageInvalidDateMessage:
                     this.LogErrorMessage(App.GetUIString("strInvalidLoggerDate", false) + " " + importError.Param1 + ": " + importError.Param2);
                     messageLogger.LogError(App.GetUIString("strInvalidLoggerDate", true) + " " + importError.Param1 + ": " + importError.Param2);
                     LogAnalyticsEvent(Resources.Skipping, null);

@@ -171,7 +171,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // is called, so the change is not reported as a pending edit.
                 if (channelRates.Channel == 8 || channelRates.Channel == 9)
                 {
-                    if (channelRates.ChannelType == SVChannelType.CounterCoilConfiguration)
+                    if (channelRates.ChannelType == SVChannelType.Digital)
                     {
                         if (!channelRates.Coil)
                         {
@@ -841,7 +841,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         private void ResetDevice()
         {
-            Gppi.Reset(RouteFlag.Comm);
+            Gppi.Reset(RouteFlag.LOGGER);
         }
 
         /// <summary>

@@ -128,7 +128,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public async Task TestConnectionAsync(TestConnectionType testType)
         {
-            await Task.Run(() => Gppi.SymComTestConnection(testType, RouteFlag.CellModem));
+            await Task.Run(() => Gppi.SymComTestConnection(testType, RouteFlag.IPACK));
         }
 
         public async Task StartResetAsync()

@@ -48,7 +48,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // descriptor carries both from the same update.
             await UpdateSecurityStatusAsync();
 
-            var key = CachedDeviceData.ItemType.SiteDescriptor;
+            var key = CachedDeviceData.ItemType.SiteDescriptors;
             await Task.Run(() =>
             {
                 var item = Gppi.GetSiteDescriptor();

@@ -157,7 +157,7 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
             return sensors;
         }
 
-        public static List<DataPoint> ScaleFromFile(List<SVChannel> svChannels, SortedDictionary<int, Logger.Repository.SymphoniePro.Types.SensorHistory> histories, SortedList<int, DailySVLogger> loggers, ExportMode exportMode = ExportMode.GHITiltCorrected)
+        public static List<DataPoint> ScaleFromFile(List<SVChannel> svChannels, SortedDictionary<int, Logger.Repository.SymphoniePro.Types.SensorHistory> histories, SortedList<int, DailySVLogger> loggers, ExportMode exportMode = ExportMode.Default)
         {
             // One DataPoint per channel, in input order; Scale fills them in place.
             var resultList = svChannels.Select((svchannel) => Mapper.MapDP(svchannel, null)).ToList();

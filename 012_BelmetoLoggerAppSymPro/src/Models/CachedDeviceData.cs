@@ -574,16 +574,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
             CalculatedChannelRates,
             // Names 012 uses that the list above lacks.
-            Time,
             FwUpdateStatus,
-            iPackStatus,
-            TimeServiceConfig,
-            SiteDescriptor,
-            // Names 012 uses that the list above lacks.
-            RcpDescriptors,
-            CardInfo,
-            TimeService,
-            ConnectedEquipment
+            iPackStatus
         }
 
         public enum LoadType
@@ -596,10 +588,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
             Channels,
 
-            Schedules,
-            // Names 012 uses that the list above lacks.
-            ChannelDescriptions,
-            Calibration
+            Schedules
         }
     }
 }

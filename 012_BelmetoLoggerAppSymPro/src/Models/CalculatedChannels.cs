@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                    {
                        Index = ch - 1,
                        Channel = ch,
-                       ChannelType = SVChannelType.Calculated,
+                       ChannelType = SVChannelType.Calculation,
                        IsVisible = true,
                        DataMode = SVDataMode.None,
                        DataType = SVDataType.Anem,
@@ -80,7 +80,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                         AppSite = symProSite,
                         Index = ch - 1,
                         Channel = ch,
-                        ChannelType = SVChannelType.Calculated,
+                        ChannelType = SVChannelType.Calculation,
                         IsVisible = true,
                         DataType = channelRates[index].DataType,
                         Description = calculatedDescriptors[index].Description,
@@ -104,19 +104,19 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     {
                         // No Source ChannelsnAdded
                     }
-                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.GHIDIRTOGHI)
+                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.Dni)
                     {
                         // 4.2501 Recalculate GHI 
                         calculatedChannel.GhiSourceChannel = calculatedDescriptors[index].GHIChannel;
                         calculatedChannel.DifSourceChannel = calculatedDescriptors[index].DIFChannel;
                     }
-                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.DifferenceRatio || calculatedChannel.CalculationType == CalculatedMathFunction.PowerDifference)
+                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.Ratio || calculatedChannel.CalculationType == CalculatedMathFunction.Albedo)
                     {
                         // 4.2554 Difference Ratio
                         calculatedChannel.NumeratorSourceChannel = calculatedDescriptors[index].NumeratorChannel;
                         calculatedChannel.DenominatorSourceChannel = calculatedDescriptors[index].DenominatorChannel;
                     }
-                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.DifferenceInterval || calculatedChannel.CalculationType == CalculatedMathFunction.DifferenceMeanInterval)
+                    else if (calculatedChannel.CalculationType == CalculatedMathFunction.DailySum || calculatedChannel.CalculationType == CalculatedMathFunction.DailyInsolation)
                     {
                         // 4.2556 Difference Over Interval
                         // 4.2557 Difference Mean Over Interval

@@ -295,7 +295,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 							scaled = this.LiveDataValueScaled.ToString("N2");
 						}
 					}
-					else if (this.ChannelType == SVChannelType.Analog || this.ChannelType == SVChannelType.Serial || this.ChannelType == SVChannelType.Calculated)
+					else if (this.ChannelType == SVChannelType.Analog || this.ChannelType == SVChannelType.RS485 || this.ChannelType == SVChannelType.Calculation)
 					{
 						scaled = this.LiveDataValueScaled.ToString("N2") + " " + this.Units;
 					}
@@ -323,32 +323,32 @@ namespace Belmeto.LoggerApp.SymPro.Models
 						// Calculated values arrive as integers with an implied number of decimals.
 						// On-Off always uses one decimal. Example: raw 1234 becomes 123.4 for one
 						// decimal, or 12.34 for two.
-						case SVChannelType.Calculated:
+						case SVChannelType.Calculation:
 							// Reset first, so an unknown CalculatedDataType leaves 0 rather than a
 							// stale value.
 							this.LiveDataValueScaled = 0;
 							var calculatedDataType = CalculatedDataType;
-							if (this.CalculationType == CalculatedMathFunction.OnOff)
+							if (this.CalculationType == CalculatedMathFunction.DailySum)
 							{
-								calculatedDataType = CalculatedDataType.SignedIntegerOneDecimal;
+								calculatedDataType = CalculatedDataType.UInt16DivideBy10;
 							}
 
 							switch (calculatedDataType)
 							{
-								case CalculatedDataType.SignedInteger:
+								case CalculatedDataType.NoScaling:
 									this.LiveDataValueScaled = this._liveDataValueUnscaled;
 									break;
-								case CalculatedDataType.SignedIntegerOneDecimal:
+								case CalculatedDataType.UInt16DivideBy10:
 									this.LiveDataValueScaled = this._liveDataValueUnscaled / (decimal)1E1;
 									break;
-								case CalculatedDataType.SignedIntegerTwoDecimals:
+								case CalculatedDataType.UInt16DivideBy100:
 									this.LiveDataValueScaled = this._liveDataValueUnscaled / (decimal)1E2;
 									break;
 							}
 
 							break;
-						case SVChannelType.Serial:
-							if (this.DataType == SVDataType.Modbus)
+						case SVChannelType.RS485:
+							if (this.DataType == SVDataType.ModbusRTU)
 							{
 								// Total math applies to vane-style serial readings. The raw value
 								// carries two implied decimals, the slope is fixed at 1, offset
@@ -376,42 +376,42 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 										switch (sensorChannel.DataType)
 										{
-											case ModbusDataType.USHORT:
+											case ModbusDataType.Int16DivideBy100:
 												newValue = (decimal)DataPointsSVGeneric.ConvertRldDoubleToShort((double)this._liveDataValueUnscaled);
 												newValue /= (decimal)1E2;
 												break;
-											case ModbusDataType.UnsignedShortScaled10:
+											case ModbusDataType.UInt16Subtract10000DivideBy10:
 												// Raw values are stored with an offset of 10000 and
 												// one implied decimal. Example: 10250 becomes 25.0
 												// and 9800 becomes -20.0.
 												newValue = (this._liveDataValueUnscaled - (decimal)1E4) / (decimal)1E1;
 												break;
-											case ModbusDataType.SignedInteger:
+											case ModbusDataType.NoScaling:
 												newValue = this._liveDataValueUnscaled;
 												break;
-											case ModbusDataType.Float:
+											case ModbusDataType.UseDataTypeAndDivisorScaling:
 												var floatValue = GetFloatScaleValue(sensorChannel, this._liveDataValueUnscaled);
 												switch (sensorChannel.ScalingDivisor)
 												{
-													case ScaleDivisor.None:
+													case ScaleDivisor.Factor1:
 														newValue = floatValue;
 														break;
-													case ScaleDivisor.DivideBy10:
+													case ScaleDivisor.Divide10:
 														newValue = floatValue / (decimal)1E1;
 														break;
-													case ScaleDivisor.DivideBy100:
+													case ScaleDivisor.Divide100:
 														newValue = floatValue / (decimal)1E2;
 														break;
-													case ScaleDivisor.DivideBy1000:
+													case ScaleDivisor.Divide1000:
 														newValue = floatValue / (decimal)1E3;
 														break;
-													case ScaleDivisor.MultiplyBy10:
+													case ScaleDivisor.Factor10:
 														newValue = floatValue * (decimal)1E1;
 														break;
-													case ScaleDivisor.MultiplyBy100:
+													case ScaleDivisor.Factor100:
 														newValue = floatValue * (decimal)1E2;
 														break;
-													case ScaleDivisor.MultiplyBy1000:
+													case ScaleDivisor.Factor1000:
 														newValue = floatValue * (decimal)1E3;
 														break;
 													default:
@@ -441,8 +441,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
 							
 							switch (this.DataType)
 							{
-								case SVDataType.OldVane:
-								case SVDataType.VaneWeslo:
+								case SVDataType.VaneWithNoOffset:
+								case SVDataType.VaneWithOffset:
 								case SVDataType.VaneSlope1440:
 									// Vane directions carry two implied decimals. Bearing plus
 									// mounting angle is the offset, and the result is wrapped with
@@ -536,9 +536,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		internal decimal GetFloatScaleValue(SerialSensorChannelDefinition sensorChannel, decimal p)
 		{
             decimal value = p;
-			if (sensorChannel.ScalingDataType == ScaleDataType.Float_UnsignedInt16 ||
-                sensorChannel.ScalingDataType == ScaleDataType.Float_UnsignedInt16New1 ||
-                sensorChannel.ScalingDataType == ScaleDataType.Float_UnsignedInt16New2 )
+			if (sensorChannel.ScalingDataType == ScaleDataType.UInt16 ||
+                sensorChannel.ScalingDataType == ScaleDataType.SInt16 ||
+                sensorChannel.ScalingDataType == ScaleDataType.BOOLEAN_WITH_SCALE )
 			{
 				value = (decimal)DataPointsSVGeneric.ConvertRldDoubleToShort((double)p);
 			}
@@ -650,7 +650,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				// Channel is 1-based, so subtract one to index the sample arrays.
 				if (this.ChannelType == SVChannelType.Digital) unscaled = e.DigitalSamples[this.Channel - 1];
 				if (this.ChannelType == SVChannelType.Analog) unscaled = (decimal)e.AnalogSamples[this.Channel - 1];
-				if (this.ChannelType == SVChannelType.Serial)
+				if (this.ChannelType == SVChannelType.RS485)
 				{
 					// Serial samples start after 14 channels. Total math values are multiplied by
 					// 10 before the setter divides by 100.
@@ -667,7 +667,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				}
 
 				// Calculated samples are indexed from channel 100.
-				if (this.ChannelType == SVChannelType.Calculated) unscaled = e.CalculatedSamples[this.Channel - 100];
+				if (this.ChannelType == SVChannelType.Calculation) unscaled = e.CalculatedSamples[this.Channel - 100];
 			}
 
 			// Disabled channels still push 0 through the setter, which records a zero point.
@@ -715,7 +715,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					// Analog and serial channels are shown from 13. Example: Index 0 displays as
 					// 13, while a digital Index 0 displays as 1.
 					case SVChannelType.Analog:
-					case SVChannelType.Serial:
+					case SVChannelType.RS485:
 						display = (this.Index + 13).ToString();
 						break;
 					default:
@@ -731,7 +731,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		{
 			get
 			{
-				var serial = ((ChannelType == SVChannelType.Analog) || (ChannelType == SVChannelType.Serial));
+				var serial = ((ChannelType == SVChannelType.Analog) || (ChannelType == SVChannelType.RS485));
 
 				return serial ? this.Index + 13 : this.Index + 1;
 			}
@@ -862,7 +862,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		/// <summary>
 		/// Only channel numbers 13 to 15 have a constant 5 V option.
 		/// </summary>
-		public bool ExcitationConst5V => this.ChannelNumber > 12 && this.ChannelNumber < 16 && this.ExcitationMode == SVChannelExcitationMode.Constant;
+		public bool ExcitationConst5V => this.ChannelNumber > 12 && this.ChannelNumber < 16 && this.ExcitationMode == SVChannelExcitationMode.On;
 
 		private SVChannelExcitationMode excitationMode;
 
@@ -879,7 +879,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				{
 					// While importing an LGR file, the imported excitation is kept instead of
 					// being forced to 5 V.
-					if (!BusinessLayer.Context.IsLgrImport) Excitation = SVChannelExcitation.Value5V;
+					if (!BusinessLayer.Context.IsLgrImport) Excitation = SVChannelExcitation.Exc_5V0;
 				}
 
 				OnPropertyChanged(nameof(ExcitationMode));
@@ -899,7 +899,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 				// Leaving Weslo for anything other than VaneSlope1440 resets Slope to 1. The Weslo
 				// slope uses a different range, with four decimals.
-				var origTypeWasWesloVane = (this.dataType == SVDataType.VaneWeslo && value != SVDataType.VaneSlope1440);
+				var origTypeWasWesloVane = (this.dataType == SVDataType.VaneWithOffset && value != SVDataType.VaneSlope1440);
 
 				this.dataType = value;
 
@@ -1647,7 +1647,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				return vaneMountingAngle;
 			}
 
-			if (type == SVDataType.VaneWeslo || type == SVDataType.OldVane)
+			if (type == SVDataType.VaneWithOffset || type == SVDataType.VaneWithNoOffset)
 			{
 				return offset;
 			}
@@ -1657,12 +1657,12 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 		internal double? SerialGetOffset(SVDataType type, string units, double? legacy)
 		{
-			if (type == SVDataType.VaneWeslo)
+			if (type == SVDataType.VaneWithOffset)
 			{
 				return SerialExtractUnitData(units, 10, 8);
 			}
 
-			if (type == SVDataType.OldVane)
+			if (type == SVDataType.VaneWithNoOffset)
 			{
 				return 0;
 			}
@@ -1679,7 +1679,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		{
 			if (IsExtendedAnalogSupported)
 			{
-				if (this.DataType == SVDataType.OldVane)
+				if (this.DataType == SVDataType.VaneWithNoOffset)
 				{
 					this.DataType = SVDataType.VaneSlope1440;
 					// The old offset becomes the mounting angle and the offset is cleared, with a
@@ -1687,9 +1687,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					descriptors.AnalogDescriptors[Index].VaneMountingAngle = (ushort)descriptors.AnalogDescriptors[Index].Sensor.Offset;
 					descriptors.AnalogDescriptors[Index].Sensor.Offset = 0u;
 					descriptors.AnalogDescriptors[Index].Sensor.Slope = 144u;
-					descriptors.AnalogDescriptors[Index].ReferenceVoltage = ChannelReferenceVoltage.Voltage5V;
+					descriptors.AnalogDescriptors[Index].ReferenceVoltage = ChannelReferenceVoltage.VoltageValue5V0;
 				}
-				else if (this.DataType == SVDataType.VaneWeslo)
+				else if (this.DataType == SVDataType.VaneWithOffset)
 				{
 					this.DataType = SVDataType.VaneSlope1440;
 					descriptors.AnalogDescriptors[Index].VaneMountingAngle = (ushort)descriptors.AnalogDescriptors[Index].Sensor.Offset;
@@ -1781,9 +1781,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			if (IsInDesignMode)
 			{
 				Channel = 29;
-				DataMode = SVDataMode.LogAndSaveStatData;
+				DataMode = SVDataMode.Statistical;
 				SerialNum = "12345";
-				SerialPort = Rs485SerialPort.ChannelB;
+				SerialPort = Rs485SerialPort.PortB;
 				SlaveAddress = "56";
 				Description = "Test Sensor";
 				Height = 53.10;
@@ -2039,7 +2039,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             }
             WatchList[keyName].ValidationRules.Clear();
 
-            if (DataType == SVDataType.VaneWeslo)
+            if (DataType == SVDataType.VaneWithOffset)
             {
                 WatchProperty(Offset, nameof(Offset), new DoubleRangeValidationRule(-3.2768, 3.2767, 4));
             }
@@ -2060,7 +2060,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			}
 
 			WatchList[keyName].ValidationRules.Clear();
-			var decimalPlaces = DataType.Equals(SVDataType.VaneWeslo) ? 4 : ScaleFactorDecimals;
+			var decimalPlaces = DataType.Equals(SVDataType.VaneWithOffset) ? 4 : ScaleFactorDecimals;
 		    
 			WatchList[keyName].ValidationRules.Add(new DoubleRangeValidationRule(-9E5, 9E5, decimalPlaces));
 			OnPropertyChanged(keyName);
@@ -2185,40 +2185,40 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				// decimals. None also disables the channel.
 				switch (this.CalculationType)
 				{
-					case CalculatedMathFunction.Integrate:
+					case CalculatedMathFunction.Dni:
 						this.Description = App.GetUIString("Integrate");
 						this.Units = App.GetUIString("kWH");
-						this.CalculatedDataType = CalculatedDataType.SignedInteger;
+						this.CalculatedDataType = CalculatedDataType.NoScaling;
 						break;
 					case CalculatedMathFunction.PP:
 						this.Description = App.GetUIString("P-P");
 						this.Units = App.GetUIString("Inches");
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerTwoDecimals;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy100;
 						break;
 					case CalculatedMathFunction.SE:
 						this.Description = App.GetUIString("S-E");
 						this.Units = App.GetUIString("Inches");
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerTwoDecimals;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy100;
 						break;
-					case CalculatedMathFunction.NS:
+					case CalculatedMathFunction.Albedo:
 						this.Description = App.GetUIString("N-S");
 						this.Units = string.Empty;
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerTwoDecimals;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy100;
 						break;
-					case CalculatedMathFunction.EW:
+					case CalculatedMathFunction.Ratio:
 						this.Description = App.GetUIString("E-W");
 						this.Units = string.Empty;
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerTwoDecimals;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy100;
 						break;
-					case CalculatedMathFunction.Avg:
+					case CalculatedMathFunction.DailyInsolation:
 						this.Description = App.GetUIString("Average");
 						this.Units = App.GetUIString("kW");
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerTwoDecimals;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy100;
 						break;
-					case CalculatedMathFunction.OnOff:
+					case CalculatedMathFunction.DailySum:
 						this.Description = App.GetUIString("On-Off");
 						this.Units = App.GetUIString("RPM");
-						this.CalculatedDataType = CalculatedDataType.SignedIntegerOneDecimal;
+						this.CalculatedDataType = CalculatedDataType.UInt16DivideBy10;
 						break;
 					case CalculatedMathFunction.None:
 						this.Description = string.Empty;
@@ -2258,19 +2258,19 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		/// </summary>
 		private static SVChannelGroup SinglePulseCollection(int channelNumber, SVChannelType type)
 		{
-			var enumChannel = SVChannelGroup.DIGITAL;
+			var enumChannel = SVChannelGroup.Counters;
 
-			if (type == SVChannelType.Digital) enumChannel = SVChannelGroup.DIGITAL;
-			if (type == SVChannelType.Analog && channelNumber < 4 && channelNumber > 0) enumChannel = SVChannelGroup.ANALOG_A;
+			if (type == SVChannelType.Digital) enumChannel = SVChannelGroup.Counters;
+			if (type == SVChannelType.Analog && channelNumber < 4 && channelNumber > 0) enumChannel = SVChannelGroup.Analog13To15;
 
-			if (type == SVChannelType.Analog && channelNumber < 8 && channelNumber > 3) enumChannel = SVChannelGroup.ANALOG_B;
+			if (type == SVChannelType.Analog && channelNumber < 8 && channelNumber > 3) enumChannel = SVChannelGroup.Analog16To19;
 
-			if (type == SVChannelType.Analog && channelNumber > 7 && channelNumber < 15) enumChannel = SVChannelGroup.ANALOG_AUX;
+			if (type == SVChannelType.Analog && channelNumber > 7 && channelNumber < 15) enumChannel = SVChannelGroup.Analog20To26;
 
-			if (type == SVChannelType.Serial) enumChannel = SVChannelGroup.MODBUS;
-			if (type == SVChannelType.Calculated) enumChannel = SVChannelGroup.MATH;
-			if (type == SVChannelType.Anemometer)
-				enumChannel = SVChannelGroup.ANEMOMETER;
+			if (type == SVChannelType.RS485) enumChannel = SVChannelGroup.RS485;
+			if (type == SVChannelType.Calculation) enumChannel = SVChannelGroup.Calculated;
+			if (type == SVChannelType.Digital)
+				enumChannel = SVChannelGroup.Counters;
 
 			return enumChannel;
 		}
@@ -2288,7 +2288,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			{
 				// Only MATH-group channels store the value. The display text and notifications are
 				// refreshed either way.
-				if (this.ChannelGroupEnum == SVChannelGroup.MATH)
+				if (this.ChannelGroupEnum == SVChannelGroup.Calculated)
 				{
 					this._calculationType = value;
 					this.SetCalculatedChannelValidation();
@@ -2307,7 +2307,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 						this.NumeratorSourceChannel = 0;
 						this.DenominatorSourceChannel = 0;
 						this.InputChannel = 0;
-						this.CalculatedDataType = CalculatedDataType.SignedInteger;
+						this.CalculatedDataType = CalculatedDataType.NoScaling;
 					}
 				}
 
@@ -2349,15 +2349,15 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 				this._calculationSources = new ObservableCollection<ChannelRates>();
 
-				if (this.ChannelType == SVChannelType.Calculated)
+				if (this.ChannelType == SVChannelType.Calculation)
 				{
 					foreach (var c in this.AllChannels)
 					{
-						if (this.CalculationType == CalculatedMathFunction.OnOff)
+						if (this.CalculationType == CalculatedMathFunction.DailySum)
 						{
 							// On-Off sources are totalizers, or Modbus master-controller devices,
 							// or fan devices at the heater or fan start registers.
-							if (c.DataType == SVDataType.Totalizer || (c.DataType == SVDataType.Modbus && (c.Device.DeviceId == MODBUS_MEASURAND_MASTER_CONTROLLER || (c.Device.DeviceId == MODBUS_MEASURAND_FAN && (c.RegisterAddress == MODBUS_MEASURAND_START_HEATER_REGISTER || c.RegisterAddress == MODBUS_MEASURAND_START_FAN_REGISTER)))))
+							if (c.DataType == SVDataType.Totalizer || (c.DataType == SVDataType.ModbusRTU && (c.Device.DeviceId == MODBUS_MEASURAND_MASTER_CONTROLLER || (c.Device.DeviceId == MODBUS_MEASURAND_FAN && (c.RegisterAddress == MODBUS_MEASURAND_START_HEATER_REGISTER || c.RegisterAddress == MODBUS_MEASURAND_START_FAN_REGISTER)))))
 							{
 								c.DataModeChangedTotalizerChannel += OnDataModeChangedTotalizerChannel;
 
@@ -2368,11 +2368,11 @@ namespace Belmeto.LoggerApp.SymPro.Models
 							}
 						}
 						else if (c.ChannelType == SVChannelType.Analog
-						         || (c.ChannelType == SVChannelType.Serial
+						         || (c.ChannelType == SVChannelType.RS485
 						             && (this.AppSite == null
 						                 || AppSite.ConnectedDevices.Logger.FirmwareSupportsSerialInputsForDniChannels()
-						                 || CalculationType != CalculatedMathFunction.Integrate))
-						         || (this.CalculationType == CalculatedMathFunction.Avg
+						                 || CalculationType != CalculatedMathFunction.Dni))
+						         || (this.CalculationType == CalculatedMathFunction.DailyInsolation
 						             && c.ChannelNumber != this.ChannelNumber
 						             && c.ChannelType != SVChannelType.Digital))
 						{
@@ -2383,7 +2383,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					}
 				}
 
-				if (this.CalculationType == CalculatedMathFunction.Avg || this.CalculationType == CalculatedMathFunction.OnOff)
+				if (this.CalculationType == CalculatedMathFunction.DailyInsolation || this.CalculationType == CalculatedMathFunction.DailySum)
 				{
 					this._calculationSources = new ObservableCollection<ChannelRates>(this._calculationSources.OrderBy(c => c.ChannelNumber));
 				}
@@ -2415,7 +2415,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			{
 				this.difSourceChannel = value;
 
-				if (this.CalculationType == CalculatedMathFunction.Integrate && this.GhiSourceChannel != 0)
+				if (this.CalculationType == CalculatedMathFunction.Dni && this.GhiSourceChannel != 0)
 				{
 					// Integrate needs two different sources, so a zero difference fails
 					// SourceChannelDifference validation.
@@ -2434,7 +2434,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			{
 				this.ghiSourceChannel = value;
 
-				if (this.CalculationType == CalculatedMathFunction.Integrate && this.DifSourceChannel != 0)
+				if (this.CalculationType == CalculatedMathFunction.Dni && this.DifSourceChannel != 0)
 				{
 					this.SourceChannelDifference = this.GhiSourceChannel - this.DifSourceChannel;
 				}
@@ -2451,7 +2451,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			{
 				this.numeratorSourceChannel = value;
 
-				if (this.CalculationType == CalculatedMathFunction.NS || this.CalculationType == CalculatedMathFunction.EW)
+				if (this.CalculationType == CalculatedMathFunction.Albedo || this.CalculationType == CalculatedMathFunction.Ratio)
 				{
 					if (this.DenominatorSourceChannel != 0)
 					{
@@ -2471,7 +2471,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			{
 				this.denominatorSourceChannel = value;
 
-				if (this.CalculationType == CalculatedMathFunction.NS || this.CalculationType == CalculatedMathFunction.EW)
+				if (this.CalculationType == CalculatedMathFunction.Albedo || this.CalculationType == CalculatedMathFunction.Ratio)
 				{
 					if (this.NumeratorSourceChannel != 0)
 					{
@@ -2541,19 +2541,19 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 				if (!this.IsDisabled)
 				{
-					if (this.CalculationType == CalculatedMathFunction.Integrate)
+					if (this.CalculationType == CalculatedMathFunction.Dni)
 					{
 						this.WatchList["GhiSourceChannel"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.GHI)));
 						this.WatchList["DifSourceChannel"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.GHI)));
 						this.WatchList["SourceChannelDifference"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.DIF)));
 					}
-					else if (this.CalculationType == CalculatedMathFunction.NS || this.CalculationType == CalculatedMathFunction.EW)
+					else if (this.CalculationType == CalculatedMathFunction.Albedo || this.CalculationType == CalculatedMathFunction.Ratio)
 					{
 						this.WatchList["DenominatorSourceChannel"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.GHI)));
 						this.WatchList["NumeratorSourceChannel"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.GHI)));
 						this.WatchList["SourceChannelDifference"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.DIF)));
 					}
-					else if (this.CalculationType == CalculatedMathFunction.Avg || this.CalculationType == CalculatedMathFunction.OnOff)
+					else if (this.CalculationType == CalculatedMathFunction.DailyInsolation || this.CalculationType == CalculatedMathFunction.DailySum)
 					{
 						this.WatchList["InputChannel"].ValidationRules.Add(new NonZeroValidationRule(App.GetUIString(Local.SymPro.resx.Models.ChannelRates.GHI)));
 					}
@@ -2857,7 +2857,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 			if (channelRates != null)
 			{
 				// Reports enabled serial channels assigned to device id 9999.
-				var unknownSerialSensors = channelRates.Where(c => c.ChannelType == SVChannelType.Serial && c.DataMode != SVDataMode.Disabled && c.Device?.DeviceId == UNKNOWN_SERIAL_CONFIGURATION_DEVICE_ID);
+				var unknownSerialSensors = channelRates.Where(c => c.ChannelType == SVChannelType.RS485 && c.DataMode != SVDataMode.Disabled && c.Device?.DeviceId == UNKNOWN_SERIAL_CONFIGURATION_DEVICE_ID);
 
 				foreach (var rate in unknownSerialSensors)
 				{

@@ -42,7 +42,7 @@ public abstract class ChannelRatesCalculatedBase : DirtyableObject
 
 	public bool IsCalculationRatio => IsCalculatedChannel && CalculationType == CalculatedMathFunction.Ratio;
 
-	public bool IsCalculationInsolation => IsCalculatedChannel && CalculationType == CalculatedMathFunction.Insolation;
+	public bool IsCalculationInsolation => IsCalculatedChannel && CalculationType == CalculatedMathFunction.DailyInsolation;
 
 	public bool IsCalculationDailySum => IsCalculatedChannel && CalculationType == CalculatedMathFunction.DailySum;
 
@@ -59,7 +59,7 @@ public abstract class ChannelRatesCalculatedBase : DirtyableObject
 	}
 
 	/// <summary>
-	/// True for Dni, Albedo, Ratio, Insolation and DailySum; GHI and DIF are the calculation types
+	/// True for Dni, Albedo, Ratio, DailyInsolation and DailySum; GHI and DIF are the calculation types
 	/// left out.
 	/// </summary>
 	public bool IsCalculationDniOrAlbedoOrRatioOrSumChannel
@@ -105,7 +105,7 @@ public abstract class ChannelRatesCalculatedBase : DirtyableObject
 				CalculatedMathFunction.DIF => App.GetUIString("Portal_NaturalLight_DIF", forceEnglish: false), 
 				CalculatedMathFunction.Albedo => App.GetUIString("Portal_NaturalLight_Albedo", forceEnglish: false), 
 				CalculatedMathFunction.Ratio => App.GetUIString("Portal_NaturalLight_Ratio", forceEnglish: false), 
-				CalculatedMathFunction.Insolation => App.GetUIString("Portal_NaturalLight_TimeAveragedGHITooltip", forceEnglish: false), 
+				CalculatedMathFunction.DailyInsolation => App.GetUIString("Portal_NaturalLight_TimeAveragedGHITooltip", forceEnglish: false), 
 				CalculatedMathFunction.DailySum => App.GetUIString("Portal_NaturalLight_DailySumLabel", forceEnglish: false), 
 				_ => string.Empty, 
 			};

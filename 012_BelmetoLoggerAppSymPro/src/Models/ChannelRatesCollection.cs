@@ -57,7 +57,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 		num = 0;
 		foreach (ChannelRate item3 in chRates.ChRatesRs485)
 		{
-			Add(new ChannelRates(site, this, item3, channelConfig, channelDescriptor, SVChannelType.Serial, num, isMetric));
+			Add(new ChannelRates(site, this, item3, channelConfig, channelDescriptor, SVChannelType.RS485, num, isMetric));
 			num++;
 		}
 		Add(new ChannelRates(site, this, chRates.ChRatesDiagnostic, channelConfig, channelDescriptor, SVChannelType.Diagnostic, 0, isMetric));
@@ -254,7 +254,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 		{
 			// Serial and power channels are left out here; IsSerialRegDirty and IsPowerRegDirty
 			// check the same three fields for those types.
-			if (item.ChannelType != SVChannelType.Serial && item.ChannelType != SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
+			if (item.ChannelType != SVChannelType.RS485 && item.ChannelType != SVChannelType.Power && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
 			{
 				return true;
 			}
@@ -266,7 +266,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	{
 		foreach (ChannelRates item in this)
 		{
-			if (item.ChannelType == SVChannelType.Serial && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
+			if (item.ChannelType == SVChannelType.RS485 && (item.WatchList["SerialPort"].IsDirty || item.WatchList["SlaveAddress"].IsDirty || item.WatchList["IsEnabled"].IsDirty))
 			{
 				return true;
 			}
@@ -304,7 +304,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 		bool result = false;
 		foreach (ChannelRates item in this)
 		{
-			if (item.ChannelType != SVChannelType.Serial)
+			if (item.ChannelType != SVChannelType.RS485)
 			{
 				continue;
 			}
@@ -334,11 +334,11 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				double vaneMountingAngle = item.VaneMountingAngle ?? 0.0;
 				switch (item.DataType)
 				{
-				case SVDataType.Direction:
+				case SVDataType.VaneWithOffset:
 					units = ChannelRates.SerialCombineUnitData(item.Units, item.Offset);
 					offset = vaneMountingAngle;
 					break;
-				case SVDataType.DirectionMag:
+				case SVDataType.VaneWithNoOffset:
 					offset = vaneMountingAngle;
 					break;
 				}
@@ -486,7 +486,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				array[num].NumeratorChannel = channelRates.NumeratorSourceChannel;
 				array[num].DenominatorChannel = channelRates.DenominatorSourceChannel;
 			}
-			else if (array[num].Function == CalculatedMathFunction.Insolation || array[num].Function == CalculatedMathFunction.DailySum)
+			else if (array[num].Function == CalculatedMathFunction.DailyInsolation || array[num].Function == CalculatedMathFunction.DailySum)
 			{
 				array[num].InputChannel = channelRates.InputChannel;
 			}

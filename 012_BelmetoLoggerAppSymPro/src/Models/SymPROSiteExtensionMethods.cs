@@ -182,7 +182,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     if (nextLoggerInitiated != null && nextLoggerListening != null && nextLoggerInitiated < nextLoggerListening
                         || nextLoggerInitiated != null && nextLoggerListening == null)
                     {
-                        nextConnectionDescriptor.Protocol = ConnectionProtocol.LOGGER_CALL_STORE;
+                        nextConnectionDescriptor.Protocol = ConnectionProtocol.TcpIn;
                         // ReSharper disable once PossibleInvalidOperationException
                         nextConnectionDescriptor.Start = (DateTime)nextLoggerInitiated;
                         // Timeout is stored in minutes and DurationSec needs seconds. A null
@@ -191,7 +191,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     }
                     else
                     {
-                        nextConnectionDescriptor.Protocol = ConnectionProtocol.LOGGER_LISTEN_STORE;
+                        nextConnectionDescriptor.Protocol = ConnectionProtocol.TcpOut;
                         // ReSharper disable once PossibleInvalidOperationException
                         nextConnectionDescriptor.Start = (DateTime)nextLoggerListening;
                         nextConnectionDescriptor.DurationSec = commonDescriptor.LoggerListeningDescriptor.Timeout.GetValueOrDefault() * 60;
@@ -351,10 +351,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
             {
                 switch (site.ConnectedDevices.IPack.Descriptor.Model)
                 {
-                    case IPackModel.GSM:
+                    case IPackModel.iPackGPSGSM:
                         iPackInterfaceType = App.GetUIString("ConnectionType_GsmModem", forceEnglish);
                         break;
-                    case IPackModel.CDMA:
+                    case IPackModel.iPackGPSCDMA:
                     case IPackModel.ICDMA:
                     case IPackModel.CDV:
                         iPackInterfaceType = App.GetUIString("ConnectionType_CdmaModem", forceEnglish);
@@ -363,7 +363,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     case IPackModel.VaiSala:
                         iPackInterfaceType = App.GetUIString("ConnectionType_SatelliteModem", forceEnglish);
                         break;
-                    case IPackModel.Iridium:
+                    case IPackModel.iPackGPSIridium:
                         iPackInterfaceType = App.GetUIString("ConnectionType_IridiumModem", forceEnglish);
                         break;
                     case IPackModel.ILink:
@@ -405,13 +405,13 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     connectType = App.GetUIString(site.ConnectedDevices.PrimaryConnectionType.GetResourceKeyID()) + ": "
                                   + App.GetUIString("Interface", forceEnglish);
                     break;
-                case ConnectionProtocol.LOGGER_CALL_STORE:
+                case ConnectionProtocol.TcpIn:
                     connectType = App.GetUIString("LoggerInitiatedCall_Email", forceEnglish) + iPackSentTo;
                     break;
-                case ConnectionProtocol.LOGGER_LISTEN_STORE:
+                case ConnectionProtocol.TcpOut:
                     connectType = App.GetUIString("LoggerListeningCall_TCPIP", forceEnglish) + iPackSentTo;
                     break;
-                case ConnectionProtocol.LOGGER_DIRECT_STORE:
+                case ConnectionProtocol.Usb:
                     connectType = App.GetUIString("Logger_USB", forceEnglish);
                     break;
                 default:

@@ -289,9 +289,9 @@ namespace Belmeto.LoggerApp.SymPro.Models
                                                         try
                                                         {
                                                             var firmFile = new SymphonieProFirmwareFileFactory().GetFirmwareFileAsync(file).GetAwaiter().GetResult();
-                                                            if ((firmFile.HardwareTarget.Equals(HardwareTargetT.Gps) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackGPS)
-                                                                || (firmFile.HardwareTarget.Equals(HardwareTargetT.Access) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackAccess)
-                                                                || (firmFile.HardwareTarget.Equals(HardwareTargetT.Logger) && itm.SoftwareItemID == SoftwareItemId.FirmwareLogger))
+                                                            if ((firmFile.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_IPACK_GPS) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackGPS)
+                                                                || (firmFile.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_IPACK_ACCESS) && itm.SoftwareItemID == SoftwareItemId.FirmwareiPackAccess)
+                                                                || (firmFile.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_SYMPHONIE_PRO) && itm.SoftwareItemID == SoftwareItemId.FirmwareLogger))
                                                             {
                                                                 if (firmFile.VersionNumber == itm.SoftwareVersionNum)
                                                                 {

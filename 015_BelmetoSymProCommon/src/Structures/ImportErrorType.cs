@@ -16,7 +16,6 @@ namespace Belmeto.SymProCommon.Structures
         T1DuplicateTimestamp = DuplicateDataPointsFound,
         DuplicateSensorHistory = DuplicateSensorHistoryKeyFound,
         // Names 012 uses that the list above lacks.
-        InvalidLogger,
         AddingSite,
         Analytics,
         InvalidImport

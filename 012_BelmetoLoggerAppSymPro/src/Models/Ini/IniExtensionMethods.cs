@@ -150,7 +150,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
                 case "logicalchange":
                     return SVDataType.LogicalChange;
                 case "analog":
-                    return SVDataType.Analog;
+                    return SVDataType.Generic;
                 case "watthours":
                     return SVDataType.WattHours;
                 case "transition":
@@ -190,7 +190,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             {
                 case (SVDataType.LogicalChange):
                     return "LogicalChange";
-                case (SVDataType.Analog):
+                case (SVDataType.Generic):
                     return "Analog";
                 case (SVDataType.WattHours):
                     return "WattHours";
@@ -218,11 +218,11 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "disabled":
-                    return SVChannelExcitationMode.Disabled;
+                    return SVChannelExcitationMode.Off;
                 case "onscan":
-                    return SVChannelExcitationMode.OnScan;
+                    return SVChannelExcitationMode.Pulsed;
                 case "alwayson":
-                    return SVChannelExcitationMode.AlwaysOn;
+                    return SVChannelExcitationMode.On;
                 default:
                     throw new InvalidCastException("Unable to convert string into Channel Excitation Mode");
             }
@@ -266,11 +266,11 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "2.5v":
-                    return ChannelReferenceVoltage.Volt_2_5;
+                    return ChannelReferenceVoltage.VoltageValue2V5;
                 case "5.0v":
-                    return ChannelReferenceVoltage.Volt_5;
+                    return ChannelReferenceVoltage.VoltageValue5V0;
                 case "":
-                    return ChannelReferenceVoltage.None;
+                    return ChannelReferenceVoltage.VoltageValueUnknown;
                 default:
                     break;
             }
@@ -286,9 +286,9 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         {
             switch (referenceVoltage)
             {
-                case ChannelReferenceVoltage.Volt_2_5:
+                case ChannelReferenceVoltage.VoltageValue2V5:
                     return "2.5V";
-                case ChannelReferenceVoltage.Volt_5:
+                case ChannelReferenceVoltage.VoltageValue5V0:
                     return "5.0V";
                 default:
                     return string.Empty;
@@ -299,11 +299,11 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         {
             switch (excitationMode)
             {
-                case (SVChannelExcitationMode.Disabled):
+                case (SVChannelExcitationMode.Off):
                     return "Disabled";
-                case (SVChannelExcitationMode.OnScan):
+                case (SVChannelExcitationMode.Pulsed):
                     return "OnScan";
-                case (SVChannelExcitationMode.AlwaysOn):
+                case (SVChannelExcitationMode.On):
                     return "AlwaysOn";
                 default:
                     return string.Empty;
@@ -465,9 +465,9 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "none":
-                    return SVChannelExcitation.None;
+                    return SVChannelExcitation.Exc_0V0;
                 case "2.5v":
-                    return SVChannelExcitation.Excitation2_5V;
+                    return SVChannelExcitation.Exc_2V5;
                 case "15mv":
                     return SVChannelExcitation.Excitation15mV;
                 default:
@@ -487,18 +487,18 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             {
                 // This check has to come before the None case, so OnScan with None gives an empty
                 // string and not "None".
-                if (channelExcitationMode == SVChannelExcitationMode.OnScan
-                    && channelExcitation != SVChannelExcitation.Excitation2_5V)
+                if (channelExcitationMode == SVChannelExcitationMode.Pulsed
+                    && channelExcitation != SVChannelExcitation.Exc_2V5)
                 {
                     return string.Empty;
                 }
 
-                if (channelExcitation == SVChannelExcitation.None)
+                if (channelExcitation == SVChannelExcitation.Exc_0V0)
                 {
                     return "None";
                 }
 
-                if (channelExcitation == SVChannelExcitation.Excitation2_5V)
+                if (channelExcitation == SVChannelExcitation.Exc_2V5)
                 {
                     return "2.5V";
                 }
@@ -508,7 +508,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             // to 15 never writes.
             if (channelDisplay >= 16 && channelDisplay <= 19)
             {
-                if (channelExcitation == SVChannelExcitation.Excitation2_5V)
+                if (channelExcitation == SVChannelExcitation.Exc_2V5)
                 {
                     return "2.5V";
                 }
@@ -657,7 +657,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str).ToLowerInvariant())
             {
                 case "english":
-                    return SvUnits.English;
+                    return SvUnits.Imperial;
                 case "metric":
                     return SvUnits.Metric;
                 default:
@@ -669,7 +669,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         {
             switch (units)
             {
-                case SvUnits.English:
+                case SvUnits.Imperial:
                     return "English";
                 case SvUnits.Metric:
                     return "Metric";
@@ -769,19 +769,19 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
             switch (StripAllWhiteSpace(str))
             {
                 case "1m":
-                    return SVReportingPeriod.SixtySeconds;
+                    return SVReportingPeriod._1Minute;
                 case "2m":
-                    return SVReportingPeriod.TwoMinutes;
+                    return SVReportingPeriod._2Minutes;
                 case "5m":
-                    return SVReportingPeriod.FiveMinutes;
+                    return SVReportingPeriod._5Minutes;
                 case "10m":
-                    return SVReportingPeriod.TenMinutes;
+                    return SVReportingPeriod._10Minutes;
                 case "15m":
-                    return SVReportingPeriod.FifteenMinutes;
+                    return SVReportingPeriod._15Minutes;
                 case "30m":
-                    return SVReportingPeriod.ThirtyMinutes;
+                    return SVReportingPeriod._30Minutes;
                 case "60m":
-                    return SVReportingPeriod.SixtyMinutes;
+                    return SVReportingPeriod._60Minutes;
                 default:
                     throw new InvalidCastException(
                         "Unable to convert string into valid Reporting Period value");
@@ -795,19 +795,19 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         {
             switch (period)
             {
-                case SVReportingPeriod.SixtySeconds:
+                case SVReportingPeriod._1Minute:
                     return "60Seconds";
-                case SVReportingPeriod.TwoMinutes:
+                case SVReportingPeriod._2Minutes:
                     return "2m";
-                case SVReportingPeriod.FiveMinutes:
+                case SVReportingPeriod._5Minutes:
                     return "5m";
-                case SVReportingPeriod.TenMinutes:
+                case SVReportingPeriod._10Minutes:
                     return "10m";
-                case SVReportingPeriod.FifteenMinutes:
+                case SVReportingPeriod._15Minutes:
                     return "15m";
-                case SVReportingPeriod.ThirtyMinutes:
+                case SVReportingPeriod._30Minutes:
                     return "30m";
-                case SVReportingPeriod.SixtyMinutes:
+                case SVReportingPeriod._60Minutes:
                     return "60m";
                 default:
                     return string.Empty;

@@ -46,7 +46,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
 
             // The hardware target and image length sit at the same offsets in both formats.
             formFile.HardwareTarget = (HardwareTargetT)Conversion.TwoByteToUShort(headerBytes, 19);
-            formFile.IsLogger = formFile.HardwareTarget.Equals(HardwareTargetT.HTTGpsLogger);
+            formFile.IsLogger = formFile.HardwareTarget.Equals(HardwareTargetT.NRGHWTARG_SYMPHONIE_PRO);
             formFile.Name.IndexOf("SymPROCX", StringComparison.OrdinalIgnoreCase);
 
             // Only files whose name contains "SymPROCX", in any case, are marked as remotely

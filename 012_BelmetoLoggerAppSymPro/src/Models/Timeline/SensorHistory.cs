@@ -179,27 +179,27 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
                         // This function adds no input lines to the summary.
                         case CalculatedMathFunction.DILChannelDerivation:
                             break;
-                        case CalculatedMathFunction.DIHChannelDerivation:
+                        case CalculatedMathFunction.Dni:
                             // The DHI label is paired with GHIChannel here, so the labels and
                             // fields do not share names.
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDHI", false), Belmeto.SymProCommon.Resources.Strings.Channel, GHIChannel));
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDIF", false), Belmeto.SymProCommon.Resources.Strings.Channel, DIFChannel));
                             break;
-                        case CalculatedMathFunction.RatioChannelDerivation:
+                        case CalculatedMathFunction.Albedo:
                             // Ratio shows the numerator under the tilt-reflected label and the
                             // denominator under DIF.
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalTiltReflected", false), Belmeto.SymProCommon.Resources.Strings.Channel, NumeratorChannel));
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDIF", false), Belmeto.SymProCommon.Resources.Strings.Channel, DenominatorChannel));
                             break;
-                        case CalculatedMathFunction.BonoChannelDerivation:
+                        case CalculatedMathFunction.Ratio:
                             // Bono reuses the numerator and denominator fields, but labels them
                             // DIF and DHI.
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDIF", false), Belmeto.SymProCommon.Resources.Strings.Channel, NumeratorChannel));
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDHI", false), Belmeto.SymProCommon.Resources.Strings.Channel, DenominatorChannel));
                             break;
-                        case CalculatedMathFunction.GenericChannelDerivation:
+                        case CalculatedMathFunction.DailyInsolation:
                         // Both functions take a single input channel, shown under the DNI label.
-                        case CalculatedMathFunction.BifacialChannelDerivation:
+                        case CalculatedMathFunction.DailySum:
                             descriptionElements.Add(string.Format("{0}: {1} {2}", App.GetUIString("ResourceKeyGlobalDNI", false), Belmeto.SymProCommon.Resources.Strings.Channel, InputChannel));
                             break;
                         default:
@@ -274,7 +274,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
                 // only used for the other types.
                 switch ((SVDataType)DataType)	// If we know the units from the type then the Units property was not populated
                 {
-                    case SVDataType.PRES:
+                    case SVDataType.Pressure:
                         return "mb";
                     case SVDataType.THIRD_PARTY:
                         return "deg";

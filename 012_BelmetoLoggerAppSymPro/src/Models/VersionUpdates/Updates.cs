@@ -151,13 +151,13 @@ namespace Belmeto.LoggerApp.SymPro.Models.VersionUpdates
                                             Belmeto.Logger.Communication.FirmwareFile firmwareFile;
                                             var firmwareFileFactory = new Belmeto.LoggerApp.SymPro.Models.Logger.SymphonieProFirmwareFileFactory();
                                             firmwareFile = await firmwareFileFactory.GetFirmwareFileAsync(firmwareFilePath);
-                                            if (firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.logger_miniPGS) &&
+                                            if (firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.NRGHWTARG_IPACK_GPS) &&
                                             item.SoftwareItemID == SoftwareItemId.FirmwareiPackGPS
                                             ||
-                                            firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.logger_miniVLCPU871) &&
+                                            firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.NRGHWTARG_IPACK_ACCESS) &&
                                             item.SoftwareItemID == SoftwareItemId.FirmwareiPackAccess
                                             ||
-                                            firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.logger_minifanless) &&
+                                            firmwareFile.HardwareTarget.Equals(Belmeto.SymProCommon.HardwareTargetT.NRGHWTARG_SYMPHONIE_PRO) &&
                                             item.SoftwareItemID == SoftwareItemId.FirmwareLogger
                                             )
                                             {

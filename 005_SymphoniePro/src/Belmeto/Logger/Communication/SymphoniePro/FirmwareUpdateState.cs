@@ -13,12 +13,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 		RebootingIPack,
 		TimedOut,
 		// Names 012 uses that the list above lacks.
-		None,
 		DisconnectingFromLogger,
 		WaitingToReconnectToLogger,
-		UpgradingLogger,
-		RebootingLogger,
-		Completed,
-		ReconnectTimedOut
+		Completed
 	}
 }

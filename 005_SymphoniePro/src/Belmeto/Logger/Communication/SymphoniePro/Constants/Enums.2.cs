@@ -39,9 +39,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			GspmSDStream = 0,
 			GspmRCPStream = 1,
 			GspmSMTPStream = 2,
-			GspmFTPStream = 3,
-			// Names 012 uses that the list above lacks.
-			Rcp
+			GspmFTPStream = 3
 		}
 
 		/// <summary>
@@ -57,9 +55,6 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			/// BOTH equals IPACK | LOGGER (1 | 2 = 3), so the values combine like flags.
 			/// </summary>
 			BOTH = 3,
-			// Names 012 uses for the routes above: the logger's reset, the cell modem's test.
-			Comm = LOGGER,
-			CellModem = IPACK
 		}
 
 		/// <remarks>
