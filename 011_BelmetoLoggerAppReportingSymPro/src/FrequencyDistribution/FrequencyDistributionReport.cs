@@ -75,7 +75,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
             break;
         }
 
-        ScalingStrategy.Scale(lstDataPoints, this.SensorHistories, this.DailyLoggers, SensorConfigurationsPath.Value, ExportMode.Unknown);
+        ScalingStrategy.Scale(lstDataPoints, this.SensorHistories, this.DailyLoggers, SensorConfigurationsPath.Value, ExportMode.Default);
         // The bins run from 0 to 45 inclusive, so each series has 46 categories whether or not
         // values fall in them.
         var fd = new SymPro.FrequencyDistribution.FrequencyDistribution(min: 0, max: 45);

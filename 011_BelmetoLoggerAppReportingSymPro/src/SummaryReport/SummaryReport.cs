@@ -9,7 +9,6 @@ using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.Logger.Export.SymphoniePro;
-using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
 {
@@ -57,7 +56,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                 .Where(dataPoint => includeChannel((int)dataPoint.Channel, reportChannels))
                 .Cast<DataPoint>()
                 .ToList();
-                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value, ExportMode.Unknown);
+                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value);
 
                 var tws = processDataSimpleCollectionOfTuples(windChannels, getDataPeriod(startLocal, stopLocal));
                 sensorHistoryChanged = tws.Item2;
@@ -68,7 +67,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                 .Where(dataPoint => includeChannel((int)dataPoint.Channel, reportChannels))
                 .Cast<DataPoint>()
                 .ToList();
-                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value, ExportMode.Unknown);
+                ScalingStrategy.Scale(windChannels, SensorHistories, DailyLoggers, UserSettings.SensorConfigurationsPath.Value);
 
                 // Skipping this when there are no vane points avoids adding empty summaries.
                 if (windChannels.Any())

@@ -39,7 +39,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeries
             foreach (var descriptor in series)
             {
                 var points = Read(dataStore, descriptor, start, stop).Cast<DataPoint>().ToList();
-                ScalingStrategy.Scale(points, histories, loggers, UserSettings.SensorConfigurationsPath.Value, ExportMode.Unknown);
+                ScalingStrategy.Scale(points, histories, loggers, UserSettings.SensorConfigurationsPath.Value);
                 foreach (var point in points.Where(p => !p.ScalingErrorOccurred))
                     result.Add(new SeriesDataPoint(index, point.TimeStamp, Statistic(point.ScaledValues, descriptor.DataType)));
                 index++;

@@ -238,10 +238,10 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
 
             switch (channelType)
             {
-                case SVDataType.AirTemperature:
+                case SVDataType.Temperature:
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {App.GetUIString(EnumExtensions.GetResourceKeyID(dataType), true)}";
                     break;
-                case SVDataType.RelativeHumidity:
+                case SVDataType.Humidity:
                 case SVDataType.SonicVertWind:
                 case SVDataType.SonicWindDirection:
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {App.GetUIString(EnumExtensions.GetResourceKeyID(dataType), true)}";
@@ -251,7 +251,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                     // data-type label.
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {Constants.DEGREE_ABBREV}";
                     break;
-                case SVDataType.BarometricPressure:
+                case SVDataType.Pressure:
                 case SVDataType.Precipitation:
                     description = $"#CH:{sensor.Channel} - {sensor.HeightString.Trim()} {sensor.DirectionString.Trim()} {App.GetUIString(EnumExtensions.GetResourceKeyID(dataType), true)}";
                     break;
