@@ -1,7 +1,8 @@
 // Part of the logger stand-in: the packages the logger records, written as .rld files with the
 // project's own writer (006 RawFileWriter): the logger record (site, iPack) and, for two
 // anemometer channels, their daily record and a 10-minute record each for the hour before the
-// package's time.
+// package's time. A logger encrypts whole 8-byte blocks: the writer leaves a last part block
+// plain, so here it is filled with zeros and encrypted (with the blank key the writer uses).
 using System;
 using System.IO;
 using Belmeto.Logger.Parser.SymphoniePro;
@@ -86,7 +87,18 @@ namespace Belmeto.Stubs.LoggerStandIn
             try
             {
                 new RawFileWriter().WriteFile(new FileHeader(header), package, path);
-                return File.ReadAllBytes(path);
+                var bytes = File.ReadAllBytes(path);
+                int part = (bytes.Length - header.Length) % 8;
+                if (part != 0)
+                {
+                    Array.Resize(ref bytes, bytes.Length + 8 - part);
+                    var block = new byte[8];
+                    Array.Copy(bytes, bytes.Length - 8, block, 0, 8);
+                    XTEA.EncryptTea(block, new uint[4]);
+                    block.CopyTo(bytes, bytes.Length - 8);
+                }
+
+                return bytes;
             }
             finally
             {

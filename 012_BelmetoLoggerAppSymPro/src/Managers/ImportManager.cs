@@ -306,7 +306,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 this.LogErrorMessage(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", false), Path.GetFileName(path)));
                 this.messageLogger.LogError(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", true), Path.GetFileName(path)));
             }
-            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED)
+            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED_CUSTOM)
             {
                 importResult = ImportEncrypted(path, ref readResult, ref encryptionTokenAsBytes);
             }
@@ -346,7 +346,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // If the settings file is missing then we cannot correctly determine sensor details such as ThermistorA.
             var sensorConfigurationFactory = new SensorConfigurationFactory();
             sensorConfigurationFactory.LoadConfigurations(string.Empty, UserSettings.SensorConfigurationsPath.Value);
-            var missingSensorConfiguration = sensorConfigurationFactory.CheckForSensorConfigurations(readResult, false);
+            // A file read without its package (no key, or the prompt cancelled) has no channels to check.
+            var missingSensorConfiguration = readResult.RootPackage == null ? null : sensorConfigurationFactory.CheckForSensorConfigurations(readResult, false);
             if (!string.IsNullOrEmpty(missingSensorConfiguration))
             {
                 importResult = ImportResult.Invalid;

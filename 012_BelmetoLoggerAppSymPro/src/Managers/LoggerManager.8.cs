@@ -105,7 +105,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         if (packageNumber < firstPackage)
                         {
                             result.SkippedFileCount += 1;
-                            Gppi.MarkPackage(packageNumber, PackageDataStream.Rcp);
+                            Gppi.MarkPackage(packageNumber, PackageDataStream.GspmRCPStream);
                             continue;
                         }
 
@@ -123,7 +123,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                                 string.Format(App.GetUIString("DownloadedUnsentPackage", false), packageNumber, string.Empty));
                             // A package is marked only after its file has been saved and logged,
                             // so a failed download stays unsent for a later run.
-                            Gppi.MarkPackage(packageNumber, PackageDataStream.Rcp);
+                            Gppi.MarkPackage(packageNumber, PackageDataStream.GspmRCPStream);
                         }
                         else
                         {

@@ -465,16 +465,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // has been written; after ten failures no file is written and the last data is still
             // returned.
             var data = new byte[0];
+            Tuple<bool, string, byte[]> help = null;
             for (int i = 0; i < 10; i++)
             {
                 data = (await Gppi.DownloadPackageAsync((uint)packageNumber).ConfigureAwait(false)).Item1;
 
-                var help = this.ValidateMeasurementFile(packageNumber, data, encryptionKey, rawFileReader, downloadMode);
+                help = this.ValidateMeasurementFile(packageNumber, data, encryptionKey, rawFileReader, downloadMode);
 
                 // check the result
                 if (help.Item1)
                 {
-                    this.PackageFileWriter.Save(downloadMode, rawFileSearch, help.Item3, Descriptor.Location.TimeZoneOffset);
+                    help = this.PackageFileWriter.Save(downloadMode, rawFileSearch, help.Item3, Descriptor.Location.TimeZoneOffset);
                     break;
                 }
             }
@@ -488,12 +489,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 Descriptor.SetPackageStatusInfo(thePackageStatus, null);
             }
 
-            // Item1 reports only whether the status could be read, not whether the package
-            // validated or was saved.
-            bool hasPackageStatus = thePackageStatus != null;
-
-            // and tell what we did.
-            return new Tuple<bool, string, byte[]>(hasPackageStatus, "Downloaded", data);
+            // and tell what we did: whether the package validated and was saved, with the saved
+            // file's path, else why not.
+            return new Tuple<bool, string, byte[]>(help.Item1, help.Item2, data);
         }
 
         /// <summary>

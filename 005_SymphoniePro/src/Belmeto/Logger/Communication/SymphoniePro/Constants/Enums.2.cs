@@ -39,9 +39,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			GspmSDStream = 0,
 			GspmRCPStream = 1,
 			GspmSMTPStream = 2,
-			GspmFTPStream = 3,
-			// Names 012 uses that the list above lacks.
-			Rcp
+			GspmFTPStream = 3
 		}
 
 		/// <summary>

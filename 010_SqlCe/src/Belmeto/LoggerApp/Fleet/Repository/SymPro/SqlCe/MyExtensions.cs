@@ -90,7 +90,12 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
         }
 
         public static Belmeto.Logger.Repository.SymphoniePro.Types.AutoActionSetting ConvertToRepoType(this AutoActionSetting auto) {
-            return (Belmeto.Logger.Repository.SymphoniePro.Types.AutoActionSetting)convert<Belmeto.Logger.Repository.SymphoniePro.Types.AutoActionSetting>(auto);
+            var setting = (Belmeto.Logger.Repository.SymphoniePro.Types.AutoActionSetting)convert<Belmeto.Logger.Repository.SymphoniePro.Types.AutoActionSetting>(auto);
+            // The copy passes over AutoActionEnabled: a nullable column here, a plain bool there.
+            if (setting != null) {
+                setting.AutoActionEnabled = auto.AutoActionEnabled.GetValueOrDefault();
+            }
+            return setting;
         }
 
         internal static SiteProperty ToSqlCeSiteProperty(this Belmeto.Logger.Repository.SymphoniePro.Types.SiteProperty siteProperty) {

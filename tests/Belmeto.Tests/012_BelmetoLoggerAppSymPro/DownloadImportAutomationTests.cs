@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Parser.SymphoniePro;
+using Belmeto.Logger.Repository.SymphoniePro;
+using Belmeto.Logger.Repository.SymphoniePro.Types;
+using Belmeto.LoggerApp.Diagnostics;
+using Belmeto.LoggerApp.SymPro;
+using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.LoggerApp.SymPro.Managers;
+using Belmeto.SymProCommon.Interfaces;
+using Belmeto.SymProCommon.Objects;
+using Belmeto.Tests.Parser;
+using Belmeto.Tests.SymphoniePro;
+using Xunit;
+using static Belmeto.SymProCommon.Enums;
+using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
+using PromptResult = Belmeto.LoggerApp.SymPro.Managers.ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult;
+
+namespace Belmeto.Tests.LoggerApp
+{
+    /// <summary>
+    /// Download, import and automation of 012 against the logger stand-in, which holds three
+    /// packages. The site comes as 020 gets it: the site folder's database (with the logger's
+    /// serial number and the blank key) is listed, then the connection is handed to
+    /// SymPROSiteManager.OnNewDeviceConnectionAsync.
+    /// </summary>
+    [Collection("Logger stand-in")]
+    public class DownloadImportAutomationTests : IDisposable
+    {
+        private const string RawFileSearch = ".rld";
+        private const string DatabaseExtension = "sdf";
+        private readonly string _dir = Directory.CreateTempSubdirectory("download-").FullName;
+        private readonly StandInLogger _logger = new StandInLogger();
+        private readonly IMessageLogger _log = new MessageLogger(MessageLogMode.Memory);
+        private SymPROSiteManager _manager;
+
+        public DownloadImportAutomationTests()
+        {
+            UserSettings.SiteFilePath.SetAndSave(Directory.CreateDirectory(Path.Combine(_dir, "sites")).FullName);
+            UserSettings.RawDataPath.SetAndSave(Directory.CreateDirectory(Path.Combine(_dir, "raw")).FullName);
+            _logger.Server.Device.Record(3);
+        }
+
+        public void Dispose()
+        {
+            foreach (var site in _manager?.AllSites ?? new List<ISymPROSite>())
+                site.DataStore?.Dispose();
+            _logger.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private async Task<ISymPROSite> ConnectedSiteAsync(bool automation = false)
+        {
+            var descriptor = new CommonDescriptor();
+            descriptor.Identification.SiteNumber = _logger.State.SiteNumber;
+            var path = Path.Combine(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension);
+            new DataStoreStorage().Create(path, descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC);
+            using (var store = new DataStoreStorage().Open(path))
+            {
+                store.Add(new SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)_logger.State.LoggerSerial });
+                store.UpdateSitePropertyEncryptionKey(new byte[16]);
+                store.UpdateAutoActionSettings(null, null, automation, false, null, false, null, true, true, false, null);
+            }
+
+            _manager = new SymPROSiteManager(Monitor.GetInstance(_dir), new List<ISymPROSite>(), null);
+            await _manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
+            return await _manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
+        }
+
+        private static void AssertReadable(string file, uint sequence)
+        {
+            var read = new RawFileReader().ReadFile(file, false, false, null);
+            Assert.Empty(read.Errors);
+            Assert.True(read.RootPackage.PassedCRC);
+            Assert.Equal(sequence, read.Header.SequenceNumber);
+            Assert.Equal(4711u, read.Header.SiteNumber);
+        }
+
+        [Fact]
+        public async Task Unsent_packages_are_saved_as_rld_files_and_marked_sent()
+        {
+            var site = await ConnectedSiteAsync();
+
+            var result = await site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(_log, site, RawFileSearch, DownloadPackageFileMode.ToAutomatedImportFolder, null);
+
+            Assert.Null(result.Exception);
+            Assert.Equal(3, result.UnsentFileCount);
+            Assert.Equal(3, result.DownloadedFiles.Count);
+            for (int i = 0; i < 3; i++)
+                AssertReadable(result.DownloadedFiles[i], (uint)i + 1);
+            var again = await site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(_log, site, RawFileSearch, DownloadPackageFileMode.ToAutomatedImportFolder, null);
+            Assert.Equal(0, again.UnsentFileCount);
+            Assert.Empty(again.DownloadedFiles);
+        }
+
+        [Fact]
+        public async Task PackageDownloader_saves_the_chosen_packages_and_reports_a_missing_one()
+        {
+            var site = await ConnectedSiteAsync();
+            var downloader = new PackageDownloader(site, _log, RawFileSearch);
+            var finished = new List<PackageDownloadEventArgs>();
+            var failed = new List<PackageDownloadFailedEventArgs>();
+            downloader.FinishedPackageDownload += (sender, e) => finished.Add(e);
+            downloader.PackageDownloadFailed += (sender, e) => failed.Add(e);
+
+            await downloader.RetrieveAsync(new List<int> { 2, 9 });
+
+            AssertReadable(Assert.Single(finished).FilePath, 2);
+            Assert.Equal(9, Assert.Single(failed).PackageNumber);
+        }
+
+        [Fact]
+        public async Task Importing_a_download_of_a_logger_with_its_own_key_asks_the_caller_for_the_key()
+        {
+            var key = new uint[] { 1, 2, 3, 4 };
+            foreach (var package in _logger.State.Packages)
+                package.Bytes = RldBuilder.WithCustomKey(package.Bytes, key);
+            var site = await ConnectedSiteAsync();
+            // A download by hand (the automated ones refuse a file the site's key cannot read).
+            var downloader = new PackageDownloader(site, _log, RawFileSearch);
+            string file = null;
+            downloader.FinishedPackageDownload += (sender, e) => file = e.FilePath;
+            await downloader.RetrieveAsync(new List<int> { 1 });
+            Assert.True(new RawFileReader().ReadFile(file, false, false, key).CorrectKey);
+            var import = new ImportManager(_manager, _log);
+            var prompts = new List<ImportManager.EncryptionTokenPromptEventArgs>();
+            import.EncryptionTokenPrompt += (sender, e) =>
+            {
+                prompts.Add(e);
+                e.Result = PromptResult.Cancel;
+            };
+
+            var result = import.Import(file, false, "." + DatabaseExtension, DatabaseExtension, out var created);
+
+            Assert.Equal(ImportManager.ImportResult.Cancelled, result);
+            var prompt = Assert.Single(prompts);
+            Assert.Equal(4711u, prompt.SiteNumber);
+            Assert.Equal(Path.GetFileName(file), prompt.File);
+            // The site's stored (blank) key was tried first.
+            Assert.True(prompt.IncorrectKey);
+            Assert.False(created);
+        }
+
+        [Fact]
+        public async Task Connecting_a_site_with_automation_on_starts_its_cycle()
+        {
+            var site = await ConnectedSiteAsync(automation: true);
+
+            // Its first step reports the start on the site's status (then its first log line in
+            // forced English ends it here: see the README).
+            Assert.NotNull(site.ConnectedDevices.Automation);
+            Assert.StartsWith("AutomationManagerStarted_Message_Text", site.CommonDescriptor.LastConnection.AutomationCurrentStatus);
+        }
+    }
+}
