@@ -31,6 +31,8 @@ namespace Belmeto.Tests.LoggerApp
     [Collection("Logger stand-in")]
     public class DownloadImportAutomationTests : IDisposable
     {
+        // 020's resources (RawFileSearch, DatabaseExtension) do not ship; PackageFileWriter appends
+        // the search text, '?' removed, to each file name.
         private const string RawFileSearch = ".rld";
         private const string DatabaseExtension = "sdf";
         private readonly string _dir = Directory.CreateTempSubdirectory("download-").FullName;
