@@ -188,7 +188,10 @@ namespace Belmeto.LoggerApp.SymPro
             // A null forceEnglish counts as false.
             if (forceEnglish.GetValueOrDefault())
             {
-                culture = new CultureInfo(StringTable.Get(-391303601));
+                // The culture's name is a hidden string; where no string table ships it answers as
+                // its id, which names no culture, and the current culture stays.
+                try { culture = new CultureInfo(StringTable.Get(-391303601)); }
+                catch (CultureNotFoundException) { }
             }
             new LocExtension(StringTable.Get(-391303597) + key).ResolveLocalizedValue<string>(out value, culture);
             // If no localized value is found, the key itself is returned, so the caller always
