@@ -4,6 +4,7 @@ namespace Belmeto.Logger.Communication
     /// Package numbers and unsent byte counts per outlet (SD card, RCP, SMTP) of the logger's
     /// package partition; uint.MaxValue means "none".
     /// </summary>
+    [System.Serializable]
     public class PackageDataSummary
     {
         public uint MostRecentPackageNumber { get; set; }

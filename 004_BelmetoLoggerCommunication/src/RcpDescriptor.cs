@@ -3,6 +3,7 @@ namespace Belmeto.Logger.Communication
     /// <summary>
     /// Primary and secondary host the logger sends its packages to over RCP.
     /// </summary>
+    [System.Serializable]
     public class RcpDescriptor
     {
         public string PrimaryHostName { get; set; }

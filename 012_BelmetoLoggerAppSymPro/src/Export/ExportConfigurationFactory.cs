@@ -131,9 +131,8 @@ namespace Belmeto.LoggerApp.SymPro.Export
 
         private static string FindSchemaPath()
         {
-            // CodeBase is a URI, so GetDirectoryName yields a path starting with the six
-            // characters "file:\".
-            string assemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            // CodeBase is a URI; its local path is the assembly file's.
+            string assemblyLocation = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             
             // An empty location fails the File.Exists check below and ends in
             // FileNotFoundException.
@@ -143,10 +142,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
             }
             else
             {
-                // Strip the 'file:\\' off the front of the path
-                assemblyLocation = assemblyLocation.Substring(6);
-
-                assemblyLocation += @"\Export\ExportConfigurationSchema.xsd";
+                assemblyLocation = Path.Combine(assemblyLocation, "Export", "ExportConfigurationSchema.xsd");
             }
 
             // Throws instead of returning, so every load fails while the schema is missing from

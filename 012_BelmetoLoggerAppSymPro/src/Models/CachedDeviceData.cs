@@ -133,7 +133,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                             break;
 
                         case ItemType.ChannelRates:
-                            bRetVal = obj is ChannelRates;
+                            bRetVal = obj is Belmeto.Logger.Communication.ChannelRates;
                             break;
 
                         case ItemType.ChannelDescriptors:

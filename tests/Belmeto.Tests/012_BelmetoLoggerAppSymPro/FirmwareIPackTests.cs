@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,9 +24,14 @@ namespace Belmeto.Tests.LoggerAppSymPro
     /// the logger stand-in's connection, as the main window's connect path makes it.
     /// </summary>
     [Collection("Logger stand-in")]
-    public class FirmwareIPackTests
+    public class FirmwareIPackTests : IDisposable
     {
         private readonly string m_Folder = Directory.CreateTempSubdirectory("firmware-ipack-").FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(m_Folder, true);
+        }
 
         /// <summary>The site of the stand-in's one listed connection, as 020's NewConnectionAsync gets it.</summary>
         internal static async Task<ISymPROSite> ConnectedSite(string folder)
