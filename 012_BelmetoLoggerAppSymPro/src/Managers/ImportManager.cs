@@ -208,7 +208,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         // store just created for the file is deleted below.
                         if (readResult.RootPackage.TimeStamp < new DateTime(2013, 1, 1))
                         {
-                            LogEvent(new ImportErrorEventArgs(ImportErrorType.InvalidLogger, readResult.RootPackage.TimeStamp.ToString("d", CultureInfo.CurrentCulture), rawFile.Name));
+                            LogEvent(new ImportErrorEventArgs(ImportErrorType.ImportPackageInvalidDateMessage, readResult.RootPackage.TimeStamp.ToString("d", CultureInfo.CurrentCulture), rawFile.Name));
 
                             // Invalid logger date, most likely an invalid file
                             return ImportResult.Invalid;
@@ -306,7 +306,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 this.LogErrorMessage(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", false), Path.GetFileName(path)));
                 this.messageLogger.LogError(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", true), Path.GetFileName(path)));
             }
-            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED)
+            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED_CUSTOM)
             {
                 importResult = ImportEncrypted(path, ref readResult, ref encryptionTokenAsBytes);
             }
@@ -346,7 +346,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // If the settings file is missing then we cannot correctly determine sensor details such as ThermistorA.
             var sensorConfigurationFactory = new SensorConfigurationFactory();
             sensorConfigurationFactory.LoadConfigurations(string.Empty, UserSettings.SensorConfigurationsPath.Value);
-            var missingSensorConfiguration = sensorConfigurationFactory.CheckForSensorConfigurations(readResult, false);
+            // A file read without its package (no key, or the prompt cancelled) has no channels to check.
+            var missingSensorConfiguration = readResult.RootPackage == null ? null : sensorConfigurationFactory.CheckForSensorConfigurations(readResult, false);
             if (!string.IsNullOrEmpty(missingSensorConfiguration))
             {
                 importResult = ImportResult.Invalid;
@@ -918,7 +919,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 case ImportErrorType.Analytics:
                     LogAnalyticsEvent(Resources.SaveSiteButton, null);
                     break;
-                case ImportErrorType.InvalidLogger:
+                case ImportErrorType.ImportPackageInvalidDateMessage:
                     this.LogErrorMessage(App.GetUIString("strInvalidLoggerDate", false) + " " + importError.Param1 + ": " + importError.Param2);
                     messageLogger.LogError(App.GetUIString("strInvalidLoggerDate", true) + " " + importError.Param1 + ": " + importError.Param2);
                     LogAnalyticsEvent(Resources.Skipping, null);

@@ -68,7 +68,7 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 var devices = (await ConnectedSite(m_Folder)).ConnectedDevices;
                 var messages = new List<string>();
                 devices.FirmwareStatusUpdate += (message, summary) => messages.Add(message);
-                var file = ImageFile(HardwareTargetT.D5Series, 900);
+                var file = ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
 
                 Assert.False(await devices.UpdateFirmwareAsync(file, false, true));
 
@@ -85,7 +85,7 @@ namespace Belmeto.Tests.LoggerAppSymPro
             using (var logger = new StandInLogger())
             {
                 var devices = (await ConnectedSite(m_Folder)).ConnectedDevices;
-                var file = ImageFile(HardwareTargetT.D5Series, 900);
+                var file = ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
                 var bytes = File.ReadAllBytes(file);
                 var stored = new FirmwareStore { Header = bytes.Take(32).ToArray(), Length = (uint)bytes.Length, Image = new byte[bytes.Length], Received = 500 };
                 bytes.Take(500).ToArray().CopyTo(stored.Image, 0);
@@ -109,11 +109,11 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 Assert.True(await devices.UpdateFirmwareAsync(Path.Combine(m_Folder, "none.bin"), false, true));
                 Assert.Contains(StringId.SP_FWUPD_FILENOTFOUND_FORMAT, devices.ErrorUpdatingFirmwareMessage);
 
-                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.D5Series, 900, false), false, true));
+                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900, false), false, true));
                 Assert.Contains("CRC", devices.ErrorUpdatingFirmwareMessage);
 
                 // An iPack image offered as the logger's firmware.
-                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.D5Series, 900), false, false));
+                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900), false, false));
                 Assert.Contains(StringId.SP_FWUPD_INVALIDFIRMWARE_FORMAT, devices.ErrorUpdatingFirmwareMessage);
 
                 Assert.Null(logger.State.Firmware.Header);
