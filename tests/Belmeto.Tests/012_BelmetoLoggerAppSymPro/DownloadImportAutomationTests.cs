@@ -152,8 +152,8 @@ namespace Belmeto.Tests.LoggerApp
         {
             var site = await ConnectedSiteAsync(automation: true);
 
-            // Its first step reports the start on the site's status (then its first log line in
-            // forced English ends it here: see the README).
+            // Its first step reports the start on the site's status (then its DispatcherTimer
+            // ends it here: see the README).
             Assert.NotNull(site.ConnectedDevices.Automation);
             Assert.StartsWith("AutomationManagerStarted_Message_Text", site.CommonDescriptor.LastConnection.AutomationCurrentStatus);
         }
