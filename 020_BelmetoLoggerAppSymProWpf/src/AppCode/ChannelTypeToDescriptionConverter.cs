@@ -1,4 +1,4 @@
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Globalization;
 using System.Windows.Data;

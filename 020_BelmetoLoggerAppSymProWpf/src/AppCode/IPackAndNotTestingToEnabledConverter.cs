@@ -2,7 +2,7 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -1,5 +1,5 @@
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Windows;
 using System.Windows.Data;

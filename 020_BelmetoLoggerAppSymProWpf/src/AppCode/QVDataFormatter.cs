@@ -6,7 +6,7 @@ using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using System.Collections;
 

@@ -1,5 +1,5 @@
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Globalization;
 using System.Windows;

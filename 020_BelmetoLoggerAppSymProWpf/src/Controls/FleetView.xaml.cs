@@ -14,7 +14,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Action = System.Action;

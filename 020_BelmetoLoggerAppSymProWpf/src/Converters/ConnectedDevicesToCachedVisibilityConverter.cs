@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {

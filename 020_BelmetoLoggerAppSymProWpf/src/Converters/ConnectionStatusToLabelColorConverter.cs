@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using Belmeto.LoggerApp.SymPro.Managers;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {

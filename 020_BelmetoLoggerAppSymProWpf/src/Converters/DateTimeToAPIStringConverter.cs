@@ -5,7 +5,7 @@ using System.Windows.Data;
 using Belmeto.LoggerApp.SymPro.Managers;
 
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.InitializationFile;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters

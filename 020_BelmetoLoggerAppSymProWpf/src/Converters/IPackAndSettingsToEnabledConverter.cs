@@ -6,7 +6,7 @@ using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger.Extensions;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {

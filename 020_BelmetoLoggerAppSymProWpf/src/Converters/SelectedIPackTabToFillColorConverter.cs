@@ -3,7 +3,7 @@ using System.Windows.Media;
 using System.Windows.Data;
 using System.Windows;
 using Belmeto.LoggerApp.SymPro.Managers;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.Models;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters

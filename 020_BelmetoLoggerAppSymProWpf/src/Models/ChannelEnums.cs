@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows.Data;
 using Languages = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Languages;
 using UserSettings = Belmeto.LoggerApp.SymPro.Wpf.AppCode.UserSettings;

@@ -1,4 +1,4 @@
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows.Data;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models

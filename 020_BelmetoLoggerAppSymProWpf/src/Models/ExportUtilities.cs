@@ -9,7 +9,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models

@@ -5,7 +5,7 @@ using System.Windows;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 

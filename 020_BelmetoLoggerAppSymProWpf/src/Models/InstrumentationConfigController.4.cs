@@ -12,7 +12,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewUtilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Views;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Models.Info;
 using Belmeto.LoggerApp.SymPro.Models.Protocol.Detection;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Objects;

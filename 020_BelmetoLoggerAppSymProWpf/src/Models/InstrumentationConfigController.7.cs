@@ -15,7 +15,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.LoggerApp.SymPro.Wpf.Views;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.CustomEvents;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Telerik.Windows.Controls.GridView;
 using Belmeto.LoggerApp.SymPro.Interfaces;

@@ -7,7 +7,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models {

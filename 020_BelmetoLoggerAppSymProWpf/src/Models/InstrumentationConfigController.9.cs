@@ -10,7 +10,7 @@ using Belmeto.LoggerApp.SymPro.Properties;
 using Belmeto.LoggerApp.SymPro.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

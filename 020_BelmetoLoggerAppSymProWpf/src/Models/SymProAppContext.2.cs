@@ -24,7 +24,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 
 

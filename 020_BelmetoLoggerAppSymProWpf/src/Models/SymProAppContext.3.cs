@@ -30,7 +30,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
     using Logger.Repository.SymphoniePro;
     using Logger.Repository.SymphoniePro.Info;
     using Logger.Repository.SymphoniePro.Types;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Models;
     using Belmeto.Common;
     using PortalStrings;

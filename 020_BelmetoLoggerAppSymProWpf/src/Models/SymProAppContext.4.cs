@@ -43,7 +43,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.Views;
 using Belmeto.PortalStrings;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.DataConversion;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Helpers;
 using Belmeto.SymProCommon.Objects;
 

@@ -6,7 +6,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.AppCode;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule

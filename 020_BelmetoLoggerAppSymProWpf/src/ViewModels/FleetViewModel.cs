@@ -18,7 +18,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 {
     public class FleetViewModel : BaseViewModel, IDisposable

@@ -8,7 +8,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using Models;
     using Belmeto.Logger.Communication.SymphoniePro;
     using Belmeto.Logger.Communication.SymphoniePro.Constants;
-    using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+    using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.LoggerApp.SymPro.Models.Logger;
     using Belmeto.LoggerApp.SymPro.Wpf.Interfaces.ViewModelShared;

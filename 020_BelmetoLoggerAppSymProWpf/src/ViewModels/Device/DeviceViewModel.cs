@@ -14,7 +14,7 @@ using GalaSoft.MvvmLight.Command;
 
 using Belmeto.Common.Utilities;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.PortalStrings;

@@ -8,7 +8,7 @@ using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Input;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.Logger.Communication.SymphoniePro;
 using System.Timers;
 using Belmeto.LoggerApp.SymPro.Models;

@@ -8,7 +8,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.AdvancedUX;
 using Belmeto.SymProCommon.DeltaV;
 using Belmeto.SymProCommon.Entities.Configuration;
 using Belmeto.SymProCommon.Entities.SymProInterface;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System.Windows;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device

@@ -6,14 +6,14 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Telerik.Windows.Controls;
 
 using log4net;
 using Belmeto.Common;
 using Belmeto.Common.Extensions;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Extensions;
 using Belmeto.LoggerApp.SymPro.Constants;
 using Belmeto.LoggerApp.SymPro.Models;

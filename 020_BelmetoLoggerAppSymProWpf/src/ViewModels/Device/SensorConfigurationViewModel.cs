@@ -13,7 +13,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
 using Belmeto.LoggerApp.SymPro.Wpf.Convert;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;

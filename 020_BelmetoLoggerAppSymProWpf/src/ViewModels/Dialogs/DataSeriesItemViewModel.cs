@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows.Controls;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs

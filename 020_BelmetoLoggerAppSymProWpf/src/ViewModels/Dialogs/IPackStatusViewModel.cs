@@ -6,10 +6,10 @@ using Belmeto.LoggerApp.SymPro.Interfaces;            // for ISymPROSite
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;           // for BELMETOAdvancedMode
 using Belmeto.LoggerApp.SymPro.Wpf.Models;             // for SymProAppContext
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;  // for TestConnectionType
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;  // for TestConnectionType
 using Belmeto.PortalStrings;             // for Portalstrings
 using Belmeto.SymProCommon;              // for MessengerType
-using Belmeto.SymProCommon.Enums;        // for IPackModemRunMode, IPackModemRunState
+using static Belmeto.SymProCommon.Enums;        // for IPackModemRunMode, IPackModemRunState
 using Belmeto.SymProCommon.Interfaces;   // for IMessageLogger
 using System;
 using System.Collections.Generic;

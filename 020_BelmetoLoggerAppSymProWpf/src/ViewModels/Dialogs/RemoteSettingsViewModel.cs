@@ -11,7 +11,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs

@@ -14,7 +14,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Telerik.Windows.Controls;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;

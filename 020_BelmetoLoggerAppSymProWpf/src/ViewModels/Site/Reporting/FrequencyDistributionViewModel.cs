@@ -8,7 +8,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Commands;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -2,7 +2,7 @@ using System;
 using GalaSoft.MvvmLight.Ioc;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
 {

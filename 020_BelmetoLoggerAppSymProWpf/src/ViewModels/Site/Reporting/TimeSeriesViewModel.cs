@@ -9,7 +9,7 @@ using Belmeto.LoggerApp.Reporting.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.ReportViewer.Common;
 using Belmeto.SymProCommon;
 

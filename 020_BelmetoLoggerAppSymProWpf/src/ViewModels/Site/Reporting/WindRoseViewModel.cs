@@ -8,7 +8,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
     using Belmeto.Logger.Repository.SymphoniePro.Types;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
