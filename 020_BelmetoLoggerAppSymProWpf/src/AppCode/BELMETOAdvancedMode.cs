@@ -62,6 +62,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         /// This member is 22; members appended after it take the following numbers.
         /// </summary>
         [ResourceKey("EnumBELMETOAdvModeCommandRetryDisabled")]
-        CommandRetryDisabled // Retries are disabled - one attempt is all that a command will get.
+        CommandRetryDisabled, // Retries are disabled - one attempt is all that a command will get.
+
+        [ResourceKey("EnumBELMETOAdvModeDatastoreLogging")]
+        DatastoreLogging, // Log the site database activity.
+
+        [ResourceKey("EnumBELMETOAdvModeEnableAll")]
+        ENABLEALLEXPERTMODES // Code that switches on every mode but full access.
     }
 }

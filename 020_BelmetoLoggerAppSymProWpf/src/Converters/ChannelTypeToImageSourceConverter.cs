@@ -35,37 +35,37 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 				switch (chanType)
 				{
 					case SVDataType.Anemometer:
-						returnValue = "/SymPRODesktop;component/Images/anemometer.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/anemometer.png";
 						break;
 
 					case SVDataType.Totalizer:
-						returnValue = "/SymPRODesktop;component/Images/totalizer.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/totalizer.png";
 						break;
 
 					case SVDataType.Vane:
 					case SVDataType.VaneWithOffset:
 					case SVDataType.SymprovaneWithWipersNoAnalogOutput:
-						returnValue = "/SymPRODesktop;component/Images/vane.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/vane.png";
 						break;
 
 					case SVDataType.Generic:
-						returnValue = "/SymPRODesktop;component/Images/analog.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/analog.png";
 						break;
 
 					case SVDataType.Simple:
-						returnValue = "/SymPRODesktop;component/Images/analog-simple-transparent.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/analog-simple-transparent.png";
 						break;
 
 					case SVDataType.Modbus:
-						returnValue = "/SymPRODesktop;component/Images/modbus.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/modbus.png";
 						break;
 
 					case SVDataType.Thermistor:
-						returnValue = "/SymPRODesktop;component/Images/thermistor.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/thermistor.png";
 						break;
 
 					case SVDataType.Calculated:
-						returnValue = "/SymPRODesktop;component/Images/calculated.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/calculated.png";
 						break;
 				}
 			}

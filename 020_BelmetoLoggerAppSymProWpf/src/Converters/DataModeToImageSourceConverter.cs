@@ -21,16 +21,16 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 				switch ((SVDataMode)value)
 				{
 					case SVDataMode.Disabled:
-						returnValue = "/SymPRODesktop;component/Images/channelmode_disabled.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/channelmode_disabled.png";
 						break;
 
 					case (SVDataMode.Stats):
-						returnValue = "/SymPRODesktop;component/Images/channelmode_stats.png";
+						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/channelmode_stats.png";
 						break;
 
 					case SVDataMode.Raw:
                         // Raw mode uses the stats-and-raw icon.
-                        returnValue = "/SymPRODesktop;component/Images/channelmode_statsandraw.png";
+                        returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/channelmode_statsandraw.png";
 						break;
 				}
 			}

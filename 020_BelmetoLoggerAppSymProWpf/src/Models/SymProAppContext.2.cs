@@ -40,13 +40,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private void HandleAdvancedModeChange(ObservableCollection<AdvancedMode> modes)
         {
             // This flag controls the delay applied before navigation and refresh.
-            AdvancedModeDelayActive = modes.Any(m => m.AdvancedModeType == BELMETOAdvancedMode.BelmetoTunnel);
-            IsDatastoreLoggingEnabled = modes.Any(m => m.AdvancedModeType == BELMETOAdvancedMode.DatastoreLogging);
+            AdvancedModeDelayActive = modes.Any(m => m.Code == BELMETOAdvancedMode.BelmetoTunnel);
+            IsDatastoreLoggingEnabled = modes.Any(m => m.Code == BELMETOAdvancedMode.DatastoreLogging);
 
             // ToList takes a snapshot first, because removing items from AdvancedModeCollection
             // while enumerating it would throw. Only modes missing from the incoming list are
             // removed; new modes in that list are not added here.
-            foreach (var mode in AdvancedModeCollection.Where(m => modes.All(c => c.AdvancedModeType != m.AdvancedModeType)).ToList())
+            foreach (var mode in AdvancedModeCollection.Where(m => modes.All(c => c.Code != m.Code)).ToList())
             {
                 AdvancedModeCollection.Remove(mode);
             }

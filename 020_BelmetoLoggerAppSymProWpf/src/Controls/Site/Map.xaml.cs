@@ -136,7 +136,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
                 Background = new SolidColorBrush(Colors.Transparent),
                 Children =
                 {
-                    new Image { Source = new BitmapImage(new Uri("pack://application:,,,/SymPRODesktop;component/Images/BackgroundMap.png")) },
+                    new Image { Source = new BitmapImage(new Uri("pack://application:,,,/Belmeto.LoggerApp.SymPro.Wpf;component/Images/BackgroundMap.png")) },
                     new Border
                     {
                         Background = new SolidColorBrush(Colors.White),
