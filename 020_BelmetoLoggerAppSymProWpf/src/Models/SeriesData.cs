@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
-using Belmeto.LoggerApp.SymPro.Wpf.Converters;
+using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
