@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Controls;
 
 using Telerik.Windows.Controls;
-using Belmeto.LoggerApp.SymPro.Wpf.UI;
 using Belmeto.SymProCommon;
 using Belmeto.LoggerApp.Fleet.Repository.SymPro;
 using System.Windows.Data;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
-using Belmeto.LoggerApp.SymPro.Wpf.Exceptions;
 using Clipboard = System.Windows.Clipboard;
 using UserControl = System.Windows.Controls.UserControl;
 using System.Windows.Forms;

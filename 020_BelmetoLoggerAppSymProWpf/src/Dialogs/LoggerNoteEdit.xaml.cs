@@ -1,5 +1,4 @@
 using System.Globalization;
-using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Input;
 using MahApps.Metro.Controls;

@@ -8,7 +8,6 @@ using Belmeto.SymProCommon;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
-using Belmeto.LoggerApp.SymPro.Wpf.Commands;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models

@@ -13,7 +13,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using System.Reflection;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
-using IPackValidator;
 using Newtonsoft.Json;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using System.Windows.Interop;

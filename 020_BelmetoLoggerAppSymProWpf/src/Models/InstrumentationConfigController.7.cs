@@ -12,7 +12,6 @@ using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymProCommon.Settings;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
-using Belmeto.LoggerApp.SymPro.Wpf.Views;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.CustomEvents;
 using static Belmeto.SymProCommon.Enums;

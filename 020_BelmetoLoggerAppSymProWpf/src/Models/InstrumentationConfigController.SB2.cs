@@ -9,7 +9,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
 using System.Collections.Generic;
 using System.Linq;
-using HelperClasses;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 

@@ -1,4 +1,4 @@
-using BusinessLayer;
+using static Belmeto.LoggerApp.SymPro.BusinessLayer;
 using Belmeto.LoggerApp.SymPro.Data;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;

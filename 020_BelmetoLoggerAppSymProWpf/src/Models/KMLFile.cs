@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.LoggerApp.SymPro.Wpf.Services;
 using Microsoft.Win32;
 using System.Diagnostics;
 

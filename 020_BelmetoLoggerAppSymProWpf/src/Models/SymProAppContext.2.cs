@@ -12,7 +12,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Belmeto.Logger.Communication.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
-using Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using static Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Reporting.SymPro;

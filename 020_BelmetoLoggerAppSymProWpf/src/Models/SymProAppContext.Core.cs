@@ -64,7 +64,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// <summary>
         /// The logger of application actions, made on first use.
         /// </summary>
-        public IMessageLogger Messagelogger => _messagelogger ?? (_messagelogger = new MessageLogger(MessageLogMode.File));
+        public IMessageLogger Messagelogger => _messagelogger ?? (_messagelogger = new MessageLogger(MessageLogMode.USER));
 
         /// <summary>
         /// The business layer's application object.
@@ -124,7 +124,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public Modal T60SerialNumberPromptModal { get; set; }
 
-        public string SoftwareVersion => Utilities.GetFormattedSoftwareVersion();
+        public string SoftwareVersion => AppCode.Utilities.GetFormattedSoftwareVersion();
 
         public string CommVersion => typeof(GPPISV).Assembly.GetName().Version.ToString();
 
@@ -194,11 +194,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         public async Task RefreshMapLocationsAsync()
         {
             var fleet = GetFleetViewModel();
-            var locations = await Task.Run(() => fleet.SymPROSites
-                .Where(s => s?.CommonDescriptor?.Location != null)
-                .Select(s => new MapLocation(s, fleet.ShowLoggerTime))
-                .ToList());
-            fleet.MapLocations = new ObservableCollection<MapLocation>(locations);
+            var locations = new ObservableCollection<MapLocation>();
+            foreach (var site in fleet.SymPROSites.Where(s => s?.CommonDescriptor?.Location?.Latitude != null && s.CommonDescriptor.Location.Longitude != null).ToList())
+            {
+                locations.Add(await MapLocation.CreateAsync(site.CommonDescriptor.Location.Latitude.Value, site.CommonDescriptor.Location.Longitude.Value, site, fleet.ShowLoggerTime));
+            }
+            fleet.MapLocations = locations;
         }
 
         public void HideShowMap(string hideshow)
@@ -244,7 +245,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             foreach (var tunnel in ConnectorsGateway.SiteConnectorCollections.OfType<TunnelSiteConnectorsCollection>())
             {
-                if (tunnel.ConnectionState == SiteConnectorCollectionState.Disconnected)
+                if (tunnel.ConnectionState == Belmeto.Logger.Communication.Connecting.SiteConnectorCollectionState.Disconnected)
                 {
                     tunnel.Connect();
                 }
@@ -498,7 +499,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             await CheckForAdvancedModeDelayAsync();
             var vm = new RemoteSettingsViewModel(site);
-            ShowModal(new Modal { RemoteSettings = { DataContext = vm }, Title = vm.Title });
+            ShowModal(new Modal { RemoteSettings = { DataContext = vm }, Title = App.GetUIString("RemoteSettings") });
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
-using UserSettings;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -5,7 +5,6 @@ using Belmeto.LoggerApp.Fleet.Repository.SymPro.Types;
 using Belmeto.LoggerApp.SymPro.Export;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Export;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using System;

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Command;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Public;
 using Belmeto.Logger.Communication;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.SymProCommon;

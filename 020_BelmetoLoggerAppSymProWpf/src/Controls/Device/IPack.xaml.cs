@@ -1,7 +1,6 @@
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon.Models;
 using Belmeto.SymProCommon.Models.Communication;
-using SymPRODesktop.Properties;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using SymPRODesktop.Properties;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
-using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.InternetSite;
-using Belmeto.LoggerApp.SymPro.Wpf.Views;
-using Belmeto.LoggerApp.SymPro.Wpf.Views.InternetSite;
 using Telerik.Windows.Controls;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site

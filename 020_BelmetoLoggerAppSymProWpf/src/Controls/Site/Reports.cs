@@ -3,7 +3,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
     using System.Windows;
     using System.Windows.Controls;
 
-    using Belmeto.LoggerApp.SymPro.Wpf.Converters.Reports;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
     using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site;
 

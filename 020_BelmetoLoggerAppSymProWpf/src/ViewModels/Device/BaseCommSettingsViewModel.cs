@@ -6,7 +6,6 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Services;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon;
 using MessageBoxResult = Telerik.Windows.Controls.MessageBoxResult;

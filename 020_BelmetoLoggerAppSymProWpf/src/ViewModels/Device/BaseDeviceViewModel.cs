@@ -11,7 +11,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.New;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {

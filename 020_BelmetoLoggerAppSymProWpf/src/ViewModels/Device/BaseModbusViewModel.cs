@@ -3,7 +3,6 @@ using Belmeto.Logger.Communication;
 using Belmeto.LoggerApp.SymPro.Extensions;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Support;
 using System;
 using System.Runtime.Remoting.Lifetime;
 using System.Threading.Tasks;

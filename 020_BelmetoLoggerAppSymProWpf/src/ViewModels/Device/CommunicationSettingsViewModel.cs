@@ -11,12 +11,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.LoggerApp.SymPro.Models.Logger;
-    using Belmeto.LoggerApp.SymPro.Wpf.Interfaces.ViewModelShared;
     using Interfaces;
     using SymProCommon;
     using System.Windows;
     using Belmeto.LoggerApp.SymPro.Commands.Logger.Descriptors;
-    using Belmeto.LoggerApp.SymPro.Wpf.Utilities;
     using Belmeto.SymProCommon.Objects;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
     using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;

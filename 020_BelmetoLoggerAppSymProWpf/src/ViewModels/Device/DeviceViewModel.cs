@@ -32,7 +32,6 @@ using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.LoggerApp.SymPro.Wpf.Models.Charts;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 

@@ -1,7 +1,4 @@
 using Telerik.Windows.Controls;
-using Belmeto.LoggerApp.SymPro.Wpf.Interface;
-using Belmeto.LoggerApp.SymPro.Wpf.Localization;
-using Belmeto.LoggerApp.SymPro.Wpf.Services;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {

@@ -1,10 +1,5 @@
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Model.Logging;
-using Belmeto.LoggerApp.SymPro.Wpf.Infrastructure;
-using Belmeto.LoggerApp.SymPro.Wpf.Interface;
-using Belmeto.LoggerApp.SymPro.Wpf.Localization;
-using Belmeto.LoggerApp.SymPro.Wpf.Services;
-using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.AdvancedUX;
 using Belmeto.SymProCommon.DeltaV;
 using Belmeto.SymProCommon.Entities.Configuration;
 using Belmeto.SymProCommon.Entities.SymProInterface;

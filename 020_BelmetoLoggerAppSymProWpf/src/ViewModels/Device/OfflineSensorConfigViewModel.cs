@@ -17,9 +17,7 @@ using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Extensions;
 using Belmeto.LoggerApp.SymPro.Constants;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Constants;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.LoggerApp.SymPro.Wpf.Messaging;
 
 using Belmeto.SymProCommon.Comparers;
 using Belmeto.Logger.Communication.SymphoniePro;

@@ -11,7 +11,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
-using Belmeto.LoggerApp.SymPro.Wpf.Convert;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;

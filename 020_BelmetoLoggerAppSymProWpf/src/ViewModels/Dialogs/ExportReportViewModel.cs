@@ -11,6 +11,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
+using AppContext = Belmeto.LoggerApp.SymPro.Wpf.Models.SymProAppContext;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site;
 using Belmeto.SymProCommon;

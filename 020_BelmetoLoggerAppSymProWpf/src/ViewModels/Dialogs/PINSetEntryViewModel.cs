@@ -3,7 +3,6 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.LoggerApp.SymPro.Wpf.AppCode.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
 using System;

@@ -10,7 +10,6 @@ using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
-using Belmeto.LoggerApp.SymPro.Wpf.Extensions;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.SymProCommon;

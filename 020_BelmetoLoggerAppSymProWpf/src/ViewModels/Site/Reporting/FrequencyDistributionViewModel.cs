@@ -6,7 +6,6 @@ using Belmeto.LoggerApp.Reporting.SymPro.Definitions;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.LoggerApp.SymPro.Wpf.Commands;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using static Belmeto.SymProCommon.Enums;
 using System;
