@@ -103,7 +103,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     }
                     break;
                 case DataExportClass.Diagnostic:
-                    WriteRows(writer, "Timestamp\t" + string.Empty, dataStore.GetQualityFilteredDataPointsDiagnostic(StartUTC, StopUTC));
+                    WriteRows(writer, "Timestamp", dataStore.GetQualityFilteredDataPointsDiagnostic(StartUTC, StopUTC));
                     break;
                 case DataExportClass.Communication:
                     WriteRows(writer, "Timestamp\t" + DataPointsSVRemoteComm.GetDPTabularHeader(ExportScaleMode), dataStore.GetQualityFilteredDataPointsRemoteComm(StartUTC, StopUTC));
