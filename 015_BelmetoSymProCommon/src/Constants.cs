@@ -3,6 +3,11 @@ namespace Belmeto.SymProCommon
     public static class Constants
     {
         /// <summary>
+        /// One space, between the parts of a composed message.
+        /// </summary>
+        public const string Space = " ";
+
+        /// <summary>
         /// 5 * 60 * 1000 is 300000, so this and the live data interval are in milliseconds.
         /// </summary>
         public const int SITE_REFRESH_INTERVAL = 5 * 60 * 1000; // 5 minutes
@@ -106,5 +111,16 @@ namespace Belmeto.SymProCommon
         /// A raw built-in thermistor reading is multiplied by 0.01, so 2534 becomes 25.34.
         /// </summary>
         public const double ThermistorBuiltInScaleFactor = 0.01;
+
+        /// <summary>
+        /// Messages the logger manager logs about unlocking a logger; the attempts message takes the
+        /// attempts remaining.
+        /// </summary>
+        public static class PortalApp
+        {
+            public const string UnlockDeviceSucceededMessage = "Logger unlocked.";
+            public const string UnlockDeviceLockedMessage = "Logger unlock failed: the logger is locked out.";
+            public const string UnlockDeviceAttemptFailedMessage = "Logger unlock failed: {0} attempts remaining.";
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.SymProCommon;
+    using Belmeto.PortalStrings;
 
     /// <summary>
     /// Exports site descriptor data to tab deliminited file.
@@ -51,7 +52,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
 
             if (timeout.HasValue)
             {
-                var duration = Utilities.ConvertIntToDuration((int)timeout.Value);
+                var duration = Belmeto.SymProCommon.Utilities.ConvertIntToDuration((int)timeout.Value);
                 // The duration name is looked up as an enum member, and its Description attribute
                 // is read; if that member has no Description attribute, indexing [0] throws.
                 result = ((DescriptionAttribute[])typeof(Duration).GetMember(duration.ToString())[0].GetCustomAttributes(typeof(DescriptionAttribute), false))[0].Description;
@@ -230,7 +231,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
                     case SiteListExportColumns.LoggerFirmware:
                         if (equipDescriptor.LoggerFW.HasValue)
                         {
-                            result = Utilities.GetFirmwareName((uint)equipDescriptor.LoggerFW.Value);
+                            result = StringsManager.GetFirmwareName((uint)equipDescriptor.LoggerFW.Value);
                         }
 
                         break;
@@ -240,7 +241,7 @@ namespace Belmeto.LoggerApp.SymPro.Export
                     case SiteListExportColumns.iPackFirmware:
                         if (equipDescriptor.iPackFW.HasValue)
                         {
-                            result = Utilities.GetFirmwareName((uint)equipDescriptor.iPackFW.Value);
+                            result = StringsManager.GetFirmwareName((uint)equipDescriptor.iPackFW.Value);
                         }
 
                         break;

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.Package.Import.SymPro;
@@ -398,7 +398,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The firmware file system on the logger route is formatted only for a fresh
                     // transfer (offset 0 or ReadyForTransfer), never when resuming from a nonzero
                     // offset, so a partial upload is kept.
-                    GppiObject.FormatFwFileSystem(false, RouteFlag.Logger);
+                    GppiObject.FormatFwFileSystem(false, RouteFlag.LOGGER);
 
                     UpdateFirmwareStatus(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, false), Image.Name), false);
                     UpdateMessageLogger(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, true), Image.Name));
@@ -409,7 +409,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     UpdateFirmwareStatus(App.GetUIString(StringId.SP_FW_LOAD_START, false), false);
                     UpdateMessageLogger(App.GetUIString(StringId.SP_FW_LOAD_START, true));
 
-                    GppiObject.FormatFwFileSystem(false, RouteFlag.Logger);
+                    GppiObject.FormatFwFileSystem(false, RouteFlag.LOGGER);
 
                     UpdateFirmwareStatus(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, false), Image.Name), false);
                     UpdateMessageLogger(string.Format(App.GetUIString(StringId.SP_SEND_FW_MSG, true), Image.Name));
@@ -422,17 +422,17 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, false),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)), true);
+                            GetTargetString(!Image.IsLogger, false)), true);
                     UpdateMessageLogger(
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)));
+                            GetTargetString(!Image.IsLogger, false)));
                     this.SetErrorMessage(
                         string.Format(
                             App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
                             "Unexpected load status",
-                            this.GetTargetString(!Image.IsLogger, false)));
+                            GetTargetString(!Image.IsLogger, false)));
                 }
             }
             catch (Exception e)
@@ -441,15 +441,15 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 UpdateFirmwareStatus(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, false),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message), true);
+                        GetTargetString(!Image.IsLogger, false), e.Message), true);
                 UpdateMessageLogger(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message));
+                        GetTargetString(!Image.IsLogger, false), e.Message));
                 this.SetErrorMessage(
                     string.Format(
                         App.GetUIString(StringId.SP_INVALID_FILE_FORMAT, true),
-                        this.GetTargetString(!Image.IsLogger, false), e.Message));
+                        GetTargetString(!Image.IsLogger, false), e.Message));
             }
             // The Progress handler is attached only around StoreFirmwareImage and detached right
             // after, so progress events from other commands never reach FirmwareProgress. The
@@ -516,7 +516,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         private void FirmwareUpdateProgress(Object sender, PercentCompletedEventArgs args)
         {
-            this.UpdateFWProgress(args.ProgressPercentage, false, false);
+            this.UpdateFWProgress((uint?)args.ProgressPercentage, false, false);
         }
 
         /// <summary>

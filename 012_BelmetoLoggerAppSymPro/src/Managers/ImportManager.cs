@@ -1,5 +1,6 @@
-using Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe;
+using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using Belmeto.LoggerApp.SymPro.AppCode;
+using Belmeto.LoggerApp.SymPro.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
@@ -19,6 +20,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using ErrorEventArgs = Belmeto.SymProCommon.Structures.ErrorEventArgs;
+using SensorHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory;
+using DailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -192,7 +195,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     bool fileLockReadOnly;
                     // The First call relies on the check above: a successful read always holds at
                     // least one DailySVLogger data point.
-                    var dataStore = DetermineImportAndCreateDataStoreIfNeeded(readResult.Header, ref isDataStoreCreated, ref liveUpdateDBPath, (DailySVLogger)readResult.RootPackage.DataPoints.First(w => w.Type == DataPoint.DataType.DailySVLogger), databaseSearch, databaseExtension, skipPromptForDatabaseCreation);
+                    var dataStore = DetermineImportAndCreateDataStoreIfNeeded(readResult.Header, ref isDataStoreCreated, ref liveUpdateDBPath, (DailySVLogger)readResult.RootPackage.DataPoints.First(w => w.DataPointType == Belmeto.Logger.Parser.SymphoniePro.DataPoint.DATAPOINTTYPES.DailySVLogger), databaseSearch, databaseExtension, skipPromptForDatabaseCreation);
                     if (dataStore != null)
                     {
                         // SiteNumber is reset to 0 at the start of every call and set only once a
@@ -303,7 +306,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 this.LogErrorMessage(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", false), Path.GetFileName(path)));
                 this.messageLogger.LogError(string.Format(App.GetUIString("strFileXInvalidLogFileFormat", true), Path.GetFileName(path)));
             }
-            else if (readResult.Header.Format == FileHeader.PackageFileFormat.Encrypted)
+            else if (readResult.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED)
             {
                 importResult = ImportEncrypted(path, ref readResult, ref encryptionTokenAsBytes);
             }
@@ -314,9 +317,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // (by user or on next scan).  Otherwise, move along.
                 if (readResult.ByteMismatchError)
                 {
-                    if (!File.Exists(path + Resources.PreviousAttemptFailedFileExtension))
+                    if (!System.IO.File.Exists(path + Resources.PreviousAttemptFailedFileExtension))
                     {
-                        File.Move(path, path + Resources.PreviousAttemptFailedFileExtension);
+                        System.IO.File.Move(path, path + Resources.PreviousAttemptFailedFileExtension);
                     }
 
                     // This return skips the revision, sensor configuration and range checks below.
@@ -565,12 +568,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // Look for outdated site files if no match was found among the existing sites
                 if (existingSitesCount == 0 && IncludeOutdatedSiteFiles)
                 {
-                    var outdatedSiteFiles = AsyncHelpers.RunSync(() => this.siteManager.FindSiteFilesAsync(header.SiteNumber)).Item1.Where(file => file.EndsWith(stationSearch, StringComparison.OrdinalIgnoreCase));
+                    // Item1 of the database version check lists the site files of an older version.
+                    var outdatedSiteFiles = AsyncHelpers.RunSync(() => this.siteManager.CheckDatabaseVersionsAsync(stationSearch, stationReplace)).Item1.Where(file => file.Contains(header.SiteNumber.ToString()) && file.EndsWith(stationSearch, StringComparison.OrdinalIgnoreCase));
                     IList<string> outdatedFiles = outdatedSiteFiles as IList<string> ?? outdatedSiteFiles.ToList();
                     if (outdatedFiles.Count == 1)
                     {
                         // Only one site matched, ask to see if that's who the file is for
-                        BusinessLayer.Context.LoadDatabase(outdatedFiles.ToList());
+                        BusinessLayer.Context.RaiseDatabaseUpgradeRequested(outdatedFiles.ToList());
                         // The matching count is raised here, but existingSites is not refilled.
                         // When it is empty, the loop below finds nothing and the prompt lists no
                         // sites.
@@ -682,7 +686,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 var dsStorage = new DataStoreStorage();
                 // dataStoreCreated is set from Create's result before the site is loaded. If
                 // loading then throws, Import still sees true and deletes the new file.
-                dataStoreCreated = dsStorage.Create(dataStorePath, new DescriptorDTO(new SiteDescriptors(dEvent.SiteDesc)), DataStoreUtilities.CURRENT_DATABASE_SPEC);
+                dataStoreCreated = dsStorage.Create(dataStorePath, new DescriptorDTO(new Belmeto.Logger.Communication.SymphoniePro.Payloads.SiteDescriptors(dEvent.SiteDesc.ToBytes())), DataStoreUtilities.CURRENT_DATABASE_SPEC);
 
                 if (dataStoreCreated)
                 {
@@ -694,7 +698,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The new database is loaded into the site manager first, so later lookups by
                     // site number find it. Its first serial number history entry ties it to this
                     // logger.
-                    dataStore = AsyncHelpers.RunSync(() => this.siteManager.LoadNewSite(inMemoryDBPath)).DataStore;
+                    dataStore = AsyncHelpers.RunSync(() => this.siteManager.AddDataStoreAsync(inMemoryDBPath)).DataStore;
                     dataStore.Add(new SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)serialNumber });
 
                     this.OnNewSiteCreationSucceeded();
@@ -776,7 +780,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The time shown to the user is the change time shifted by the site's
                     // timezone, given in hours. Worked example: 10:00 with timezone -5 displays as
                     // 05:00.
-                    SensorChangePromptEventArgs sensorChangePromptEventArgs = new SensorChangePromptEventArgs(sensorChange.OldHistory, sensorChange.NewHistory, Path.GetFileName(((IDataStoreFoundation)dataStore).Path), sensorChange.NewHistory.TimeStamp.AddHours((double)((IDataStoreFoundation)dataStore).GetSiteProperty().Timezone).ToString("G", CultureInfo.CurrentCulture));
+                    SensorChangePromptEventArgs sensorChangePromptEventArgs = new SensorChangePromptEventArgs(sensorChange.OldHistory, sensorChange.NewHistory, Path.GetFileName(((IDataStoreFoundation)dataStore).Path), sensorChange.NewHistory.TimeStamp.AddHours((double)dataStore.GetSiteProperty().Timezone).ToString("G", CultureInfo.CurrentCulture));
 
                     // Let the user know that the file being viewed read only has sensor files which will need to be updated
                     // when importing into the datastore.

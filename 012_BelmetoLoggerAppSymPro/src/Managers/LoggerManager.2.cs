@@ -1,14 +1,11 @@
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
-using Belmeto.Logger.Parser.SymphoniePro.PacketParsers.StreamParsers.MeasurementSeries;
-using Belmeto.Logger.Parser.SymphoniePro.PayloadParsers.DatabaseParsers.StreamMeasurementStructParsers;
-using Belmeto.Logger.Parser.SymphoniePro.PayloadParsers.MeasurementSeriesParsers;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,12 +13,10 @@ using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.LoggerApp.SymPro.Extensions;
-using Belmeto.LoggerApp.SymPro.Models.WPF.Controls.ChannelConfiguration;
-using Belmeto.LoggerApp.SymPro.SymphonyPROAutoEventsDataSetTableAdapters;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymPROOffload;
-using Belmeto.SymPROOffload.Lb;
+using EventItemDetail = Belmeto.LoggerApp.SymPro.Models.EventItemDetail;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using Constants = Belmeto.SymProCommon.Constants;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -33,19 +28,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<TimeServiceConfiguration> QueryTimeServiceConfigAsync()
         {
-
-            // Pattern used by the Query methods: the cache is refreshed only while connected. When
-            // disconnected, the last cached value is returned, which may be stale or null.
-            CachedDeviceData.ItemType item = CachedDeviceData.ItemType.TimeServiceConfig;
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(item,  Gppi.GetTimeServiceConfiguration());
-                }
-            }).ConfigureAwait(false);
-            // If nothing was ever cached for this item, this returns null.
-            return (TimeServiceConfiguration)CachedData.GetCachedItem(item);
+            // The fuller copy (LoggerManager.5.cs) keeps it under the item the cached device data
+            // checks and updates the descriptor too.
+            return await GetTimeServiceConfiguration().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -103,7 +88,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                     // The plural "s" is added only when more than one channel was changed. Logging
                     // is skipped when ahf is null, but the periods are still changed.
-                    ahf?.LogInfoMessage($"Channel{(updatedChannelsArray.Count > 1 ? "s" : string.Empty)} {updatedChannels} updated to run at {masterDataPointPeriodSec} second interval.");
+                    _logger?.LogInfoMessage($"Channel{(updatedChannelsArray.Count > 1 ? "s" : string.Empty)} {updatedChannels} updated to run at {masterDataPointPeriodSec} second interval.");
                     return true;
                 }
 
@@ -257,9 +242,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task QueryHWInfoAsync()
         {
-            // This only loads the wiring panel type, the same work as
-            // QueryLoggerWiringPanelTypeAsync.
-            await Task.Run(() => LoadWiringPanelType()).ConfigureAwait(false);
+            // The hardware (manufacturing) info, kept as the cached device data's DeviceMfgInfo.
+            await CheckForDeviceMfgInfoAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -268,20 +252,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<DateTime> QueryTimeAsync()
         {
-            CachedDeviceData.ItemType cachedType = CachedDeviceData.ItemType.Time;
-
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(cachedType,  Gppi.GetTime());
-                }
-            })
-            .ConfigureAwait(false);
-
-            // DateTime is a value type, so this unboxing cast throws if no time was ever cached,
-            // for example when the first query happens while disconnected.
-            return (DateTime)CachedData.GetCachedItem(cachedType);
+            // The fuller copy (LoggerManager.6.cs) keeps it as the cached device data's
+            // LoggerDateTime.
+            return await QueryLoggerCurrentDateAndTime().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -322,7 +295,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task QueryADCConstantsAsync()
         {
-            await Task.Run(() => ReadAdcConstants()).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) keeps the constants in the cache and the
+            // descriptor, where live data scaling reads them.
+            await CheckForAdcConstantsAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -332,7 +307,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task SetUserMessageAsync(UserMessageType type, string message)
         {
-            await Task.Run(() => Gppi.ControlGuiAppMessaging(type, message)).ConfigureAwait(false);
+            await SendMessageToLoggerAsync(type, message).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -361,7 +336,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetEncryptionKeyAsync(byte[] key)
         {
-            await Task.Run(() => Gppi.SetEncryptionKey(key)).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.5.cs) reloads the common cached data afterwards.
+            await SetEncryptionKey(key).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -389,24 +365,26 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSiteDescriptorsAsync(SiteDescriptors descriptors)
         {
-            await Task.Run(() => Gppi.SetSiteDescriptors(descriptors.SiteNumber,
-                descriptors.SiteName,
-                descriptors.TowerId,
-                descriptors.Project,
-                descriptors.Client)).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) reloads the logger data and updates the
+            // descriptor afterwards.
+            await CheckForSiteDescriptorsAsync(descriptors).ConfigureAwait(false);
         }
 
         /// <summary>
-        /// set call parameters
+        /// Sets the call and sample schedules.
         /// </summary>
-        /// <param name="descriptors"></param>
-        /// <returns></returns>
-        public virtual async Task SetCallScheduleAsync(LoggerDescriptor descriptors)
+        /// <param name="loggerDescriptor">The <see cref="LoggerDescriptor"/> containing the schedule information.</param>
+        public async Task SetCallScheduleAsync(LoggerDescriptor loggerDescriptor)
         {
-            await Task.Run(() => Gppi.SetCallSchedule(descriptors.CallSchedule.IntervalMinutes,
-                descriptors.CallSchedule.CallFlag,
-                descriptors.CallSchedule.CallFailedWaitMinutes,
-                descriptors.CallSchedule.RetryFailedConnection)).ConfigureAwait(false);
+            CallSchedule callSchedule = loggerDescriptor.ToCallSchedule();
+            // The schedule is written before the equipment info cache is cleared and schedules
+            // reloaded, so the reload reads back what the logger now holds.
+            Gppi.SetCallSchedule(callSchedule);
+
+            Gppi.SymComClearEquipmentInfoCache();
+
+            // Now load the new schedules, since they may be needed somewhere
+            await CachedData.LoadDataFromLoggerAsync(this, string.Empty, CachedDeviceData.LoadType.Schedules);
         }
 
         /// <summary>
@@ -416,17 +394,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSmtpDescriptorsAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() => Gppi.SetSmtpDescriptor(
-                    emailFlags: descriptors.SmtpDescriptor.EmailFlags,
-                    smtpServer: descriptors.SmtpDescriptor.SmtpServer,
-                    smtpDomainName: descriptors.SmtpDescriptor.SmtpDomainName,
-                    smtpUserName: descriptors.SmtpDescriptor.SmtpUserName,
-                    smtpPassword: descriptors.SmtpDescriptor.SmtpPassword,
-                    authLogin: descriptors.SmtpDescriptor.AuthLogin,
-                    authPlain: descriptors.SmtpDescriptor.AuthPlain,
-                    smtpPort: descriptors.SmtpDescriptor.SmtpPort,
-                    extFlags: descriptors.SmtpDescriptor.ExtFlags)
-            ).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SetSmtpDescriptor(descriptors.ToSmtpDescriptor())).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -436,12 +404,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetRcpDescriptorsAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() => Gppi.SetRcpDescriptor(
-                    flags: descriptors.RcpDescriptor.Flags,
-                    serverName: descriptors.RcpDescriptor.ServerName,
-                    outgoingUser: descriptors.RcpDescriptor.OutgoingUserName,
-                    outgoingPassword: descriptors.RcpDescriptor.OutgoingPassword)
-            ).ConfigureAwait(false);
+            await Task.Run(() => Gppi.SetRcpDescriptor(descriptors.ToRcpDescriptor())).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -451,23 +414,69 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual  async Task SetTimeServiceConfigAsync(LoggerDescriptor descriptors)
         {
-            await Task.Run(() =>  Gppi.SetTimeServiceConfiguration(
-                descriptors.TimeServiceConfiguration.Period,
-                descriptors.TimeServiceConfiguration.WindowSize,
-                descriptors.TimeServiceConfiguration.ServerName
-                )).ConfigureAwait(false);
+            await Task.Run(() =>  Gppi.SetTimeServiceConfiguration(descriptors.ToTimeServiceConfiguration())).ConfigureAwait(false);
         }
 
-        /// <summary>
-        /// Set data configuration (Data Configuration and Channel Descriptors array)
-        /// </summary>
-        /// <param name="rates"></param>
-        /// <returns></returns>
-        public virtual async Task SetChannelRatesCollectionAsync(ChannelRatesCollection rates)
+        public async Task SetChannelRatesCollectionAsync(ChannelRatesCollection pendingRates)
         {
-            await SetChannelRatesCollectionInternalAsync(rates).ConfigureAwait(false);
+            await Task.Run(() =>
+            {
+                // Writes run in a fixed order: channel config, base rates, recording descriptors,
+                // then serial data and calculated data. Each block depends on the firmware
+                // capability checks below.
+                if (pendingRates.IsChConfigDirty())
+                {
+                    Gppi.SetChannelConfig(pendingRates.GetCollectionChannelConfig());
+                }
+
+                if (pendingRates.IsChRatesDirty())
+                {
+                    Gppi.SetChannelRates(pendingRates.GetCollectionAnalogRates(), true);
+                }
+
+                // On firmware without Modbus RTU support, the descriptors are written even when
+                // the pending collection has no additional recording data.
+                if (pendingRates.IsChSensorConfigDirty() || !FirmwareSupportsModbusRtu())
+                {
+                    Gppi.SetChannelDescriptors(pendingRates.GetCollectionSensorDescriptors());
+                }
+
+                if (FirmwareSupportsModbusRtu())
+                {
+                    if (pendingRates.IsSerialChannelsDirty())
+                    {
+                        Gppi.SetSerialChannelDescriptors(pendingRates.GetCollectionSerialDescriptors());
+                    }
+
+                    // On firmware that has Modbus RTU but lacks calculated channels, serial rates
+                    // are written even when no serial rate data is pending.
+                    if (pendingRates.IsSerialRegDirty() || !FirmwareSupportsCalculatedChannels())
+                    {
+                        Gppi.SetSerialChannelRates(pendingRates.GetCollectionSerialRates(), true);
+                    }
+                }
+
+                if (FirmwareSupportsCalculatedChannels())
+                {
+                    if (pendingRates.IsControlRegDirty())
+                    {
+                        Gppi.SetCalculatedChannelDescriptors(pendingRates.GetCollectionCalculatedDescriptors());
+                    }
+
+                    // When calculated channels are supported, their rates are always written,
+                    // whether or not any calculated data is pending.
+                    Gppi.SetCalculatedChannelRates(pendingRates.GetCollectionPowerRates(), true);
+                }
+            }).ConfigureAwait(false);
+
         }
 
+#if OTHER_VERSION_CALCULATED_DEPENDENCIES
+        // Left out of the build (see the project file): the thinner SetChannelRatesCollectionAsync
+        // that called this was replaced by the fuller one above, and it needs a model of
+        // calculated-channel dependencies that exists nowhere here (ValidateConfiguration,
+        // CalculatedChannels.UpdatePackageTimeFromAllDependencies..., DiscardData,
+        // ChannelRatesCollectionToIgpStatic).
         internal async Task SetChannelRatesCollectionInternalAsync(ChannelRatesCollection rates)
         {
             // Validation runs before anything is changed or sent, so an invalid configuration is
@@ -488,6 +497,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             var igpChannelRates = ChannelRatesCollectionToIgpStatic.ToIgp(rates, this.Gppi);
             await Task.Run(() => Gppi.SetChannelRates(igpChannelRates)).ConfigureAwait(false);
         }
+#endif
 
         /// <summary>
         /// set wiring panel type 
@@ -517,7 +527,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetTimeAsync(DateTime time)
         {
-            await Task.Run(() => Gppi.SetTime(time)).ConfigureAwait(false);
+            // The fuller copy (LoggerManager.4.cs) reloads the common cached data afterwards.
+            await SynchroniseTimeAsync(time).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -526,7 +537,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task UpdateLoggerDeviceInfoAsync()
         {
-            await Gppi.UpdateLoggerDeviceInfoAsync().ConfigureAwait(false);
+            await CachedData.LoadDataFromLoggerAsync(this, string.Empty, CachedDeviceData.LoadType.Common).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -534,7 +545,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         public async Task UpdateLoggerSecurityInfoAsync()
         {
-            await Gppi.UpdateLoggerSecurityInfoAsync().ConfigureAwait(false);
+            await UpdateSecurityStatusAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -560,20 +571,20 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 {
                     // The PIN is kept only after a successful unlock; on failure it is cleared
                     // with null.
-                    SetSecurityCode(pin);
+                    SetLastSuccessfulPIN(pin);
                     Descriptor.Authenticated = true;
                     OnUpdateLoggerInfo();
-                    ahf.LogActionMessage(Descriptor.Identification.SiteNumber, Constants.PortalApp.UnlockDeviceSucceededMessage);
+                    _logger.LogActionMessage(Descriptor.Identification.SiteNumber, Constants.PortalApp.UnlockDeviceSucceededMessage);
                 }
                 else
                 {
-                    SetSecurityCode(null);
+                    SetLastSuccessfulPIN(null);
                     // A failed unlock still counts as authenticated when the logger does not
                     // require a PIN.
                     Descriptor.Authenticated = !equipInfo.PinRequired;
                     // A lockout message is shown when LockoutDays is above zero; otherwise the
                     // message includes the number of attempts remaining.
-                    ahf.LogActionMessage(Descriptor.Identification.SiteNumber,
+                    _logger.LogActionMessage(Descriptor.Identification.SiteNumber,
                         equipInfo.LockoutDays > 0
                             ? Constants.PortalApp.UnlockDeviceLockedMessage
                             : string.Format(Constants.PortalApp.UnlockDeviceAttemptFailedMessage, equipInfo.AttemptsRemaining)
@@ -592,31 +603,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// reset logger
-        /// </summary>
-        /// <returns></returns>
-        public virtual async Task ResetAsync()
-        {
-            await Task.Run(() => ResetDevice()).ConfigureAwait(false);
-        }
-
-        /// <summary>
         /// disconnect logger
         /// </summary>
         /// <returns></returns>
         public virtual async Task DisconnectAsync()
         {
             await Task.Run(() => DisconnectDevice()).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// test connection
-        /// </summary>
-        /// <param name="type"></param>
-        /// <returns></returns>
-        public virtual  async Task TestConnectionAsync(TestConnectionType type)
-        {
-            await Task.Run(() => Gppi.SymComTest(type)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -686,18 +678,18 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                         var item = new EventItem
                         {
-                            EventClass = ev.Class,
+                            EventClass = (EventClass)ev.Class,
                             TimeStamp = ev.TimeStamp,
-                            EventCode = ev.EventId
+                            EventCode = ev.EventID
                         };
                         // Only texts that contain "Error: <EventId> (0x" are parsed, and the hex
                         // digits up to the next ")" become the error code.
-                        if (ev.Text.Contains("Error: " + ev.EventId + " (0x"))
+                        if (ev.Text.Contains("Error: " + ev.EventID + " (0x"))
                         {
                             try
                             {
                                 string error = String.Empty;
-                                string searchString = "Error: " + ev.EventId + " (0x";
+                                string searchString = "Error: " + ev.EventID + " (0x";
                                 int location = (ev.Text.IndexOf(searchString, StringComparison.Ordinal) + searchString.Length);
                                 string rest = ev.Text.Substring(location);
                                 for (int i = 0; i < rest.Length; i++)

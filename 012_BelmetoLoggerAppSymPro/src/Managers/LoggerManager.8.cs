@@ -1,12 +1,13 @@
 using System;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Managers
 {
@@ -71,7 +72,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                     if (downloadMode == DownloadPackageFileMode.ToAutomatedImportFolder)
                     {
-                        PrepareAutomatedImportFolder(eventLog);
+                        EnsureRawDataIsDownloaded(eventLog);
                     }
 
                     // With no start date, firstPackage stays 0, no package number is below it, and
@@ -161,10 +162,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 // The refresh runs on a worker thread so the caller's thread is not blocked by
                 // device traffic; when disconnected, the cached copy is used as it is.
-                await Task.Run(() => RefreshCachedItem(itemType));
+                await Task.Run(() => CachedData.SetCachedItem(itemType, Gppi.GetSiteDescriptor()));
             }
 
-            var siteDescriptors = new SiteDescriptors((SiteDescriptor)CachedData.GetCachedItem(itemType));
+            SiteDescriptors siteDescriptors = (SiteDescriptor)CachedData.GetCachedItem(itemType);
             // The descriptor is updated from whatever the cache holds, whether or not it was
             // refreshed.
             Descriptor.UpdateWithSiteDescriptors(siteDescriptors);

@@ -2,7 +2,7 @@ using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.Logger.Communication;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,10 +56,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
                    {
                        Index = ch - 1,
                        Channel = ch,
-                       ChannelType = SVChannelType.ChanMATH,
+                       ChannelType = SVChannelType.Calculated,
                        IsVisible = true,
                        DataMode = SVDataMode.None,
-                       DataType = SVDataType.Float,
+                       DataType = SVDataType.Anem,
                        Description = string.Empty,
                        Slope = 1,
                        Offset = 0,
@@ -77,10 +77,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 {
                     ChannelRates calculatedChannel = new ChannelRates(allChannelRates)
                     {
-                        boi = symProSite,
+                        AppSite = symProSite,
                         Index = ch - 1,
                         Channel = ch,
-                        ChannelType = SVChannelType.ChanMATH,
+                        ChannelType = SVChannelType.Calculated,
                         IsVisible = true,
                         DataType = channelRates[index].DataType,
                         Description = calculatedDescriptors[index].Description,

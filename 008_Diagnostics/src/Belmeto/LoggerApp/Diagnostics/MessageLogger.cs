@@ -49,7 +49,15 @@ namespace Belmeto.LoggerApp.Diagnostics
         /// Logs Automation messages
         /// </summary>
         [Description("Automation")]
-        AUTOMATION
+        AUTOMATION,
+        // Names 012 uses that the list above lacks.
+        File,
+        Database,
+        EndOfFlowReport,
+        Detailed,
+        Default,
+        Off,
+        Memory
     }
 
     /// <summary>
@@ -122,6 +130,13 @@ namespace Belmeto.LoggerApp.Diagnostics
         public MessageLogger(Type logClass)
         {
             _log = LogManager.GetLogger(string.Format( StringDecoder.DecryptString(1308482680), logClass));
+        }
+
+        /// <summary>
+        /// Constructor for the default log
+        /// </summary>
+        public MessageLogger() : this(MessageLogMode.Default)
+        {
         }
 
         /// <summary>
