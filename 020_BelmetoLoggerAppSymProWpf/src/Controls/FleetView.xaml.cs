@@ -11,6 +11,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon;

@@ -600,7 +600,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
                 // The serial is the fixed number padded to four digits followed by Source padded
                 // to five. A Source of 42 gives "820600042".
                 text += App.GetUIString("Logger") + " " + App.GetUIString("SerialNumberText") + ":\t" + 8206.ToString("0000") + ((int)vm.SVData.LoggerPackage.Header.Source).ToString("00000") + "\r\n";
-                text += App.GetUIString("Logger") + " " + App.GetUIString("Firmware") + ":\t\t" + SymProCommon.Utilities.GetFirmwareName(vm.SVData.LoggerPackage.Header.Revision) + "\r\n";
+                text += App.GetUIString("Logger") + " " + App.GetUIString("Firmware") + ":\t\t" + PortalStrings.StringsManager.GetFirmwareName(vm.SVData.LoggerPackage.Header.Revision) + "\r\n";
                 text += App.GetUIString("WiringPanel") + ":\t\t" + App.GetUIString(SymProCommon.EnumExtensions.GetResourceKeyID((SymProCommon.Enums.WiringPanelTypeExtended)svLogger.WiringPanelType)) + "\r\n";
                 text += "\r\n";
 
@@ -615,7 +615,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
                     var stringMgr = PortalStrings.StringsManager.GetInstance();
                     text += App.GetUIString("IPack") + " " + App.GetUIString("Type") + ":\t\t" + stringMgr.CID("iPackTypeT", (int)svLogger.IPack.IPackType).Printable + "\r\n";
                     text += App.GetUIString("IPack") + " " + App.GetUIString("SerialNumberText") + ":\t" + svLogger.IPack.SerialNumber + "\r\n";
-                    text += App.GetUIString("IPack") + " " + App.GetUIString("Firmware") + ":\t\t" + SymProCommon.Utilities.GetFirmwareName(svLogger.IPack.FWVersion) + "\r\n";
+                    text += App.GetUIString("IPack") + " " + App.GetUIString("Firmware") + ":\t\t" + PortalStrings.StringsManager.GetFirmwareName(svLogger.IPack.FWVersion) + "\r\n";
                 }
             }
 

@@ -71,7 +71,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 sb.AppendLine(String.Format("Model:\t{0} ({1})", PortalStrings.CID("ComponentTypeT", (int)logger.ComponentType).Printable, Utilities.LoggerModelPrefix(logger.ComponentType)));
                 sb.AppendLine("Serial Number:\t" + Utilities.LoggerModelPrefix(logger.ComponentType) + logger.SerialNumber.ToString("00000"));
-                sb.AppendLine("Firmware:\t" + Utilities.GetFirmwareName((uint)logger.Revision));
+                sb.AppendLine("Firmware:\t" + Belmeto.PortalStrings.StringsManager.GetFirmwareName((uint)logger.Revision));
                 sb.AppendLine();
             }
 
@@ -102,7 +102,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     sb.AppendLine(String.Format("Model:\t{0} ({1})", PortalStrings.CID("iPackTypeT", iPack.IPackType).Printable, Utilities.IPackModelPrefix(iPack.IPackType)));
                     sb.AppendLine("Serial Number:\t" + iPack.IPackSerial.ToString("00000"));
-                    sb.AppendLine("Firmware:\t" + Utilities.GetFirmwareName((uint)iPack.IPackFW));
+                    sb.AppendLine("Firmware:\t" + Belmeto.PortalStrings.StringsManager.GetFirmwareName((uint)iPack.IPackFW));
                 }
                 else
                 {

@@ -1,5 +1,4 @@
 using System;
-using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.FileActivationAgents.Package;
 using Belmeto.LoggerApp.SymPro.Models.Ini;

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Threading;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.LoggerApp.Diagnostics;
+using MessageLogger = Belmeto.LoggerApp.Diagnostics.MessageLogger;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

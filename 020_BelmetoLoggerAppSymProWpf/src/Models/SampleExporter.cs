@@ -14,6 +14,7 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Data;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Belmeto.LoggerApp.SymPro.Wpf.Converters;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.LoggerApp.Diagnostics;
+using MessageLogger = Belmeto.LoggerApp.Diagnostics.MessageLogger;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;

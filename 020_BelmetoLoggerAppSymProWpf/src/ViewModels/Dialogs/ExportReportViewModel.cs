@@ -10,6 +10,7 @@ using Belmeto.LoggerApp.Reporting.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using AppContext = Belmeto.LoggerApp.SymPro.Wpf.Models.SymProAppContext;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;

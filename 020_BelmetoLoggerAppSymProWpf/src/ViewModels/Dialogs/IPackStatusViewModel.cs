@@ -9,6 +9,7 @@ using Belmeto.Logger.Communication.SymphoniePro;
 using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;  // for TestConnectionType
 using Belmeto.PortalStrings;             // for Portalstrings
 using Belmeto.SymProCommon;              // for MessengerType
+using Utilities = Belmeto.SymProCommon.Utilities;
 using static Belmeto.SymProCommon.Enums;        // for IPackModemRunMode, IPackModemRunState
 using Belmeto.SymProCommon.Interfaces;   // for IMessageLogger
 using System;

@@ -18,6 +18,7 @@ using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;

@@ -13,6 +13,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.SymProCommon;
+using Utilities = Belmeto.SymProCommon.Utilities;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using System;

@@ -476,7 +476,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         private void LastKnownEquipmentInfoRefreshHandler(object sender, EventArgs e)
         {
             // Missing firmware numbers are passed to GetFirmwareName as 0.
-            LoggerFWVersion = Utilities.GetFirmwareName((UInt32) (CommonDescriptor.LastKnownEquipment.LoggerFW ?? 0));
+            LoggerFWVersion = Belmeto.PortalStrings.StringsManager.GetFirmwareName((UInt32) (CommonDescriptor.LastKnownEquipment.LoggerFW ?? 0));
             LoggerSerialNum = Site.CommonDescriptor.LastKnownEquipment.LoggerSerialWithModel;
             LoggerModel = string.IsNullOrEmpty(Site.CommonDescriptor.LastKnownEquipment.LoggerModel) ?  App.GetUIString("Unknown") : Site.CommonDescriptor.LastKnownEquipment.LoggerModel;
             // The model number is added in parentheses only when it is present and not zero. For
@@ -484,7 +484,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             // leaves just "X".
             LoggerModel += Site.CommonDescriptor.LastKnownEquipment.LoggerModelNum != null && Site.CommonDescriptor.LastKnownEquipment.LoggerModelNum != 0 ? string.Format(" ({0})", Site.CommonDescriptor.LastKnownEquipment.LoggerModelNum) : String.Empty;
 
-            IpackFWVersion= Utilities.GetFirmwareName((UInt32)(CommonDescriptor.LastKnownEquipment.iPackFW ?? 0));
+            IpackFWVersion= Belmeto.PortalStrings.StringsManager.GetFirmwareName((UInt32)(CommonDescriptor.LastKnownEquipment.iPackFW ?? 0));
             IpackSerialNum = Site.CommonDescriptor.LastKnownEquipment.iPackSerialWithModel;
             IpackModel = string.IsNullOrEmpty(Site.CommonDescriptor.LastKnownEquipment.iPackModel) ? App.GetUIString("Unknown") : Site.CommonDescriptor.LastKnownEquipment.iPackModel;
             // This follows the same rule as the logger model: a null or zero number adds nothing.

@@ -1,0 +1,63 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace Belmeto.SymProCommon
+{
+    /// <summary>
+    /// Text helpers of the main program's (020) views and exports.
+    /// </summary>
+    public static partial class Utilities
+    {
+        /// <summary>
+        /// The time now as the program's logs show it, e.g. "2024-03-05 14:30:00".
+        /// </summary>
+        public static string GetFormattedDateString()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// True when the text holds only digits.
+        /// </summary>
+        public static bool TextHasValidNumericValues(string text)
+        {
+            return text.All(char.IsDigit);
+        }
+
+        /// <summary>
+        /// The text without the characters that are no digits.
+        /// </summary>
+        public static string RemoveInvalidNumberChars(string text)
+        {
+            return new string(text.Where(char.IsDigit).ToArray());
+        }
+
+        /// <summary>
+        /// The text without the characters that are no digits, minus signs or the current
+        /// culture's decimal separator.
+        /// </summary>
+        public static string RemoveInvalidNumberCharsCulture(string text)
+        {
+            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            return new string(text.Where(c => char.IsDigit(c) || c == '-' || separator.IndexOf(c) >= 0).ToArray());
+        }
+
+        /// <summary>
+        /// The text without characters outside 7-bit ASCII, which the logger cannot keep.
+        /// </summary>
+        public static string RemoveUnicodeValues(string text)
+        {
+            return new string(text.Where(c => c < 128).ToArray());
+        }
+
+        /// <summary>
+        /// The text with each character that a file name may not hold replaced by "_".
+        /// </summary>
+        public static string MakePathSafe(this string text)
+        {
+            return Path.GetInvalidFileNameChars().Aggregate(text ?? string.Empty, (current, c) => current.Replace(c, '_'));
+        }
+    }
+}
