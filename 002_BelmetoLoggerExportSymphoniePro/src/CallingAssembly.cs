@@ -7,6 +7,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
     {
         SymphonieProDesktop = 1,
         ConvertService = 2,
-        ExportService = 3
+        ExportService = 3,
+
+        // Names the main program (020) uses.
+        Wpf,
     }
 }

@@ -82,7 +82,17 @@ namespace Belmeto.SymProCommon
 
         [Description("Weekly")]
         [ResourceKey("EnumFreqIntWeekly")]
-        Weekly = 14
+        Weekly = 14,
+
+        // Names the main program (020) uses.
+        Hidden,
+        Never,
+        None,
+        OFF,
+        Off,
+        Point,
+        Undefined,
+        none,
     }
 
     /// <summary>
@@ -125,7 +135,11 @@ namespace Belmeto.SymProCommon
 
         [Description("Continuous")]
         [ResourceKey("EnumDurationCont")]
-        Continuous = 8
+        Continuous = 8,
+
+        // Names the main program (020) uses.
+        All,
+        none,
     }
 
     public enum SVDataMode
@@ -154,7 +168,16 @@ namespace Belmeto.SymProCommon
         LogScheduled,
         RecordAll,
         EventTriggered,
-        SVNoData
+        SVNoData,
+
+        // Names the main program (020) uses.
+        ALL,
+        Empty,
+        RAW_SAMPLE,
+        SDI12,
+        STAT_DATA,
+        Statistics,
+        Stats,
     }
 
     /// <summary>
@@ -186,7 +209,94 @@ namespace Belmeto.SymProCommon
         // Names 012 uses that the list above lacks.
         AutomationManagerEnabledStateChanged,
         ResetSingleImportButtonText,
-        RemoteStatusChanged
+        RemoteStatusChanged,
+
+        // Names the main program (020) uses.
+        ADVANCED_MODE_CHANGED,
+        AdvancedMode,
+        AdvancedModeChanged,
+        Any,
+        AutomationSettingChanged,
+        BusyData,
+        BusyDataCancel,
+        BusyIndicator,
+        BusyIndicatorDone,
+        BusyIndicatorText,
+        BusyIndicatorVisibility,
+        BusyStatusComplete,
+        BusyStatusUpdate,
+        ChangedDevicesInSite,
+        ChangesSaved,
+        ClearOverlay,
+        ClearProgressText,
+        CloseOptions,
+        CloseProgress,
+        CloseStatusBarCommand,
+        CollectCurrentInfoFromLog,
+        CommSettingsChanged,
+        CommunicationCompleted,
+        CommunicationsModified,
+        CompletedAction,
+        DeviceorSiteInfochanged,
+        DirtyChannels,
+        DisableLoadingControl,
+        EnableLoadingControl,
+        General_DoneProcessing,
+        General_UpdateStatusPrg,
+        GetLocalSiteDetails,
+        HideBusy,
+        HideGlobalLoading,
+        HideLoading,
+        INSTRUMENT_GENERAL_IS_DIRTY_CHANGED,
+        InformationDisplay,
+        InformationDisplayClear,
+        InvalidChannels,
+        IpackConfigchanged,
+        IsControlBusyOff,
+        IsControlBusyWithMessage,
+        IsDirty,
+        IsPageDirt,
+        LoadingMessage,
+        ModeUpdated,
+        Normal,
+        OnDeviceDisconnected,
+        Overlay,
+        PassPhraseChanged,
+        Persist,
+        ProgressBar,
+        RefreshSiteCommand,
+        ReloadTabs,
+        SensorConfigchanged,
+        ShellScreen,
+        ShellScreenClose,
+        ShowBusy,
+        ShowGlobalLoading,
+        ShowLoading,
+        ShowProgress,
+        ShowToast,
+        SiteEditorData,
+        SiteOpenedClosedCheckForChanges,
+        SiteReload,
+        SiteUpdated,
+        SitesSelectedChanged,
+        StatusBar,
+        StatusBarCommand,
+        Transfer,
+        TransferComplete,
+        TransferStart,
+        URLInUse,
+        UpdateAdvancedMode,
+        UpdateHelpText,
+        UpdateProgressText,
+        UpdateSiteInformation,
+        UpdateTimeline,
+        UpdatingFirmwarePrompt,
+        UpdatingIPackFirmware,
+        ViewModel_AdvancedModeListUpdated,
+        ViewModel_Loading,
+        ViewModel_Loading_Complete,
+        ViewModel_UpdateHeaderDisplay,
+        Waiting,
     }
 
     public enum ExportFileTypes
@@ -202,6 +312,10 @@ namespace Belmeto.SymProCommon
         [Description("PNG")]
         [ResourceKey("EnumFileTypePng")]
         Png,
+
+        // Names the main program (020) uses.
+        PDF = Pdf,
+        TIFF = Tiff,
     }
 
     /// <summary>
@@ -242,7 +356,19 @@ namespace Belmeto.SymProCommon
 
         [Description("unknown")]
         [ResourceKey("EnumDataExportClassUnknown")]
-        Unknown = 99
+        Unknown = 99,
+
+        // Names the main program (020) uses.
+        Comm,
+        Diagnostics,
+        Formatted,
+        Meas,
+        ParsedPackets,
+        RawData,
+        RawPackets,
+        Sample,
+        SampleData,
+        SampleTransparent,
     }
 
     /// <summary>

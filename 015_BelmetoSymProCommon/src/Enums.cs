@@ -74,6 +74,11 @@ namespace Belmeto.SymProCommon
             /// </summary>
             [ResourceKey("EnumAvgIntervalMonthly")]
             Monthly = 60 * 60 * 24 * 30,
+
+            // Names the main program (020) uses.
+            Day,
+            Month,
+            OneHour,
         }
 
         /// <summary>
@@ -104,7 +109,10 @@ namespace Belmeto.SymProCommon
             [ResourceKey("DataTypeMax")]
             Max = 2,
             [ResourceKey("DataTypeSD")]
-            StandardDeviation = 3
+            StandardDeviation = 3,
+
+            // Names the main program (020) uses.
+            Entire,
         }
 
         /// <summary>
@@ -163,7 +171,14 @@ namespace Belmeto.SymProCommon
             TenMinutes,
             FifteenMinutes,
             ThirtyMinutes,
-            SixtyMinutes
+            SixtyMinutes,
+
+            // Names the main program (020) uses.
+            Auto,
+            Every10MinutesFromMidnight,
+            Every1MinuteFromMidnight,
+            None,
+            Priority,
         }
 
         /// <summary>
@@ -188,7 +203,10 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             WINDSENSOR,
             Voltage,
-            SVAutoRange
+            SVAutoRange,
+
+            // Names the main program (020) uses.
+            Unknown,
         }
 
         [Serializable]
@@ -213,7 +231,14 @@ namespace Belmeto.SymProCommon
             Anemometer,
             Power,
             // Names 012 uses that the list above lacks.
-            Counter
+            Counter,
+
+            // Names the main program (020) uses.
+            AccumulatedPulse,
+            Battery,
+            Raw,
+            Temperature,
+            WaveSpectralDensity,
         }
 
         [Serializable]
@@ -244,7 +269,15 @@ namespace Belmeto.SymProCommon
             ANALOG_AUX,
             MODBUS,
             MATH,
-            ANEMOMETER
+            ANEMOMETER,
+
+            // Names the main program (020) uses.
+            Data,
+            Direction,
+            Humidity,
+            Pressure,
+            Temperature,
+            Wind,
         }
 
         [Serializable]
@@ -265,7 +298,18 @@ namespace Belmeto.SymProCommon
             Value5V,
             None,
             Excitation2_5V,
-            Excitation15mV
+            Excitation15mV,
+
+            // Names the main program (020) uses.
+            ExcitationA,
+            NA,
+            NexusBarometricPressure,
+            Rs485,
+            Vref,
+            VrefAndRs485,
+            _12V,
+            _2_5V,
+            _5V,
         }
 
         [Serializable]
@@ -284,7 +328,12 @@ namespace Belmeto.SymProCommon
             Constant,
             Disabled,
             OnScan,
-            AlwaysOn
+            AlwaysOn,
+
+            // Names the main program (020) uses.
+            Excitation_PerReportingPeriod_Sampling_SingleEnded,
+            No_Excitation,
+            None,
         }
 
         [Serializable]
@@ -378,7 +427,66 @@ namespace Belmeto.SymProCommon
             PRES,
             THIRD_PARTY,
             AdvWindMaxVane,
-            VaneV5
+            VaneV5,
+
+            // Names the main program (020) uses.
+            ANALOG = Analog,
+            ANALOG_MATH,
+            AnalogCurrentEngineering,
+            AnalogExtended,
+            AnalogRaw,
+            AnalogSimple,
+            AnalogVoltageDC,
+            AnalogWindDirection,
+            Anemometer,
+            CALCULATED = Calculated,
+            Communication,
+            DISPLACEMENT,
+            EXTENDED_ANALOG = ExtendedAnalog,
+            EventAccumulation,
+            ExtendedWindVane,
+            FREQUENCY = Frequency,
+            IEPE,
+            Isolation,
+            MODBUS_REGISTER,
+            MaxGust,
+            ModbusRtu = ModbusRTU,
+            Modem,
+            PeakDirVane,
+            Polarity,
+            Pulse,
+            Pulse10,
+            PulseDirection,
+            PulseFast,
+            PulseGeneric,
+            PulseGeneric_RateOfChange,
+            RelativeHumidityRate,
+            SCMAnalog,
+            SCMVaneToneADC,
+            STRAIN,
+            SVDigital,
+            SerialModbusRTU,
+            SerialSensorRead,
+            SingleScalar,
+            SingleScalarPacket,
+            SingleScalarTilt,
+            SingleVane,
+            SymprovaneWithWipersNoAnalogOutput,
+            TILT,
+            TemperatureRate,
+            Tls,
+            UINT_32,
+            UIntADCounts,
+            UIntAmpsMilli,
+            Undefined,
+            VANE = Vane,
+            VELOCITY,
+            VW_CRACK,
+            VW_FREQUENCY,
+            VW_INCLINATION,
+            WindDirection,
+            WindSpeed,
+            dtVane,
         }
 
         /// <summary>
@@ -478,7 +586,24 @@ namespace Belmeto.SymProCommon
             ISPVersion1x,
             ISPVersion2x,
             ISPVersion2xWithNic,
-            SVNotSCM
+            SVNotSCM,
+
+            // Names the main program (020) uses.
+            BELMETO200P,
+            BELMETO200PCanada,
+            BELMETO200PChina,
+            CUP_ANEMOMETER,
+            Current4to20mA,
+            Current4to20mAPlus200msDelay,
+            DIRECT,
+            HYBVANE024A,
+            NOT_CONFIGURED,
+            NoSCM,
+            Resistance,
+            VECMET_2D024A,
+            WN75,
+            WindSentry1,
+            WindSentry2,
         }
 
         [Serializable]
@@ -513,7 +638,15 @@ namespace Belmeto.SymProCommon
             WagonMountInternal,
             WagonMountExternal05V,
             StandAloneInternal,
-            StandAloneExternal05V
+            StandAloneExternal05V,
+
+            // Names the main program (020) uses.
+            Diff,
+            FourWire,
+            Large,
+            SingleEnded,
+            _4CH,
+            _6CH,
         }
 
 
@@ -571,7 +704,11 @@ namespace Belmeto.SymProCommon
             RatioChannelDerivation,
             BonoChannelDerivation,
             GenericChannelDerivation,
-            BifacialChannelDerivation
+            BifacialChannelDerivation,
+
+            // Names the main program (020) uses.
+            DNI = Dni,
+            Isolation,
         }
 
         /// <summary>
@@ -587,7 +724,10 @@ namespace Belmeto.SymProCommon
             // Name used by the import (013).
             Metric = SI,
             // Names 012 uses that the list above lacks.
-            English
+            English,
+
+            // Names the main program (020) uses.
+            Kpa,
         }
 
         [Serializable]
@@ -613,7 +753,10 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             None,
             CommonMode,
-            CumulativeStairStep
+            CumulativeStairStep,
+
+            // Names the main program (020) uses.
+            _IntegrateFlow,
         }
 
 
@@ -676,7 +819,19 @@ namespace Belmeto.SymProCommon
             // Mode named by 010's stored generic data point (no scaling at all).
             Universal,
             // Default mode of 012's scaling of a file's channels.
-            GHITiltCorrected
+            GHITiltCorrected,
+
+            // Names the main program (020) uses.
+            Alarms,
+            All,
+            DailySummary,
+            Extensive,
+            Minute1,
+            NovaONE,
+            Pscm,
+            Sensor,
+            TimeHistory,
+            XO2,
         }
 
         /// <summary>
@@ -697,6 +852,10 @@ namespace Belmeto.SymProCommon
             Error,
             // Name used by the export (002): the class whose first parameter carries an error code.
             Persistent = Error,
+
+            // Names the main program (020) uses.
+            Alarm,
+            FailSafe,
         }
         
         /// <summary>
@@ -784,6 +943,10 @@ namespace Belmeto.SymProCommon
 
             [ResourceKey("ReportTypeWindRose")]
             WindRose = 3,
+
+            // Names the main program (020) uses.
+            AccelRmsVsTime,
+            TimeSeriesReport,
         }
 
         public enum ReportPeriod : int
@@ -800,6 +963,10 @@ namespace Belmeto.SymProCommon
             Monthly = 4,
             [ResourceKey("ReportPeriodLastYear")]
             LastYear = 5,
+
+            // Names the main program (020) uses.
+            Other,
+            Period6S,
         }
 
         /// <summary>
@@ -822,7 +989,10 @@ namespace Belmeto.SymProCommon
         {
             Gsm = 0,
             Auto = 1,
-            Umts = 2
+            Umts = 2,
+
+            // Names the main program (020) uses.
+            GSMorLTE,
         }
 
         //  <summary>
@@ -894,7 +1064,68 @@ namespace Belmeto.SymProCommon
             Rockblock,
             ISAT,
             BgFx,
-            BgX1
+            BgX1,
+
+            // Names the main program (020) uses.
+            Access,
+            BaseStationIsat,
+            C6,
+            C6z,
+            CF2,
+            CR1000,
+            CR300_LOGGER_BASE_MODEM,
+            CR300_LOGGER_WITH_INTERNAL_MODEM,
+            CR300_LOGGER_WITH_MODEM,
+            CR300_MODBUSRTU_SLAVE_WITH_INTERNAL_MODEM,
+            Cdma = CDMA,
+            EM6D1,
+            Edge3G,
+            Flex,
+            IPACK2_GSM,
+            IPACK2_GSMIP_TELIT,
+            IPACK2_SV,
+            IPACK_CELLULAR_CDMA_EVDO,
+            IPACK_GSM_CDMA,
+            IPACK_GSM_CELLULAR,
+            IPACK_GSM_EVDO,
+            IPACK_GSM_TELIT,
+            IPACK_GSM_WAVECOM,
+            IP_BASED,
+            IPack100G,
+            IPack200G,
+            IPack300,
+            IPackA201Rev0,
+            IPackGpsLte3GCat1Cdc,
+            IPackGpsLteAtt = iPackGpsLteAtt,
+            IPackGpsLteDual,
+            IPackGpsLteTdd = iPackGpsLteTdd,
+            IPackNano,
+            IPackProA202Rev0,
+            IPackProA202Rev1,
+            IpAccess,
+            IpAccessCdma,
+            IpAccessLs300,
+            IpAccessPro,
+            Iridium7680,
+            LS300P1,
+            LS300P3G,
+            LS300P4G,
+            LS300T3G,
+            LS300T4G,
+            LVCDMA,
+            LVLTE,
+            LVLTEB2,
+            LegacyVeriteq,
+            ManagedRTU,
+            NOTECARD,
+            NonModem,
+            SPIDERModem,
+            SRS100,
+            Satellite,
+            UNKN,
+            cairclipseCellModem,
+            iPackEthernet,
+            iPackWiFiGsm,
         }
 
         //  <summary>
@@ -965,7 +1196,37 @@ namespace Belmeto.SymProCommon
             // Name(s) used by 005 (logger protocol).
             Invalid,
             // Names 012 uses that the list above lacks.
-            Unknown
+            Unknown,
+
+            // Names the main program (020) uses.
+            Auto,
+            Cat1B13,
+            Cat1B14,
+            Cat1B18,
+            Cat1B24,
+            Cat1B25,
+            Cat1B26,
+            Cat1B27,
+            Cat1B28,
+            Cat1B29,
+            Cat1B3,
+            Cat1B30,
+            Cat1B4,
+            LteB12,
+            LteB13,
+            LteB17,
+            LteB2,
+            LteB3,
+            LteB30,
+            LteB4,
+            LteB5,
+            LteB66GSync,
+            LteB8,
+            LteBcaorBB,
+            LteBorB,
+            TddB42,
+            TddB46,
+            TddB48Atl2v1,
         }
 
         /// <summary>
@@ -995,7 +1256,10 @@ namespace Belmeto.SymProCommon
             Unknown = 4,
             Roaming = 5,
             Direct = 6,
-            Num = 7
+            Num = 7,
+
+            // Names the main program (020) uses.
+            NotRegistered,
         }
 
         public enum IPackModemRunMode : int
@@ -1043,7 +1307,15 @@ namespace Belmeto.SymProCommon
             PPP_TCP,
             PPP_MODBUS_TCP,
             TCP,
-            MODBUS_TCP
+            MODBUS_TCP,
+
+            // Names the main program (020) uses.
+            Active,
+            Inactive,
+            Initialization,
+            Listen,
+            NotInstalled,
+            UpdateFirmware,
         }
 
         /// <summary>
@@ -1112,7 +1384,16 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             ModemOff,
             HoldingForReset,
-            RUN_STATE_PASS
+            RUN_STATE_PASS,
+
+            // Names the main program (020) uses.
+            Found,
+            Responded,
+            Shutdown,
+            Success,
+            SystemStarting,
+            Unknown,
+            WakeUp,
         }
 
         public enum ModbusServerState : byte
@@ -1132,7 +1413,14 @@ namespace Belmeto.SymProCommon
             Unknown = 0x07,
             // Name(s) used by 005 (logger protocol).
             ServerUnknown = Unknown,
-            InvalidState = Unknown
+            InvalidState = Unknown,
+
+            // Names the main program (020) uses.
+            Disabled,
+            Disabled_Off,
+            EnabledNotRunning,
+            Ok_Off,
+            WaitingForConnection,
         }
 
         /// <summary>
@@ -1185,7 +1473,26 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             ModbusTcp,
             // The lowest value, which 012 reports when no connection is up.
-            Modem = None
+            Modem = None,
+
+            // Names the main program (020) uses.
+            Direct,
+            ETHERNET,
+            ExternalPowerDatalogger,
+            Inbound,
+            Network,
+            Outbound,
+            Primary,
+            TCP,
+            TCPIP,
+            Tcp,
+            TcpIp,
+            TunnelDial,
+            USB = Usb,
+            UdpIp,
+            ViaHTTP,
+            ViaTCP,
+            none = None,
         }
 
         /// <summary>
@@ -1213,7 +1520,17 @@ namespace Belmeto.SymProCommon
             // States of a logger connection that 012's managers use.
             Connected,
             ConnectedDirect,
-            ConnectedRemote
+            ConnectedRemote,
+
+            // Names the main program (020) uses.
+            ConnectedAuthenticationRequired,
+            Connecting,
+            Error,
+            NotSet,
+            ONLINE,
+            Offline,
+            Released,
+            TunnelSessionOnline,
         }
 
         public enum DigitalSignalType : int
@@ -1230,7 +1547,12 @@ namespace Belmeto.SymProCommon
             
             ExplicitPath,
 
-            SourcePathSubFolder
+            SourcePathSubFolder,
+
+            // Names the main program (020) uses.
+            Explicit,
+            Subfolder,
+            UserSetting,
         }
 
         public enum ExportHeaderMode
@@ -1239,7 +1561,12 @@ namespace Belmeto.SymProCommon
 
             SkipDescriptions,
 
-            SkipDescriptionsAndColumnNames
+            SkipDescriptionsAndColumnNames,
+
+            // Names the main program (020) uses.
+            SkipColumnNames,
+            SkipHeader,
+            Standard,
         }
     }
 }

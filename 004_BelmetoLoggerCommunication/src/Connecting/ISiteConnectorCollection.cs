@@ -45,6 +45,9 @@ namespace Belmeto.Logger.Communication.Connecting
         Connecting,
         Connected,
         Disconnecting,
-        Ready
+        Ready,
+
+        // Names the main program (020) uses.
+        Pending,
     }
 }

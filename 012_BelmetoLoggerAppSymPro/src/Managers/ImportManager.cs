@@ -1111,7 +1111,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             /// <summary>
             /// Key based encryption.
             /// </summary>
-            Key = 1
+            Key = 1,
+
+            // Names the main program (020) uses.
+            DevKey,
         }
 
         /// <summary>
@@ -1187,7 +1190,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 /// <summary>
                 /// The user cancelled any further file import processing.
                 /// </summary>
-                Cancel = 2
+                Cancel = 2,
+
+                // Names the main program (020) uses.
+                IgnoreAndContinue,
+                Import,
             }
         }
 

@@ -366,8 +366,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
             /// <summary>
             /// Wind direction rows show scale and offset with 4 decimals; all other rows use 5.
             /// </summary>
-            public String Scale { get { return _Scale != null ? (_DataType != null && _DataType == SVDataType.WindDirection) ? _Scale.Value.ToString("0.0000") : _Scale.Value.ToString("0.00000") : string.Empty; } }
-            public String Offset { get { return _Offset != null ? (_DataType != null && _DataType == SVDataType.WindDirection) ? _Offset.Value.ToString("0.0000") : _Offset.Value.ToString("0.00000") : string.Empty; } }
+            public String Scale { get { return _Scale != null ? (_DataType != null && _DataType == SVDataType.Vane) ? _Scale.Value.ToString("0.0000") : _Scale.Value.ToString("0.00000") : string.Empty; } }
+            public String Offset { get { return _Offset != null ? (_DataType != null && _DataType == SVDataType.Vane) ? _Offset.Value.ToString("0.0000") : _Offset.Value.ToString("0.00000") : string.Empty; } }
 
             /// <summary>
             /// Rebuilt on every read. A missing value becomes an empty string, and numbers format

@@ -22,7 +22,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
 				switch (chanType)
 				{
-					case Belmeto.SymProCommon.Enums.SVDataType.Anemometer:
+					case Belmeto.SymProCommon.Enums.SVDataType.Anem:
 						return App.GetUIString("SVDataTypeAnem");
 
 					case Belmeto.SymProCommon.Enums.SVDataType.Totalizer:

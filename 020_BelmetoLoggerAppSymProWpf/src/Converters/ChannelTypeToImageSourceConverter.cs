@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
 				switch (chanType)
 				{
-					case SVDataType.Anemometer:
+					case SVDataType.Anem:
 						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/anemometer.png";
 						break;
 

@@ -6,7 +6,6 @@ using Belmeto.LoggerApp.SymPro.Managers;
 
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.InitializationFile;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {

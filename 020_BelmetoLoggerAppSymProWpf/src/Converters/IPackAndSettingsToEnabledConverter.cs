@@ -4,7 +4,6 @@ using System.Windows.Data;
 
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.Logger.Extensions;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 

@@ -6,7 +6,6 @@ using MahApps.Metro.Controls;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.Common.SymPro;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
 {

@@ -1,6 +1,5 @@
 using System.Globalization;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Input;
 using MahApps.Metro.Controls;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs

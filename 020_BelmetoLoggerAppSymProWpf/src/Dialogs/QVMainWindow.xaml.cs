@@ -14,7 +14,6 @@ using System.Windows.Data;
 using MahApps.Metro.Controls;
 using Microsoft.Win32;
 using Belmeto.Logger.Export.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;

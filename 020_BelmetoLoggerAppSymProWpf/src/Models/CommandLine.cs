@@ -2,7 +2,7 @@ using log4net;
 using Belmeto.Common.IO;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
-using Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportHeaderFormatter;
+using static Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportHeaderFormatter;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;

@@ -7,15 +7,12 @@ using System.Windows;
 using System.Windows.Controls;
 using CommonServiceLocator;
 using Belmeto.Common;
-using Belmeto.LoggerApp.SymPro.Controllers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Utilties;
 using Belmeto.PortalStrings;
 using SymProStrings = Belmeto.LoggerApp.SymPro.Wpf.Resx.SharedStrings;
 

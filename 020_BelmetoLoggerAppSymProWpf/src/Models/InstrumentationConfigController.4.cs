@@ -1,8 +1,6 @@
 using Belmeto.Common;
-using Belmeto.LoggerApp.SymPro.Logic.Services;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Rules.RuleProceduresPipeline.RuleProcedures.InstrumentationConfig;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site;
@@ -30,7 +28,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             bool error = false;
             // An out-of-range channel number always passes, so each range check can be run on
             // every channel and only the one matching its range has any effect.
-            if (channelNum >= 1 && channelNum <= 12 && appChannel.DataType != SVDataType.Anemometer && appChannel.DataType != SVDataType.Totalizer)
+            if (channelNum >= 1 && channelNum <= 12 && appChannel.DataType != SVDataType.Anem && appChannel.DataType != SVDataType.Totalizer)
             {
                 error = true;
                 errList.Add("Channel: " + channel.Name + " must be either an Anemometer or a Totalizer. The channel has not been imported.");

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Models.Info;
-using Belmeto.LoggerApp.SymPro.Models.Protocol.Detection;
 using static Belmeto.SymProCommon.Enums;
 
 using Belmeto.SymProCommon;

@@ -9,20 +9,13 @@ using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.Logger.Export.SymphoniePro;
-using Belmeto.Logger.Export.SymProCommon.Settings;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.CustomEvents;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
-using Telerik.Windows.Controls.GridView;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Steps = Belmeto.LoggerApp.SymPro.Models.Steps;
-using Belmeto.LoggerApp.SymPro.Models.Device;
-using Belmeto.LoggerApp.SymPro.Models.Utility;
-using Belmeto.LoggerApp.SymPro.Views.SettingsTabViews;
-using Belmeto.SymProCommon.Messenger.Messages.LoggerMessages;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -1,13 +1,8 @@
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
-using Belmeto.LoggerApp.SymPro.Log;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Models.Maximus500;
-using Belmeto.LoggerApp.SymPro.Models.Maximus500.Api;
-using Belmeto.LoggerApp.SymPro.Models.Services;
 using Belmeto.LoggerApp.SymPro.Properties;
-using Belmeto.LoggerApp.SymPro.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;

@@ -1,9 +1,6 @@
 using System;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.FileActivationAgents.Package;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Models.Instrumentation.ConfigItems;
-using Belmeto.LoggerApp.SymPro.Parser;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
 using System.Collections.Generic;

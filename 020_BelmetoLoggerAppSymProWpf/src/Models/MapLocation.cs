@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.Maps.MapControl.WPF;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Repository;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

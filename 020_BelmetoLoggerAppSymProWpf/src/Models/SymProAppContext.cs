@@ -6,7 +6,7 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;

@@ -20,7 +20,6 @@ using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.SymProCommon.Resources;
 using Belmeto.SymProCommon;
 using Belmeto.LoggerApp.Diagnostics;
-using Belmeto.SymProCommon.Logging;
 using Belmeto.SymProCommon.Interfaces;
 using APWindows = System.Windows;
 using Belmeto.LoggerApp.SymPro;

@@ -18,7 +18,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using static Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Instrumentation;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using ICommand = System.Windows.Input.ICommand;

@@ -38,6 +38,16 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("CCEmail2")]
         CcEmail2,
         [Description("Subject")]
-        Subject
+        Subject,
+
+        // Names the main program (020) uses.
+        CcEmail,
+        CcEmailSecondary,
+        EmailFrequency,
+        EmailTime,
+        FrequencyField,
+        SubjectLine,
+        UserName,
+        Username,
     }
 }

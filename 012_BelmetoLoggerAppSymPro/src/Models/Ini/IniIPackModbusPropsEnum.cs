@@ -12,6 +12,10 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ModbusSlaveAddress")]
         ModbusSlaveAddress,
         [Description("ModbusPort")]
-        ModbusPort
+        ModbusPort,
+
+        // Names the main program (020) uses.
+        Enabled,
+        SlaveAddress,
     }
 }

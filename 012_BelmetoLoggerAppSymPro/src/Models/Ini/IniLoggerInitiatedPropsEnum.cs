@@ -23,6 +23,24 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         /// Backup is a key of the logger initiated schedule.
         /// </summary>
         [Description("Backup")]
-        Backup
+        Backup,
+
+        // Names the main program (020) uses.
+        BackupHostEnabled,
+        DialoutFrequency,
+        EnableBackup,
+        FrequencyField,
+        HostName1,
+        HostName2,
+        LoggerInitiatedFrequency,
+        LoggerInitiatedHostPrimary,
+        LoggerInitiatedHostSecondary,
+        LoggerInitiatedPortPrimary,
+        LoggerInitiatedPortSecondary,
+        LoggerInitiatedTime,
+        Port1,
+        Port2,
+        PrimaryHostName,
+        SecondaryHostName,
     }
 }

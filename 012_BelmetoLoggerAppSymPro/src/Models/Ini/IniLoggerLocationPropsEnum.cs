@@ -21,6 +21,14 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         /// LockLocation is stored next to the coordinates it applies to.
         /// </summary>
         [Description("LockLocation")]
-        LockLocation
+        LockLocation,
+
+        // Names the main program (020) uses.
+        ElevationInMeters,
+        LatitudeDeg,
+        LocationDesc,
+        LockLocationInfo,
+        LongitudeDeg,
+        TimeZoneOffset,
     }
 }

@@ -18,6 +18,15 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ReportingPeriod")]
         ReportingPeriod,
         [Description("WiringPanelType")]
-        WiringPanelType
+        WiringPanelType,
+
+        // Names the main program (020) uses.
+        ProjectDescription,
+        ProjectDescriptor,
+        SiteDescription,
+        SiteDescriptor,
+        SiteNumber,
+        SiteSvUnits,
+        WiringPanel,
     }
 }

@@ -32,6 +32,13 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("iPackModbus")]
         IPackModbus,
         [Description("iPackModbusSecurity")]
-        IPackModbusSecurity
+        IPackModbusSecurity,
+
+        // Names the main program (020) uses.
+        IPackModbusProtocol,
+        InstrumentSettings,
+        LoggerInitiatedListening,
+        iPackModbus = IPackModbus,
+        iPackNetwork = IPackNetwork,
     }
 }

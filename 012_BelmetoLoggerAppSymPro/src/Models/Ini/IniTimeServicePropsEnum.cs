@@ -12,6 +12,11 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("UseSntp")]
         UseSntp,
         [Description("UseGps")]
-        UseGps
+        UseGps,
+
+        // Names the main program (020) uses.
+        GpsEnabled,
+        Server,
+        SntpEnable,
     }
 }

@@ -16,6 +16,19 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         /// stored as a number.
         /// </summary>
         LoggerDataAll = 7,
-        Header = 99
+        Header = 99,
+
+        // Names the main program (020) uses.
+        Audit,
+        Channel,
+        Event,
+        Logger,
+        Note,
+        Notes,
+        Package,
+        Point,
+        PointResults,
+        SensorHistory,
+        Task,
     }
 }

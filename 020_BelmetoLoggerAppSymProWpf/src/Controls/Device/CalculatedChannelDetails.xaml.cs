@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Input;
-using Belmeto.Common.Commands;
-using Belmeto.LoggerApp.SymPro.bll;
 using Belmeto.LoggerApp.SymPro.Models;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device

@@ -1,6 +1,5 @@
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Models;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,4 @@
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.SymProCommon.Models;
-using Belmeto.SymProCommon.Models.Communication;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,10 +1,8 @@
 using log4net;
 using Belmeto.Logger.Communication;
-using Belmeto.LoggerApp.SymPro.Extensions;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using System;
-using System.Runtime.Remoting.Lifetime;
 using System.Threading.Tasks;
 using static Belmeto.LoggerApp.SymPro.Extensions.IPackExtensions;
 using static Belmeto.LoggerApp.SymPro.Wpf.Support.SiteEnumerations;

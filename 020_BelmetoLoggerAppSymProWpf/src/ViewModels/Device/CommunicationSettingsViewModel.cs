@@ -14,10 +14,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using Interfaces;
     using SymProCommon;
     using System.Windows;
-    using Belmeto.LoggerApp.SymPro.Commands.Logger.Descriptors;
     using Belmeto.SymProCommon.Objects;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
-    using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+    using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
     using CommSettingsValidator = Models.CommSettingsValidator;
     using Duration = Belmeto.SymProCommon.Duration;
 

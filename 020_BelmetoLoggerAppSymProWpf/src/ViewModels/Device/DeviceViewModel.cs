@@ -12,7 +12,6 @@ using System.Windows.Threading;
 
 using GalaSoft.MvvmLight.Command;
 
-using Belmeto.Common.Utilities;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
@@ -28,7 +27,7 @@ using Belmeto.Logger.Repository;
 
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;

@@ -1,8 +1,4 @@
 using Belmeto.LoggerApp.Diagnostics;
-using Belmeto.LoggerApp.SymPro.Model.Logging;
-using Belmeto.SymProCommon.DeltaV;
-using Belmeto.SymProCommon.Entities.Configuration;
-using Belmeto.SymProCommon.Entities.SymProInterface;
 using static Belmeto.SymProCommon.Enums;
 using System.Windows;
 

@@ -11,15 +11,11 @@ using Telerik.Windows.Controls;
 
 using log4net;
 using Belmeto.Common;
-using Belmeto.Common.Extensions;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Extensions;
-using Belmeto.LoggerApp.SymPro.Constants;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 
-using Belmeto.SymProCommon.Comparers;
 using Belmeto.Logger.Communication.SymphoniePro;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device

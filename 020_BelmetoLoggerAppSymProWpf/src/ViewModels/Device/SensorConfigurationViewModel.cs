@@ -10,7 +10,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
+using static Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;

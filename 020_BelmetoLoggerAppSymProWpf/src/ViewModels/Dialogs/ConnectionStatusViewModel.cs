@@ -13,7 +13,6 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymProCommon.Models;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 {

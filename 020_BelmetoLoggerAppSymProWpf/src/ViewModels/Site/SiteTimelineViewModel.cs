@@ -4,8 +4,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site {
     using GalaSoft.MvvmLight.Threading;
     using Belmeto.Logger.Repository.SymphoniePro;
     using Belmeto.Logger.Repository.SymphoniePro.Types;
-    using Belmeto.Logger.Repository.SymphoniePro.Types.Calculations;
-    using Belmeto.LoggerApp.Common;
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.LoggerApp.SymPro.Models.Timeline;

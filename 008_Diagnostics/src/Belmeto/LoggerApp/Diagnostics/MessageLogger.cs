@@ -57,7 +57,21 @@ namespace Belmeto.LoggerApp.Diagnostics
         Detailed,
         Default,
         Off,
-        Memory
+        Memory,
+
+        // Names the main program (020) uses.
+        ConsoleOnly,
+        FileOnly,
+        IPackTest,
+        LogToEventViewer,
+        Logger,
+        NonImportExportFiles,
+        None,
+        OFF = Off,
+        Output,
+        Silent,
+        Slow,
+        TestRun,
     }
 
     /// <summary>

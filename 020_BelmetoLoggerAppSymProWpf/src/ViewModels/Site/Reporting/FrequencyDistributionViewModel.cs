@@ -14,7 +14,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Belmeto.SymProCommon.MethodCheck;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
 {

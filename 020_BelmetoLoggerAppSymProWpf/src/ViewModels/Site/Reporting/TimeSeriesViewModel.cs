@@ -55,7 +55,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
                 // of 20, 30 and 40 m and boom angles of 180, 270 and 360 degrees.
                 for (byte i = 0; i < 3; i++)
                 {
-                    var sensorHistory = new SensorHistory() { Channel = (byte)(i + 1), DataType = (short)SVDataType.WindSpeed, Units = "m/s", Height = 20 + (decimal)i * 10, BoomAngle = 180 + (i * 90) };
+                    var sensorHistory = new SensorHistory() { Channel = (byte)(i + 1), DataType = (short)SVDataType.Anem, Units = "m/s", Height = 20 + (decimal)i * 10, BoomAngle = 180 + (i * 90) };
 
                     var dataSeriesDescriptor = new DataSeriesDescriptor()
                     {
@@ -63,7 +63,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
                         SensorType = (SVDataType)sensorHistory.DataType
                     };
 
-                    dataSeriesDescriptor.Units = dataSeriesDescriptor.SensorType == SVDataType.WindSpeed ?
+                    dataSeriesDescriptor.Units = dataSeriesDescriptor.SensorType == SVDataType.Anem ?
                         App.GetUIString("MetersPerSecAbbrev", false) : sensorHistory.Units;
 
                     var height = sensorHistory.Height.HasValue ? sensorHistory.HeightString : "0.00m";
@@ -260,7 +260,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
 
                     // Wind speed units come from the localized UI string rather than the stored
                     // units, so the display follows the current UI language.
-                    dataSeriesDescriptor.Units = dataSeriesDescriptor.SensorType == SVDataType.WindSpeed ?
+                    dataSeriesDescriptor.Units = dataSeriesDescriptor.SensorType == SVDataType.Anem ?
                         App.GetUIString("MetersPerSecAbbrev", false) : sensorHistory.Units;
 
                     var height = sensorHistory.Height.HasValue ? sensorHistory.HeightString : "0.00m";

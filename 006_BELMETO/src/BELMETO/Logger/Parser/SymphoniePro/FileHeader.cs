@@ -47,7 +47,10 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             /// <summary>
             /// The file contains custom contents and is encrypted.
             /// </summary>
-            ENCRYPTED_CUSTOM = 5
+            ENCRYPTED_CUSTOM = 5,
+
+            // Names the main program (020) uses.
+            Encrypted = ENCRYPTED,
         }
 
         private DateTime _timeStamp;

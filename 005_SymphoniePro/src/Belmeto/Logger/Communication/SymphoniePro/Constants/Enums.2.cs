@@ -31,7 +31,21 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			/// There is a gap after StartSmtpNoFile. Reset uses 0x0E (14) rather than the next
 			/// sequential value.
 			/// </summary>
-			RequestReset = 0x0E
+			RequestReset = 0x0E,
+
+			// Names the main program (020) uses.
+			Diagnostic,
+			Email,
+			EmailAttempBackup,
+			EmailAttempFromTest,
+			Email_NoFile,
+			ListenAttempFromTest,
+			Listening,
+			NextAttempt,
+			Primary,
+			Secondary,
+			SendData,
+			SendData2,
 		}
 
 		public enum PackageDataStream : byte
@@ -95,7 +109,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 			, GSM_R1 = 10
 			, ThreeG_H5 = 11
 			, CDMA_C2 = 12
-			, ThreeG_H5_G3 = 13
+			, ThreeG_H5_G3 = 13,
+
+			// Names the main program (020) uses.
+			IPackLte,
 		}
 
 		/// <summary>
