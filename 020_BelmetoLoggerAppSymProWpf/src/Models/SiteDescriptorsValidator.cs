@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using App = Belmeto.LoggerApp.SymPro.Wpf.App;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Models
 {

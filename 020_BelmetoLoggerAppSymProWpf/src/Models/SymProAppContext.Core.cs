@@ -29,6 +29,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -33,6 +33,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {

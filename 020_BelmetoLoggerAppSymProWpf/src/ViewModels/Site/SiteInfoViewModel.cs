@@ -14,6 +14,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
     using SymProCommon;
     using Wpf.Models;
     using Wpf.AppCode;
+    using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
     public class SiteInfoViewModel : BaseViewModel
     {
