@@ -13,6 +13,7 @@ using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Telerik.Windows.Media.Imaging;
+using Belmeto.Logger.Repository.SymphoniePro;
 
 
 

@@ -6,7 +6,7 @@ using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows.Data;
 using Languages = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Languages;
-using UserSettings = Belmeto.LoggerApp.SymPro.Wpf.AppCode.UserSettings;
+using UserSettings = Belmeto.LoggerApp.SymPro.UserSettings;
 using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models

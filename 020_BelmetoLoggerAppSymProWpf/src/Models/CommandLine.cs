@@ -31,6 +31,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using ParserDailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
+using File = System.IO.File;
+using SensorHistoryUtilities = Belmeto.LoggerApp.SymPro.MeasurementData.SensorHistoryUtilities;
 
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
@@ -595,7 +597,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 try
                 {
-                    var factory = new ExportConfigurationFactory();
+                    var factory = new Belmeto.LoggerApp.SymPro.Export.ExportConfigurationFactory();
                     // The path is lowercased before loading, which does not matter on
                     // case-insensitive file systems.
                     var path = switches["/config"].ToLowerInvariant();

@@ -15,7 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// they are passed further up.
         /// </summary>
         public EquipmentChangedEventArgs(EquipmentStatusChange equipChange, uint connectionId,
-            SVConnectionProtocol connectionTransport)
+            ConnectionProtocol connectionTransport)
         {
             EquipChange = equipChange;
             ConnectionId = connectionId;
@@ -28,7 +28,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         internal uint ConnectionId { get; set; }
 
-        internal SVConnectionProtocol ConnectionTransport { get; set; }
+        internal ConnectionProtocol ConnectionTransport { get; set; }
 
         #endregion properties
     }

@@ -10,6 +10,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
+using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -9,6 +9,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
+using Duration = Belmeto.SymProCommon.Duration;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

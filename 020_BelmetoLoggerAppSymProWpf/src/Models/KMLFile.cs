@@ -35,7 +35,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             object s = Registry.GetValue(@"HKEY_CLASSES_ROOT\.KML", string.Empty, string.Empty);
             if (s == null)
             {
-                Belmeto.LoggerApp.SymPro.Wpf.Services.SymProAppContext.Instance.ShowMessageBox(Belmeto.LoggerApp.SymPro.Wpf.Utility.App.GetUIString("KMLFileCannotOpenMessage", false));
+                SymProAppContext.Instance.ShowMessageBox(App.GetUIString("KMLFileCannotOpenMessage", false));
                 return false;
             }
             // Any earlier export with the same sanitized name is replaced rather than appended to.

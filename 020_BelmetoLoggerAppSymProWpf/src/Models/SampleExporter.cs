@@ -19,6 +19,9 @@ using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
+using File = System.IO.File;
+using DailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
+using GenericDataPoint = Belmeto.Logger.Export.SymphoniePro.GenericDataPoint;
 
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models

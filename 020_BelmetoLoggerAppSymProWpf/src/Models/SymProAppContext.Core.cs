@@ -13,7 +13,9 @@ using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using Belmeto.Logger.Export.SymphoniePro;
+using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
+using Belmeto.LoggerApp.SymPro.Export;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe;
 using Belmeto.LoggerApp.Diagnostics;
@@ -48,7 +50,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private readonly InstrumentationConfigController _instrumentConfigController = new InstrumentationConfigController();
         private IMessageLogger _messagelogger;
         private CommErrorDisplay _commErrorDisplay;
-        private IPackStatus _iPackStatusWindow;
+        private Dialogs.IPackStatus _iPackStatusWindow;
         private ConnectionStatus _connectionStatusWindow;
 
         private SymProAppContext()
@@ -478,7 +480,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             CloseIPackStatus();
             IPackStatusViewModel = new IPackStatusViewModel(site);
-            _iPackStatusWindow = new IPackStatus(IPackStatusViewModel);
+            _iPackStatusWindow = new Dialogs.IPackStatus(IPackStatusViewModel);
             _iPackStatusWindow.Show();
             await Task.CompletedTask;
         }

@@ -25,6 +25,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Task = System.Threading.Tasks.Task;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using ChannelRates = Belmeto.LoggerApp.SymPro.Models.ChannelRates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -23,6 +23,8 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.SymProCommon.Interfaces;
 using APWindows = System.Windows;
 using Belmeto.LoggerApp.SymPro;
+using AdvancedMode = Belmeto.LoggerApp.SymPro.Wpf.Models.AdvancedMode;
+using Updates = Belmeto.LoggerApp.SymPro.Models.VersionUpdates.Updates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 {

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Media;
 using System.Collections.Generic;
 using GalaSoft.MvvmLight;
+using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 {

@@ -14,6 +14,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
+using AdvancedMode = Belmeto.LoggerApp.SymPro.Wpf.Models.AdvancedMode;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 {

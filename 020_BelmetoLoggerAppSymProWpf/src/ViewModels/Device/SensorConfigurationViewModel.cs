@@ -23,6 +23,7 @@ using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.PortalStrings;
 using Telerik.Windows.Controls;
+using ChannelRates = Belmeto.LoggerApp.SymPro.Models.ChannelRates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {

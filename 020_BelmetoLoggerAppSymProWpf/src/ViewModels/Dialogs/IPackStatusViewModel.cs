@@ -236,7 +236,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // from minimized.
             if (this._IPackStatusDialog == null)
             {
-                Belmeto.Logger.Communication.IPackStatus IPackStatus = new Belmeto.Logger.Communication.IPackStatus();
+                Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus IPackStatus = new Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus();
                 this._IPackStatusDialog = new Belmeto.LoggerApp.SymPro.Wpf.Dialogs.IPackStatus(this);
 
                 try
@@ -351,7 +351,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 if (this._IPackStatusDialog == null)
                 {
                     this._IPackStatusDialog = new Belmeto.LoggerApp.SymPro.Wpf.Dialogs.IPackStatus(this);
-                    Belmeto.Logger.Communication.IPackStatus iPackStatus = await this._Site.ConnectedDevices.Logger.QueryIPackStatusAsync();
+                    Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus iPackStatus = await this._Site.ConnectedDevices.Logger.QueryIPackStatusAsync();
                     this._LastState = IPackModemRunState.Unknown;
                     this._LastMode = IPackModemRunMode.Inactive;
                     this._LastError = iPackStatus.LastError;

@@ -23,7 +23,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using WPFLocalizeExtension.Engine;
 using Application = System.Windows.Application;
-using MessageBox = Belmeto.SymProCommon.Views.MessageBox;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 {

@@ -541,7 +541,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     return this._exportConfigurationFactory;
                 }
 
-                this._exportConfigurationFactory = new Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportConfigurationFactory();
+                this._exportConfigurationFactory = new Belmeto.LoggerApp.SymPro.Export.ExportConfigurationFactory();
                 // Validation failures are logged as warnings only, so invalid configuration files
                 // do not stop the export dialog.
                 this._exportConfigurationFactory.ConfigurationValidationFailed += this.OnExportConfigurationValidationFailed;

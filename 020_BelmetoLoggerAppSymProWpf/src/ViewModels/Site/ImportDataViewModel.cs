@@ -1184,7 +1184,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             }
         }
 
-        private void OnImportControllerLogError(object s, Structures.ErrorEventArgs e)
+        private void OnImportControllerLogError(object s, Belmeto.SymProCommon.Structures.ErrorEventArgs e)
         {
             string message = e.Text;
             if (e.Exception != null)
@@ -1195,7 +1195,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.ImportLog += Utilities.GetFormattedDateString() + ": " + message + "\r\n";
         }
 
-        private void OnImportControllerLogAction(object s, Structures.TextEventArgs e)
+        private void OnImportControllerLogAction(object s, Belmeto.SymProCommon.Structures.TextEventArgs e)
         {
             this.ImportLog += Utilities.GetFormattedDateString() + ": " + e.Text + "\r\n";
         }
