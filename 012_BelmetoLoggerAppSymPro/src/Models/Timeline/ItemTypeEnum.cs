@@ -18,17 +18,17 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         LoggerDataAll = 7,
         Header = 99,
 
-        // Names the main program (020) uses.
-        Audit,
+        // Names the main program (020) uses: other names of the kinds above, and its own rows.
+        Package = LoggerData,
+        Logger = LoggerDataAll,
+        Event = LoggerEvents,
+        Notes = LoggerNotes,
+        Note = LoggerNotes,
+        SensorHistory = ChannelSensor,
+        Audit = 100,
         Channel,
-        Event,
-        Logger,
-        Note,
-        Notes,
-        Package,
         Point,
         PointResults,
-        SensorHistory,
         Task,
     }
 }

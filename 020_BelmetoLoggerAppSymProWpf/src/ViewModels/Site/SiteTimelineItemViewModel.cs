@@ -1,0 +1,186 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.LoggerApp.SymPro.Models.Timeline;
+
+namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
+{
+    /// <summary>
+    /// One row of a site's timeline: the packages (the overview row), the sensor histories (of
+    /// all channels or of one channel), the events or the notes of the site, each placed between
+    /// the row's dates.
+    /// </summary>
+    public class SiteTimelineItemViewModel : BaseViewModel
+    {
+        private readonly byte _channel;
+        private readonly ItemTypeEnum _itemType;
+        private readonly ViewDateTypeEnum _viewDateType;
+        private readonly double _timezone;
+        private bool _isExpanded;
+
+        public SiteTimelineItemViewModel(SiteTimelineViewModel timeLineViewModel, byte channel, ItemTypeEnum itemType, ViewDateTypeEnum viewDateType,
+            bool defaultExpanded, bool showTitle, double timezone)
+        {
+            TimeLineViewModel = timeLineViewModel;
+            _channel = channel;
+            _itemType = itemType;
+            _viewDateType = viewDateType;
+            _timezone = timezone;
+            _isExpanded = defaultExpanded;
+            ShowTitle = showTitle;
+            Title = itemType == ItemTypeEnum.Channel ? App.GetUIString("Channel") + " " + channel : App.GetUIString(itemType.ToString());
+            SetDates();
+            ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(Elements().Select(e => e));
+        }
+
+        public SiteTimelineViewModel TimeLineViewModel { get; }
+
+        public string Title { get; }
+
+        public bool ShowTitle { get; }
+
+        public bool IsExpanded
+        {
+            get => _isExpanded;
+            set
+            {
+                _isExpanded = value;
+                RaisePropertyChanged(nameof(IsExpanded));
+            }
+        }
+
+        public DateTime StartDate { get; private set; }
+
+        public DateTime EndDate { get; private set; }
+
+        /// <summary>
+        /// The mouse position over the row (set by the row's view).
+        /// </summary>
+        public Point MousePosition { get; set; }
+
+        public ObservableCollection<SiteTimelineElementViewModel> ElementsAll { get; private set; }
+
+        /// <summary>
+        /// The time under the mouse, from its place along the row.
+        /// </summary>
+        public DateTime ApproxMouseLocationDateTime()
+        {
+            var width = TimeLineViewModel.ControlWidth;
+            if (width <= 0)
+            {
+                return StartDate;
+            }
+            return StartDate.AddSeconds(EndDate.Subtract(StartDate).TotalSeconds * Math.Max(0, Math.Min(1, MousePosition.X / width)));
+        }
+
+        /// <summary>
+        /// Places the elements between the row's dates again; unless sameData, the elements are
+        /// built again from the site's timeline data first.
+        /// </summary>
+        public async Task LoadElementsInDateRangeAsync(bool sameData)
+        {
+            SetDates();
+            if (!sameData)
+            {
+                var elements = await Task.Run(() => Elements().ToList());
+                ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(elements);
+            }
+            else
+            {
+                ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(Elements());
+            }
+            foreach (var element in ElementsAll)
+            {
+                element.UpdateElementPosition(StartDate, EndDate, TimeLineViewModel.ControlWidth);
+            }
+            RaisePropertyChanged(nameof(ElementsAll));
+        }
+
+        private void SetDates()
+        {
+            switch (_viewDateType)
+            {
+                case ViewDateTypeEnum.AllDates:
+                    StartDate = TimeLineViewModel.ZoomTotalStart;
+                    EndDate = TimeLineViewModel.ZoomTotalEnd;
+                    break;
+                case ViewDateTypeEnum.VisibleDates:
+                    StartDate = TimeLineViewModel.ZoomVisibleStart;
+                    EndDate = TimeLineViewModel.ZoomVisibleEnd;
+                    break;
+                default:
+                    StartDate = TimeLineViewModel.ZoomSelectionStart;
+                    EndDate = TimeLineViewModel.ZoomSelectionEnd;
+                    break;
+            }
+        }
+
+        private System.Collections.Generic.IEnumerable<SiteTimelineElementViewModel> Elements()
+        {
+            var site = TimeLineViewModel.Site;
+            var data = site.TimelineData;
+            if (data == null)
+            {
+                yield break;
+            }
+            switch (_itemType)
+            {
+                case ItemTypeEnum.Point:
+                case ItemTypeEnum.Package:
+                    foreach (var package in data.Packages)
+                    {
+                        yield return new SiteTimelineElementViewModel(package, this);
+                    }
+                    break;
+                case ItemTypeEnum.Note:
+                    foreach (var note in data.Notes)
+                    {
+                        yield return new SiteTimelineElementViewModel(note, this);
+                    }
+                    break;
+                case ItemTypeEnum.Event:
+                    foreach (var item in site.DataStore.GetEvents(null, null))
+                    {
+                        yield return new SiteTimelineElementViewModel(new Event
+                        {
+                            TimeStamp = item.TimeStamp, PackageID = item.PackageID, Class = (Belmeto.SymProCommon.Enums.EventClass)item.Class,
+                            Code = item.Code, Param1 = item.Param1, Param2 = item.Param2, Param3 = item.Param3
+                        }, this);
+                    }
+                    break;
+                case ItemTypeEnum.SensorHistory:
+                case ItemTypeEnum.Channel:
+                    foreach (var channel in data.SensorHistories.Where(h => _itemType == ItemTypeEnum.SensorHistory || h.Channel == _channel).GroupBy(h => h.Channel))
+                    {
+                        var histories = channel.OrderBy(h => h.TimeStamp).ToList();
+                        for (var i = 0; i < histories.Count; i++)
+                        {
+                            var next = i + 1 < histories.Count ? histories[i + 1].TimeStamp : (DateTime?)null;
+                            yield return new SiteTimelineElementViewModel(TimelineSensorHistory(histories[i]), this, next, next == null);
+                        }
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The timeline's view of a stored sensor history: the values of the same names.
+        /// </summary>
+        private static Belmeto.LoggerApp.SymPro.Models.Timeline.SensorHistory TimelineSensorHistory(Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory stored)
+        {
+            var result = new Belmeto.LoggerApp.SymPro.Models.Timeline.SensorHistory();
+            foreach (var target in typeof(Belmeto.LoggerApp.SymPro.Models.Timeline.SensorHistory).GetProperties().Where(p => p.CanWrite))
+            {
+                var source = stored.GetType().GetProperty(target.Name);
+                if (source != null && target.PropertyType.IsAssignableFrom(source.PropertyType))
+                {
+                    target.SetValue(result, source.GetValue(stored));
+                }
+            }
+            return result;
+        }
+    }
+}
