@@ -15,6 +15,9 @@ namespace Belmeto.Logger.Communication
         Connecting   = 6,
         InUseByOther = 7,
         Closed       = 8,
-        Connected    = 9
+        Connected    = 9,
+
+        // Names the main program (020) uses.
+        AlreadyInUse = InUseByOther,
     }
 }

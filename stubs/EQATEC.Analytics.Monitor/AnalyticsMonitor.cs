@@ -12,6 +12,8 @@ namespace EQATEC.Analytics.Monitor
 
         void TrackFeatureStop(string featureName);
 
+        void TrackFeatureCancel(string featureName);
+
         void TrackFeatureValue(string featureName, long value);
 
         void TrackException(Exception exception);
@@ -32,6 +34,8 @@ namespace EQATEC.Analytics.Monitor
         public void TrackFeatureStart(string featureName) { }
 
         public void TrackFeatureStop(string featureName) { }
+
+        public void TrackFeatureCancel(string featureName) { }
 
         public void TrackFeatureValue(string featureName, long value) { }
 

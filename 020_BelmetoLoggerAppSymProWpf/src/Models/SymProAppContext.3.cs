@@ -19,6 +19,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
     using Logger.Communication.Connecting;
     using Logger.Communication.SymphoniePro.Connecting;
     using SiteInfo = Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo;
+    using App = Belmeto.LoggerApp.SymPro.Wpf.App;
     using Logger.Export.SymphoniePro.ExportFormatters;
     using Logger.Export.SymphoniePro.SensorConfiguration;
     using Logger.Repository.SymphoniePro;
@@ -37,7 +38,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
     using SymProCommon;
     using ConnectionStatus = Logger.Communication.ConnectionStatus;
 
-    using static AppCode.Constants;
 
     /// <summary>
     /// A model of the application state, where the managment of views is centralized
@@ -301,7 +301,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         public void DisableDiagnosticCheckInAndSntpServer(bool isOffline)
         {
             var commSettingsViewModel = !isOffline
-                ? CommunicationSettingsViewModel
+                ? (BaseCommSettingsViewModel)CommunicationSettingsViewModel
                 : OfflineEditorViewModel.CommSettingsViewModel;
             // The backup setting's current value is checked for null, but the SNTP setting's
             // current value is not, so a null SNTP value would throw on the cast below.
@@ -386,7 +386,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.EndDate", exportStop?.ToFileTimeUtc() ?? -1);
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.FilterApplied", applyFilters ? 1 : 0);
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.DefaultFile", exportFileOverride ? 1 : 0);
-                    App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.AdvancedMode", AdvancedMode ? 1 : 0);
+                    App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.AdvancedMode", IsAdvancedModeIsActive(BELMETOAdvancedMode.nrgexport) ? 1 : 0);
 
                     //send message (for sync transfer) with the created file path
                     Messenger.Default.Send(fileName, MessengerType.Transfer);
