@@ -487,6 +487,10 @@ namespace Belmeto.SymProCommon
             WindDirection,
             WindSpeed,
             dtVane,
+
+            // Names the main program (020) uses.
+            SpectralPulseSingle,
+            SpectralPulseDaily,
         }
 
         /// <summary>

@@ -19,6 +19,14 @@ namespace Belmeto.SymProCommon
         }
 
         /// <summary>
+        /// The time without its fractions of a second.
+        /// </summary>
+        public static DateTime TruncateToSeconds(this DateTime time)
+        {
+            return new DateTime(time.Ticks - time.Ticks % TimeSpan.TicksPerSecond, time.Kind);
+        }
+
+        /// <summary>
         /// True when the text holds only digits.
         /// </summary>
         public static bool TextHasValidNumericValues(string text)

@@ -9,5 +9,7 @@ namespace MahApps.Metro.Controls
 {
     public class MetroWindow : Window
     {
+        /// <summary>Whether the title is shown in capitals (kept as set).</summary>
+        public bool TitleCaps { get; set; }
     }
 }

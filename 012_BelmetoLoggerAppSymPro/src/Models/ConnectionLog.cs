@@ -53,7 +53,11 @@ namespace Belmeto.LoggerApp.SymPro.Models
         {
             Logger,
             IPack,
-            All
+            All,
+
+            // Names the main program (020) uses.
+            LoggerDevice = Logger,
+            Station = All
         }
     }
 }

@@ -102,7 +102,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
                     // offset is taken at DateTime's minimum date, but the DST suffix is checked
                     // for the current time. Example: offset -5:00 appears as "UTC-5:00".
                     TimeSpan tsp = TimeZone.CurrentTimeZone.GetUtcOffset(new DateTime());
-                    retval = retval + "\r\n" + App.GetUIString("TimeZone", false) + ": UTC" + (tsp.IsNegative() ? "-" : "+") + tsp.ToString("h\\:mm");
+                    retval = retval + "\r\n" + App.GetUIString("TimeZone", false) + ": UTC" + (tsp < TimeSpan.Zero ? "-" : "+") + tsp.ToString("h\\:mm");
 
                     if (TimeZoneInfo.Local.IsDaylightSavingTime(DateTime.Now)) {
                         retval += string.Format("({0})", App.GetUIString("DaylightSavingsTime", false));

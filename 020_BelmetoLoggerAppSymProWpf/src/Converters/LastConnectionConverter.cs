@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                             // minute part negative: 5.75 gives 6 hours and -15 minutes, still 5:45
                             // in total.
                             int hours = System.Convert.ToInt32(com.Location.TimeZoneOffset);
-                            int minutes = System.Convert.ToInt32((com.Location.TimeZoneOffset - (decimal)System.Convert.ToInt32(com.Location.TimeZoneOffset)) * 60);
+                            int minutes = System.Convert.ToInt32((com.Location.TimeZoneOffset - (double)System.Convert.ToInt32(com.Location.TimeZoneOffset)) * 60);
 
                             TimeSpan ts = new TimeSpan(hours, minutes, 0);
                             retVal = (com.LastConnection.Start.Value + ts).ToString("yyyy-MM-dd HH:mm");

@@ -676,7 +676,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errorString = string.Format("Error: Unable to open sitefile {0}.", filename);
                 }
-                else if (!site.DataStore.IsLatestVersion())
+                else if (!DataStoreUtilities.IsLatestVersion(site.DataStore))
                 {
                     var filenames = new List<string> { filename };
                     AsyncHelpers.RunSync(() => SymProAppContext.Instance.PerformDatabaseUpgradeAsync(filenames, true));
@@ -813,7 +813,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 var isNewSiteCreated = false;
                                 // The import result is always sent through the error path, so it
                                 // is both printed and logged as an error, even on success.
-                                DisplayAndLogError(importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, ref isNewSiteCreated, false).ToString());
+                                DisplayAndLogError(importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, out isNewSiteCreated, false).ToString());
                             }
                             catch
                             {

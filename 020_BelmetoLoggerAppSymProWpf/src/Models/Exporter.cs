@@ -45,7 +45,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             _exportClass = exportClass;
             _applyFilters = applyFilters;
             ExportScaleMode = exportMode;
-            DataSensorVerification = dataSensorVerification;
+            VerifyDataWithSensorHistory = dataSensorVerification;
             _exportConfiguration = exportConfiguration ?? new ExportConfiguration();
         }
 
@@ -69,7 +69,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// <summary>
         /// Values are checked against their sensor history before they are written.
         /// </summary>
-        protected bool DataSensorVerification { get; }
+        protected bool VerifyDataWithSensorHistory { get; }
 
         public void DumpTxt(TextWriter writer)
         {
@@ -162,7 +162,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     var dataPoint = row.FirstOrDefault(d => d.ExportChannel == channel);
                     var history = ExportSensorHistoryUtilities.SelectCorrectSensorHistory(channel, row.Key, histories);
                     line.Append('\t');
-                    if (dataPoint != null && history != null && (!DataSensorVerification || history.Channel == dataPoint.Channel))
+                    if (dataPoint != null && history != null && (!VerifyDataWithSensorHistory || history.Channel == dataPoint.Channel))
                     {
                         line.Append(dataPoint.GetScaledTabular(history, logger, ExportScaleMode, _applyFilters));
                     }

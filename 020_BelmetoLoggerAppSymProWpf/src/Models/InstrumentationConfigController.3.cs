@@ -14,7 +14,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.PortalStrings;
-using SymProStrings = Belmeto.LoggerApp.SymPro.Wpf.Resx.SharedStrings;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -15,7 +15,6 @@ using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Steps = Belmeto.LoggerApp.SymPro.Models.Steps;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

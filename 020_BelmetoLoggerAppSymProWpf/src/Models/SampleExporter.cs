@@ -216,14 +216,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         }
                         else
                         {
-                            if (dataPoint.SensorHistory.DataType ==
-                                SymProCommon.DataSensorVerification.SVDataType.SpectralPulseSingle)
+                            if ((SVDataType)dataPoint.SensorHistory.DataType ==
+                                SVDataType.SpectralPulseSingle)
                             {
                                 rowData.Add(tempTimeStamp, exportChannel, RawScaling.TransferFunction(digitalPoint.Count[j],
                                                                                                    dataPoint.SensorHistory.ScaleFactor,
                                                                                                    dataPoint.SensorHistory.Offset));
                             }
-                            else if (dataPoint.SensorHistory.DataType == DataSensorVerification.SVDataType.SpectralPulseDaily)
+                            else if ((SVDataType)dataPoint.SensorHistory.DataType == SVDataType.SpectralPulseDaily)
                             {
                                 // Daily spectral pulse counts get the scale factor but no offset.
                                 rowData.Add(tempTimeStamp, exportChannel, RawScaling.TransferFunction(digitalPoint.Count[j],
@@ -298,7 +298,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         }
                         else
                         {
-                            switch (dataPoint.SensorHistory.DataType)
+                            switch ((SVDataType)dataPoint.SensorHistory.DataType)
                             {
                                 case SVDataType.PulseGeneric_RateOfChange:
                                 case SVDataType.RelativeHumidityRate:

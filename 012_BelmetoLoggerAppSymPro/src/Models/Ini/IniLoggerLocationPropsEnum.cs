@@ -23,12 +23,13 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("LockLocation")]
         LockLocation,
 
-        // Names the main program (020) uses.
-        ElevationInMeters,
-        LatitudeDeg,
-        LocationDesc,
-        LockLocationInfo,
-        LongitudeDeg,
-        TimeZoneOffset,
+        // Other names the main program (020) uses for the same keys.
+        ElevationInMeters = Elevation,
+        LatitudeDeg = Latitude,
+        LocationDesc = Location,
+        Description = Location,
+        LockLocationInfo = LockLocation,
+        LongitudeDeg = Longitude,
+        TimeZoneOffset = TimeZone,
     }
 }

@@ -15,6 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
     using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
+    using Belmeto.SymProCommon;
 
     using Telerik.Windows.Data;
 
@@ -1270,7 +1271,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // the flag stops it loading again on later toggles.
             if(!this.IsOfflineMode && !siteVM.IsCommunicationDataSetLoaded)
             {
-                await siteVM.CommunicationSettingsVM.InitializeAsync(forceRefresh : true);
+                await siteVM.CommunicationSettingsVM.InitializeAsync(loadLoggerVals : true);
                 siteVM.IsCommunicationDataSetLoaded = true;
             }
 

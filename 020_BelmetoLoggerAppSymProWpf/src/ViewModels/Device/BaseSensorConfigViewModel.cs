@@ -467,7 +467,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 if (IsNotOnSmallWiringPanel(chan.ChannelNumber))
                 {
-                    chan.IsVisible = WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Large;
+                    chan.IsVisible = (int)WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Large;
 
                     if (!chan.IsVisible)
                     {
@@ -608,7 +608,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         /// </summary>
         protected void EstimateFileSize()
         {
-            int reportingPeriod = ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
+            int reportingPeriod = (int)ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
                 ? 600
                 : ReportingPeriodSetting.CurrentValue;
             int reportingPeriodMinutes = reportingPeriod / 60;

@@ -138,7 +138,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 // each next-connection time.
                 if (this.Logger != null)
                 {
-                    this.UpdateTimeZoneOffset(this.Logger.Location.TimeZoneOffset);
+                    this.UpdateTimeZoneOffset((decimal)this.Logger.Location.TimeZoneOffset);
                 }
 
                 // The values are loaded before the change handlers are attached, so the first load

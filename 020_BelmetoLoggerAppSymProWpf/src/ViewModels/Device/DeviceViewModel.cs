@@ -1116,7 +1116,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 MessengerInstance.Send<String>(App.GetUIString("ReadingFromLogger", false), MessengerType.Waiting);
                 Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                    await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: true, locFile: true);
+                    await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: true, loadSiteLocation: true);
 
                 ReloadSiteInfoDescriptors(deviceDescriptorsAndLocation.Item1);
                 await ReloadSiteLocationDescriptorsAsync(deviceDescriptorsAndLocation.Item2);
@@ -1173,7 +1173,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     App.AnalyticsMonitor.TrackFeature("Logger.LoadSite");
 
                     Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: true, locFile: false);
+                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: true, loadSiteLocation: false);
 
                     this.ReloadSiteInfoDescriptors(deviceDescriptorsAndLocation.Item1);
                 }
@@ -1226,7 +1226,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     App.AnalyticsMonitor.TrackFeature("Logger.LoadLocation");
 
                     Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: false, locFile: true);
+                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: false, loadSiteLocation: true);
 
                     await ReloadSiteLocationDescriptorsAsync(deviceDescriptorsAndLocation.Item2);
 
@@ -1426,7 +1426,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             sd.DegLat = latitude;
             sd.DegLon = longitude;
-            sd.AltInMeters = elevation;
+            sd.AltInMeters = (short)elevation;
             // Only location fields are under test, so the stored site number is copied in to pass
             // site-number validation.
             sd.SiteNumber = SymPROSite.CommonDescriptor.Identification.SiteNumber; //since we arent validating the site descriptors, just set it to the same site.
