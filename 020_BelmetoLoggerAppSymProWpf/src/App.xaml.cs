@@ -11,6 +11,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon.Structures;
+using Updates = Belmeto.LoggerApp.SymPro.Models.VersionUpdates.Updates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf
 {

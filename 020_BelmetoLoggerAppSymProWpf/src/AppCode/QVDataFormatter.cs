@@ -9,9 +9,13 @@ using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using System.Collections;
+using EventItem = Belmeto.Logger.Parser.SymphoniePro.EventItem;
+using DailySerialChannel = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySerialChannel;
+using DailyCalculatedChannel = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Builds five per-channel tables: average, deviation, minimum, maximum and turbulence
     /// intensity. Each row holds one channel's values across the package's timestamps, shifted to

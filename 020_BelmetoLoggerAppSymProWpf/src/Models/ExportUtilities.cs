@@ -14,6 +14,7 @@ using Belmeto.SymProCommon.Objects;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Static helpers that build export file names and the text rows and header sections written
     /// into export files.

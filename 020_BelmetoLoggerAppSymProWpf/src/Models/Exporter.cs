@@ -14,6 +14,7 @@ using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Exports a site file's data of one class (measurements, events, notes, diagnostics,
     /// communication logs, package metadata) between two local times to tab-separated text: the

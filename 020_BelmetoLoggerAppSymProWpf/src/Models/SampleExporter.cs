@@ -26,6 +26,7 @@ using GenericDataPoint = Belmeto.Logger.Export.SymphoniePro.GenericDataPoint;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Exports raw per-sample readings for a site to a tab-separated file, one row per timestamp
     /// and one column per export channel, sorted by channel number.

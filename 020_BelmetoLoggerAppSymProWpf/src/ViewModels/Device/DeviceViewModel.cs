@@ -37,6 +37,7 @@ using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// The view model that provides the logic for interacting with the device tab
     /// </summary>
