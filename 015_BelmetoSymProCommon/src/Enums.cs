@@ -93,11 +93,7 @@ namespace Belmeto.SymProCommon
             // Names 007's calculated channel scaling uses for the values above.
             BOOLEAN = NoScaling,
             INTEGER_10x = UInt16DivideBy10,
-            INTEGER_100x = UInt16DivideBy100,
-            // Names 012 uses that the list above lacks.
-            SignedInteger,
-            SignedIntegerTwoDecimals,
-            SignedIntegerOneDecimal
+            INTEGER_100x = UInt16DivideBy100
         }
 
         public enum ChannelDataType : int
@@ -110,6 +106,8 @@ namespace Belmeto.SymProCommon
             Max = 2,
             [ResourceKey("DataTypeSD")]
             StandardDeviation = 3,
+            // Used by 011's time series report.
+            RMS = 4,
 
             // Names the main program (020) uses.
             Entire,
@@ -164,14 +162,6 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVRptPeriod60Mins")]
             [XmlEnum("60")]
             _60Minutes = 3600,
-            // Names 012 uses that the list above lacks.
-            SixtySeconds,
-            TwoMinutes,
-            FiveMinutes,
-            TenMinutes,
-            FifteenMinutes,
-            ThirtyMinutes,
-            SixtyMinutes,
 
             // Names the main program (020) uses.
             Auto,
@@ -223,15 +213,7 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannTypeCalculation")]
             Calculation,
             // Names 012 uses that the list above lacks.
-            CHTYPE_EXTERNALSENS,
-            CHTYPE_DATALOGGER,
-            CounterCoilConfiguration,
-            Serial,
-            Calculated,
-            Anemometer,
             Power,
-            // Names 012 uses that the list above lacks.
-            Counter,
 
             // Names the main program (020) uses.
             AccumulatedPulse,
@@ -262,14 +244,6 @@ namespace Belmeto.SymProCommon
             Diagnostic,
             [ResourceKey("EnumSVChannGroupCalculated")]
             Calculated,
-            // Names 012 uses that the list above lacks.
-            DIGITAL,
-            ANALOG_A,
-            ANALOG_B,
-            ANALOG_AUX,
-            MODBUS,
-            MATH,
-            ANEMOMETER,
 
             // Names the main program (020) uses.
             Data,
@@ -293,11 +267,7 @@ namespace Belmeto.SymProCommon
             ExcBatt,
             // Names 012 uses that the list above lacks.
             SVEXCITATION_SWITCHED,
-            SVEXCITATION_5VOLT,
             SVEXCITATION_EXTERNAL,
-            Value5V,
-            None,
-            Excitation2_5V,
             Excitation15mV,
 
             // Names the main program (020) uses.
@@ -325,10 +295,6 @@ namespace Belmeto.SymProCommon
             SWITCHED,
             MIXED,
             ANALOG_OUTPUT,
-            Constant,
-            Disabled,
-            OnScan,
-            AlwaysOn,
 
             // Names the main program (020) uses.
             Excitation_PerReportingPeriod_Sampling_SingleEnded,
@@ -406,15 +372,9 @@ namespace Belmeto.SymProCommon
             VECTOREXTENDED,
             VaneSlope1440,
             VaneSlope144,
-            VaneWeslo,
-            OldVane,
-            Modbus,
             Event,
             Voltage,
-            Direction,
-            DirectionMag,
             LogicalChange,
-            Analog,
             WattHours,
             Transition,
             BinaryWave,
@@ -423,14 +383,20 @@ namespace Belmeto.SymProCommon
             AnalogPlusBinaryWave,
             Counter,
             Frequency,
-            SVDTSerialPort,
-            PRES,
             THIRD_PARTY,
             AdvWindMaxVane,
             VaneV5,
 
+            // Types of 011's time series report (a newer data type list) that the lists above lack.
+            SonicVertWind,
+            SonicWindDirection,
+            Precipitation,
+            ExternalVoltage,
+            ExternalCurrent,
+            Logger,
+
             // Names the main program (020) uses.
-            ANALOG = Analog,
+            ANALOG = Generic,
             ANALOG_MATH,
             AnalogCurrentEngineering,
             AnalogExtended,
@@ -590,7 +556,6 @@ namespace Belmeto.SymProCommon
             ISPVersion1x,
             ISPVersion2x,
             ISPVersion2xWithNic,
-            SVNotSCM,
 
             // Names the main program (020) uses.
             BELMETO200P,
@@ -688,27 +653,11 @@ namespace Belmeto.SymProCommon
             IceProb,
             Sum,
             // Names 012 uses that the list above lacks.
-            GHIDIRTOGHI,
-            PowerDifference,
-            DifferenceRatio,
-            DifferenceMeanInterval,
-            DifferenceInterval,
-            Integrate,
             PP,
             SE,
-            NS,
-            EW,
-            Avg,
-            OnOff,
             GHI,
             DIF,
-            Insolation,
             DILChannelDerivation,
-            DIHChannelDerivation,
-            RatioChannelDerivation,
-            BonoChannelDerivation,
-            GenericChannelDerivation,
-            BifacialChannelDerivation,
 
             // Names the main program (020) uses.
             DNI = Dni,
@@ -727,8 +676,6 @@ namespace Belmeto.SymProCommon
             SI,
             // Name used by the import (013).
             Metric = SI,
-            // Names 012 uses that the list above lacks.
-            English,
 
             // Names the main program (020) uses.
             Kpa,
@@ -822,8 +769,6 @@ namespace Belmeto.SymProCommon
             LOGGER = Transparent_RawCount + 1,
             // Mode named by 010's stored generic data point (no scaling at all).
             Universal,
-            // Default mode of 012's scaling of a file's channels.
-            GHITiltCorrected,
 
             // Names the main program (020) uses.
             Alarms,
@@ -924,12 +869,7 @@ namespace Belmeto.SymProCommon
             High = VoltageValue5V0,
             // Names 012 uses that the list above lacks.
             ADREFERENCE_EXTERNAL,
-            ADREFERENCE_5VOLT,
-            Voltage5V,
-            Voltage10V,
-            Volt_2_5,
-            Volt_5,
-            None
+            Voltage10V
         }
 
 
@@ -1034,7 +974,6 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumIPackModelNone")] None,
             [ResourceKey("EnumIPackModelUnknown")] Unknown = 17,
             // Names 012 uses that the list above lacks.
-            NoneConfigured,
             I2,
             I3,
             NoneNone,
@@ -1055,13 +994,10 @@ namespace Belmeto.SymProCommon
             HydrogenWagMountAnalog,
             WagonMountInternal,
             WagonMountExternal,
-            GSM,
-            CDMA,
             ICDMA,
             CDV,
             TimeModem,
             VaiSala,
-            Iridium,
             ILink,
             IPack,
             BgX2,
@@ -1081,7 +1017,7 @@ namespace Belmeto.SymProCommon
             CR300_LOGGER_WITH_INTERNAL_MODEM,
             CR300_LOGGER_WITH_MODEM,
             CR300_MODBUSRTU_SLAVE_WITH_INTERNAL_MODEM,
-            Cdma = CDMA,
+            Cdma,
             EM6D1,
             Edge3G,
             Flex,
@@ -1465,19 +1401,11 @@ namespace Belmeto.SymProCommon
             Bluetooth,
             Inetra,
             RFMessageEngine,
-            PhoneHome,
             Wifi,
             BluetoothCE,
-            SerialPort,
             MANUAL_LISTEN_STORE,
             MANUAL_CALL_STORE,
-            LOGGER_CALL_STORE,
-            LOGGER_LISTEN_STORE,
-            LOGGER_DIRECT_STORE,
-            // Names 012 uses that the list above lacks.
             ModbusTcp,
-            // The lowest value, which 012 reports when no connection is up.
-            Modem = None,
 
             // Names the main program (020) uses.
             Direct,
