@@ -122,7 +122,7 @@ namespace Belmeto.LoggerApp.SymPro
             }
         }
 
-        internal void RaiseHelpCommand(object parameter)
+        public void RaiseHelpCommand(object parameter)
         {
             HelpCommandEvent?.Invoke(null, new ObjectEventArgs(parameter));
         }

@@ -294,6 +294,10 @@ namespace Belmeto.SymProCommon
         ViewModel_Loading_Complete,
         ViewModel_UpdateHeaderDisplay,
         Waiting,
+
+        // Names the main program (020) uses.
+        IposDeviceAdvancedOptionsChanged,
+        IPackIsDirtyChanged,
     }
 
     public enum ExportFileTypes

@@ -67,5 +67,22 @@ namespace Belmeto.SymProCommon
         {
             return Path.GetInvalidFileNameChars().Aggregate(text ?? string.Empty, (current, c) => current.Replace(c, '_'));
         }
-    }
+    
+        /// <summary>
+        /// A byte count in the largest unit that keeps it at 1 or more: 512 gives "512 B",
+        /// 2048 gives "2.00 KB", 3145728 gives "3.00 MB".
+        /// </summary>
+        public static string FormatBytes(this uint bytes)
+        {
+            string[] units = { "B", "KB", "MB", "GB" };
+            double value = bytes;
+            int unit = 0;
+            while (value >= 1024 && unit < units.Length - 1)
+            {
+                value /= 1024;
+                unit++;
+            }
+            return unit == 0 ? $"{bytes} {units[0]}" : $"{value:0.00} {units[unit]}";
+        }
+}
 }

@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/analog-simple-transparent.png";
 						break;
 
-					case SVDataType.Modbus:
+					case SVDataType.ModbusRTU:
 						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/modbus.png";
 						break;
 

@@ -19,5 +19,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs {
             Title = windowTitle;
             GridEvents.ItemsSource = eventList;
         }
+
+        /// <summary>
+        /// The logger's recent events (012's event details, the same column names), bound directly.
+        /// </summary>
+        public QVEvents(List<Belmeto.LoggerApp.SymPro.Models.EventItemDetail> eventList, string windowTitle) {
+            InitializeComponent();
+            Title = windowTitle;
+            GridEvents.ItemsSource = eventList;
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             AnlogModes = Utilities.Generate(EnumDataSource.FromType(typeof(SVAnalogMode)));
 
             var referenceVoltages = EnumDataSource.FromType(typeof(ChannelReferenceVoltage));
-            ReferenceVoltages = Utilities.Generate(referenceVoltages.Where(x => !string.Equals(x.DisplayName, ChannelReferenceVoltage.None.ToString())));
+            ReferenceVoltages = Utilities.Generate(referenceVoltages.Where(x => !string.Equals(x.DisplayName, ChannelReferenceVoltage.VoltageValueUnknown.ToString())));
 
             Languages = Utilities.Generate(Telerik.Windows.Data.EnumDataSource.FromType(typeof(Languages)));
 
@@ -111,7 +111,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             SerialPorts = Utilities.Generate(EnumDataSource.FromType(typeof(Rs485SerialPort)));
 
             // Both data type lists hold a single entry: Modbus here and Tls below.
-            ModbusDataTypes = Utilities.Generate(EnumDataSource.FromType(typeof(SVDataType)).Where(x => string.Equals(x.DisplayName, SVDataType.Modbus.ToString())));
+            ModbusDataTypes = Utilities.Generate(EnumDataSource.FromType(typeof(SVDataType)).Where(x => string.Equals(x.DisplayName, SVDataType.ModbusRTU.ToString())));
 
             CalculatedDataTypes = Utilities.Generate(EnumDataSource.FromType(typeof(SVDataType)).Where(x => string.Equals(x.DisplayName, SVDataType.Tls.ToString())));
         }

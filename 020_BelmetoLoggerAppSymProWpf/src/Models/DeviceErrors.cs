@@ -11,6 +11,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         TIME_OUT = ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR,
         RCV_TIME_OUT = ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR,
         TIME_OUT_EX = ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR,
+        /// <summary>The iPack did not acknowledge (it is off).</summary>
+        NO_ACK = ErrorCodes.SVCMDPR_IPACK_OFF_ERR,
         PORT_READ_TIMEOUT = ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR,
         /// <summary>The iPack is powered off.</summary>
         ERROR_RCV_POWERED_OFF_CUSTOM_MFG = 10045

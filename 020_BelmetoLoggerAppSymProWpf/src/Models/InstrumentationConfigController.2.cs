@@ -37,7 +37,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	            }
 	            else
 	            {
-	                deviceVM.SiteSvUnitsInstrumentSetting.CurrentValue = SvUnits.English;
+	                deviceVM.SiteSvUnitsInstrumentSetting.CurrentValue = SvUnits.Imperial;
 	            }
 	        }
         }
@@ -306,7 +306,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 			// This check runs before the vane check on purpose. An Analog channel becomes
 			// ExtendedAnalog and no longer matches Vane below, so its offset and slope are kept as
 			// they are.
-			if (target.DataType == SVDataType.Analog)
+			if (target.DataType == SVDataType.Generic)
 			{
 				target.DataType = SVDataType.ExtendedAnalog;
 			}

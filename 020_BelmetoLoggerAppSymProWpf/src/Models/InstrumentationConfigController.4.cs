@@ -48,12 +48,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // channel, and a wrong data type hides any excitation problem.
             if (channelNum > 12 && channelNum < 16)
             {
-                if (appChannel.DataType != SVDataType.Analog && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane())
+                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane())
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " must be an Analog, Wind Vane, or Analog Simple. The channel has not been imported.");
                 }
-                else if (appChannel.ExcitationMode == SVChannelExcitationMode.Constant && appChannel.Excitation != SVChannelExcitation._5V)
+                else if (appChannel.ExcitationMode == SVChannelExcitationMode.On && appChannel.Excitation != SVChannelExcitation._5V)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " only supports 5V excitation for the Constant On excitation mode. The channel has not been imported.");
@@ -83,7 +83,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 // verify that all Analog Simple Analog and iPack support of Wind Vane config
                 if (appChannel.IsExtendedAnalogSupported)
                 {
-                    if (appChannel.DataType != SVDataType.Analog && appChannel.DataType != SVDataType.AnalogSimple && appChannel.DataType != SVDataType.ExtendedWindVane)
+                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && appChannel.DataType != SVDataType.ExtendedWindVane)
                     {
                         error = true;
                         errList.Add("Channel: " + channel.Name + " must be an Analog or Analog Simple or Vane. The channel has not been imported.");
@@ -91,7 +91,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 else // Extended analog are not supported
                 {
-                    if (appChannel.DataType != SVDataType.Analog && appChannel.DataType != SVDataType.AnalogSimple)
+                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple)
                     {
                         error = true;
                         errList.Add("Channel: " + channel.Name + " must be an Analog or Analog Simple. The channel has not been imported.");
@@ -121,7 +121,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 // This range also accepts ExtendedAnalog and any vane type, but the error text
                 // lists only Analog, Wind Vane and Analog Simple.
-                if (appChannel.DataType != SVDataType.Analog && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane() && appChannel.DataType != SVDataType.ExtendedAnalog)
+                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane() && appChannel.DataType != SVDataType.ExtendedAnalog)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " must be an Analog, Wind Vane, or Analog Simple. The channel has not been imported.");
@@ -136,7 +136,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     errList.Add("Channel: " + channel.Name + " does not use the Excitation Mode setting. The channel has not been imported.");
                 }
 
-                if (appChannel.Excitation != SVChannelExcitation.None)
+                if (appChannel.Excitation != SVChannelExcitation.Exc_0V0)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " does not use the Excitation Voltage setting. The channel has not been imported.");

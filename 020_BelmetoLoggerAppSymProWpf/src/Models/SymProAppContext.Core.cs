@@ -679,5 +679,42 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             return SaveAsync();
         }
-    }
+    
+        private FileSystemWatcher siteFileWatcher;
+
+        /// <summary>
+        /// Watches the site-file folder for site files (DatabaseSearch) being created, deleted or
+        /// renamed and raises DatabaseFileAddedOrRemoved for each, so the fleet map reloads. A
+        /// missing folder leaves the monitor off.
+        /// </summary>
+        public void EnableDirectoryMonitor()
+        {
+            try
+            {
+                var folder = Belmeto.LoggerApp.SymPro.UserSettings.SiteFilePath.Value;
+                if (!Directory.Exists(folder))
+                    return;
+                if (siteFileWatcher == null)
+                {
+                    siteFileWatcher = new FileSystemWatcher(folder, Resources.DatabaseSearch);
+                    FileSystemEventHandler changed = (s, e) => RaiseDatabaseFileAddedOrRemovedEvent();
+                    siteFileWatcher.Created += changed;
+                    siteFileWatcher.Deleted += changed;
+                    siteFileWatcher.Renamed += (s, e) => RaiseDatabaseFileAddedOrRemovedEvent();
+                }
+                siteFileWatcher.EnableRaisingEvents = true;
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceWarning("The site-file folder cannot be watched: " + ex.Message);
+            }
+        }
+
+        /// <summary>Stops the site-file folder monitor (while the program itself writes there).</summary>
+        public void DisableDirectoryMonitor()
+        {
+            if (siteFileWatcher != null)
+                siteFileWatcher.EnableRaisingEvents = false;
+        }
+}
 }

@@ -97,7 +97,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             try
             {
                 symProSite.DataStore.UpdateSiteProperty(remoteSettings.DestinationHost,
-                        remoteSettings.KeepAlive, remoteSettings.SkipDownload, remoteSettings.PhoneNumber, remoteSettings.RemoteMode, remoteSettings.Pin);
+                        remoteSettings.KeepAlive, remoteSettings.SkipDownload, remoteSettings.PhoneNumber, remoteSettings.RemoteMode, (int?)remoteSettings.Pin);
                 CloseModalDialog();
             }
             catch (Exception ex)
@@ -249,7 +249,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             // An empty passphrase gives a null key, which the data store receives as the key
             // value; any other passphrase is turned into key bytes.
-            var key = passphrase == string.Empty ? null : passphrase.PassphraseToKeyBytes();
+            var key = passphrase == string.Empty ? null : Belmeto.SymProCommon.Conversion.PassphraseToKeyBytes(passphrase);
 
             await this.SaveKeyAsync(key, site);
 
@@ -260,7 +260,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             await CheckForAdvancedModeDelayAsync();
 
-            byte[] key = encryptionKey.HexToBytes();
+            byte[] key = Belmeto.SymProCommon.Conversion.HexToBytes(encryptionKey);
 
             await this.SaveKeyAsync(key, site);
 
@@ -461,7 +461,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 // The password is turned into key bytes here, the same way the site-file
                 // passphrase is handled in SavePassPhraseAsync.
-                await site.ConnectedDevices.Logger.SetEncryptionKeyAsync(password.PassphraseToKeyBytes());
+                await site.ConnectedDevices.Logger.SetEncryptionKeyAsync(Belmeto.SymProCommon.Conversion.PassphraseToKeyBytes(password));
 
                 Messenger.Default.Send(App.GetUIString("SavingToLogger"), MessengerType.BusyIndicator);
 

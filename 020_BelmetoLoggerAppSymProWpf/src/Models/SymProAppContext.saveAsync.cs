@@ -72,9 +72,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 				// Create a dialog and initialize it with the output directory.
 				var initialDir =
-					new System.IO.DirectoryInfo(UserSettings.UserSettings.LastConfigFilePath.Value).Exists ?
-					UserSettings.UserSettings.LastConfigFilePath.Value :
-					UserSettings.UserSettings.SiteFilePath.Value;
+					new System.IO.DirectoryInfo(UserSettings.LastConfigFilePath.Value).Exists ?
+					UserSettings.LastConfigFilePath.Value :
+					UserSettings.SiteFilePath.Value;
 
 				var dlg = new SaveFileDialog
 				{
@@ -222,7 +222,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					var directory = System.IO.Path.GetDirectoryName(dlg.FileName);
 					// The chosen folder is remembered before writing, so the next save starts
 					// there even if writing fails.
-					UserSettings.UserSettings.LastConfigFilePath.SetAndSave(directory);
+					UserSettings.LastConfigFilePath.SetAndSave(directory);
 
 					try
 					{

@@ -341,14 +341,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
             // decimal.Parse uses the current culture and throws FormatException on non-numeric
             // text. For example, "-5.5" parses to -5.5 under a culture that uses '.' as the
             // decimal separator.
-            loggerDesc.Location.TimeZoneOffset = decimal.Parse(DeviceViewModel.SiteTimeZoneInstrumentSetting.CurrentValue.ToString());
+            loggerDesc.Location.TimeZoneOffset = (double)decimal.Parse(DeviceViewModel.SiteTimeZoneInstrumentSetting.CurrentValue.ToString());
             loggerDesc.Location.LockLocationInfo = (bool)DeviceViewModel.SiteLockLocationInfo.CurrentValue;
 
             //We need to adjust the comms settings if the timeZone changes
             //the times stored in the logger will be utc, and we need different local times stored at the gui so
             // that times will be displayed in UTC and the time selectors are in logger local times
             if (hasTimeZoneChanged)
-                CommSettingsViewModel.UpdateTimeZoneOffset(loggerDesc.Location.TimeZoneOffset);
+                CommSettingsViewModel.UpdateTimeZoneOffset((decimal)loggerDesc.Location.TimeZoneOffset);
 
             // Channel Settings
             var channelRates = SensorViewModel.ChannelRates;

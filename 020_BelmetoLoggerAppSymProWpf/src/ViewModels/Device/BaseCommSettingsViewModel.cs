@@ -8,7 +8,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.SymProCommon;
-using MessageBoxResult = Telerik.Windows.Controls.MessageBoxResult;
+using MessageBoxResult = System.Windows.MessageBoxResult;
 using Belmeto.Common;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.SymProCommon.Interfaces;

@@ -134,7 +134,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // Only these models can be chosen in the selector, sorted by display name. Some models
             // handled in InitializeControls and Reset, such as LVCDMA, LS300P3G and Satellite, are
             // not listed.
-            return Utilities.Generate(
+            return AppCode.Utilities.Generate(
                 EnumDataSource.FromType<Belmeto.SymProCommon.Enums.IPackModel>()
                     .Where(
                         x =>

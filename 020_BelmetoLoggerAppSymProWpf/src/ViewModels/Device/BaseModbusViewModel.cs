@@ -4,9 +4,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
 using System;
 using System.Threading.Tasks;
-using static Belmeto.LoggerApp.SymPro.Extensions.IPackExtensions;
-using static Belmeto.LoggerApp.SymPro.Wpf.Support.SiteEnumerations;
-using static Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.SiteManagerViewModel;
 using System.Windows;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device

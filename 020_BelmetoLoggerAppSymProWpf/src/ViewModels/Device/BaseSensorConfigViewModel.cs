@@ -610,7 +610,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             int reportingPeriod = (int)ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
                 ? 600
-                : ReportingPeriodSetting.CurrentValue;
+                : (int)ReportingPeriodSetting.CurrentValue;
             int reportingPeriodMinutes = reportingPeriod / 60;
 
             // Integer division drops any remainder, so a period that does not divide a day evenly
@@ -636,7 +636,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                             statisticBytes += 20 * intervalsPerDay;
                             break;
 
-                        case SVDataType.Analog:
+                        case SVDataType.Generic:
                         case SVDataType.PulseDirection:
                         case SVDataType.Event:
                             statisticBytes += 16 * intervalsPerDay;
@@ -738,7 +738,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
-                    .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                    .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                 x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                 x.DisplayName == SVDataType.Isolation.ToString()));
             }
@@ -746,7 +746,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
-                    .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                    .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                 x.DisplayName == SVDataType.AnalogExtended.ToString()));
             }
 
@@ -760,7 +760,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     EnumDataSource.FromType<SVDataType>()
                         .Where(
                             x =>
-                                (x.DisplayName == SVDataType.Analog.ToString() ||
+                                (x.DisplayName == SVDataType.Generic.ToString() ||
                                  x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                  x.DisplayName == SVDataType.Polarity.ToString() ||
                                  x.DisplayName == SVDataType.Vane.ToString())));
@@ -770,7 +770,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 ScmDataTypes = AppCode.Utilities.Generate(
                 EnumDataSource.FromType<SVDataType>()
-                   .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                   .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                x.DisplayName == SVDataType.Isolation.ToString() ||
                                x.DisplayName == SVDataType.Communication.ToString()));

@@ -1338,7 +1338,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     (string)SiteProjectInstrumentSetting.CurrentValue,
                         latitude, longitude, elevation,
                     (decimal)SiteTimeZoneInstrumentSetting.OldValue,
-                    SvUnits.English, // Logger does not currently support metric
+                    SvUnits.Imperial, // Logger does not currently support metric
                     (bool)SiteLockLocationInfo.OldValue
                     );
 
@@ -1482,7 +1482,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         (string)SiteProjectInstrumentSetting.OldValue,
                         latitude, longitude, elevation,
                         (decimal)SiteTimeZoneInstrumentSetting.CurrentValue,
-                        SvUnits.English, // Logger does not currently support metric
+                        SvUnits.Imperial, // Logger does not currently support metric
                         (bool)SiteLockLocationInfo.CurrentValue
                     );
 

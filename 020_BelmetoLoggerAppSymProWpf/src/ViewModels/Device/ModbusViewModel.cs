@@ -1,3 +1,4 @@
+using Belmeto.LoggerApp.SymPro.Models;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;

@@ -83,7 +83,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 1,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -105,7 +105,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 2,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -125,7 +125,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 3,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -145,7 +145,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 4,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -165,7 +165,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 5,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -185,7 +185,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 6,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -205,7 +205,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 7,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -226,7 +226,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 8,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -247,7 +247,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 9,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -267,7 +267,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 10,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -287,7 +287,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 11,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -307,7 +307,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 Index = index++,
                 Channel = 12,
-                ChannelType = SVChannelType.Serial,
+                ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
                 DataType = SVDataType.Undefined,
@@ -609,10 +609,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             });
 
             //Generate the Serial and Calculated Channels
-            ChannelRates.AddRange(SerialChannels.GenerateChannels(null, SymProAppContext.Instance.SensorConfigurationFactory));
+            ChannelRates.AddRange(SerialChannels.GenerateChannels(null, SymProAppContext.Instance.SensorConfigurationFactory, null, null));
             // The calculated channels are generated after every physical channel exists, since the
             // current ChannelRates collection is passed in to derive them.
-            ChannelRates.AddRange(CalculatedChannels.GenerateChannels(null, ChannelRates: ChannelRates));
+            ChannelRates.AddRange(CalculatedChannels.GenerateChannels(null, null, null, ChannelRates));
 
             // These flags apply to every channel, including the generated ones, so that all of
             // them look connected and uncached in offline mode.

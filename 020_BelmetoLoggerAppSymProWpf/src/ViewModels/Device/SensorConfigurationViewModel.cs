@@ -285,7 +285,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             if (ChannelRates != null)
             {
                 SVReportingPeriod reportingPeriod =
-                    ChangeEnum.SltToSVRP(((ushort)ReportingPeriodSetting.CurrentValue));
+                    (SVReportingPeriod)(ushort)ReportingPeriodSetting.CurrentValue;
                 // Only recalculate rates if necessary
                 if (ChannelRates != null && (!ChannelRates.Any() || ChannelRates.First().DataPointPeriodSec != (ushort)reportingPeriod))
                 {

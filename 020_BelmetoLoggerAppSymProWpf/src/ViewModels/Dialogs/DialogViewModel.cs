@@ -27,6 +27,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
         }
 
+        public DialogViewModel(string title, string message) : this(title, message, null)
+        {
+        }
+
         public DialogViewModel(string title, string message, string details, bool showCopyButton = false, bool showAppLogLink = true)
         {
             // Details that are blank or whitespace keep the small window and leave the copy button

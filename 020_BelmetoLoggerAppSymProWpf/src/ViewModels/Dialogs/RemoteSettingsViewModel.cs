@@ -217,7 +217,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // An empty or non-numeric PIN, or one outside the Int32 range, clears the PIN to null.
             if (Int32.TryParse(Pin, out parsed))
             {
-                RemoteSettings.Pin = parsed;
+                RemoteSettings.Pin = (uint?)parsed;
             }
             else
             {
@@ -247,7 +247,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             int parsed;
             if (Int32.TryParse(Pin, out parsed))
             {
-                RemoteSettings.Pin = parsed;
+                RemoteSettings.Pin = (uint?)parsed;
             }
             else
             {

@@ -1,3 +1,4 @@
+using Belmeto.Logger.Communication.SymphoniePro;
 using GalaSoft.MvvmLight.Command;
 
 using Belmeto.LoggerApp.Diagnostics;

@@ -420,7 +420,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     return Belmeto.SymProCommon.Enums.SVChannelType.Digital;
 
                 if (this.Channel >= 100)
-                    return Belmeto.SymProCommon.Enums.SVChannelType.Calculated;
+                    return Belmeto.SymProCommon.Enums.SVChannelType.Calculation;
 
                 // Default return type
                 return Belmeto.SymProCommon.Enums.SVChannelType.Analog;

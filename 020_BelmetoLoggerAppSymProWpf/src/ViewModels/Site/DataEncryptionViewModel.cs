@@ -13,6 +13,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
     public class DataEncryptionViewModel : BaseSiteViewModel
     {
+        /// <summary>The encryption page hosts no child controls; nothing to load.</summary>
+        protected override Task LoadControlAsync(string controlName) => Task.CompletedTask;
+
         #region Members
 
         private InstrumentSetting _PassPhraseInstrumentSetting = new InstrumentSetting();

@@ -1,3 +1,4 @@
+using Belmeto.LoggerApp.SymPro.Models;
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
     using Enums = Belmeto.SymProCommon.Enums;

@@ -191,7 +191,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     logFilePath = fileAppender.File;
                     return logFilePath;
                 }
-                var logFileDirectory = new DirectoryInfo(UserSettings.LogFilePath);
+                var logFileDirectory = new DirectoryInfo(UserSettings.LogFilePath.Value);
                 var currentLogFile = logFileDirectory
                     .GetFileSystemInfos("SymPRO_Desktop_" + DateTime.Now.Year + "*.log")
                     .OrderByDescending(f => f.CreationTime)
@@ -558,12 +558,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
         private void OnLogFolderLink()
         {
-            OnFolderPathOpenCommand(UserSettings.LogFilePath);
+            OnFolderPathOpenCommand(UserSettings.LogFilePath.Value);
         }
 
         private void OnDownloadFolderLink()
         {
-            OnFolderPathOpenCommand(UserSettings.RawDataPath);
+            OnFolderPathOpenCommand(UserSettings.RawDataPath.Value);
         }
 
         private void OnFolderPathOpenCommand(string folderToOpen)
@@ -806,7 +806,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 // rebuilding the list based on what's left
                 if (packageNumbersToImport.Count > 0)
                 {
-                    importingFiles = await AppCode.Utilities.LocalFilesAsync(UserSettings.RawDataPath,
+                    importingFiles = await AppCode.Utilities.LocalFilesAsync(UserSettings.RawDataPath.Value,
                         _symProSite.CommonDescriptor.Identification.SiteNumber, packageNumbersToImport);
                 }
 
@@ -1026,11 +1026,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     bool resultNewSites;
                     ImportManager.ImportResult result = controller.Import(
                             s,
-                            autoLoadSymphoniePROSite: false,
-                            fileSearch: Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseSearch,
-                            fileExtension: Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseExtension,
-                            resultNewSites: out resultNewSites,
-                            skipPromptForDatabaseCreation: skipPromptForDatabaseCreation);
+                            false,
+                            Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseSearch,
+                            Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseExtension,
+                            out resultNewSites,
+                            skipPromptForDatabaseCreation);
 
                     // Every attempted file records the controller's site number, whatever the
                     // result of the import.

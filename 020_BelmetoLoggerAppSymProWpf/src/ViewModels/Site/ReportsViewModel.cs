@@ -1,3 +1,4 @@
+using Belmeto.LoggerApp.SymPro.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

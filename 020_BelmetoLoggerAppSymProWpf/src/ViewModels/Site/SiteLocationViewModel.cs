@@ -406,7 +406,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
             newDescriptors.DegLat = latitude;
             newDescriptors.DegLon = longitude;
-            newDescriptors.AltInMeters = elevation;
+            newDescriptors.AltInMeters = (short)Math.Round(elevation);
             // The site number comes from the current site, so the validator checks the edited
             // coordinates against that site's identity.
             newDescriptors.SiteNumber = SymPROSite.CommonDescriptor.Identification.SiteNumber;

@@ -17,6 +17,8 @@ using Belmeto.SymProCommon.Interfaces;
 using System.Linq;
 using MahApps.Metro.Controls;
 using GalaSoft.MvvmLight.Command;
+using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
+using File = System.IO.File;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
@@ -405,7 +407,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                         break;
 
                     case MenuActionType.Delete:
-                        if (SymProAppContext.Instance.ShowMessageBox(Strings.NoteDeleteConfirm, Strings.NoteDelete, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                        if (SymProAppContext.Instance.ShowMessageBox(App.GetUIString("NoteDeleteConfirm"), App.GetUIString("NoteDelete"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                         {
                             int noteID = ((Note)this.ElementData).NoteID;
 
@@ -849,7 +851,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     // other type shows scale and offset.
                     if (SensorHistory.DataType == 2 || SensorHistory.DataType == 8 || SensorHistory.DataType == 9)//PulseAccumulating, Direction, Vane
                     {
-                        ret = Strings.MountingAngle + ": " + this.SensorHistory.VaneMountingAngle.ToString("N1");
+                        ret = Strings.TimelineVaneMountingAngle + ": " + this.SensorHistory.VaneMountingAngle.ToString("N1");
                     }
                     else if (SensorHistory.DataType == 3)//Logger Scale
                     {

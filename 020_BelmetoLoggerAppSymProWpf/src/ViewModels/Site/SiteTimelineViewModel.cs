@@ -1,3 +1,4 @@
+using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site {
 
     using GalaSoft.MvvmLight.Command;

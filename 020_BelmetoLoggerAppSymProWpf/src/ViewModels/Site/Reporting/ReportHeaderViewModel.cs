@@ -43,9 +43,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
             Elevation = site != null && site.CommonDescriptor != null && site.CommonDescriptor.Location != null &&
                         site.CommonDescriptor.Location.Elevation != null
                 ? site.CommonDescriptor.Location.Elevation.ToString()
-                : App.GetUIString(StringEnum.Unknown);
+                : App.GetUIString("Unknown");
             Generated = $"{DateTime.Now.ToShortDateString()} {DateTime.Now.ToShortTimeString()}";
-            GeneratedBy = $"BELMETO Systems, {App.GetUIString(StringEnum.AboutProductName)} {Utilities.GetApplicationRunningVersion()}";
+            GeneratedBy = $"BELMETO Systems, {App.GetUIString("AboutProductName")} {Utilities.GetApplicationRunningVersion()}";
             Start = reportStart;
             // Stop is cut back to midnight of its day, while Start keeps its time of day.
             Stop = reportStop.HasValue
