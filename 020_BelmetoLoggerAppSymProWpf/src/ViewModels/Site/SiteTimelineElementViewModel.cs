@@ -17,11 +17,11 @@ using Belmeto.SymProCommon.Interfaces;
 using System.Linq;
 using MahApps.Metro.Controls;
 using GalaSoft.MvvmLight.Command;
-using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
 using File = System.IO.File;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
+    using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
     /// <summary>
     /// ViewModel for element objects displayed in the site timeline view
     /// </summary>

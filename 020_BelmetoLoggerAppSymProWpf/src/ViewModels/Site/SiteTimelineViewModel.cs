@@ -1,6 +1,6 @@
-using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site {
 
+    using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Threading;
     using Belmeto.Logger.Repository.SymphoniePro;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.Reporting.SymPro;
-using Belmeto.LoggerApp.Reporting.SymPro.Definitions;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;

@@ -10,7 +10,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using static Belmeto.SymProCommon.Enums;
-using Telerik.ReportViewer.Common;
 using Belmeto.SymProCommon;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
@@ -354,7 +353,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
         {
             foreach (var series in seriesDefinitions)
             {
-                var classSeries = SensorList.Find(s => s.Item.Channel == series.Channel);
+                var classSeries = SensorList.FirstOrDefault(s => s.Item.Channel == series.Channel);
                 if (classSeries != null)
                 {
                     classSeries.IsChecked = true;

@@ -4,7 +4,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Ioc;
     using Belmeto.LoggerApp.Reporting.SymPro;
-    using Belmeto.LoggerApp.Reporting.SymPro.WindRose;
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
     using Belmeto.Logger.Repository.SymphoniePro.Types;
