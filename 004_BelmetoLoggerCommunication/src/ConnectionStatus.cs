@@ -14,6 +14,9 @@ namespace Belmeto.Logger.Communication
         Unavailable  = 5,
         Connecting   = 6,
         InUseByOther = 7,
-        Closed       = 8
+        Closed       = 8,
+
+        // Names the main program (020) uses.
+        AlreadyInUse = InUseByOther,
     }
 }

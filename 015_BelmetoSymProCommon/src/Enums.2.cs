@@ -82,7 +82,17 @@ namespace Belmeto.SymProCommon
 
         [Description("Weekly")]
         [ResourceKey("EnumFreqIntWeekly")]
-        Weekly = 14
+        Weekly = 14,
+
+        // Names the main program (020) uses.
+        Hidden,
+        Never,
+        None,
+        OFF,
+        Off,
+        Point,
+        Undefined,
+        none,
     }
 
     /// <summary>
@@ -125,7 +135,11 @@ namespace Belmeto.SymProCommon
 
         [Description("Continuous")]
         [ResourceKey("EnumDurationCont")]
-        Continuous = 8
+        Continuous = 8,
+
+        // Names the main program (020) uses.
+        All,
+        none,
     }
 
     public enum SVDataMode
@@ -152,7 +166,16 @@ namespace Belmeto.SymProCommon
         RealTimeValueOnly,
         LogScheduled,
         RecordAll,
-        EventTriggered
+        EventTriggered,
+
+        // Names the main program (020) uses.
+        ALL,
+        Empty,
+        RAW_SAMPLE,
+        SDI12,
+        STAT_DATA,
+        Statistics,
+        Stats,
     }
 
     /// <summary>
@@ -183,7 +206,98 @@ namespace Belmeto.SymProCommon
         LanguageChanged,
         // Names 012 uses that the list above lacks.
         ResetSingleImportButtonText,
-        RemoteStatusChanged
+        RemoteStatusChanged,
+
+        // Names the main program (020) uses.
+        ADVANCED_MODE_CHANGED,
+        AdvancedMode,
+        AdvancedModeChanged,
+        Any,
+        AutomationSettingChanged,
+        BusyData,
+        BusyDataCancel,
+        BusyIndicator,
+        BusyIndicatorDone,
+        BusyIndicatorText,
+        BusyIndicatorVisibility,
+        BusyStatusComplete,
+        BusyStatusUpdate,
+        ChangedDevicesInSite,
+        ChangesSaved,
+        ClearOverlay,
+        ClearProgressText,
+        CloseOptions,
+        CloseProgress,
+        CloseStatusBarCommand,
+        CollectCurrentInfoFromLog,
+        CommSettingsChanged,
+        CommunicationCompleted,
+        CommunicationsModified,
+        CompletedAction,
+        DeviceorSiteInfochanged,
+        DirtyChannels,
+        DisableLoadingControl,
+        EnableLoadingControl,
+        General_DoneProcessing,
+        General_UpdateStatusPrg,
+        GetLocalSiteDetails,
+        HideBusy,
+        HideGlobalLoading,
+        HideLoading,
+        INSTRUMENT_GENERAL_IS_DIRTY_CHANGED,
+        InformationDisplay,
+        InformationDisplayClear,
+        InvalidChannels,
+        IpackConfigchanged,
+        IsControlBusyOff,
+        IsControlBusyWithMessage,
+        IsDirty,
+        IsPageDirt,
+        LoadingMessage,
+        ModeUpdated,
+        Normal,
+        OnDeviceDisconnected,
+        Overlay,
+        PassPhraseChanged,
+        Persist,
+        ProgressBar,
+        RefreshSiteCommand,
+        ReloadTabs,
+        SensorConfigchanged,
+        ShellScreen,
+        ShellScreenClose,
+        ShowBusy,
+        ShowGlobalLoading,
+        ShowLoading,
+        ShowProgress,
+        ShowToast,
+        SiteEditorData,
+        SiteOpenedClosedCheckForChanges,
+        SiteReload,
+        SiteUpdated,
+        SitesSelectedChanged,
+        StatusBar,
+        StatusBarCommand,
+        Transfer,
+        TransferComplete,
+        TransferStart,
+        URLInUse,
+        UpdateAdvancedMode,
+        UpdateHelpText,
+        UpdateProgressText,
+        UpdateSiteInformation,
+        UpdateTimeline,
+        UpdatingFirmwarePrompt,
+        UpdatingIPackFirmware,
+        ViewModel_AdvancedModeListUpdated,
+        ViewModel_Loading,
+        ViewModel_Loading_Complete,
+        ViewModel_UpdateHeaderDisplay,
+        Waiting,
+
+        // Names the main program (020) uses.
+        IposDeviceAdvancedOptionsChanged,
+        IPackIsDirtyChanged,
     }
 
     public enum ExportFileTypes
@@ -199,6 +313,10 @@ namespace Belmeto.SymProCommon
         [Description("PNG")]
         [ResourceKey("EnumFileTypePng")]
         Png,
+
+        // Names the main program (020) uses.
+        PDF = Pdf,
+        TIFF = Tiff,
     }
 
     /// <summary>
@@ -239,7 +357,19 @@ namespace Belmeto.SymProCommon
 
         [Description("unknown")]
         [ResourceKey("EnumDataExportClassUnknown")]
-        Unknown = 99
+        Unknown = 99,
+
+        // Names the main program (020) uses.
+        Comm,
+        Diagnostics,
+        Formatted,
+        Meas,
+        ParsedPackets,
+        RawData,
+        RawPackets,
+        Sample,
+        SampleData,
+        SampleTransparent,
     }
 
     /// <summary>

@@ -74,6 +74,11 @@ namespace Belmeto.SymProCommon
             /// </summary>
             [ResourceKey("EnumAvgIntervalMonthly")]
             Monthly = 60 * 60 * 24 * 30,
+
+            // Names the main program (020) uses.
+            Day,
+            Month,
+            OneHour,
         }
 
         /// <summary>
@@ -102,7 +107,10 @@ namespace Belmeto.SymProCommon
             [ResourceKey("DataTypeSD")]
             StandardDeviation = 3,
             // Used by 011's time series report.
-            RMS = 4
+            RMS = 4,
+
+            // Names the main program (020) uses.
+            Entire,
         }
 
         /// <summary>
@@ -154,6 +162,13 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVRptPeriod60Mins")]
             [XmlEnum("60")]
             _60Minutes = 3600,
+
+            // Names the main program (020) uses.
+            Auto,
+            Every10MinutesFromMidnight,
+            Every1MinuteFromMidnight,
+            None,
+            Priority,
         }
 
         /// <summary>
@@ -178,7 +193,10 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             WINDSENSOR,
             Voltage,
-            SVAutoRange
+            SVAutoRange,
+
+            // Names the main program (020) uses.
+            Unknown,
         }
 
         [Serializable]
@@ -193,7 +211,13 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannTypeDiag")]
             Diagnostic,
             [ResourceKey("EnumSVChannTypeCalculation")]
-            Calculation
+            Calculation,
+            // Names the main program (020) uses.
+            AccumulatedPulse,
+            Battery,
+            Raw,
+            Temperature,
+            WaveSpectralDensity,
         }
 
         [Serializable]
@@ -216,7 +240,15 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVChannGroupDiag")]
             Diagnostic,
             [ResourceKey("EnumSVChannGroupCalculated")]
-            Calculated
+            Calculated,
+
+            // Names the main program (020) uses.
+            Data,
+            Direction,
+            Humidity,
+            Pressure,
+            Temperature,
+            Wind,
         }
 
         [Serializable]
@@ -233,7 +265,18 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             SVEXCITATION_SWITCHED,
             SVEXCITATION_EXTERNAL,
-            Excitation15mV
+            Excitation15mV,
+
+            // Names the main program (020) uses.
+            ExcitationA,
+            NA,
+            NexusBarometricPressure,
+            Rs485,
+            Vref,
+            VrefAndRs485,
+            _12V,
+            _2_5V,
+            _5V,
         }
 
         [Serializable]
@@ -248,7 +291,12 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             SWITCHED,
             MIXED,
-            ANALOG_OUTPUT
+            ANALOG_OUTPUT,
+
+            // Names the main program (020) uses.
+            Excitation_PerReportingPeriod_Sampling_SingleEnded,
+            No_Excitation,
+            None,
         }
 
         [Serializable]
@@ -343,6 +391,69 @@ namespace Belmeto.SymProCommon
             ExternalVoltage,
             ExternalCurrent,
             Logger,
+
+            // Names the main program (020) uses.
+            ANALOG = Generic,
+            ANALOG_MATH,
+            AnalogCurrentEngineering,
+            AnalogExtended,
+            AnalogRaw,
+            AnalogSimple,
+            AnalogVoltageDC,
+            AnalogWindDirection,
+            Anemometer,
+            CALCULATED = Calculated,
+            Communication,
+            DISPLACEMENT,
+            EXTENDED_ANALOG = ExtendedAnalog,
+            EventAccumulation,
+            ExtendedWindVane,
+            FREQUENCY = Frequency,
+            IEPE,
+            Isolation,
+            MODBUS_REGISTER,
+            MaxGust,
+            ModbusRtu = ModbusRTU,
+            Modem,
+            PeakDirVane,
+            Polarity,
+            Pulse,
+            Pulse10,
+            PulseDirection,
+            PulseFast,
+            PulseGeneric,
+            PulseGeneric_RateOfChange,
+            RelativeHumidityRate,
+            SCMAnalog,
+            SCMVaneToneADC,
+            STRAIN,
+            SVDigital,
+            SerialModbusRTU,
+            SerialSensorRead,
+            SingleScalar,
+            SingleScalarPacket,
+            SingleScalarTilt,
+            SingleVane,
+            SymprovaneWithWipersNoAnalogOutput,
+            TILT,
+            TemperatureRate,
+            Tls,
+            UINT_32,
+            UIntADCounts,
+            UIntAmpsMilli,
+            Undefined,
+            VANE = Vane,
+            VELOCITY,
+            VW_CRACK,
+            VW_FREQUENCY,
+            VW_INCLINATION,
+            WindDirection,
+            WindSpeed,
+            dtVane,
+
+            // Names the main program (020) uses.
+            SpectralPulseSingle,
+            SpectralPulseDaily,
         }
 
         /// <summary>
@@ -441,7 +552,24 @@ namespace Belmeto.SymProCommon
             XLREVersion1xNic,
             ISPVersion1x,
             ISPVersion2x,
-            ISPVersion2xWithNic
+            ISPVersion2xWithNic,
+
+            // Names the main program (020) uses.
+            BELMETO200P,
+            BELMETO200PCanada,
+            BELMETO200PChina,
+            CUP_ANEMOMETER,
+            Current4to20mA,
+            Current4to20mAPlus200msDelay,
+            DIRECT,
+            HYBVANE024A,
+            NOT_CONFIGURED,
+            NoSCM,
+            Resistance,
+            VECMET_2D024A,
+            WN75,
+            WindSentry1,
+            WindSentry2,
         }
 
         [Serializable]
@@ -476,7 +604,15 @@ namespace Belmeto.SymProCommon
             WagonMountInternal,
             WagonMountExternal05V,
             StandAloneInternal,
-            StandAloneExternal05V
+            StandAloneExternal05V,
+
+            // Names the main program (020) uses.
+            Diff,
+            FourWire,
+            Large,
+            SingleEnded,
+            _4CH,
+            _6CH,
         }
 
 
@@ -518,7 +654,11 @@ namespace Belmeto.SymProCommon
             SE,
             GHI,
             DIF,
-            DILChannelDerivation
+            DILChannelDerivation,
+
+            // Names the main program (020) uses.
+            DNI = Dni,
+            Isolation,
         }
 
         /// <summary>
@@ -532,7 +672,10 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumSVUnitsIntSys")]
             SI,
             // Name used by the import (013).
-            Metric = SI
+            Metric = SI,
+
+            // Names the main program (020) uses.
+            Kpa,
         }
 
         [Serializable]
@@ -558,7 +701,10 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             None,
             CommonMode,
-            CumulativeStairStep
+            CumulativeStairStep,
+
+            // Names the main program (020) uses.
+            _IntegrateFlow,
         }
 
 
@@ -619,7 +765,19 @@ namespace Belmeto.SymProCommon
             Xml = Unscaled,
             LOGGER = Transparent_RawCount + 1,
             // Mode named by 010's stored generic data point (no scaling at all).
-            Universal
+            Universal,
+
+            // Names the main program (020) uses.
+            Alarms,
+            All,
+            DailySummary,
+            Extensive,
+            Minute1,
+            NovaONE,
+            Pscm,
+            Sensor,
+            TimeHistory,
+            XO2,
         }
 
         /// <summary>
@@ -640,6 +798,10 @@ namespace Belmeto.SymProCommon
             Error,
             // Name used by the export (002): the class whose first parameter carries an error code.
             Persistent = Error,
+
+            // Names the main program (020) uses.
+            Alarm,
+            FailSafe,
         }
         
         /// <summary>
@@ -722,6 +884,10 @@ namespace Belmeto.SymProCommon
 
             [ResourceKey("ReportTypeWindRose")]
             WindRose = 3,
+
+            // Names the main program (020) uses.
+            AccelRmsVsTime,
+            TimeSeriesReport,
         }
 
         public enum ReportPeriod : int
@@ -738,6 +904,10 @@ namespace Belmeto.SymProCommon
             Monthly = 4,
             [ResourceKey("ReportPeriodLastYear")]
             LastYear = 5,
+
+            // Names the main program (020) uses.
+            Other,
+            Period6S,
         }
 
         /// <summary>
@@ -760,7 +930,10 @@ namespace Belmeto.SymProCommon
         {
             Gsm = 0,
             Auto = 1,
-            Umts = 2
+            Umts = 2,
+
+            // Names the main program (020) uses.
+            GSMorLTE,
         }
 
         //  <summary>
@@ -828,7 +1001,68 @@ namespace Belmeto.SymProCommon
             Rockblock,
             ISAT,
             BgFx,
-            BgX1
+            BgX1,
+
+            // Names the main program (020) uses.
+            Access,
+            BaseStationIsat,
+            C6,
+            C6z,
+            CF2,
+            CR1000,
+            CR300_LOGGER_BASE_MODEM,
+            CR300_LOGGER_WITH_INTERNAL_MODEM,
+            CR300_LOGGER_WITH_MODEM,
+            CR300_MODBUSRTU_SLAVE_WITH_INTERNAL_MODEM,
+            Cdma,
+            EM6D1,
+            Edge3G,
+            Flex,
+            IPACK2_GSM,
+            IPACK2_GSMIP_TELIT,
+            IPACK2_SV,
+            IPACK_CELLULAR_CDMA_EVDO,
+            IPACK_GSM_CDMA,
+            IPACK_GSM_CELLULAR,
+            IPACK_GSM_EVDO,
+            IPACK_GSM_TELIT,
+            IPACK_GSM_WAVECOM,
+            IP_BASED,
+            IPack100G,
+            IPack200G,
+            IPack300,
+            IPackA201Rev0,
+            IPackGpsLte3GCat1Cdc,
+            IPackGpsLteAtt = iPackGpsLteAtt,
+            IPackGpsLteDual,
+            IPackGpsLteTdd = iPackGpsLteTdd,
+            IPackNano,
+            IPackProA202Rev0,
+            IPackProA202Rev1,
+            IpAccess,
+            IpAccessCdma,
+            IpAccessLs300,
+            IpAccessPro,
+            Iridium7680,
+            LS300P1,
+            LS300P3G,
+            LS300P4G,
+            LS300T3G,
+            LS300T4G,
+            LVCDMA,
+            LVLTE,
+            LVLTEB2,
+            LegacyVeriteq,
+            ManagedRTU,
+            NOTECARD,
+            NonModem,
+            SPIDERModem,
+            SRS100,
+            Satellite,
+            UNKN,
+            cairclipseCellModem,
+            iPackEthernet,
+            iPackWiFiGsm,
         }
 
         //  <summary>
@@ -899,7 +1133,37 @@ namespace Belmeto.SymProCommon
             // Name(s) used by 005 (logger protocol).
             Invalid,
             // Names 012 uses that the list above lacks.
-            Unknown
+            Unknown,
+
+            // Names the main program (020) uses.
+            Auto,
+            Cat1B13,
+            Cat1B14,
+            Cat1B18,
+            Cat1B24,
+            Cat1B25,
+            Cat1B26,
+            Cat1B27,
+            Cat1B28,
+            Cat1B29,
+            Cat1B3,
+            Cat1B30,
+            Cat1B4,
+            LteB12,
+            LteB13,
+            LteB17,
+            LteB2,
+            LteB3,
+            LteB30,
+            LteB4,
+            LteB5,
+            LteB66GSync,
+            LteB8,
+            LteBcaorBB,
+            LteBorB,
+            TddB42,
+            TddB46,
+            TddB48Atl2v1,
         }
 
         /// <summary>
@@ -929,7 +1193,10 @@ namespace Belmeto.SymProCommon
             Unknown = 4,
             Roaming = 5,
             Direct = 6,
-            Num = 7
+            Num = 7,
+
+            // Names the main program (020) uses.
+            NotRegistered,
         }
 
         public enum IPackModemRunMode : int
@@ -977,7 +1244,15 @@ namespace Belmeto.SymProCommon
             PPP_TCP,
             PPP_MODBUS_TCP,
             TCP,
-            MODBUS_TCP
+            MODBUS_TCP,
+
+            // Names the main program (020) uses.
+            Active,
+            Inactive,
+            Initialization,
+            Listen,
+            NotInstalled,
+            UpdateFirmware,
         }
 
         /// <summary>
@@ -1046,7 +1321,16 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             ModemOff,
             HoldingForReset,
-            RUN_STATE_PASS
+            RUN_STATE_PASS,
+
+            // Names the main program (020) uses.
+            Found,
+            Responded,
+            Shutdown,
+            Success,
+            SystemStarting,
+            Unknown,
+            WakeUp,
         }
 
         public enum ModbusServerState : byte
@@ -1066,7 +1350,14 @@ namespace Belmeto.SymProCommon
             Unknown = 0x07,
             // Name(s) used by 005 (logger protocol).
             ServerUnknown = Unknown,
-            InvalidState = Unknown
+            InvalidState = Unknown,
+
+            // Names the main program (020) uses.
+            Disabled,
+            Disabled_Off,
+            EnabledNotRunning,
+            Ok_Off,
+            WaitingForConnection,
         }
 
         /// <summary>
@@ -1111,7 +1402,26 @@ namespace Belmeto.SymProCommon
             BluetoothCE,
             MANUAL_LISTEN_STORE,
             MANUAL_CALL_STORE,
-            ModbusTcp
+            ModbusTcp,
+
+            // Names the main program (020) uses.
+            Direct,
+            ETHERNET,
+            ExternalPowerDatalogger,
+            Inbound,
+            Network,
+            Outbound,
+            Primary,
+            TCP,
+            TCPIP,
+            Tcp,
+            TcpIp,
+            TunnelDial,
+            USB = Usb,
+            UdpIp,
+            ViaHTTP,
+            ViaTCP,
+            none = None,
         }
 
         /// <summary>
@@ -1135,7 +1445,16 @@ namespace Belmeto.SymProCommon
             [ResourceKey("EnumConnStatInUse")]
             InUse = 0x03,
             [ResourceKey("EnumConnStatDisconnected")]
-            Disconnected = 0x04
+            Disconnected = 0x04,
+            // Names the main program (020) uses.
+            ConnectedAuthenticationRequired,
+            Connecting,
+            Error,
+            NotSet,
+            ONLINE,
+            Offline,
+            Released,
+            TunnelSessionOnline,
         }
 
         public enum DigitalSignalType : int
@@ -1152,7 +1471,12 @@ namespace Belmeto.SymProCommon
             
             ExplicitPath,
 
-            SourcePathSubFolder
+            SourcePathSubFolder,
+
+            // Names the main program (020) uses.
+            Explicit,
+            Subfolder,
+            UserSetting,
         }
 
         public enum ExportHeaderMode
@@ -1161,7 +1485,12 @@ namespace Belmeto.SymProCommon
 
             SkipDescriptions,
 
-            SkipDescriptionsAndColumnNames
+            SkipDescriptionsAndColumnNames,
+
+            // Names the main program (020) uses.
+            SkipColumnNames,
+            SkipHeader,
+            Standard,
         }
     }
 }

@@ -6,12 +6,16 @@ using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using System.Collections;
+using EventItem = Belmeto.Logger.Parser.SymphoniePro.EventItem;
+using DailySerialChannel = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySerialChannel;
+using DailyCalculatedChannel = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailyCalculatedChannel;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Builds five per-channel tables: average, deviation, minimum, maximum and turbulence
     /// intensity. Each row holds one channel's values across the package's timestamps, shifted to
@@ -366,8 +370,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
             /// <summary>
             /// Wind direction rows show scale and offset with 4 decimals; all other rows use 5.
             /// </summary>
-            public String Scale { get { return _Scale != null ? (_DataType != null && _DataType == SVDataType.WindDirection) ? _Scale.Value.ToString("0.0000") : _Scale.Value.ToString("0.00000") : string.Empty; } }
-            public String Offset { get { return _Offset != null ? (_DataType != null && _DataType == SVDataType.WindDirection) ? _Offset.Value.ToString("0.0000") : _Offset.Value.ToString("0.00000") : string.Empty; } }
+            public String Scale { get { return _Scale != null ? (_DataType != null && _DataType == SVDataType.Vane) ? _Scale.Value.ToString("0.0000") : _Scale.Value.ToString("0.00000") : string.Empty; } }
+            public String Offset { get { return _Offset != null ? (_DataType != null && _DataType == SVDataType.Vane) ? _Offset.Value.ToString("0.0000") : _Offset.Value.ToString("0.00000") : string.Empty; } }
 
             /// <summary>
             /// Rebuilt on every read. A missing value becomes an empty string, and numbers format

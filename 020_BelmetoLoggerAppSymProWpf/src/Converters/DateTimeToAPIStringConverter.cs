@@ -5,8 +5,7 @@ using System.Windows.Data;
 using Belmeto.LoggerApp.SymPro.Managers;
 
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.InitializationFile;
+using static Belmeto.SymProCommon.Enums;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {

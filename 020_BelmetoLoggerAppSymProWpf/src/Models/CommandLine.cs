@@ -2,12 +2,13 @@ using log4net;
 using Belmeto.Common.IO;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
-using Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportHeaderFormatter;
+using static Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportHeaderFormatter;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.LoggerApp.Diagnostics;
+using MessageLogger = Belmeto.LoggerApp.Diagnostics.MessageLogger;
+using MessageLogMode = Belmeto.LoggerApp.Diagnostics.MessageLogMode;
 using Belmeto.LoggerApp.SymPro.AppCode;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
@@ -16,7 +17,7 @@ using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Structures;
 using Belmeto.SymProCommon.Resources;
@@ -30,6 +31,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using ParserDailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
+using File = System.IO.File;
+using SensorHistoryUtilities = Belmeto.LoggerApp.SymPro.MeasurementData.SensorHistoryUtilities;
 
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
@@ -594,7 +597,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 try
                 {
-                    var factory = new ExportConfigurationFactory();
+                    var factory = new Belmeto.LoggerApp.SymPro.Export.ExportConfigurationFactory();
                     // The path is lowercased before loading, which does not matter on
                     // case-insensitive file systems.
                     var path = switches["/config"].ToLowerInvariant();
@@ -673,7 +676,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errorString = string.Format("Error: Unable to open sitefile {0}.", filename);
                 }
-                else if (!site.DataStore.IsLatestVersion())
+                else if (!DataStoreUtilities.IsLatestVersion(site.DataStore))
                 {
                     var filenames = new List<string> { filename };
                     AsyncHelpers.RunSync(() => SymProAppContext.Instance.PerformDatabaseUpgradeAsync(filenames, true));
@@ -810,7 +813,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 var isNewSiteCreated = false;
                                 // The import result is always sent through the error path, so it
                                 // is both printed and logged as an error, even on success.
-                                DisplayAndLogError(importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, ref isNewSiteCreated, false).ToString());
+                                DisplayAndLogError(importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, out isNewSiteCreated, false).ToString());
                             }
                             catch
                             {

@@ -5,23 +5,15 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Belmeto.Common;
-using Belmeto.LoggerApp.SymPro.Controllers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Utilities;
-using Belmeto.LoggerApp.SymPro.Wpf.Commands;
-using Belmeto.LoggerApp.SymPro.Wpf.Extensions;
-using Belmeto.LoggerApp.SymPro.Wpf.Repository;
-using Belmeto.LoggerApp.SymPro.Wpf.Services;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
-using Belmeto.SymProCommon.Utilties;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.PortalStrings;
-using SymProStrings = Belmeto.LoggerApp.SymPro.Wpf.Resx.SharedStrings;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
-using Belmeto.LoggerApp.SymPro.Models.Info;
-using Belmeto.LoggerApp.SymPro.Models.Protocol.Detection;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Objects;
@@ -13,7 +11,6 @@ using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using System.Reflection;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
-using IPackValidator;
 using Newtonsoft.Json;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using System.Windows.Interop;

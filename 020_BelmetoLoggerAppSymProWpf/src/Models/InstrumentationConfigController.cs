@@ -1,4 +1,4 @@
-using BusinessLayer;
+using static Belmeto.LoggerApp.SymPro.BusinessLayer;
 using Belmeto.LoggerApp.SymPro.Data;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Models.Ini;
@@ -10,7 +10,7 @@ using System.Linq;
 using System.Threading;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.LoggerApp.Diagnostics;
+using MessageLogger = Belmeto.LoggerApp.Diagnostics.MessageLogger;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {

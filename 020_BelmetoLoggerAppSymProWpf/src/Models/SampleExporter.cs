@@ -14,14 +14,19 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
+using File = System.IO.File;
+using DailySVLogger = Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints.DailySVLogger;
+using GenericDataPoint = Belmeto.Logger.Export.SymphoniePro.GenericDataPoint;
 
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// Exports raw per-sample readings for a site to a tab-separated file, one row per timestamp
     /// and one column per export channel, sorted by channel number.
@@ -212,14 +217,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         }
                         else
                         {
-                            if (dataPoint.SensorHistory.DataType ==
-                                SymProCommon.DataSensorVerification.SVDataType.SpectralPulseSingle)
+                            if ((SVDataType)dataPoint.SensorHistory.DataType ==
+                                SVDataType.SpectralPulseSingle)
                             {
                                 rowData.Add(tempTimeStamp, exportChannel, RawScaling.TransferFunction(digitalPoint.Count[j],
                                                                                                    dataPoint.SensorHistory.ScaleFactor,
                                                                                                    dataPoint.SensorHistory.Offset));
                             }
-                            else if (dataPoint.SensorHistory.DataType == DataSensorVerification.SVDataType.SpectralPulseDaily)
+                            else if ((SVDataType)dataPoint.SensorHistory.DataType == SVDataType.SpectralPulseDaily)
                             {
                                 // Daily spectral pulse counts get the scale factor but no offset.
                                 rowData.Add(tempTimeStamp, exportChannel, RawScaling.TransferFunction(digitalPoint.Count[j],
@@ -294,7 +299,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         }
                         else
                         {
-                            switch (dataPoint.SensorHistory.DataType)
+                            switch ((SVDataType)dataPoint.SensorHistory.DataType)
                             {
                                 case SVDataType.PulseGeneric_RateOfChange:
                                 case SVDataType.RelativeHumidityRate:

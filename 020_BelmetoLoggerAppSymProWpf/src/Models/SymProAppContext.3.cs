@@ -11,43 +11,33 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
     using System.Windows;
     using System.Windows.Controls;
     using EQATEC.Analytics.Monitor;
-    using Client;
-    using DataContext;
     using GalaSoft.MvvmLight.Ioc;
     using GalaSoft.MvvmLight.Messaging;
     using Interfaces;
     using Logger;
     using Logger.Communication;
     using Logger.Communication.Connecting;
-    using Logger.Communication.DeviceControl;
-    using Logger.Communication.DeviceControl.Commands;
-    using Logger.Communication.DeviceControl.Commands.Meta;
     using Logger.Communication.SymphoniePro.Connecting;
-    using Logger.Communication.SymphoniePro.Monitor;
+    using SiteInfo = Belmeto.Logger.Communication.SymphoniePro.Monitor.SiteInfo;
+    using App = Belmeto.LoggerApp.SymPro.Wpf.App;
     using Logger.Export.SymphoniePro.ExportFormatters;
     using Logger.Export.SymphoniePro.SensorConfiguration;
-    using Logger.Export.SymphoniePro.UnitInformation;
     using Logger.Repository.SymphoniePro;
-    using Logger.Repository.SymphoniePro.Info;
     using Logger.Repository.SymphoniePro.Types;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Models;
     using Belmeto.Common;
     using PortalStrings;
     using SymPro;
     using SymPro.Export;
-    using SymPro.Repository;
-    using SymPro.Splitter;
     using SymPro.Tunnel;
     using SymPro.Wpf.AppCode;
     using SymPro.Wpf.ViewModels;
     using SymPro.Wpf.ViewModels.Device;
     using SymPro.Wpf.ViewModels.Dialogs;
     using SymProCommon;
-    using Utilities.Service;
     using ConnectionStatus = Logger.Communication.ConnectionStatus;
 
-    using static AppCode.Constants;
 
     /// <summary>
     /// A model of the application state, where the managment of views is centralized
@@ -311,7 +301,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         public void DisableDiagnosticCheckInAndSntpServer(bool isOffline)
         {
             var commSettingsViewModel = !isOffline
-                ? CommunicationSettingsViewModel
+                ? (BaseCommSettingsViewModel)CommunicationSettingsViewModel
                 : OfflineEditorViewModel.CommSettingsViewModel;
             // The backup setting's current value is checked for null, but the SNTP setting's
             // current value is not, so a null SNTP value would throw on the cast below.
@@ -396,7 +386,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.EndDate", exportStop?.ToFileTimeUtc() ?? -1);
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.FilterApplied", applyFilters ? 1 : 0);
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.DefaultFile", exportFileOverride ? 1 : 0);
-                    App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.AdvancedMode", AdvancedMode ? 1 : 0);
+                    App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.AdvancedMode", IsAdvancedModeIsActive(BELMETOAdvancedMode.nrgexport) ? 1 : 0);
 
                     //send message (for sync transfer) with the created file path
                     Messenger.Default.Send(fileName, MessengerType.Transfer);

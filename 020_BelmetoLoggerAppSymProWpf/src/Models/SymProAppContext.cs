@@ -1,12 +1,12 @@
 using GalaSoft.MvvmLight.Messaging;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
@@ -14,7 +14,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.ViewModels;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using System;
@@ -24,6 +24,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Task = System.Threading.Tasks.Task;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
+using ChannelRates = Belmeto.LoggerApp.SymPro.Models.ChannelRates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 {
@@ -95,7 +97,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             try
             {
                 symProSite.DataStore.UpdateSiteProperty(remoteSettings.DestinationHost,
-                        remoteSettings.KeepAlive, remoteSettings.SkipDownload, remoteSettings.PhoneNumber, remoteSettings.RemoteMode, remoteSettings.Pin);
+                        remoteSettings.KeepAlive, remoteSettings.SkipDownload, remoteSettings.PhoneNumber, remoteSettings.RemoteMode, (int?)remoteSettings.Pin);
                 CloseModalDialog();
             }
             catch (Exception ex)
@@ -247,7 +249,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             // An empty passphrase gives a null key, which the data store receives as the key
             // value; any other passphrase is turned into key bytes.
-            var key = passphrase == string.Empty ? null : passphrase.PassphraseToKeyBytes();
+            var key = passphrase == string.Empty ? null : Belmeto.SymProCommon.Conversion.PassphraseToKeyBytes(passphrase);
 
             await this.SaveKeyAsync(key, site);
 
@@ -258,7 +260,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             await CheckForAdvancedModeDelayAsync();
 
-            byte[] key = encryptionKey.HexToBytes();
+            byte[] key = Belmeto.SymProCommon.Conversion.HexToBytes(encryptionKey);
 
             await this.SaveKeyAsync(key, site);
 
@@ -459,7 +461,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 // The password is turned into key bytes here, the same way the site-file
                 // passphrase is handled in SavePassPhraseAsync.
-                await site.ConnectedDevices.Logger.SetEncryptionKeyAsync(password.PassphraseToKeyBytes());
+                await site.ConnectedDevices.Logger.SetEncryptionKeyAsync(Belmeto.SymProCommon.Conversion.PassphraseToKeyBytes(password));
 
                 Messenger.Default.Send(App.GetUIString("SavingToLogger"), MessengerType.BusyIndicator);
 

@@ -20,10 +20,11 @@ using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.SymProCommon.Resources;
 using Belmeto.SymProCommon;
 using Belmeto.LoggerApp.Diagnostics;
-using Belmeto.SymProCommon.Logging;
 using Belmeto.SymProCommon.Interfaces;
 using APWindows = System.Windows;
 using Belmeto.LoggerApp.SymPro;
+using AdvancedMode = Belmeto.LoggerApp.SymPro.Wpf.Models.AdvancedMode;
+using Updates = Belmeto.LoggerApp.SymPro.Models.VersionUpdates.Updates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 {

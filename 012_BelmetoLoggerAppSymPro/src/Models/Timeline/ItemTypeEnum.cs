@@ -16,6 +16,19 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         /// stored as a number.
         /// </summary>
         LoggerDataAll = 7,
-        Header = 99
+        Header = 99,
+
+        // Names the main program (020) uses: other names of the kinds above, and its own rows.
+        Package = LoggerData,
+        Logger = LoggerDataAll,
+        Event = LoggerEvents,
+        Notes = LoggerNotes,
+        Note = LoggerNotes,
+        SensorHistory = ChannelSensor,
+        Audit = 100,
+        Channel,
+        Point,
+        PointResults,
+        Task,
     }
 }

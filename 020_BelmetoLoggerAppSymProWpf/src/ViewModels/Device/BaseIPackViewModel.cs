@@ -15,6 +15,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
     using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device;
+    using Belmeto.SymProCommon;
 
     using Telerik.Windows.Data;
 
@@ -133,7 +134,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // Only these models can be chosen in the selector, sorted by display name. Some models
             // handled in InitializeControls and Reset, such as LVCDMA, LS300P3G and Satellite, are
             // not listed.
-            return Utilities.Generate(
+            return AppCode.Utilities.Generate(
                 EnumDataSource.FromType<Belmeto.SymProCommon.Enums.IPackModel>()
                     .Where(
                         x =>
@@ -1270,7 +1271,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // the flag stops it loading again on later toggles.
             if(!this.IsOfflineMode && !siteVM.IsCommunicationDataSetLoaded)
             {
-                await siteVM.CommunicationSettingsVM.InitializeAsync(forceRefresh : true);
+                await siteVM.CommunicationSettingsVM.InitializeAsync(loadLoggerVals : true);
                 siteVM.IsCommunicationDataSetLoaded = true;
             }
 

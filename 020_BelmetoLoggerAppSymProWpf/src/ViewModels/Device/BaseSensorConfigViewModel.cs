@@ -11,7 +11,7 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Telerik.Windows.Data;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
@@ -467,7 +467,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 if (IsNotOnSmallWiringPanel(chan.ChannelNumber))
                 {
-                    chan.IsVisible = WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Large;
+                    chan.IsVisible = (int)WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Large;
 
                     if (!chan.IsVisible)
                     {
@@ -608,9 +608,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         /// </summary>
         protected void EstimateFileSize()
         {
-            int reportingPeriod = ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
+            int reportingPeriod = (int)ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
                 ? 600
-                : ReportingPeriodSetting.CurrentValue;
+                : (int)ReportingPeriodSetting.CurrentValue;
             int reportingPeriodMinutes = reportingPeriod / 60;
 
             // Integer division drops any remainder, so a period that does not divide a day evenly
@@ -636,7 +636,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                             statisticBytes += 20 * intervalsPerDay;
                             break;
 
-                        case SVDataType.Analog:
+                        case SVDataType.Generic:
                         case SVDataType.PulseDirection:
                         case SVDataType.Event:
                             statisticBytes += 16 * intervalsPerDay;
@@ -738,7 +738,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
-                    .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                    .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                 x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                 x.DisplayName == SVDataType.Isolation.ToString()));
             }
@@ -746,7 +746,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
-                    .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                    .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                 x.DisplayName == SVDataType.AnalogExtended.ToString()));
             }
 
@@ -760,7 +760,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     EnumDataSource.FromType<SVDataType>()
                         .Where(
                             x =>
-                                (x.DisplayName == SVDataType.Analog.ToString() ||
+                                (x.DisplayName == SVDataType.Generic.ToString() ||
                                  x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                  x.DisplayName == SVDataType.Polarity.ToString() ||
                                  x.DisplayName == SVDataType.Vane.ToString())));
@@ -770,7 +770,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 ScmDataTypes = AppCode.Utilities.Generate(
                 EnumDataSource.FromType<SVDataType>()
-                   .Where(x => x.DisplayName == SVDataType.Analog.ToString() ||
+                   .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
                                x.DisplayName == SVDataType.AnalogExtended.ToString() ||
                                x.DisplayName == SVDataType.Isolation.ToString() ||
                                x.DisplayName == SVDataType.Communication.ToString()));

@@ -8,18 +8,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     using Models;
     using Belmeto.Logger.Communication.SymphoniePro;
     using Belmeto.Logger.Communication.SymphoniePro.Constants;
-    using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
+    using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
     using Belmeto.LoggerApp.SymPro.Models;
     using Belmeto.LoggerApp.SymPro.Models.Logger;
-    using Belmeto.LoggerApp.SymPro.Wpf.Interfaces.ViewModelShared;
     using Interfaces;
     using SymProCommon;
     using System.Windows;
-    using Belmeto.LoggerApp.SymPro.Commands.Logger.Descriptors;
-    using Belmeto.LoggerApp.SymPro.Wpf.Utilities;
     using Belmeto.SymProCommon.Objects;
     using Belmeto.LoggerApp.SymPro.Wpf.Models;
-    using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+    using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
     using CommSettingsValidator = Models.CommSettingsValidator;
     using Duration = Belmeto.SymProCommon.Duration;
 
@@ -141,7 +138,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 // each next-connection time.
                 if (this.Logger != null)
                 {
-                    this.UpdateTimeZoneOffset(this.Logger.Location.TimeZoneOffset);
+                    this.UpdateTimeZoneOffset((decimal)this.Logger.Location.TimeZoneOffset);
                 }
 
                 // The values are loaded before the change handlers are attached, so the first load

@@ -12,9 +12,8 @@ using System.Windows.Threading;
 
 using GalaSoft.MvvmLight.Command;
 
-using Belmeto.Common.Utilities;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.PortalStrings;
@@ -28,16 +27,17 @@ using Belmeto.Logger.Repository;
 
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
+using static Belmeto.LoggerApp.SymPro.Models.ConnectionLog;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Models.Logger;
-using Belmeto.LoggerApp.SymPro.Wpf.Models.Charts;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.Logger.Communication.SymphoniePro.Payloads;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {
+    using Package = Belmeto.Logger.Repository.SymphoniePro.Types.Package;
     /// <summary>
     /// The view model that provides the logic for interacting with the device tab
     /// </summary>
@@ -1117,7 +1117,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 MessengerInstance.Send<String>(App.GetUIString("ReadingFromLogger", false), MessengerType.Waiting);
                 Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                    await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: true, locFile: true);
+                    await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: true, loadSiteLocation: true);
 
                 ReloadSiteInfoDescriptors(deviceDescriptorsAndLocation.Item1);
                 await ReloadSiteLocationDescriptorsAsync(deviceDescriptorsAndLocation.Item2);
@@ -1174,7 +1174,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     App.AnalyticsMonitor.TrackFeature("Logger.LoadSite");
 
                     Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: true, locFile: false);
+                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: true, loadSiteLocation: false);
 
                     this.ReloadSiteInfoDescriptors(deviceDescriptorsAndLocation.Item1);
                 }
@@ -1227,7 +1227,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     App.AnalyticsMonitor.TrackFeature("Logger.LoadLocation");
 
                     Tuple<DeviceInfoDTO, DeviceLocationDTO> deviceDescriptorsAndLocation =
-                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, infoFile: false, locFile: true);
+                        await SymProAppContext.Instance.ReloadSiteDescriptorsAsync(SymPROSite, loadSiteInfo: false, loadSiteLocation: true);
 
                     await ReloadSiteLocationDescriptorsAsync(deviceDescriptorsAndLocation.Item2);
 
@@ -1338,7 +1338,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     (string)SiteProjectInstrumentSetting.CurrentValue,
                         latitude, longitude, elevation,
                     (decimal)SiteTimeZoneInstrumentSetting.OldValue,
-                    SvUnits.English, // Logger does not currently support metric
+                    SvUnits.Imperial, // Logger does not currently support metric
                     (bool)SiteLockLocationInfo.OldValue
                     );
 
@@ -1427,7 +1427,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             sd.DegLat = latitude;
             sd.DegLon = longitude;
-            sd.AltInMeters = elevation;
+            sd.AltInMeters = (short)elevation;
             // Only location fields are under test, so the stored site number is copied in to pass
             // site-number validation.
             sd.SiteNumber = SymPROSite.CommonDescriptor.Identification.SiteNumber; //since we arent validating the site descriptors, just set it to the same site.
@@ -1482,7 +1482,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         (string)SiteProjectInstrumentSetting.OldValue,
                         latitude, longitude, elevation,
                         (decimal)SiteTimeZoneInstrumentSetting.CurrentValue,
-                        SvUnits.English, // Logger does not currently support metric
+                        SvUnits.Imperial, // Logger does not currently support metric
                         (bool)SiteLockLocationInfo.CurrentValue
                     );
 

@@ -10,10 +10,9 @@ using GalaSoft.MvvmLight.Ioc;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
-using Belmeto.LoggerApp.SymPro.Wpf.Convert;
+using static Belmeto.LoggerApp.SymPro.Models.InstrumentSetting;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
@@ -24,6 +23,7 @@ using Belmeto.LoggerApp.SymPro.Models.Ini;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.PortalStrings;
 using Telerik.Windows.Controls;
+using ChannelRates = Belmeto.LoggerApp.SymPro.Models.ChannelRates;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 {
@@ -285,7 +285,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             if (ChannelRates != null)
             {
                 SVReportingPeriod reportingPeriod =
-                    ChangeEnum.SltToSVRP(((ushort)ReportingPeriodSetting.CurrentValue));
+                    (SVReportingPeriod)(ushort)ReportingPeriodSetting.CurrentValue;
                 // Only recalculate rates if necessary
                 if (ChannelRates != null && (!ChannelRates.Any() || ChannelRates.First().DataPointPeriodSec != (ushort)reportingPeriod))
                 {

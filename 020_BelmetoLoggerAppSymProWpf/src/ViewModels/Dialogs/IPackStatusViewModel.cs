@@ -6,10 +6,11 @@ using Belmeto.LoggerApp.SymPro.Interfaces;            // for ISymPROSite
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;           // for BELMETOAdvancedMode
 using Belmeto.LoggerApp.SymPro.Wpf.Models;             // for SymProAppContext
 using Belmeto.Logger.Communication.SymphoniePro;
-using Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;  // for TestConnectionType
+using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;  // for TestConnectionType
 using Belmeto.PortalStrings;             // for Portalstrings
 using Belmeto.SymProCommon;              // for MessengerType
-using Belmeto.SymProCommon.Enums;        // for IPackModemRunMode, IPackModemRunState
+using Utilities = Belmeto.SymProCommon.Utilities;
+using static Belmeto.SymProCommon.Enums;        // for IPackModemRunMode, IPackModemRunState
 using Belmeto.SymProCommon.Interfaces;   // for IMessageLogger
 using System;
 using System.Collections.Generic;
@@ -235,7 +236,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // from minimized.
             if (this._IPackStatusDialog == null)
             {
-                Belmeto.Logger.Communication.IPackStatus IPackStatus = new Belmeto.Logger.Communication.IPackStatus();
+                Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus IPackStatus = new Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus();
                 this._IPackStatusDialog = new Belmeto.LoggerApp.SymPro.Wpf.Dialogs.IPackStatus(this);
 
                 try
@@ -350,7 +351,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 if (this._IPackStatusDialog == null)
                 {
                     this._IPackStatusDialog = new Belmeto.LoggerApp.SymPro.Wpf.Dialogs.IPackStatus(this);
-                    Belmeto.Logger.Communication.IPackStatus iPackStatus = await this._Site.ConnectedDevices.Logger.QueryIPackStatusAsync();
+                    Belmeto.Logger.Communication.SymphoniePro.Payloads.IPackStatus iPackStatus = await this._Site.ConnectedDevices.Logger.QueryIPackStatusAsync();
                     this._LastState = IPackModemRunState.Unknown;
                     this._LastMode = IPackModemRunMode.Inactive;
                     this._LastError = iPackStatus.LastError;

@@ -6,11 +6,9 @@ using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
-using Belmeto.Logger.Export.SymphoniePro.Engine;
 using Belmeto.SymProCommon;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
-using Belmeto.SymProCommon.Views;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using System;
 using System.Collections.Generic;
@@ -25,7 +23,6 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using WPFLocalizeExtension.Engine;
 using Application = System.Windows.Application;
-using MessageBox = Belmeto.SymProCommon.Views.MessageBox;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 {
@@ -101,7 +98,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // Example: site 42 with project "North Mast" gives "000042_North_Mast_" followed by
             // the sample description and the text extension without its first character. Spaces in
             // the project become underscores.
-            DestinationFile = $"{UserSettings.ExportFilePath.Value}\\{_Identification.SiteNumber:000000}_{_Identification.ProjectDescription.Replace(' ', '_')}_{DataExportClass.SampleData.Description()}{Resources.TextExtension.Substring(1)}";
+            DestinationFile = $"{UserSettings.ExportFilePath.Value}\\{_Identification.SiteNumber:000000}_{_Identification.ProjectDescription.Replace(' ', '_')}_{Belmeto.SymProCommon.EnumExtensions.Description(DataExportClass.SampleData)}{Resources.TextExtension.Substring(1)}";
 
             CloseCommand = closeCommand;
             CanConvert = false;

@@ -1,3 +1,4 @@
+using Belmeto.Logger.Communication.SymphoniePro;
 using GalaSoft.MvvmLight.Command;
 
 using Belmeto.LoggerApp.Diagnostics;
@@ -5,7 +6,7 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Interfaces;
 
 using System;

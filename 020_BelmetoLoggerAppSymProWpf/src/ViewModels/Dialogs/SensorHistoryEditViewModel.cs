@@ -14,10 +14,11 @@ using Belmeto.LoggerApp.SymPro.Models;
 using Telerik.Windows.Controls;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.SymProCommon;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Objects;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
+using Utilities = Belmeto.LoggerApp.SymPro.Wpf.AppCode.Utilities;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.Logger.Export.SymphoniePro.SensorConfiguration;
@@ -419,7 +420,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     return Belmeto.SymProCommon.Enums.SVChannelType.Digital;
 
                 if (this.Channel >= 100)
-                    return Belmeto.SymProCommon.Enums.SVChannelType.Calculated;
+                    return Belmeto.SymProCommon.Enums.SVChannelType.Calculation;
 
                 // Default return type
                 return Belmeto.SymProCommon.Enums.SVChannelType.Analog;

@@ -1,3 +1,4 @@
+using Belmeto.LoggerApp.SymPro.Models;
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
     using Enums = Belmeto.SymProCommon.Enums;
@@ -541,7 +542,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     return this._exportConfigurationFactory;
                 }
 
-                this._exportConfigurationFactory = new Belmeto.Logger.Export.SymphoniePro.ExportFormatters.ExportConfigurationFactory();
+                this._exportConfigurationFactory = new Belmeto.LoggerApp.SymPro.Export.ExportConfigurationFactory();
                 // Validation failures are logged as warnings only, so invalid configuration files
                 // do not stop the export dialog.
                 this._exportConfigurationFactory.ConfigurationValidationFailed += this.OnExportConfigurationValidationFailed;

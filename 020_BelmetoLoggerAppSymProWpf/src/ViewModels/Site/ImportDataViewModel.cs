@@ -10,10 +10,10 @@ using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
-using Belmeto.LoggerApp.SymPro.Wpf.Extensions;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.Properties;
 using Belmeto.SymProCommon;
+using Utilities = Belmeto.SymProCommon.Utilities;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.SymProCommon.Objects;
 using System;
@@ -191,7 +191,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     logFilePath = fileAppender.File;
                     return logFilePath;
                 }
-                var logFileDirectory = new DirectoryInfo(UserSettings.LogFilePath);
+                var logFileDirectory = new DirectoryInfo(UserSettings.LogFilePath.Value);
                 var currentLogFile = logFileDirectory
                     .GetFileSystemInfos("SymPRO_Desktop_" + DateTime.Now.Year + "*.log")
                     .OrderByDescending(f => f.CreationTime)
@@ -558,12 +558,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
         private void OnLogFolderLink()
         {
-            OnFolderPathOpenCommand(UserSettings.LogFilePath);
+            OnFolderPathOpenCommand(UserSettings.LogFilePath.Value);
         }
 
         private void OnDownloadFolderLink()
         {
-            OnFolderPathOpenCommand(UserSettings.RawDataPath);
+            OnFolderPathOpenCommand(UserSettings.RawDataPath.Value);
         }
 
         private void OnFolderPathOpenCommand(string folderToOpen)
@@ -806,7 +806,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 // rebuilding the list based on what's left
                 if (packageNumbersToImport.Count > 0)
                 {
-                    importingFiles = await AppCode.Utilities.LocalFilesAsync(UserSettings.RawDataPath,
+                    importingFiles = await AppCode.Utilities.LocalFilesAsync(UserSettings.RawDataPath.Value,
                         _symProSite.CommonDescriptor.Identification.SiteNumber, packageNumbersToImport);
                 }
 
@@ -1026,11 +1026,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     bool resultNewSites;
                     ImportManager.ImportResult result = controller.Import(
                             s,
-                            autoLoadSymphoniePROSite: false,
-                            fileSearch: Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseSearch,
-                            fileExtension: Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseExtension,
-                            resultNewSites: out resultNewSites,
-                            skipPromptForDatabaseCreation: skipPromptForDatabaseCreation);
+                            false,
+                            Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseSearch,
+                            Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources.DatabaseExtension,
+                            out resultNewSites,
+                            skipPromptForDatabaseCreation);
 
                     // Every attempted file records the controller's site number, whatever the
                     // result of the import.
@@ -1184,7 +1184,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             }
         }
 
-        private void OnImportControllerLogError(object s, Structures.ErrorEventArgs e)
+        private void OnImportControllerLogError(object s, Belmeto.SymProCommon.Structures.ErrorEventArgs e)
         {
             string message = e.Text;
             if (e.Exception != null)
@@ -1195,7 +1195,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.ImportLog += Utilities.GetFormattedDateString() + ": " + message + "\r\n";
         }
 
-        private void OnImportControllerLogAction(object s, Structures.TextEventArgs e)
+        private void OnImportControllerLogAction(object s, Belmeto.SymProCommon.Structures.TextEventArgs e)
         {
             this.ImportLog += Utilities.GetFormattedDateString() + ": " + e.Text + "\r\n";
         }

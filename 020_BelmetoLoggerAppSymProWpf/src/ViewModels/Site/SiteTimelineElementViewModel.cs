@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using Belmeto.SymProCommon.Resources;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Models.Timeline;
@@ -17,9 +17,11 @@ using Belmeto.SymProCommon.Interfaces;
 using System.Linq;
 using MahApps.Metro.Controls;
 using GalaSoft.MvvmLight.Command;
+using File = System.IO.File;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
+    using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
     /// <summary>
     /// ViewModel for element objects displayed in the site timeline view
     /// </summary>
@@ -405,7 +407,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                         break;
 
                     case MenuActionType.Delete:
-                        if (SymProAppContext.Instance.ShowMessageBox(Strings.NoteDeleteConfirm, Strings.NoteDelete, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                        if (SymProAppContext.Instance.ShowMessageBox(App.GetUIString("NoteDeleteConfirm"), App.GetUIString("NoteDelete"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                         {
                             int noteID = ((Note)this.ElementData).NoteID;
 
@@ -849,7 +851,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     // other type shows scale and offset.
                     if (SensorHistory.DataType == 2 || SensorHistory.DataType == 8 || SensorHistory.DataType == 9)//PulseAccumulating, Direction, Vane
                     {
-                        ret = Strings.MountingAngle + ": " + this.SensorHistory.VaneMountingAngle.ToString("N1");
+                        ret = Strings.TimelineVaneMountingAngle + ": " + this.SensorHistory.VaneMountingAngle.ToString("N1");
                     }
                     else if (SensorHistory.DataType == 3)//Logger Scale
                     {

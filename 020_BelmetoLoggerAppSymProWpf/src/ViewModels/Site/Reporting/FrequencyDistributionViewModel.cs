@@ -2,20 +2,17 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.Reporting.SymPro;
-using Belmeto.LoggerApp.Reporting.SymPro.Definitions;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
-using Belmeto.LoggerApp.SymPro.Wpf.Commands;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
-using Belmeto.SymProCommon.Enums;
+using static Belmeto.SymProCommon.Enums;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Belmeto.SymProCommon.MethodCheck;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
 {

@@ -4,11 +4,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Ioc;
     using Belmeto.LoggerApp.Reporting.SymPro;
-    using Belmeto.LoggerApp.Reporting.SymPro.WindRose;
     using Belmeto.LoggerApp.SymPro.Interfaces;
     using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
     using Belmeto.Logger.Repository.SymphoniePro.Types;
-    using Belmeto.SymProCommon.Enums;
+    using static Belmeto.SymProCommon.Enums;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
