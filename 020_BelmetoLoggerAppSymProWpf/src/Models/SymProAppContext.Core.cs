@@ -50,7 +50,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private readonly InstrumentationConfigController _instrumentConfigController = new InstrumentationConfigController();
         private IMessageLogger _messagelogger;
         private CommErrorDisplay _commErrorDisplay;
-        private Dialogs.IPackStatus _iPackStatusWindow;
         private ConnectionStatus _connectionStatusWindow;
 
         private SymProAppContext()
@@ -375,8 +374,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public void CloseIPackStatus()
         {
-            _iPackStatusWindow?.Close();
-            _iPackStatusWindow = null;
+            IPackStatusViewModel?.OnOkCommand();
         }
 
         public void CloseConnectionStatus()
@@ -480,9 +478,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             CloseIPackStatus();
             IPackStatusViewModel = new IPackStatusViewModel(site);
-            _iPackStatusWindow = new Dialogs.IPackStatus(IPackStatusViewModel);
-            _iPackStatusWindow.Show();
-            await Task.CompletedTask;
+            await IPackStatusViewModel.DisplayIPackStatusAsync();
         }
 
         /// <summary>

@@ -67,6 +67,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         {
             Initialize();
             SymPROSite = site;
+            DeviceViewModel = new DeviceViewModel(site);
+            CommunicationSettingsVM = new CommunicationSettingsViewModel(site);
             SiteInstrumentChanged = false;
 
             // During an expected firmware disconnect, the logger screen is kept only while the

@@ -40,14 +40,15 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("Subject")]
         Subject,
 
-        // Names the main program (020) uses.
-        CcEmail,
-        CcEmailSecondary,
-        EmailFrequency,
-        EmailTime,
-        FrequencyField,
-        SubjectLine,
-        UserName,
-        Username,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("CCEmail1")] CcEmail = CcEmail1,
+        [Description("CCEmail2")] CcEmailSecondary = CcEmail2,
+        [Description("Frequency")] EmailFrequency = Frequency,
+        [Description("Time(UTC)")] EmailTime = Time,
+        [Description("Frequency")] FrequencyField = Frequency,
+        [Description("Subject")] SubjectLine = Subject,
+        [Description("SmtpUserName")] UserName = SmtpUserName,
+        [Description("SmtpUserName")] Username = SmtpUserName,
     }
 }

@@ -312,7 +312,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
 
         /// <summary>
         /// Values are matched after whitespace removal and lower-casing, so "15 S" matches "15s".
-        /// Unlisted intervals such as "3m" throw.
+        /// An interval's own description ("10 Minutes") is taken too; others such as "3m" throw.
         /// </summary>
         public static FrequencyInterval ConvertToFrequencyInterval(this string str)
         {
@@ -349,7 +349,8 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
                 case "4h":
                     return FrequencyInterval.Weekly;
                 default:
-                    throw new InvalidCastException("Unable to convert string into Frequency Interval");
+                    // The main program saves an interval as its description ("10 Minutes").
+                    return FromDescription<FrequencyInterval>(str) ?? throw new InvalidCastException("Unable to convert string into Frequency Interval");
             }
         }
 
@@ -379,8 +380,18 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
                 case "12h":
                     return Duration.Continuous;
                 default:
-                    throw new InvalidCastException("Unable to convert string into Frequency Duration");
+                    // The main program saves a duration as its description ("30 Minutes").
+                    return FromDescription<Duration>(str) ?? throw new InvalidCastException("Unable to convert string into Frequency Duration");
             }
+        }
+
+        /// <summary>
+        /// The member whose description matches the text, whitespace and case aside; null if none.
+        /// </summary>
+        private static T? FromDescription<T>(string str) where T : struct, Enum
+        {
+            var text = StripAllWhiteSpace(str).ToLowerInvariant();
+            return Enum.GetValues(typeof(T)).Cast<T>().Where(v => StripAllWhiteSpace(v.Description()).ToLowerInvariant() == text).Cast<T?>().FirstOrDefault();
         }
 
         /// <summary>

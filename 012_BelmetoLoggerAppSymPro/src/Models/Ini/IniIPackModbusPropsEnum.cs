@@ -14,8 +14,9 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ModbusPort")]
         ModbusPort,
 
-        // Names the main program (020) uses.
-        Enabled,
-        SlaveAddress,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("EnableModbus")] Enabled = EnableModbus,
+        [Description("ModbusSlaveAddress")] SlaveAddress = ModbusSlaveAddress,
     }
 }

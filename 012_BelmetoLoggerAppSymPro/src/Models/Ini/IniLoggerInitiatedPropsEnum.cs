@@ -25,22 +25,23 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("Backup")]
         Backup,
 
-        // Names the main program (020) uses.
-        BackupHostEnabled,
-        DialoutFrequency,
-        EnableBackup,
-        FrequencyField,
-        HostName1,
-        HostName2,
-        LoggerInitiatedFrequency,
-        LoggerInitiatedHostPrimary,
-        LoggerInitiatedHostSecondary,
-        LoggerInitiatedPortPrimary,
-        LoggerInitiatedPortSecondary,
-        LoggerInitiatedTime,
-        Port1,
-        Port2,
-        PrimaryHostName,
-        SecondaryHostName,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("Backup")] BackupHostEnabled = Backup,
+        [Description("Frequency")] DialoutFrequency = Frequency,
+        [Description("Backup")] EnableBackup = Backup,
+        [Description("Frequency")] FrequencyField = Frequency,
+        [Description("PrimaryHost")] HostName1 = PrimaryHost,
+        [Description("SecondaryHost")] HostName2 = SecondaryHost,
+        [Description("Frequency")] LoggerInitiatedFrequency = Frequency,
+        [Description("PrimaryHost")] LoggerInitiatedHostPrimary = PrimaryHost,
+        [Description("SecondaryHost")] LoggerInitiatedHostSecondary = SecondaryHost,
+        [Description("PrimaryPort")] LoggerInitiatedPortPrimary = PrimaryPort,
+        [Description("SecondaryPort")] LoggerInitiatedPortSecondary = SecondaryPort,
+        [Description("Time(UTC)")] LoggerInitiatedTime = Time,
+        [Description("PrimaryPort")] Port1 = PrimaryPort,
+        [Description("SecondaryPort")] Port2 = SecondaryPort,
+        [Description("PrimaryHost")] PrimaryHostName = PrimaryHost,
+        [Description("SecondaryHost")] SecondaryHostName = SecondaryHost,
     }
 }

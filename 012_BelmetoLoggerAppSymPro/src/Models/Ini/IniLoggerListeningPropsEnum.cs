@@ -14,11 +14,12 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("Duration")]
         Duration,
 
-        // Names the main program (020) uses.
-        ListeningDuration,
-        ListeningFrequency,
-        ListeningTime,
-        LoggerListeningDuration,
-        LoggerListeningFrequency,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("Duration")] ListeningDuration = Duration,
+        [Description("Frequency")] ListeningFrequency = Frequency,
+        [Description("Time(UTC)")] ListeningTime = Time,
+        [Description("Duration")] LoggerListeningDuration = Duration,
+        [Description("Frequency")] LoggerListeningFrequency = Frequency,
     }
 }

@@ -23,13 +23,14 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("LockLocation")]
         LockLocation,
 
-        // Other names the main program (020) uses for the same keys.
-        ElevationInMeters = Elevation,
-        LatitudeDeg = Latitude,
-        LocationDesc = Location,
-        Description = Location,
-        LockLocationInfo = LockLocation,
-        LongitudeDeg = Longitude,
-        TimeZoneOffset = TimeZone,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("Elevation")] ElevationInMeters = Elevation,
+        [Description("Latitude")] LatitudeDeg = Latitude,
+        [Description("Location")] LocationDesc = Location,
+        [Description("Location")] Description = Location,
+        [Description("LockLocation")] LockLocationInfo = LockLocation,
+        [Description("Longitude")] LongitudeDeg = Longitude,
+        [Description("TimeZone")] TimeZoneOffset = TimeZone,
     }
 }

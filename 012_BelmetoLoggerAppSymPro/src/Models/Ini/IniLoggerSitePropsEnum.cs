@@ -20,13 +20,14 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("WiringPanelType")]
         WiringPanelType,
 
-        // Names the main program (020) uses.
-        ProjectDescription,
-        ProjectDescriptor,
-        SiteDescription,
-        SiteDescriptor,
-        SiteNumber,
-        SiteSvUnits,
-        WiringPanel,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("Project")] ProjectDescription = Project,
+        [Description("Project")] ProjectDescriptor = Project,
+        [Description("Description")] SiteDescription = Description,
+        [Description("Description")] SiteDescriptor = Description,
+        [Description("Number")] SiteNumber = Number,
+        [Description("Units")] SiteSvUnits = Units,
+        [Description("WiringPanelType")] WiringPanel = WiringPanelType,
     }
 }

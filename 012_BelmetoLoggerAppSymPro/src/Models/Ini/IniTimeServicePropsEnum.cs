@@ -14,9 +14,10 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("UseGps")]
         UseGps,
 
-        // Names the main program (020) uses.
-        GpsEnabled,
-        Server,
-        SntpEnable,
+        // Other names the main program (020) uses for the same keys: its writer and its reader
+        // name a key differently, so each stands for the key it means.
+        [Description("UseGps")] GpsEnabled = UseGps,
+        [Description("SntpServer")] Server = SntpServer,
+        [Description("UseSntp")] SntpEnable = UseSntp,
     }
 }

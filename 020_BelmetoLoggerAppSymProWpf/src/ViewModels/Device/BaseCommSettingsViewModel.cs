@@ -207,7 +207,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     }
 
     /// <summary>
-    /// Each assignment sends CommunicationsModified, even when the value is unchanged.
+    /// Each assignment sends CommSettingsChanged, even when the value is unchanged.
     /// </summary>
     public bool CommSettingIsDirty
     {
@@ -215,7 +215,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
       set { _CommSettingIsDirty = value; RaisePropertyChanged("CommSettingIsDirty");
       // Other view models listen for this message to learn whether communication settings have
       // unsaved edits.
-      MessengerInstance.Send(value, MessengerType.CommunicationsModified);
+      MessengerInstance.Send(value, MessengerType.CommSettingsChanged);
       }
     }
 

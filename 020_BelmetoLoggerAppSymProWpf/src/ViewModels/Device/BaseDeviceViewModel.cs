@@ -385,7 +385,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 RaisePropertyChanged("InstrumentGeneralIsDirty");
                 // Broadcast on every assignment, even when the value is unchanged, because
                 // SetIsDirtyValues reassigns it on every setting change.
-                MessengerInstance.Send<bool>(value, MessengerType.INSTRUMENT_GENERAL_IS_DIRTY_CHANGED);
+                MessengerInstance.Send<bool>(value, MessengerType.DeviceorSiteInfochanged);
             }
         }
 

@@ -824,7 +824,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 this._IPackIsDirty = value;
                 this.RaisePropertyChanged("IPackIsDirty");
-                this.MessengerInstance.Send(value, MessengerType.IPackIsDirtyChanged);
+                this.MessengerInstance.Send(value, MessengerType.IpackConfigchanged);
             }
         }
 
@@ -1343,7 +1343,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 || this.Modbus.Address7.IsDirty || this.Modbus.Address8.IsDirty || this.Modbus.Address9.IsDirty 
                 || this.Modbus.Address10.IsDirty); 
 
-            // Set last, from the four flags above. Its setter also broadcasts IPackIsDirtyChanged,
+            // Set last, from the four flags above. Its setter also broadcasts IpackConfigchanged,
             // so listeners see the flag only after all of them are up to date.
             this.IPackIsDirty = (this.IPackNetworkIsDirty || this.IPackModbusConfigIsDirty || this.IPackModbusSecurityIsDirty || this.IPackGsmNetworkIsDirty);
 

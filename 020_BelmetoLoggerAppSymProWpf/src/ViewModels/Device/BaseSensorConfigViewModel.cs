@@ -250,7 +250,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     RaisePropertyChanged("ChannelsChanged");
                     // Other views learn of unsaved changes through the messenger; the message is
                     // sent only when the value actually changes.
-                    MessengerInstance.Send(value, MessengerType.DirtyChannels);
+                    MessengerInstance.Send(value, MessengerType.SensorConfigchanged);
                 }
             }
         }
@@ -512,9 +512,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             if (reset)
             {
                 ChannelRates.Reset();
-                // DirtyChannels is sent directly here, so listeners are told the channels are
+                // SensorConfigchanged is sent directly here, so listeners are told the channels are
                 // clean even though the ChannelsChanged property itself is not cleared.
-                MessengerInstance.Send(false, MessengerType.DirtyChannels);
+                MessengerInstance.Send(false, MessengerType.SensorConfigchanged);
             }
         }
 

@@ -179,7 +179,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.PassPhraseIsDirty = this.PassPhraseInstrumentSetting.IsDirty;
             // The dirty state goes out to the page and also as a site-information update, and this
             // view model handles that update itself.
-            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.IsPageDirt);
+            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.PassPhraseChanged);
             MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.UpdateSiteInformation);
         }
         private void UpdateSiteInfoOrLocationChanged(bool isChanged)

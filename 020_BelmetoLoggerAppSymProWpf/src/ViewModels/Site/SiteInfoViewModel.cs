@@ -272,7 +272,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.SiteInfoIsDirty = SiteDescriptionSetting.IsDirty || SiteNumberSetting.IsDirty ||
                                      TowerTypeSetting.IsDirty || ProjectSetting.IsDirty || CommissionDateSetting.IsDirty || UnitsSetting.IsDirty;
 
-            MessengerInstance.Send<bool>(SiteInfoIsDirty, MessengerType.IsDirty);
+            MessengerInstance.Send<bool>(SiteInfoIsDirty, MessengerType.ChangesSaved);
         }
         
     

@@ -520,7 +520,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             SiteLatitudeSetting.IsDirty ||
             SiteLockLocationInfo.IsDirty || SiteLongitudeSetting.IsDirty ||
             SiteElevationSetting.IsDirty || SiteTimeZoneSetting.IsDirty;
-            MessengerInstance.Send<bool>(SiteLocationIsDirty, MessengerType.IsDirty);
+            MessengerInstance.Send<bool>(SiteLocationIsDirty, MessengerType.ChangesSaved);
 
         }
 
