@@ -12,6 +12,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
 		public OfflineEditor()
 		{
 			InitializeComponent();
+			SiteView.ShowLoadedControl(this, Logger, IPack, SensorConfig, CommunicationSettings);
 		}          
     }
 }

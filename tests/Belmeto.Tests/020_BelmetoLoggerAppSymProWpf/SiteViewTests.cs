@@ -50,5 +50,45 @@ namespace Belmeto.Tests.MainProgram
                 Assert.Equal(0, logger.Descriptor.PackageStatusInfo.InternalMemoryUsedMB);
             }
         }
+
+        [Fact]
+        public async Task The_communication_pages_hosts_email_and_time_service_reach_the_logger()
+        {
+            using (var connected = new ConnectedStandIn())
+            {
+                var site = await connected.ConnectAsync();
+                var logger = site.ConnectedDevices.Logger;
+                logger.Unlock(connected.Logger.State.Pin);
+
+                // As CommunicationSettingsViewModel.UpdateCommSettingsAsync fills the logger's
+                // descriptor and sends each group.
+                var descriptor = logger.Descriptor;
+                descriptor.PrimaryHostName = "primary.example";
+                descriptor.PrimaryPort = 4100;
+                descriptor.SecondaryHostName = "secondary.example";
+                descriptor.SecondaryPort = 4101;
+                await logger.SetRcpDescriptorsAsync(descriptor);
+                descriptor.SmtpServer = "smtp.example";
+                descriptor.SmtpPort = 587;
+                descriptor.SendersEmail = "logger@example";
+                descriptor.RecipientsEmail = "office@example";
+                descriptor.SubjectLine = "Standin Hill";
+                await logger.SetSmtpDescriptorsAsync(descriptor);
+                descriptor.SntpEnabled = true;
+                descriptor.GpsEnabled = false;
+                descriptor.SntpServer = "time.example";
+                await logger.SetTimeServiceConfigAsync(descriptor);
+
+                // As LoadFromLoggerAsync reads them back.
+                var rcp = await logger.QueryRcpDescriptorAsync();
+                Assert.Equal(new object[] { "primary.example", (ushort)4100, "secondary.example", (ushort)4101 },
+                    new object[] { rcp.PrimaryHostName, rcp.PrimaryHostPort, rcp.SecondaryHostName, rcp.SecondaryHostPort });
+                var smtp = await logger.QuerySmtpDescriptorsAsync();
+                Assert.Equal(new object[] { "smtp.example", (ushort)587, "logger@example", "office@example", "Standin Hill" },
+                    new object[] { smtp.HostName, smtp.HostPort, smtp.From, smtp.To, smtp.Subject });
+                var time = await logger.QueryTimeServiceConfigAsync();
+                Assert.Equal(new object[] { true, false, "time.example" }, new object[] { time.UseSntp, time.UseGps, time.SntpServer });
+            }
+        }
     }
 }
