@@ -107,7 +107,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public OfflineEditorViewModel OfflineEditorViewModel { get; set; }
 
-        public SensorConfigurationViewModel SensorViewModel { get; set; }
+        private SensorConfigurationViewModel _sensorViewModel;
+
+        /// <summary>
+        /// The channels view model, which LoadSensorConfigAsync reuses for a site's channels and the
+        /// offline editor takes its firmware features from: made on first use, every feature offered.
+        /// </summary>
+        public SensorConfigurationViewModel SensorViewModel
+        {
+            get => _sensorViewModel ?? (_sensorViewModel = new SensorConfigurationViewModel(true));
+            set => _sensorViewModel = value;
+        }
 
         public IPackStatusViewModel IPackStatusViewModel { get; set; }
 
@@ -149,7 +159,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public SensorConfigurationViewModel GetSensorViewModel()
         {
-            return SensorViewModel ?? SiteViewModel?.SensorViewModel;
+            return SensorViewModel;
         }
 
         public BaseDeviceViewModel GetDeviceViewModel()
@@ -663,11 +673,40 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             UserSettings.LastConfigFilePath.SetAndSave(Path.GetDirectoryName(dialog.FileName));
             try
             {
+                // The pages the file fills are loaded first, as the newer version's
+                // OpenInstrumentConfigFileAsync does, so opening them later does not replace what is read.
+                var site = SiteViewModel.SymPROSite;
+                if (site.HasLogger() && site.AuthenticationRequired())
+                {
+                    await AuthenticateLoggerAsync(site);
+                    if (site.AuthenticationRequired())
+                        return;
+                }
+                if (site.HasLogger() && !SiteViewModel.ChannelConfigDataSet)
+                    await SiteViewModel.LoadSensorConfigAsync();
+                if (site.HasLogger() && !SiteViewModel.LoggerControlDataSet)
+                    await SiteViewModel.LoadLoggerAsync();
+                if (site.HasLogger() && !SiteViewModel.IsCommunicationDataSetLoaded)
+                    await SiteViewModel.LoadCommunicationSettingsAsync();
+                if (site.HasIPack() && !SiteViewModel.IPackControlDataSet)
+                    await SiteViewModel.LoadIPackAsync(false, true);
                 await OpenInstrumentSettingsFile(dialog);
             }
             catch (Belmeto.LoggerApp.SymPro.Models.Ini.IniException ex)
             {
                 new Dialog(new DialogViewModel(App.GetUIString("ImportComplete"), ex.ErrorMessage, ex.ErrorDetails)).ShowDialog();
+            }
+            catch (GppiException ex)
+            {
+                ShowCommError(ex);
+            }
+            catch (SymComException ex)
+            {
+                ShowCommError(ex);
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex, string.Format(App.GetUIString("ErrorLoadingInstrumentConfig"), ex.Message), App.GetUIString("ErrorCauseUnknown"), App.GetUIString("ErrorSeeDetailsAndLog"));
             }
         }
 
