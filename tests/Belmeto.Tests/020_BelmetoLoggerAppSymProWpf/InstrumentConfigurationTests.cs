@@ -21,7 +21,7 @@ namespace Belmeto.Tests.MainProgram
     /// writes (.7, .8, .9), saved and read by InstrumentationConfig, and looked up and converted as
     /// the controller's loader does (.cs, .2-.6, .SB2).
     /// </summary>
-    public class ConfigurationTests
+    public class InstrumentConfigurationTests
     {
         private static void Add(IniFileSection section, Enum key, string value)
         {
