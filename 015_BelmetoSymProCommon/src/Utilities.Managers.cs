@@ -12,13 +12,7 @@ namespace Belmeto.SymProCommon
         /// </summary>
         public static int ConvertFWStringToInt(string firmwareName)
         {
-            int result = 0;
-            foreach (string part in (firmwareName ?? string.Empty).Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                int.TryParse(part, NumberStyles.Integer, CultureInfo.InvariantCulture, out int value);
-                result = result * 100 + value;
-            }
-            return result;
+            return (int)firmwareName.GetVersionNumFromVersionString();
         }
 
         /// <summary>
