@@ -7,9 +7,6 @@ namespace Belmeto.Logger.Export.SymphoniePro
     {
         SymphonieProDesktop = 1,
         ConvertService = 2,
-        ExportService = 3,
-
-        // Names the main program (020) uses.
-        Wpf,
+        ExportService = 3
     }
 }

@@ -14,9 +14,6 @@ namespace Belmeto.Logger.Communication
         Unavailable  = 5,
         Connecting   = 6,
         InUseByOther = 7,
-        Closed       = 8,
-
-        // Names the main program (020) uses.
-        AlreadyInUse = InUseByOther,
+        Closed       = 8
     }
 }

@@ -85,14 +85,7 @@ namespace Belmeto.SymProCommon
         Weekly = 14,
 
         // Names the main program (020) uses.
-        Hidden,
-        Never,
-        None,
-        OFF,
-        Off,
         Point,
-        Undefined,
-        none,
     }
 
     /// <summary>
@@ -138,7 +131,6 @@ namespace Belmeto.SymProCommon
         Continuous = 8,
 
         // Names the main program (020) uses.
-        All,
         none,
     }
 
@@ -169,13 +161,7 @@ namespace Belmeto.SymProCommon
         EventTriggered,
 
         // Names the main program (020) uses.
-        ALL,
-        Empty,
-        RAW_SAMPLE,
         SDI12,
-        STAT_DATA,
-        Statistics,
-        Stats,
     }
 
     /// <summary>
@@ -209,11 +195,6 @@ namespace Belmeto.SymProCommon
         RemoteStatusChanged,
 
         // Names the main program (020) uses.
-        ADVANCED_MODE_CHANGED,
-        AdvancedMode,
-        AdvancedModeChanged,
-        Any,
-        AutomationSettingChanged,
         BusyData,
         BusyDataCancel,
         BusyIndicator,
@@ -223,19 +204,14 @@ namespace Belmeto.SymProCommon
         BusyStatusComplete,
         BusyStatusUpdate,
         ChangedDevicesInSite,
-        ChangesSaved,
         ClearOverlay,
         ClearProgressText,
         CloseOptions,
         CloseProgress,
         CloseStatusBarCommand,
         CollectCurrentInfoFromLog,
-        CommSettingsChanged,
         CommunicationCompleted,
-        CommunicationsModified,
         CompletedAction,
-        DeviceorSiteInfochanged,
-        DirtyChannels,
         DisableLoadingControl,
         EnableLoadingControl,
         General_DoneProcessing,
@@ -244,26 +220,13 @@ namespace Belmeto.SymProCommon
         HideBusy,
         HideGlobalLoading,
         HideLoading,
-        INSTRUMENT_GENERAL_IS_DIRTY_CHANGED,
         InformationDisplay,
         InformationDisplayClear,
-        InvalidChannels,
-        IpackConfigchanged,
         IsControlBusyOff,
         IsControlBusyWithMessage,
-        IsDirty,
-        IsPageDirt,
-        LoadingMessage,
-        ModeUpdated,
-        Normal,
-        OnDeviceDisconnected,
         Overlay,
-        PassPhraseChanged,
-        Persist,
         ProgressBar,
         RefreshSiteCommand,
-        ReloadTabs,
-        SensorConfigchanged,
         ShellScreen,
         ShellScreenClose,
         ShowBusy,
@@ -271,8 +234,6 @@ namespace Belmeto.SymProCommon
         ShowLoading,
         ShowProgress,
         ShowToast,
-        SiteEditorData,
-        SiteOpenedClosedCheckForChanges,
         SiteReload,
         SiteUpdated,
         SitesSelectedChanged,
@@ -282,22 +243,11 @@ namespace Belmeto.SymProCommon
         TransferComplete,
         TransferStart,
         URLInUse,
-        UpdateAdvancedMode,
         UpdateHelpText,
         UpdateProgressText,
-        UpdateSiteInformation,
-        UpdateTimeline,
         UpdatingFirmwarePrompt,
         UpdatingIPackFirmware,
-        ViewModel_AdvancedModeListUpdated,
-        ViewModel_Loading,
-        ViewModel_Loading_Complete,
-        ViewModel_UpdateHeaderDisplay,
         Waiting,
-
-        // Names the main program (020) uses.
-        IposDeviceAdvancedOptionsChanged,
-        IPackIsDirtyChanged,
     }
 
     public enum ExportFileTypes
@@ -313,10 +263,6 @@ namespace Belmeto.SymProCommon
         [Description("PNG")]
         [ResourceKey("EnumFileTypePng")]
         Png,
-
-        // Names the main program (020) uses.
-        PDF = Pdf,
-        TIFF = Tiff,
     }
 
     /// <summary>
@@ -360,16 +306,10 @@ namespace Belmeto.SymProCommon
         Unknown = 99,
 
         // Names the main program (020) uses.
-        Comm,
-        Diagnostics,
         Formatted,
-        Meas,
         ParsedPackets,
         RawData,
         RawPackets,
-        Sample,
-        SampleData,
-        SampleTransparent,
     }
 
     /// <summary>

@@ -74,11 +74,6 @@ namespace Belmeto.SymProCommon
             /// </summary>
             [ResourceKey("EnumAvgIntervalMonthly")]
             Monthly = 60 * 60 * 24 * 30,
-
-            // Names the main program (020) uses.
-            Day,
-            Month,
-            OneHour,
         }
 
         /// <summary>
@@ -164,9 +159,6 @@ namespace Belmeto.SymProCommon
             _60Minutes = 3600,
 
             // Names the main program (020) uses.
-            Auto,
-            Every10MinutesFromMidnight,
-            Every1MinuteFromMidnight,
             None,
             Priority,
         }
@@ -274,9 +266,6 @@ namespace Belmeto.SymProCommon
             Rs485,
             Vref,
             VrefAndRs485,
-            _12V,
-            _2_5V,
-            _5V,
         }
 
         [Serializable]
@@ -295,8 +284,6 @@ namespace Belmeto.SymProCommon
 
             // Names the main program (020) uses.
             Excitation_PerReportingPeriod_Sampling_SingleEnded,
-            No_Excitation,
-            None,
         }
 
         [Serializable]
@@ -393,32 +380,22 @@ namespace Belmeto.SymProCommon
             Logger,
 
             // Names the main program (020) uses.
-            ANALOG = Generic,
             ANALOG_MATH,
             AnalogCurrentEngineering,
-            AnalogExtended,
             AnalogRaw,
-            AnalogSimple,
             AnalogVoltageDC,
             AnalogWindDirection,
-            Anemometer,
-            CALCULATED = Calculated,
             Communication,
             DISPLACEMENT,
-            EXTENDED_ANALOG = ExtendedAnalog,
             EventAccumulation,
             ExtendedWindVane,
-            FREQUENCY = Frequency,
             IEPE,
             Isolation,
             MODBUS_REGISTER,
             MaxGust,
-            ModbusRtu = ModbusRTU,
             Modem,
             PeakDirVane,
             Polarity,
-            Pulse,
-            Pulse10,
             PulseDirection,
             PulseFast,
             PulseGeneric,
@@ -428,7 +405,6 @@ namespace Belmeto.SymProCommon
             SCMVaneToneADC,
             STRAIN,
             SVDigital,
-            SerialModbusRTU,
             SerialSensorRead,
             SingleScalar,
             SingleScalarPacket,
@@ -441,15 +417,10 @@ namespace Belmeto.SymProCommon
             UINT_32,
             UIntADCounts,
             UIntAmpsMilli,
-            Undefined,
-            VANE = Vane,
             VELOCITY,
             VW_CRACK,
             VW_FREQUENCY,
             VW_INCLINATION,
-            WindDirection,
-            WindSpeed,
-            dtVane,
 
             // Names the main program (020) uses.
             SpectralPulseSingle,
@@ -563,8 +534,6 @@ namespace Belmeto.SymProCommon
             Current4to20mAPlus200msDelay,
             DIRECT,
             HYBVANE024A,
-            NOT_CONFIGURED,
-            NoSCM,
             Resistance,
             VECMET_2D024A,
             WN75,
@@ -609,7 +578,6 @@ namespace Belmeto.SymProCommon
             // Names the main program (020) uses.
             Diff,
             FourWire,
-            Large,
             SingleEnded,
             _4CH,
             _6CH,
@@ -657,7 +625,6 @@ namespace Belmeto.SymProCommon
             DILChannelDerivation,
 
             // Names the main program (020) uses.
-            DNI = Dni,
             Isolation,
         }
 
@@ -701,10 +668,7 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             None,
             CommonMode,
-            CumulativeStairStep,
-
-            // Names the main program (020) uses.
-            _IntegrateFlow,
+            CumulativeStairStep
         }
 
 
@@ -771,11 +735,8 @@ namespace Belmeto.SymProCommon
             Alarms,
             All,
             DailySummary,
-            Extensive,
             Minute1,
             NovaONE,
-            Pscm,
-            Sensor,
             TimeHistory,
             XO2,
         }
@@ -887,7 +848,6 @@ namespace Belmeto.SymProCommon
 
             // Names the main program (020) uses.
             AccelRmsVsTime,
-            TimeSeriesReport,
         }
 
         public enum ReportPeriod : int
@@ -930,10 +890,7 @@ namespace Belmeto.SymProCommon
         {
             Gsm = 0,
             Auto = 1,
-            Umts = 2,
-
-            // Names the main program (020) uses.
-            GSMorLTE,
+            Umts = 2
         }
 
         //  <summary>
@@ -1004,7 +961,6 @@ namespace Belmeto.SymProCommon
             BgX1,
 
             // Names the main program (020) uses.
-            Access,
             BaseStationIsat,
             C6,
             C6z,
@@ -1014,7 +970,6 @@ namespace Belmeto.SymProCommon
             CR300_LOGGER_WITH_INTERNAL_MODEM,
             CR300_LOGGER_WITH_MODEM,
             CR300_MODBUSRTU_SLAVE_WITH_INTERNAL_MODEM,
-            Cdma,
             EM6D1,
             Edge3G,
             Flex,
@@ -1033,17 +988,13 @@ namespace Belmeto.SymProCommon
             IPack300,
             IPackA201Rev0,
             IPackGpsLte3GCat1Cdc,
-            IPackGpsLteAtt = iPackGpsLteAtt,
             IPackGpsLteDual,
-            IPackGpsLteTdd = iPackGpsLteTdd,
             IPackNano,
             IPackProA202Rev0,
             IPackProA202Rev1,
-            IpAccess,
             IpAccessCdma,
             IpAccessLs300,
             IpAccessPro,
-            Iridium7680,
             LS300P1,
             LS300P3G,
             LS300P4G,
@@ -1059,7 +1010,6 @@ namespace Belmeto.SymProCommon
             SPIDERModem,
             SRS100,
             Satellite,
-            UNKN,
             cairclipseCellModem,
             iPackEthernet,
             iPackWiFiGsm,
@@ -1136,7 +1086,6 @@ namespace Belmeto.SymProCommon
             Unknown,
 
             // Names the main program (020) uses.
-            Auto,
             Cat1B13,
             Cat1B14,
             Cat1B18,
@@ -1249,8 +1198,6 @@ namespace Belmeto.SymProCommon
             // Names the main program (020) uses.
             Active,
             Inactive,
-            Initialization,
-            Listen,
             NotInstalled,
             UpdateFirmware,
         }
@@ -1326,11 +1273,9 @@ namespace Belmeto.SymProCommon
             // Names the main program (020) uses.
             Found,
             Responded,
-            Shutdown,
             Success,
             SystemStarting,
             Unknown,
-            WakeUp,
         }
 
         public enum ModbusServerState : byte
@@ -1353,11 +1298,9 @@ namespace Belmeto.SymProCommon
             InvalidState = Unknown,
 
             // Names the main program (020) uses.
-            Disabled,
             Disabled_Off,
             EnabledNotRunning,
             Ok_Off,
-            WaitingForConnection,
         }
 
         /// <summary>
@@ -1405,23 +1348,15 @@ namespace Belmeto.SymProCommon
             ModbusTcp,
 
             // Names the main program (020) uses.
-            Direct,
             ETHERNET,
-            ExternalPowerDatalogger,
-            Inbound,
             Network,
-            Outbound,
             Primary,
             TCP,
             TCPIP,
-            Tcp,
             TcpIp,
-            TunnelDial,
-            USB = Usb,
             UdpIp,
             ViaHTTP,
             ViaTCP,
-            none = None,
         }
 
         /// <summary>
@@ -1449,12 +1384,6 @@ namespace Belmeto.SymProCommon
             // Names the main program (020) uses.
             ConnectedAuthenticationRequired,
             Connecting,
-            Error,
-            NotSet,
-            ONLINE,
-            Offline,
-            Released,
-            TunnelSessionOnline,
         }
 
         public enum DigitalSignalType : int
@@ -1471,12 +1400,7 @@ namespace Belmeto.SymProCommon
             
             ExplicitPath,
 
-            SourcePathSubFolder,
-
-            // Names the main program (020) uses.
-            Explicit,
-            Subfolder,
-            UserSetting,
+            SourcePathSubFolder
         }
 
         public enum ExportHeaderMode
@@ -1489,8 +1413,6 @@ namespace Belmeto.SymProCommon
 
             // Names the main program (020) uses.
             SkipColumnNames,
-            SkipHeader,
-            Standard,
         }
     }
 }

@@ -45,9 +45,6 @@ namespace Belmeto.Logger.Communication.Connecting
         Connecting,
         Connected,
         Disconnecting,
-        Ready,
-
-        // Names the main program (020) uses.
-        Pending,
+        Ready
     }
 }

@@ -1112,10 +1112,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             /// <summary>
             /// Key based encryption.
             /// </summary>
-            Key = 1,
-
-            // Names the main program (020) uses.
-            DevKey,
+            Key = 1
         }
 
         /// <summary>
@@ -1191,11 +1188,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 /// <summary>
                 /// The user cancelled any further file import processing.
                 /// </summary>
-                Cancel = 2,
-
-                // Names the main program (020) uses.
-                IgnoreAndContinue,
-                Import,
+                Cancel = 2
             }
         }
 

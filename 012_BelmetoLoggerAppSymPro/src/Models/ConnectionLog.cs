@@ -53,11 +53,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         {
             Logger,
             IPack,
-            All,
-
-            // Names the main program (020) uses.
-            LoggerDevice = Logger,
-            Station = All
+            All
         }
     }
 }

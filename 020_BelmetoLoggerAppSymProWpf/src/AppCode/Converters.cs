@@ -160,7 +160,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
 
         // Vane channels are the only data type that disables Avg, Min and Max for non-advanced
         // users.
-        if (q == Belmeto.SymProCommon.Enums.SVDataType.dtVane)
+        if (q == Belmeto.SymProCommon.Enums.SVDataType.Vane)
           return false;
         else
           return true;

@@ -173,7 +173,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
 
             // Only sites whose transport is a tunnel dial go through the tunnel path; a null
             // selection falls to the else branch.
-            if (connectedDevices != null && connectedDevices.ConnectionTransport == ConnectionProtocol.TunnelDial)
+            if (connectedDevices != null && connectedDevices.ConnectionTransport == ConnectionProtocol.Tunnel)
             {   // this is a tunnel connection, process accordingly (the buttons are the same)
                 await ProcessTunnelConnectionClickAsync(selectedSite, fvm);
                 // Sent after the tunnel step so listeners see the updated connection status.
@@ -195,16 +195,16 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             if (connectedDevices == null)
                 return;
 
-            // Statuses other than Active and TunnelSessionOnline do nothing.
+            // Statuses other than Active and Available do nothing.
             switch (connectedDevices.ConnectionStatus)
             {
                 case ConnectionStatus.Active:
                     // Perform a remote dial as normal.
                     await fleetViewModel.OnRemoteConnectAsync(selectedSite.CommonDescriptor.Identification.PrintableSiteDescription);
                     break;
-                case ConnectionStatus.TunnelSessionOnline:
+                case ConnectionStatus.Available:
                     // Attempt to connect through tunnel 
-                    var tunnelConnection = connectedDevices.ActiveConnections.FirstOrDefault(c => c.Protocol == ConnectionProtocol.TunnelDial);
+                    var tunnelConnection = connectedDevices.ActiveConnections.FirstOrDefault(c => c.Protocol == ConnectionProtocol.Tunnel);
                     if (tunnelConnection != null && connectedDevices.IsTunnelConnectionValid)
                     {
                         // The connection is opened even if the claim fails; only the status update

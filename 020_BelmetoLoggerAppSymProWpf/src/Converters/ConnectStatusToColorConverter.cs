@@ -29,9 +29,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                             // Bright green marks connected, red marks in use, and grey covers
                             // offline, available and not set.
                             return ((SolidColorBrush)(new BrushConverter().ConvertFrom("#00FF00"))).Color;
-                        case ConnectionStatus.Offline:
+                        case ConnectionStatus.Disconnected:
                         case ConnectionStatus.Available:
-                        case ConnectionStatus.NotSet:
+                        case ConnectionStatus.Unknown:
                             return ((SolidColorBrush)(new BrushConverter().ConvertFrom("#999999"))).Color;
                         case ConnectionStatus.InUse:
                             return ((SolidColorBrush)(new BrushConverter().ConvertFrom("#FF3300"))).Color;

@@ -23,7 +23,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
             if (value != null)
             {
                 ConnectionProtocol protocol = ConnectionProtocol.None;
-                ConnectionStatus status = ConnectionStatus.NotSet;
+                ConnectionStatus status = ConnectionStatus.Unknown;
                 // These defaults are what the tooltip uses if reading the manager fails part way.
                 bool authenicated = true;
                 bool lockedOut = false;
@@ -93,8 +93,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                                                                               false,
                                                                               fConnectedDevicesManager.InUseBy));
                         break;
-                    case ConnectionStatus.Offline:
-                    case ConnectionStatus.NotSet:
+                    case ConnectionStatus.Disconnected:
+                    case ConnectionStatus.Unknown:
                         returnString = App.GetUIString("OfflineTooltip");
                         break;
                     case ConnectionStatus.Available:

@@ -24,7 +24,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/channelmode_disabled.png";
 						break;
 
-					case (SVDataMode.Stats):
+					case (SVDataMode.Statistical):
 						returnValue = "/Belmeto.LoggerApp.SymPro.Wpf;component/Images/channelmode_stats.png";
 						break;
 

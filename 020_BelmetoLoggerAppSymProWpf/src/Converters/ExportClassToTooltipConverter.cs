@@ -38,7 +38,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
                     case SymProCommon.DataExportClass.Events:
                         retval = string.Format("{0}", App.GetUIString("EventsTooltip", false));
                         break;
-                    case SymProCommon.DataExportClass.Diagnostics:
+                    case SymProCommon.DataExportClass.Diagnostic:
                         retval = string.Format("{0}", App.GetUIString("DiagnosticTooltip", false));
                         break;
                     // Any class not listed here falls back to the measurements tooltip.

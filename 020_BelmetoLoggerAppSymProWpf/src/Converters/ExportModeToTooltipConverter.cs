@@ -31,7 +31,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
             }
             string retval;
             // Each class accepts only its own modes. Measurements takes four modes, Communication
-            // and Events share Normal and Extensive, and Diagnostics takes only Scaled. Any other
+            // and Events share Normal and Full, and Diagnostic takes only Scaled. Any other
             // pairing gives an empty tooltip.
             switch (exportClass) {
                 case SymProCommon.DataExportClass.Measurements:
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
                         case SymProCommon.Enums.ExportMode.Normal:
                             retval = App.GetUIString("EventsNormalTooltip", false);
                             break;
-                        case SymProCommon.Enums.ExportMode.Extensive:
+                        case SymProCommon.Enums.ExportMode.Full:
                             retval = App.GetUIString("EventsFullTooltip", false);
                             break;
                         default:
@@ -67,7 +67,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters {
                             break;
                     }
                     break;
-                case SymProCommon.DataExportClass.Diagnostics:
+                case SymProCommon.DataExportClass.Diagnostic:
                     switch (exportMode) {
                         case SymProCommon.Enums.ExportMode.Scaled:
                             retval = App.GetUIString("DiagnosticScaledTooltip", false);

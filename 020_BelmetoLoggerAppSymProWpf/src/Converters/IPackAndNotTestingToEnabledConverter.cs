@@ -22,7 +22,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                               object parameter, System.Globalization.CultureInfo culture)
         {
             bool iPackPresent = false;
-            FrequencyInterval testInterval = FrequencyInterval.OFF;
+            FrequencyInterval testInterval = FrequencyInterval.Disabled;
             // This defaults to true, so if slot 3 is missing or null the result is not blocked.
             bool testChecked = true;
 
@@ -52,7 +52,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 // With MustBeEnabled set, the test interval must also be something other than OFF.
                 // Without it, the interval is ignored. Both cases also need an iPack and a checked
                 // test.
-                if (iPackPresent && MustBeEnabled && testInterval != FrequencyInterval.OFF && testChecked) {
+                if (iPackPresent && MustBeEnabled && testInterval != FrequencyInterval.Disabled && testChecked) {
                     return true;
                 } else if (iPackPresent && !MustBeEnabled && testChecked) {
                     return true;

@@ -20,7 +20,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                               object parameter, System.Globalization.CultureInfo culture)
         {
             bool iPackPresent = false;
-            FrequencyInterval testInterval = FrequencyInterval.OFF;
+            FrequencyInterval testInterval = FrequencyInterval.Disabled;
             string testPath = string.Empty;
             ushort testDuration = 0;
 
@@ -62,7 +62,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 // Every condition must hold: an iPack, an interval other than OFF, a non-empty
                 // path and a duration of at least 1.
                 if (iPackPresent && 
-                    testInterval != FrequencyInterval.OFF &&
+                    testInterval != FrequencyInterval.Disabled &&
                     !string.IsNullOrEmpty(testPath) &&
                     testDuration > 0 &&
                     testDuration <= ushort.MaxValue)

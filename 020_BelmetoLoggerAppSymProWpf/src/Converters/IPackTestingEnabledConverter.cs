@@ -21,7 +21,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
             bool retval = false;
             bool IsPortableLoggerConnected = false;
             // Stays Off when the second value is missing, which fails the MustBeEnabled case.
-            FrequencyInterval frequency = FrequencyInterval.Off;
+            FrequencyInterval frequency = FrequencyInterval.Disabled;
             try
             {
                 if (values[0] != null && values[0] != DependencyProperty.UnsetValue)
@@ -43,7 +43,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 {
                     if (MustBeEnabled)
                     {
-                        if (frequency != FrequencyInterval.Off)
+                        if (frequency != FrequencyInterval.Disabled)
                             return true;
                     }
                     else if (!MustBeEnabled)

@@ -50,7 +50,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 
                         switch (connection.Protocol)
                         {
-                            case ConnectionProtocol.ExternalPowerDatalogger:
+                            case ConnectionProtocol.TcpOut:
                                 // Below 60 minutes only span.Minutes is shown, so 90 seconds reads
                                 // as 1 minute; from 60 minutes up to 12 hours only whole hours, so
                                 // 90 minutes reads as 1 hour.
@@ -74,7 +74,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                                     retVal += "\r\n" + App.GetUIString("ListeningContinuously", false);
                                 }
                                 break;
-                            case ConnectionProtocol.Inbound:
+                            case ConnectionProtocol.TcpIn:
                                 retVal += "\r\n" + App.GetUIString("Inbound", false);
                                 break;
                             case ConnectionProtocol.None:

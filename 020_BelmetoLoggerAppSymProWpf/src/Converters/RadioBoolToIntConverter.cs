@@ -31,12 +31,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
         {
             try
             {
-                // Maps back to Outbound only for an Outbound parameter; every other parameter
-                // gives Inbound.
+                // Maps back to TcpOut only for a TcpOut parameter; every other parameter
+                // gives TcpIn.
                 return ((ConnectionProtocol) Enum.Parse(typeof (ConnectionProtocol), parameter.ToString()) ==
-                        ConnectionProtocol.Outbound)
-                    ? ConnectionProtocol.Outbound
-                    : ConnectionProtocol.Inbound;
+                        ConnectionProtocol.TcpOut)
+                    ? ConnectionProtocol.TcpOut
+                    : ConnectionProtocol.TcpIn;
             }
             catch (Exception ex)
             {

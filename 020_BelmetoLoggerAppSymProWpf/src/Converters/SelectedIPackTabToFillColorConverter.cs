@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     ConnectedDevicesManager device = (ConnectedDevicesManager)(values[2]);
                     // Unlike the device tab, cached data does not count: the logger must be online
                     // and report an IPack present.
-                    if (device.ConnectionStatus == ConnectionStatus.ONLINE && device.IPackPresent())
+                    if (device.ConnectionStatus == ConnectionStatus.Active && device.IPackPresent())
                     {
                         returnBrush = new SolidColorBrush(Colors.White);
                     }

@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                         var smartSensorTypeUnits = values[2] as string;
                         // A null SCM type is treated as none, which shows a prompt instead of
                         // units.
-                        var scmType = ((SVSCMTYPE?)values[3]) ?? SVSCMTYPE.NoSCM;
+                        var scmType = ((SVSCMTYPE?)values[3]) ?? SVSCMTYPE.None;
                         if(values[4] != null)
                         {
                             var sensorIndex = System.Convert.ToInt32(values[4]);
@@ -47,7 +47,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                         }
 
                         // The prompt replaces the whole label, so the sensor units are not shown.
-                        if (scmType == SVSCMTYPE.NoSCM)
+                        if (scmType == SVSCMTYPE.None)
                         {
                             returnString = App.GetUIString("NoSCMSelected");
                             break;

@@ -579,7 +579,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
             var packageAsOtherType = Mapper.MapToSymphoniePackage(vm.SVData.LoggerPackage);
             // FirstOrDefault returns null when the package has no daily SV data point. The site
             // and device lines below are added only when one was found.
-            var svLogger = (DailySVLogger)vm.SVData.LoggerPackage.DataPoints.FirstOrDefault(pt => pt.DataPointType == Belmeto.Logger.Parser.SymphoniePro.DataPoint.DATAPOINTTYPES.SL_DAILY);
+            var svLogger = (DailySVLogger)vm.SVData.LoggerPackage.DataPoints.FirstOrDefault(pt => pt.DataPointType == Belmeto.Logger.Parser.SymphoniePro.DataPoint.DATAPOINTTYPES.DailySVLogger);
             var svLoggerAsOtherType = (Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger)Mapper.MapDP(svLogger, packageAsOtherType);
 
             string text = App.GetUIString("TimeStamp") + ":\t\t" +

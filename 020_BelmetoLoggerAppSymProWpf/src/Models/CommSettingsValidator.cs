@@ -66,9 +66,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             IList<string> errors = new List<string>();
             IList<string> requiredErrors = new List<string>();
-            // Required-field checks apply only when an email schedule is set. With Undefined
+            // Required-field checks apply only when an email schedule is set. With Disabled
             // frequency, empty server, port and addresses are allowed.
-            if (descriptor.EmailFrequency != FrequencyInterval.Undefined)
+            if (descriptor.EmailFrequency != FrequencyInterval.Disabled)
             {
                 if (descriptor.EmailTime == null)
                 {
@@ -126,7 +126,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             catch
             {
-                errors.Add("Property: " + IniEmailSchedulePropsEnum.EmailFrequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
+                errors.Add("Property: " + IniEmailSchedulePropsEnum.Frequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
             }
 
             return errors;
@@ -198,7 +198,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             if (!string.IsNullOrWhiteSpace(smtpUserName) && smtpUserName.Trim().Length > 64)
             {
-                string field = useUiLabels ? App.GetUIString("UserName", false) : IniEmailSchedulePropsEnum.UserName.Description();
+                string field = useUiLabels ? App.GetUIString("UserName", false) : IniEmailSchedulePropsEnum.SmtpUserName.Description();
                 errors.Add("Property: " + field + ", Value: \"" + smtpUserName + "\" must be " + 64 + " characters or less.");
             }
             return errors;
@@ -303,7 +303,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 if (ccEmail.Trim().Length > 64 || !ccEmail.Trim().IsValidEmailAddress())
                 {
-                    string field = useUiLabels ? App.GetUIString("CcEmail", false) : IniEmailSchedulePropsEnum.CcEmail.Description();
+                    string field = useUiLabels ? App.GetUIString("CcEmail", false) : IniEmailSchedulePropsEnum.CcEmail1.Description();
                     errors.Add("Property: " + field + ", Value: \"" + ccEmail + "\" must be a valid Email Address and  " + 64 + " characters or less.");
                 }
             }
@@ -322,7 +322,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 if (ccEmail.Trim().Length > 64 || !ccEmail.Trim().IsValidEmailAddress())
                 {
-                    string field = useUiLabels ? App.GetUIString("CcEmailSecondary", false) : IniEmailSchedulePropsEnum.CcEmailSecondary.Description();
+                    string field = useUiLabels ? App.GetUIString("CcEmailSecondary", false) : IniEmailSchedulePropsEnum.CcEmail2.Description();
                     errors.Add("Property: " + field + ", Value: \"" + ccEmail + "\" must be a valid Email Address and  " + 64 + " characters or less.");
                 }
             }
@@ -339,7 +339,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             if (!string.IsNullOrWhiteSpace(subject) && subject.Trim().Length > 96)
             {
-                string field = useUiLabels ? App.GetUIString("SubjectLine", false) : IniEmailSchedulePropsEnum.SubjectLine.Description();
+                string field = useUiLabels ? App.GetUIString("SubjectLine", false) : IniEmailSchedulePropsEnum.Subject.Description();
                 errors.Add("Property: " + field + ", Value: \"" + subject + "\" must be " + 96 + " characters or less.");
             }
 
@@ -352,7 +352,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             IList<string> requiredErrors = new List<string>();
             // Logger call-out needs a time, a primary host and a primary port once a frequency is
             // set. Secondary host and port remain optional even when BackupEnabled is set.
-            if (descriptor.LoggerInitiatedFrequency != FrequencyInterval.Undefined)
+            if (descriptor.LoggerInitiatedFrequency != FrequencyInterval.Disabled)
             {
                 if (descriptor.LoggerInitiatedTime == null)
                 {
@@ -360,7 +360,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 if (string.IsNullOrEmpty(descriptor.PrimaryHostName))
                 {
-                    requiredErrors.Add(IniLoggerInitiatedPropsEnum.PrimaryHostName.Description());
+                    requiredErrors.Add(IniLoggerInitiatedPropsEnum.PrimaryHost.Description());
                 }
                 if (string.IsNullOrEmpty(descriptor.PrimaryPort))
                 {
@@ -389,7 +389,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             catch
             {
-                errors.Add("Property: " + IniLoggerInitiatedPropsEnum.DialoutFrequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
+                errors.Add("Property: " + IniLoggerInitiatedPropsEnum.Frequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
             }
 
             return errors;
@@ -407,7 +407,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 if (server.Trim().Length > 64 || (!server.Trim().IsValidIPAddress() && !server.Trim().IsValidURL()))
                 {
-                    string field = useUiLabels ? App.GetUIString("Primary", false) + " " + App.GetUIString("HostName", false) : IniLoggerInitiatedPropsEnum.PrimaryHostName.Description();
+                    string field = useUiLabels ? App.GetUIString("Primary", false) + " " + App.GetUIString("HostName", false) : IniLoggerInitiatedPropsEnum.PrimaryHost.Description();
                     errors.Add("Property: " + field + ", Value: \"" + server + "\" must be a valid IP Address or URL and  " + 64 + " characters or less.");
                 }
             }
@@ -447,7 +447,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 if (server.Trim().Length > 64 || (!server.Trim().IsValidIPAddress() && !server.Trim().IsValidURL()))
                 {
-                    string field = useUiLabels ? App.GetUIString("Secondary", false) + " " + App.GetUIString("HostName", false) : IniLoggerInitiatedPropsEnum.SecondaryHostName.Description();
+                    string field = useUiLabels ? App.GetUIString("Secondary", false) + " " + App.GetUIString("HostName", false) : IniLoggerInitiatedPropsEnum.SecondaryHost.Description();
                     errors.Add("Property: " + field + ", Value: \"" + server + "\" must be a valid IP Address or URL and  " + 64 + " characters or less.");
                 }
             }
@@ -482,7 +482,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             IList<string> errors = new List<string>();
             // Only the time is required for listening, so the message is fixed rather than joined
             // from a list.
-            if (descriptor.LoggerListeningFrequency != FrequencyInterval.Undefined)
+            if (descriptor.LoggerListeningFrequency != FrequencyInterval.Disabled)
             {
                 if (descriptor.LoggerListeningTime == null)
                 {
@@ -500,9 +500,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             IList<string> errors = new List<string>();
 
-            // Both schedules are compared against the one LoggerListeningDuration. Duration.All
+            // Both schedules are compared against the one LoggerListeningDuration. Duration.Continuous
             // skips the check because it has no finite length to compare.
-            if (descriptor.LoggerListeningDuration != Duration.All && descriptor.LoggerInitiatedFrequency != FrequencyInterval.Undefined)
+            if (descriptor.LoggerListeningDuration != Duration.Continuous && descriptor.LoggerInitiatedFrequency != FrequencyInterval.Disabled)
             {
                 int frequencyValue = descriptor.LoggerInitiatedFrequency.ConvertToInt();
                 int durationValue = descriptor.LoggerListeningDuration.ConvertToInt();
@@ -515,7 +515,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
             }
 
-            if (descriptor.LoggerListeningDuration != Duration.All && descriptor.LoggerListeningFrequency != FrequencyInterval.Undefined)
+            if (descriptor.LoggerListeningDuration != Duration.Continuous && descriptor.LoggerListeningFrequency != FrequencyInterval.Disabled)
             {
                 int frequencyValue = descriptor.LoggerListeningFrequency.ConvertToInt();
                 int durationValue = descriptor.LoggerListeningDuration.ConvertToInt();
@@ -532,7 +532,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             IList<string> errors = new List<string>();
 
-            if (duration != Duration.All && frequency != FrequencyInterval.Undefined)
+            if (duration != Duration.Continuous && frequency != FrequencyInterval.Disabled)
             {
                 int frequencyValue = frequency.ConvertToInt();
                 int durationValue = duration.ConvertToInt();
@@ -540,7 +540,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 // unlike the descriptor overload above.
                 if (frequencyValue <= durationValue)
                 {
-                    errors.Add("Property: " + IniLoggerListeningPropsEnum.LoggerListeningDuration.Description() + ", Value: \"" + duration.ToString() + "\" The Duration setting must be less than the Frequency setting.");
+                    errors.Add("Property: " + IniLoggerListeningPropsEnum.Duration.Description() + ", Value: \"" + duration.ToString() + "\" The Duration setting must be less than the Frequency setting.");
                 }
             }
 
@@ -557,7 +557,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             catch
             {
-                errors.Add("Property: " + IniLoggerListeningPropsEnum.LoggerListeningFrequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
+                errors.Add("Property: " + IniLoggerListeningPropsEnum.Frequency.Description() + ", Value: \"" + frequency + "\" is in the wrong format.");
             }
 
             return errors;
@@ -573,7 +573,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             catch
             {
-                errors.Add("Property: " + IniLoggerListeningPropsEnum.LoggerListeningDuration.Description() + ", Value: \"" + duration + "\" is in the wrong format.");
+                errors.Add("Property: " + IniLoggerListeningPropsEnum.Duration.Description() + ", Value: \"" + duration + "\" is in the wrong format.");
             }
 
             return errors;

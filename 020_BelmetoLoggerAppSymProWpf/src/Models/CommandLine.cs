@@ -176,7 +176,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 // Measurement and sample exports need sensor serial configurations; the other
                 // export types skip that check.
-                var isSensorSerialConfigurationRequired = exportType == DataExportClass.Meas || exportType == DataExportClass.SampleTransparent;
+                var isSensorSerialConfigurationRequired = exportType == DataExportClass.Measurements || exportType == DataExportClass.Samples;
 
                 foreach (var fileToConvert in BuildFileList(switches["/file"]))
                 {
@@ -297,7 +297,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                         // non-empty result names the model and device that have no
                                         // configuration, and the conversion of this file is
                                         // stopped.
-                                        var modelAndDeviceNotFound = factory.CheckForSensorConfigurations(fileReadResult, exportType == DataExportClass.SampleTransparent);
+                                        var modelAndDeviceNotFound = factory.CheckForSensorConfigurations(fileReadResult, exportType == DataExportClass.Samples);
                                         if (!string.IsNullOrEmpty(modelAndDeviceNotFound))
                                         {
                                             SymProAppContext.Instance.Messagelogger.LogInfoMessage("Converting: " + fileToConvert);
@@ -311,7 +311,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                     {
                                         SymProAppContext.Instance.Messagelogger.LogInfoMessage("Converting: " + fileToConvert);
                                         // do the export if histories is populated or histories is empty and fileReadResult has datapoints (i.e. site file not found)
-                                        var callingAssemblyInfo = new CallingAssemblyInfo(CallingAssembly.Wpf, AppCode.Utilities.GetFormattedSoftwareVersion());
+                                        var callingAssemblyInfo = new CallingAssemblyInfo(CallingAssembly.SymphonieProDesktop, AppCode.Utilities.GetFormattedSoftwareVersion());
                                         var dumpResult = TransparentExporter.DumpTransparent(new ResourceManager(typeof(Strings)), callingAssemblyInfo, outFile, fileReadResult, exportMode, exportType, histories, exportConfiguration, timeZoneOffset, UserSettings.SensorConfigurationsPath);
                                         if (dumpResult.Item1)
                                         {
@@ -377,7 +377,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             switch (ParseHeaderMode(switches))
             {
-                case ExportHeaderMode.SkipHeader:
+                case ExportHeaderMode.SkipDescriptions:
                     // The names look swapped but go together: skipping the header keeps only the
                     // column names, and skipping column names keeps the standard header. Standard
                     // mode leaves the loaded configuration unchanged.
@@ -468,13 +468,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private static Tuple<ExportOutputDirMode, string> ParseOutputInfo(IReadOnlyDictionary<string, string> switches)
         {
-            var outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.UserSetting, string.Empty);
+            var outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.Default, string.Empty);
             if (switches.ContainsKey("/outputdir"))
-                outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.Explicit, switches["/outputdir"].ToLowerInvariant());
+                outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.ExplicitPath, switches["/outputdir"].ToLowerInvariant());
             // /outputsubdir is checked last, so it overrides /outputdir when both are given. Both
             // values are lowercased.
             if (switches.ContainsKey("/outputsubdir"))
-                outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.Subfolder, switches["/outputsubdir"].ToLowerInvariant());
+                outDirMode = new Tuple<ExportOutputDirMode, string>(ExportOutputDirMode.SourcePathSubFolder, switches["/outputsubdir"].ToLowerInvariant());
             return outDirMode;
         }
 
@@ -495,27 +495,27 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private static DataExportClass ParseExportType(Dictionary<string, string> switches)
         {
-            var exportType = DataExportClass.Meas;
+            var exportType = DataExportClass.Measurements;
             if (switches.ContainsKey("/type"))
             {
-                // An unrecognized /type falls back to Meas without a warning; /mode below does the
+                // An unrecognized /type falls back to Measurements without a warning; /mode below does the
                 // same with Normal.
                 switch (switches["/type"].ToLowerInvariant())
                 {
                     case "meas":
-                        exportType = DataExportClass.Meas;
+                        exportType = DataExportClass.Measurements;
                         break;
                     case "diag":
                         exportType = DataExportClass.Diagnostic;
                         break;
                     case "comm":
-                        exportType = DataExportClass.Comm;
+                        exportType = DataExportClass.Communication;
                         break;
                     case "events":
                         exportType = DataExportClass.Events;
                         break;
                     case "sample":
-                        exportType = DataExportClass.SampleTransparent;
+                        exportType = DataExportClass.Samples;
                         break;
                 }
             }
@@ -524,11 +524,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private static ExportHeaderMode ParseHeaderMode(Dictionary<string, string> switches)
         {
-            var exportType = ExportHeaderMode.Standard;
+            var exportType = ExportHeaderMode.Default;
             if (switches.ContainsKey("/skipheader"))
             {
                 // We want to export the header by default and only want to skip it when /skipheader is included
-                exportType = ExportHeaderMode.SkipHeader;
+                exportType = ExportHeaderMode.SkipDescriptions;
 
                 // We want to export the header and column names by default, but want to skip only the column names (and not the header)
                 // when skipheader is set to skipcolumnnames.  Otherwise, we skip both header and column names
@@ -549,10 +549,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         exportType = ExportMode.Scaled;
                         break;
                     case "sensor":
-                        exportType = ExportMode.Sensor;
+                        exportType = ExportMode.SensorSignal;
                         break;
                     case "p-scm":
-                        exportType = ExportMode.Pscm;
+                        exportType = ExportMode.SCMSignal;
                         break;
                     case "unscaled":
                         exportType = ExportMode.Unscaled;
@@ -572,7 +572,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             // Sample exports always keep unrounded values; other types follow the user's rounding
             // setting.
-            var roundDataPoints = !exportType.Equals(DataExportClass.SampleTransparent) && UserSettings.RoundDataPointsOnImport;
+            var roundDataPoints = !exportType.Equals(DataExportClass.Samples) && UserSettings.RoundDataPointsOnImport;
             return RawFileReader.ReadFile(fileString, roundDataPoints, true, key);
         }
 
@@ -721,14 +721,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 switch (exportOutputDirMode)
                 {
-                    case ExportOutputDirMode.Explicit:
+                    case ExportOutputDirMode.ExplicitPath:
                         try
                         {
                             outDir = explicitDir;
                             if (string.IsNullOrEmpty(outDir))
                             {
                                 // An /outputdir switch with an empty value falls back to a "done"
-                                // folder next to the input file, as Subfolder does.
+                                // folder next to the input file, as SourcePathSubFolder does.
                                 outDir = Path.Combine(Path.GetDirectoryName(inFileName), "done");
                             }
 
@@ -742,7 +742,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             error = exception.Message;
                         }
                         break;
-                    case ExportOutputDirMode.Subfolder:
+                    case ExportOutputDirMode.SourcePathSubFolder:
                         try
                         {
                             if (explicitDir == string.Empty)

@@ -76,7 +76,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             catch
             {
                 aggregation.Add(
-                    "Property: " + IniIPackNetworkPropsEnum.ipackmodel.Description()
+                    "Property: " + IniIPackNetworkPropsEnum.iPackModel.Description()
                     + ", Value: \"" + model + "\" is in the wrong format.");
             }
                      
@@ -110,7 +110,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (ispUserName.Trim().Length > 64)
                 {
                     aggregation.Add(
-                        "Property: " + IniIPackNetworkPropsEnum.ispusername.Description() + ", Value: \"" + ispUserName +
+                        "Property: " + IniIPackNetworkPropsEnum.IspUserName.Description() + ", Value: \"" + ispUserName +
                         "\" must be " + 64 + " characters or less.");
                 }
             }
@@ -142,7 +142,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (ispPassword.Trim().Length > 64)
                 {
                     aggregation.Add(
-                        "Property: " + IniIPackNetworkPropsEnum.isppassword.Description() + ", Value: \"" + ispPassword +
+                        "Property: " + IniIPackNetworkPropsEnum.IspPassword.Description() + ", Value: \"" + ispPassword +
                         "\" must be " + 64 + " characters or less.");
                 }
             }
@@ -174,7 +174,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (gsmApn.Trim().Length > 64)
                 {
                     aggregation.Add(
-                        "Property: " + IniIPackNetworkPropsEnum.gsmapn.Description() + ", Value: \"" + gsmApn + "\" must be " +
+                        "Property: " + IniIPackNetworkPropsEnum.GsmApn.Description() + ", Value: \"" + gsmApn + "\" must be " +
                         64 + " characters or less.");
                 }
             }
@@ -208,7 +208,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (pin.Trim().Length > 16)
                 {
                     aggregation.Add(
-                        "Property: " + IniIPackNetworkPropsEnum.pin.Description() + ", Value: \"" + pin + "\" must be " +
+                        "Property: " + IniIPackNetworkPropsEnum.Pin.Description() + ", Value: \"" + pin + "\" must be " +
                         16 + " characters or less.");
                 }
             }
@@ -242,7 +242,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             if (String.IsNullOrEmpty(dialString))
             {
                 aggregation.Add(
-                    "Property: " + IniIPackNetworkPropsEnum.dialstring.Description() + ", Value: \"" + dialString +
+                    "Property: " + IniIPackNetworkPropsEnum.DialString.Description() + ", Value: \"" + dialString +
                     "\" cannot be empty.");
             }
             else if (!String.IsNullOrWhiteSpace(dialString))
@@ -250,7 +250,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (dialString.Trim().Length > 96)
                 {
                     aggregation.Add(
-                        "Property: " + IniIPackNetworkPropsEnum.dialstring.Description() + ", Value: \"" + dialString +
+                        "Property: " + IniIPackNetworkPropsEnum.DialString.Description() + ", Value: \"" + dialString +
                         "\" must be " + 96 + " characters or less.");
                 }
             }
@@ -287,7 +287,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             if ((String.IsNullOrWhiteSpace(ipAddress) || ipAddress.Trim().Length > 16 || !ipAddress.IsValidIPAddress()))
             {
-                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.ipaddress.Description() + ", Value: \"" +
+                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.IPAddress.Description() + ", Value: \"" +
                                 ipAddress + "\" must be a valid IP Address.");
             }
 
@@ -320,7 +320,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // too, so longer host names fail.
             if (String.IsNullOrWhiteSpace(primaryDns) || primaryDns.Trim().Length > 16 || (!primaryDns.Trim().IsValidIPAddress() && !primaryDns.Trim().IsValidURL()))
             {
-                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.primarydnsserver.Description() + ", Value: \"" +
+                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.PrimaryDNS.Description() + ", Value: \"" +
                                 primaryDns + "\" must be a valid IP Address or URL and  " + 16 + " characters or less.");
             }
 
@@ -350,7 +350,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             if (String.IsNullOrWhiteSpace(secondaryDns) || secondaryDns.Trim().Length > 16 || (!secondaryDns.Trim().IsValidIPAddress() && !secondaryDns.Trim().IsValidURL()))
             {
-                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.secondarydnsserver.Description() + ", Value: \"" +
+                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.SecondaryDNS.Description() + ", Value: \"" +
                                 secondaryDns + "\" must be a valid IP Address or URL and  " + 16 + " characters or less.");
             }
 
@@ -382,7 +382,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // a blank gateway is reported as invalid.
             if ((!String.IsNullOrWhiteSpace(gateway) && gateway.Trim().Length > 16) || !gateway.IsValidIPAddress())
             {
-                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.gateway.Description() + ", Value: \"" + gateway +
+                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.Gateway.Description() + ", Value: \"" + gateway +
                                 "\" must be a valid IP Address.");
             }
 
@@ -412,7 +412,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
             if ((!String.IsNullOrWhiteSpace(subnet) && subnet.Trim().Length > 16) || !subnet.IsValidIPAddress())
             {
-                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.subnetmask.Description() + ", Value: \"" + subnet +
+                aggregation.Add("Property: " + IniIPackNetworkPropsEnum.Subnet.Description() + ", Value: \"" + subnet +
                                 "\" must be a valid IP Address.");
             }
 
@@ -432,7 +432,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             if (!String.IsNullOrWhiteSpace(enableDns) && enableDns.Trim() != "On" && enableDns.Trim() != "Off")
             {
                 aggregation.Add(
-                    "Property: " + IniIPackNetworkPropsEnum.enableddhcp.Description() + ", Value: \"" + enableDns +
+                    "Property: " + IniIPackNetworkPropsEnum.EnableDHCP.Description() + ", Value: \"" + enableDns +
                     "\". Valid values are \"On\" or \"Off\".");
             }
 
@@ -451,7 +451,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             if (!String.IsNullOrWhiteSpace(bgan) && bgan.Trim() != "On" && bgan.Trim() != "Off")
             {
                 aggregation.Add(
-                    "Property: " + IniIPackNetworkPropsEnum.enablebgan.Description() + ", Value: \"" + bgan +
+                    "Property: " + IniIPackNetworkPropsEnum.BGAN.Description() + ", Value: \"" + bgan +
                     "\". Valid values are \"On\" or \"Off\".");
             }
 

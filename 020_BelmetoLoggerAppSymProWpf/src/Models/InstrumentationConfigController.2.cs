@@ -25,7 +25,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="warningList">Warnings that occur during this method are stored here.</param>
 		private void ParseLoggerSiteUnits(IniFileSection loggerSite, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-	        var siteUnits = loggerSite.Properties.GetProperty((IniLoggerSitePropsEnum.SiteSvUnits.Description()));
+	        var siteUnits = loggerSite.Properties.GetProperty((IniLoggerSitePropsEnum.Units.Description()));
 	        if (siteUnits != null)
 	        {
 	            var validationMessage = SiteDescriptorsValidator.Validator.ValidateSiteUnitsString(siteUnits.Value);
@@ -76,7 +76,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="warningList">Warnings that occur during this method are stored here.</param>
 		internal void ParseChannelWiringPanelType(InstrumentationConfig instrumentConfig, BaseSensorConfigViewModel sensorVM, List<string> errList, List<string> warningList)
         {
-	        var wiringPanelProp = instrumentConfig.LoggerSite.Properties.GetProperty((IniLoggerSitePropsEnum.WiringPanel.Description()));
+	        var wiringPanelProp = instrumentConfig.LoggerSite.Properties.GetProperty((IniLoggerSitePropsEnum.WiringPanelType.Description()));
 	        if (wiringPanelProp != null)
 	        {
 	            try
@@ -87,7 +87,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	            catch (Exception)
 	            {
 	                errList.Add("The value in section " + IniSectionEnum.LoggerSite.Description() + " Property: " +
-	                            IniLoggerSitePropsEnum.WiringPanel.Description() + ", Value: \"" + wiringPanelProp.Value +
+	                            IniLoggerSitePropsEnum.WiringPanelType.Description() + ", Value: \"" + wiringPanelProp.Value +
 	                            "\" is in the wrong format.  The value has not been imported.");
 	            }
 	        }
@@ -330,7 +330,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelErrList">Errors that occur during this method are stored here.</param>
 		private void ParseChannelExcitationMode(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var excitationMode = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelExcitationMode.Description()));
+	        var excitationMode = channel.Properties.GetProperty((IniChannelPropsEnum.ExcitationMode.Description()));
 	        if (excitationMode != null)
 	        {
 		        var validationMessage = ChannelRatesValidator.Validator.ValidateExcitationModeString(excitationMode.Value);
@@ -357,7 +357,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelErrList">Errors that occur during this method are stored here.</param>
 		private void ParseChannelExcitationVoltage(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var channelExcitationVoltage = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelExcitation.Description()));
+	        var channelExcitationVoltage = channel.Properties.GetProperty((IniChannelPropsEnum.ExcitationVoltage.Description()));
 	        if (channelExcitationVoltage != null)
 	        {
 		        var validationMessage = ChannelRatesValidator.Validator.ValidateExcitationString(channelExcitationVoltage.Value);
@@ -382,7 +382,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>
 		private void ParseChannelVanDeadBandNW(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var vaneDeadBandNw = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelVaneDeadBandNW.Description()));
+	        var vaneDeadBandNw = channel.Properties.GetProperty((IniChannelPropsEnum.VaneDeadBandNW.Description()));
 	        if (vaneDeadBandNw == null) return;
 	        // An empty value resets the dead band to 0 rather than keeping the current one. A
 	        // value of only spaces is not caught here: Double.Parse fails on it and it is reported
@@ -409,7 +409,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 			        // double, so "10.50" warns even though rounding leaves the value the same.
 			        if (vaneDeadBandNw.Value.Trim().FindDecimalPlaces() > 1)
 			        {
-				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneDeadBandNW.Description()) +
+				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneDeadBandNW.Description()) +
 				                               ", Value: \"" + vaneDeadBandNw.Value + "\" will be rounded to " + 1 + " decimal places.");
 				        //continue to import, values will be rounded when set below
 			        }
@@ -421,7 +421,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	        }
 	        catch
 	        {
-		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneDeadBandNW.Description()) + " Value: \"" +
+		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneDeadBandNW.Description()) + " Value: \"" +
 		                           vaneDeadBandNw.Value + "\" must be a double. The value has not been imported.");
 	        }
         }
@@ -435,7 +435,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>
 		internal void ParseChannelVaneOffset(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var vaneOffset = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelVaneOffset.Description()));
+	        var vaneOffset = channel.Properties.GetProperty((IniChannelPropsEnum.VaneOffset.Description()));
 	        if (vaneOffset == null) return;
 	        if (string.IsNullOrEmpty(vaneOffset.Value))
 	        {
@@ -458,7 +458,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		        {
 			        if (vaneOffset.Value.Trim().FindDecimalPlaces() > 4)
 			        {
-				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneOffset.Description()) +
+				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneOffset.Description()) +
 				                               ", Value: \"" + vaneOffset.Value + "\" will be rounded to " + 4 + " decimal places.");
 				        //continue to import, values will be rounded when set below
 			        }
@@ -470,7 +470,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	        }
 	        catch
 	        {
-		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneOffset.Description()) + " Value: \"" +
+		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneOffset.Description()) + " Value: \"" +
 		                           vaneOffset.Value + "\" must be a double. The value has not been imported.");
 	        }
         }
@@ -557,7 +557,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>
 		private void ParseChannelVanDeadBandNE(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var vaneDeadBandNe = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelVaneDeadBandNE.Description()));
+	        var vaneDeadBandNe = channel.Properties.GetProperty((IniChannelPropsEnum.VaneDeadBandNE.Description()));
 	        if (vaneDeadBandNe == null) return;
 	        if (string.IsNullOrEmpty(vaneDeadBandNe.Value))
 	        {
@@ -576,7 +576,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		        {
 			        if (vaneDeadBandNe.Value.Trim().FindDecimalPlaces() > 1)
 			        {
-				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneDeadBandNE.Description()) +
+				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneDeadBandNE.Description()) +
 				                               ", Value: \"" + vaneDeadBandNe.Value + "\" will be rounded to " + 1 + " decimal places.");
 				        //continue to import, values will be rounded when set below
 			        }
@@ -586,7 +586,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	        }
 	        catch
 	        {
-		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneDeadBandNE.Description()) + " Value: \"" +
+		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneDeadBandNE.Description()) + " Value: \"" +
 		                           vaneDeadBandNe.Value + "\" must be a double. The value has not been imported.");
 	        }
         }
@@ -600,7 +600,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>
 		private void ParseChannelVaneMountingAngle(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var vaneMountingAngle = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelVaneMountingAngle.Description()));
+	        var vaneMountingAngle = channel.Properties.GetProperty((IniChannelPropsEnum.VaneMountingAngle.Description()));
 	        if (vaneMountingAngle == null) return;
 	        // Unlike the dead bands, a value of only spaces also counts as empty here and resets
 	        // the angle to 0.
@@ -621,7 +621,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		        {
 			        if (vaneMountingAngle.Value.Trim().FindDecimalPlaces() > 1)
 			        {
-				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneMountingAngle.Description()) +
+				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneMountingAngle.Description()) +
 				                               ", Value: \"" + vaneMountingAngle.Value + "\" will be rounded to " + 1 + " decimal place.");
 						//continue to import, values will be rounded when set below
 			        }
@@ -632,7 +632,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	        }
 	        catch
 	        {
-		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.ChannelVaneMountingAngle.Description()) + " Value: \"" +
+		        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneMountingAngle.Description()) + " Value: \"" +
 		                           vaneMountingAngle.Value + "\" must be a double. The value has not been imported.");
 	        }
         }
@@ -647,13 +647,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>
 		private void ParseChannelSCM(IniFileSection channel, ChannelRates appChannel, int channelNum, List<string> channelErrList, List<string> channelWarningList)
         {
-	        var channelSCM = channel.Properties.GetProperty((IniChannelPropsEnum.ChannelSCM.Description()));
+	        var channelSCM = channel.Properties.GetProperty((IniChannelPropsEnum.SCM.Description()));
 	        if (channelSCM == null) return;
 	        // SCM is accepted only from channel 20 upward, so on channels 1 to 19 it is an error
 	        // rather than being silently ignored.
 	        if (channelNum < 20)
 	        {
-		        channelErrList.Add("Channel: " + channel.Name + " The property in Section: " + (IniChannelPropsEnum.ChannelSCM.Description()) + " is not valid for channels 1-19. The value has not been imported.");
+		        channelErrList.Add("Channel: " + channel.Name + " The property in Section: " + (IniChannelPropsEnum.SCM.Description()) + " is not valid for channels 1-19. The value has not been imported.");
 		        return;
 	        }
 

@@ -61,7 +61,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		private void ParseChannelMathType(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList)
 		{
-			IniFileProperty property = channel.Properties.GetProperty(IniChannelPropsEnum.Output.Description());
+			IniFileProperty property = channel.Properties.GetProperty(IniChannelPropsEnum.MathType.Description());
 			if (property != null)
 			{
 				var messages = ChannelRatesValidator.Validator.ValidateMathTypeString(property.Value);
@@ -78,7 +78,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		private void ParseChannelReferenceVoltage(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList)
 		{
-			IniFileProperty refVoltage = channel.Properties.GetProperty(IniChannelPropsEnum.Reference.Description());
+			IniFileProperty refVoltage = channel.Properties.GetProperty(IniChannelPropsEnum.ReferenceVoltage.Description());
 			if (refVoltage != null)
 			{
 				var messages = ChannelRatesValidator.Validator.ValidateReferenceVoltageString(refVoltage.Value);
@@ -176,7 +176,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		private void ParseChannelHeight(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
 		{
-			IniFileProperty height = channel.Properties.GetProperty(IniChannelPropsEnum.MountHeight.Description());
+			IniFileProperty height = channel.Properties.GetProperty(IniChannelPropsEnum.Height.Description());
 			if (height != null)
 			{
 				if (string.IsNullOrWhiteSpace(height.Value))
@@ -204,7 +204,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             // value unchanged.
                             if (height.Value.Trim().FindDecimalPlaces() > 2)
                             {
-                                channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.MountHeight.Description() + ", Value: \"" + height.Value + "\"" + " will be rounded to " + 2.ToString() + " decimal places.");
+                                channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.Height.Description() + ", Value: \"" + height.Value + "\"" + " will be rounded to " + 2.ToString() + " decimal places.");
                             }
 
                             // Midpoints round away from zero, so 12.345 becomes 12.35 rather than
@@ -215,7 +215,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					}
 					catch
 					{
-						channelErrList.Add("The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.MountHeight.Description() + " Value: \"" + height.Value + "\" must be a double. The value has not been imported.");
+						channelErrList.Add("The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.Height.Description() + " Value: \"" + height.Value + "\" must be a double. The value has not been imported.");
 					}
 				}
 			}
@@ -354,7 +354,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		private void ParseChannelAnemSignalType(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
 		{
-			IniFileProperty signalType = channel.Properties.GetProperty(IniChannelPropsEnum.SignalType.Description());
+			IniFileProperty signalType = channel.Properties.GetProperty(IniChannelPropsEnum.AnemSignalType.Description());
 			if (signalType != null)
 			{
 				// A blank signal type defaults to coil. ToLowerInvariant is called first, so a
@@ -369,14 +369,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 				}
 				else
 				{
-					channelErrList.Add("The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.SignalType.Description() + " Value: \"" + signalType.Value + "\" is in the wrong format. Valid values are 'Coil' and 'Pulsed'. The value has not been imported.");
+					channelErrList.Add("The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.AnemSignalType.Description() + " Value: \"" + signalType.Value + "\" is in the wrong format. Valid values are 'Coil' and 'Pulsed'. The value has not been imported.");
 				}
 			}
 		}
 
 		private void ParseChannelAnemPullup(IniFileSection channel, ChannelRates appChannel, List<string> channelErrList, List<string> channelWarningList)
 		{
-			IniFileProperty pullUp = channel.Properties.GetProperty(IniChannelPropsEnum.Pullup.Description());
+			IniFileProperty pullUp = channel.Properties.GetProperty(IniChannelPropsEnum.AnemPullup.Description());
 			if (pullUp != null)
 			{
 				if (pullUp.Value.ToLowerInvariant().Trim() == "enabled")
@@ -390,14 +390,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 				else
 				{
 
-					channelErrList.Add("The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.Pullup.Description() + " Value: \"" + pullUp.Value + "\" is in the wrong format. Valid values are 'Enabled' and 'Disabled'. The value has not been imported.");
+					channelErrList.Add("The value in Section: " + channel.Name + " Property: " + IniChannelPropsEnum.AnemPullup.Description() + " Value: \"" + pullUp.Value + "\" is in the wrong format. Valid values are 'Enabled' and 'Disabled'. The value has not been imported.");
 				}
 			}
 		}
 
 		private void ParseChannelAnemHighSpeed(IniFileSection channel, ChannelRates appChannel, int channelNum, List<string> channelErrList, List<string> channelWarningList)
 		{
-			IniFileProperty anem = channel.Properties.GetProperty(IniChannelPropsEnum.FastFilter.Description());
+			IniFileProperty anem = channel.Properties.GetProperty(IniChannelPropsEnum.AnemHighSpeed.Description());
 			if (anem != null)
 			{
 				// Fast filtering is accepted only on channels 8 and 9; on any other channel the
@@ -414,12 +414,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					}
 					else
 					{
-						channelErrList.Add("The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.FastFilter.Description() + " Value: \"" + anem.Value + "\" is in the wrong format. Valid values are 'Enabled' and 'Disabled'. The value has not been imported.");
+						channelErrList.Add("The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.AnemHighSpeed.Description() + " Value: \"" + anem.Value + "\" is in the wrong format. Valid values are 'Enabled' and 'Disabled'. The value has not been imported.");
 					}
 				}
 				else
 				{
-					channelWarningList.Add("Warning: The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.FastFilter.Description() + " is only valid for channels 8 and 9. The value has not been imported.");
+					channelWarningList.Add("Warning: The value in Section: " + channel.Name + " property: " + IniChannelPropsEnum.AnemHighSpeed.Description() + " is only valid for channels 8 and 9. The value has not been imported.");
 				}
 			}
 		}
@@ -490,7 +490,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		private void CheckAnalogSimple(IniFileSection channel, ChannelRates appChannel, List<string> errList, List<string> warningList)
 		{
-			if (appChannel.DataType == SVDataType.AnalogSimple)
+			if (appChannel.DataType == SVDataType.Simple)
 			{
 				CheckForVaneProperties(channel, appChannel, errList, warningList);
 			}
@@ -538,7 +538,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// </summary>
 		private bool CheckAnem(IniFileSection channel, ChannelRates appChannel, List<string> errList, List<string> warningList)
 		{
-			if (appChannel.DataType == SVDataType.Pulse10)
+			if (appChannel.DataType == SVDataType.Anem)
 			{
 				CheckForVaneProperties(channel, appChannel, errList, warningList);
 

@@ -48,17 +48,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // channel, and a wrong data type hides any excitation problem.
             if (channelNum > 12 && channelNum < 16)
             {
-                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane())
+                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.Simple && !appChannel.DataType.IsAnyVane())
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " must be an Analog, Wind Vane, or Analog Simple. The channel has not been imported.");
                 }
-                else if (appChannel.ExcitationMode == SVChannelExcitationMode.On && appChannel.Excitation != SVChannelExcitation._5V)
+                else if (appChannel.ExcitationMode == SVChannelExcitationMode.On && appChannel.Excitation != SVChannelExcitation.Exc_5V0)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " only supports 5V excitation for the Constant On excitation mode. The channel has not been imported.");
                 }
-                else if (appChannel.Excitation != SVChannelExcitation._5V && appChannel.Excitation != SVChannelExcitation._2_5V)
+                else if (appChannel.Excitation != SVChannelExcitation.Exc_5V0 && appChannel.Excitation != SVChannelExcitation.Exc_2V5)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " only supports 5V and 2.5V excitation. The channel has not been imported.");
@@ -83,7 +83,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 // verify that all Analog Simple Analog and iPack support of Wind Vane config
                 if (appChannel.IsExtendedAnalogSupported)
                 {
-                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && appChannel.DataType != SVDataType.ExtendedWindVane)
+                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.Simple && appChannel.DataType != SVDataType.ExtendedWindVane)
                     {
                         error = true;
                         errList.Add("Channel: " + channel.Name + " must be an Analog or Analog Simple or Vane. The channel has not been imported.");
@@ -91,7 +91,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 else // Extended analog are not supported
                 {
-                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple)
+                    if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.Simple)
                     {
                         error = true;
                         errList.Add("Channel: " + channel.Name + " must be an Analog or Analog Simple. The channel has not been imported.");
@@ -99,7 +99,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
 
                 // Only 5 V and 12 V excitation supported for iPack Analog channels
-                if (appChannel.Excitation != SVChannelExcitation._5V && appChannel.Excitation != SVChannelExcitation._12V)
+                if (appChannel.Excitation != SVChannelExcitation.Exc_5V0 && appChannel.Excitation != SVChannelExcitation.ExcBatt)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " only supports 5V and 12V excitation. The channel has not been imported.");
@@ -121,7 +121,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 // This range also accepts ExtendedAnalog and any vane type, but the error text
                 // lists only Analog, Wind Vane and Analog Simple.
-                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.AnalogSimple && !appChannel.DataType.IsAnyVane() && appChannel.DataType != SVDataType.ExtendedAnalog)
+                if (appChannel.DataType != SVDataType.Generic && appChannel.DataType != SVDataType.Simple && !appChannel.DataType.IsAnyVane() && appChannel.DataType != SVDataType.ExtendedAnalog)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " must be an Analog, Wind Vane, or Analog Simple. The channel has not been imported.");
@@ -130,7 +130,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 // Channels 20 to 26 must carry ExcitationMode None and Excitation None. Each
                 // setting that is not None adds its own error, so one channel can produce up to
                 // three.
-                if (appChannel.ExcitationMode != SVChannelExcitationMode.None)
+                if (appChannel.ExcitationMode != SVChannelExcitationMode.Off)
                 {
                     error = true;
                     errList.Add("Channel: " + channel.Name + " does not use the Excitation Mode setting. The channel has not been imported.");
@@ -154,7 +154,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // Import is refused as a whole while the modem is connected, unless advanced mode is
             // on or there is no primary connection. Returning here leaves every iPack setting in
             // the view model unchanged.
-            if (iPackVM.IPack.IsModemConnected() && !iPackVM.IPackAdvancedMode && iPackVM.SymPROSite.ConnectedDevices.PrimaryConnectionType != ConnectionProtocol.none)
+            if (iPackVM.IPack.IsModemConnected() && !iPackVM.IPackAdvancedMode && iPackVM.SymPROSite.ConnectedDevices.PrimaryConnectionType != ConnectionProtocol.None)
             {
                 errList.Add("Cannot import iPack values while the iPack modem is in a connected state.");
                 return;
@@ -187,14 +187,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         internal void ParseIPackNetworkModel(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
             // Verify that the Model is always used and valid
-            var modelProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.Model.Description());
+            var modelProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.iPackModel.Description());
             if (modelProp != null)
             {
                 var errors = IPackValidator.Validator.ValidateModelString(modelProp.Value);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     // An invalid model leaves SelectedIPackModel as it was, so the later parsers
                     // judge applicability against the previously selected model.
                     return;
@@ -213,17 +213,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         internal void ParseIPackNetworkIspUserName(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var userNameProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.ISPUserName.Description());
+            var userNameProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IspUserName.Description());
             // Only Access ignores the ISP user name. An absent property produces neither an error
             // nor a warning and leaves the current value in place.
-            if (userNameProp != null && iPackVM.IPack.Model != IPackModel.Access)
+            if (userNameProp != null && iPackVM.IPack.Model != IPackModel.iPackACCESS)
             {
                 var userName = userNameProp.Value;
                 var errors = IPackValidator.Validator.ValidateIspUserName(userName);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     // On a validation error the view model keeps its previous value, and only the
                     // error messages are recorded.
                     return;
@@ -234,21 +234,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (userNameProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.ISPUserName.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IspUserName.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkIspPassword(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var passwordProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.ISPPassword.Description());
-            if (passwordProp != null && iPackVM.IPack.Model != IPackModel.Access)
+            var passwordProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IspPassword.Description());
+            if (passwordProp != null && iPackVM.IPack.Model != IPackModel.iPackACCESS)
             {
                 var password = passwordProp.Value;
                 var errors = IPackValidator.Validator.ValidateIspPassword(password);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -257,23 +257,23 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (passwordProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.ISPPassword.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IspPassword.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkGsmApn(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var internetPathProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.InternetPath.Description());
+            var internetPathProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.GsmApn.Description());
             // The APN is not used by Access, Iridium7680, Cdma or BaseStationIsat. A value
             // supplied for any of these is reported as a warning and not imported.
-            if (internetPathProp != null && iPackVM.IPack.Model != IPackModel.Access && iPackVM.IPack.Model != IPackModel.Iridium7680 && iPackVM.IPack.Model != IPackModel.Cdma && iPackVM.IPack.Model != IPackModel.BaseStationIsat)
+            if (internetPathProp != null && iPackVM.IPack.Model != IPackModel.iPackACCESS && iPackVM.IPack.Model != IPackModel.iPackGPSIridium && iPackVM.IPack.Model != IPackModel.iPackGPSCDMA && iPackVM.IPack.Model != IPackModel.BaseStationIsat)
             {
                 var internetPath = internetPathProp.Value;
                 var errors = IPackValidator.Validator.ValidateGsmApn(internetPath);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -282,23 +282,23 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (internetPathProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.InternetPath.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.GsmApn.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkPin(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var pinNumberProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.PinNumber.Description());
+            var pinNumberProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.Pin.Description());
             // Unlike the APN, the PIN is still accepted for BaseStationIsat. Only Access,
             // Iridium7680 and Cdma reject it with a warning.
-            if (pinNumberProp != null && iPackVM.IPack.Model != IPackModel.Access && iPackVM.IPack.Model != IPackModel.Iridium7680 && iPackVM.IPack.Model != IPackModel.Cdma)
+            if (pinNumberProp != null && iPackVM.IPack.Model != IPackModel.iPackACCESS && iPackVM.IPack.Model != IPackModel.iPackGPSIridium && iPackVM.IPack.Model != IPackModel.iPackGPSCDMA)
             {
                 var pinNumber = pinNumberProp.Value;
                 var errors = IPackValidator.Validator.ValidatePin(pinNumber);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -307,21 +307,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (pinNumberProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.PinNumber.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.Pin.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkDialString(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
             var dialStringProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.DialString.Description());
-            if (dialStringProp != null && iPackVM.IPack.Model != IPackModel.Access)
+            if (dialStringProp != null && iPackVM.IPack.Model != IPackModel.iPackACCESS)
             {
                 var dialString = dialStringProp.Value;
                 var errors = IPackValidator.Validator.ValidateDialString(dialString);
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -330,13 +330,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (dialStringProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.DialString.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.DialString.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkIpAddress(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var ipAddressProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IPv4Address.Description());
+            var ipAddressProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IPAddress.Description());
             // Unlike the modem settings, which are skipped only for Access, addressing values
             // apply only when IsModelAccess is true. Every other model gets a warning.
             if (ipAddressProp != null && BaseIPackViewModel.IsModelAccess(iPackVM.IPack.Model))
@@ -346,7 +346,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -354,13 +354,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             else if (ipAddressProp != null)
             {
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IPv4Address.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IPAddress.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkPrimaryDns(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var primaryDnsProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.PrimaryDNSServerIPv4.Description());
+            var primaryDnsProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.PrimaryDNS.Description());
             // The DNS servers are imported for every model, with no model check and no warning.
             // Their only gate is the DHCP condition in SetAndValidateIPackNetwork.
             if (primaryDnsProp != null)
@@ -370,7 +370,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -380,7 +380,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         internal void ParseIPackNetworkSecondaryDns(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var secondaryDnsProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.SecondaryDNSServerIPv4.Description());
+            var secondaryDnsProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.SecondaryDNS.Description());
             if (secondaryDnsProp != null)
             {
                 var secondaryDns = secondaryDnsProp.Value;
@@ -388,7 +388,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -398,7 +398,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         internal void ParseIPackNetworkGateway(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var gatewayProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IPv4DefaultGateway.Description());
+            var gatewayProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.Gateway.Description());
             if (gatewayProp != null && BaseIPackViewModel.IsModelAccess(iPackVM.IPack.Model))
             {
                 var gateway = gatewayProp.Value;
@@ -406,7 +406,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -415,13 +415,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (gatewayProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IPv4DefaultGateway.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.Gateway.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
 
         internal void ParseIPackNetworkSubnet(IniFileSection iPackNetwork, BaseIPackViewModel iPackVM, List<String> errList, List<String> warningList)
         {
-            var subnetProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.IPv4SubnetMask.Description());
+            var subnetProp = iPackNetwork.Properties.GetProperty(IniIPackNetworkPropsEnum.Subnet.Description());
             if (subnetProp != null && BaseIPackViewModel.IsModelAccess(iPackVM.IPack.Model))
             {
                 var subnet = subnetProp.Value;
@@ -429,7 +429,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 if (errors.Count > 0)
                 {
                     // Add in the Section and Error Description and add to the errList
-                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {error} The value has not been imported."));
+                    errList.AddRange(errors.Select(error => $"The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {error} The value has not been imported."));
                     return;
                 }
 
@@ -438,7 +438,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             else if (subnetProp != null)
             {
                 // Not used in this case
-                warningList.Add($"Warning: The value in Section: {IniSectionEnum.iPackNetwork.Description()}, {IniIPackNetworkPropsEnum.IPv4SubnetMask.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
+                warningList.Add($"Warning: The value in Section: {IniSectionEnum.IPackNetwork.Description()}, {IniIPackNetworkPropsEnum.Subnet.Description()}, is not used for {App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false)} models. The value has not been imported.");
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // Every validator message is prefixed with the section name and followed
                         // by the not-imported note, so the validator's own text needs no section
                         // context.
-                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + error + " The value has not been imported.";
+                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + error + " The value has not been imported.";
                     }));
                 }
                 else
@@ -61,14 +61,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     // The bare catch turns every parse failure into one error message and leaves
                     // the current setting unchanged.
-                    errList.Add("The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.Time.Description() + " Value: \"" + loggerInitiatedTimeProperty.Value + "\" must be a time. The value has not been imported.");
+                    errList.Add("The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.Time.Description() + " Value: \"" + loggerInitiatedTimeProperty.Value + "\" must be a time. The value has not been imported.");
                 }
             }
         }
 
         private void ParsePrimaryHostName(IniFileSection loggerInitiated, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty HostName1Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.HostName1.Description());
+            IniFileProperty HostName1Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.PrimaryHost.Description());
             if (HostName1Property != null)
             {
                 String HostName1Value = HostName1Property.Value;
@@ -80,7 +80,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     if (String.IsNullOrWhiteSpace(HostName1Value))
                     {
-                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.HostName1.Description() + ", is missing.");
+                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.PrimaryHost.Description() + ", is missing.");
                     }
                 }
 
@@ -92,7 +92,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errList.AddRange(errors.Select(error =>
                     {
-                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + error + " The value has not been imported.";
+                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + error + " The value has not been imported.";
                     }));
                     return;
                 }
@@ -103,7 +103,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParsePrimaryPort(IniFileSection loggerInitiated, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty port1Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.Port1.Description());
+            IniFileProperty port1Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.PrimaryPort.Description());
             if (port1Property != null)
             {
                 String port1Value = port1Property.Value;
@@ -119,7 +119,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // setting is cleared either way.
                     if (this.IsLoggerInitiatedEnabled(loggerInitiated))
                     {
-                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.Port1.Description() + ", is missing.");
+                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.PrimaryPort.Description() + ", is missing.");
                     }
                     return;
                 }
@@ -129,7 +129,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errList.AddRange(errors.Select(error =>
                     {
-                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + error + " The value has not been imported.";
+                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + error + " The value has not been imported.";
                     }));
                     return;
                 }
@@ -140,7 +140,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseSecondaryHostName(IniFileSection loggerInitiated, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty HostName2Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.HostName2.Description());
+            IniFileProperty HostName2Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.SecondaryHost.Description());
             if (HostName2Property != null)
             {
                 String HostName2Value = HostName2Property.Value;
@@ -152,7 +152,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errList.AddRange(errors.Select(error =>
                     {
-                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + error + " The value has not been imported.";
+                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + error + " The value has not been imported.";
                     }));
                     return;
                 }
@@ -163,7 +163,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseSecondaryPort(IniFileSection loggerInitiated, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty port2Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.Port2.Description());
+            IniFileProperty port2Property = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.SecondaryPort.Description());
             if (port2Property != null)
             {
                 String port2Value = port2Property.Value;
@@ -181,7 +181,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     errList.AddRange(errors.Select(error =>
                     {
-                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + error + " The value has not been imported.";
+                        return "The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + error + " The value has not been imported.";
                     }));
                     return;
                 }
@@ -192,7 +192,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseBackup(IniFileSection loggerInitiated, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty enableBackupProperty = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.EnableBackup.Description());
+            IniFileProperty enableBackupProperty = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.Backup.Description());
             if (enableBackupProperty != null)
             {
                 // Whitespace is stripped and case is ignored, so " O n " reads as "on". An empty
@@ -211,7 +211,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     // The error quotes the raw file value, not the normalized one, so the user
                     // sees exactly what was written.
-                    errList.Add("The value in Section: " + IniSectionEnum.LoggerInitiatedListening.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.EnableBackup.Description() + " Value: \"" + enableBackupProperty.Value + "\" must be \"On\" or \"Off\". The value has not been imported.");
+                    errList.Add("The value in Section: " + IniSectionEnum.LoggerInitiatedSchedule.Description() + ", " + "Property: " + IniLoggerInitiatedPropsEnum.Backup.Description() + " Value: \"" + enableBackupProperty.Value + "\" must be \"On\" or \"Off\". The value has not been imported.");
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseSntpServer(IniFileSection timeService, BaseCommSettingsViewModel commSettingsVM, List<String> errList, List<String> warningList)
         {
-            IniFileProperty sntpServerProperty = timeService.Properties.GetProperty(IniTimeServicePropsEnum.Server.Description());
+            IniFileProperty sntpServerProperty = timeService.Properties.GetProperty(IniTimeServicePropsEnum.SntpServer.Description());
             if (sntpServerProperty != null)
             {
                 String sntpServer = sntpServerProperty.Value;
@@ -375,7 +375,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     if (String.IsNullOrWhiteSpace(sntpServer))
                     {
-                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.TimeService.Description() + ", " + "Property: " + IniTimeServicePropsEnum.Server.Description() + ", is missing.");
+                        warningList.Add("Warning: The value in Section: " + IniSectionEnum.TimeService.Description() + ", " + "Property: " + IniTimeServicePropsEnum.SntpServer.Description() + ", is missing.");
                     }
                 }
 
@@ -459,7 +459,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 // The model name comes from a UI resource, so the warning text follows the
                 // application's language.
-                warningList.Add("Warning: The values in Section: " + IniSectionEnum.IPackModbusProtocol.Description() + ", are not used for " + App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false) + " models. The section has not been imported.");
+                warningList.Add("Warning: The values in Section: " + IniSectionEnum.IPackModbus.Description() + ", are not used for " + App.GetUIString(iPackVM.IPack.Model.GetResourceKeyID(), false) + " models. The section has not been imported.");
             }
             else
             {
@@ -492,21 +492,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 this.ParseEnableModbusSecurity(iPackModbusSecurity, modbusVM, errList, warningList);
 
                 // IPAddress 1 - 10
-                modbusVM.Address1.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address1, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address1.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address1.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress1, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address1.CurrentValue : _NewParseIpAddressValue;
                 // Each address keeps its current value when ParseIpAddress returns an empty
                 // string, and otherwise takes the value written to the shared
                 // _NewParseIpAddressValue field. The out argument is assigned before the
                 // conditional reads it, so each line must finish before the next call overwrites
                 // that field.
-                modbusVM.Address2.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address2, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address2.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address3.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address3, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address3.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address4.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address4, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address4.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address5.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address5, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address5.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address6.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address6, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address6.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address7.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address7, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address7.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address8.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address8, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address8.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address9.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address9, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address9.CurrentValue : _NewParseIpAddressValue;
-                modbusVM.Address10.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.Address10, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address10.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address2.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress2, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address2.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address3.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress3, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address3.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address4.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress4, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address4.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address5.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress5, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address5.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address6.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress6, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address6.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address7.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress7, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address7.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address8.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress8, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address8.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address9.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress9, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address9.CurrentValue : _NewParseIpAddressValue;
+                modbusVM.Address10.CurrentValue = (ParseIpAddress(iPackModbusSecurity, modbusVM, IniIPackModbusSecurityPropsEnum.IpAddress10, out _NewParseIpAddressValue, errList, warningList) == String.Empty) ? modbusVM.Address10.CurrentValue : _NewParseIpAddressValue;
             }
         }
         #endregion

@@ -39,7 +39,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     // On an invalid value the view model keeps its current setting; only an error
                     // is recorded.
-                    errList.Add("The value in Section: " + IniSectionEnum.iPackModbus.Description() +
+                    errList.Add("The value in Section: " + IniSectionEnum.IPackModbus.Description() +
                         ", Property: " + IniIPackModbusPropsEnum.EnableModbus.Description() + " Value: \"" + enableModbusProp.Value +
                         "\" must be \"On\" or \"Off\". The value has not been imported.");
                 }
@@ -68,7 +68,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     }
                     else
                     {
-                        errList.Add("The value in Section: " + IniSectionEnum.iPackModbus.Description() +
+                        errList.Add("The value in Section: " + IniSectionEnum.IPackModbus.Description() +
                         ", Property: " + IniIPackModbusPropsEnum.ModbusSlaveAddress.Description() + " Value: \"" + slaveAddressProp.Value +
                         "\" must be between \"0\" and \"255\". The value has not been imported.");
                     }
@@ -94,7 +94,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     }
                     else
                     {
-                        errList.Add("The value in Section: " + IniSectionEnum.iPackModbus.Description() +
+                        errList.Add("The value in Section: " + IniSectionEnum.IPackModbus.Description() +
                         ", Property: " + IniIPackModbusPropsEnum.ModbusPort.Description() + " Value: \"" + modbusPortProp.Value +
                         "\" must be between \"0\" and \"65535\". The value has not been imported.");
                     }
@@ -104,7 +104,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseEnableModbusSecurity(IniFileSection iPackModbus, BaseModbusViewModel modbusVM, List<string> errList, List<string> warningList)
         {
-            var useSecurityIpProp = iPackModbus.Properties.GetProperty(IniIPackModbusSecurityPropsEnum.UseSecurityIP.Description());
+            var useSecurityIpProp = iPackModbus.Properties.GetProperty(IniIPackModbusSecurityPropsEnum.EnableModbusSecurity.Description());
             if (useSecurityIpProp != null)
             {
                 // This is read from the iPackModbus section using the security property name;
@@ -120,8 +120,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 else
                 {
-                    errList.Add("The value in Section: " + IniSectionEnum.iPackModbus.Description() +
-                        ", Property: " + IniIPackModbusSecurityPropsEnum.UseSecurityIP.Description() + " Value: \"" + useSecurityIpProp.Value +
+                    errList.Add("The value in Section: " + IniSectionEnum.IPackModbus.Description() +
+                        ", Property: " + IniIPackModbusSecurityPropsEnum.EnableModbusSecurity.Description() + " Value: \"" + useSecurityIpProp.Value +
                         "\" must be \"On\" or \"Off\". The value has not been imported.");
                 }
             }

@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     var loginInfo = loggerDescriptor.Identification;
                     if (sectionList.First(item => item.Name == App.GetUIString("Location")).IsChecked ?? true)
                     {
-                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.Description, Name = IniLoggerLocationPropsEnum.LocationDesc.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.Description, Name = IniLoggerLocationPropsEnum.Location.Description(), ValueType = typeof(string) });
                         // Coordinates are written with seven decimal places. Elevation, by
                         // contrast, uses the current culture's default ToString, so its decimal
                         // separator can vary by culture.
@@ -68,15 +68,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.Elevation.ToString(), Name = IniLoggerLocationPropsEnum.Elevation.Description(), ValueType = typeof(double?) });
                         // The offset is formatted with the invariant culture before conversion, so
                         // a fractional offset such as 5.5 is passed as "5.5" and never as "5,5".
-                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.TimeZoneOffset.ToString(CultureInfo.InvariantCulture).ConvertToUtcString(), Name = IniLoggerLocationPropsEnum.TimeZoneOffset.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.LockLocationInfo.ToString(), Name = IniLoggerLocationPropsEnum.LockLocationInfo.Description(), ValueType = typeof(bool) });
+                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.TimeZoneOffset.ToString(CultureInfo.InvariantCulture).ConvertToUtcString(), Name = IniLoggerLocationPropsEnum.TimeZone.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerLocation.Properties.Add(new IniFileProperty { Value = location.LockLocationInfo.ToString(), Name = IniLoggerLocationPropsEnum.LockLocation.Description(), ValueType = typeof(bool) });
                     }
 
                     if (siteSelected)
                     {
-                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.SiteNumber.ToString(), Name = IniLoggerSitePropsEnum.SiteNumber.Description(), ValueType = typeof(uint) });
-                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.SiteDescription, Name = IniLoggerSitePropsEnum.SiteDescription.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.ProjectDescription, Name = IniLoggerSitePropsEnum.ProjectDescription.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.SiteNumber.ToString(), Name = IniLoggerSitePropsEnum.Number.Description(), ValueType = typeof(uint) });
+                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.SiteDescription, Name = IniLoggerSitePropsEnum.Description.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.ProjectDescription, Name = IniLoggerSitePropsEnum.Project.Description(), ValueType = typeof(string) });
                         InstrumentConfig.LoggerSite.Properties.Add(new IniFileProperty { Value = loginInfo.Units.ToString(), Name = IniLoggerSitePropsEnum.Units.Description(), ValueType = typeof(SvUnits) });
                     }
                 }
@@ -85,53 +85,53 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     if (sectionList.First(item => item.Name == App.GetUIString("EmailSchedule")).IsChecked ?? true)
                     {
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.EmailFrequency.Description(), Name = IniEmailSchedulePropsEnum.EmailFrequency.Description(), ValueType = typeof(FrequencyInterval) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.EmailFrequency.Description(), Name = IniEmailSchedulePropsEnum.Frequency.Description(), ValueType = typeof(FrequencyInterval) });
                         // The escaped pattern gives a two-digit hour and minute of the TimeSpan,
                         // for example 7:05 as "07:05". The hh specifier covers only the hours
                         // component, so any days part is not printed.
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.EmailTime.ToString("hh\\:mm"), Name = IniEmailSchedulePropsEnum.EmailTime.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.EmailTime.ToString("hh\\:mm"), Name = IniEmailSchedulePropsEnum.Time.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SmtpServer, Name = IniEmailSchedulePropsEnum.SmtpServer.Description(), ValueType = typeof(string) });
                         // Ports are passed as they are stored in the descriptor, while their
                         // declared type is uint.
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SmtpPort, Name = IniEmailSchedulePropsEnum.SmtpPort.Description(), ValueType = typeof(uint) });
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.UserName, Name = IniEmailSchedulePropsEnum.UserName.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.UserName, Name = IniEmailSchedulePropsEnum.SmtpUserName.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.Password, Name = IniEmailSchedulePropsEnum.Password.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SendersEmail, Name = IniEmailSchedulePropsEnum.SendersEmail.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SendersName, Name = IniEmailSchedulePropsEnum.SendersName.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.RecipientsEmail, Name = IniEmailSchedulePropsEnum.RecipientsEmail.Description(), ValueType = typeof(string) });
                         InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.RecipientsName, Name = IniEmailSchedulePropsEnum.RecipientsName.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.CcEmail, Name = IniEmailSchedulePropsEnum.CcEmail.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.CcEmailSecondary, Name = IniEmailSchedulePropsEnum.CcEmailSecondary.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SubjectLine, Name = IniEmailSchedulePropsEnum.SubjectLine.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.CcEmail, Name = IniEmailSchedulePropsEnum.CcEmail1.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.CcEmailSecondary, Name = IniEmailSchedulePropsEnum.CcEmail2.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.EmailSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SubjectLine, Name = IniEmailSchedulePropsEnum.Subject.Description(), ValueType = typeof(string) });
                     }
 
 
                     if (sectionList.First(item => item.Name == App.GetUIString("LoggerInitiatedSchedule")).IsChecked ?? true)
                     {
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerInitiatedFrequency.Description(), Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedFrequency.Description(), ValueType = typeof(FrequencyInterval) });
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerInitiatedTime.ToString("hh\\:mm"), Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedTime.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.PrimaryHostName, Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedHostPrimary.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.PrimaryPort, Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedPortPrimary.Description(), ValueType = typeof(uint) });
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SecondaryHostName, Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedHostSecondary.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SecondaryPort, Name = IniLoggerInitiatedPropsEnum.LoggerInitiatedPortSecondary.Description(), ValueType = typeof(uint) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerInitiatedFrequency.Description(), Name = IniLoggerInitiatedPropsEnum.Frequency.Description(), ValueType = typeof(FrequencyInterval) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerInitiatedTime.ToString("hh\\:mm"), Name = IniLoggerInitiatedPropsEnum.Time.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.PrimaryHostName, Name = IniLoggerInitiatedPropsEnum.PrimaryHost.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.PrimaryPort, Name = IniLoggerInitiatedPropsEnum.PrimaryPort.Description(), ValueType = typeof(uint) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SecondaryHostName, Name = IniLoggerInitiatedPropsEnum.SecondaryHost.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SecondaryPort, Name = IniLoggerInitiatedPropsEnum.SecondaryPort.Description(), ValueType = typeof(uint) });
                         // Boolean flags in the schedule and time-service sections are written as
                         // "On"/"Off" text with a string type. The Modbus enable flags further down
                         // also use "On"/"Off" text, but they declare the type as bool.
-                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.BackupEnabled ? "On" : "Off", Name = IniLoggerInitiatedPropsEnum.BackupHostEnabled.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerInitiatedSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.BackupEnabled ? "On" : "Off", Name = IniLoggerInitiatedPropsEnum.Backup.Description(), ValueType = typeof(string) });
                     }
 
                     if (sectionList.First(item => item.Name == App.GetUIString("LoggerListeningSchedule")).IsChecked ?? true)
                     {
-                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningFrequency.Description(), Name = IniLoggerListeningPropsEnum.ListeningFrequency.Description(), ValueType = typeof(FrequencyInterval) });
-                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningTime.ToString("hh\\:mm"), Name = IniLoggerListeningPropsEnum.ListeningTime.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningDuration.Description(), Name = IniLoggerListeningPropsEnum.ListeningDuration.Description(), ValueType = typeof(Belmeto.SymProCommon.Duration) });
+                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningFrequency.Description(), Name = IniLoggerListeningPropsEnum.Frequency.Description(), ValueType = typeof(FrequencyInterval) });
+                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningTime.ToString("hh\\:mm"), Name = IniLoggerListeningPropsEnum.Time.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.LoggerListeningSchedule.Properties.Add(new IniFileProperty { Value = commSettingsDesc.LoggerListeningDuration.Description(), Name = IniLoggerListeningPropsEnum.Duration.Description(), ValueType = typeof(Belmeto.SymProCommon.Duration) });
                     }
 
                     if (sectionList.First(item => item.Name == App.GetUIString("TimeService")).IsChecked ?? true)
                     {
                         InstrumentConfig.TimeService.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SntpServer, Name = IniTimeServicePropsEnum.SntpServer.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.TimeService.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SntpEnabled ? "On" : "Off", Name = IniTimeServicePropsEnum.SntpEnable.Description(), ValueType = typeof(string) });
-                        InstrumentConfig.TimeService.Properties.Add(new IniFileProperty { Value = commSettingsDesc.GpsEnabled ? "On" : "Off", Name = IniTimeServicePropsEnum.GpsEnabled.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.TimeService.Properties.Add(new IniFileProperty { Value = commSettingsDesc.SntpEnabled ? "On" : "Off", Name = IniTimeServicePropsEnum.UseSntp.Description(), ValueType = typeof(string) });
+                        InstrumentConfig.TimeService.Properties.Add(new IniFileProperty { Value = commSettingsDesc.GpsEnabled ? "On" : "Off", Name = IniTimeServicePropsEnum.UseGps.Description(), ValueType = typeof(string) });
                     }
                 }
 
@@ -171,24 +171,24 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     {
                         if (sectionList.First(item => item.Name == App.GetUIString("Modbus")).IsChecked ?? true)
                         {
-                            InstrumentConfig.IPackModbus.Properties.Add(new IniFileProperty { Value = iPackDescriptor.EnableModbus ? "On" : "Off", Name = IniIPackModbusPropsEnum.Enabled.Description(), ValueType = typeof(bool) });
-                            InstrumentConfig.IPackModbus.Properties.Add(new IniFileProperty { Value = iPackDescriptor.ModbusSlaveAddress, Name = IniIPackModbusPropsEnum.SlaveAddress.Description(), ValueType = typeof(uint) });
+                            InstrumentConfig.IPackModbus.Properties.Add(new IniFileProperty { Value = iPackDescriptor.EnableModbus ? "On" : "Off", Name = IniIPackModbusPropsEnum.EnableModbus.Description(), ValueType = typeof(bool) });
+                            InstrumentConfig.IPackModbus.Properties.Add(new IniFileProperty { Value = iPackDescriptor.ModbusSlaveAddress, Name = IniIPackModbusPropsEnum.ModbusSlaveAddress.Description(), ValueType = typeof(uint) });
                             InstrumentConfig.IPackModbus.Properties.Add(new IniFileProperty { Value = iPackDescriptor.ModbusPort, Name = IniIPackModbusPropsEnum.ModbusPort.Description(), ValueType = typeof(uint) });
                         }
 
                         if (sectionList.First(item => item.Name == App.GetUIString("ModbusSecurity")).IsChecked ?? true)
                         {
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.EnableModbusSecurity ? "On" : "Off", Name = IniIPackModbusSecurityPropsEnum.Enabled.Description(), ValueType = typeof(bool) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress1, Name = IniIPackModbusSecurityPropsEnum.Ip1.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress2, Name = IniIPackModbusSecurityPropsEnum.Ip2.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress3, Name = IniIPackModbusSecurityPropsEnum.Ip3.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress4, Name = IniIPackModbusSecurityPropsEnum.Ip4.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress5, Name = IniIPackModbusSecurityPropsEnum.Ip5.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress6, Name = IniIPackModbusSecurityPropsEnum.Ip6.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress7, Name = IniIPackModbusSecurityPropsEnum.Ip7.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress8, Name = IniIPackModbusSecurityPropsEnum.Ip8.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress9, Name = IniIPackModbusSecurityPropsEnum.Ip9.Description(), ValueType = typeof(string) });
-                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress10, Name = IniIPackModbusSecurityPropsEnum.Ip10.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.EnableModbusSecurity ? "On" : "Off", Name = IniIPackModbusSecurityPropsEnum.EnableModbusSecurity.Description(), ValueType = typeof(bool) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress1, Name = IniIPackModbusSecurityPropsEnum.IpAddress1.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress2, Name = IniIPackModbusSecurityPropsEnum.IpAddress2.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress3, Name = IniIPackModbusSecurityPropsEnum.IpAddress3.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress4, Name = IniIPackModbusSecurityPropsEnum.IpAddress4.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress5, Name = IniIPackModbusSecurityPropsEnum.IpAddress5.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress6, Name = IniIPackModbusSecurityPropsEnum.IpAddress6.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress7, Name = IniIPackModbusSecurityPropsEnum.IpAddress7.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress8, Name = IniIPackModbusSecurityPropsEnum.IpAddress8.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress9, Name = IniIPackModbusSecurityPropsEnum.IpAddress9.Description(), ValueType = typeof(string) });
+                            InstrumentConfig.IPackModbusSecurity.Properties.Add(new IniFileProperty { Value = iPackDescriptor.IpAddress10, Name = IniIPackModbusSecurityPropsEnum.IpAddress10.Description(), ValueType = typeof(string) });
                         }
                     }
                 }

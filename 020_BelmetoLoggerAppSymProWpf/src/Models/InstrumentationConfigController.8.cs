@@ -35,12 +35,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 case IPackModel.ManagedRTU:
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = App.GetUIString(iPackDescriptor.Model.GetResourceKeyID()),
-                        Name = IniIPackNetworkPropsEnum.IPackModel.Description(),
+                        Name = IniIPackNetworkPropsEnum.iPackModel.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.IspUsername,
-                        Name = IniIPackNetworkPropsEnum.IspUsername.Description(),
+                        Name = IniIPackNetworkPropsEnum.IspUserName.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
@@ -74,13 +74,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.PrimaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.PrimaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.PrimaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SecondaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.SecondaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.SecondaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
@@ -92,7 +92,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SubnetMask,
-                        Name = IniIPackNetworkPropsEnum.SubmetMask.Description(),
+                        Name = IniIPackNetworkPropsEnum.Subnet.Description(),
                         ValueType = typeof(string)
                     });
 
@@ -115,7 +115,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 case IPackModel.SRS100:
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = App.GetUIString(iPackDescriptor.Model.GetResourceKeyID()),
-                        Name = IniIPackNetworkPropsEnum.IPackModel.Description(),
+                        Name = IniIPackNetworkPropsEnum.iPackModel.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
@@ -126,13 +126,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.PrimaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.PrimaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.PrimaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SecondaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.SecondaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.SecondaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
@@ -144,7 +144,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SubnetMask,
-                        Name = IniIPackNetworkPropsEnum.SubmetMask.Description(),
+                        Name = IniIPackNetworkPropsEnum.Subnet.Description(),
                         ValueType = typeof(string)
                     });
 
@@ -166,12 +166,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 case IPackModel.IPack200G:
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = App.GetUIString(iPackDescriptor.Model.GetResourceKeyID()),
-                        Name = IniIPackNetworkPropsEnum.IPackModel.Description(),
+                        Name = IniIPackNetworkPropsEnum.iPackModel.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.IspUsername,
-                        Name = IniIPackNetworkPropsEnum.IspUsername.Description(),
+                        Name = IniIPackNetworkPropsEnum.IspUserName.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
@@ -188,13 +188,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.PrimaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.PrimaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.PrimaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SecondaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.SecondaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.SecondaryDNS.Description(),
                         ValueType = typeof(string)
                     });
                     break;
@@ -203,12 +203,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 default:
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = App.GetUIString(iPackDescriptor.Model.GetResourceKeyID()),
-                        Name = IniIPackNetworkPropsEnum.IPackModel.Description(),
+                        Name = IniIPackNetworkPropsEnum.iPackModel.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.IspUsername,
-                        Name = IniIPackNetworkPropsEnum.IspUsername.Description(),
+                        Name = IniIPackNetworkPropsEnum.IspUserName.Description(),
                         ValueType = typeof(string)
                     });
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
@@ -236,13 +236,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.PrimaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.PrimaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.PrimaryDNS.Description(),
                         ValueType = typeof(string)
                     });
 
                     InstrumentConfig.IPackNetwork.Properties.Add(new IniFileProperty {
                         Value = iPackDescriptor.SecondaryDNSServer,
-                        Name = IniIPackNetworkPropsEnum.SecondaryDNSAddress.Description(),
+                        Name = IniIPackNetworkPropsEnum.SecondaryDNS.Description(),
                         ValueType = typeof(string)
                     });
                     break;
@@ -269,7 +269,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 var channelSection = new IniFileSection { Name = IniSectionEnum.Channel.Description() + channel.ChannelDisplay };
                 // The helpers run in a fixed order, and each one appends to the same property
                 // list, so this order is the order the keys appear in the section. A serial Modbus
-                // RTU or calculated channel gets a second Descript entry, holding
+                // RTU or calculated channel gets a second Description entry, holding
                 // HeaderDescription, after the one written by AddCommonProperties.
                 AddCommonProperties(channel, channelSection);
                 AddScmProperties(channel, channelSection);
@@ -296,7 +296,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             if (channel.DataType != SVDataType.AnalogVoltageDC) {
                 channelSection.Properties.Add(new IniFileProperty
                 {
-                    Name = IniChannelPropsEnum.Slope.Description(),
+                    Name = IniChannelPropsEnum.ScaleFactor.Description(),
                     Value = channel.Slope.PrintWithDecimals((uint)(channel.DataType == SVDataType.Frequency ? 4 : 5)),
                     ValueType = typeof(double)
                 });
@@ -315,33 +315,33 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
         }
 
         /// <summary>
-        /// Writes DataMode, DataType, Descript, SerialNum, Height and Bearing, in that order, for
+        /// Writes Mode, Type, Description, SerialNumber, Height and BoomBearing, in that order, for
         /// every channel type except accumulated pulse and wave spectral density. Height is printed
-        /// with 2 decimals and Bearing with 1, and both are nullable.
+        /// with 2 decimals and BoomBearing with 1, and both are nullable.
         /// </summary>
         private static void AddCommonProperties(ChannelRates channel, IniFileSection channelSection) {
             if (channel.ChannelType == SVChannelType.AccumulatedPulse || channel.ChannelType == SVChannelType.WaveSpectralDensity) return;
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.DataMode.Description(),
+                Name = IniChannelPropsEnum.Mode.Description(),
                 Value = channel.DataMode.ConvertFromSVDataMode(),
                 ValueType = typeof(SVDataMode)
             });
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.DataType.Description(),
+                Name = IniChannelPropsEnum.Type.Description(),
                 Value = channel.DataType.ConvertFromSVDataType(),
                 ValueType = typeof(SVDataType)
             });
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.Descript.Description(),
+                Name = IniChannelPropsEnum.Description.Description(),
                 Value = channel.Description,
                 ValueType = typeof(string)
             });
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.SerialNum.Description(),
+                Name = IniChannelPropsEnum.SerialNumber.Description(),
                 Value = channel.SerialNum,
                 ValueType = typeof(string)
             });
@@ -353,7 +353,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             });
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.Bearing.Description(),
+                Name = IniChannelPropsEnum.BoomBearing.Description(),
                 Value = channel.Bearing.PrintWithDecimals(1),
                 ValueType = typeof(double?)
             });
@@ -385,25 +385,25 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             });
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.ThermistorType.Description(),
+                Name = IniChannelPropsEnum.MathType.Description(),
                 Value = channel.MathType.ConvertFromChannelMathType(),
                 ValueType = typeof(string)
             });
         }
 
         /// <summary>
-        /// Writes HeaderDescription as Descript, then the Modbus RTU settings. The settings are
+        /// Writes HeaderDescription as Description, then the Modbus RTU settings. The settings are
         /// serialized to JSON, encoded as UTF-8 bytes and then as Base64, so the value stays on one
         /// line with no characters that would disturb the INI format. A reader must reverse all
         /// three steps.
         /// </summary>
         internal static void AddSerialModbusRtnProperties(ChannelRates channel, IniFileSection channelSection)
         {
-            if (channel.DataType != SVDataType.SerialModbusRTU) return;
+            if (channel.DataType != SVDataType.ModbusRTU) return;
 
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.Descript.Description(),
+                Name = IniChannelPropsEnum.Description.Description(),
                 Value = channel.HeaderDescription,
                 ValueType = typeof(string)
             });
@@ -411,7 +411,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             var dict = CreateModbusRtuChannelRateProperties(channel);
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.SerialModbus.Description(),
+                Name = IniChannelPropsEnum.SerialChannelValues.Description(),
                 Value = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dict))),
                 ValueType = typeof(string)
             });
@@ -419,7 +419,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
         /// <summary>
         /// Calculated channels get the same encoding as Modbus RTU channels, but under the
-        /// Calculation key.
+        /// CalculatedChannelValues key.
         /// </summary>
         internal static void AddCalculatedProperties(ChannelRates channel, IniFileSection channelSection)
         {
@@ -427,7 +427,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.Descript.Description(),
+                Name = IniChannelPropsEnum.Description.Description(),
                 Value = channel.HeaderDescription,
                 ValueType = typeof(string)
             });
@@ -435,7 +435,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             var dict = CreateCalculatedChannelRateProperties(channel);
             channelSection.Properties.Add(new IniFileProperty
             {
-                Name = IniChannelPropsEnum.Calculation.Description(),
+                Name = IniChannelPropsEnum.CalculatedChannelValues.Description(),
                 Value = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dict))),
                 ValueType = typeof(string)
             });

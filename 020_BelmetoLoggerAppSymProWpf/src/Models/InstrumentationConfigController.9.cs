@@ -18,7 +18,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
     public partial class InstrumentationConfigController {
 
         internal static Dictionary<string, string> CreateModbusRtuChannelRateProperties(ChannelRates rate) {
-            if (rate.DataType != SVDataType.ModbusRtu) {
+            if (rate.DataType != SVDataType.ModbusRTU) {
                 return new Dictionary<string, string>();
             }
 
@@ -62,7 +62,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             bool hasConflict = false;
             try
             {
-                var serialProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.SerialChannelProperties.Description()).Value;
+                var serialProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.SerialChannelValues.Description()).Value;
                 var serDatBytes = Convert.FromBase64String(serialProperties);
                 var jsonString = Encoding.UTF8.GetString(serDatBytes);
 
@@ -75,7 +75,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                     channelErrList.Add($"{App.GetUIString("MissingSerialConfiguration", true)} for channel {targetChannel.ChannelDisplay} : {targetChannel.Description}");
                 }
 
-                if(!sensorVM.SupportsMathTypeTotal && targetChannel.Measurand is not null &&  targetChannel.Measurand.MathType == ChannelMathType._IntegrateFlow) 
+                if(!sensorVM.SupportsMathTypeTotal && targetChannel.Measurand is not null &&  targetChannel.Measurand.MathType == ChannelMathType.Total) 
                 {
                     channelErrList.Add($"Unable to load Measurand \"{targetChannel.Measurand.DescriptionShort}\" for Serial Channel {targetChannel.ChannelNumber}. Use of this feature requires a firmware upgrade.");
                     targetChannel.Measurand = null;
@@ -105,7 +105,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             ushort deviceId = 0;
             try
             {
-                var serialProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.SerialChannelProperties.Description()).Value;
+                var serialProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.SerialChannelValues.Description()).Value;
                 var serDatBytes = Convert.FromBase64String(serialProperties);
                 var saveString = Encoding.UTF8.GetString(serDatBytes);
                 var jsonString = JObject.Parse(saveString);
@@ -132,7 +132,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
         {
             try
             {
-                var colProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.CalcChannelProperties.Description()).Value;
+                var colProperties = channelSection.Properties.GetProperty(IniChannelPropsEnum.CalculatedChannelValues.Description()).Value;
                 var colDatBytes = Convert.FromBase64String(colProperties);
                 var jsonString = Encoding.UTF8.GetString(colDatBytes);
 
@@ -211,7 +211,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             }
             else
             {
-                targetChannel.DataType = SVDataType.ModbusRtu;
+                targetChannel.DataType = SVDataType.ModbusRTU;
             }
 
             targetChannel.SlaveAddress = GetPropertyKeyValueNullIfEmpty(props, "SlaveAddress");
@@ -248,7 +248,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             }
             else
             {
-                targetChannel.DataType = SVDataType.ModbusRtu;
+                targetChannel.DataType = SVDataType.ModbusRTU;
             }
 
             Enum.TryParse(props.FirstOrDefault(k => k.Key == "CalculationType").Value, out CalculatedMathFunction calculationType);
@@ -281,13 +281,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 });
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.VaneDeadBandNorth.Description(),
+                    Name = IniChannelPropsEnum.VaneDeadBandNE.Description(),
                     Value = channel.VaneDeadBandEast.PrintWithDecimals(1u, true),
                     ValueType = typeof(double)
                 });
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.VaneDeadBandSouth.Description(),
+                    Name = IniChannelPropsEnum.VaneDeadBandNW.Description(),
                     Value = channel.VaneDeadBandWest.PrintWithDecimals(1u, true),
                     ValueType = typeof(double)
                 });
@@ -317,7 +317,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 });
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.Excitation.Description(),
+                    Name = IniChannelPropsEnum.ExcitationVoltage.Description(),
                     Value = channel.Excitation.ConvertFromSVChannelExcitation(channel.ChannelNumber, channel.ExcitationMode),
                     ValueType = typeof(SVChannelExcitation)
                 });
@@ -347,13 +347,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
 
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.ChannelPulseMode.Description(),
+                    Name = IniChannelPropsEnum.AnemSignalType.Description(),
                     Value = channel.Coil ? "Coil" : "Pulsed",
                     ValueType = typeof(string)
                 });
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.ChannelPullup.Description(),
+                    Name = IniChannelPropsEnum.AnemPullup.Description(),
                     Value = channel.Pullup ? "Enabled" : "Disabled",
                     ValueType = typeof(string)
                 });
@@ -363,7 +363,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
                 {
                     channelSection.Properties.Add(new IniFileProperty()
                     {
-                        Name = IniChannelPropsEnum.ChannelFastFilter.Description(),
+                        Name = IniChannelPropsEnum.AnemHighSpeed.Description(),
                         Value = channel.FastFilter ? "Enabled" : "Disabled",
                         ValueType = typeof(string)
                     });
@@ -379,7 +379,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models {
             {
                 channelSection.Properties.Add(new IniFileProperty()
                 {
-                    Name = IniChannelPropsEnum.SensorType.Description(),
+                    Name = IniChannelPropsEnum.SCM.Description(),
                     Value = channel.SCMType.ConvertFromSVSCMTYPE(),
                     ValueType = typeof(SVSCMTYPE)
                 });

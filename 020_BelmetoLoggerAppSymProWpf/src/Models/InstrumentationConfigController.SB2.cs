@@ -109,7 +109,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             // GetProperty may return null when the frequency key is absent; the resulting
             // NullReferenceException is swallowed by the catch below, so a missing key counts as
             // disabled.
-            var emailFrequency = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.FrequencyField.Description());
+            var emailFrequency = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.Frequency.Description());
             FrequencyInterval? emailFrequencyValue = null;
 
             // Any conversion failure is deliberately ignored here, because ParseEmailFrequency
@@ -123,15 +123,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
             }
 
-            // The schedule counts as enabled only when the frequency parses and is not Hidden; an
+            // The schedule counts as enabled only when the frequency parses and is not Disabled; an
             // unparseable or absent frequency returns false, so "missing value" warnings are
             // suppressed rather than raised twice.
-            return emailFrequencyValue.HasValue ? emailFrequencyValue != FrequencyInterval.Hidden : false;
+            return emailFrequencyValue.HasValue ? emailFrequencyValue != FrequencyInterval.Disabled : false;
         }
 
         private void ParseEmailFrequency(IniFileSection emailSchedule, BaseCommSettingsViewModel commSettingsVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty emailFrequency = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.FrequencyField.Description());
+            IniFileProperty emailFrequency = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.Frequency.Description());
 
             // An absent key leaves the current setting unchanged; the same holds for every
             // property below.
@@ -154,7 +154,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseEmailTime(IniFileSection emailSchedule, BaseCommSettingsViewModel commSettingsVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty emailTime = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.EmailTime.Description());
+            IniFileProperty emailTime = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.Time.Description());
 
             if (emailTime != null)
             {
@@ -170,7 +170,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 catch
                 {
                     errList.Add("The value in Section: " + IniSectionEnum.EmailSchedule.Description() + ", Property: " +
-                                IniEmailSchedulePropsEnum.EmailTime.Description() + " Value: \"" + emailTime.Value + "\" must be a time. The value has not been imported.");
+                                IniEmailSchedulePropsEnum.Time.Description() + " Value: \"" + emailTime.Value + "\" must be a time. The value has not been imported.");
                     // The return only ends this method; the remaining schedule fields are still
                     // parsed by the caller.
                     return;
@@ -223,7 +223,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     commSettingsVM.SmtpPortInstrumentSetting.CurrentValue = value;
                     // Missing port is only worth a warning when e-mail is actually scheduled; with
-                    // a Hidden or absent frequency an empty port is expected.
+                    // a Disabled or absent frequency an empty port is expected.
                     if (IsEmailScheduleEnabled(emailSchedule))
                     {
                         warningList.Add("Warning: The value in Section: " + IniSectionEnum.EmailSchedule.Description() + ", Property: " + IniEmailSchedulePropsEnum.SmtpPort.Description() +
@@ -247,7 +247,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseSmtpUserName(IniFileSection emailSchedule, BaseCommSettingsViewModel commSettingsVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty smtpUserName = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.Username.Description());
+            IniFileProperty smtpUserName = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.SmtpUserName.Description());
 
             if (smtpUserName != null)
             {
@@ -413,7 +413,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseSubject(IniFileSection emailSchedule, BaseCommSettingsViewModel commSettingsVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty subjectLine = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.SubjectLine.Description());
+            IniFileProperty subjectLine = emailSchedule.Properties.GetProperty(IniEmailSchedulePropsEnum.Subject.Description());
 
             if (subjectLine != null)
             {
@@ -447,7 +447,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private bool IsLoggerInitiatedEnabled(IniFileSection loggerInitiated)
         {
-            var loggerInitiatedFrequency = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.FrequencyField.Description());
+            var loggerInitiatedFrequency = loggerInitiated.Properties.GetProperty(IniLoggerInitiatedPropsEnum.Frequency.Description());
             FrequencyInterval? loggerInitiatedFrequencyValue = null;
 
             try
@@ -462,8 +462,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
 
             // Same rule as the e-mail check: enabled only for a parseable frequency other than
-            // Hidden.
-            return loggerInitiatedFrequencyValue.HasValue ? loggerInitiatedFrequencyValue != FrequencyInterval.Hidden : false;
+            // Disabled.
+            return loggerInitiatedFrequencyValue.HasValue ? loggerInitiatedFrequencyValue != FrequencyInterval.Disabled : false;
         }
     }
 }

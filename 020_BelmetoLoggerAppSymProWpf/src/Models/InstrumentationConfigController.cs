@@ -271,7 +271,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseLoggerDescription(IniFileSection loggerLocation, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty desc = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.Description.Description());
+            IniFileProperty desc = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.Location.Description());
             if (desc != null)
             {
                 string value = desc.Value;
@@ -288,7 +288,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseLoggerLockedInfo(IniFileSection loggerLocation, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty LockedLocationInfo = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.LockLocationInfo.Description());
+            IniFileProperty LockedLocationInfo = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.LockLocation.Description());
             if (LockedLocationInfo != null)
             {
                 string value = LockedLocationInfo.Value;
@@ -310,7 +310,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseLoggerElevation(IniFileSection loggerLocation, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty elevation = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.ElevationInMeters.Description());
+            IniFileProperty elevation = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.Elevation.Description());
             if (elevation != null)
             {
                 // An empty elevation is taken as 0 metres rather than reported as an error.
@@ -327,7 +327,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // current setting unchanged and add an error.
                     if (numberElevation < -1300 || numberElevation > 9000)
                     {
-                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.ElevationInMeters.Description() + ", Value: \"" + numberElevation + "\" must be equal to, or within the range -1300 to 9000.");
+                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.Elevation.Description() + ", Value: \"" + numberElevation + "\" must be equal to, or within the range -1300 to 9000.");
                     }
                     if (errMessages.Count > 0)
                     {
@@ -339,21 +339,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // whole metres, so 12.6 becomes 13.
                         if (elevation.Value.Trim().FindDecimalPlaces() > 0)
                         {
-                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.ElevationInMeters.Description() + ", Value: \"" + elevation.Value + @""" will be rounded to " + 0 + " decimal places.");
+                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Elevation.Description() + ", Value: \"" + elevation.Value + @""" will be rounded to " + 0 + " decimal places.");
                         }
                         deviceVM.SiteAltInMetersInstrumentSetting.CurrentValue = Math.Round(numberElevation, 0);
                     }
                 }
                 catch
                 {
-                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.ElevationInMeters.Description() + " Value: \"" + elevation.Value + "\" must be an integer. The value has not been imported.");
+                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Elevation.Description() + " Value: \"" + elevation.Value + "\" must be an integer. The value has not been imported.");
                 }
             }
         }
 
         private void ParseLoggerLatitude(IniFileSection loggerLocation, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty latitude = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.LatitudeDeg.Description());
+            IniFileProperty latitude = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.Latitude.Description());
             if (latitude != null)
             {
                 // An empty latitude imports as 0.0 degrees.
@@ -368,7 +368,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     IList<string> errMessages = new List<string>();
                     if (numberLatitude < -90 || numberLatitude > 90)
                     {
-                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.LatitudeDeg.Description() + ", Value: \"" + numberLatitude + "\" must be equal to, or within the range -90 to 90.");
+                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.Latitude.Description() + ", Value: \"" + numberLatitude + "\" must be equal to, or within the range -90 to 90.");
                     }
                     if (errMessages.Count > 0)
                     {
@@ -380,21 +380,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // rounded to seven, so 45.123456789 becomes 45.1234568.
                         if (latitude.Value.Trim().FindDecimalPlaces() > 7)
                         {
-                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.LatitudeDeg.Description() + ", Value: \"" + latitude.Value + @""" will be rounded to " + 7 + " decimal places.");
+                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Latitude.Description() + ", Value: \"" + latitude.Value + @""" will be rounded to " + 7 + " decimal places.");
                         }
                         deviceVM.SiteDegLatInstrumentSetting.CurrentValue = Math.Round(numberLatitude, 7);
                     }
                 }
                 catch
                 {
-                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.LatitudeDeg.Description() + " Value: \"" + latitude.Value + "\" must be a double. The value has not been imported.");
+                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Latitude.Description() + " Value: \"" + latitude.Value + "\" must be a double. The value has not been imported.");
                 }
             }
         }
 
         private void ParseLoggerLongitude(IniFileSection loggerLocation, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty longitude = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.LongitudeDeg.Description());
+            IniFileProperty longitude = loggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.Longitude.Description());
             if (longitude != null)
             {
                 // An empty longitude imports as 0.0 degrees, the same rule as latitude.
@@ -411,7 +411,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // reported and not imported.
                     if (numberLongitude < -180 || numberLongitude > 180)
                     {
-                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.LongitudeDeg.Description() + ", Value: \"" + numberLongitude + "\" must be equal to, or within the range -180 to 180.");
+                        errMessages.Add("Property: " + IniLoggerLocationPropsEnum.Longitude.Description() + ", Value: \"" + numberLongitude + "\" must be equal to, or within the range -180 to 180.");
                     }
                     if (errMessages.Count > 0)
                     {
@@ -421,14 +421,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     {
                         if (longitude.Value.Trim().FindDecimalPlaces() > 7)
                         {
-                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.LongitudeDeg.Description() + ", Value: \"" + longitude.Value + @""" will be rounded to " + 7 + " decimal places.");
+                            warningList.Add(@"Warning: The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Longitude.Description() + ", Value: \"" + longitude.Value + @""" will be rounded to " + 7 + " decimal places.");
                         }
                         deviceVM.SiteDegLonInstrumentSetting.CurrentValue = Math.Round(numberLongitude, 7);
                     }
                 }
                 catch
                 {
-                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.LongitudeDeg.Description() + " Value: \"" + longitude.Value + "\" is in the wrong format. The value has not been imported.");
+                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerLocation.Description() + @", Property: " + IniLoggerLocationPropsEnum.Longitude.Description() + " Value: \"" + longitude.Value + "\" is in the wrong format. The value has not been imported.");
                 }
             }
         }
@@ -474,7 +474,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseLoggerSiteNumber(IniFileSection loggerSite, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty siteNumber = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.SiteNumber.Description());
+            IniFileProperty siteNumber = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.Number.Description());
             if (siteNumber != null)
             {
                 // An empty site number imports as 0 and skips the site number validator.
@@ -501,14 +501,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 }
                 catch
                 {
-                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerSite.Description() + ", Property: " + IniLoggerSitePropsEnum.SiteNumber.Description() + " Value: \"" + siteNumber.Value + "\" must be a positive integer. The value has not been imported.");
+                    errList.Add(@"The value in Section: " + IniSectionEnum.LoggerSite.Description() + ", Property: " + IniLoggerSitePropsEnum.Number.Description() + " Value: \"" + siteNumber.Value + "\" must be a positive integer. The value has not been imported.");
                 }
             }
         }
 
         private void ParseLoggerSiteDescription(IniFileSection loggerSite, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty siteDescriptor = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.SiteDescriptor.Description());
+            IniFileProperty siteDescriptor = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.Description.Description());
             if (siteDescriptor != null)
             {
                 string value = siteDescriptor.Value;
@@ -525,7 +525,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         private void ParseLoggerSiteProjDesc(IniFileSection loggerSite, BaseDeviceViewModel deviceVM, List<string> errList, List<string> warningList)
         {
-            IniFileProperty desc = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.ProjectDescriptor.Description());
+            IniFileProperty desc = loggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.Project.Description());
             if (desc != null)
             {
                 string value = desc.Value;

@@ -439,10 +439,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 using (var sw = new StreamWriter(destinationFile))
                 {
-                    var callingAssemblyInfo = new CallingAssemblyInfo(CallingAssembly.Wpf, Utilities.GetFormattedSoftwareVersion());
+                    var callingAssemblyInfo = new CallingAssemblyInfo(CallingAssembly.SymphonieProDesktop, Utilities.GetFormattedSoftwareVersion());
 
                     sw.Write(ExportSensorHistoryUtilities.GetDescriptiveHeaderSections(callingAssemblyInfo,
-                        SymPROSite.DataStore.Descriptor, DataExportClass.Sample, null, null,
+                        SymPROSite.DataStore.Descriptor, DataExportClass.Samples, null, null,
                         ExportScaleMode, TimeZone,  new ExportConfiguration()));
                     sw.Write(ExportUtilities.GetDeviceHistorySection(TimeZone,
                         SymPROSite.DataStore.GetDistinctLoggerSerials(StartUTC, StopUTC),

@@ -162,7 +162,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             var newSite = await SymPROSiteManager.OnNewDeviceConnectionAsync(siteInfo.Info.ConnectionId, siteInfo.Info.Protocol,
                 Resources.RawFileSearch, Resources.DatabaseExtension, siteInfo);
 
-            // Tcp is treated as the tunnel transport. The shared SiteInfo is marked Active using
+            // For a Tunnel connection the shared SiteInfo is marked Active using
             // the fully qualified Logger.Communication status when the new site already reports an
             // active connection.
             if (IsProtocolTunnelAndConnectionStatusActive(siteInfo, newSite))
@@ -173,8 +173,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         internal bool IsProtocolTunnelAndConnectionStatusActive(SiteInfo siteInfo, ISymPROSite site)
         {
-            // site must be non-null. A Tcp connection whose site is not Active gives false.
-            return siteInfo.Info.Protocol == ConnectionProtocol.Tcp &&
+            // site must be non-null. A Tunnel connection whose site is not Active gives false.
+            return siteInfo.Info.Protocol == ConnectionProtocol.Tunnel &&
                    site.ConnectedDevices.ConnectionStatus == ConnectionStatus.Active;
         }
 
@@ -311,15 +311,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             Messagelogger.LogActionMessage(App.GetUIString("DeviceDisconnected", true) + " ID=" +
                                            site.ConnectedDevices.ConnectionId);
 
-            // The order is: release the use, mark the site Released, clear the user, then free the
+            // The order is: release the use, mark the site Available, clear the user, then free the
             // tunnel entry.
             site.ConnectedDevices.ReleaseConnectionUse();
-            site.ConnectedDevices.ConnectionStatus = ConnectionStatus.Released;
+            site.ConnectedDevices.ConnectionStatus = ConnectionStatus.Available;
             site.ConnectedDevices.InUseBy = string.Empty;
 
-            // Only the first Tcp connection is marked Available again. If none exists, only the
+            // Only the first Tunnel connection is marked Available again. If none exists, only the
             // site-level release above applies.
-            var tunnelConnection = site.ConnectedDevices.ActiveConnections.FirstOrDefault(s => s.Protocol == ConnectionProtocol.Tcp);
+            var tunnelConnection = site.ConnectedDevices.ActiveConnections.FirstOrDefault(s => s.Protocol == ConnectionProtocol.Tunnel);
             if(tunnelConnection != null)
             {
                 tunnelConnection.SiteInfo.Info.Status = Logger.Communication.ConnectionStatus.Available;

@@ -150,12 +150,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             // The status is written onto the shared SiteInfo before the view model is looked up,
             // so it holds even when no site matches.
-            siteInfo.Info.Status = ConnectionStatus.AlreadyInUse;
+            siteInfo.Info.Status = ConnectionStatus.InUseByOther;
             ISymPROSite foundSite = FindSiteByConnectionId(siteInfo.Info.ConnectionId);
             //UPDATE THE SITE VIEWMODEL
             if (foundSite?.ConnectedDevices != null)
             {
-                foundSite.ConnectedDevices.ConnectionStatus = SymProCommon.Enums.ConnectionStatus.Error;
+                foundSite.ConnectedDevices.ConnectionStatus = SymProCommon.Enums.ConnectionStatus.InUse;
                 foundSite.ConnectedDevices.InUseBy = siteInfo.Info.InUseBy;
             }
             // A new collection is assigned so that bindings to the property see a change.
@@ -276,7 +276,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             ISymPROSite foundSite = FindSiteByConnectionId(siteInfo.Info.ConnectionId);
             //Update in use by states
-            if (foundSite?.ConnectedDevices != null && foundSite.ConnectedDevices.ConnectionStatus == SymProCommon.Enums.ConnectionStatus.Error)
+            if (foundSite?.ConnectedDevices != null && foundSite.ConnectedDevices.ConnectionStatus == SymProCommon.Enums.ConnectionStatus.InUse)
             {
                 //Update logger front panel (provides a nicer UX before connecting to the logger like most other connection types)
                 foundSite.ConnectedDevices.ConnectionStatus = SymProCommon.Enums.ConnectionStatus.Connecting;

@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private SymProAppContext()
         {
             AdvancedModeCollection = new ObservableCollection<AdvancedMode>(SavedAdvancedModes());
-            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.ModeUpdated, HandleAdvancedModeChange);
+            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>

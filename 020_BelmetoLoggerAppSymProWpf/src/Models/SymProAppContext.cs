@@ -49,7 +49,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     // Only calculated channels numbered 100 and up with the DNI function are
                     // checked; ordinary and other calculated channels pass through unchanged.
-                    if (channel.ChannelNumber >= 100 && channel.CalculationType == CalculatedMathFunction.DNI)
+                    if (channel.ChannelNumber >= 100 && channel.CalculationType == CalculatedMathFunction.Dni)
                     {
                         var channelHasError = false;
                         // A GHI source of 27 or higher is a serial input, which this firmware

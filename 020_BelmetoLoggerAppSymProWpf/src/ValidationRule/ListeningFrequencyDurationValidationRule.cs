@@ -30,7 +30,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
                     && viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue != null
                     && viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue != null
                     && (Duration)viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue != Duration.Continuous
-                    && (FrequencyInterval)viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Never)
+                    && (FrequencyInterval)viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Disabled)
                 {
                     int frequency = ((FrequencyInterval)viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue).ConvertToInt();
                     int duration = ((Duration)viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue).ConvertToInt();

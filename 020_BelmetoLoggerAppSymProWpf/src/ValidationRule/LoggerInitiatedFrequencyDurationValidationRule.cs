@@ -30,7 +30,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
                     && viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue != null
                     && viewModel.LoggerInitiatedFrequencyInstrumentSetting.CurrentValue != null
                     && (Duration)viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue != Duration.Continuous
-                    && (FrequencyInterval)viewModel.LoggerInitiatedFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Never)
+                    && (FrequencyInterval)viewModel.LoggerInitiatedFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Disabled)
                 {
                     int frequency = ((FrequencyInterval)viewModel.LoggerInitiatedFrequencyInstrumentSetting.CurrentValue).ConvertToInt();
                     int duration = ((Duration)viewModel.LoggerListeningDurationInstrumentSetting.CurrentValue).ConvertToInt();

@@ -28,7 +28,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
                 {
                     isValid = false;
                 }
-                else if ((FrequencyInterval)viewModel.EmailFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Never)
+                else if ((FrequencyInterval)viewModel.EmailFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Disabled)
                 {
                     object boundValue = ValidationHelper.GetBoundValue(value);
                     if (boundValue == null)

@@ -27,7 +27,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
                 {
                     isValid = false;
                 }
-                else if ((FrequencyInterval)viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Never)
+                else if ((FrequencyInterval)viewModel.LoggerListeningFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Disabled)
                 {
                     object boundValue = ValidationHelper.GetBoundValue(value);
                     if (boundValue == null)

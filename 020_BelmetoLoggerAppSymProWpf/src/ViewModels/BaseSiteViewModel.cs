@@ -54,12 +54,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         protected BaseSiteViewModel()
         {
             // Subscribe to some messages
-            MessengerInstance.Register<bool>(this, MessengerType.DeviceorSiteInfochanged, DeviceInstrumentChange);
-            MessengerInstance.Register<bool>(this, MessengerType.SensorConfigchanged, SiteSensorChange);
-            MessengerInstance.Register<bool>(this, MessengerType.IpackConfigchanged, IPackInfoChange);
-            MessengerInstance.Register<bool>(this, MessengerType.CommSettingsChanged, CommInfoChange);
-            MessengerInstance.Register<bool>(this, MessengerType.PassPhraseChanged, PassPhraseChange);
-            MessengerInstance.Register<bool>(this, MessengerType.AutomationSettingChanged, AutomationSettingChange);
+            MessengerInstance.Register<bool>(this, MessengerType.SiteInstrumentChange, DeviceInstrumentChange);
+            MessengerInstance.Register<bool>(this, MessengerType.SiteSensorChange, SiteSensorChange);
+            MessengerInstance.Register<bool>(this, MessengerType.IPackChange, IPackInfoChange);
+            MessengerInstance.Register<bool>(this, MessengerType.CommSettingChange, CommInfoChange);
+            MessengerInstance.Register<bool>(this, MessengerType.PassPhraseChange, PassPhraseChange);
+            MessengerInstance.Register<bool>(this, MessengerType.AutomationSettingsChanged, AutomationSettingChange);
         }
 
         public virtual void Initialize()
@@ -69,12 +69,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         public override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<bool>(this, MessengerType.DeviceorSiteInfochanged, DeviceInstrumentChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.SensorConfigchanged, SiteSensorChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.IpackConfigchanged, IPackInfoChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.CommSettingsChanged, CommInfoChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.PassPhraseChanged, PassPhraseChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.AutomationSettingChanged, AutomationSettingChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.SiteInstrumentChange, DeviceInstrumentChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.SiteSensorChange, SiteSensorChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.IPackChange, IPackInfoChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.CommSettingChange, CommInfoChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.PassPhraseChange, PassPhraseChange);
+            MessengerInstance.Unregister<bool>(this, MessengerType.AutomationSettingsChanged, AutomationSettingChange);
         }
         #endregion
 

@@ -42,7 +42,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             _messageBoxPresenter = messageBoxPresenter;
             _siteListExporter = siteListExporter;
 
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.UpdateAdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             MessengerInstance.Register<string>(this, MessengerType.HideShowMap, HandleHideShowMap);
             PropertyChanged += FleetViewModel_OnPropertyChanged;
             SiteListExported += OnSiteListExported;
@@ -60,7 +60,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         public override sealed void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.UpdateAdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             MessengerInstance.Unregister<string>(this, MessengerType.HideShowMap, HandleHideShowMap);
         }
 
@@ -353,7 +353,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                         SymProAppContext.Instance.ShowError(ex, string.Format(App.GetUIString("ErrorResettingLogger"), ex.Message), App.GetUIString("ErrorCauseUnknown"), App.GetUIString("ErrorSeeDetailsAndLog"));
                     }
 
-                    if (site.ConnectedDevices.PrimaryConnectionType != ConnectionProtocol.Direct)
+                    if (site.ConnectedDevices.PrimaryConnectionType != ConnectionProtocol.Usb)
                     {
                         if (site.ConnectedDevices.HasIPack() && site.ConnectedDevices.IPack.Descriptor.Model == IPackModel.Edge3G)
                         {
@@ -425,7 +425,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 
                     // Only Direct connections get IsResetting cleared here once the delay has
                     // passed.
-                    if (site.ConnectedDevices.PrimaryConnectionType == ConnectionProtocol.Direct)
+                    if (site.ConnectedDevices.PrimaryConnectionType == ConnectionProtocol.Usb)
                     {
                         site.ConnectedDevices.Logger.IsResetting = false;
                     }

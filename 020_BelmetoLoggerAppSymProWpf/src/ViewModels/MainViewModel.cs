@@ -89,10 +89,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         {
             // NOTE This class is also used as the ViewModel for IParentChildHost so we need to register for messages the
             // host will send.
-            MessengerInstance.Register<string>(this, MessengerType.ViewModel_Loading, HandleLoading);
-            MessengerInstance.Register<Boolean>(this, MessengerType.ViewModel_Loading_Complete, HandleLoadingComplete);
-            MessengerInstance.Register<Tuple<Belmeto.LoggerApp.SymPro.Interfaces.ISymPROSite,bool>>(this, MessengerType.ViewModel_UpdateHeaderDisplay, HandleSiteInfoChanged);
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.ViewModel_AdvancedModeListUpdated, HandleAdvancedModeChange);
+            MessengerInstance.Register<string>(this, MessengerType.Loading, HandleLoading);
+            MessengerInstance.Register<Boolean>(this, MessengerType.LoadingComplete, HandleLoadingComplete);
+            MessengerInstance.Register<Tuple<Belmeto.LoggerApp.SymPro.Interfaces.ISymPROSite,bool>>(this, MessengerType.SiteInfoChanged, HandleSiteInfoChanged);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             // The toggle is shown only while the offline advanced mode is selected;
             // HandleAdvancedModeChange keeps this in step later.
             ShowMetlinkOnlineOfflineMode = ViewModelLocator.AdvancedModeStatic.AdvancedModes.Any(x => x.Code == BELMETOAdvancedMode.BelmetoOffline);

@@ -37,7 +37,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
     public sealed class OfflineEditorViewModel : BaseSiteViewModel, IAsyncInitialization {
         public Task Initialization { get; private set; }
 
-        private readonly IMessageLogger _MessageLogger = new MessageLogger(MessageLogMode.FileOnly);
+        private readonly IMessageLogger _MessageLogger = new MessageLogger(MessageLogMode.File);
         private OfflineDeviceViewModel _DeviceViewModel = new OfflineDeviceViewModel();
         private OfflineSensorConfigViewModel _SensorViewModel;
         private OfflineIPackViewModel _IPackViewModel = new OfflineIPackViewModel();
@@ -61,7 +61,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
             SymPROSite.SetConnectedDevices(new ConnectedDevicesManager(SymPROSite.CommonDescriptor.Identification.SiteNumber));
             // The cast to IGppiSV picks the constructor overload for a null device link.
             SymPROSite.ConnectedDevices.IPack = new IPackManager((IGppiSV)null, SymPROSite.CommonDescriptor.Identification.SiteNumber);
-            SymPROSite.ConnectedDevices.IPack.Descriptor = new IPackDescriptor { Model = IPackModel.UNKN };
+            SymPROSite.ConnectedDevices.IPack.Descriptor = new IPackDescriptor { Model = IPackModel.Unknown };
             DeviceViewModel.SymPROSite = SymPROSite;
             SensorViewModel.SymPROSite = SymPROSite;
             CommSettingsViewModel.SymPROSite = SymPROSite;
@@ -493,9 +493,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
                     iPackDesc.SubnetMask = string.Empty;
                     break;
 
-                // UNKN shares the IP branch, so an unknown model is saved with the IP and Modbus
+                // Unknown shares the IP branch, so an unknown model is saved with the IP and Modbus
                 // fields.
-                case IPackModel.UNKN:
+                case IPackModel.Unknown:
 
                 // CR300
                 case IPackModel.CR300_LOGGER_WITH_INTERNAL_MODEM: case IPackModel.CR300_MODBUSRTU_SLAVE_WITH_INTERNAL_MODEM:

@@ -46,8 +46,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         {
             IsSiteViewMode = true;
 
-            MessengerInstance.Register<bool>(this, MessengerType.ChangesSaved, UpdateSiteInfoOrLocationChanged);
-            MessengerInstance.Register<uint>(this, MessengerType.UpdateTimeline, ReLoadTimelineAsync);
+            MessengerInstance.Register<bool>(this, MessengerType.SiteInfoOrLocationChanged, UpdateSiteInfoOrLocationChanged);
+            MessengerInstance.Register<uint>(this, MessengerType.SiteReload, ReLoadTimelineAsync);
             // register application wide global events
             MessengerInstance.Register<string>(this, MessengerType.ShowGlobalLoading, GlobalLoadingMessageHandler);
             MessengerInstance.Register<bool>(this, MessengerType.HideGlobalLoading, GlobalLoadingCompleteMessageHandler);
@@ -56,8 +56,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         public override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<bool>(this, MessengerType.ChangesSaved, UpdateSiteInfoOrLocationChanged);
-            MessengerInstance.Unregister<uint>(this, MessengerType.UpdateTimeline, ReLoadTimelineAsync);
+            MessengerInstance.Unregister<bool>(this, MessengerType.SiteInfoOrLocationChanged, UpdateSiteInfoOrLocationChanged);
+            MessengerInstance.Unregister<uint>(this, MessengerType.SiteReload, ReLoadTimelineAsync);
             // unregister application wide global events
             MessengerInstance.Unregister<string>(this, MessengerType.ShowGlobalLoading, GlobalLoadingMessageHandler);
             MessengerInstance.Unregister<bool>(this, MessengerType.HideGlobalLoading, GlobalLoadingCompleteMessageHandler);

@@ -36,13 +36,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             _connectorsGateway = connectorsGateway;
             // The same message type, token and handler must be passed to Unregister in
             // Uninitialize, or the messenger keeps calling this view model after it is torn down.
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         public sealed override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         /// </summary>
         public bool Disconnected => _tunnel.ConnectionState == SiteConnectorCollectionState.Disconnected;
 
-        public bool Connecting => _tunnel.ConnectionState == SiteConnectorCollectionState.Pending;
+        public bool Connecting => _tunnel.ConnectionState == SiteConnectorCollectionState.Connecting;
 
         public bool Connected => _tunnel.ConnectionState == SiteConnectorCollectionState.Connected;
 

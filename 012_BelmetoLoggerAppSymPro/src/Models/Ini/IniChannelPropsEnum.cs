@@ -67,39 +67,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("SerialChannelValues")]
         SerialChannelValues,
         [Description("CalculatedChannelValues")]
-        CalculatedChannelValues,
-
-        // Names the main program (020) uses.
-        Bearing,
-        CalcChannelProperties,
-        Calculation,
-        ChannelExcitation,
-        ChannelExcitationMode,
-        ChannelFastFilter,
-        ChannelPullup,
-        ChannelPulseMode,
-        ChannelSCM,
-        ChannelVaneDeadBandNE,
-        ChannelVaneDeadBandNW,
-        ChannelVaneMountingAngle,
-        ChannelVaneOffset,
-        DataMode,
-        DataType,
-        Descript,
-        Excitation,
-        FastFilter,
-        MountHeight,
-        Output,
-        Pullup,
-        Reference,
-        SensorType,
-        SerialChannelProperties,
-        SerialModbus,
-        SerialNum,
-        SignalType,
-        Slope,
-        ThermistorType,
-        VaneDeadBandNorth,
-        VaneDeadBandSouth,
+        CalculatedChannelValues
     }
 }

@@ -38,16 +38,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("CCEmail2")]
         CcEmail2,
         [Description("Subject")]
-        Subject,
-
-        // Names the main program (020) uses.
-        CcEmail,
-        CcEmailSecondary,
-        EmailFrequency,
-        EmailTime,
-        FrequencyField,
-        SubjectLine,
-        UserName,
-        Username,
+        Subject
     }
 }

@@ -12,10 +12,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ModbusSlaveAddress")]
         ModbusSlaveAddress,
         [Description("ModbusPort")]
-        ModbusPort,
-
-        // Names the main program (020) uses.
-        Enabled,
-        SlaveAddress,
+        ModbusPort
     }
 }

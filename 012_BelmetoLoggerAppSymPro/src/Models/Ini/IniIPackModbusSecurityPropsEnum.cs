@@ -29,30 +29,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("IpAddress9")]
         IpAddress9,
         [Description("IpAddress10")]
-        IpAddress10,
-
-        // Names the main program (020) uses.
-        Address1,
-        Address10,
-        Address2,
-        Address3,
-        Address4,
-        Address5,
-        Address6,
-        Address7,
-        Address8,
-        Address9,
-        Enabled,
-        Ip1,
-        Ip10,
-        Ip2,
-        Ip3,
-        Ip4,
-        Ip5,
-        Ip6,
-        Ip7,
-        Ip8,
-        Ip9,
-        UseSecurityIP,
+        IpAddress10
     }
 }

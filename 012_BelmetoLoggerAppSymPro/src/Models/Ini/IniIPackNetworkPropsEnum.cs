@@ -35,36 +35,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("EnableDHCP")]
         EnableDHCP,
         [Description("BGAN")]
-        BGAN,
-
-        // Names the main program (020) uses.
-        IPackModel = iPackModel,
-        IPv4Address,
-        IPv4DefaultGateway,
-        IPv4SubnetMask,
-        ISPPassword = IspPassword,
-        ISPUserName = IspUserName,
-        InternetPath,
-        IspUsername = IspUserName,
-        Model,
-        PinNumber,
-        PrimaryDNSAddress,
-        PrimaryDNSServerIPv4,
-        SecondaryDNSAddress,
-        SecondaryDNSServerIPv4,
-        SubmetMask,
-        dialstring = DialString,
-        enablebgan,
-        enableddhcp,
-        gateway = Gateway,
-        gsmapn = GsmApn,
-        ipackmodel = iPackModel,
-        ipaddress = IPAddress,
-        isppassword = IspPassword,
-        ispusername = IspUserName,
-        pin = Pin,
-        primarydnsserver,
-        secondarydnsserver,
-        subnetmask,
+        BGAN
     }
 }

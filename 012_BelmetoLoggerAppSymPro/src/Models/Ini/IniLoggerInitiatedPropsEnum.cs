@@ -23,24 +23,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         /// Backup is a key of the logger initiated schedule.
         /// </summary>
         [Description("Backup")]
-        Backup,
-
-        // Names the main program (020) uses.
-        BackupHostEnabled,
-        DialoutFrequency,
-        EnableBackup,
-        FrequencyField,
-        HostName1,
-        HostName2,
-        LoggerInitiatedFrequency,
-        LoggerInitiatedHostPrimary,
-        LoggerInitiatedHostSecondary,
-        LoggerInitiatedPortPrimary,
-        LoggerInitiatedPortSecondary,
-        LoggerInitiatedTime,
-        Port1,
-        Port2,
-        PrimaryHostName,
-        SecondaryHostName,
+        Backup
     }
 }

@@ -12,13 +12,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("Time(UTC)")]
         Time,
         [Description("Duration")]
-        Duration,
-
-        // Names the main program (020) uses.
-        ListeningDuration,
-        ListeningFrequency,
-        ListeningTime,
-        LoggerListeningDuration,
-        LoggerListeningFrequency,
+        Duration
     }
 }

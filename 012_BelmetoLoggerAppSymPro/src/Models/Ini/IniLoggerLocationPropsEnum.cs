@@ -21,15 +21,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         /// LockLocation is stored next to the coordinates it applies to.
         /// </summary>
         [Description("LockLocation")]
-        LockLocation,
-
-        // Other names the main program (020) uses for the same keys.
-        ElevationInMeters = Elevation,
-        LatitudeDeg = Latitude,
-        LocationDesc = Location,
-        Description = Location,
-        LockLocationInfo = LockLocation,
-        LongitudeDeg = Longitude,
-        TimeZoneOffset = TimeZone,
+        LockLocation
     }
 }

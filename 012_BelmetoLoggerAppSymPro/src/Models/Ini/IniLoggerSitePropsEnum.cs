@@ -18,15 +18,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ReportingPeriod")]
         ReportingPeriod,
         [Description("WiringPanelType")]
-        WiringPanelType,
-
-        // Names the main program (020) uses.
-        ProjectDescription,
-        ProjectDescriptor,
-        SiteDescription,
-        SiteDescriptor,
-        SiteNumber,
-        SiteSvUnits,
-        WiringPanel,
+        WiringPanelType
     }
 }

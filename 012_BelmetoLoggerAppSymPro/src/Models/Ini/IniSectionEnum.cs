@@ -35,10 +35,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         IPackModbusSecurity,
 
         // Names the main program (020) uses.
-        IPackModbusProtocol,
         InstrumentSettings,
-        LoggerInitiatedListening,
-        iPackModbus = IPackModbus,
-        iPackNetwork = IPackNetwork,
     }
 }

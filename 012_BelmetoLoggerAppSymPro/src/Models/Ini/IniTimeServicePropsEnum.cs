@@ -12,11 +12,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("UseSntp")]
         UseSntp,
         [Description("UseGps")]
-        UseGps,
-
-        // Names the main program (020) uses.
-        GpsEnabled,
-        Server,
-        SntpEnable,
+        UseGps
     }
 }

@@ -18,13 +18,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         LoggerDataAll = 7,
         Header = 99,
 
-        // Names the main program (020) uses: other names of the kinds above, and its own rows.
-        Package = LoggerData,
-        Logger = LoggerDataAll,
-        Event = LoggerEvents,
-        Notes = LoggerNotes,
-        Note = LoggerNotes,
-        SensorHistory = ChannelSensor,
+        // Rows the main program (020) shows that the kinds above lack.
         Audit = 100,
         Channel,
         Point,

@@ -80,7 +80,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     /// </summary>
     public BaseCommSettingsViewModel()
     {
-      MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Persist, HandleAdvancedModeChange);
+      MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
       IsSiteViewMode = false;
       // Sets the initial mode from the app's current list, because the messenger only reports
       // later changes.
@@ -99,7 +99,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     public override void Uninitialize()
     {
       base.Uninitialize();
-      MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.Persist, HandleAdvancedModeChange);
+      MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
     }
 
     #region Public Members
@@ -215,7 +215,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
       set { _CommSettingIsDirty = value; RaisePropertyChanged("CommSettingIsDirty");
       // Other view models listen for this message to learn whether communication settings have
       // unsaved edits.
-      MessengerInstance.Send(value, MessengerType.CommunicationsModified);
+      MessengerInstance.Send(value, MessengerType.CommSettingChange);
       }
     }
 
@@ -737,7 +737,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
       // The logger-local time of day is moved to UTC before it is aligned against the UTC clock.
       TimeSpan? timeToUse = LoggerTimeToUtc(time);
 
-      if (frequency == FrequencyInterval.None || !timeToUse.HasValue)
+      if (frequency == FrequencyInterval.Disabled || !timeToUse.HasValue)
       {
         return null;
       }

@@ -46,7 +46,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         #endregion
 
         public BaseDeviceViewModel()
-            : this(new Belmeto.LoggerApp.Diagnostics.MessageLogger(Belmeto.LoggerApp.Diagnostics.MessageLogMode.OFF))
+            : this(new Belmeto.LoggerApp.Diagnostics.MessageLogger(Belmeto.LoggerApp.Diagnostics.MessageLogMode.Off))
         {
         }
         protected BaseDeviceViewModel(IMessageLogger messageLogger)
@@ -57,7 +57,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             Uninitialize();
             MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.ADVANCED_MODE_CHANGED,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
 
             Messagelogger = messageLogger;
@@ -78,7 +78,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             base.Uninitialize();
             MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.ADVANCED_MODE_CHANGED,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
         }
 
@@ -385,7 +385,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 RaisePropertyChanged("InstrumentGeneralIsDirty");
                 // Broadcast on every assignment, even when the value is unchanged, because
                 // SetIsDirtyValues reassigns it on every setting change.
-                MessengerInstance.Send<bool>(value, MessengerType.INSTRUMENT_GENERAL_IS_DIRTY_CHANGED);
+                MessengerInstance.Send<bool>(value, MessengerType.SiteInstrumentChange);
             }
         }
 

@@ -119,7 +119,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // registration again.
             this.MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.IposDeviceAdvancedOptionsChanged,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
 
             this.IPackModelList = this.GetIPackModelList();
@@ -140,7 +140,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         x =>
                         {
                             var model = (Belmeto.SymProCommon.Enums.IPackModel)x.Value;
-                            return model == Belmeto.SymProCommon.Enums.IPackModel.IpAccess
+                            return model == Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS
                                 || model == Belmeto.SymProCommon.Enums.IPackModel.IpAccessCdma
                                 || model == Belmeto.SymProCommon.Enums.IPackModel.IPackA201Rev0
                                 || model == Belmeto.SymProCommon.Enums.IPackModel.C6
@@ -264,7 +264,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 }
 
                 // Only IpAccessCdma and IPackA201Rev0 count as access models with a modem. Plain
-                // IpAccess does not.
+                // iPackACCESS does not.
                 if (this.SymPROSite.HasIPack() && IsModelAccessWithModem(this.SymPROSite.ConnectedDevices.IPack.Descriptor.Model))
                 {
                     return true;
@@ -281,7 +281,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
         public static bool IsModelAccess(Belmeto.SymProCommon.Enums.IPackModel model)
         {
-            return model == Belmeto.SymProCommon.Enums.IPackModel.IpAccess || IsModelAccessWithModem(model);
+            return model == Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS || IsModelAccessWithModem(model);
         }
 
         public ISymPROSite SymPROSite
@@ -824,7 +824,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 this._IPackIsDirty = value;
                 this.RaisePropertyChanged("IPackIsDirty");
-                this.MessengerInstance.Send(value, MessengerType.IPackIsDirtyChanged);
+                this.MessengerInstance.Send(value, MessengerType.IPackChange);
             }
         }
 
@@ -885,9 +885,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             get
             {
                 // This reads IPack.Model and does not guard against a null IPack itself. The DNS
-                // fields show for any known model other than IpAccess or an access model with a
+                // fields show for any known model other than iPackACCESS or an access model with a
                 // modem, or for access models whose network settings are shown.
-                return (this.IPack.IsNotNullOrNoneOrUnknownModel() && this.IPack.Model != Belmeto.SymProCommon.Enums.IPackModel.IpAccess && !this.IsIPackAccessWithModem) || 
+                return (this.IPack.IsNotNullOrNoneOrUnknownModel() && this.IPack.Model != Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS && !this.IsIPackAccessWithModem) || 
                             this.IsIPackAccess && this.ShowNetworkSettings;
             }
         }
@@ -950,7 +950,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             this.ShowModemStatusControls = true;
             switch (this.IPack.Model)
             {
-                case Belmeto.SymProCommon.Enums.IPackModel.IpAccess:
+                case Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS:
                 case Belmeto.SymProCommon.Enums.IPackModel.IpAccessCdma:
                 case Belmeto.SymProCommon.Enums.IPackModel.IPackA201Rev0:
                     this.ShowModemStatusControls = false;
@@ -974,7 +974,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                             || this.SymPROSite.ConnectedDevices.PrimaryConnectionType == Belmeto.SymProCommon.Enums.ConnectionProtocol.Wifi
                             || this.IPackAdvancedMode)
                         {
-                            if (this.SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == Belmeto.SymProCommon.Enums.ModbusServerState.Disabled
+                            if (this.SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == Belmeto.SymProCommon.Enums.ModbusServerState.Stopped
                                 || this.SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == Belmeto.SymProCommon.Enums.ModbusServerState.EnabledNotRunning)
                             {
                                 ((ModbusViewModel)this.Modbus).EnableModbusButton = true;
@@ -1049,7 +1049,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 // This flag is only ever set to true here and in the switch above; this method
                 // never sets it back to false.
-                if (this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IpAccess
+                if (this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS
                     || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IpAccessCdma
                     || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IPackA201Rev0
                     || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IpAccessPro
@@ -1095,13 +1095,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             // Default dial strings are filled in only when offline with no logger file loaded.
             // OldValue is set to the same value as CurrentValue, so a filled default does not
-            // count as an unsaved edit. Models with no case here, and IpAccess, keep whatever dial
+            // count as an unsaved edit. Models with no case here, and iPackACCESS, keep whatever dial
             // string they already had.
             if (this.IsOfflineMode && !this.LgrFileLoaded)
             {
                 switch (this.CurrentIPackModel)
                 {
-                    case Belmeto.SymProCommon.Enums.IPackModel.IpAccess:
+                    case Belmeto.SymProCommon.Enums.IPackModel.iPackACCESS:
                         break;
                     case Belmeto.SymProCommon.Enums.IPackModel.Satellite:
                         this.DialString.OldValue = this.DialString.CurrentValue = "0088160000603";
@@ -1373,7 +1373,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             base.Uninitialize();
             this.MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.IposDeviceAdvancedOptionsChanged,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
         }
 

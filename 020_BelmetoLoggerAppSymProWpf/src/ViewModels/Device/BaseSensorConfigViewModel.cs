@@ -250,7 +250,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     RaisePropertyChanged("ChannelsChanged");
                     // Other views learn of unsaved changes through the messenger; the message is
                     // sent only when the value actually changes.
-                    MessengerInstance.Send(value, MessengerType.DirtyChannels);
+                    MessengerInstance.Send(value, MessengerType.SiteSensorChange);
                 }
             }
         }
@@ -265,7 +265,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 {
                     _ChannelEntryInvalid = value;
                     RaisePropertyChanged("ChannelEntryInvalid");
-                    MessengerInstance.Send(value, MessengerType.InvalidChannels);
+                    MessengerInstance.Send(value, MessengerType.SiteSensorInvalid);
                 }
 
                 // Clearing the flag always clears the message, even when the flag was already
@@ -467,11 +467,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 if (IsNotOnSmallWiringPanel(chan.ChannelNumber))
                 {
-                    chan.IsVisible = (int)WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Large;
+                    chan.IsVisible = (int)WiringPanelSetting.CurrentValue == (int) WiringPanelTypeExtended.Channel26;
 
                     if (!chan.IsVisible)
                     {
-                        chan.DataMode = SVDataMode.Empty;
+                        chan.DataMode = SVDataMode.Disabled;
                     }
                 }
                 else
@@ -514,7 +514,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelRates.Reset();
                 // DirtyChannels is sent directly here, so listeners are told the channels are
                 // clean even though the ChannelsChanged property itself is not cleared.
-                MessengerInstance.Send(false, MessengerType.DirtyChannels);
+                MessengerInstance.Send(false, MessengerType.SiteSensorChange);
             }
         }
 
@@ -608,7 +608,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         /// </summary>
         protected void EstimateFileSize()
         {
-            int reportingPeriod = (int)ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Auto
+            int reportingPeriod = (int)ReportingPeriodSetting.CurrentValue == (int)SVReportingPeriod.Default
                 ? 600
                 : (int)ReportingPeriodSetting.CurrentValue;
             int reportingPeriodMinutes = reportingPeriod / 60;
@@ -628,11 +628,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 // Statistics bytes are added per interval for channels recording Statistics or
                 // Both; each data type has its own fixed record size. Example: a Pulse channel at
                 // 144 intervals adds 20 * 144 = 2880 bytes.
-                if (chan.DataMode == SVDataMode.Statistics || chan.DataMode == SVDataMode.Both)
+                if (chan.DataMode == SVDataMode.Statistical || chan.DataMode == SVDataMode.Both)
                 {
                     switch (chan.DataType)
                     {
-                        case SVDataType.Pulse:
+                        case SVDataType.Anem:
                             statisticBytes += 20 * intervalsPerDay;
                             break;
 
@@ -652,7 +652,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                             statisticBytes += 9 * intervalsPerDay;
                             break;
 
-                        case SVDataType.AnalogExtended:
+                        case SVDataType.ExtendedAnalog:
                             statisticBytes += 10 * intervalsPerDay;
                             break;
 
@@ -671,7 +671,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 // intervals. Example: 86400 s * 2.34 is about 202 kB for a Pulse channel.
                 if (chan.DataMode == SVDataMode.Both)
                 {
-                    if (chan.DataType == SVDataType.Pulse)
+                    if (chan.DataType == SVDataType.Anem)
                         rawBytes += intervalTimeSpan * 2.34f;
                     else
                         rawBytes += intervalTimeSpan * 2.075f;
@@ -732,14 +732,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             DigitalDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
                     .Where(x => x.DisplayName == SVDataType.Modem.ToString() ||
-                                x.DisplayName == SVDataType.Pulse.ToString()));
+                                x.DisplayName == SVDataType.Anem.ToString()));
 
             if (supportExtendedSensors)
             {
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
                     .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
-                                x.DisplayName == SVDataType.AnalogExtended.ToString() ||
+                                x.DisplayName == SVDataType.ExtendedAnalog.ToString() ||
                                 x.DisplayName == SVDataType.Isolation.ToString()));
             }
             else
@@ -747,7 +747,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 AnalogDataTypes = AppCode.Utilities.Generate(
                  EnumDataSource.FromType<SVDataType>()
                     .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
-                                x.DisplayName == SVDataType.AnalogExtended.ToString()));
+                                x.DisplayName == SVDataType.ExtendedAnalog.ToString()));
             }
 
             if (supportExtendedSensors)
@@ -761,7 +761,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         .Where(
                             x =>
                                 (x.DisplayName == SVDataType.Generic.ToString() ||
-                                 x.DisplayName == SVDataType.AnalogExtended.ToString() ||
+                                 x.DisplayName == SVDataType.ExtendedAnalog.ToString() ||
                                  x.DisplayName == SVDataType.Polarity.ToString() ||
                                  x.DisplayName == SVDataType.Vane.ToString())));
             }
@@ -771,7 +771,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ScmDataTypes = AppCode.Utilities.Generate(
                 EnumDataSource.FromType<SVDataType>()
                    .Where(x => x.DisplayName == SVDataType.Generic.ToString() ||
-                               x.DisplayName == SVDataType.AnalogExtended.ToString() ||
+                               x.DisplayName == SVDataType.ExtendedAnalog.ToString() ||
                                x.DisplayName == SVDataType.Isolation.ToString() ||
                                x.DisplayName == SVDataType.Communication.ToString()));
             }

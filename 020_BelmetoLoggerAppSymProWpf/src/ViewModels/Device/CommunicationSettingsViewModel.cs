@@ -324,8 +324,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 return;
             }
             else if (
-                ((FrequencyInterval)LoggerInitiatedFrequencyInstrumentSetting.CurrentValue == FrequencyInterval.None &&
-                (FrequencyInterval)LoggerListeningFrequencyInstrumentSetting.CurrentValue == FrequencyInterval.None) &&
+                ((FrequencyInterval)LoggerInitiatedFrequencyInstrumentSetting.CurrentValue == FrequencyInterval.Disabled &&
+                (FrequencyInterval)LoggerListeningFrequencyInstrumentSetting.CurrentValue == FrequencyInterval.Disabled) &&
                 SymProAppContext.Instance.ShowMessageBox(App.GetUIString("CommunicationsDisabledWarning"), App.GetUIString("Warning"), MessageBoxButton.YesNo) == MessageBoxResult.No)
             {
                 return;
@@ -527,7 +527,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // This is set but never reset in this class.
             this.TestInProgress = true;
 
-            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.NextAttempt);
+            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartSmtpNoFile);
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             this.TestInProgress = true;
 
-            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.EmailAttempFromTest);
+            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartSmtp);
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             this.TestInProgress = true;
 
-            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.ListenAttempFromTest);
+            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartRcpIn);
         }
 
         /// <summary>
@@ -681,7 +681,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 this.TestInProgress = true;
 
-                await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.SendData);
+                await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartRcpOutMain);
             }
             else
             {
@@ -697,7 +697,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 this.TestInProgress = true;
 
-                await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.SendData);
+                await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartRcpOutMain);
             }
 
         }
@@ -753,8 +753,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             this.TestInProgress = true;
 
-            // SendData2 targets the secondary server, and SendData targets the primary.
-            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.SendData2);
+            // StartRcpOutBackup targets the secondary server, and StartRcpOutMain targets the primary.
+            await SymProAppContext.Instance.StartIPackTestAsync(this.SymPROSite, TestConnectionType.StartRcpOutBackup);
         }
 
         /// <summary>

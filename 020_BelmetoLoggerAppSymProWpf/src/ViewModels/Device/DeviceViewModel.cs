@@ -156,7 +156,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             SiteLockLocationInfo.PropertyChanged += SiteLockLocationInfo_PropertyChanged;
             this.MeasurementDataDeleted += OnMeasurementDataDeletedAsync;
             IsDeleteMeasurementDataCommandVisible = _userSettingsWrapper.IsDeleteMeasurementDataEnabled;
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Normal, OnAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, OnAdvancedModeChange);
         }
 
 
@@ -1351,7 +1351,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 this.Messagelogger.LogActionMessage(App.GetUIString("SiteInfoSaved", true));
 
-                SymPROSite.ConnectionLog.Add(DeviceType.LoggerDevice, DateTime.Now, App.GetUIString("SiteInfoSaved", false));
+                SymPROSite.ConnectionLog.Add(DeviceType.Logger, DateTime.Now, App.GetUIString("SiteInfoSaved", false));
                 
                 // A changed site number means a different site, so the dialog closes and the site
                 // reloads.
@@ -1493,7 +1493,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 this.Messagelogger.LogActionMessage(App.GetUIString("SiteLocationSaved", true));
 
-                SymPROSite.ConnectionLog.Add(DeviceType.LoggerDevice, DateTime.Now, App.GetUIString("SiteLocationSaved", false));
+                SymPROSite.ConnectionLog.Add(DeviceType.Logger, DateTime.Now, App.GetUIString("SiteLocationSaved", false));
 
             }
             catch (GppiException gpe)
@@ -1679,7 +1679,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 await SymPROSite.ConnectedDevices.Logger.SetTimeAsync(DateTime.UtcNow);
 
                 this.Messagelogger.LogActionMessage(App.GetUIString("LoggerClockSet", true));
-                SymPROSite.ConnectionLog.Add(DeviceType.LoggerDevice, DateTime.Now, App.GetUIString("LoggerClockSet", false));
+                SymPROSite.ConnectionLog.Add(DeviceType.Logger, DateTime.Now, App.GetUIString("LoggerClockSet", false));
 
                 await UpdateLoggerDriftAsync();
 
@@ -1881,7 +1881,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 await UpdateSecurityInfoAsync(SymPROSite);
 
                 this.Messagelogger.LogActionMessage(App.GetUIString("LoggerEncryptionDisabled", true));
-                SymPROSite.ConnectionLog.Add(DeviceType.LoggerDevice, DateTime.Now, App.GetUIString("LoggerEncryptionDisabled", false));
+                SymPROSite.ConnectionLog.Add(DeviceType.Logger, DateTime.Now, App.GetUIString("LoggerEncryptionDisabled", false));
             }
             catch (GppiException gpe)
             {
@@ -1959,7 +1959,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 await UpdateSecurityInfoAsync(SymPROSite);
 
                 this.Messagelogger.LogActionMessage(App.GetUIString("LoggerPINDisabled", true));
-                SymPROSite.ConnectionLog.Add(DeviceType.LoggerDevice, DateTime.Now, App.GetUIString("LoggerPINDisabled", false));
+                SymPROSite.ConnectionLog.Add(DeviceType.Logger, DateTime.Now, App.GetUIString("LoggerPINDisabled", false));
             }
             catch (GppiException gpe)
             {

@@ -263,8 +263,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         // initialisation mode. The second wait below uses the shutdown-or-wakeup
                         // condition instead.
                         await WaitForModemAndAttemptTurnOnAsync(App.GetUIString("IPackInitializing"),
-                            () => (IPack.RunState == IPackModemRunState.Shutdown)
-                            || (IPack.ModemRunMode == IPackModemRunMode.Initialization));
+                            () => (IPack.RunState == IPackModemRunState.NRGCOMShutdownState)
+                            || (IPack.ModemRunMode == IPackModemRunMode.NRGCOMInitialization));
                         IsUpgradeAllowed = true;
                         if (!isLoadingFromSiteView)
                         {
@@ -367,7 +367,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     // With no modem, a module that is not shut down is power-cycled and a
                     // shut-down one is only turned on. Either way the method then calls itself
                     // once to read the module after start-up.
-                    if (IPack.RunState != IPackModemRunState.Shutdown)
+                    if (IPack.RunState != IPackModemRunState.NRGCOMShutdownState)
                     {
                         await RebootIPackAsync();
                     }
@@ -1359,7 +1359,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         /// </summary>
         private bool RunStateIsShutdownOrWakeup()
         {
-            return (IPack.RunState == IPackModemRunState.Shutdown) || (IPack.RunState == IPackModemRunState.WakeUp);
+            return (IPack.RunState == IPackModemRunState.NRGCOMShutdownState) || (IPack.RunState == IPackModemRunState.NRGCOMWakeupState);
         }
 
         /// <summary>
@@ -1392,7 +1392,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             if (IPack != null)
             {
-                IPack.ModemRunMode = IPackModemRunMode.Initialization;
+                IPack.ModemRunMode = IPackModemRunMode.NRGCOMInitialization;
                 IPack.Status = string.Empty;
                 IPack.Satellites = null;
                 IPack.Location.Elevation = null;
@@ -1512,7 +1512,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         _Model != IPackModel.LegacyVeriteq)
                         await SymPROSite.ConnectedDevices.IPack.QueryCarrierValuesAsync();
                     else if (SymPROSite.ConnectedDevices.IPack != null &&
-                             SymPROSite.ConnectedDevices.IPack.Descriptor.RunState != IPackModemRunState.Shutdown &&
+                             SymPROSite.ConnectedDevices.IPack.Descriptor.RunState != IPackModemRunState.NRGCOMShutdownState &&
                              SymPROSite.ConnectedDevices.IPack.Descriptor.RunState !=
                              IPackModemRunState.SystemStarting)
                         await this.SymPROSite.ConnectedDevices.IPack.QueryIPackEthernetStatusAsync();
@@ -2052,7 +2052,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             await SymPROSite.ConnectedDevices.QueryIPackStatusAsync();
 
-            if ((IPack != null) && (IPack.RunState != IPackModemRunState.Shutdown))
+            if ((IPack != null) && (IPack.RunState != IPackModemRunState.NRGCOMShutdownState))
             {
                 await LoadIPackMfgValuesAsync();
                 await LoadIPackModemOrEthernetStatusAsync();

@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // in or dropped.
             site.ConnectedDevices.IPackConnectionChanged += ConnectedDevices_IPackConnectionChanged;
 
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChanged, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
 
             InitializeModbusButton();
         }
@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             // Unregisters with the same token and handler used at registration so the messenger
             // stops calling this instance.
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChanged, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         #endregion
@@ -89,12 +89,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 // Over a remote link the toggle is offered only in the advanced mode; TCP/IP and
                 // USB connections always allow it.
-                if (SymPROSite.ConnectedDevices.PrimaryConnectionType == SymProCommon.Enums.ConnectionProtocol.TCPIP || SymPROSite.ConnectedDevices.PrimaryConnectionType == SymProCommon.Enums.ConnectionProtocol.USB || _iPackAdvancedMode == true)
+                if (SymPROSite.ConnectedDevices.PrimaryConnectionType == SymProCommon.Enums.ConnectionProtocol.TCPIP || SymPROSite.ConnectedDevices.PrimaryConnectionType == SymProCommon.Enums.ConnectionProtocol.Usb || _iPackAdvancedMode == true)
                 {
                     // The button is enabled only while the server is Stopped or
-                    // WaitingForConnection; any other state leaves it disabled so a toggle is not
+                    // Listening; any other state leaves it disabled so a toggle is not
                     // sent mid-session.
-                    if (SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.Stopped || SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.WaitingForConnection)
+                    if (SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.Stopped || SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.Listening)
                     {
                         EnableModbusButton = true;
                     }
@@ -164,8 +164,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 if (SymPROSite != null && SymPROSite.ConnectedDevices.IPack != null)
                 {
-                    // True only for WaitingForConnection; false when no module is connected.
-                    result = SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.WaitingForConnection;
+                    // True only for Listening; false when no module is connected.
+                    result = SymPROSite.ConnectedDevices.IPack.Descriptor.ModbusServerState == SymProCommon.Enums.ModbusServerState.Listening;
                 }
                 return result;
             }

@@ -31,7 +31,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             // Each Logger value is set first and then passed as both current and original value,
             // so the descriptor and the setting agree and nothing shows as changed.
-            Logger.EmailFrequency = SymProCommon.FrequencyInterval.none;
+            Logger.EmailFrequency = SymProCommon.FrequencyInterval.Disabled;
             EmailFrequencyInstrumentSetting.SetInstrumentSetting(Logger.EmailFrequency, Logger.EmailFrequency, true, "EmailFrequency");
 
             Logger.EmailTime = new TimeSpan();
@@ -40,7 +40,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // The next and end times have no schedule behind them offline, so they start as null.
             NextEmailInstrumentSetting.SetInstrumentSetting(null, null, true, "NextEmailInstrumentSetting");
 
-            Logger.LoggerInitiatedFrequency = SymProCommon.FrequencyInterval.none;
+            Logger.LoggerInitiatedFrequency = SymProCommon.FrequencyInterval.Disabled;
             LoggerInitiatedFrequencyInstrumentSetting.SetInstrumentSetting(Logger.LoggerInitiatedFrequency, Logger.LoggerInitiatedFrequency, true, "LoggerInitiatedFrequency");
 
             Logger.LoggerInitiatedTime = new TimeSpan();
@@ -48,7 +48,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             NextLoggerInitiatedInstrumentSetting.SetInstrumentSetting(null, null, true, "NextLoggerInitiatedInstrumentSetting");
 
-            Logger.LoggerListeningFrequency = SymProCommon.FrequencyInterval.none;
+            Logger.LoggerListeningFrequency = SymProCommon.FrequencyInterval.Disabled;
             LoggerListeningFrequencyInstrumentSetting.SetInstrumentSetting(Logger.LoggerListeningFrequency, Logger.LoggerListeningFrequency, true, "LoggerListeningFrequency");
 
             Logger.LoggerListeningTime = new TimeSpan();

@@ -52,10 +52,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // all previous channel edits.
             ChannelRates = new ChannelRatesCollection(supportsExtendedAnalog);
 
-            // The instrument setting gets Every10MinutesFromMidnight as both of its values, while
-            // the ReportingPeriod property below is set separately to Every1MinuteFromMidnight.
-            ReportingPeriodSetting.SetInstrumentSetting(SVReportingPeriod.Every10MinutesFromMidnight,
-                                                        SVReportingPeriod.Every10MinutesFromMidnight,
+            // The instrument setting gets _10Minutes as both of its values, while
+            // the ReportingPeriod property below is set separately to _1Minute.
+            ReportingPeriodSetting.SetInstrumentSetting(SVReportingPeriod._10Minutes,
+                                                        SVReportingPeriod._10Minutes,
                                                         true,
                                                         "ReportingPeriod");
 
@@ -64,7 +64,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                                                     true,
                                                     "WiringPanel");
 
-            ReportingPeriod = SVReportingPeriod.Every1MinuteFromMidnight;
+            ReportingPeriod = SVReportingPeriod._1Minute;
 
 
 
@@ -86,7 +86,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -94,7 +94,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -108,7 +108,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -116,7 +116,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -128,7 +128,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -136,7 +136,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -148,7 +148,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -156,7 +156,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -168,7 +168,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -176,7 +176,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -188,7 +188,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -196,7 +196,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -208,7 +208,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -216,7 +216,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
                 FastFilter = false
@@ -229,7 +229,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -237,7 +237,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
                 FastFilter = false
@@ -250,7 +250,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -258,7 +258,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -270,7 +270,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -278,7 +278,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -290,7 +290,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -298,7 +298,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -310,7 +310,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 ChannelType = SVChannelType.RS485,
                 IsVisible = true,
                 DataMode = SVDataMode.None,
-                DataType = SVDataType.Undefined,
+                DataType = SVDataType.Unknown,
                 Description = "No Sensor",
                 Slope = 1,
                 Offset = 0,
@@ -318,7 +318,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NA,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -409,7 +409,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NexusBarometricPressure,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -429,7 +429,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NexusBarometricPressure,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -449,7 +449,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NexusBarometricPressure,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });
@@ -469,7 +469,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 Coil = true,
                 IsMetric = true,
                 Excitation = SVChannelExcitation.NexusBarometricPressure,
-                ExcitationMode = SVChannelExcitationMode.No_Excitation,
+                ExcitationMode = SVChannelExcitationMode.Off,
                 DataPointPeriodSec = 600,
                 AnalogMode = SVAnalogMode.Unknown,
             });

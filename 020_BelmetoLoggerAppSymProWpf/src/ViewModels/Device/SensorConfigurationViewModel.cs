@@ -396,7 +396,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             try
             {
-                MessengerInstance.Send(App.GetUIString("ReadingFromLogger"), MessengerType.LoadingMessage);
+                MessengerInstance.Send(App.GetUIString("ReadingFromLogger"), MessengerType.Loading);
 
                 await SymProAppContext.Instance.CheckForAdvancedModeDelayAsync();
                 var vmo = await SymPROSite.LoadChannelConfigurationAsync(SymProAppContext.Instance.SensorConfigurationFactory);
@@ -478,7 +478,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             else
             {
-                MessengerInstance.Send(App.GetUIString("SavingToLogger"), MessengerType.LoadingMessage);
+                MessengerInstance.Send(App.GetUIString("SavingToLogger"), MessengerType.Loading);
                 App.AnalyticsMonitor.TrackFeature("Channels.SaveToLogger");
                 try
                 {

@@ -42,7 +42,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             this.Site = site;
             this.Title = App.GetUIString("ConnectionStatusTitle");
             this.DisplayName = this.Site.GetDisplayName();
-            this.ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.Station);
+            this.ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.All);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 if (this.Site.IsConnected)
                 {
                     await GetConnectionStatisticsAsync();
-                    ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.Station);
+                    ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.All);
                     StartTimer();
                 }
             }

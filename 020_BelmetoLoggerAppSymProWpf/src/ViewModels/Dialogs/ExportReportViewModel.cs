@@ -72,7 +72,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             FirstMonth = reps.ReportStart == null ? new DateTime(SelectableDateStart.Year, SelectableDateStart.Month, 1) : (DateTime?)new DateTime(reps.ReportStart.Value.Year, reps.ReportStart.Value.Month, 1);
             LastMonth = reps.ReportStop == null ? new DateTime(SelectableDateEnd.Year, SelectableDateEnd.Month, 1) : (DateTime?)new DateTime(reps.ReportStop.Value.Year, reps.ReportStop.Value.Month, 1);
             MonthlyReport = true;
-            FileType = ExportFileTypes.PDF;
+            FileType = ExportFileTypes.Pdf;
         }
 
         public ISymPROSite SymPROSite
@@ -276,11 +276,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             string fileFilter;
             switch (FileType)
             {
-                case ExportFileTypes.PDF:
+                case ExportFileTypes.Pdf:
                     fileExtension = Resources.PdfExtension;
                     fileFilter = Resources.PdfFiles;
                     break;
-                case ExportFileTypes.TIFF:
+                case ExportFileTypes.Tiff:
                     fileExtension = Resources.TifExtension;
                     fileFilter = Resources.TifFiles;
                     break;

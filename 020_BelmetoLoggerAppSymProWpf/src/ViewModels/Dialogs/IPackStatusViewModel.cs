@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         private static readonly StringsManager Portalstrings = StringsManager.GetInstance();      //  Used to get error strings
         private readonly ISymPROSite _Site;
         private readonly int _PollingInterval = 2000;
-        private readonly IMessageLogger _IPackLogger = new MessageLogger(MessageLogMode.IPackTest);
+        private readonly IMessageLogger _IPackLogger = new MessageLogger(MessageLogMode.IPACK);
         private TestConnectionType _TestType;
         private string _Title = string.Empty;
         private string _LogFile = string.Empty;
@@ -307,23 +307,23 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     testTitle = App.GetUIString("TestDiagnostic");
                     testTitleEng = App.GetUIString("TestDiagnostic", true);
                     break;
-                case TestConnectionType.Secondary:
+                case TestConnectionType.StartRcpOutBackup:
                     testTitle = App.GetUIString("TestSecondary");
                     testTitleEng = App.GetUIString("TestSecondary", true);
                     break;
-                case TestConnectionType.Primary:
+                case TestConnectionType.StartRcpOutMain:
                     testTitle = App.GetUIString("TestPrimary");
                     testTitleEng = App.GetUIString("TestPrimary", true);
                     break;
-                case TestConnectionType.Email:
+                case TestConnectionType.StartSmtp:
                     testTitle = App.GetUIString("TestEmail");
                     testTitleEng = App.GetUIString("TestEmail", true);
                     break;
-                case TestConnectionType.Email_NoFile:
+                case TestConnectionType.StartSmtpNoFile:
                     testTitle = App.GetUIString("TestEmailNoFile");
                     testTitleEng = App.GetUIString("TestEmailNoFile", true);
                     break;
-                case TestConnectionType.Listening:
+                case TestConnectionType.StartRcpIn:
                     testTitle = App.GetUIString("TestListening");
                     testTitleEng = App.GetUIString("TestListening", true);
                     break;
@@ -448,21 +448,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
                     //  test cancelled if connected to anything and found, then cancelled
                     //  skip if we're doing listen only test, listen only, no response is valid
-                    if (this._TestInProgress && this._TestType != TestConnectionType.Listening && state == IPackModemRunState.Found && mode == IPackModemRunMode.UpdateFirmware)
+                    if (this._TestInProgress && this._TestType != TestConnectionType.StartRcpIn && state == IPackModemRunState.Found && mode == IPackModemRunMode.UpdateFirmware)
                     {
                         LogItems.Add(new LogItem { Message = string.Format(App.GetUIString("TestSuccessful"), Utilities.GetFormattedDateString(), string.Empty), MessageColor = new SolidColorBrush(Colors.Green) });
                         SymProAppContext.Instance.EndIPackTest(_Site);
                         this._TestInProgress = false;
                     }
                     //  listen only, listen test success is when we get one valid packet from NIST and display "responded"
-                    if( this._TestInProgress && this._TestType == TestConnectionType.Listening && state == IPackModemRunState.Responded && mode == IPackModemRunMode.Listen)
+                    if( this._TestInProgress && this._TestType == TestConnectionType.StartRcpIn && state == IPackModemRunState.Responded && mode == IPackModemRunMode.NRGCOMListenRCPMode)
                     {
                         LogItems.Add(new LogItem { Message = string.Format(App.GetUIString("TestSuccessful"), Utilities.GetFormattedDateString(), string.Empty), MessageColor = new SolidColorBrush(Colors.Green) });
                         SymProAppContext.Instance.EndIPackTest(_Site);
                         this._TestInProgress = false;
                     }
                     //  get file exchange success is when we get the success code and response code and the mode is "Active"
-                    if (this._TestInProgress && this._TestType == TestConnectionType.Email_NoFile && state == IPackModemRunState.Success && mode == IPackModemRunMode.Active)
+                    if (this._TestInProgress && this._TestType == TestConnectionType.StartSmtpNoFile && state == IPackModemRunState.Success && mode == IPackModemRunMode.Active)
                     {
                         LogItems.Add(new LogItem { Message = string.Format(App.GetUIString("TestSuccessful"), Utilities.GetFormattedDateString(), string.Empty), MessageColor = new SolidColorBrush(Colors.Green) });
                         SymProAppContext.Instance.EndIPackTest(_Site);

@@ -50,7 +50,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // Sets the lockout or incorrect-PIN state before the dialog shows, for prompts
             // reopened after a failed attempt.
             ShowAuthenticationError(site, firstAttemptFailed);
-            MessengerInstance.Register<ISymPROSite>(this, MessengerType.OnDeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Register<ISymPROSite>(this, MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
         }
 
         private void OnUpdateLoggerInfo(object s, EventArgs e)
@@ -82,7 +82,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         public override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<ISymPROSite>(this, MessengerType.OnDeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Unregister<ISymPROSite>(this, MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
         }
 
         public string Error

@@ -98,7 +98,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // Example: site 42 with project "North Mast" gives "000042_North_Mast_" followed by
             // the sample description and the text extension without its first character. Spaces in
             // the project become underscores.
-            DestinationFile = $"{UserSettings.ExportFilePath.Value}\\{_Identification.SiteNumber:000000}_{_Identification.ProjectDescription.Replace(' ', '_')}_{Belmeto.SymProCommon.EnumExtensions.Description(DataExportClass.SampleData)}{Resources.TextExtension.Substring(1)}";
+            DestinationFile = $"{UserSettings.ExportFilePath.Value}\\{_Identification.SiteNumber:000000}_{_Identification.ProjectDescription.Replace(' ', '_')}_{Belmeto.SymProCommon.EnumExtensions.Description(DataExportClass.Samples)}{Resources.TextExtension.Substring(1)}";
 
             CloseCommand = closeCommand;
             CanConvert = false;
@@ -553,7 +553,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                         if (_Result.RootPackage == null)
                         {
                             //Try decrypt, or prompt
-                            if (_Result.Header.Format == FileHeader.PackageFileFormat.Encrypted)
+                            if (_Result.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED)
                             {
                                 _IgnoreFile = false;
 

@@ -63,11 +63,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 Bands.Add(App.GetUIString(IPackModemBand.LteB2.GetResourceKeyID()), IPackModemBand.LteB2);
             }
             else if (SymPROSite.ConnectedDevices.IPack.Descriptor.Model == IPackModel.IPackGpsLte3GCat1Cdc ||
-                     SymPROSite.ConnectedDevices.IPack.Descriptor.Model == IPackModel.IPackGpsLteTdd)
+                     SymPROSite.ConnectedDevices.IPack.Descriptor.Model == IPackModel.iPackGpsLteTdd)
             {
                 LoadBandsForIPackGpsLteTddOrIPackGpsLteG();
             }
-            else if (SymPROSite.ConnectedDevices.IPack.Descriptor.Model == IPackModel.IPackGpsLteAtt)
+            else if (SymPROSite.ConnectedDevices.IPack.Descriptor.Model == IPackModel.iPackGpsLteAtt)
             {
                 LoadBandsForIPackGpsLteAtt();
             }

@@ -72,8 +72,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                         // The display name doubles as the marker for automatic selection;
                         // SetCarrierAsync compares against this same resource string, so both
                         // places must use the same key.
-                        Name = App.GetUIString(EnumExtensions.GetResourceKeyID(IPackModemBand.Auto)),
-                        AccessType = MobileAccessType.GSMorLTE
+                        Name = App.GetUIString(EnumExtensions.GetResourceKeyID(IPackModemBand.NRGCOMAutoBand)),
+                        AccessType = MobileAccessType.Auto
                     }
                 };
                 // AddRange throws if the query returns null, and only SymComException is caught
@@ -197,11 +197,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     App.AnalyticsMonitor.TrackFeature("iPack.SetCarrier");
                     // Automatic selection is chosen by name, so a device carrier whose name
                     // matched the localized automatic label would be treated as automatic.
-                    if(SelectedCarrier.Name == App.GetUIString(EnumExtensions.GetResourceKeyID(IPackModemBand.Auto)))
+                    if(SelectedCarrier.Name == App.GetUIString(EnumExtensions.GetResourceKeyID(IPackModemBand.NRGCOMAutoBand)))
                     {
                         // Automatic selection goes through the band setter rather than the carrier
                         // setter.
-                        await this.SymPROSite.ConnectedDevices.IPack.SetIPackCellularBandAsync(IPackModemBand.Auto);
+                        await this.SymPROSite.ConnectedDevices.IPack.SetIPackCellularBandAsync(IPackModemBand.NRGCOMAutoBand);
                     }
                     else
                     {

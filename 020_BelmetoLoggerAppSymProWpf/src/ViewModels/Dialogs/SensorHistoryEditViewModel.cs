@@ -162,11 +162,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             this.Height = 0;
 
             if (channel > 12)
-                this.DataType = SVDataType.EXTENDED_ANALOG;
+                this.DataType = SVDataType.ExtendedAnalog;
 
             this.Offset = 0;
             this.Slope = 1;
-            this.SCMType = SVSCMTYPE.NOT_CONFIGURED;
+            this.SCMType = SVSCMTYPE.None;
             this.SerialNum = String.Empty;
             var timeZone = site.DataStore.Descriptor.Location.TimeZoneOffset;
             // The incoming time is shifted into site time, the same way as in the other
@@ -247,7 +247,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             get
             {
-                return this.DataType.HasValue && this.DataType == SVDataType.EXTENDED_ANALOG;
+                return this.DataType.HasValue && this.DataType == SVDataType.ExtendedAnalog;
             }
         }
 
@@ -266,13 +266,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     result = _site.ConnectedDevices.Logger.FirmwareSupportsExtendedAnalog();
                 }
 
-                if (this.DataType == SVDataType.EXTENDED_ANALOG ||
-                    this.DataType == SVDataType.CALCULATED)
+                if (this.DataType == SVDataType.ExtendedAnalog ||
+                    this.DataType == SVDataType.Calculated)
                 {
                     result = true;
                 }
-                else if (this.DataType == SVDataType.VANE ||
-                    this.DataType == SVDataType.ANALOG)
+                else if (this.DataType == SVDataType.Vane ||
+                    this.DataType == SVDataType.Generic)
                 {
                     result = false;
                 }
@@ -504,7 +504,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                                 offsetItem.Value.ValidationRules.Add(new DoubleRangeValidationRule(0, 359.9, 1));
                                 offsetDisplayItem.Value.ValidationRules.Add(new DoubleRangeValidationRule(0, 359.9, 1));
                             }
-                            if (DataType != SVDataType.VANE)
+                            if (DataType != SVDataType.Vane)
                             {
                                 offsetItem.Value.ValidationRules.Add(new DoubleRangeValidationRule(-900000, 900000, 5));
                                 offsetDisplayItem.Value.ValidationRules.Add(new DoubleRangeValidationRule(-900000, 900000, 5));
@@ -720,7 +720,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             get
             {
-                return this.DataType != SVDataType.ANALOG;
+                return this.DataType != SVDataType.Generic;
             }
         }
 
@@ -730,7 +730,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             {
                 // Calculated types are shown for HYBVANE024A and VECMET_2D024A SCM types and for
                 // CALCULATED data.
-                return (SCMType == SVSCMTYPE.HYBVANE024A || SCMType == SVSCMTYPE.VECMET_2D024A) || this.DataType == SVDataType.CALCULATED;
+                return (SCMType == SVSCMTYPE.HYBVANE024A || SCMType == SVSCMTYPE.VECMET_2D024A) || this.DataType == SVDataType.Calculated;
             }
         }
 
@@ -789,7 +789,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     this._channelModes = new ObservableCollection<EnumString>
                     {
                         new EnumString(App.GetUIString(SVDataType.UINT_32.GetResourceKeyID()), SVDataType.UINT_32),
-                        new EnumString(App.GetUIString(SVDataType.FREQUENCY.GetResourceKeyID()), SVDataType.FREQUENCY)
+                        new EnumString(App.GetUIString(SVDataType.Frequency.GetResourceKeyID()), SVDataType.Frequency)
                     };
                 }
                 else
@@ -801,17 +801,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                         {
                             this._channelModes = new ObservableCollection<EnumString>
                             {
-                                new EnumString(App.GetUIString(SVDataType.EXTENDED_ANALOG.GetResourceKeyID()), SVDataType.EXTENDED_ANALOG),
+                                new EnumString(App.GetUIString(SVDataType.ExtendedAnalog.GetResourceKeyID()), SVDataType.ExtendedAnalog),
                                 new EnumString(App.GetUIString(SVDataType.IEPE.GetResourceKeyID()), SVDataType.IEPE),
                                 new EnumString(App.GetUIString(SVDataType.ANALOG_MATH.GetResourceKeyID()), SVDataType.ANALOG_MATH),
-                                new EnumString(App.GetUIString(SVDataType.CALCULATED.GetResourceKeyID()), SVDataType.CALCULATED)
+                                new EnumString(App.GetUIString(SVDataType.Calculated.GetResourceKeyID()), SVDataType.Calculated)
                             };
                         }
                         else
                         {
                             this._channelModes = new ObservableCollection<EnumString>
                             {
-                                new EnumString(App.GetUIString(SVDataType.EXTENDED_ANALOG.GetResourceKeyID()), SVDataType.EXTENDED_ANALOG),
+                                new EnumString(App.GetUIString(SVDataType.ExtendedAnalog.GetResourceKeyID()), SVDataType.ExtendedAnalog),
                                 new EnumString(App.GetUIString(SVDataType.IEPE.GetResourceKeyID()), SVDataType.IEPE),
                                 new EnumString(App.GetUIString(SVDataType.ANALOG_MATH.GetResourceKeyID()), SVDataType.ANALOG_MATH)
                             };
@@ -821,8 +821,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     {
                         this._channelModes = new ObservableCollection<EnumString>
                         {
-                            new EnumString(App.GetUIString(SVDataType.ANALOG.GetResourceKeyID()), SVDataType.ANALOG),
-                            new EnumString(App.GetUIString(SVDataType.VANE.GetResourceKeyID()), SVDataType.VANE),
+                            new EnumString(App.GetUIString(SVDataType.Generic.GetResourceKeyID()), SVDataType.Generic),
+                            new EnumString(App.GetUIString(SVDataType.Vane.GetResourceKeyID()), SVDataType.Vane),
                             new EnumString(App.GetUIString(SVDataType.IEPE.GetResourceKeyID()), SVDataType.IEPE),
                             new EnumString(App.GetUIString(SVDataType.ANALOG_MATH.GetResourceKeyID()), SVDataType.ANALOG_MATH)
                         };
@@ -894,8 +894,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
                 // DataMode maps onto two flags. ALL sets both, STAT_DATA sets only the statistics
                 // flag, and RAW_SAMPLE sets only the raw sample flag.
-                sensorHistory.StatDataEnable = (this.DataMode == SVDataMode.STAT_DATA || this.DataMode == SVDataMode.ALL);
-                sensorHistory.RawSampleEnable = (this.DataMode == SVDataMode.ALL || this.DataMode == SVDataMode.RAW_SAMPLE);
+                sensorHistory.StatDataEnable = (this.DataMode == SVDataMode.Statistical || this.DataMode == SVDataMode.StatisticalAndRaw);
+                sensorHistory.RawSampleEnable = (this.DataMode == SVDataMode.StatisticalAndRaw || this.DataMode == SVDataMode.Raw);
 
                 double value;
 

@@ -34,7 +34,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.SymPROSite = site;
 
             MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
-            MessengerInstance.Register<bool>(this, MessengerType.UpdateSiteInformation, this.UpdateSiteInfoOrLocationChanged);
+            MessengerInstance.Register<bool>(this, MessengerType.SiteInfoOrLocationChanged, this.UpdateSiteInfoOrLocationChanged);
 
             if (site.DataStore.GetSiteProperty().EncryptionKey != null)
             {
@@ -61,7 +61,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             // Unregistering with the same types, tokens and handlers as the constructor stops the
             // messenger from calling this instance after it is torn down.
             MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
-            MessengerInstance.Unregister<bool>(this, MessengerType.UpdateSiteInformation, this.UpdateSiteInfoOrLocationChanged);
+            MessengerInstance.Unregister<bool>(this, MessengerType.SiteInfoOrLocationChanged, this.UpdateSiteInfoOrLocationChanged);
         }
         public InstrumentSetting PassPhraseInstrumentSetting
         {
@@ -179,8 +179,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.PassPhraseIsDirty = this.PassPhraseInstrumentSetting.IsDirty;
             // The dirty state goes out to the page and also as a site-information update, and this
             // view model handles that update itself.
-            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.IsPageDirt);
-            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.UpdateSiteInformation);
+            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.PassPhraseChange);
+            MessengerInstance.Send(this.PassPhraseIsDirty, MessengerType.SiteInfoOrLocationChanged);
         }
         private void UpdateSiteInfoOrLocationChanged(bool isChanged)
         {

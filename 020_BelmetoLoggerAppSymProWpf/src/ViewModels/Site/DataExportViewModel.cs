@@ -135,7 +135,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 MessengerType.UpdateHelpText,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Register<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
-            this.MessengerInstance.Register<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);
+            this.MessengerInstance.Register<Tuple<ISymPROSite, bool>>(this, MessengerType.SiteInfoChanged, this.HandleSiteInfoChanged);
             this.MessengerInstance.Register<bool>(this, MessengerType.LanguageChanged, this.HandleLanguageChanged);
         }
         /// <summary>
@@ -155,7 +155,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 MessengerType.UpdateHelpText,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Unregister<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
-            this.MessengerInstance.Unregister<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);
+            this.MessengerInstance.Unregister<Tuple<ISymPROSite, bool>>(this, MessengerType.SiteInfoChanged, this.HandleSiteInfoChanged);
             this.MessengerInstance.Unregister<bool>(this, MessengerType.LanguageChanged, this.HandleLanguageChanged);
         }
 

@@ -64,7 +64,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             // dirty.
             UpdateAutomationSettings();
 
-            DirtyMessageType = MessengerType.SiteEditorData;
+            DirtyMessageType = MessengerType.AutomationSettingsChanged;
             // This must come after UpdateAutomationSettings. WatchProperty records the current
             // values as the originals that Cancel restores.
             SetWatchProperties();

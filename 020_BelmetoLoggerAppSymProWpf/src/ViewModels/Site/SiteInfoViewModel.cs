@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         public SiteInfoViewModel()
         {
             // handle incoming events
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Any, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
             // Unregister so mode changes no longer reach this instance once the screen is torn
             // down.
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.Any, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         public ISymPROSite SymPROSite
@@ -272,7 +272,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.SiteInfoIsDirty = SiteDescriptionSetting.IsDirty || SiteNumberSetting.IsDirty ||
                                      TowerTypeSetting.IsDirty || ProjectSetting.IsDirty || CommissionDateSetting.IsDirty || UnitsSetting.IsDirty;
 
-            MessengerInstance.Send<bool>(SiteInfoIsDirty, MessengerType.IsDirty);
+            MessengerInstance.Send<bool>(SiteInfoIsDirty, MessengerType.SiteInfoOrLocationChanged);
         }
         
     
@@ -349,7 +349,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     // the edited setting.
                     SymProAppContext.Instance.Messagelogger.LogActionMessage(App.GetUIString("SiteFileInfoSaved", true) + SymPROSite.CommonDescriptor.Identification.SiteNumber);
 
-                    MessengerInstance.Send<Tuple<ISymPROSite, bool>>(new Tuple<ISymPROSite, bool>(SymPROSite, false), MessengerType.SiteOpenedClosedCheckForChanges);
+                    MessengerInstance.Send<Tuple<ISymPROSite, bool>>(new Tuple<ISymPROSite, bool>(SymPROSite, false), MessengerType.SiteInfoChanged);
                 }
             }
             finally

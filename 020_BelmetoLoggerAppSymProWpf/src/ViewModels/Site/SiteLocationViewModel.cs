@@ -27,13 +27,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             await UpdateLocalSiteDetailsAsync(symPROSite);
             // This registration must be matched by the Unregister in Uninitialize, or the
             // messenger keeps calling into a disposed view model.
-            MessengerInstance.Register<bool>(this, MessengerType.AdvancedMode, CallLoadSettingsProperties);
+            MessengerInstance.Register<bool>(this, MessengerType.AdvancedModeChange, CallLoadSettingsProperties);
         }
 
         public override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<bool>(this, MessengerType.AdvancedMode, CallLoadSettingsProperties);
+            MessengerInstance.Unregister<bool>(this, MessengerType.AdvancedModeChange, CallLoadSettingsProperties);
         }
 
         #region public properties
@@ -520,7 +520,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             SiteLatitudeSetting.IsDirty ||
             SiteLockLocationInfo.IsDirty || SiteLongitudeSetting.IsDirty ||
             SiteElevationSetting.IsDirty || SiteTimeZoneSetting.IsDirty;
-            MessengerInstance.Send<bool>(SiteLocationIsDirty, MessengerType.IsDirty);
+            MessengerInstance.Send<bool>(SiteLocationIsDirty, MessengerType.SiteInfoOrLocationChanged);
 
         }
 

@@ -94,17 +94,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
             switch (this.ElementData.ItemType)
             {
-                case ItemTypeEnum.Logger:
+                case ItemTypeEnum.LoggerDataAll:
                     this.ControlBrushColor = Brushes.Orange;
                     this.ControlBorderBrushColor = Brushes.DarkGray;
                     break;
 
-                case ItemTypeEnum.Package:
+                case ItemTypeEnum.LoggerData:
                     this.ControlBrushColor = Brushes.Orange;
                     this.ControlBorderBrushColor = Brushes.DarkGray;
                     break;
 
-                case ItemTypeEnum.Event:
+                case ItemTypeEnum.LoggerEvents:
                     // ElementData must be an Event for this item type or the cast throws. Alarm
                     // and Fault share blue, FailSafe is red and any other class is white.
                     switch (((Event)ElementData).Class)
@@ -131,7 +131,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     this.ControlBorderBrushColor = Brushes.Black;
                     break;
 
-                case ItemTypeEnum.Notes:
+                case ItemTypeEnum.LoggerNotes:
                     this.ControlBrushColor = Brushes.SkyBlue;
                     this.ControlBorderBrushColor = Brushes.DarkGray;
                     // Only notes and sensor history get the add, edit and delete menu; other types
@@ -142,7 +142,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     this.CreateMenuHeader = App.GetUIString("NoteCreate", false);
                     break;
 
-                case ItemTypeEnum.SensorHistory:
+                case ItemTypeEnum.ChannelSensor:
 
                     //Set up Element information
                     SensorHistory = (SensorHistory)this.ElementData;
@@ -391,7 +391,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         /// <returns></returns>
         public async Task EditOrOpenControlAsync(MenuActionType actionType)
         {
-            if (ElementData.ItemType == ItemTypeEnum.Notes)
+            if (ElementData.ItemType == ItemTypeEnum.LoggerNotes)
             {
                 switch (actionType)
                 {
@@ -435,7 +435,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 }
             }
 
-            if (ElementData.ItemType == ItemTypeEnum.SensorHistory)
+            if (ElementData.ItemType == ItemTypeEnum.ChannelSensor)
             {
                 SensorHistory sh = (SensorHistory)this.ElementData;
                 SiteTimelineViewModel parent = ParentItemViewModel.TimeLineViewModel;
@@ -468,7 +468,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
             // Data files ignore the menu action, so edit, delete and create all open the quick
             // viewer.
-            if (ElementData.ItemType == ItemTypeEnum.Package)
+            if (ElementData.ItemType == ItemTypeEnum.LoggerData)
             {
                 OpenQuickView();
             }
@@ -569,9 +569,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
                 switch (this.ElementData.ItemType)
                 {
-                    case ItemTypeEnum.Logger:
-                    case ItemTypeEnum.Package:
-                    case ItemTypeEnum.Notes:
+                    case ItemTypeEnum.LoggerDataAll:
+                    case ItemTypeEnum.LoggerData:
+                    case ItemTypeEnum.LoggerNotes:
                     case ItemTypeEnum.Audit:
                         isRectangle = true;
                         break;
@@ -585,7 +585,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         {
             get
             {
-                return ElementData.ItemType == ItemTypeEnum.SensorHistory; 
+                return ElementData.ItemType == ItemTypeEnum.ChannelSensor; 
             }
         }
 
@@ -596,7 +596,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         {
             get
             {
-                return this.ElementData.ItemType == ItemTypeEnum.Event && this.Width > 0;
+                return this.ElementData.ItemType == ItemTypeEnum.LoggerEvents && this.Width > 0;
             }
         }
 
@@ -645,21 +645,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
                 switch (this.ElementData.ItemType)
                 {
-                    case ItemTypeEnum.Package:
-                    case ItemTypeEnum.Logger:
+                    case ItemTypeEnum.LoggerData:
+                    case ItemTypeEnum.LoggerDataAll:
                     case ItemTypeEnum.Audit:
                         // The extra pixel keeps a zero-duration item visible as a one pixel
                         // sliver.
                         width = (this.ElementData.DurationInSeconds * Factor) + 1;
                         break;
 
-                    case ItemTypeEnum.Event:
+                    case ItemTypeEnum.LoggerEvents:
                         // Events are a fixed 20 pixel marker regardless of zoom, and Margin
                         // centres them on their time.
                         width = 20;
                         break;
 
-                    case ItemTypeEnum.Notes:
+                    case ItemTypeEnum.LoggerNotes:
                         // Notes have no stored length, so this getter rewrites EndDate and
                         // DurationInSeconds to 2% of the visible span each time Width is read.
                         // Example: a 10-day view gives a note 17280 seconds, which is always 2% of
@@ -669,7 +669,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                         width = this.ElementData.DurationInSeconds * Factor;
                         break;
 
-                    case ItemTypeEnum.SensorHistory:
+                    case ItemTypeEnum.ChannelSensor:
                         // Five pixels are taken off so adjacent history records leave a gap; very
                         // short records go negative and are clamped to zero below.
                         width = (this.ElementData.DurationInSeconds * Factor) - 5;
@@ -688,7 +688,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 // narrower than 4 pixels shows as solid orange with no grey outline. Because this
                 // runs inside a getter, the border colour depends on when Width was last
                 // evaluated, and no change notification is raised for it.
-                if (width < 4 && ElementData.ItemType == ItemTypeEnum.Package)
+                if (width < 4 && ElementData.ItemType == ItemTypeEnum.LoggerData)
                 {
                     this.ControlBorderBrushColor = Brushes.Orange;					
                 }
@@ -719,7 +719,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
                 // Events and notes are centred on their start time, so half of their width is
                 // moved left. Reading Width here also recalculates a note's end date.
-                if (this.ElementData.ItemType == ItemTypeEnum.Event || this.ElementData.ItemType == ItemTypeEnum.Notes) //these elements are node centered
+                if (this.ElementData.ItemType == ItemTypeEnum.LoggerEvents || this.ElementData.ItemType == ItemTypeEnum.LoggerNotes) //these elements are node centered
                 {
                     if (Width > 0)
                         left -= (Width / 2);
@@ -735,7 +735,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             {
                 string ret = string.Empty;
 
-                if (this.ElementData.ItemType == ItemTypeEnum.Notes)
+                if (this.ElementData.ItemType == ItemTypeEnum.LoggerNotes)
                 {
                     ret = ((Note)this.ElementData).Username;
                 }
@@ -744,7 +744,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             }
             set
             {
-                if (this.ElementData.ItemType == ItemTypeEnum.Notes)
+                if (this.ElementData.ItemType == ItemTypeEnum.LoggerNotes)
                 {
                     ((Note)this.ElementData).Username = value;
                     RaisePropertyChanged("UserName");
@@ -756,7 +756,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         {
             get
             {
-                return this.ElementData.ItemType == ItemTypeEnum.Notes;
+                return this.ElementData.ItemType == ItemTypeEnum.LoggerNotes;
             }
         }
 
@@ -764,7 +764,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         {
             get
             {
-                return this.ElementData.ItemType == ItemTypeEnum.Package;
+                return this.ElementData.ItemType == ItemTypeEnum.LoggerData;
             }
         }
 
@@ -811,7 +811,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 {
                     // Adds the abbreviated serial number only when it is non-empty; a null serial
                     // number still passes this test and is appended as an empty value.
-                    if (this.ElementData.ItemType == ItemTypeEnum.SensorHistory)
+                    if (this.ElementData.ItemType == ItemTypeEnum.ChannelSensor)
                         return this.SensorHistory.Description + (this.SensorHistory.SerialNumber != string.Empty ? " " + App.GetUIString("SerialNumAbbrev", false) + " " + this.SensorHistory.SerialNumber : string.Empty);
                     else
                         return this.SensorHistory.Description;

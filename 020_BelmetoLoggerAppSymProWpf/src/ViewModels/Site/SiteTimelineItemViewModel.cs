@@ -129,19 +129,19 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             switch (_itemType)
             {
                 case ItemTypeEnum.Point:
-                case ItemTypeEnum.Package:
+                case ItemTypeEnum.LoggerData:
                     foreach (var package in data.Packages)
                     {
                         yield return new SiteTimelineElementViewModel(package, this);
                     }
                     break;
-                case ItemTypeEnum.Note:
+                case ItemTypeEnum.LoggerNotes:
                     foreach (var note in data.Notes)
                     {
                         yield return new SiteTimelineElementViewModel(note, this);
                     }
                     break;
-                case ItemTypeEnum.Event:
+                case ItemTypeEnum.LoggerEvents:
                     foreach (var item in site.DataStore.GetEvents(null, null))
                     {
                         yield return new SiteTimelineElementViewModel(new Event
@@ -151,9 +151,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                         }, this);
                     }
                     break;
-                case ItemTypeEnum.SensorHistory:
+                case ItemTypeEnum.ChannelSensor:
                 case ItemTypeEnum.Channel:
-                    foreach (var channel in data.SensorHistories.Where(h => _itemType == ItemTypeEnum.SensorHistory || h.Channel == _channel).GroupBy(h => h.Channel))
+                    foreach (var channel in data.SensorHistories.Where(h => _itemType == ItemTypeEnum.ChannelSensor || h.Channel == _channel).GroupBy(h => h.Channel))
                     {
                         var histories = channel.OrderBy(h => h.TimeStamp).ToList();
                         for (var i = 0; i < histories.Count; i++)

@@ -177,9 +177,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site {
 
                     // The fixed rows are added in this order: sensor history, event, note, task,
                     // point results. They are always present, ahead of the channel rows.
-                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.SensorHistory, ViewDateTypeEnum.SelectedDates, true, true, timezone));
-                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.Event, ViewDateTypeEnum.SelectedDates, defaultExpanded: true, true, timezone));
-                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.Note, ViewDateTypeEnum.SelectedDates, defaultExpanded: false, true, timezone));
+                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.ChannelSensor, ViewDateTypeEnum.SelectedDates, true, true, timezone));
+                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.LoggerEvents, ViewDateTypeEnum.SelectedDates, defaultExpanded: true, true, timezone));
+                    siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.LoggerNotes, ViewDateTypeEnum.SelectedDates, defaultExpanded: false, true, timezone));
                     siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.Task, ViewDateTypeEnum.SelectedDates, defaultExpanded: true, true, timezone));
                     siteTimelineItems.Add(new SiteTimelineItemViewModel(this, 0, ItemTypeEnum.PointResults, ViewDateTypeEnum.SelectedDates, defaultExpanded: true, true, timezone));
 

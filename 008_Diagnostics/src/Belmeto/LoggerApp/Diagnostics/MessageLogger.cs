@@ -61,13 +61,10 @@ namespace Belmeto.LoggerApp.Diagnostics
 
         // Names the main program (020) uses.
         ConsoleOnly,
-        FileOnly,
-        IPackTest,
         LogToEventViewer,
         Logger,
         NonImportExportFiles,
         None,
-        OFF = Off,
         Output,
         Silent,
         Slow,

@@ -202,23 +202,23 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
                 // The data point period is offered as its own interval only when it is shorter
                 // than one hour, so the one-hour entry that follows is never listed twice. This
                 // relies on SVReportingPeriod and AveragingInterval sharing numeric values.
-                if ((int)dataPointPeriod.Value < (int)AveragingInterval.OneHour)
+                if ((int)dataPointPeriod.Value < (int)AveragingInterval.SixtyMinutes)
                     AverageIntervalList.Add(App.GetUIString(((AveragingInterval)dataPointPeriod.Value).GetResourceKeyID(), false), (AveragingInterval)dataPointPeriod);
 
-                AverageIntervalList.Add(App.GetUIString(AveragingInterval.OneHour.GetResourceKeyID(), false), AveragingInterval.OneHour);
+                AverageIntervalList.Add(App.GetUIString(AveragingInterval.SixtyMinutes.GetResourceKeyID(), false), AveragingInterval.SixtyMinutes);
             }
             else if (range <= TimeSpan.FromDays(30) || _reportsViewModel.ReportPeriod == ReportPeriod.Period6S)
             {
-                AverageIntervalList.Add(App.GetUIString(AveragingInterval.OneHour.GetResourceKeyID(), false), AveragingInterval.OneHour);
-                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Day.GetResourceKeyID(), false), AveragingInterval.Day);
+                AverageIntervalList.Add(App.GetUIString(AveragingInterval.SixtyMinutes.GetResourceKeyID(), false), AveragingInterval.SixtyMinutes);
+                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Daily.GetResourceKeyID(), false), AveragingInterval.Daily);
             }
             else
             {
-                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Day.GetResourceKeyID(), false),
-                        AveragingInterval.Day);
+                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Daily.GetResourceKeyID(), false),
+                        AveragingInterval.Daily);
 
-                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Month.GetResourceKeyID(), false),
-                        AveragingInterval.Month);
+                AverageIntervalList.Add(App.GetUIString(AveragingInterval.Monthly.GetResourceKeyID(), false),
+                        AveragingInterval.Monthly);
             }
 
             // Averaging Interval
@@ -387,7 +387,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
         {
             var descriptor = new ReportDescriptor
             {
-                Type = ReportType.TimeSeriesReport
+                Type = ReportType.TimeSeries
             };
 
             // series

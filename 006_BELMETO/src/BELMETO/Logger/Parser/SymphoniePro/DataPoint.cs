@@ -39,9 +39,6 @@ namespace Belmeto.Logger.Parser.SymphoniePro
 			DailyDiagnostic = 100 + 10,
 			DailyCalculatedChannel = 100 + 11,
             DailySerialChannel = 100 + 12,
-
-			// Names the main program (020) uses.
-			SL_DAILY,
         }
 
 		public enum DATAPOINTLENGTHS : ushort

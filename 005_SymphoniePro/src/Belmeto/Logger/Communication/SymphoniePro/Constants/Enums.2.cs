@@ -35,17 +35,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Constants
 
 			// Names the main program (020) uses.
 			Diagnostic,
-			Email,
 			EmailAttempBackup,
-			EmailAttempFromTest,
-			Email_NoFile,
-			ListenAttempFromTest,
-			Listening,
-			NextAttempt,
-			Primary,
-			Secondary,
-			SendData,
-			SendData2,
 		}
 
 		public enum PackageDataStream : byte
