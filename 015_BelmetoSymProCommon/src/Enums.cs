@@ -579,8 +579,6 @@ namespace Belmeto.SymProCommon
             Diff,
             FourWire,
             SingleEnded,
-            _4CH,
-            _6CH,
         }
 
 

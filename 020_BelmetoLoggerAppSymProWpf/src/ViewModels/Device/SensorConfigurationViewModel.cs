@@ -439,29 +439,29 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         }
 
         /// <summary>
-        /// Works out the wiring panel type: the logger's value is used when it is 4CH or 6CH, the
-        /// site's data store is asked when it is Unknown, and anything else falls back to 6CH.
+        /// Works out the wiring panel type: the logger's value is used when it is Channel16 or Channel26, the
+        /// site's data store is asked when it is Unknown, and anything else falls back to Channel26.
         /// </summary>
         internal WiringPanelTypeExtended InitializePanelType(SensorConfigurationDTO vmo)
         {
-            var wiringpanel = WiringPanelTypeExtended._6CH;
+            var wiringpanel = WiringPanelTypeExtended.Channel26;
 
             if (vmo.WiringPanelType == WiringPanelTypeExtended.Unknown && SymPROSite.HasDataStore())
             {
-                if (SymPROSite.DataStore.GetSiteProperty().WiringPanelType == (byte)WiringPanelTypeExtended._4CH)
+                if (SymPROSite.DataStore.GetSiteProperty().WiringPanelType == (byte)WiringPanelTypeExtended.Channel16)
                 {
-                    wiringpanel = WiringPanelTypeExtended._4CH;
+                    wiringpanel = WiringPanelTypeExtended.Channel16;
                 }
             }
-            else if (vmo.WiringPanelType == WiringPanelTypeExtended._4CH)
+            else if (vmo.WiringPanelType == WiringPanelTypeExtended.Channel16)
             {
                 // no need to ask, just return
-                wiringpanel = WiringPanelTypeExtended._4CH;
+                wiringpanel = WiringPanelTypeExtended.Channel16;
             }
-            else if (vmo.WiringPanelType == WiringPanelTypeExtended._6CH)
+            else if (vmo.WiringPanelType == WiringPanelTypeExtended.Channel26)
             {
                 // no need to ask, just return
-                wiringpanel = WiringPanelTypeExtended._6CH;
+                wiringpanel = WiringPanelTypeExtended.Channel26;
             }
 
             return wiringpanel;
