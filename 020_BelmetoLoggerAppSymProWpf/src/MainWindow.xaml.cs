@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
 using MahApps.Metro.Controls;
+using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Controls;
 using Belmeto.LoggerApp.SymPro.Wpf.Dialogs;
@@ -70,6 +72,19 @@ namespace Belmeto.LoggerApp.SymPro.Wpf
             ShowFleetView();
             SymProAppContext.Instance.LoadConnectionGateways();
             await SymProAppContext.Instance.LoadSitesAsync(true);
+            // The loggers the device library has open at the start (USB, serial, a modem) become
+            // new connections, as a tunnel's sites do through the gateway.
+            try
+            {
+                foreach (var siteInfo in await Task.Run(() => Monitor.GetSiteInfoList()))
+                {
+                    await SymProAppContext.Instance.NewConnectionAsync(siteInfo);
+                }
+            }
+            catch (Exception ex)
+            {
+                SymProAppContext.Instance.ShowCommError(ex);
+            }
         }
 
         public void BringToFront()

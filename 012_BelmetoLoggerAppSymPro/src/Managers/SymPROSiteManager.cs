@@ -209,13 +209,19 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             return site;
         }
 
+        /// <summary>
+        /// Deletes the site database file; a site of a connected device stays listed without it.
+        /// </summary>
         public Task RemoveDataStoreAsync(string path)
         {
             var site = FindSiteByPath(path);
             if (site != null)
             {
-                AllSites.Remove(site);
-                site.DataStore.Dispose();
+                if (!site.IsConnected)
+                {
+                    AllSites.Remove(site);
+                }
+                storage.Delete(site.DataStore);
                 site.DataStore = null;
             }
             return Task.CompletedTask;

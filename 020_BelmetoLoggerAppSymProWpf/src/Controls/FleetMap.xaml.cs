@@ -228,7 +228,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             }
             if (points.Count > 0)
             {
-                Process.Start("http://www.bing.com/maps/default.aspx?sp=point." + string.Join("~point.", points.ToArray()));
+                Process.Start(new ProcessStartInfo("http://www.bing.com/maps/default.aspx?sp=point." + string.Join("~point.", points.ToArray())) { UseShellExecute = true });
             }                
         }
         #endregion

@@ -34,6 +34,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
             base.OnPreviewTextInput(e);
         }
 
+        /// <summary>
+        /// A password box has no bindable text, so the PIN typed reaches the view model here.
+        /// </summary>
+        private void LoggerPin_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.Dialogs.RemoteSettingsViewModel vm)
+            {
+                vm.Pin = LoggerPin.Password;
+            }
+        }
+
         private void RemoteSettings_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue)

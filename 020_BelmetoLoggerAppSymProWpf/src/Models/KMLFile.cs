@@ -46,8 +46,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             sw.Write(this.FileXML);
             sw.Close();
 
-            // Shell execute opens the written file in whatever viewer is associated with .kml.
-            System.Diagnostics.Process.Start(FileName);
+            // Shell execute opens the written file in whatever viewer is associated with .kml (on
+            // .NET it must be asked for).
+            System.Diagnostics.Process.Start(new ProcessStartInfo(FileName) { UseShellExecute = true });
             return true;
         }
         public string FileXML

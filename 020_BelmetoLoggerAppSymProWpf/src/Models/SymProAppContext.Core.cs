@@ -187,8 +187,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             var sites = await SymPROSiteManager.RefreshSiteListAsync(hardRefresh, Resources.DatabaseSearch, Resources.DatabaseExtension);
             GetFleetViewModel().SymPROSites = new ObservableCollection<ISymPROSite>(sites);
-            RaiseDatabaseFileAddedOrRemovedEvent();
+            // The map fits its view to the pins when told, so they are made first.
             await RefreshMapLocationsAsync();
+            RaiseDatabaseFileAddedOrRemovedEvent();
         }
 
         /// <summary>
@@ -486,13 +487,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         }
 
         /// <summary>
-        /// Shows the connection status of a site.
+        /// Shows the connection status of a site; its statistics are read then every few seconds.
         /// </summary>
-        public void ShowConnectionStatus(ISymPROSite site)
+        public async Task ShowConnectionStatusAsync(ISymPROSite site)
         {
             CloseConnectionStatus();
-            _connectionStatusWindow = new ConnectionStatus(site, new ConnectionStatusViewModel(site));
+            var vm = new ConnectionStatusViewModel(site);
+            _connectionStatusWindow = new ConnectionStatus(site, vm);
             _connectionStatusWindow.Show();
+            await vm.InitializeAsync();
         }
 
         /// <summary>
@@ -607,7 +610,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// </summary>
         public async Task CreateSiteFileAsync(ISymPROSite site)
         {
-            var path = UserSettings.FormatDBPath((int)site.CommonDescriptor.Identification.SiteNumber, Resources.DatabaseExtension.TrimStart('.'));
+            var path = UserSettings.FormatDBPath((int)site.CommonDescriptor.Identification.SiteNumber, Resources.DatabaseExtension);
             var created = await Task.Run(() => new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
             if (!created)
             {
@@ -696,7 +699,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     return;
                 if (siteFileWatcher == null)
                 {
-                    siteFileWatcher = new FileSystemWatcher(folder, Resources.DatabaseSearch);
+                    siteFileWatcher = new FileSystemWatcher(folder, "*" + Resources.DatabaseSearch);
                     FileSystemEventHandler changed = (s, e) => RaiseDatabaseFileAddedOrRemovedEvent();
                     siteFileWatcher.Created += changed;
                     siteFileWatcher.Deleted += changed;

@@ -244,6 +244,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             CurrentFile = fileName;
             RaisePropertyChanged(nameof(CurrentFile));
 
+            // Started on a file alone, the program has listed no site files yet; the file's site
+            // file gives the stored key and tells whether the file can be imported to it.
+            var siteManager = SymProAppContext.Instance.SymPROSiteManager;
+            if (!siteManager.AllSites.Any())
+            {
+                Belmeto.LoggerApp.SymPro.AppCode.AsyncHelpers.RunSync(() => siteManager.RefreshSiteListDBOnlyAsync(Properties.Resources.DatabaseSearch, Properties.Resources.DatabaseExtension));
+            }
             var header = _rawFileReader.ReadFileHeaderOnly(fileName);
             var key = _enteredKey ?? StoredKey(header?.SiteNumber);
             var result = _rawFileReader.ReadFile(fileName, UserSettings.RoundDataPointsOnImport.Value, true, key == null ? null : Conversion.KeyBytesToKeyWords(key));

@@ -111,7 +111,7 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 factory.ConfigurationValidationFailed += (sender, e) => failures.Add(e.Message);
                 Assert.Empty(factory.GetConfigurations().TunnelConfigurations);
 
-                Write("TunnelConfigurations.xml", "<TunnelConfigurations><TunnelConfiguration><Name>Local</Name><ServerAddress>127.0.0.1</ServerAddress>" +
+                Write("TunnelConfiguration.xml", "<TunnelConfigurations><TunnelConfiguration><Name>Local</Name><ServerAddress>127.0.0.1</ServerAddress>" +
                     "<TunnelToken>belmeto-tunnel</TunnelToken><LaunchOnStartup>true</LaunchOnStartup><Port>47100</Port></TunnelConfiguration>" +
                     "<TunnelConfiguration><ServerAddress>127.0.0.2</ServerAddress></TunnelConfiguration></TunnelConfigurations>");
                 var configuration = factory.GetConfigurations();
@@ -122,7 +122,7 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 Assert.Null(configuration.TunnelConfigurations[1].Port);
                 Assert.Empty(failures);
 
-                Write("TunnelConfigurations.xml", "<TunnelConfigurations><TunnelConfiguration><ServerAddress>127.0.0.1</ServerAddress><Port>tunnel</Port></TunnelConfiguration></TunnelConfigurations>");
+                Write("TunnelConfiguration.xml", "<TunnelConfigurations><TunnelConfiguration><ServerAddress>127.0.0.1</ServerAddress><Port>tunnel</Port></TunnelConfiguration></TunnelConfigurations>");
                 configuration = factory.GetConfigurations();
                 Assert.False(configuration.IsValid);
                 Assert.Empty(configuration.TunnelConfigurations);

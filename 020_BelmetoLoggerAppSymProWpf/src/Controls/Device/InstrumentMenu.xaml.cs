@@ -14,5 +14,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device
 		{
 			InitializeComponent();
 		}
+
+		private async void ConnectionStatus_ClickAsync(object sender, RoutedEventArgs e)
+		{
+			await SymProAppContext.Instance.ShowConnectionStatusAsync(((ViewModels.SiteViewModel)DataContext).SymPROSite);
+		}
 	}
 }

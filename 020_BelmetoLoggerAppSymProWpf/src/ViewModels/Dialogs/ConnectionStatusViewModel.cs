@@ -38,7 +38,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             // Registered in the constructor and unregistered in Uninitialize, so Uninitialize must
             // run or the messenger keeps this instance alive.
-            MessengerInstance.Register<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Register<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
             this.Site = site;
             this.Title = App.GetUIString("ConnectionStatusTitle");
             this.DisplayName = this.Site.GetDisplayName();
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             base.Uninitialize();
 
-            MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
             // InitializeTimer must have run before this, because StopTimer dereferences the timer.
             StopTimer();
         }
