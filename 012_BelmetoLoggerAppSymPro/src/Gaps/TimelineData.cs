@@ -36,10 +36,12 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         /// </summary>
         public void ReloadTimelineData(bool all)
         {
+            // The store's packages come without their files: those are read once and matched.
+            var files = this.dataStore.GetFiles().ToList();
             this.Packages = this.dataStore.GetAllPackages().Select(p =>
             {
                 var package = new Package { PackageID = p.PackageID, TimeStamp = p.TimeStamp, Number = p.Number, EventCount = p.EventItems.Count, RemoteCommLogCount = p.DataPointsSVRemoteComms.Count };
-                var file = p.Files.FirstOrDefault();
+                var file = files.FirstOrDefault(f => f.PackageID == p.PackageID);
                 if (file != null)
                 {
                     package.File = new File

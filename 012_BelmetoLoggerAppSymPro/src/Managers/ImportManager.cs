@@ -1191,11 +1191,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 /// <summary>
                 /// The user cancelled any further file import processing.
                 /// </summary>
-                Cancel = 2,
-
-                // Names the main program (020) uses.
-                IgnoreAndContinue,
-                Import,
+                Cancel = 2
             }
         }
 

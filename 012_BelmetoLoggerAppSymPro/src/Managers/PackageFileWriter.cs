@@ -116,7 +116,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             return $"{_userSettingsWrapper.RawDataPath}\\" +
                    $"{trustedFileName}" +
-                   rawFileSearch.Replace("?", string.Empty);
+                   rawFileSearch.Replace("?", string.Empty).Replace("*", string.Empty);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 case DownloadPackageFileMode.ToAutomatedImportFolder:
                     unTrustedFileName = $"{_userSettingsWrapper.RawDataPath}\\" +
                                         "NRGPXF" + $"{trustedFileName}" +
-                                        rawFileSearch.Replace("?", string.Empty);
+                                        rawFileSearch.Replace("?", string.Empty).Replace("*", string.Empty);
                     break;
 
                 case DownloadPackageFileMode.ToRawFolder:
@@ -145,7 +145,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // either mode can share a name and overwrite each other.
                     unTrustedFileName = $"{_userSettingsWrapper.RawDataPath}\\" +
                                                  "R2\\FTT_UNSENT\\" + $"{trustedFileName}" +
-                                                 rawFileSearch.Replace("?", string.Empty);
+                                                 rawFileSearch.Replace("?", string.Empty).Replace("*", string.Empty);
                     break;
 
                 case DownloadPackageFileMode.HeaderOnlyDontSave:

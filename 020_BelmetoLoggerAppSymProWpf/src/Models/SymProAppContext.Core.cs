@@ -565,6 +565,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 IsShowingImportDialog = false;
             }
+            // The sites the import wrote to reload their timelines (SiteViewModel.ReLoadTimelineAsync).
+            foreach (var siteNumber in vm.SitesAffected)
+            {
+                Messenger.Default.Send(siteNumber, MessengerType.UpdateTimeline);
+            }
         }
 
         /// <summary>
@@ -696,7 +701,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     return;
                 if (siteFileWatcher == null)
                 {
-                    siteFileWatcher = new FileSystemWatcher(folder, Resources.DatabaseSearch);
+                    siteFileWatcher = new FileSystemWatcher(folder, "*" + Resources.DatabaseSearch);
                     FileSystemEventHandler changed = (s, e) => RaiseDatabaseFileAddedOrRemovedEvent();
                     siteFileWatcher.Created += changed;
                     siteFileWatcher.Deleted += changed;

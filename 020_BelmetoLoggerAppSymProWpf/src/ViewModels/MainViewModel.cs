@@ -525,7 +525,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
 
             // This assumes a current site with a connected logger; a null site or logger throws
             // here.
-            await SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.QueryLoggerRecentEventsAsync(SymProAppContext.Instance.SymPROSiteManager.CurrentSite);
+            SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.Descriptor.RecentEvents =
+                await SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.QueryLoggerRecentEventsAsync(SymProAppContext.Instance.SymPROSiteManager.CurrentSite);
 
             HandleLoadingComplete(true);
             // The dialog opens only when the logger reports at least one event; an empty list

@@ -553,7 +553,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                         if (_Result.RootPackage == null)
                         {
                             //Try decrypt, or prompt
-                            if (_Result.Header.Format == FileHeader.PackageFileFormat.Encrypted)
+                            if (_Result.Header.Format == FileHeader.PackageFileFormat.ENCRYPTED_CUSTOM)
                             {
                                 _IgnoreFile = false;
 

@@ -1262,7 +1262,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 // pending decrypt. Closing the dialog without choosing anything counts as a
                 // cancel.
                 if (IgnoreCurrentFile)
-                    e.Result = ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult.IgnoreAndContinue;
+                    e.Result = ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult.Skip;
                 else if (Cancel)
                     e.Result = ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult.Cancel;
                 else if (TryDecrypt)
@@ -1273,7 +1273,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
                     e.Method = _EncryptionMethod;
                     e.Token = _EncryptionMethod == ImportManager.EncryptionMethod.Passphrase ? Passphrase : EncryptionKey;
-                    e.Result = ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult.Import;
+                    e.Result = ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult.Continue;
                 }
                 else
                 {

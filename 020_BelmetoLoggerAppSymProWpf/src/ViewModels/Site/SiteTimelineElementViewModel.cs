@@ -336,7 +336,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     // The data is deleted first, and the site reload message is sent only after
                     // that succeeds, so a failed delete never triggers a reload.
                     this.ParentItemViewModel.TimeLineViewModel.Site.DataStore.DeletePackageData(p.Number);
-                    base.MessengerInstance.Send<uint>(ParentItemViewModel.TimeLineViewModel.Site.CommonDescriptor.Identification.SiteNumber, MessengerType.SiteReload);
+                    base.MessengerInstance.Send<uint>(ParentItemViewModel.TimeLineViewModel.Site.CommonDescriptor.Identification.SiteNumber, MessengerType.UpdateTimeline);
                 }
             }
             catch (Exception ex)

@@ -8,10 +8,13 @@ using Belmeto.LoggerApp.SymPro.Models.Timeline;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 {
+    using Package = Belmeto.LoggerApp.SymPro.Models.Timeline.Package;
+
     /// <summary>
     /// One row of a site's timeline: the packages (the overview row), the sensor histories (of
     /// all channels or of one channel), the events or the notes of the site, each placed between
-    /// the row's dates.
+    /// the row's dates. The site database keeps UTC; the elements are copies in the site's time
+    /// (timezone hours later), which the editors of notes and sensor histories expect.
     /// </summary>
     public class SiteTimelineItemViewModel : BaseViewModel
     {
@@ -132,13 +135,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 case ItemTypeEnum.Package:
                     foreach (var package in data.Packages)
                     {
-                        yield return new SiteTimelineElementViewModel(package, this);
+                        yield return new SiteTimelineElementViewModel(Local(package), this);
                     }
                     break;
                 case ItemTypeEnum.Note:
                     foreach (var note in data.Notes)
                     {
-                        yield return new SiteTimelineElementViewModel(note, this);
+                        yield return new SiteTimelineElementViewModel(new Note { NoteID = note.NoteID, TimeStamp = note.TimeStamp.AddHours(_timezone), Note1 = note.Note1, Username = note.Username }, this);
                     }
                     break;
                 case ItemTypeEnum.Event:
@@ -146,7 +149,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     {
                         yield return new SiteTimelineElementViewModel(new Event
                         {
-                            TimeStamp = item.TimeStamp, PackageID = item.PackageID, Class = (Belmeto.SymProCommon.Enums.EventClass)item.Class,
+                            TimeStamp = item.TimeStamp.AddHours(_timezone), PackageID = item.PackageID, Class = (Belmeto.SymProCommon.Enums.EventClass)item.Class,
                             Code = item.Code, Param1 = item.Param1, Param2 = item.Param2, Param3 = item.Param3
                         }, this);
                     }
@@ -158,12 +161,32 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                         var histories = channel.OrderBy(h => h.TimeStamp).ToList();
                         for (var i = 0; i < histories.Count; i++)
                         {
-                            var next = i + 1 < histories.Count ? histories[i + 1].TimeStamp : (DateTime?)null;
-                            yield return new SiteTimelineElementViewModel(TimelineSensorHistory(histories[i]), this, next, next == null);
+                            var next = i + 1 < histories.Count ? histories[i + 1].TimeStamp.AddHours(_timezone) : (DateTime?)null;
+                            var history = TimelineSensorHistory(histories[i]);
+                            history.TimeStamp = history.TimeStamp.AddHours(_timezone);
+                            yield return new SiteTimelineElementViewModel(history, this, next, next == null);
                         }
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// A package of the timeline data and its file in the site's time.
+        /// </summary>
+        private Package Local(Package package)
+        {
+            var local = new Package { PackageID = package.PackageID, TimeStamp = package.TimeStamp.AddHours(_timezone), Number = package.Number, EventCount = package.EventCount, RemoteCommLogCount = package.RemoteCommLogCount };
+            var file = package.File;
+            if (file != null)
+            {
+                local.File = new File
+                {
+                    FileID = file.FileID, PackageID = file.PackageID, Package = local, FileName = file.FileName, FileSize = file.FileSize, ImportDate = file.ImportDate,
+                    FirstDatapoint = file.FirstDatapoint?.AddHours(_timezone), LastDatapoint = file.LastDatapoint?.AddHours(_timezone), DataPointCount = file.DataPointCount
+                };
+            }
+            return local;
         }
 
         /// <summary>

@@ -572,7 +572,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site {
             }
             set {
                 _SiteTimelineItems = value;
-                RaisePropertyChanged("SiteTimeLineItems");
+                RaisePropertyChanged("SiteTimelineItems");
             }
         }
 

@@ -47,10 +47,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             /// <summary>
             /// The file contains custom contents and is encrypted.
             /// </summary>
-            ENCRYPTED_CUSTOM = 5,
-
-            // Names the main program (020) uses.
-            Encrypted = ENCRYPTED,
+            ENCRYPTED_CUSTOM = 5
         }
 
         private DateTime _timeStamp;
