@@ -530,7 +530,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             };
             if (dialog.ShowDialog() == true)
             {
-                ShowImportDataWindow(dialog.FileNames);
+                // The import window's OK runs the caller's command, which closes it.
+                var vm = new ImportDataViewModel(okCommand);
+                ShowImportModal(vm, () => vm.StartImportAsync(dialog.FileNames));
             }
         }
 

@@ -97,9 +97,9 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public void The_timeline_of_a_site_holds_its_packages_with_their_files_its_notes_and_sensor_histories()
         {
+            // A site database into which 013's Import put a small .rld file, and a note.
             var start = RldBuilder.DefaultStart;
-            var rld = Path.Combine(_dir, "site.rld");
-            RldBuilder.Write(rld, 820600042, 42, 3);
+            var rld = RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42);
             var storePath = Path.Combine(_dir, "000042.sdf");
             new DataStoreStorage().Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC);
             using (var store = new DataStoreStorage().Open(storePath))
