@@ -1003,8 +1003,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
 
             // Sent on every path that gets past the logger check, so the loading indicator set at
-            // the start is cleared.
-            MessengerInstance.Send<Boolean>(true, MessengerType.Loading);
+            // the start (SetMessage) is cleared.
+            SymProAppContext.Instance.GetSiteViewModel().ClearMessage();
         }
 
         private async Task<List<string>> RemoveExistingFilesFromNeededPackagesAsync(List<int> packageNumbersNeeded, List<int> packageNumbersNeededToDownload)
