@@ -533,7 +533,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             };
             if (dialog.ShowDialog() == true)
             {
-                ShowImportDataWindow(dialog.FileNames);
+                // The import window's OK runs the caller's command, which closes it.
+                var vm = new ImportDataViewModel(okCommand);
+                ShowImportModal(vm, () => vm.StartImportAsync(dialog.FileNames));
             }
         }
 
@@ -567,6 +569,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             finally
             {
                 IsShowingImportDialog = false;
+            }
+            // The sites the import wrote to reload their timelines (SiteViewModel.ReLoadTimelineAsync).
+            foreach (var siteNumber in vm.SitesAffected)
+            {
+                Messenger.Default.Send(siteNumber, MessengerType.SiteReload);
             }
         }
 
