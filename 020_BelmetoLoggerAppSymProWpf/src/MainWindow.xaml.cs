@@ -69,7 +69,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf
             App.DisposeSplashWindow();
             ShowFleetView();
             SymProAppContext.Instance.LoadConnectionGateways();
-            await SymProAppContext.Instance.LoadSitesAsync(true);
+            // Offers the upgrade of site files of an older version, then lists the sites.
+            await SymProAppContext.Instance.GetFleetViewModel().OnRefreshSitesUpgradeAsync();
         }
 
         public void BringToFront()

@@ -389,7 +389,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     App.AnalyticsMonitor.TrackFeatureValue("SiteUtilities.Export.AdvancedMode", IsAdvancedModeIsActive(BELMETOAdvancedMode.nrgexport) ? 1 : 0);
 
                     //send message (for sync transfer) with the created file path
-                    Messenger.Default.Send(fileName, MessengerType.Transfer);
+                    Messenger.Default.Send(fileName, MessengerType.ExportDataComplete);
                 }
                 catch (Exception)
                 {

@@ -56,7 +56,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private SymProAppContext()
         {
             AdvancedModeCollection = new ObservableCollection<AdvancedMode>(SavedAdvancedModes());
-            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.ModeUpdated, HandleAdvancedModeChange);
+            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>
@@ -417,13 +417,27 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public void ShowUpdatesWindow()
         {
+            // The updates of this run, made on first use; the dialog queries them.
+            App.SoftwareUpdates = App.SoftwareUpdates ?? new Belmeto.LoggerApp.SymPro.Models.VersionUpdates.Updates(AppCode.Utilities.GetApplicationRunningVersion());
             new Dialogs.Updates { DataContext = new UpdatesViewModel(), Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         public async Task ShowOptionsWindowAsync()
         {
             await CheckForAdvancedModeDelayAsync();
-            new Options { DataContext = new OptionsViewModel(), Owner = Application.Current.MainWindow }.ShowDialog();
+            // The dialog starts from the settings as they are; Options saves those the user changed.
+            var vm = new OptionsViewModel
+            {
+                SiteFilePath = UserSettings.SiteFilePath.Value,
+                ExportFilePath = UserSettings.ExportFilePath.Value,
+                LogFilePath = UserSettings.LogFilePath.Value,
+                RawDataPath = UserSettings.RawDataPath.Value,
+                ReportFilePath = UserSettings.ReportFilePath.Value,
+                FirmwareFilePath = UserSettings.FirmwareFilePath.Value,
+                UtilitiesFilePath = UserSettings.UtilitiesFilePath.Value,
+                Language = UserSettings.Language.Value
+            };
+            new Options { DataContext = vm, Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         public void ShowSampleConvertWindow(ICommand closeCommand)
@@ -576,7 +590,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             var toUpgrade = (files ?? versions.Item1).Where(f => versions.Item1.Contains(f)).ToList();
             if (toUpgrade.Any() || versions.Item2.Any())
             {
-                var vm = new DatabaseUpgradeViewModel(toUpgrade, versions.Item2.Any());
+                // The offer to upgrade the older files; without any, the warning about newer ones.
+                var vm = toUpgrade.Any() ? new DatabaseUpgradeViewModel(toUpgrade) : new DatabaseUpgradeViewModel(versions.Item2, true);
                 ShowModal(new Modal { DatabaseUpgrade = { DataContext = vm }, Title = vm.Title });
             }
         }

@@ -42,7 +42,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             _messageBoxPresenter = messageBoxPresenter;
             _siteListExporter = siteListExporter;
 
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.UpdateAdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             MessengerInstance.Register<string>(this, MessengerType.HideShowMap, HandleHideShowMap);
             PropertyChanged += FleetViewModel_OnPropertyChanged;
             SiteListExported += OnSiteListExported;
@@ -60,7 +60,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         public override sealed void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.UpdateAdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             MessengerInstance.Unregister<string>(this, MessengerType.HideShowMap, HandleHideShowMap);
         }
 

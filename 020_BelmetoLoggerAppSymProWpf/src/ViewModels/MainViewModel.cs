@@ -92,7 +92,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             MessengerInstance.Register<string>(this, MessengerType.ViewModel_Loading, HandleLoading);
             MessengerInstance.Register<Boolean>(this, MessengerType.ViewModel_Loading_Complete, HandleLoadingComplete);
             MessengerInstance.Register<Tuple<Belmeto.LoggerApp.SymPro.Interfaces.ISymPROSite,bool>>(this, MessengerType.ViewModel_UpdateHeaderDisplay, HandleSiteInfoChanged);
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.ViewModel_AdvancedModeListUpdated, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
             // The toggle is shown only while the offline advanced mode is selected;
             // HandleAdvancedModeChange keeps this in step later.
             ShowMetlinkOnlineOfflineMode = ViewModelLocator.AdvancedModeStatic.AdvancedModes.Any(x => x.Code == BELMETOAdvancedMode.BelmetoOffline);

@@ -36,13 +36,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             _connectorsGateway = connectorsGateway;
             // The same message type, token and handler must be passed to Unregister in
             // Uninitialize, or the messenger keeps calling this view model after it is torn down.
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         public sealed override void Uninitialize()
         {
             base.Uninitialize();
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedMode, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>

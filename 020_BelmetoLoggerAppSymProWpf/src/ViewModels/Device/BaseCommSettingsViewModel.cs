@@ -80,7 +80,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     /// </summary>
     public BaseCommSettingsViewModel()
     {
-      MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Persist, HandleAdvancedModeChange);
+      MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
       IsSiteViewMode = false;
       // Sets the initial mode from the app's current list, because the messenger only reports
       // later changes.
@@ -99,7 +99,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
     public override void Uninitialize()
     {
       base.Uninitialize();
-      MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.Persist, HandleAdvancedModeChange);
+      MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
     }
 
     #region Public Members

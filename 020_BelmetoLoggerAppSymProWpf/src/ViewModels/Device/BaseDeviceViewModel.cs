@@ -51,13 +51,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         }
         protected BaseDeviceViewModel(IMessageLogger messageLogger)
         {
-            // Runs before Register, so the registration below is the only ADVANCED_MODE_CHANGED
+            // Runs before Register, so the registration below is the only AdvancedModeChange
             // handler this instance holds. Uninitialize is sealed, so this call from the
             // constructor never reaches a derived override.
             Uninitialize();
             MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.ADVANCED_MODE_CHANGED,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
 
             Messagelogger = messageLogger;
@@ -78,7 +78,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             base.Uninitialize();
             MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.ADVANCED_MODE_CHANGED,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
         }
 

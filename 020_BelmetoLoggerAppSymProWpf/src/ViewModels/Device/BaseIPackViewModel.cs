@@ -119,7 +119,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // registration again.
             this.MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.IposDeviceAdvancedOptionsChanged,
+                MessengerType.AdvancedModeChange,
                 HandleAdvancedModeChange);
 
             this.IPackModelList = this.GetIPackModelList();
@@ -1373,7 +1373,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             base.Uninitialize();
             this.MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.IposDeviceAdvancedOptionsChanged,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
         }
 

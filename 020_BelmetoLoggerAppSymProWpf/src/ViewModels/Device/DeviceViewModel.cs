@@ -156,7 +156,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             SiteLockLocationInfo.PropertyChanged += SiteLockLocationInfo_PropertyChanged;
             this.MeasurementDataDeleted += OnMeasurementDataDeletedAsync;
             IsDeleteMeasurementDataCommandVisible = _userSettingsWrapper.IsDeleteMeasurementDataEnabled;
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Normal, OnAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, OnAdvancedModeChange);
         }
 
 

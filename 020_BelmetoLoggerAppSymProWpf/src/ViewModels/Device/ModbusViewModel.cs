@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // in or dropped.
             site.ConnectedDevices.IPackConnectionChanged += ConnectedDevices_IPackConnectionChanged;
 
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChanged, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
 
             InitializeModbusButton();
         }
@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
             // Unregisters with the same token and handler used at registration so the messenger
             // stops calling this instance.
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChanged, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, Belmeto.SymProCommon.MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         #endregion

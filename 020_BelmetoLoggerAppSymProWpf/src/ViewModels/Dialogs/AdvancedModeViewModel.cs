@@ -275,7 +275,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // raises the change and updates HasRecords.
             AdvancedModes = new ObservableCollection<AdvancedMode>(_advancedModes);
 
-            // The shared container gets the same instance that the ModeUpdated message carries.
+            // The shared container gets the same instance that the AdvancedModeChange message carries.
             _advancedModesContainer.AdvancedModeCollection = AdvancedModes;
 
             _messagelogger.LogActionMessage(
@@ -283,7 +283,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
             App.AnalyticsMonitor.TrackFeature("Home.Advanced." + mode.Description().Replace(" ", String.Empty));
 
-            _messenger.Send(AdvancedModes, Belmeto.SymProCommon.MessengerType.ModeUpdated);
+            _messenger.Send(AdvancedModes, Belmeto.SymProCommon.MessengerType.AdvancedModeChange);
         }
         #endregion
 
@@ -378,7 +378,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             _messagelogger.LogActionMessage(
                 "Disabled advanced mode \"" + code.Description() + "\"");
 
-            _messenger.Send(AdvancedModes, Belmeto.SymProCommon.MessengerType.ModeUpdated);
+            _messenger.Send(AdvancedModes, Belmeto.SymProCommon.MessengerType.AdvancedModeChange);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         private readonly ICommand _closeCommand;
         private string _filePath = string.Empty;
         private string _status = string.Empty;
+        private double _progress;
         private RelayCommand _browseCommand;
         private RelayCommand _upgradeCommand;
         private RelayCommand _closeDialogCommand;
@@ -59,6 +60,19 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             }
         }
 
+        /// <summary>
+        /// The share of the firmware sent, in percent, as the connected devices manager reports it.
+        /// </summary>
+        public double Progress
+        {
+            get => _progress;
+            set
+            {
+                _progress = value;
+                RaisePropertyChanged(nameof(Progress));
+            }
+        }
+
         public ICommand BrowseCommand => _browseCommand ?? (_browseCommand = new RelayCommand(OnBrowse));
 
         public ICommand UpgradeCommand => _upgradeCommand ?? (_upgradeCommand = new RelayCommand(async () => await UpgradeAsync()));
@@ -93,9 +107,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 return;
             }
             OnLoading(App.GetUIString("UpdatingFirmware"));
+            var devices = _site.ConnectedDevices;
+            devices.FirmwareProgress += OnFirmwareProgress;
+            devices.FirmwareStatusUpdate += OnFirmwareStatusUpdate;
             try
             {
-                var failed = await _site.ConnectedDevices.UpdateFirmwareAsync(FilePath, false, _isIPack);
+                var failed = await devices.UpdateFirmwareAsync(FilePath, false, _isIPack);
                 Status = failed ? _site.ConnectedDevices.ErrorUpdatingFirmwareMessage : App.GetUIString("FirmwareUpdateComplete");
                 App.AnalyticsMonitor.TrackFeature(_isIPack ? "IPack.FirmwareUpgrade" : "Logger.FirmwareUpgrade");
             }
@@ -106,8 +123,23 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             }
             finally
             {
+                devices.FirmwareProgress -= OnFirmwareProgress;
+                devices.FirmwareStatusUpdate -= OnFirmwareStatusUpdate;
                 OnLoadingComplete();
             }
+        }
+
+        private void OnFirmwareProgress(uint? percent, bool isFWUploading, bool isRebooting)
+        {
+            if (percent.HasValue)
+            {
+                Progress = percent.Value;
+            }
+        }
+
+        private void OnFirmwareStatusUpdate(string message, bool summaryMessage)
+        {
+            Status = App.GetUIString(message);
         }
 
         private void OnClose()

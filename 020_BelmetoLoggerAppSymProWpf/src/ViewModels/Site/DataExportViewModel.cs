@@ -132,7 +132,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.MessengerInstance.Register<bool>(this, MessengerType.GetLocalSiteDetails, this.UpdateLocalSiteDetails);
             this.MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.UpdateHelpText,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Register<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
             this.MessengerInstance.Register<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);
@@ -152,7 +152,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.MessengerInstance.Unregister<bool>(this, MessengerType.GetLocalSiteDetails, this.UpdateLocalSiteDetails);
             this.MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.UpdateHelpText,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Unregister<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
             this.MessengerInstance.Unregister<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Reporting.SymPro;
+using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
@@ -61,6 +62,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             WindRoseVm = new WindRoseViewModel(site, this);
             FrequencyDistributionVm = new FrequencyDistributionViewModel(site, this);
             TimeSeriesVm = new TimeSeriesViewModel(site, this);
+            TimeSeriesVm.SetAverageIntervalList();
+            // A double click on a sensor of the wind rose or frequency distribution loads the report.
+            WindRoseVm.RefreshReportEvent += async (s, e) => await LoadReportAsync();
+            FrequencyDistributionVm.RefreshReportEvent += async (s, e) => await LoadReportAsync();
         }
 
         public ObservableCollection<Report> Reports { get; }
@@ -78,9 +83,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
         public TimeSeriesViewModel TimeSeriesVm { get; }
 
-        public IEnumerable<ReportType> ReportTypes => Enum.GetValues(typeof(ReportType)).Cast<ReportType>();
+        /// <summary>
+        /// The report types that 011's ReportManager and the pages of this view know.
+        /// </summary>
+        public IEnumerable<ReportType> ReportTypes => Enum.GetValues(typeof(ReportType)).Cast<ReportType>().Where(t => t <= ReportType.WindRose);
 
-        public IEnumerable<ReportPeriod> ReportPeriods => Enum.GetValues(typeof(ReportPeriod)).Cast<ReportPeriod>();
+        public IEnumerable<ReportPeriod> ReportPeriods => Enum.GetValues(typeof(ReportPeriod)).Cast<ReportPeriod>().Where(p => p <= ReportPeriod.LastYear);
 
         public DateTime SelectableDateStart { get; }
 
@@ -142,6 +150,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             {
                 _reportStart = value;
                 RaisePropertyChanged(nameof(ReportStart));
+                TimeSeriesVm?.SetAverageIntervalList();
             }
         }
 
@@ -152,6 +161,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             {
                 _reportStop = value;
                 RaisePropertyChanged(nameof(ReportStop));
+                TimeSeriesVm?.SetAverageIntervalList();
             }
         }
 
@@ -179,6 +189,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     var descriptor = new ReportDescriptor(value);
                     SelectedReportType = (ReportType)value.ReportType;
                     CurrentReport?.LoadFromReportDescriptor(descriptor);
+                    CanLoadReport = CurrentReport == null || CurrentReport.IsValidDescriptor(CurrentReport.GetReportDescriptor());
                 }
                 RaisePropertyChanged(nameof(SelectedReport));
             }
@@ -263,6 +274,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 ReportHeader = new ReportHeaderViewModel(_site, ReportStart, ReportStop, App.GetUIString(descriptor.Type.GetResourceKeyID()));
                 RaisePropertyChanged(nameof(ReportHeader));
                 ReportSource = await new ReportManager().GenerateReportAsync(_site, descriptor, ReportStart, ReportStop?.AddDays(1), SummaryReportChannels.All);
+                // The frequency distribution is drawn by its own chart, from the bins of its series.
+                FrequencyDistributionVm.Data = (ReportSource as FrequencyDistributionReportSource)?.Series.FirstOrDefault();
                 App.AnalyticsMonitor.TrackFeature("Reports.Load." + descriptor.Type);
             }
             catch (Exception ex)

@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         public SiteInfoViewModel()
         {
             // handle incoming events
-            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.Any, HandleAdvancedModeChange);
+            MessengerInstance.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
 
             // Unregister so mode changes no longer reach this instance once the screen is torn
             // down.
-            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.Any, HandleAdvancedModeChange);
+            MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         public ISymPROSite SymPROSite

@@ -387,7 +387,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
         {
             var descriptor = new ReportDescriptor
             {
-                Type = ReportType.TimeSeriesReport
+                Type = ReportType.TimeSeries
             };
 
             // series
