@@ -131,61 +131,50 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         }
 
         /// <summary>
-        /// One column group a channel (in channel order), one row a time stamp; each value is
-        /// scaled with the sensor history and daily logger record in effect at its time.
+        /// One column group a channel (in the configuration's channel order), one row a time stamp;
+        /// each value is scaled with the sensor history and daily logger record in effect at its
+        /// time and written by the configuration's formatter of its type, as 002 exports a file.
         /// </summary>
         private void WriteMeasurements(TextWriter writer, IDataStore dataStore)
         {
-            var dataPoints = dataStore.GetDataPointAnemometers(StartUTC, StopUTC)
+            var dataPoints = dataStore.GetDataPointAnemometers(StartUTC, StopUTC).Cast<DataPoint>()
                 .Concat(dataStore.GetDataPointVanes(StartUTC, StopUTC))
                 .Concat(dataStore.GetDataPointGenerics(StartUTC, StopUTC))
                 .Concat(dataStore.GetDataPointSimples(StartUTC, StopUTC))
                 .Concat(dataStore.GetDataPointTotalizers(StartUTC, StopUTC))
                 .ToList();
             var histories = SensorHistoryUtilities.GetSortedHistories(SymPROSite, false);
-            var loggers = dataStore.GetDailyLogger(StartUTC, StopUTC, 1).OrderBy(l => l.TimeStamp).ToList();
-            var channels = dataPoints.Select(d => (int)d.ExportChannel).Distinct().OrderBy(c => c).ToList();
-
-            var header = new StringBuilder("Timestamp");
-            foreach (var channel in channels)
+            var loggers = new SortedList<int, DailySVLogger>();
+            foreach (var logger in dataStore.GetDailyLogger(StartUTC, StopUTC, 3))
             {
-                var history = ExportSensorHistoryUtilities.SelectCorrectSensorHistory(channel, StartUTC, histories);
-                header.Append('\t').Append(history == null ? "Ch" + channel : SensorHistoryLabel(dataPoints.First(d => d.ExportChannel == channel), history));
+                loggers[logger.PackageID] = logger;
             }
-            writer.WriteLine(header);
+            ScalingStrategy.Scale(dataPoints, histories, loggers, UserSettings.SensorConfigurationsPath.Value, ExportScaleMode);
 
-            foreach (var row in dataPoints.GroupBy(d => d.TimeStamp).OrderBy(g => g.Key))
+            var rows = new SortedDictionary<DateTime, Dictionary<int, string>>();
+            var channelTypes = new SortedDictionary<int, Type>();
+            foreach (var dataPoint in dataPoints.OfType<SVChannelDataPoint>().Where(d => !VerifyDataWithSensorHistory || !d.ScalingErrorOccurred))
             {
-                var line = new StringBuilder(row.Key.AddHours(TimeZone).ToString("yyyy-MM-dd HH:mm:ss"));
-                var logger = loggers.LastOrDefault(l => l.TimeStamp <= row.Key) ?? loggers.FirstOrDefault();
-                foreach (var channel in channels)
+                if (!rows.ContainsKey(dataPoint.TimeStamp))
                 {
-                    var dataPoint = row.FirstOrDefault(d => d.ExportChannel == channel);
-                    var history = ExportSensorHistoryUtilities.SelectCorrectSensorHistory(channel, row.Key, histories);
-                    line.Append('\t');
-                    if (dataPoint != null && history != null && (!VerifyDataWithSensorHistory || history.Channel == dataPoint.Channel))
-                    {
-                        line.Append(dataPoint.GetScaledTabular(history, logger, ExportScaleMode, _applyFilters));
-                    }
+                    rows.Add(dataPoint.TimeStamp, new Dictionary<int, string>());
                 }
-                writer.WriteLine(line);
+                rows[dataPoint.TimeStamp][dataPoint.ExportChannel] = _exportConfiguration.GetFormatter(dataPoint.GetType()).FormatScaledDataPoint(dataPoint.ScaledValues);
+                if (!channelTypes.ContainsKey(dataPoint.ExportChannel))
+                {
+                    channelTypes.Add(dataPoint.ExportChannel, dataPoint.GetType());
+                }
             }
-        }
-
-        private string SensorHistoryLabel(SVChannelDataPoint dataPoint, SensorHistory history)
-        {
-            switch (dataPoint)
+            if (!rows.Any())
             {
-                case DataPointsSVAnemometer _:
-                    return DataPointsSVAnemometer.GetDPTabularHeader(history, ExportScaleMode);
-                case DataPointsSVVane _:
-                    return DataPointsSVVane.GetDPTabularHeader(history, ExportScaleMode);
-                case DataPointsSVTotalizer _:
-                    return DataPointsSVTotalizer.GetDPTabularHeader(history, ExportScaleMode);
-                case DataPointsSVSimple _:
-                    return DataPointsSVSimple.GetDPTabularHeader(history, ExportScaleMode);
-                default:
-                    return DataPointsSVGeneric.GetDPTabularHeader(history, ExportScaleMode);
+                return;
+            }
+
+            TransparentExporter.WriteMeasurementDataRowHeadings(writer, ExportScaleMode, _exportConfiguration, channelTypes, rows.Keys.First(),
+                TransparentExporter.GetSortedExportHistories(histories));
+            foreach (var row in rows)
+            {
+                TransparentExporter.WriteMeasurementDataRow(row, writer, TimeZone, ExportScaleMode, _exportConfiguration, channelTypes);
             }
         }
     }

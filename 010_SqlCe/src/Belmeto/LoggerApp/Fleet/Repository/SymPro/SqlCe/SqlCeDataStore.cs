@@ -2397,7 +2397,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
                 FirstPackageTimestamp = result.Rows[0]["FirstFileTimestamp"] as DateTime?;
 
                 string innerSql = "SELECT Major, Minor, Number, SerialNumber, ComponentType, TimeStamp FROM Product_Package";
-                innerSql += " WHERE Number = '" + FormatTimestamp(result.Rows[0]["LastFileTimestamp"] as DateTime?) + "';";
+                innerSql += " WHERE Number = '" + result.Rows[0]["MaxPackageNumber"] + "';";
 
                 var innerResult = GetDataTable(m_SVContext.Path, innerSql);
                 if (innerResult.Rows.Count > 0)
