@@ -71,7 +71,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf
             App.DisposeSplashWindow();
             ShowFleetView();
             SymProAppContext.Instance.LoadConnectionGateways();
-            await SymProAppContext.Instance.LoadSitesAsync(true);
+            // Offers the upgrade of site files of an older version, then lists the sites.
+            await SymProAppContext.Instance.GetFleetViewModel().OnRefreshSitesUpgradeAsync();
             // The loggers the device library has open at the start (USB, serial, a modem) become
             // new connections, as a tunnel's sites do through the gateway.
             try

@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         }
         protected BaseDeviceViewModel(IMessageLogger messageLogger)
         {
-            // Runs before Register, so the registration below is the only ADVANCED_MODE_CHANGED
+            // Runs before Register, so the registration below is the only AdvancedModeChange
             // handler this instance holds. Uninitialize is sealed, so this call from the
             // constructor never reaches a derived override.
             Uninitialize();
