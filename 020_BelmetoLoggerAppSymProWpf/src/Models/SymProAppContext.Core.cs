@@ -55,7 +55,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private SymProAppContext()
         {
             AdvancedModeCollection = new ObservableCollection<AdvancedMode>(SavedAdvancedModes());
-            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.ModeUpdated, HandleAdvancedModeChange);
+            Messenger.Default.Register<ObservableCollection<AdvancedMode>>(this, MessengerType.AdvancedModeChange, HandleAdvancedModeChange);
         }
 
         /// <summary>
@@ -196,8 +196,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         {
             var sites = await SymPROSiteManager.RefreshSiteListAsync(hardRefresh, Resources.DatabaseSearch, Resources.DatabaseExtension);
             GetFleetViewModel().SymPROSites = new ObservableCollection<ISymPROSite>(sites);
-            RaiseDatabaseFileAddedOrRemovedEvent();
+            // The map fits its view to the pins when told, so they are made first.
             await RefreshMapLocationsAsync();
+            RaiseDatabaseFileAddedOrRemovedEvent();
         }
 
         /// <summary>
@@ -425,13 +426,27 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         public void ShowUpdatesWindow()
         {
+            // The updates of this run, made on first use; the dialog queries them.
+            App.SoftwareUpdates = App.SoftwareUpdates ?? new Belmeto.LoggerApp.SymPro.Models.VersionUpdates.Updates(AppCode.Utilities.GetApplicationRunningVersion());
             new Dialogs.Updates { DataContext = new UpdatesViewModel(), Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         public async Task ShowOptionsWindowAsync()
         {
             await CheckForAdvancedModeDelayAsync();
-            new Options { DataContext = new OptionsViewModel(), Owner = Application.Current.MainWindow }.ShowDialog();
+            // The dialog starts from the settings as they are; Options saves those the user changed.
+            var vm = new OptionsViewModel
+            {
+                SiteFilePath = UserSettings.SiteFilePath.Value,
+                ExportFilePath = UserSettings.ExportFilePath.Value,
+                LogFilePath = UserSettings.LogFilePath.Value,
+                RawDataPath = UserSettings.RawDataPath.Value,
+                ReportFilePath = UserSettings.ReportFilePath.Value,
+                FirmwareFilePath = UserSettings.FirmwareFilePath.Value,
+                UtilitiesFilePath = UserSettings.UtilitiesFilePath.Value,
+                Language = UserSettings.Language.Value
+            };
+            new Options { DataContext = vm, Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         public void ShowSampleConvertWindow(ICommand closeCommand)
@@ -492,13 +507,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         }
 
         /// <summary>
-        /// Shows the connection status of a site.
+        /// Shows the connection status of a site; its statistics are read then every few seconds.
         /// </summary>
-        public void ShowConnectionStatus(ISymPROSite site)
+        public async Task ShowConnectionStatusAsync(ISymPROSite site)
         {
             CloseConnectionStatus();
-            _connectionStatusWindow = new ConnectionStatus(site, new ConnectionStatusViewModel(site));
+            var vm = new ConnectionStatusViewModel(site);
+            _connectionStatusWindow = new ConnectionStatus(site, vm);
             _connectionStatusWindow.Show();
+            await vm.InitializeAsync();
         }
 
         /// <summary>
@@ -536,7 +553,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             };
             if (dialog.ShowDialog() == true)
             {
-                ShowImportDataWindow(dialog.FileNames);
+                // The import window's OK runs the caller's command, which closes it.
+                var vm = new ImportDataViewModel(okCommand);
+                ShowImportModal(vm, () => vm.StartImportAsync(dialog.FileNames));
             }
         }
 
@@ -571,6 +590,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             {
                 IsShowingImportDialog = false;
             }
+            // The sites the import wrote to reload their timelines (SiteViewModel.ReLoadTimelineAsync).
+            foreach (var siteNumber in vm.SitesAffected)
+            {
+                Messenger.Default.Send(siteNumber, MessengerType.SiteReload);
+            }
         }
 
         /// <summary>
@@ -582,7 +606,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             var toUpgrade = (files ?? versions.Item1).Where(f => versions.Item1.Contains(f)).ToList();
             if (toUpgrade.Any() || versions.Item2.Any())
             {
-                var vm = new DatabaseUpgradeViewModel(toUpgrade, versions.Item2.Any());
+                // The offer to upgrade the older files; without any, the warning about newer ones.
+                var vm = toUpgrade.Any() ? new DatabaseUpgradeViewModel(toUpgrade) : new DatabaseUpgradeViewModel(versions.Item2, true);
                 ShowModal(new Modal { DatabaseUpgrade = { DataContext = vm }, Title = vm.Title });
             }
         }
@@ -613,7 +638,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// </summary>
         public async Task CreateSiteFileAsync(ISymPROSite site)
         {
-            var path = UserSettings.FormatDBPath((int)site.CommonDescriptor.Identification.SiteNumber, Resources.DatabaseExtension.TrimStart('.'));
+            var path = UserSettings.FormatDBPath((int)site.CommonDescriptor.Identification.SiteNumber, Resources.DatabaseExtension);
             var created = await Task.Run(() => new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
             if (!created)
             {
@@ -731,7 +756,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     return;
                 if (siteFileWatcher == null)
                 {
-                    siteFileWatcher = new FileSystemWatcher(folder, Resources.DatabaseSearch);
+                    siteFileWatcher = new FileSystemWatcher(folder, "*" + Resources.DatabaseSearch);
                     FileSystemEventHandler changed = (s, e) => RaiseDatabaseFileAddedOrRemovedEvent();
                     siteFileWatcher.Created += changed;
                     siteFileWatcher.Deleted += changed;

@@ -31,56 +31,57 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public void An_instrument_configuration_the_program_saves_reads_back_under_the_keys_and_values_its_loader_looks_for()
         {
-            // Key the writer uses, key the loader looks up, section.
+            // Key the writer uses (.7, .8, .9), key the loader looks up (.cs, .2-.6, .SB2), section:
+            // both name 012's own member, whose description is the key in the file.
             var keys = new (Enum Written, Enum Read, Func<InstrumentationConfig, IniFileSection> Section)[]
             {
-                (IniLoggerSitePropsEnum.SiteNumber, IniLoggerSitePropsEnum.SiteNumber, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.SiteDescription, IniLoggerSitePropsEnum.SiteDescriptor, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.ProjectDescription, IniLoggerSitePropsEnum.ProjectDescriptor, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.Units, IniLoggerSitePropsEnum.SiteSvUnits, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.WiringPanelType, IniLoggerSitePropsEnum.WiringPanel, c => c.LoggerSite),
-                (IniLoggerLocationPropsEnum.LocationDesc, IniLoggerLocationPropsEnum.Description, c => c.LoggerLocation),
-                (IniLoggerLocationPropsEnum.Latitude, IniLoggerLocationPropsEnum.LatitudeDeg, c => c.LoggerLocation),
-                (IniLoggerLocationPropsEnum.Elevation, IniLoggerLocationPropsEnum.ElevationInMeters, c => c.LoggerLocation),
-                (IniEmailSchedulePropsEnum.EmailFrequency, IniEmailSchedulePropsEnum.FrequencyField, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.UserName, IniEmailSchedulePropsEnum.Username, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.CcEmail, IniEmailSchedulePropsEnum.CcEmail1, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.CcEmailSecondary, IniEmailSchedulePropsEnum.CcEmail2, c => c.EmailSchedule),
-                (IniLoggerInitiatedPropsEnum.LoggerInitiatedFrequency, IniLoggerInitiatedPropsEnum.Frequency, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.LoggerInitiatedTime, IniLoggerInitiatedPropsEnum.Time, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.LoggerInitiatedHostPrimary, IniLoggerInitiatedPropsEnum.HostName1, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.LoggerInitiatedPortSecondary, IniLoggerInitiatedPropsEnum.Port2, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.BackupHostEnabled, IniLoggerInitiatedPropsEnum.EnableBackup, c => c.LoggerInitiatedSchedule),
-                (IniTimeServicePropsEnum.SntpServer, IniTimeServicePropsEnum.Server, c => c.TimeService),
-                (IniTimeServicePropsEnum.SntpEnable, IniTimeServicePropsEnum.UseSntp, c => c.TimeService),
-                (IniTimeServicePropsEnum.GpsEnabled, IniTimeServicePropsEnum.UseGps, c => c.TimeService),
-                (IniIPackNetworkPropsEnum.IPackModel, IniIPackNetworkPropsEnum.Model, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.GsmApn, IniIPackNetworkPropsEnum.InternetPath, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.Pin, IniIPackNetworkPropsEnum.PinNumber, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.IPAddress, IniIPackNetworkPropsEnum.IPv4Address, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.PrimaryDNSAddress, IniIPackNetworkPropsEnum.PrimaryDNSServerIPv4, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.SubmetMask, IniIPackNetworkPropsEnum.IPv4SubnetMask, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.Gateway, IniIPackNetworkPropsEnum.IPv4DefaultGateway, c => c.IPackNetwork),
-                (IniIPackModbusPropsEnum.Enabled, IniIPackModbusPropsEnum.EnableModbus, c => c.IPackModbus),
-                (IniIPackModbusPropsEnum.SlaveAddress, IniIPackModbusPropsEnum.ModbusSlaveAddress, c => c.IPackModbus),
-                (IniIPackModbusSecurityPropsEnum.Enabled, IniIPackModbusSecurityPropsEnum.UseSecurityIP, c => c.IPackModbusSecurity),
-                (IniIPackModbusSecurityPropsEnum.Ip3, IniIPackModbusSecurityPropsEnum.Address3, c => c.IPackModbusSecurity),
-                (IniChannelPropsEnum.DataMode, IniChannelPropsEnum.Mode, c => c.Channels[0]),
-                (IniChannelPropsEnum.DataType, IniChannelPropsEnum.Type, c => c.Channels[0]),
-                (IniChannelPropsEnum.Descript, IniChannelPropsEnum.Description, c => c.Channels[0]),
-                (IniChannelPropsEnum.SerialNum, IniChannelPropsEnum.SerialNumber, c => c.Channels[0]),
-                (IniChannelPropsEnum.Height, IniChannelPropsEnum.MountHeight, c => c.Channels[0]),
-                (IniChannelPropsEnum.Bearing, IniChannelPropsEnum.BoomBearing, c => c.Channels[0]),
-                (IniChannelPropsEnum.Slope, IniChannelPropsEnum.ScaleFactor, c => c.Channels[0]),
-                (IniChannelPropsEnum.ChannelPulseMode, IniChannelPropsEnum.SignalType, c => c.Channels[0]),
-                (IniChannelPropsEnum.ChannelPullup, IniChannelPropsEnum.Pullup, c => c.Channels[0]),
-                (IniChannelPropsEnum.ChannelFastFilter, IniChannelPropsEnum.FastFilter, c => c.Channels[0]),
-                (IniChannelPropsEnum.SensorType, IniChannelPropsEnum.ChannelSCM, c => c.Channels[0]),
-                (IniChannelPropsEnum.VaneDeadBandNorth, IniChannelPropsEnum.ChannelVaneDeadBandNE, c => c.Channels[0]),
-                (IniChannelPropsEnum.Excitation, IniChannelPropsEnum.ChannelExcitation, c => c.Channels[0]),
-                (IniChannelPropsEnum.ThermistorType, IniChannelPropsEnum.Output, c => c.Channels[0]),
-                (IniChannelPropsEnum.SerialModbus, IniChannelPropsEnum.SerialChannelProperties, c => c.Channels[0]),
-                (IniChannelPropsEnum.Calculation, IniChannelPropsEnum.CalcChannelProperties, c => c.Channels[1]),
+                (IniLoggerSitePropsEnum.Number, IniLoggerSitePropsEnum.Number, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Description, IniLoggerSitePropsEnum.Description, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Project, IniLoggerSitePropsEnum.Project, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Units, IniLoggerSitePropsEnum.Units, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.WiringPanelType, IniLoggerSitePropsEnum.WiringPanelType, c => c.LoggerSite),
+                (IniLoggerLocationPropsEnum.Location, IniLoggerLocationPropsEnum.Location, c => c.LoggerLocation),
+                (IniLoggerLocationPropsEnum.Latitude, IniLoggerLocationPropsEnum.Latitude, c => c.LoggerLocation),
+                (IniLoggerLocationPropsEnum.Elevation, IniLoggerLocationPropsEnum.Elevation, c => c.LoggerLocation),
+                (IniEmailSchedulePropsEnum.Frequency, IniEmailSchedulePropsEnum.Frequency, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.SmtpUserName, IniEmailSchedulePropsEnum.SmtpUserName, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.CcEmail1, IniEmailSchedulePropsEnum.CcEmail1, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.CcEmail2, IniEmailSchedulePropsEnum.CcEmail2, c => c.EmailSchedule),
+                (IniLoggerInitiatedPropsEnum.Frequency, IniLoggerInitiatedPropsEnum.Frequency, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.Time, IniLoggerInitiatedPropsEnum.Time, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.PrimaryHost, IniLoggerInitiatedPropsEnum.PrimaryHost, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.SecondaryPort, IniLoggerInitiatedPropsEnum.SecondaryPort, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.Backup, IniLoggerInitiatedPropsEnum.Backup, c => c.LoggerInitiatedSchedule),
+                (IniTimeServicePropsEnum.SntpServer, IniTimeServicePropsEnum.SntpServer, c => c.TimeService),
+                (IniTimeServicePropsEnum.UseSntp, IniTimeServicePropsEnum.UseSntp, c => c.TimeService),
+                (IniTimeServicePropsEnum.UseGps, IniTimeServicePropsEnum.UseGps, c => c.TimeService),
+                (IniIPackNetworkPropsEnum.iPackModel, IniIPackNetworkPropsEnum.iPackModel, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.GsmApn, IniIPackNetworkPropsEnum.GsmApn, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Pin, IniIPackNetworkPropsEnum.Pin, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.IPAddress, IniIPackNetworkPropsEnum.IPAddress, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.PrimaryDNS, IniIPackNetworkPropsEnum.PrimaryDNS, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Subnet, IniIPackNetworkPropsEnum.Subnet, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Gateway, IniIPackNetworkPropsEnum.Gateway, c => c.IPackNetwork),
+                (IniIPackModbusPropsEnum.EnableModbus, IniIPackModbusPropsEnum.EnableModbus, c => c.IPackModbus),
+                (IniIPackModbusPropsEnum.ModbusSlaveAddress, IniIPackModbusPropsEnum.ModbusSlaveAddress, c => c.IPackModbus),
+                (IniIPackModbusSecurityPropsEnum.EnableModbusSecurity, IniIPackModbusSecurityPropsEnum.EnableModbusSecurity, c => c.IPackModbusSecurity),
+                (IniIPackModbusSecurityPropsEnum.IpAddress3, IniIPackModbusSecurityPropsEnum.IpAddress3, c => c.IPackModbusSecurity),
+                (IniChannelPropsEnum.Mode, IniChannelPropsEnum.Mode, c => c.Channels[0]),
+                (IniChannelPropsEnum.Type, IniChannelPropsEnum.Type, c => c.Channels[0]),
+                (IniChannelPropsEnum.Description, IniChannelPropsEnum.Description, c => c.Channels[0]),
+                (IniChannelPropsEnum.SerialNumber, IniChannelPropsEnum.SerialNumber, c => c.Channels[0]),
+                (IniChannelPropsEnum.Height, IniChannelPropsEnum.Height, c => c.Channels[0]),
+                (IniChannelPropsEnum.BoomBearing, IniChannelPropsEnum.BoomBearing, c => c.Channels[0]),
+                (IniChannelPropsEnum.ScaleFactor, IniChannelPropsEnum.ScaleFactor, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemSignalType, IniChannelPropsEnum.AnemSignalType, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemPullup, IniChannelPropsEnum.AnemPullup, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemHighSpeed, IniChannelPropsEnum.AnemHighSpeed, c => c.Channels[0]),
+                (IniChannelPropsEnum.SCM, IniChannelPropsEnum.SCM, c => c.Channels[0]),
+                (IniChannelPropsEnum.VaneDeadBandNE, IniChannelPropsEnum.VaneDeadBandNE, c => c.Channels[0]),
+                (IniChannelPropsEnum.ExcitationVoltage, IniChannelPropsEnum.ExcitationVoltage, c => c.Channels[0]),
+                (IniChannelPropsEnum.MathType, IniChannelPropsEnum.MathType, c => c.Channels[0]),
+                (IniChannelPropsEnum.SerialChannelValues, IniChannelPropsEnum.SerialChannelValues, c => c.Channels[0]),
+                (IniChannelPropsEnum.CalculatedChannelValues, IniChannelPropsEnum.CalculatedChannelValues, c => c.Channels[1]),
             };
             var path = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid().ToString("N") + ".ini");
             try
@@ -94,10 +95,10 @@ namespace Belmeto.Tests.MainProgram
                 }
                 // Value texts as the writer makes them: a time zone from its offset, a reporting
                 // period, a listening frequency and duration.
-                Add(saved.LoggerLocation, IniLoggerLocationPropsEnum.TimeZoneOffset, 5.5m.ToString(CultureInfo.InvariantCulture).ConvertToUtcString());
+                Add(saved.LoggerLocation, IniLoggerLocationPropsEnum.TimeZone, 5.5m.ToString(CultureInfo.InvariantCulture).ConvertToUtcString());
                 Add(saved.LoggerSite, IniLoggerSitePropsEnum.ReportingPeriod, SVReportingPeriod._10Minutes.ConvertFromSVReportingPeriod());
-                Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.ListeningFrequency, FrequencyInterval.Hour6.Description());
-                Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.ListeningDuration, Duration.Minutes30.Description());
+                Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.Frequency, FrequencyInterval.Hour6.Description());
+                Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.Duration, Duration.Minutes30.Description());
                 saved.Save(path);
 
                 var read = new InstrumentationConfig(path, "1");

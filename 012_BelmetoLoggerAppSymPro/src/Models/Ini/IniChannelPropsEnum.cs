@@ -67,40 +67,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("SerialChannelValues")]
         SerialChannelValues,
         [Description("CalculatedChannelValues")]
-        CalculatedChannelValues,
-
-        // Other names the main program (020) uses for the same keys: its writer and its reader
-        // name a key differently, so each stands for the key it means.
-        [Description("BoomBearing")] Bearing = BoomBearing,
-        [Description("CalculatedChannelValues")] CalcChannelProperties = CalculatedChannelValues,
-        [Description("CalculatedChannelValues")] Calculation = CalculatedChannelValues,
-        [Description("ExcitationVoltage")] ChannelExcitation = ExcitationVoltage,
-        [Description("ExcitationMode")] ChannelExcitationMode = ExcitationMode,
-        [Description("AnemHighSpeed")] ChannelFastFilter = AnemHighSpeed,
-        [Description("AnemPullup")] ChannelPullup = AnemPullup,
-        [Description("AnemSignalType")] ChannelPulseMode = AnemSignalType,
-        [Description("P-SCM")] ChannelSCM = SCM,
-        [Description("VaneDeadBandNE")] ChannelVaneDeadBandNE = VaneDeadBandNE,
-        [Description("VaneDeadBandNW")] ChannelVaneDeadBandNW = VaneDeadBandNW,
-        [Description("VaneMountingAngle")] ChannelVaneMountingAngle = VaneMountingAngle,
-        [Description("VaneOffset")] ChannelVaneOffset = VaneOffset,
-        [Description("Mode")] DataMode = Mode,
-        [Description("Type")] DataType = Type,
-        [Description("Description")] Descript = Description,
-        [Description("ExcitationVoltage")] Excitation = ExcitationVoltage,
-        [Description("AnemHighSpeed")] FastFilter = AnemHighSpeed,
-        [Description("Height")] MountHeight = Height,
-        [Description("MathType")] Output = MathType,
-        [Description("AnemPullup")] Pullup = AnemPullup,
-        [Description("ReferenceVoltage")] Reference = ReferenceVoltage,
-        [Description("P-SCM")] SensorType = SCM,
-        [Description("SerialChannelValues")] SerialChannelProperties = SerialChannelValues,
-        [Description("SerialChannelValues")] SerialModbus = SerialChannelValues,
-        [Description("SerialNumber")] SerialNum = SerialNumber,
-        [Description("AnemSignalType")] SignalType = AnemSignalType,
-        [Description("ScaleFactor")] Slope = ScaleFactor,
-        [Description("MathType")] ThermistorType = MathType,
-        [Description("VaneDeadBandNE")] VaneDeadBandNorth = VaneDeadBandNE,
-        [Description("VaneDeadBandNW")] VaneDeadBandSouth = VaneDeadBandNW,
+        CalculatedChannelValues
     }
 }

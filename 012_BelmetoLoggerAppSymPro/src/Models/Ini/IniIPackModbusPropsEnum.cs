@@ -12,11 +12,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("ModbusSlaveAddress")]
         ModbusSlaveAddress,
         [Description("ModbusPort")]
-        ModbusPort,
-
-        // Other names the main program (020) uses for the same keys: its writer and its reader
-        // name a key differently, so each stands for the key it means.
-        [Description("EnableModbus")] Enabled = EnableModbus,
-        [Description("ModbusSlaveAddress")] SlaveAddress = ModbusSlaveAddress,
+        ModbusPort
     }
 }

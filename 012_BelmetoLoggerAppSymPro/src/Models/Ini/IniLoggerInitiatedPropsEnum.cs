@@ -23,25 +23,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         /// Backup is a key of the logger initiated schedule.
         /// </summary>
         [Description("Backup")]
-        Backup,
-
-        // Other names the main program (020) uses for the same keys: its writer and its reader
-        // name a key differently, so each stands for the key it means.
-        [Description("Backup")] BackupHostEnabled = Backup,
-        [Description("Frequency")] DialoutFrequency = Frequency,
-        [Description("Backup")] EnableBackup = Backup,
-        [Description("Frequency")] FrequencyField = Frequency,
-        [Description("PrimaryHost")] HostName1 = PrimaryHost,
-        [Description("SecondaryHost")] HostName2 = SecondaryHost,
-        [Description("Frequency")] LoggerInitiatedFrequency = Frequency,
-        [Description("PrimaryHost")] LoggerInitiatedHostPrimary = PrimaryHost,
-        [Description("SecondaryHost")] LoggerInitiatedHostSecondary = SecondaryHost,
-        [Description("PrimaryPort")] LoggerInitiatedPortPrimary = PrimaryPort,
-        [Description("SecondaryPort")] LoggerInitiatedPortSecondary = SecondaryPort,
-        [Description("Time(UTC)")] LoggerInitiatedTime = Time,
-        [Description("PrimaryPort")] Port1 = PrimaryPort,
-        [Description("SecondaryPort")] Port2 = SecondaryPort,
-        [Description("PrimaryHost")] PrimaryHostName = PrimaryHost,
-        [Description("SecondaryHost")] SecondaryHostName = SecondaryHost,
+        Backup
     }
 }

@@ -12,12 +12,6 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         [Description("UseSntp")]
         UseSntp,
         [Description("UseGps")]
-        UseGps,
-
-        // Other names the main program (020) uses for the same keys: its writer and its reader
-        // name a key differently, so each stands for the key it means.
-        [Description("UseGps")] GpsEnabled = UseGps,
-        [Description("SntpServer")] Server = SntpServer,
-        [Description("UseSntp")] SntpEnable = UseSntp,
+        UseGps
     }
 }

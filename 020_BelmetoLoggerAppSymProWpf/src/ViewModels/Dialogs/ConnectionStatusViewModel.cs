@@ -38,11 +38,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             // Registered in the constructor and unregistered in Uninitialize, so Uninitialize must
             // run or the messenger keeps this instance alive.
-            MessengerInstance.Register<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Register<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
             this.Site = site;
             this.Title = App.GetUIString("ConnectionStatusTitle");
             this.DisplayName = this.Site.GetDisplayName();
-            this.ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.Station);
+            this.ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.All);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             base.Uninitialize();
 
-            MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.DeviceDisconnected, HandleDeviceDisconnected);
+            MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
             // InitializeTimer must have run before this, because StopTimer dereferences the timer.
             StopTimer();
         }
@@ -257,7 +257,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 if (this.Site.IsConnected)
                 {
                     await GetConnectionStatisticsAsync();
-                    ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.Station);
+                    ConnectionLog = this.Site.ConnectionLog.GetLog(Belmeto.LoggerApp.SymPro.Models.ConnectionLog.DeviceType.All);
                     StartTimer();
                 }
             }

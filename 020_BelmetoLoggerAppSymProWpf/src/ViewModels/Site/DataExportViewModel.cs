@@ -132,10 +132,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.MessengerInstance.Register<bool>(this, MessengerType.GetLocalSiteDetails, this.UpdateLocalSiteDetails);
             this.MessengerInstance.Register<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.UpdateHelpText,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Register<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
-            this.MessengerInstance.Register<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);
+            this.MessengerInstance.Register<Tuple<ISymPROSite, bool>>(this, MessengerType.SiteInfoChanged, this.HandleSiteInfoChanged);
             this.MessengerInstance.Register<bool>(this, MessengerType.LanguageChanged, this.HandleLanguageChanged);
         }
         /// <summary>
@@ -152,10 +152,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.MessengerInstance.Unregister<bool>(this, MessengerType.GetLocalSiteDetails, this.UpdateLocalSiteDetails);
             this.MessengerInstance.Unregister<ObservableCollection<AdvancedMode>>(
                 this,
-                MessengerType.UpdateHelpText,
+                MessengerType.AdvancedModeChange,
                 this.HandleAdvancedModeChange);
             this.MessengerInstance.Unregister<string>(this, MessengerType.ExportDataComplete, this.HandleExportDataComplete);
-            this.MessengerInstance.Unregister<Tuple<ISymPROSite, bool>>(this, MessengerType.ReloadTabs, this.HandleSiteInfoChanged);
+            this.MessengerInstance.Unregister<Tuple<ISymPROSite, bool>>(this, MessengerType.SiteInfoChanged, this.HandleSiteInfoChanged);
             this.MessengerInstance.Unregister<bool>(this, MessengerType.LanguageChanged, this.HandleLanguageChanged);
         }
 
