@@ -263,7 +263,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				// An empty or missing path makes Process.Start throw. The catch turns that into a
 				// user message instead of an exception.
 				string reportPath = await GetCalReportLinkAsync();
-				Process.Start(reportPath);
+				Process.Start(new ProcessStartInfo(reportPath) { UseShellExecute = true });
 			}
 			catch (Exception)
 			{

@@ -42,7 +42,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
                 return;
             }
             
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             // Marking the event handled stops the hyperlink from also trying to navigate within
             // the WPF host.
             e.Handled = true;
@@ -91,7 +91,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
 
         private void UserManual_Label_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Process.Start(Settings.Default.SymphoniePRODataLoggerManualLocation);
+            Process.Start(new ProcessStartInfo(Settings.Default.SymphoniePRODataLoggerManualLocation) { UseShellExecute = true });
         }
 
         #endregion Event Handlers

@@ -77,7 +77,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
                     return;
                 }
 
-                Process.Start(string.Format("file://{0}", filePath));
+                Process.Start(new ProcessStartInfo(string.Format("file://{0}", filePath)) { UseShellExecute = true });
             }
             catch (Exception)
             {

@@ -51,7 +51,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
             {
                 // The file URI hands the log to the shell, so it opens in whatever program is
                 // associated with its extension.
-                System.Diagnostics.Process.Start(string.Format("file://{0}", _VM.LogFile));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(string.Format("file://{0}", _VM.LogFile)) { UseShellExecute = true });
             }
             catch (Exception)
             {

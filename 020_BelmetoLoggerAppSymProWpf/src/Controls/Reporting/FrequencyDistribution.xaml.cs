@@ -31,7 +31,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Reporting
                 // grid appears in the image too.
                 FrequencyDistributionMainGrid.ExportToImage(str, new PngBitmapEncoder());
             }
-            Process.Start(fn);
+            Process.Start(new ProcessStartInfo(fn) { UseShellExecute = true });
         }
     }
 }

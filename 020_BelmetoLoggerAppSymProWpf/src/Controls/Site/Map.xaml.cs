@@ -122,7 +122,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
             }
             // With points A and B this builds "sp=point.A_point.B"; no page is opened when there
             // are no locations.
-            if (pages.Count > 0) Process.Start("http://www.bing.com/maps/default.aspx?sp=point." + string.Join("point.", pages.ToArray()) );
+            if (pages.Count > 0) Process.Start(new ProcessStartInfo("http://www.bing.com/maps/default.aspx?sp=point." + string.Join("point.", pages.ToArray()) ) { UseShellExecute = true });
         }
 
         /// <summary>

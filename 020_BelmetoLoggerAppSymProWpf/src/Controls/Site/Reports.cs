@@ -24,7 +24,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
             // of letting Process.Start fail.
             if (System.IO.File.Exists(vm.SavedFilePath))
             {
-                System.Diagnostics.Process.Start(string.Format("file://{0}", vm.SavedFilePath));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(string.Format("file://{0}", vm.SavedFilePath)) { UseShellExecute = true });
             }
             else
             {
@@ -39,7 +39,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
             // Same check as for the first file, applied to the second output path.
             if (System.IO.File.Exists(vm.SecondFilePath))
             {
-                System.Diagnostics.Process.Start(string.Format("file://{0}", vm.SecondFilePath));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(string.Format("file://{0}", vm.SecondFilePath)) { UseShellExecute = true });
             }
             else
             {

@@ -114,7 +114,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             if (File.Exists(SensorWiringMapFile))
             {
-                Process.Start(SensorWiringMapFile);
+                Process.Start(new ProcessStartInfo(SensorWiringMapFile) { UseShellExecute = true });
             }
             else
             {

@@ -389,7 +389,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         private void OnOpenDestinationCommand()
         {
             if (System.IO.File.Exists(DestinationFile))
-                System.Diagnostics.Process.Start($"file://{DestinationFile}");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo($"file://{DestinationFile}") { UseShellExecute = true });
             else
                 SymProAppContext.Instance.ShowMessageBox(string.Format(App.GetUIString("FileNotFound"), DestinationFile));
         }

@@ -588,7 +588,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         {
             try
             {
-                Process.Start($"file://{LogFile}");
+                Process.Start(new ProcessStartInfo($"file://{LogFile}") { UseShellExecute = true });
             }
             catch (Exception)
             {
