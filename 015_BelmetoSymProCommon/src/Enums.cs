@@ -1266,10 +1266,9 @@ namespace Belmeto.SymProCommon
             // Names 012 uses that the list above lacks.
             ModemOff,
             HoldingForReset,
-            RUN_STATE_PASS,
 
             // Names the main program (020) uses.
-            Found,
+            Found = 43,
             Responded,
             Success,
             SystemStarting,
@@ -1334,9 +1333,8 @@ namespace Belmeto.SymProCommon
             Unknown,
             NotConnected,
             GenericConnectionCollection,
-            DeviceComm,
             // Names 012 uses that the list above lacks.
-            Bluetooth,
+            Bluetooth = 11,
             Inetra,
             RFMessageEngine,
             Wifi,

@@ -186,8 +186,7 @@ namespace Telerik.Charting
     public enum AxisLabelFitMode
     {
         None,
-        MultiLine,
-        Rotate
+        Rotate = 2
     }
 
     public class PieDataPoint

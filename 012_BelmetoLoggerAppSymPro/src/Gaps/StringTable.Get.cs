@@ -40,7 +40,6 @@ namespace Belmeto.LoggerApp.SymPro
         [Flags]
         private enum StateFlags
         {
-            None = 0,
             Initialized = 1
         }
     }

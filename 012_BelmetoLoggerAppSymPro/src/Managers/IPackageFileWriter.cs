@@ -53,12 +53,5 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// Logger initiated, but will go to the automated import folder instead.
         /// </summary>
         ToAutomatedImportFolder,
-
-        /// <summary>
-        /// Kept in memory only: the downloaded bytes are handed back in the result.
-        /// </summary>
-        ToMemory,
-        // Names 012 uses that the list above lacks.
-        ToTempFolderForPeek
     }
 }

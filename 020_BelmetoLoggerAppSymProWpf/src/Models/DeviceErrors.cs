@@ -34,7 +34,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
     /// </summary>
     public enum UtilityError : ushort
     {
-        NONE = 0,
         GPS_SIGNAL_LOST = 1
     }
 }
