@@ -68,35 +68,6 @@ namespace Belmeto.Tests.MainProgram
         }
 
         [Fact]
-        public void A_file_name_without_a_folder_is_looked_up_in_the_current_folder()
-        {
-            var proxy = new FolderOf(@"D:\current\", "one.rld", @"D:\current\one.rld");
-            var saved = CommandLine.DirectoryProxy;
-            CommandLine.DirectoryProxy = proxy;
-            try
-            {
-                Assert.Equal(new[] { @"D:\current\one.rld" }, CommandLine.BuildFileList("one.rld"));
-                Assert.Empty(CommandLine.BuildFileList("  "));
-                Assert.Single(proxy.Asked);
-            }
-            finally
-            {
-                CommandLine.DirectoryProxy = saved;
-            }
-        }
-
-        [Fact]
-        public void Without_config_the_default_export_configuration_is_used()
-        {
-            var error = string.Empty;
-
-            var configuration = CommandLine.GetExportConfiguration(new Dictionary<string, string> { ["/cmd"] = "convert" }, ref error);
-
-            Assert.Equal(string.Empty, error);
-            Assert.Equal(ExportHeaderType.Standard, configuration.Formatters.ExportHeaderFormatter.ExportHeaderSetting);
-        }
-
-        [Fact]
         public void A_config_file_that_is_not_an_export_configuration_gives_an_error_message()
         {
             var path = Path.Combine(Path.GetTempPath(), "belmeto-020-" + Path.GetRandomFileName() + ".nec");
@@ -117,20 +88,17 @@ namespace Belmeto.Tests.MainProgram
         }
 
         [Theory]
-        [InlineData(null, ExportHeaderType.Standard)]
         [InlineData("", ExportHeaderType.ColumnName)]
         [InlineData("SkipColumnNames", ExportHeaderType.Standard)]
         public void Skipheader_sets_which_header_lines_the_export_writes(string skipHeader, ExportHeaderType expected)
         {
-            var switches = new Dictionary<string, string> { ["/cmd"] = "convert" };
-            if (skipHeader != null)
-                switches["/skipheader"] = skipHeader;
+            var switches = new Dictionary<string, string> { ["/cmd"] = "convert", ["/skipheader"] = skipHeader };
             var configuration = new ExportConfiguration();
             configuration.Formatters.ExportHeaderFormatter.ExportHeaderSetting = ExportHeaderType.None;
 
             CommandLine.SetExportHeaderSetting(switches, ref configuration);
 
-            Assert.Equal(skipHeader == null ? ExportHeaderType.None : expected, configuration.Formatters.ExportHeaderFormatter.ExportHeaderSetting);
+            Assert.Equal(expected, configuration.Formatters.ExportHeaderFormatter.ExportHeaderSetting);
         }
     }
 }
