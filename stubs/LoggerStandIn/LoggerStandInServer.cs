@@ -4,17 +4,13 @@
 //   reply:   status (u32 big-endian), length (u32 big-endian), data
 // One logger (LoggerDevice) answers every connection; each connection is one open handle.
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Threading;
 
 namespace Belmeto.Stubs.LoggerStandIn
 {
-    public sealed class LoggerStandInServer : IDisposable
+    public sealed class LoggerStandInServer : StandInTcpServer
     {
         /// <summary>Environment variable the device library reads the port from.</summary>
         public const string PortVariable = "BELMETO_LOGGER_PORT";
@@ -22,35 +18,18 @@ namespace Belmeto.Stubs.LoggerStandIn
         private const byte OpOpen = 1, OpRaw = 2, OpEquipInfo = 3, OpStats = 4, OpUserMessage = 5,
             OpClearCache = 6, OpClose = 7, OpDisconnect = 8, OpList = 9;
 
-        private TcpListener _listener;
-        private Thread _acceptThread;
-        private readonly List<TcpClient> _clients = new List<TcpClient>();
-        private volatile bool _running;
-
         public LoggerStandInServer()
             : this(new LoggerDevice(new LoggerState()))
         {
         }
 
         public LoggerStandInServer(LoggerDevice device)
+            : base("LoggerStandIn")
         {
             Device = device;
         }
 
         public LoggerDevice Device { get; }
-
-        public int Port { get; private set; }
-
-        /// <summary>Listens on 127.0.0.1; port 0 takes a free one (see Port).</summary>
-        public void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            _running = true;
-            _acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "LoggerStandIn" };
-            _acceptThread.Start();
-        }
 
         /// <summary>
         /// Sets BELMETO_LOGGER_PORT to this server's port for the managed side and for native
@@ -68,121 +47,58 @@ namespace Belmeto.Stubs.LoggerStandIn
         [DllImport("libc", CharSet = CharSet.Ansi)]
         private static extern int setenv(string name, string value, int overwrite);
 
-        public void Stop()
-        {
-            _running = false;
-            try
-            {
-                _listener?.Stop();
-            }
-            catch (SocketException)
-            {
-            }
-
-            lock (_clients)
-            {
-                foreach (var client in _clients)
-                    client.Close();
-                _clients.Clear();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
-        }
-
-        private void AcceptLoop()
-        {
-            while (_running)
-            {
-                TcpClient client;
-                try
-                {
-                    client = _listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-
-                client.NoDelay = true;
-                lock (_clients)
-                    _clients.Add(client);
-                new Thread(() => Serve(client)) { IsBackground = true, Name = "LoggerStandIn client" }.Start();
-            }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(NetworkStream stream)
         {
             LoggerConnection connection = null;
-            try
+            var head = new byte[5];
+            while (Running)
             {
-                using (var stream = client.GetStream())
+                stream.ReadExactly(head);
+                byte op = head[0];
+                var data = new byte[BigEndian.ReadUInt32(head, 1)];
+                stream.ReadExactly(data);
+
+                uint status = 0;
+                byte[] reply = new byte[0];
+                switch (op)
                 {
-                    var head = new byte[5];
-                    while (_running)
-                    {
-                        stream.ReadExactly(head);
-                        byte op = head[0];
-                        var data = new byte[BigEndian.ReadUInt32(head, 1)];
-                        stream.ReadExactly(data);
-
-                        uint status = 0;
-                        byte[] reply = new byte[0];
-                        switch (op)
-                        {
-                            case OpOpen:
-                                connection = Device.Open(Encoding.UTF8.GetString(data), out status);
-                                break;
-                            case OpRaw:
-                                reply = connection == null ? new byte[0] : Device.Execute(connection, data, out status);
-                                if (connection == null)
-                                    status = LoggerDevice.NotConnected;
-                                break;
-                            case OpEquipInfo:
-                                reply = Device.NativeEquipmentInfo();
-                                break;
-                            case OpStats:
-                                reply = Device.NativeConnectionStatistics(connection);
-                                break;
-                            case OpUserMessage:
-                                Device.State.UserMessageType = data.Length > 0 ? data[0] : (byte)0;
-                                Device.State.UserMessage = Encoding.UTF8.GetString(data, Math.Min(2, data.Length), Math.Max(0, data.Length - 2));
-                                break;
-                            case OpClearCache:
-                                break;
-                            case OpClose:
-                            case OpDisconnect:
-                                connection = null;
-                                break;
-                            case OpList:
-                                reply = Device.ConnectionList();
-                                break;
-                            default:
-                                status = LoggerDevice.UnknownCommand;
-                                break;
-                        }
-
-                        var answer = new byte[8 + reply.Length];
-                        BigEndian.WriteUInt32(answer, 0, status);
-                        BigEndian.WriteUInt32(answer, 4, (uint)reply.Length);
-                        reply.CopyTo(answer, 8);
-                        stream.Write(answer, 0, answer.Length);
-                    }
+                    case OpOpen:
+                        connection = Device.Open(Encoding.UTF8.GetString(data), out status);
+                        break;
+                    case OpRaw:
+                        reply = connection == null ? new byte[0] : Device.Execute(connection, data, out status);
+                        if (connection == null)
+                            status = LoggerDevice.NotConnected;
+                        break;
+                    case OpEquipInfo:
+                        reply = Device.NativeEquipmentInfo();
+                        break;
+                    case OpStats:
+                        reply = Device.NativeConnectionStatistics(connection);
+                        break;
+                    case OpUserMessage:
+                        Device.State.UserMessageType = data.Length > 0 ? data[0] : (byte)0;
+                        Device.State.UserMessage = Encoding.UTF8.GetString(data, Math.Min(2, data.Length), Math.Max(0, data.Length - 2));
+                        break;
+                    case OpClearCache:
+                        break;
+                    case OpClose:
+                    case OpDisconnect:
+                        connection = null;
+                        break;
+                    case OpList:
+                        reply = Device.ConnectionList();
+                        break;
+                    default:
+                        status = LoggerDevice.UnknownCommand;
+                        break;
                 }
-            }
-            catch (IOException)
-            {
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            finally
-            {
-                lock (_clients)
-                    _clients.Remove(client);
-                client.Close();
+
+                var answer = new byte[8 + reply.Length];
+                BigEndian.WriteUInt32(answer, 0, status);
+                BigEndian.WriteUInt32(answer, 4, (uint)reply.Length);
+                reply.CopyTo(answer, 8);
+                stream.Write(answer, 0, answer.Length);
             }
         }
     }

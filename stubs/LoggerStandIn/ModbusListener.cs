@@ -9,15 +9,11 @@
 //   21  per channel (26: the 12 counters in counts, then the 14 analog inputs in volts) the
 //       latest measurement's average, SD, minimum and maximum (floats; one sample, so SD 0)
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 
 namespace Belmeto.Stubs.LoggerStandIn
 {
-    public sealed class ModbusListener : IDisposable
+    public sealed class ModbusListener : StandInTcpServer
     {
         /// <summary>Environment variable the stand-in reads the Modbus port from.</summary>
         public const string PortVariable = "BELMETO_MODBUS_PORT";
@@ -26,42 +22,11 @@ namespace Belmeto.Stubs.LoggerStandIn
         private const int MaxCount = 125;
 
         private readonly LoggerDevice _device;
-        private readonly List<TcpClient> _clients = new List<TcpClient>();
-        private TcpListener _listener;
-        private volatile bool _running;
 
         public ModbusListener(LoggerDevice device)
+            : base("LoggerStandIn Modbus")
         {
             _device = device;
-        }
-
-        public int Port { get; private set; }
-
-        /// <summary>Listens on 127.0.0.1; port 0 takes a free one (see Port).</summary>
-        public void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            _running = true;
-            new Thread(AcceptLoop) { IsBackground = true, Name = "LoggerStandIn Modbus" }.Start();
-        }
-
-        public void Stop()
-        {
-            _running = false;
-            _listener?.Stop();
-            lock (_clients)
-            {
-                foreach (var client in _clients)
-                    client.Close();
-                _clients.Clear();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         /// <summary>The input registers as they stand now (see the top of this file).</summary>
@@ -89,60 +54,22 @@ namespace Belmeto.Stubs.LoggerStandIn
             return registers;
         }
 
-        private void AcceptLoop()
+        protected override void Serve(NetworkStream stream)
         {
-            while (_running)
+            var header = new byte[7];
+            while (Running)
             {
-                TcpClient client;
-                try
-                {
-                    client = _listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
+                stream.ReadExactly(header);
+                var request = new byte[Math.Max(0, BigEndian.ReadUInt16(header, 4) - 1)];
+                stream.ReadExactly(request);
 
-                lock (_clients)
-                    _clients.Add(client);
-                new Thread(() => Serve(client)) { IsBackground = true, Name = "LoggerStandIn Modbus client" }.Start();
-            }
-        }
-
-        private void Serve(TcpClient client)
-        {
-            try
-            {
-                using (var stream = client.GetStream())
-                {
-                    var header = new byte[7];
-                    while (_running)
-                    {
-                        stream.ReadExactly(header);
-                        var request = new byte[Math.Max(0, BigEndian.ReadUInt16(header, 4) - 1)];
-                        stream.ReadExactly(request);
-
-                        var reply = Answer(request);
-                        var frame = new byte[7 + reply.Length];
-                        Array.Copy(header, frame, 4);
-                        BigEndian.WriteUInt16(frame, 4, (ushort)(reply.Length + 1));
-                        frame[6] = header[6];
-                        reply.CopyTo(frame, 7);
-                        stream.Write(frame, 0, frame.Length);
-                    }
-                }
-            }
-            catch (IOException)
-            {
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            finally
-            {
-                lock (_clients)
-                    _clients.Remove(client);
-                client.Close();
+                var reply = Answer(request);
+                var frame = new byte[7 + reply.Length];
+                Array.Copy(header, frame, 4);
+                BigEndian.WriteUInt16(frame, 4, (ushort)(reply.Length + 1));
+                frame[6] = header[6];
+                reply.CopyTo(frame, 7);
+                stream.Write(frame, 0, frame.Length);
             }
         }
 
