@@ -166,11 +166,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         }
 
         /// <summary>
-        /// The name with each character that a file name may not hold replaced by "_".
+        /// The name with each character that a file name may not hold replaced by "_" (015's MakePathSafe).
         /// </summary>
         public static string MakeValidFileName(string name)
         {
-            return Path.GetInvalidFileNameChars().Aggregate(name, (current, c) => current.Replace(c, '_'));
+            return name.MakePathSafe();
         }
 
         public static string GetCPUInfo()
