@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             ShowTitle = showTitle;
             Title = itemType == ItemTypeEnum.Channel ? App.GetUIString("Channel") + " " + channel : App.GetUIString(itemType.ToString());
             SetDates();
-            ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(Elements().Select(e => e));
+            ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(Elements());
         }
 
         public SiteTimelineViewModel TimeLineViewModel { get; }
@@ -80,21 +80,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         }
 
         /// <summary>
-        /// Places the elements between the row's dates again; unless sameData, the elements are
-        /// built again from the site's timeline data first.
+        /// Builds the elements again from the site's timeline data and places them between the
+        /// row's dates. Either way the data is read again: the callers that pass sameData have
+        /// just reloaded the notes or sensor histories it holds.
         /// </summary>
         public async Task LoadElementsInDateRangeAsync(bool sameData)
         {
             SetDates();
-            if (!sameData)
-            {
-                var elements = await Task.Run(() => Elements().ToList());
-                ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(elements);
-            }
-            else
-            {
-                ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(Elements());
-            }
+            ElementsAll = new ObservableCollection<SiteTimelineElementViewModel>(await Task.Run(() => Elements().ToList()));
             foreach (var element in ElementsAll)
             {
                 element.UpdateElementPosition(StartDate, EndDate, TimeLineViewModel.ControlWidth);
