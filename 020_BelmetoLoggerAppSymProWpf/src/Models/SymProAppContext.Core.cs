@@ -406,7 +406,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
         #region Dialogs
 
-        private void ShowModal(Modal modal)
+        /// <summary>
+        /// Shows a dialog as the current modal, which CloseModalDialog closes.
+        /// </summary>
+        internal void ShowModal(Modal modal)
         {
             Modal = modal;
             modal.ShowDialog();

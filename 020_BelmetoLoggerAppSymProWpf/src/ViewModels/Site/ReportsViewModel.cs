@@ -292,8 +292,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         private void OnSaveReport()
         {
             var vm = new SaveReportViewModel(_site, GetReportDescriptor());
-            SymProAppContext.Instance.Modal = new Modal { SaveReport = { DataContext = vm }, Title = vm.Title };
-            SymProAppContext.Instance.Modal.ShowDialog();
+            SymProAppContext.Instance.ShowModal(new Modal { SaveReport = { DataContext = vm }, Title = vm.Title });
             Reports.Clear();
             foreach (var report in _site.DataStore.GetSavedReports())
             {
@@ -304,8 +303,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         private void OnExportReport()
         {
             var vm = new ExportReportViewModel(_site, GetReportDescriptor());
-            SymProAppContext.Instance.Modal = new Modal { ExportReport = { DataContext = vm }, Title = vm.Title };
-            SymProAppContext.Instance.Modal.ShowDialog();
+            SymProAppContext.Instance.ShowModal(new Modal { ExportReport = { DataContext = vm }, Title = vm.Title });
             if (vm.DownloadedFileNames != null && vm.DownloadedFileNames.Any())
             {
                 SavedFilePath = vm.DownloadedFileNames.First();
