@@ -13,17 +13,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs {
 
         /// <summary>
         /// The list is bound directly without a copy. The title is supplied by the caller.
+        /// A file's events (002's details) and a logger's recent events (012's) share the columns.
         /// </summary>
-        public QVEvents(List<EventItemDetail> eventList, string windowTitle) {
-            InitializeComponent();
-            Title = windowTitle;
-            GridEvents.ItemsSource = eventList;
-        }
-
-        /// <summary>
-        /// The logger's recent events (012's event details, the same column names), bound directly.
-        /// </summary>
-        public QVEvents(List<Belmeto.LoggerApp.SymPro.Models.EventItemDetail> eventList, string windowTitle) {
+        public QVEvents(System.Collections.IEnumerable eventList, string windowTitle) {
             InitializeComponent();
             Title = windowTitle;
             GridEvents.ItemsSource = eventList;
