@@ -4,7 +4,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
     using Belmeto.SymProCommon;
     using static Belmeto.SymProCommon.Enums;
     using Belmeto.SymProCommon.Resources;
-    using SvPortalStrings = Belmeto.PortalStrings.Resources.Strings;
+    using SvPortalStrings = Belmeto.SymProCommon.Resources.Strings;
     using System;
     using System.Collections.Generic;
     using System.Linq;
