@@ -28,7 +28,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         private static readonly Dictionary<uint, uint> lockData = new Dictionary<uint, uint>();
         private readonly IConnectorsGateway connectorsGateway;
         private readonly DataStoreStorage storage = new DataStoreStorage();
-        private IUserSettingsWrapper userSettingsWrapper;
+        private readonly IUserSettingsWrapper userSettingsWrapper = new UserSettingsWrapper();
 
         public event EventHandler ImportStarted;
         public event EventHandler ImportStopped;
@@ -232,7 +232,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         private List<string> FindSiteFiles(string databaseSearch, string databaseExtension)
         {
-            return Directory.GetFiles(GetUserSettingsWrapper().SiteFilePath, "*" + databaseSearch)
+            return Directory.GetFiles(userSettingsWrapper.SiteFilePath, "*" + databaseSearch)
                 .Where(f => string.Equals(Path.GetExtension(f).TrimStart('.'), databaseExtension.TrimStart('.'), StringComparison.OrdinalIgnoreCase))
                 .ToList();
         }
@@ -264,16 +264,6 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             {
                 return null;
             }
-        }
-
-        internal IUserSettingsWrapper GetUserSettingsWrapper()
-        {
-            return userSettingsWrapper ?? (userSettingsWrapper = new UserSettingsWrapper());
-        }
-
-        internal void SetUserSettingsWrapper(IUserSettingsWrapper wrapper)
-        {
-            userSettingsWrapper = wrapper;
         }
 
         #endregion
