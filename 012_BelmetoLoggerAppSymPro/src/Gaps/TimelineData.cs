@@ -37,18 +37,19 @@ namespace Belmeto.LoggerApp.SymPro.Models.Timeline
         public void ReloadTimelineData(bool all)
         {
             // The store's packages come without their files: those are read once and matched.
-            var files = this.dataStore.GetFiles().ToList();
+            var files = this.dataStore.GetFiles().ToLookup(f => f.PackageID);
+            var countProperties = typeof(Belmeto.Logger.Repository.SymphoniePro.Types.File).GetProperties().Where(f => f.Name.StartsWith("DatapointCountCh")).ToList();
             this.Packages = this.dataStore.GetAllPackages().Select(p =>
             {
                 var package = new Package { PackageID = p.PackageID, TimeStamp = p.TimeStamp, Number = p.Number, EventCount = p.EventItems.Count, RemoteCommLogCount = p.DataPointsSVRemoteComms.Count };
-                var file = files.FirstOrDefault(f => f.PackageID == p.PackageID);
+                var file = files[p.PackageID].FirstOrDefault();
                 if (file != null)
                 {
                     package.File = new File
                     {
                         FileID = file.FileID, PackageID = file.PackageID, Package = package, FileName = file.FileName, FileSize = file.FileSize, ImportDate = file.ImportDate,
                         FirstDatapoint = file.FirstDatapoint, LastDatapoint = file.LastDatapoint,
-                        DataPointCount = typeof(Belmeto.Logger.Repository.SymphoniePro.Types.File).GetProperties().Where(f => f.Name.StartsWith("DatapointCountCh")).Sum(f => (short)f.GetValue(file))
+                        DataPointCount = countProperties.Sum(f => (short)f.GetValue(file))
                     };
                 }
                 return package;
