@@ -130,7 +130,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         private async Task<RcpDescriptor> LoadRcpDescriptors()
         {
-            var cachedType = CachedDeviceData.ItemType.RcpDescriptor;
+            var cachedType = CachedDeviceData.ItemType.RcpDescriptors;
             if (IsConnected)
             {
                 CachedData.SetCachedItem(cachedType, await Task.Run(() => Gppi.GetRcpDescriptor()));
@@ -174,7 +174,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
             // When disconnected, a fresh CardStatus replaces the cached card info. If
             // GetCardStatus returned null, null is cached.
-            CachedData.SetCachedItem(CachedDeviceData.ItemType.CardStatus, cardStatus);
+            CachedData.SetCachedItem(CachedDeviceData.ItemType.CardInfo, cardStatus);
         }
 
         public async Task WriteNewSite(LoggerDescriptor descriptor)
@@ -248,7 +248,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
         public void LoadTime()
         {
-            CachedData.SetCachedItem(CachedDeviceData.ItemType.TimeServiceConfiguration, Gppi.GetTimeServiceConfiguration());
+            CachedData.SetCachedItem(CachedDeviceData.ItemType.TimeService, Gppi.GetTimeServiceConfiguration());
         }
 
         public async Task LoadPowerSupplyVoltage()

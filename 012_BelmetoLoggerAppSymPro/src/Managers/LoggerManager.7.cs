@@ -118,10 +118,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // Calibration and channel descriptions are loaded before the connected
                     // equipment item is read from the cache, and the descriptor is updated with
                     // whatever that item holds.
-                    CachedData.LoadData(this, string.Empty, CachedDeviceData.LoadType.Channels | CachedDeviceData.LoadType.Channels);
+                    CachedData.LoadData(this, string.Empty, CachedDeviceData.LoadType.Calibration | CachedDeviceData.LoadType.ChannelDescriptions);
                     var connectedEquipmentInfo =
                         (ConnectedEquipmentInfo)
-                        CachedData.GetCachedItem(CachedDeviceData.ItemType.EquipmentInfo);
+                        CachedData.GetCachedItem(CachedDeviceData.ItemType.ConnectedEquipment);
                     Descriptor.UpdateWithConnectedEquipmentInfo(connectedEquipmentInfo);
                     Messenger.Default.Send(new StatusBarRefreshMessage(SR.Get(SRID.StatusBar_QueryingLoggerDone)));
                 });
@@ -355,7 +355,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 // whatever the caller set.
                 if (channel.Channel == 8 || channel.Channel == 9)
                 {
-                    if (channel.ChannelType == SVChannelType.Digital && !channel.Coil)
+                    if (channel.ChannelType == SVChannelType.Counter && !channel.Coil)
                     {
                         channel.FastFilter = true;
                     }
