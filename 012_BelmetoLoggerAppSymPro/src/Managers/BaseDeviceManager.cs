@@ -81,7 +81,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     return ConnectionProtocol.None; // modem is lowest value
                 }
 
-                // Any state other than Active reports Modem rather than the configured
+                // Any state other than Active reports None rather than the configured
                 // protocol.
                 if (ConnectionStatus != ConnectionStatus.Active)
                 {
