@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,12 +5,9 @@ using System.Threading.Tasks;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.LoggerApp.SymPro;
-using UserSettings = Belmeto.LoggerApp.SymPro.UserSettings;
-using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon;
 using Belmeto.Stubs.LoggerStandIn;
-using Belmeto.Tests.SymphoniePro;
+using Belmeto.Tests.LoggerApp;
 using Belmeto.PortalStrings;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
@@ -24,26 +20,10 @@ namespace Belmeto.Tests.LoggerAppSymPro
     /// the logger stand-in's connection, as the main window's connect path makes it.
     /// </summary>
     [Collection("Logger stand-in")]
-    public class FirmwareIPackTests : IDisposable
+    public class FirmwareIPackTests
     {
-        private readonly string m_Folder = Directory.CreateTempSubdirectory("firmware-ipack-").FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(m_Folder, true);
-        }
-
-        /// <summary>The site of the stand-in's one listed connection, as 020's NewConnectionAsync gets it.</summary>
-        internal static async Task<ISymPROSite> ConnectedSite(string folder)
-        {
-            UserSettings.SiteFilePath.SetAndSave(folder);
-            var siteInfo = StandInLogger.ListSites().Single();
-            var manager = new SymPROSiteManager(Monitor.GetInstance(folder), new List<ISymPROSite>(), null);
-            return await manager.OnNewDeviceConnectionAsync(siteInfo.Info.ConnectionId, siteInfo.Info.Protocol, "*.rld", "sdf", siteInfo);
-        }
-
         /// <summary>A format-2 image file: name, version, hardware target, image length, header CRC, image.</summary>
-        private string ImageFile(HardwareTargetT target, int imageLength, bool validCrc = true)
+        private static string ImageFile(string folder, HardwareTargetT target, int imageLength, bool validCrc = true)
         {
             var bytes = new byte[32 + imageLength];
             bytes[0] = 2;
@@ -55,7 +35,7 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 bytes[i] = (byte)(i * 7);
             ushort crc = CyclicRedundancyChecker.CalculateCrc(bytes, 0, 29);
             Conversion.UShortToBytes(validCrc ? crc : (ushort)(crc ^ 1)).CopyTo(bytes, 30);
-            var path = Path.Combine(m_Folder, target + "-" + imageLength + (validCrc ? "" : "-bad") + ".bin");
+            var path = Path.Combine(folder, target + "-" + imageLength + (validCrc ? "" : "-bad") + ".bin");
             File.WriteAllBytes(path, bytes);
             return path;
         }
@@ -63,12 +43,13 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task Firmware_file_is_stored_on_the_logger_and_the_tower_upload_started()
         {
-            using (var logger = new StandInLogger())
+            using (var connected = new ConnectedStandIn())
             {
-                var devices = (await ConnectedSite(m_Folder)).ConnectedDevices;
+                var logger = connected.Logger;
+                var devices = (await connected.ConnectAsync()).ConnectedDevices;
                 var messages = new List<string>();
                 devices.FirmwareStatusUpdate += (message, summary) => messages.Add(message);
-                var file = ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
+                var file = ImageFile(connected.Folder, HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
 
                 Assert.False(await devices.UpdateFirmwareAsync(file, false, true));
 
@@ -82,10 +63,11 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task An_interrupted_image_goes_on_from_where_it_stopped_without_formatting()
         {
-            using (var logger = new StandInLogger())
+            using (var connected = new ConnectedStandIn())
             {
-                var devices = (await ConnectedSite(m_Folder)).ConnectedDevices;
-                var file = ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
+                var logger = connected.Logger;
+                var devices = (await connected.ConnectAsync()).ConnectedDevices;
+                var file = ImageFile(connected.Folder, HardwareTargetT.NRGHWTARG_IPACK_GPS, 900);
                 var bytes = File.ReadAllBytes(file);
                 var stored = new FirmwareStore { Header = bytes.Take(32).ToArray(), Length = (uint)bytes.Length, Image = new byte[bytes.Length], Received = 500 };
                 bytes.Take(500).ToArray().CopyTo(stored.Image, 0);
@@ -102,18 +84,19 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task Firmware_files_failing_the_checks_are_refused_before_the_logger_is_written()
         {
-            using (var logger = new StandInLogger())
+            using (var connected = new ConnectedStandIn())
             {
-                var devices = (await ConnectedSite(m_Folder)).ConnectedDevices;
+                var logger = connected.Logger;
+                var devices = (await connected.ConnectAsync()).ConnectedDevices;
 
-                Assert.True(await devices.UpdateFirmwareAsync(Path.Combine(m_Folder, "none.bin"), false, true));
+                Assert.True(await devices.UpdateFirmwareAsync(Path.Combine(connected.Folder, "none.bin"), false, true));
                 Assert.Contains(StringId.SP_FWUPD_FILENOTFOUND_FORMAT, devices.ErrorUpdatingFirmwareMessage);
 
-                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900, false), false, true));
+                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(connected.Folder, HardwareTargetT.NRGHWTARG_IPACK_GPS, 900, false), false, true));
                 Assert.Contains("CRC", devices.ErrorUpdatingFirmwareMessage);
 
                 // An iPack image offered as the logger's firmware.
-                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(HardwareTargetT.NRGHWTARG_IPACK_GPS, 900), false, false));
+                Assert.True(await devices.UpdateFirmwareAsync(ImageFile(connected.Folder, HardwareTargetT.NRGHWTARG_IPACK_GPS, 900), false, false));
                 Assert.Contains(StringId.SP_FWUPD_INVALIDFIRMWARE_FORMAT, devices.ErrorUpdatingFirmwareMessage);
 
                 Assert.Null(logger.State.Firmware.Header);
@@ -123,9 +106,10 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task IPack_network_settings_status_and_Modbus_through_the_sites_IPackManager()
         {
-            using (var logger = new StandInLogger())
+            using (var connected = new ConnectedStandIn())
             {
-                var ipack = (await ConnectedSite(m_Folder)).ConnectedDevices.IPack;
+                var logger = connected.Logger;
+                var ipack = (await connected.ConnectAsync()).ConnectedDevices.IPack;
                 Assert.Equal(StringsManager.GetFirmwareName(logger.State.IPackFirmware), ipack.Descriptor.FirmwareVersion);
 
                 Assert.Equal(logger.State.ModemIdent, await ipack.QueryModemIdAsync());

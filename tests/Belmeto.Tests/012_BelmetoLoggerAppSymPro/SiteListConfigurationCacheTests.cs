@@ -11,7 +11,7 @@ using Belmeto.LoggerApp.SymPro.Export;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
-using Belmeto.Tests.SymphoniePro;
+using Belmeto.Tests.LoggerApp;
 using Belmeto.SymProCommon.Objects;
 using Xunit;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
@@ -137,9 +137,10 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task The_connected_loggers_data_is_cached_for_its_site_number()
         {
-            using (var logger = new StandInLogger())
+            using (var connected = new ConnectedStandIn())
             {
-                var devices = (await FirmwareIPackTests.ConnectedSite(m_Folder)).ConnectedDevices;
+                var logger = connected.Logger;
+                var devices = (await connected.ConnectAsync()).ConnectedDevices;
                 devices.Logger.Unlock(logger.State.Pin);
 
                 // As the main window does once a site is connected.
