@@ -5,19 +5,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints;
-using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon.Structures;
+using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Telerik.Reporting;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
-using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 
 namespace Belmeto.Tests.Reporting
 {
@@ -29,11 +27,11 @@ namespace Belmeto.Tests.Reporting
         public void Dispose() => Directory.Delete(_dir, true);
 
         /// <summary>
-        /// One package of three days of 10-minute records: wind speed on channel 1 (raw averages
-        /// 4, 8, 12, 16 in turn; scaled by the builder's slope 0.765 and offset 0.35) and wind
-        /// direction on channel 13 (100 degrees every third record, else 280).
+        /// The site of a database that holds one package of three days of 10-minute records: wind
+        /// speed on channel 1 (raw averages 4, 8, 12, 16 in turn; scaled by the builder's slope 0.765
+        /// and offset 0.35) and wind direction on channel 13 (100 degrees every third record, else 280).
         /// </summary>
-        private string ImportPackage()
+        private ISymPROSite OpenSite()
         {
             var start = RldBuilder.DefaultStart;
             var package = RldBuilder.Package(820600042, start);
@@ -56,25 +54,7 @@ namespace Belmeto.Tests.Reporting
             }
             var rld = Path.Combine(_dir, "site.rld");
             new RawFileWriter().WriteFile(new FileReadResult { Header = RldBuilder.Header(820600042, 42, start.AddMinutes(10 * Records)), RootPackage = package }, rld);
-            var read = new RawFileReader().ReadFile(rld, false, false, null);
-
-            var storePath = Path.Combine(_dir, "site.sdf");
-            var storage = new DataStoreStorage();
-            Assert.True(storage.Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            using (var store = storage.Open(storePath))
-            {
-                var import = new Belmeto.Package.Import.SymPro.Import();
-                foreach (var change in import.CheckSensorHistory(store, read.RootPackage))
-                    store.Add(change.NewHistory);
-                import.ImportPackage(store, read, "site.rld", (int)new FileInfo(rld).Length);
-            }
-            return storePath;
-        }
-
-        private ISymPROSite OpenSite()
-        {
-            // The site as the program opens a site database file.
-            return new SymPROSiteManager(null, new List<ISymPROSite>(), null).GetSiteByPath(ImportPackage());
+            return SiteListTests.ImportedSite(rld, Path.Combine(_dir, "site.sdf"));
         }
 
         private static DataSeriesDescriptor WindSpeed()

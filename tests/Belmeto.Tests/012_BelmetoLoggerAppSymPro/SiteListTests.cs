@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using SerialNumberHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SerialNumberHistory;
 using Belmeto.LoggerApp.SymPro;
@@ -52,6 +53,24 @@ namespace Belmeto.Tests.LoggerApp
             using (var store = new DataStoreStorage().Open(path))
                 store.Add(new SerialNumberHistory { TimeStamp = DateTime.UtcNow, SerialNumber = serialNumber });
             return path;
+        }
+
+        /// <summary>
+        /// A site database made at the path, into which 013's Import put the .rld file (its sensor
+        /// histories first, as the import manager does), opened as the program opens a site file.
+        /// </summary>
+        internal static ISymPROSite ImportedSite(string rld, string storePath)
+        {
+            var read = new RawFileReader().ReadFile(rld, false, false, null);
+            Assert.True(new DataStoreStorage().Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+            using (var store = new DataStoreStorage().Open(storePath))
+            {
+                var import = new Belmeto.Package.Import.SymPro.Import();
+                foreach (var change in import.CheckSensorHistory(store, read.RootPackage))
+                    store.Add(change.NewHistory);
+                import.ImportPackage(store, read, Path.GetFileName(rld), (int)new FileInfo(rld).Length);
+            }
+            return new SymPROSiteManager(null, new List<ISymPROSite>(), null).GetSiteByPath(storePath);
         }
 
         [Fact]

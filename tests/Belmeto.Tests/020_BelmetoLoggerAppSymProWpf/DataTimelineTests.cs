@@ -4,16 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
-using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.Stubs.LoggerStandIn;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Xunit;
-using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using WpfResources = Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources;
 
 namespace Belmeto.Tests.MainProgram
@@ -100,18 +97,8 @@ namespace Belmeto.Tests.MainProgram
             // A site database into which 013's Import put a small .rld file, and a note.
             var start = RldBuilder.DefaultStart;
             var rld = RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42);
-            var storePath = Path.Combine(_dir, "000042.sdf");
-            new DataStoreStorage().Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC);
-            using (var store = new DataStoreStorage().Open(storePath))
-            {
-                var read = new RawFileReader().ReadFile(rld, false, false, null);
-                var import = new Belmeto.Package.Import.SymPro.Import();
-                foreach (var change in import.CheckSensorHistory(store, read.RootPackage))
-                    store.Add(change.NewHistory);
-                import.ImportPackage(store, read, "site.rld", (int)new FileInfo(rld).Length);
-                store.Add(new Belmeto.Logger.Repository.SymphoniePro.Types.Note { TimeStamp = start.AddHours(1), Note1 = "Boom replaced", Username = "field" });
-            }
-            var site = new SymPROSiteManager(null, new List<ISymPROSite>(), null).GetSiteByPath(storePath);
+            var site = SiteListTests.ImportedSite(rld, Path.Combine(_dir, "000042.sdf"));
+            site.DataStore.Add(new Belmeto.Logger.Repository.SymphoniePro.Types.Note { TimeStamp = start.AddHours(1), Note1 = "Boom replaced", Username = "field" });
 
             // SiteTimelineViewModel.LoadDataAsync.
             site.LoadTimelineData();

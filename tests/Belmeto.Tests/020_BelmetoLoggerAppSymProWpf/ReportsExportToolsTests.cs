@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
-using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
@@ -52,18 +51,7 @@ namespace Belmeto.Tests.MainProgram
 
         private ISymPROSite ImportedSite()
         {
-            var rld = RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42);
-            var read = new RawFileReader().ReadFile(rld, false, false, null);
-            var storePath = Path.Combine(_dir, "000042.sdf");
-            Assert.True(new DataStoreStorage().Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            using (var store = new DataStoreStorage().Open(storePath))
-            {
-                var import = new Belmeto.Package.Import.SymPro.Import();
-                foreach (var change in import.CheckSensorHistory(store, read.RootPackage))
-                    store.Add(change.NewHistory);
-                import.ImportPackage(store, read, "site.rld", (int)new FileInfo(rld).Length);
-            }
-            return new SymPROSiteManager(null, new List<ISymPROSite>(), null).GetSiteByPath(storePath);
+            return SiteListTests.ImportedSite(RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42), Path.Combine(_dir, "000042.sdf"));
         }
 
         [Fact]
