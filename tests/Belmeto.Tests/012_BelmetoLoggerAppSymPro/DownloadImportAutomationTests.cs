@@ -5,14 +5,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon.Interfaces;
-using Belmeto.SymProCommon.Objects;
 using Belmeto.Tests.Parser;
 using Belmeto.Tests.SymphoniePro;
 using Xunit;
@@ -57,13 +55,9 @@ namespace Belmeto.Tests.LoggerApp
 
         private async Task<ISymPROSite> ConnectedSiteAsync(bool automation = false)
         {
-            var descriptor = new CommonDescriptor();
-            descriptor.Identification.SiteNumber = _logger.State.SiteNumber;
-            var path = Path.Combine(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension);
-            new DataStoreStorage().Create(path, descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC);
+            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _logger.State.SiteNumber, (int)_logger.State.LoggerSerial);
             using (var store = new DataStoreStorage().Open(path))
             {
-                store.Add(new SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)_logger.State.LoggerSerial });
                 store.UpdateSitePropertyEncryptionKey(new byte[16]);
                 store.UpdateAutoActionSettings(null, null, automation, false, null, false, null, true, true, false, null);
             }
