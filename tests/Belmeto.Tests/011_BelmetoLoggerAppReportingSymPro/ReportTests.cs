@@ -10,7 +10,6 @@ using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.SymProCommon.Structures;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Telerik.Reporting;

@@ -19,26 +19,41 @@ using SymComTunnel = Belmeto.Logger.Communication.SymphoniePro.Tunnel.SymComTunn
 namespace Belmeto.Tests.LoggerApp
 {
     /// <summary>
-    /// A logger stand-in connected the way 020's SymProAppContext connects one: the connector's
-    /// site info handed to SymPROSiteManager.OnNewDeviceConnectionAsync.
+    /// A new folder that the site folder setting points at while it lasts, and a site manager made
+    /// as 020's SymProAppContext makes it.
     /// </summary>
-    internal sealed class ConnectedStandIn : IDisposable
+    internal class SiteFolder : IDisposable
     {
         private readonly string m_OldSiteFolder = UserSettings.SiteFilePath.Value;
 
-        public ConnectedStandIn()
+        public SiteFolder()
         {
             Directory.CreateDirectory(Folder);
             UserSettings.SiteFilePath.SetAndSave(Folder);
-            Logger = new StandInLogger();
             Manager = new SymPROSiteManager(Monitor.GetInstance(Path.GetTempPath()), new List<ISymPROSite>(), new ConnectorsGateway());
         }
 
-        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "connect-" + Guid.NewGuid().ToString("N"));
-
-        public StandInLogger Logger { get; }
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "sites-" + Guid.NewGuid().ToString("N"));
 
         public SymPROSiteManager Manager { get; }
+
+        public virtual void Dispose()
+        {
+            foreach (var site in Manager.AllSites)
+                site.Dispose();
+            UserSettings.SiteFilePath.SetAndSave(m_OldSiteFolder);
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>
+    /// A logger stand-in connected the way 020's SymProAppContext connects one: the connector's
+    /// site info handed to SymPROSiteManager.OnNewDeviceConnectionAsync.
+    /// </summary>
+    internal sealed class ConnectedStandIn : SiteFolder
+    {
+        // Started before the site manager's monitor is made.
+        public StandInLogger Logger { get; } = new StandInLogger();
 
         public Monitor.SiteInfo SiteInfo { get; private set; }
 
@@ -48,13 +63,10 @@ namespace Belmeto.Tests.LoggerApp
             return await Manager.OnNewDeviceConnectionAsync(SiteInfo.Info.ConnectionId, SiteInfo.Info.Protocol, "*.rld", ".sdf", SiteInfo);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            foreach (var site in Manager.AllSites)
-                site.Dispose();
+            base.Dispose();
             Logger.Dispose();
-            UserSettings.SiteFilePath.SetAndSave(m_OldSiteFolder);
-            Directory.Delete(Folder, true);
         }
     }
 

@@ -8,7 +8,6 @@ using Belmeto.Logger.Communication;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro.Export;
-using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Tests.LoggerApp;
@@ -16,7 +15,6 @@ using Belmeto.SymProCommon.Objects;
 using Xunit;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using App = Belmeto.LoggerApp.SymPro.App;
-using Monitor = Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using TunnelConfigurationFactory = Belmeto.LoggerApp.SymPro.Tunnel.ConfigurationFactory;
 using UserSettings = Belmeto.LoggerApp.SymPro.UserSettings;
 
@@ -46,31 +44,30 @@ namespace Belmeto.Tests.LoggerAppSymPro
         [Fact]
         public async Task Site_list_export_writes_a_header_and_a_row_per_site()
         {
-            UserSettings.SiteFilePath.SetAndSave(m_Folder);
-            foreach (var (number, description) in new[] { (4711u, "Standin Hill"), (815u, "North\tRidge") })
+            using (var siteFolder = new SiteFolder())
             {
-                var descriptor = new CommonDescriptor { TowerType = "Lattice" };
-                descriptor.Identification.SiteNumber = number;
-                descriptor.Identification.SiteDescription = description;
-                descriptor.Location.TimeZoneOffset = -5;
-                Assert.True(new DataStoreStorage().Create(Path.Combine(m_Folder, number + ".sdf"), descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+                foreach (var (number, description) in new[] { (4711u, "Standin Hill"), (815u, "North\tRidge") })
+                {
+                    var descriptor = new CommonDescriptor { TowerType = "Lattice" };
+                    descriptor.Identification.SiteNumber = number;
+                    descriptor.Identification.SiteDescription = description;
+                    descriptor.Location.TimeZoneOffset = -5;
+                    Assert.True(new DataStoreStorage().Create(Path.Combine(siteFolder.Folder, number + ".sdf"), descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+                }
+                var sites = await siteFolder.Manager.RefreshSiteListAsync(false, "*.sdf", ".sdf");
+                var file = Path.Combine(m_Folder, "sites.txt");
+
+                new SiteListExporter().Export(file, sites);
+
+                var lines = File.ReadAllLines(file);
+                var columns = Enum.GetValues(typeof(SiteListExportColumns)).Length;
+                Assert.Equal(3, lines.Length);
+                Assert.All(lines, line => Assert.Equal(columns, line.Split('\t').Length));
+                var rows = lines.Skip(1).Select(l => l.Split('\t')).OrderBy(r => uint.Parse(r[1])).ToList();
+                Assert.Equal(new[] { "815", "North Ridge", "Lattice" }, rows[0].Skip(1).Take(3));
+                Assert.Equal(new[] { "4711", "Standin Hill", "Lattice" }, rows[1].Skip(1).Take(3));
+                Assert.Equal("-5.0", rows[1][(int)SiteListExportColumns.TimeZoneOffset]);
             }
-            var manager = new SymPROSiteManager(Monitor.GetInstance(m_Folder), new List<ISymPROSite>(), null);
-            var sites = await manager.RefreshSiteListAsync(false, "*.sdf", ".sdf");
-            var file = Path.Combine(m_Folder, "sites.txt");
-
-            new SiteListExporter().Export(file, sites);
-
-            var lines = File.ReadAllLines(file);
-            var columns = Enum.GetValues(typeof(SiteListExportColumns)).Length;
-            Assert.Equal(3, lines.Length);
-            Assert.All(lines, line => Assert.Equal(columns, line.Split('\t').Length));
-            var rows = lines.Skip(1).Select(l => l.Split('\t')).OrderBy(r => uint.Parse(r[1])).ToList();
-            Assert.Equal(new[] { "815", "North Ridge", "Lattice" }, rows[0].Skip(1).Take(3));
-            Assert.Equal(new[] { "4711", "Standin Hill", "Lattice" }, rows[1].Skip(1).Take(3));
-            Assert.Equal("-5.0", rows[1][(int)SiteListExportColumns.TimeZoneOffset]);
-            foreach (var site in sites)
-                site.DataStore.Dispose();
         }
 
         [Fact]

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using SerialNumberHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SerialNumberHistory;
-using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon.Objects;
@@ -22,27 +20,8 @@ namespace Belmeto.Tests.LoggerApp
     /// the site folder setting points at, as 020's fleet view refreshes it.
     /// </summary>
     [Collection("Logger stand-in")]
-    public class SiteListTests : IDisposable
+    public class SiteListTests
     {
-        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "sitelist-" + Guid.NewGuid().ToString("N"));
-        private readonly string m_OldSiteFolder = UserSettings.SiteFilePath.Value;
-        private readonly SymPROSiteManager m_Manager;
-
-        public SiteListTests()
-        {
-            Directory.CreateDirectory(m_Folder);
-            UserSettings.SiteFilePath.SetAndSave(m_Folder);
-            m_Manager = new SymPROSiteManager(Monitor.GetInstance(Path.GetTempPath()), new List<ISymPROSite>(), new ConnectorsGateway());
-        }
-
-        public void Dispose()
-        {
-            foreach (var site in m_Manager.AllSites)
-                site.Dispose();
-            UserSettings.SiteFilePath.SetAndSave(m_OldSiteFolder);
-            Directory.Delete(m_Folder, true);
-        }
-
         /// <summary>A site database of the site number that has recorded the logger serial.</summary>
         internal static string CreateSite(string folder, string name, uint siteNumber, int serialNumber)
         {
@@ -76,21 +55,24 @@ namespace Belmeto.Tests.LoggerApp
         [Fact]
         public async Task The_site_list_holds_the_site_databases_of_the_folder_found_by_serial_and_site_number()
         {
-            var first = CreateSite(m_Folder, "004711.sdf", 4711, 820123);
-            var second = CreateSite(m_Folder, "000815.sdf", 815, 820999);
-            File.WriteAllText(Path.Combine(m_Folder, "notes.txt"), "no site");
+            using (var siteFolder = new SiteFolder())
+            {
+                var first = CreateSite(siteFolder.Folder, "004711.sdf", 4711, 820123);
+                var second = CreateSite(siteFolder.Folder, "000815.sdf", 815, 820999);
+                File.WriteAllText(Path.Combine(siteFolder.Folder, "notes.txt"), "no site");
 
-            var sites = await m_Manager.RefreshSiteListAsync(true, "*.sdf", ".sdf");
+                var sites = await siteFolder.Manager.RefreshSiteListAsync(true, "*.sdf", ".sdf");
 
-            Assert.Equal(new[] { first, second }.OrderBy(p => p), sites.Select(s => s.DataStore.Path).OrderBy(p => p));
-            Assert.Equal(first, m_Manager.GetSiteBySerialNumber(820123).DataStore.Path);
-            Assert.Equal(second, m_Manager.GetSiteBySerialNumber(820999).DataStore.Path);
-            Assert.Null(m_Manager.GetSiteBySerialNumber(1));
-            Assert.Equal(second, m_Manager.GetSitesBySiteNumber(815).Single().DataStore.Path);
-            Assert.Empty(m_Manager.GetSitesBySiteNumber(1));
+                Assert.Equal(new[] { first, second }.OrderBy(p => p), sites.Select(s => s.DataStore.Path).OrderBy(p => p));
+                Assert.Equal(first, siteFolder.Manager.GetSiteBySerialNumber(820123).DataStore.Path);
+                Assert.Equal(second, siteFolder.Manager.GetSiteBySerialNumber(820999).DataStore.Path);
+                Assert.Null(siteFolder.Manager.GetSiteBySerialNumber(1));
+                Assert.Equal(second, siteFolder.Manager.GetSitesBySiteNumber(815).Single().DataStore.Path);
+                Assert.Empty(siteFolder.Manager.GetSitesBySiteNumber(1));
 
-            // A second refresh keeps each file once.
-            Assert.Equal(2, (await m_Manager.RefreshSiteListAsync(false, "*.sdf", ".sdf")).Count);
+                // A second refresh keeps each file once.
+                Assert.Equal(2, (await siteFolder.Manager.RefreshSiteListAsync(false, "*.sdf", ".sdf")).Count);
+            }
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
-using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.Stubs.LoggerStandIn;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;

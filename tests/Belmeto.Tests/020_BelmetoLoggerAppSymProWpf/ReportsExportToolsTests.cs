@@ -14,7 +14,6 @@ using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models.VersionUpdates;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
@@ -41,13 +40,8 @@ namespace Belmeto.Tests.MainProgram
     public class ReportsExportToolsTests : IDisposable
     {
         private readonly string _dir = Directory.CreateTempSubdirectory("reports-tools-").FullName;
-        private readonly string _oldSiteFolder = UserSettings.SiteFilePath.Value;
 
-        public void Dispose()
-        {
-            UserSettings.SiteFilePath.SetAndSave(_oldSiteFolder);
-            Directory.Delete(_dir, true);
-        }
+        public void Dispose() => Directory.Delete(_dir, true);
 
         private ISymPROSite ImportedSite()
         {
@@ -108,23 +102,24 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public async Task A_site_file_of_an_older_version_is_offered_for_upgrade_and_brought_to_the_current_one()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(_dir, "sites")).FullName;
-            UserSettings.SiteFilePath.SetAndSave(folder);
-            var old = Path.Combine(folder, "004711.sdf");
-            Assert.True(new DataStoreStorage().Create(old, null, DataStoreUtilities.CURRENT_DATABASE_SPEC - 1));
-            Assert.True(new DataStoreStorage().Create(Path.Combine(folder, "000815.sdf"), null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            var manager = new SymPROSiteManager(null, new List<ISymPROSite>(), null);
+            using (var siteFolder = new SiteFolder())
+            {
+                var old = Path.Combine(siteFolder.Folder, "004711.sdf");
+                Assert.True(new DataStoreStorage().Create(old, null, DataStoreUtilities.CURRENT_DATABASE_SPEC - 1));
+                Assert.True(new DataStoreStorage().Create(Path.Combine(siteFolder.Folder, "000815.sdf"), null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+                var manager = siteFolder.Manager;
 
-            // SymProAppContext.UpgradeDatabasesAsync asks with the program's own search and
-            // extension; PerformDatabaseUpgradeAsync upgrades each file offered.
-            var versions = await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension);
-            Assert.Equal(new[] { old }, versions.Item1);
-            Assert.Empty(versions.Item2);
-            await manager.UpgradeDatabaseAsync(old);
+                // SymProAppContext.UpgradeDatabasesAsync asks with the program's own search and
+                // extension; PerformDatabaseUpgradeAsync upgrades each file offered.
+                var versions = await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension);
+                Assert.Equal(new[] { old }, versions.Item1);
+                Assert.Empty(versions.Item2);
+                await manager.UpgradeDatabaseAsync(old);
 
-            Assert.Empty((await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension)).Item1);
-            using (var store = new DataStoreStorage().Open(old))
-                Assert.True(DataStoreUtilities.IsLatestVersion(store));
+                Assert.Empty((await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension)).Item1);
+                using (var store = new DataStoreStorage().Open(old))
+                    Assert.True(DataStoreUtilities.IsLatestVersion(store));
+            }
         }
 
         [Fact]
