@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro.Types;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Tests.Parser;
-using Belmeto.Tests.SymphoniePro;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
@@ -34,37 +31,32 @@ namespace Belmeto.Tests.LoggerApp
         private const string RawFileSearch = ".rld";
         private const string DatabaseExtension = "sdf";
         private readonly string _dir = Directory.CreateTempSubdirectory("download-").FullName;
-        private readonly StandInLogger _logger = new StandInLogger();
+        private readonly ConnectedStandIn _connected = new ConnectedStandIn();
         private readonly IMessageLogger _log = new MessageLogger(MessageLogMode.Memory);
-        private SymPROSiteManager _manager;
 
         public DownloadImportAutomationTests()
         {
-            UserSettings.SiteFilePath.SetAndSave(Directory.CreateDirectory(Path.Combine(_dir, "sites")).FullName);
             UserSettings.RawDataPath.SetAndSave(Directory.CreateDirectory(Path.Combine(_dir, "raw")).FullName);
-            _logger.Server.Device.Record(3);
+            _connected.Logger.Server.Device.Record(3);
         }
 
         public void Dispose()
         {
-            foreach (var site in _manager?.AllSites ?? new List<ISymPROSite>())
-                site.DataStore?.Dispose();
-            _logger.Dispose();
+            _connected.Dispose();
             Directory.Delete(_dir, true);
         }
 
         private async Task<ISymPROSite> ConnectedSiteAsync(bool automation = false)
         {
-            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _logger.State.SiteNumber, (int)_logger.State.LoggerSerial);
+            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _connected.Logger.State.SiteNumber, (int)_connected.Logger.State.LoggerSerial);
             using (var store = new DataStoreStorage().Open(path))
             {
                 store.UpdateSitePropertyEncryptionKey(new byte[16]);
                 store.UpdateAutoActionSettings(null, null, automation, false, null, false, null, true, true, false, null);
             }
 
-            _manager = new SymPROSiteManager(Monitor.GetInstance(_dir), new List<ISymPROSite>(), null);
-            await _manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
-            return await _manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
+            await _connected.Manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
+            return await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
         }
 
         private static void AssertReadable(string file, uint sequence)
@@ -113,7 +105,7 @@ namespace Belmeto.Tests.LoggerApp
         public async Task Importing_a_download_of_a_logger_with_its_own_key_asks_the_caller_for_the_key()
         {
             var key = new uint[] { 1, 2, 3, 4 };
-            foreach (var package in _logger.State.Packages)
+            foreach (var package in _connected.Logger.State.Packages)
                 package.Bytes = RldBuilder.WithCustomKey(package.Bytes, key);
             var site = await ConnectedSiteAsync();
             // A download by hand (the automated ones refuse a file the site's key cannot read).
@@ -122,7 +114,7 @@ namespace Belmeto.Tests.LoggerApp
             downloader.FinishedPackageDownload += (sender, e) => file = e.FilePath;
             await downloader.RetrieveAsync(new List<int> { 1 });
             Assert.True(new RawFileReader().ReadFile(file, false, false, key).CorrectKey);
-            var import = new ImportManager(_manager, _log);
+            var import = new ImportManager(_connected.Manager, _log);
             var prompts = new List<ImportManager.EncryptionTokenPromptEventArgs>();
             import.EncryptionTokenPrompt += (sender, e) =>
             {
