@@ -31,57 +31,57 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public void An_instrument_configuration_the_program_saves_reads_back_under_the_keys_and_values_its_loader_looks_for()
         {
-            // Key the writer uses (.7, .8, .9), key the loader looks up (.cs, .2-.6, .SB2), section:
-            // both name 012's own member, whose description is the key in the file.
-            var keys = new (Enum Written, Enum Read, Func<InstrumentationConfig, IniFileSection> Section)[]
+            // Key, as 012's own member that the writer (.7, .8, .9) and the loader (.cs, .2-.6, .SB2)
+            // both name, whose description is the key in the file; section.
+            var keys = new (Enum Key, Func<InstrumentationConfig, IniFileSection> Section)[]
             {
-                (IniLoggerSitePropsEnum.Number, IniLoggerSitePropsEnum.Number, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.Description, IniLoggerSitePropsEnum.Description, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.Project, IniLoggerSitePropsEnum.Project, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.Units, IniLoggerSitePropsEnum.Units, c => c.LoggerSite),
-                (IniLoggerSitePropsEnum.WiringPanelType, IniLoggerSitePropsEnum.WiringPanelType, c => c.LoggerSite),
-                (IniLoggerLocationPropsEnum.Location, IniLoggerLocationPropsEnum.Location, c => c.LoggerLocation),
-                (IniLoggerLocationPropsEnum.Latitude, IniLoggerLocationPropsEnum.Latitude, c => c.LoggerLocation),
-                (IniLoggerLocationPropsEnum.Elevation, IniLoggerLocationPropsEnum.Elevation, c => c.LoggerLocation),
-                (IniEmailSchedulePropsEnum.Frequency, IniEmailSchedulePropsEnum.Frequency, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.SmtpUserName, IniEmailSchedulePropsEnum.SmtpUserName, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.CcEmail1, IniEmailSchedulePropsEnum.CcEmail1, c => c.EmailSchedule),
-                (IniEmailSchedulePropsEnum.CcEmail2, IniEmailSchedulePropsEnum.CcEmail2, c => c.EmailSchedule),
-                (IniLoggerInitiatedPropsEnum.Frequency, IniLoggerInitiatedPropsEnum.Frequency, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.Time, IniLoggerInitiatedPropsEnum.Time, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.PrimaryHost, IniLoggerInitiatedPropsEnum.PrimaryHost, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.SecondaryPort, IniLoggerInitiatedPropsEnum.SecondaryPort, c => c.LoggerInitiatedSchedule),
-                (IniLoggerInitiatedPropsEnum.Backup, IniLoggerInitiatedPropsEnum.Backup, c => c.LoggerInitiatedSchedule),
-                (IniTimeServicePropsEnum.SntpServer, IniTimeServicePropsEnum.SntpServer, c => c.TimeService),
-                (IniTimeServicePropsEnum.UseSntp, IniTimeServicePropsEnum.UseSntp, c => c.TimeService),
-                (IniTimeServicePropsEnum.UseGps, IniTimeServicePropsEnum.UseGps, c => c.TimeService),
-                (IniIPackNetworkPropsEnum.iPackModel, IniIPackNetworkPropsEnum.iPackModel, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.GsmApn, IniIPackNetworkPropsEnum.GsmApn, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.Pin, IniIPackNetworkPropsEnum.Pin, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.IPAddress, IniIPackNetworkPropsEnum.IPAddress, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.PrimaryDNS, IniIPackNetworkPropsEnum.PrimaryDNS, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.Subnet, IniIPackNetworkPropsEnum.Subnet, c => c.IPackNetwork),
-                (IniIPackNetworkPropsEnum.Gateway, IniIPackNetworkPropsEnum.Gateway, c => c.IPackNetwork),
-                (IniIPackModbusPropsEnum.EnableModbus, IniIPackModbusPropsEnum.EnableModbus, c => c.IPackModbus),
-                (IniIPackModbusPropsEnum.ModbusSlaveAddress, IniIPackModbusPropsEnum.ModbusSlaveAddress, c => c.IPackModbus),
-                (IniIPackModbusSecurityPropsEnum.EnableModbusSecurity, IniIPackModbusSecurityPropsEnum.EnableModbusSecurity, c => c.IPackModbusSecurity),
-                (IniIPackModbusSecurityPropsEnum.IpAddress3, IniIPackModbusSecurityPropsEnum.IpAddress3, c => c.IPackModbusSecurity),
-                (IniChannelPropsEnum.Mode, IniChannelPropsEnum.Mode, c => c.Channels[0]),
-                (IniChannelPropsEnum.Type, IniChannelPropsEnum.Type, c => c.Channels[0]),
-                (IniChannelPropsEnum.Description, IniChannelPropsEnum.Description, c => c.Channels[0]),
-                (IniChannelPropsEnum.SerialNumber, IniChannelPropsEnum.SerialNumber, c => c.Channels[0]),
-                (IniChannelPropsEnum.Height, IniChannelPropsEnum.Height, c => c.Channels[0]),
-                (IniChannelPropsEnum.BoomBearing, IniChannelPropsEnum.BoomBearing, c => c.Channels[0]),
-                (IniChannelPropsEnum.ScaleFactor, IniChannelPropsEnum.ScaleFactor, c => c.Channels[0]),
-                (IniChannelPropsEnum.AnemSignalType, IniChannelPropsEnum.AnemSignalType, c => c.Channels[0]),
-                (IniChannelPropsEnum.AnemPullup, IniChannelPropsEnum.AnemPullup, c => c.Channels[0]),
-                (IniChannelPropsEnum.AnemHighSpeed, IniChannelPropsEnum.AnemHighSpeed, c => c.Channels[0]),
-                (IniChannelPropsEnum.SCM, IniChannelPropsEnum.SCM, c => c.Channels[0]),
-                (IniChannelPropsEnum.VaneDeadBandNE, IniChannelPropsEnum.VaneDeadBandNE, c => c.Channels[0]),
-                (IniChannelPropsEnum.ExcitationVoltage, IniChannelPropsEnum.ExcitationVoltage, c => c.Channels[0]),
-                (IniChannelPropsEnum.MathType, IniChannelPropsEnum.MathType, c => c.Channels[0]),
-                (IniChannelPropsEnum.SerialChannelValues, IniChannelPropsEnum.SerialChannelValues, c => c.Channels[0]),
-                (IniChannelPropsEnum.CalculatedChannelValues, IniChannelPropsEnum.CalculatedChannelValues, c => c.Channels[1]),
+                (IniLoggerSitePropsEnum.Number, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Description, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Project, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.Units, c => c.LoggerSite),
+                (IniLoggerSitePropsEnum.WiringPanelType, c => c.LoggerSite),
+                (IniLoggerLocationPropsEnum.Location, c => c.LoggerLocation),
+                (IniLoggerLocationPropsEnum.Latitude, c => c.LoggerLocation),
+                (IniLoggerLocationPropsEnum.Elevation, c => c.LoggerLocation),
+                (IniEmailSchedulePropsEnum.Frequency, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.SmtpUserName, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.CcEmail1, c => c.EmailSchedule),
+                (IniEmailSchedulePropsEnum.CcEmail2, c => c.EmailSchedule),
+                (IniLoggerInitiatedPropsEnum.Frequency, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.Time, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.PrimaryHost, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.SecondaryPort, c => c.LoggerInitiatedSchedule),
+                (IniLoggerInitiatedPropsEnum.Backup, c => c.LoggerInitiatedSchedule),
+                (IniTimeServicePropsEnum.SntpServer, c => c.TimeService),
+                (IniTimeServicePropsEnum.UseSntp, c => c.TimeService),
+                (IniTimeServicePropsEnum.UseGps, c => c.TimeService),
+                (IniIPackNetworkPropsEnum.iPackModel, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.GsmApn, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Pin, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.IPAddress, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.PrimaryDNS, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Subnet, c => c.IPackNetwork),
+                (IniIPackNetworkPropsEnum.Gateway, c => c.IPackNetwork),
+                (IniIPackModbusPropsEnum.EnableModbus, c => c.IPackModbus),
+                (IniIPackModbusPropsEnum.ModbusSlaveAddress, c => c.IPackModbus),
+                (IniIPackModbusSecurityPropsEnum.EnableModbusSecurity, c => c.IPackModbusSecurity),
+                (IniIPackModbusSecurityPropsEnum.IpAddress3, c => c.IPackModbusSecurity),
+                (IniChannelPropsEnum.Mode, c => c.Channels[0]),
+                (IniChannelPropsEnum.Type, c => c.Channels[0]),
+                (IniChannelPropsEnum.Description, c => c.Channels[0]),
+                (IniChannelPropsEnum.SerialNumber, c => c.Channels[0]),
+                (IniChannelPropsEnum.Height, c => c.Channels[0]),
+                (IniChannelPropsEnum.BoomBearing, c => c.Channels[0]),
+                (IniChannelPropsEnum.ScaleFactor, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemSignalType, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemPullup, c => c.Channels[0]),
+                (IniChannelPropsEnum.AnemHighSpeed, c => c.Channels[0]),
+                (IniChannelPropsEnum.SCM, c => c.Channels[0]),
+                (IniChannelPropsEnum.VaneDeadBandNE, c => c.Channels[0]),
+                (IniChannelPropsEnum.ExcitationVoltage, c => c.Channels[0]),
+                (IniChannelPropsEnum.MathType, c => c.Channels[0]),
+                (IniChannelPropsEnum.SerialChannelValues, c => c.Channels[0]),
+                (IniChannelPropsEnum.CalculatedChannelValues, c => c.Channels[1]),
             };
             var path = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid().ToString("N") + ".ini");
             try
@@ -91,7 +91,7 @@ namespace Belmeto.Tests.MainProgram
                 saved.Channels.Add(new IniFileSection { Name = IniSectionEnum.Channel.Description() + "50" });
                 foreach (var key in keys)
                 {
-                    Add(key.Section(saved), key.Written, "value of " + key.Written);
+                    Add(key.Section(saved), key.Key, "value of " + key.Key);
                 }
                 // Value texts as the writer makes them: a time zone from its offset, a reporting
                 // period, a listening frequency and duration.
@@ -107,7 +107,7 @@ namespace Belmeto.Tests.MainProgram
                 Assert.Equal(new[] { "Channel13", "Channel50" }, read.Channels.Select(c => c.Name));
                 foreach (var key in keys)
                 {
-                    Assert.Equal("value of " + key.Written, key.Section(read).Properties.GetProperty(key.Read.Description())?.Value);
+                    Assert.Equal("value of " + key.Key, key.Section(read).Properties.GetProperty(key.Key.Description())?.Value);
                 }
                 var timeZone = read.LoggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.TimeZone.Description()).Value;
                 Assert.Equal(5.5m, new TimeZones().Single(z => z.DisplayName == timeZone).Offset);
