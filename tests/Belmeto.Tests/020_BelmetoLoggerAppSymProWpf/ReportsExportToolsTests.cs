@@ -19,6 +19,7 @@ using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting;
 using Belmeto.SymProCommon.Structures;
+using Belmeto.Tests.Fusion;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Telerik.Reporting;
@@ -126,10 +127,7 @@ namespace Belmeto.Tests.MainProgram
         public async Task The_update_query_lists_the_items_the_update_server_has_newer_than_these()
         {
             // The update server at the UpdateServer setting, on this machine.
-            var port = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var address = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
+            var address = "http://127.0.0.1:" + FusionServicesFixture.FreePort();
             var oldServer = UserSettings.UpdateServer.Value;
             using (var server = new HttpListener())
             {

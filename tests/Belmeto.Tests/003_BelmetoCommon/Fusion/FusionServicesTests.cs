@@ -53,7 +53,7 @@ namespace Belmeto.Tests.Fusion
             Server.Stop();
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
