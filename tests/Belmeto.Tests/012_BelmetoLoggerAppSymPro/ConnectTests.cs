@@ -52,7 +52,6 @@ namespace Belmeto.Tests.LoggerApp
     /// </summary>
     internal sealed class ConnectedStandIn : SiteFolder
     {
-        // Started before the site manager's monitor is made.
         public StandInLogger Logger { get; } = new StandInLogger();
 
         public Monitor.SiteInfo SiteInfo { get; private set; }
