@@ -8,19 +8,18 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using Belmeto.Logger.Export.SymphoniePro.ExportFormatters;
-using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
-using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models.VersionUpdates;
 using Belmeto.LoggerApp.SymPro.Wpf.AppCode;
 using Belmeto.LoggerApp.SymPro.Wpf.Models;
 using Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting;
 using Belmeto.SymProCommon.Structures;
+using Belmeto.Tests.Fusion;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Telerik.Reporting;
@@ -42,28 +41,12 @@ namespace Belmeto.Tests.MainProgram
     public class ReportsExportToolsTests : IDisposable
     {
         private readonly string _dir = Directory.CreateTempSubdirectory("reports-tools-").FullName;
-        private readonly string _oldSiteFolder = UserSettings.SiteFilePath.Value;
 
-        public void Dispose()
-        {
-            UserSettings.SiteFilePath.SetAndSave(_oldSiteFolder);
-            Directory.Delete(_dir, true);
-        }
+        public void Dispose() => Directory.Delete(_dir, true);
 
         private ISymPROSite ImportedSite()
         {
-            var rld = RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42);
-            var read = new RawFileReader().ReadFile(rld, false, false, null);
-            var storePath = Path.Combine(_dir, "000042.sdf");
-            Assert.True(new DataStoreStorage().Create(storePath, null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            using (var store = new DataStoreStorage().Open(storePath))
-            {
-                var import = new Belmeto.Package.Import.SymPro.Import();
-                foreach (var change in import.CheckSensorHistory(store, read.RootPackage))
-                    store.Add(change.NewHistory);
-                import.ImportPackage(store, read, "site.rld", (int)new FileInfo(rld).Length);
-            }
-            return new SymPROSiteManager(null, new List<ISymPROSite>(), null).GetSiteByPath(storePath);
+            return SiteListTests.ImportedSite(RldBuilder.Write(Path.Combine(_dir, "site.rld"), 820600042, 42), Path.Combine(_dir, "000042.sdf"));
         }
 
         [Fact]
@@ -120,33 +103,31 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public async Task A_site_file_of_an_older_version_is_offered_for_upgrade_and_brought_to_the_current_one()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(_dir, "sites")).FullName;
-            UserSettings.SiteFilePath.SetAndSave(folder);
-            var old = Path.Combine(folder, "004711.sdf");
-            Assert.True(new DataStoreStorage().Create(old, null, DataStoreUtilities.CURRENT_DATABASE_SPEC - 1));
-            Assert.True(new DataStoreStorage().Create(Path.Combine(folder, "000815.sdf"), null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            var manager = new SymPROSiteManager(null, new List<ISymPROSite>(), null);
+            using (var siteFolder = new SiteFolder())
+            {
+                var old = Path.Combine(siteFolder.Folder, "004711.sdf");
+                Assert.True(new DataStoreStorage().Create(old, null, DataStoreUtilities.CURRENT_DATABASE_SPEC - 1));
+                Assert.True(new DataStoreStorage().Create(Path.Combine(siteFolder.Folder, "000815.sdf"), null, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+                var manager = siteFolder.Manager;
 
-            // SymProAppContext.UpgradeDatabasesAsync asks with the program's own search and
-            // extension; PerformDatabaseUpgradeAsync upgrades each file offered.
-            var versions = await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension);
-            Assert.Equal(new[] { old }, versions.Item1);
-            Assert.Empty(versions.Item2);
-            await manager.UpgradeDatabaseAsync(old);
+                // SymProAppContext.UpgradeDatabasesAsync asks with the program's own search and
+                // extension; PerformDatabaseUpgradeAsync upgrades each file offered.
+                var versions = await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension);
+                Assert.Equal(new[] { old }, versions.Item1);
+                Assert.Empty(versions.Item2);
+                await manager.UpgradeDatabaseAsync(old);
 
-            Assert.Empty((await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension)).Item1);
-            using (var store = new DataStoreStorage().Open(old))
-                Assert.True(DataStoreUtilities.IsLatestVersion(store));
+                Assert.Empty((await manager.CheckDatabaseVersionsAsync(WpfResources.DatabaseSearch, WpfResources.DatabaseExtension)).Item1);
+                using (var store = new DataStoreStorage().Open(old))
+                    Assert.True(DataStoreUtilities.IsLatestVersion(store));
+            }
         }
 
         [Fact]
         public async Task The_update_query_lists_the_items_the_update_server_has_newer_than_these()
         {
             // The update server at the UpdateServer setting, on this machine.
-            var port = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var address = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
+            var address = "http://127.0.0.1:" + FusionServicesFixture.FreePort();
             var oldServer = UserSettings.UpdateServer.Value;
             using (var server = new HttpListener())
             {
