@@ -2257,7 +2257,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 		/// <summary>
 		/// Channel numbers 1 to 3 form analog group A, 4 to 7 group B and 8 to 14 AUX. Anything
-		/// unmatched falls back to DIGITAL.
+		/// unmatched falls back to Counters.
 		/// </summary>
 		private static SVChannelGroup SinglePulseCollection(int channelNumber, SVChannelType type)
 		{
@@ -2272,8 +2272,6 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
 			if (type == SVChannelType.RS485) enumChannel = SVChannelGroup.RS485;
 			if (type == SVChannelType.Calculation) enumChannel = SVChannelGroup.Calculated;
-			if (type == SVChannelType.Digital)
-				enumChannel = SVChannelGroup.Counters;
 
 			return enumChannel;
 		}
