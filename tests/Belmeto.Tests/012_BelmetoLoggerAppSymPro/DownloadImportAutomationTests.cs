@@ -26,8 +26,9 @@ namespace Belmeto.Tests.LoggerApp
     [Collection("Logger stand-in")]
     public class DownloadImportAutomationTests : IDisposable
     {
-        // 020's resources (RawFileSearch, DatabaseExtension) do not ship; PackageFileWriter appends
-        // the search text, '?' removed, to each file name.
+        // The raw file search text and site file extension the caller passes (020's resources give
+        // "*.rld" and "sdf"); PackageFileWriter appends the search text, '?' and '*' removed, to each
+        // file name.
         private const string RawFileSearch = ".rld";
         private const string DatabaseExtension = "sdf";
         private readonly string _dir = Directory.CreateTempSubdirectory("download-").FullName;
