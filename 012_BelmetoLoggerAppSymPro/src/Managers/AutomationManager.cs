@@ -469,10 +469,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 return;
             }
 
-            var path = UserSettings.RawDataPath.Value + "\\";
-            // The site number is padded to 7 digits, so site 42 matches files beginning "0000042",
-            // followed by any text and then pattern.
-            var filter = $"{_site.CommonDescriptor.Identification.SiteNumber.ToString("0000000")}*{pattern}";
+            // The folder the download wrote to (PackageFileWriter reads this part's setting, not
+            // the one of Belmeto.SymProCommon that the usings name first).
+            var path = Belmeto.LoggerApp.SymPro.UserSettings.RawDataPath.Value + "\\";
+            // The files the download wrote for this site, named as PackageFileWriter.Save names
+            // them (its prefix, "SITE-" and the site number), followed by any text and then pattern.
+            var filter = $"NRGPXFSITE-{_site.CommonDescriptor.Identification.SiteNumber}_*{pattern}";
             string[] files = new string[0];
             if (System.IO.Directory.Exists(path))
             {

@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Belmeto.Logger.Parser.SymphoniePro;
+using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
+using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Tests.Parser;
 using Xunit;
@@ -19,9 +22,8 @@ namespace Belmeto.Tests.LoggerApp
 {
     /// <summary>
     /// Download, import and automation of 012 against the logger stand-in, which holds three
-    /// packages. The site comes as 020 gets it: the site folder's database (with the logger's
-    /// serial number and the blank key) is listed, then the connection is handed to
-    /// SymPROSiteManager.OnNewDeviceConnectionAsync.
+    /// packages. The site comes as 020 gets it: the connection is handed to
+    /// SymPROSiteManager.OnNewDeviceConnectionAsync, and the program makes the logger's site file.
     /// </summary>
     [Collection("Logger stand-in")]
     public class DownloadImportAutomationTests : IDisposable
@@ -47,17 +49,19 @@ namespace Belmeto.Tests.LoggerApp
             Directory.Delete(_dir, true);
         }
 
-        private async Task<ISymPROSite> ConnectedSiteAsync(bool automation = false)
+        private async Task<ISymPROSite> ConnectedSiteAsync()
         {
-            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _connected.Logger.State.SiteNumber, (int)_connected.Logger.State.LoggerSerial);
-            using (var store = new DataStoreStorage().Open(path))
-            {
-                store.UpdateSitePropertyEncryptionKey(new byte[16]);
-                store.UpdateAutoActionSettings(null, null, automation, false, null, false, null, true, true, false, null);
-            }
-
-            await _connected.Manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
-            return await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
+            // The logger connects, then gets its site file as SymProAppContext.CreateSiteFileAsync
+            // makes it.
+            var site = await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
+            if (site.AuthenticationRequired())
+                site.ConnectedDevices.Logger.Unlock(_connected.Logger.State.Pin);
+            await site.ConnectedDevices.Logger.QuerySiteDescriptorsAsync();
+            await site.ConnectedDevices.Logger.UpdateLoggerDeviceInfoAsync();
+            var path = Path.Combine(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension);
+            Assert.True(new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+            Assert.Same(site, await _connected.Manager.AddDataStoreAsync(path));
+            return site;
         }
 
         private static void AssertReadable(string file, uint sequence)
@@ -137,12 +141,37 @@ namespace Belmeto.Tests.LoggerApp
         [Fact]
         public async Task Connecting_a_site_with_automation_on_starts_its_cycle()
         {
-            var site = await ConnectedSiteAsync(automation: true);
+            // A site database that has recorded the logger, with automation on as the site's
+            // automation page saves it; the site list holds it before the logger connects.
+            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _connected.Logger.State.SiteNumber, (int)_connected.Logger.State.LoggerSerial);
+            using (var store = new DataStoreStorage().Open(path))
+                store.UpdateAutoActionSettings(null, null, true, false, null, false, null, true, true, false, null);
+            await _connected.Manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
+            var site = await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
 
             // Its first step reports the start on the site's status (then its DispatcherTimer
             // ends it here: see the README).
             Assert.NotNull(site.ConnectedDevices.Automation);
             Assert.StartsWith("AutomationManagerStarted_Message_Text", site.CommonDescriptor.LastConnection.AutomationCurrentStatus);
+
+            // Its download with the import on, then its import step, run here one after the
+            // other. A Windows path "folder\name" is here a file beside the folder, so each file
+            // goes into the folder under its name first.
+            var download = await site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(_log, site, RawFileSearch, DownloadPackageFileMode.ToAutomatedImportFolder, null);
+            var folder = Directory.CreateDirectory(UserSettings.RawDataPath.Value + "\\").FullName;
+            var names = download.DownloadedFiles.Select(f => f.Substring(f.LastIndexOf('\\') + 1)).ToList();
+            for (int i = 0; i < names.Count; i++)
+                File.Move(download.DownloadedFiles[i], Path.Combine(folder, names[i]));
+            new BusinessLayer(_connected.Manager);
+            await (Task)typeof(AutomationManager).GetMethod("ImportDownloadedFiles", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(site.ConnectedDevices.Automation, new object[] { DatabaseExtension, DatabaseExtension, RawFileSearch });
+
+            // Each file reached ImportManager.Import, which stops at a WPF type here (see the
+            // README); the status names the last one.
+            var status = site.CommonDescriptor.LastConnection.AutomationCurrentStatus;
+            Assert.Equal(3, names.Count);
+            Assert.StartsWith("AutomationManagerImportFailed_Message_Text", status);
+            Assert.Contains(status.Substring(status.LastIndexOf('/') + 1), names);
         }
     }
 }

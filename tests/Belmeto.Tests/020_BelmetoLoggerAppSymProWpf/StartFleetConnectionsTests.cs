@@ -109,7 +109,7 @@ namespace Belmeto.Tests.MainProgram
     public class CommandLineImportFleetTests
     {
         [Fact]
-        public async Task Import_finds_the_site_file_of_a_file_with_its_own_key_and_finds_no_key_for_it_there()
+        public async Task Import_finds_the_site_file_of_a_file_with_its_own_key_and_tries_the_site_files_key_on_it()
         {
             using (var connected = new ConnectedStandIn())
             {
@@ -123,11 +123,12 @@ namespace Belmeto.Tests.MainProgram
                 var errors = new List<string>();
                 importer.LogError += (sender, e) => errors.Add(e.Text);
 
-                // The command line asks nobody for the key; the file is skipped (its message goes
-                // through a WPF-typed event, so here the import stops there and reports Invalid).
+                // The site file's key (the blank key it was made with) fails; the command line asks
+                // nobody for another, so the file is skipped (its message goes through a WPF-typed
+                // event, so here the import stops there and reports Invalid).
                 importer.Import(file, false, Resources.DatabaseSearch, Resources.DatabaseExtension, out var created);
 
-                Assert.Equal("strXSiteNoEncryptDataStoreForKeyImportY", errors.First());
+                Assert.Equal("strXEncryptionKeyFailedImportY", errors.First());
                 Assert.False(created);
             }
         }

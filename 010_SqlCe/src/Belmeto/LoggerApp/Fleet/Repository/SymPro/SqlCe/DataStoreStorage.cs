@@ -42,6 +42,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 
             var siteProperty = new SiteProperty();
             siteProperty.DBVersion = latestDatabaseVersion;
+            // The blank key (16 zero bytes): no key configured, which the download and import read.
+            siteProperty.EncryptionKey = new byte[16];
             if (commonDescriptor != null)
             {
                 siteProperty.SiteNumber = (int)commonDescriptor.Identification.SiteNumber;
