@@ -1,12 +1,16 @@
 using System;
+using System.Collections;
+using System.IO;
 using System.Threading.Tasks;
 using Belmeto.Logger.Export.SymphoniePro;
 using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
+using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
 using Telerik.Reporting;
+using Telerik.Reporting.Processing;
 
 namespace Belmeto.LoggerApp.Reporting.SymPro
 {
@@ -69,6 +73,28 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
         return new FrequencyDistributionReportSource(reportDescriptor, report.GetTimeSeriesData(startLocal, stopLocal));
       });
 
+    }
+
+    /// <summary>
+    /// Builds the report for the period (all channels) and writes it to <paramref name="fileName"/>:
+    /// a PDF, or an image (TIFF) through the processor's IMAGE format. A report type without a
+    /// builder, or a rendering with errors, raises an exception.
+    /// </summary>
+    public async Task ExportReport(ISymPROSite site, ReportDescriptor reportDescriptor, DateTime? startLocal, DateTime? stopLocal,
+      string fileName, ExportFileTypes fileType)
+    {
+      var reportSource = await GenerateReportAsync(site, reportDescriptor, startLocal, stopLocal, SummaryReportChannels.All);
+      if (reportSource == null)
+        throw new InvalidOperationException($"The report type {reportDescriptor.Type} cannot be exported.");
+
+      var deviceInfo = new Hashtable();
+      if (fileType != ExportFileTypes.Pdf)
+        deviceInfo["OutputFormat"] = fileType.Description();
+      var result = new ReportProcessor().RenderReport(fileType == ExportFileTypes.Pdf ? "PDF" : "IMAGE", reportSource, deviceInfo);
+      if (result.HasErrors)
+        throw new AggregateException(result.Errors);
+
+      File.WriteAllBytes(fileName, result.DocumentBytes);
     }
 
     #endregion // Public Methods

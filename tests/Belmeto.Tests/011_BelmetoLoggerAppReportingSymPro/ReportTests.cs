@@ -10,6 +10,7 @@ using Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution;
 using Belmeto.LoggerApp.Reporting.SymPro.SummaryReport;
 using Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport;
 using Belmeto.LoggerApp.SymPro.Interfaces;
+using Belmeto.SymProCommon;
 using Belmeto.Tests.LoggerApp;
 using Belmeto.Tests.Parser;
 using Telerik.Reporting;
@@ -105,6 +106,18 @@ namespace Belmeto.Tests.Reporting
             Assert.All(points, p => Assert.InRange(p.Date, start, start.AddHours(23)));
             Assert.Equal(start, points[0].Date);
             Assert.Equal(Scaled(52 / 6.0), points[0].Value, 4);
+        }
+
+        [Fact]
+        public async Task ExportingATimeSeriesWritesTheReportFile()
+        {
+            var descriptor = new ReportDescriptor { Type = ReportType.TimeSeries, ReportName = "Wind", DataSeries = new[] { WindSpeed() }, AveragingInterval = AveragingInterval.SixtyMinutes };
+            var file = Path.Combine(_dir, "report.pdf");
+
+            // As the export dialog calls it for a date range: the three days of records, as a PDF.
+            await new ReportManager().ExportReport(OpenSite(), descriptor, RldBuilder.DefaultStart, RldBuilder.DefaultStart.AddDays(3), file, ExportFileTypes.Pdf);
+
+            Assert.True(File.Exists(file));
         }
 
         [Fact]
