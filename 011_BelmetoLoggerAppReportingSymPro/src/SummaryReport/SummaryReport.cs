@@ -233,7 +233,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
         }
 
         /// <summary>
-        /// Builds one summary per units string. Groups whose points match no applicable sensor
+        /// Builds one summary per channel. Channels whose points match no applicable sensor
         /// history produce no row.
         /// </summary>
         private Tuple<ChannelSummaries, bool> processDataSimpleCollectionOfTuples(List<DataPoint> dataPoints, int targetDataPeriodSec)
@@ -279,7 +279,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                                     channelSummary.SensorHistoryStart = sh.TimeStamp;
                                 }
 
-                                // A second distinct history within one unit group marks the
+                                // A second distinct history within one channel marks the
                                 // channel label with "*" and raises the report-wide flag.
                                 if (!ReferenceEquals(sensorHistory, sh))
                                 {
@@ -427,8 +427,8 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
         {
             var channelSummaries = new ChannelSummaries();
             var sensorHistoryChanged = false;
-            // A single set of bins is shared by all unit groups, so the prevailing direction of a
-            // later group also includes the directions of earlier groups.
+            // A single set of bins is shared by all channels, so the prevailing direction of a
+            // later channel also includes the directions of earlier channels.
             var direction = new DirectionBins();
 
             foreach (var packages in orderDataPointsPerMeasurementUnits(dataPoints))
@@ -515,20 +515,20 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
             return new Tuple<ChannelSummaries, bool>(channelSummaries, sensorHistoryChanged);
         }
 
-        // Collect list of data points (values) per measurement unit (our reference).
-        private SortedList<string, List<DataPoint>> orderDataPointsPerMeasurementUnits(List<DataPoint> dataPoints)
+        // Collect list of data points (values) per channel of their sensor history.
+        private SortedList<int, List<DataPoint>> orderDataPointsPerMeasurementUnits(List<DataPoint> dataPoints)
         {
-                var result = new SortedList<string, List<DataPoint>>();
+                var result = new SortedList<int, List<DataPoint>>();
                 foreach (var dataPoint in dataPoints)
                 {
                     var sh = FindSensorHistory(dataPoint.GetType(), dataPoint, SensorHistories);
                     if (sh != null && sh.AppliesTo(dataPoint))
                     {
-                        if (!result.ContainsKey(sh.UnitsString))
+                        if (!result.ContainsKey(sh.Channel))
                         {
-                            result.Add(sh.UnitsString, new List<DataPoint>());
+                            result.Add(sh.Channel, new List<DataPoint>());
                         }
-                        result[sh.UnitsString].Add(dataPoint);
+                        result[sh.Channel].Add(dataPoint);
                     }
                 }
 

@@ -213,16 +213,20 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                 DateTime startTime = startDate.HasValue ? startDate.Value : firstPackageTimestamp.Value;
                 DateTime endTime = endDate.HasValue ? endDate.Value : lastPackageTimestamp.Value;
 
-                // The whole range for every series is read in one query. Splitting it per series
-                // happens later, in BuildSeriesPoints.
+                // The whole range for every series is read in one query; each point's DataType is
+                // the index of its series, by which the list is split per series here.
                 measurements = DataStore.GetDataPointSeriesData(Site.DataStore, Descriptor.DataSeries, startTime, endTime);
                 int dataType = 0;
+                int seriesIndex = 0;
                 foreach (DataSeriesDescriptor eachSeries in Descriptor.DataSeries)
                 {
                     // dataType is passed by ref, so group numbers keep increasing across all
-                    // series and stay unique among them. Each series gets the full combined
-                    // measurement list, with every descriptor's readings mixed in.
-                    resultList.AddRange(BuildSeriesPoints(eachSeries.SensorType, eachSeries.DataType, measurements, eachSeries.DisplayName, eachSeries.ColorGroup, ref dataType));
+                    // series and stay unique among them. Each series gets only its own points; a
+                    // series without points adds none.
+                    int index = seriesIndex++;
+                    List<SeriesDataPoint> seriesPoints = measurements.Where(m => m.DataType == index).ToList();
+                    if (seriesPoints.Any())
+                        resultList.AddRange(BuildSeriesPoints(eachSeries.SensorType, eachSeries.DataType, seriesPoints, eachSeries.DisplayName, eachSeries.ColorGroup, ref dataType));
                 }
             });
 
@@ -296,9 +300,8 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
             // value read from the first daily record is taken as the period for the whole range.
             if (Descriptor.AveragingInterval == collectionAverageInterval)
             {
-                // The walk starts at the earliest measurement, which may come from any series, and
-                // the step is the stored period in seconds. If that period is 0, the loop never
-                // advances.
+                // The walk starts at the series' earliest measurement, and the step is the stored
+                // period in seconds. If that period is 0, the loop never advances.
                 for (DateTime stamp = startTime; stamp <= endTime; stamp = stamp.AddSeconds((int)collectionAverageInterval))
                 {
                     if (measurements.Any(d => d.Date == stamp))

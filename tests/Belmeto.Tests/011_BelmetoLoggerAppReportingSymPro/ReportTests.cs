@@ -28,8 +28,9 @@ namespace Belmeto.Tests.Reporting
 
         /// <summary>
         /// The site of a database that holds one package of three days of 10-minute records: wind
-        /// speed on channel 1 (raw averages 4, 8, 12, 16 in turn; scaled by the builder's slope 0.765
-        /// and offset 0.35) and wind direction on channel 13 (100 degrees every third record, else 280).
+        /// speed on channels 1 (raw averages 4, 8, 12, 16 in turn) and 2 (2, 4, 6, 8; both scaled by
+        /// the builder's slope 0.765 and offset 0.35) and wind direction on channel 13 (100 degrees
+        /// every third record, else 280).
         /// </summary>
         private ISymPROSite OpenSite()
         {
@@ -37,6 +38,7 @@ namespace Belmeto.Tests.Reporting
             var package = RldBuilder.Package(820600042, start);
             package.DataPoints.Add(RldBuilder.Logger(package, 42));
             package.DataPoints.Add(RldBuilder.DigitalChannel(package, 1, "Anemometer 80m"));
+            package.DataPoints.Add(RldBuilder.DigitalChannel(package, 2, "Anemometer 80m"));
             var vane = new DailyAnalogChannel
             {
                 Channel = 13,
@@ -50,6 +52,7 @@ namespace Belmeto.Tests.Reporting
             {
                 var time = start.AddMinutes(10 * i);
                 package.DataPoints.Add(RldBuilder.Anemometer(time, 1, 4 + i % 4 * 4));
+                package.DataPoints.Add(RldBuilder.Anemometer(time, 2, 2 + i % 4 * 2));
                 package.DataPoints.Add(new VaneDataPoint { TimeStamp = time, Channel = 13, Average = i % 3 == 0 ? 100 : 280, SD = 5, GustDir = 280 });
             }
             var rld = Path.Combine(_dir, "site.rld");
@@ -57,9 +60,9 @@ namespace Belmeto.Tests.Reporting
             return SiteListTests.ImportedSite(rld, Path.Combine(_dir, "site.sdf"));
         }
 
-        private static DataSeriesDescriptor WindSpeed()
+        private static DataSeriesDescriptor WindSpeed(byte channel = 1)
         {
-            return new DataSeriesDescriptor { Channel = 1, SensorType = SVDataType.Anem, DataType = ChannelDataType.Average, Units = "m/s", DisplayName = "1 Anemometer 80m" };
+            return new DataSeriesDescriptor { Channel = channel, SensorType = SVDataType.Anem, DataType = ChannelDataType.Average, Units = "m/s", DisplayName = channel + " Anemometer 80m" };
         }
 
         private static double Scaled(double raw) => raw * 0.765f + 0.35f;
@@ -72,13 +75,17 @@ namespace Belmeto.Tests.Reporting
             // The rows that GetSummaryReportAsync binds to the layout's table.
             var rows = (await new SummaryReport(site).GetSummaryReportDataAsync(null, null, SummaryReportChannels.All)).Item1;
 
-            Assert.Equal(new[] { 1, 13 }, rows.Select(r => r.ChannelNumber));
-            var speed = rows[0];
-            Assert.Equal(Scaled(10), speed.Average.Value, 4);
-            Assert.Equal(Scaled(4), speed.MinIntervalAverage.Value, 4);
-            Assert.Equal(Scaled(16), speed.MaxIntervalAverage.Value, 4);
-            Assert.Equal(Scaled(32), speed.MaxSample.Value, 4);
-            var direction = rows[1];
+            // The two anemometers share their units; each has its own row. Raw averages r, 2r, 3r,
+            // 4r in turn: mean 2.5r, lowest r, highest 4r, highest sample (twice the average) 8r.
+            Assert.Equal(new[] { 1, 2, 13 }, rows.Select(r => r.ChannelNumber));
+            foreach (var (speed, raw) in new[] { (rows[0], 4), (rows[1], 2) })
+            {
+                Assert.Equal(Scaled(2.5 * raw), speed.Average.Value, 4);
+                Assert.Equal(Scaled(raw), speed.MinIntervalAverage.Value, 4);
+                Assert.Equal(Scaled(4 * raw), speed.MaxIntervalAverage.Value, 4);
+                Assert.Equal(Scaled(8 * raw), speed.MaxSample.Value, 4);
+            }
+            var direction = rows[2];
             Assert.Equal((100 + 2 * 280) / 3.0, direction.Average.Value, 4);
             Assert.Equal("W", direction.PrevailingWindDirection);
 
@@ -88,11 +95,11 @@ namespace Belmeto.Tests.Reporting
         }
 
         [Fact]
-        public async Task TimeSeriesPointsAreHourlyAveragesOfTheDataBetweenStartAndStop()
+        public async Task TimeSeriesPointsAreHourlyAveragesOfEachSeriesBetweenStartAndStop()
         {
             var site = OpenSite();
             var start = RldBuilder.DefaultStart.AddDays(1);
-            var descriptor = new ReportDescriptor { Type = ReportType.TimeSeries, ReportName = "Wind", DataSeries = new[] { WindSpeed() }, AveragingInterval = AveragingInterval.SixtyMinutes };
+            var descriptor = new ReportDescriptor { Type = ReportType.TimeSeries, ReportName = "Wind", DataSeries = new[] { WindSpeed(1), WindSpeed(2) }, AveragingInterval = AveragingInterval.SixtyMinutes };
 
             var source = await new ReportManager().GenerateReportAsync(site, descriptor, start, start.AddDays(1), SummaryReportChannels.All);
 
@@ -100,12 +107,18 @@ namespace Belmeto.Tests.Reporting
             Assert.Equal("Wind", report.ReportParameters["ReportName"].Value);
             var graph = (Graph)report.Items.Find("graphReport", true).Single();
             var points = ((IEnumerable<SeriesDataPoint>)((ObjectDataSource)graph.DataSource).DataSource).ToList();
-            // One point an hour of the second day (the stop is not included); the first hour holds
-            // the records of 00:00 to 00:50, raw averages 4, 8, 12, 16, 4, 8.
-            Assert.Equal(24, points.Count);
+            // One point an hour of the second day a series (the stop is not included); the first
+            // hour holds the records of 00:00 to 00:50, raw averages 4, 8, 12, 16, 4, 8 on channel 1
+            // and half those on channel 2.
+            Assert.Equal(48, points.Count);
             Assert.All(points, p => Assert.InRange(p.Date, start, start.AddHours(23)));
-            Assert.Equal(start, points[0].Date);
-            Assert.Equal(Scaled(52 / 6.0), points[0].Value, 4);
+            Assert.Equal(new[] { "1 Anemometer 80m", "2 Anemometer 80m" }, points.Select(p => p.Legend).Distinct());
+            foreach (var (legend, raw) in new[] { ("1 Anemometer 80m", 52 / 6.0), ("2 Anemometer 80m", 26 / 6.0) })
+            {
+                var first = points.First(p => p.Legend == legend);
+                Assert.Equal(start, first.Date);
+                Assert.Equal(Scaled(raw), first.Value, 4);
+            }
         }
 
         [Fact]
