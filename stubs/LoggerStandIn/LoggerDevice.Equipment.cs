@@ -13,13 +13,14 @@ namespace Belmeto.Stubs.LoggerStandIn
         /// <summary>
         /// The 56-byte connected-equipment record: site number, site description (20), iPack
         /// serial, firmware, model, logger serial, firmware, model, flags (bit 7 PIN required,
-        /// 6 SD card, 4 user present, 1 iPack present), attempts left, lockout days, battery.
+        /// 6 SD card, 4 user present, 1 iPack present), attempts left, lockout days, battery. A
+        /// connection that has passed the PIN challenge is told no PIN is required.
         /// </summary>
-        private PayloadWriter EquipmentRecord(PayloadWriter w)
+        private PayloadWriter EquipmentRecord(PayloadWriter w, LoggerConnection connection)
         {
             var s = State;
             byte flags = 0;
-            if (s.PinRequired) flags |= 0x80;
+            if (s.PinRequired && connection?.Unlocked != true) flags |= 0x80;
             if (s.SdCardInserted) flags |= 0x40;
             if (s.UserPresent) flags |= 0x10;
             if (s.IPackPresent) flags |= 0x02;
@@ -32,10 +33,10 @@ namespace Belmeto.Stubs.LoggerStandIn
         }
 
         /// <summary>nrgcom_GetEquipInfo: the record in machine (little-endian) order.</summary>
-        public byte[] NativeEquipmentInfo()
+        public byte[] NativeEquipmentInfo(LoggerConnection connection)
         {
             lock (_lock)
-                return ToLittleEndian(EquipmentRecord(new PayloadWriter()).ToArray(), EquipmentFieldSizes);
+                return ToLittleEndian(EquipmentRecord(new PayloadWriter(), connection).ToArray(), EquipmentFieldSizes);
         }
 
         private static readonly int[] EquipmentFieldSizes =
@@ -76,7 +77,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         private void RegisterEquipmentCommands()
         {
             // GET_EQUIP_INFO (the tunnel's way): the record, big-endian, encrypted.
-            On(465, r => Encrypted(EquipmentRecord(new PayloadWriter()).ToArray()));
+            On(465, r => Encrypted(EquipmentRecord(new PayloadWriter(), r.Connection).ToArray()));
 
             // Extended record: the equipment record, project and location names (20 each),
             // longitude, latitude (1e-7 degrees), altitude (m), time zone offset (h), flags (bits
@@ -84,7 +85,7 @@ namespace Belmeto.Stubs.LoggerStandIn
             On(497, r =>
             {
                 var s = State;
-                var w = EquipmentRecord(new PayloadWriter())
+                var w = EquipmentRecord(new PayloadWriter(), r.Connection)
                     .Text(s.ProjectName, 20).Text(s.LocationName, 20)
                     .I32((int)Math.Round(s.Longitude * 1e7)).I32((int)Math.Round(s.Latitude * 1e7))
                     .I16((short)Math.Round(s.Altitude)).U8((byte)s.TimeZoneOffset)

@@ -1,7 +1,8 @@
 // Part of the logger stand-in: the PIN challenge. The program sends two words encrypted with a
 // key made from the PIN; the logger decrypts them with the key made from its own PIN, echoes them
 // with two answer words (all encrypted), and takes the program's encrypted answer words as proof.
-// With a wrong PIN the echo and the answer do not match: authentication fails (20372).
+// With a wrong PIN the echo and the answer do not match: authentication fails (20372). A right
+// answer unlocks the connection.
 using System;
 using System.Security.Cryptography;
 using Belmeto.SymProCommon;
@@ -45,6 +46,8 @@ namespace Belmeto.Stubs.LoggerStandIn
                 }
 
                 State.AttemptsRemaining = 5;
+                if (r.Connection != null)
+                    r.Connection.Unlocked = true;
                 return None;
             });
         }

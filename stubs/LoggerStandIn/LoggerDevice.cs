@@ -170,5 +170,7 @@ namespace Belmeto.Stubs.LoggerStandIn
         public uint Received;
         /// <summary>Answer words the logger expects after its challenge (null: none pending).</summary>
         public uint[] ExpectedAnswer;
+        /// <summary>Whether the PIN challenge was passed on this connection.</summary>
+        public bool Unlocked;
     }
 }

@@ -71,7 +71,7 @@ namespace Belmeto.Stubs.LoggerStandIn
                             status = LoggerDevice.NotConnected;
                         break;
                     case OpEquipInfo:
-                        reply = Device.NativeEquipmentInfo();
+                        reply = Device.NativeEquipmentInfo(connection);
                         break;
                     case OpStats:
                         reply = Device.NativeConnectionStatistics(connection);
