@@ -270,30 +270,14 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<FirmwareUpdateStatus> QueryFirmwareUpdateStatusAsync()
         {
-            CachedDeviceData.ItemType cachedType = CachedDeviceData.ItemType.FwUpdateStatus;
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(cachedType, Gppi.GetFirmwareUpdateStatus(true));
-                }
-            }).ConfigureAwait(false);
-
-            return (FirmwareUpdateStatus)CachedData.GetCachedItem(cachedType);
+            // The cached device data holds no firmware update status or iPack status: both are
+            // read from the logger each time.
+            return await Task.Run(() => ReadFirmwareUpdateStatus()).ConfigureAwait(false);
         }
 
         public virtual async Task<IPackStatus> QueryIPackStatusAsync()
         {
-            var item = CachedDeviceData.ItemType.iPackStatus;
-            await Task.Run(() =>
-            {
-                if (IsConnected)
-                {
-                    CachedData.SetCachedItem(item, Gppi.GetiPackStatus());
-                }
-            }).ConfigureAwait(false);
-
-            return (IPackStatus)CachedData.GetCachedItem(item);
+            return await Task.Run(() => ReadIPackStatus()).ConfigureAwait(false);
         }
 
         /// <summary>

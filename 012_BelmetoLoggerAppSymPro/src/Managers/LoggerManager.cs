@@ -363,6 +363,14 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 //  Query current measurements and last 5 events
                 this.Descriptor.RecentEvents = await this.QueryLoggerRecentEventsAsync(null).ConfigureAwait(false);
                 this.Descriptor.PackageStatusInfo = await this.QueryLoggerPackageStatusAsync(rawFileSearch, null).ConfigureAwait(false);
+
+                // The ADC constants, which the cached device data's loaders ask for through this
+                // query; only once unlocked, as CheckForAdcConstantsAsync reads the logger only
+                // then and would throw without a cached copy.
+                if (this.Descriptor.Authenticated)
+                {
+                    await this.QueryADCConstantsAsync().ConfigureAwait(false);
+                }
             }
         }
 
@@ -988,6 +996,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             if (IsConnected)
             {
                 result = await Task.Run(() => Gppi.GetCallSchedule()).ConfigureAwait(false);
+                CachedData.SetCachedItem(CachedDeviceData.ItemType.CallSchedule, result);
             }
             return result;
         }
@@ -998,6 +1007,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             if (IsConnected)
             {
                 result = await Task.Run(() => Gppi.GetSmtpDescriptor()).ConfigureAwait(false);
+                CachedData.SetCachedItem(CachedDeviceData.ItemType.SmtpDescriptors, result);
             }
             return result;
         }

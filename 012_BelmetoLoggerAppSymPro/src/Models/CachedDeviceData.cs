@@ -573,9 +573,6 @@ namespace Belmeto.LoggerApp.SymPro.Models
             CalculatedChannelDescriptors,
 
             CalculatedChannelRates,
-            // Names 012 uses that the list above lacks.
-            FwUpdateStatus,
-            iPackStatus
         }
 
         public enum LoadType

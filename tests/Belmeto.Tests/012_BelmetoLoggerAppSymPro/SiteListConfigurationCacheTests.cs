@@ -149,6 +149,11 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 Assert.IsType<ChannelDescriptors>(cache.GetCachedItem(CachedDeviceData.ItemType.ChannelDescriptors));
                 Assert.IsType<PackageDataSummary>(cache.GetCachedItem(CachedDeviceData.ItemType.PackageStatus));
                 Assert.IsType<RcpDescriptor>(cache.GetCachedItem(CachedDeviceData.ItemType.RcpDescriptor));
+
+                // The full read is saved: a new cache for the site number reads every item back
+                // from its file.
+                var saved = new CachedDeviceData(logger.State.SiteNumber);
+                Assert.True(saved.Available);
             }
         }
     }
