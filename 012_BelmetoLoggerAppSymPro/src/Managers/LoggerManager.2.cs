@@ -271,13 +271,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         public virtual async Task<FirmwareUpdateStatus> QueryFirmwareUpdateStatusAsync()
         {
             // The cached device data holds no firmware update status or iPack status: both are
-            // read from the logger each time.
-            return await Task.Run(() => ReadFirmwareUpdateStatus()).ConfigureAwait(false);
+            // read from a connected logger each time.
+            return await Task.Run(() => IsConnected ? ReadFirmwareUpdateStatus() : null).ConfigureAwait(false);
         }
 
         public virtual async Task<IPackStatus> QueryIPackStatusAsync()
         {
-            return await Task.Run(() => ReadIPackStatus()).ConfigureAwait(false);
+            return await Task.Run(() => IsConnected ? ReadIPackStatus() : null).ConfigureAwait(false);
         }
 
         /// <summary>
