@@ -6,13 +6,16 @@ using System.Threading;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
+using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
+using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Tests.SymphoniePro;
 using Belmeto.Tests.Tunnel;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
+using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using Monitor = Belmeto.Logger.Communication.SymphoniePro.Monitor;
 using SymComTunnel = Belmeto.Logger.Communication.SymphoniePro.Tunnel.SymComTunnel;
 
@@ -60,6 +63,22 @@ namespace Belmeto.Tests.LoggerApp
         {
             SiteInfo = StandInLogger.ListSites().Single();
             return await Manager.OnNewDeviceConnectionAsync(SiteInfo.Info.ConnectionId, SiteInfo.Info.Protocol, "*.rld", ".sdf", SiteInfo);
+        }
+
+        /// <summary>
+        /// The connected logger's site file, made as FleetViewModel.CreateSiteAsync and
+        /// SymProAppContext.CreateSiteFileAsync make it once the logger is unlocked.
+        /// </summary>
+        public async Task<string> CreateSiteFileAsync(ISymPROSite site)
+        {
+            if (site.AuthenticationRequired())
+                site.ConnectedDevices.Logger.Unlock(Logger.State.Pin);
+            await site.ConnectedDevices.Logger.QuerySiteDescriptorsAsync();
+            await site.ConnectedDevices.Logger.UpdateLoggerDeviceInfoAsync();
+            var path = Path.Combine(Folder, "004711.sdf");
+            Assert.True(new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
+            Assert.Same(site, await Manager.AddDataStoreAsync(path));
+            return path;
         }
 
         public override void Dispose()

@@ -5,12 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Belmeto.Logger.Parser.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
-using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Tests.Parser;
 using Xunit;
@@ -51,16 +49,9 @@ namespace Belmeto.Tests.LoggerApp
 
         private async Task<ISymPROSite> ConnectedSiteAsync()
         {
-            // The logger connects, then gets its site file as SymProAppContext.CreateSiteFileAsync
-            // makes it.
+            // The logger connects, then the program makes its site file.
             var site = await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
-            if (site.AuthenticationRequired())
-                site.ConnectedDevices.Logger.Unlock(_connected.Logger.State.Pin);
-            await site.ConnectedDevices.Logger.QuerySiteDescriptorsAsync();
-            await site.ConnectedDevices.Logger.UpdateLoggerDeviceInfoAsync();
-            var path = Path.Combine(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension);
-            Assert.True(new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-            Assert.Same(site, await _connected.Manager.AddDataStoreAsync(path));
+            await _connected.CreateSiteFileAsync(site);
             return site;
         }
 

@@ -10,7 +10,6 @@ using Belmeto.Common.IO;
 using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Communication.SymphoniePro.Connecting;
 using Belmeto.Logger.Export.SymphoniePro;
-using Belmeto.Logger.Repository.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
 using Belmeto.LoggerApp.SymPro.Interfaces;
@@ -24,7 +23,6 @@ using Belmeto.Tests.Parser;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
 using UserSettings = Belmeto.LoggerApp.SymPro.UserSettings;
-using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using Resources = Belmeto.LoggerApp.SymPro.Wpf.Properties.Resources;
 
 namespace Belmeto.Tests.MainProgram
@@ -139,17 +137,11 @@ namespace Belmeto.Tests.MainProgram
             using (var connected = new ConnectedStandIn())
             {
                 var site = await connected.ConnectAsync();
-                if (site.AuthenticationRequired())
-                    site.ConnectedDevices.Logger.Unlock(connected.Logger.State.Pin);
 
                 // FleetViewModel.CreateSiteAsync, SymProAppContext.CreateSiteFileAsync.
-                await site.ConnectedDevices.Logger.QuerySiteDescriptorsAsync();
-                await site.ConnectedDevices.Logger.UpdateLoggerDeviceInfoAsync();
                 var name = UserSettings.FormatDBPath((int)site.CommonDescriptor.Identification.SiteNumber, Resources.DatabaseExtension);
                 Assert.Equal(connected.Folder + "\\004711.sdf", name);
-                var path = Path.Combine(connected.Folder, "004711.sdf");
-                Assert.True(new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
-                Assert.Same(site, await connected.Manager.AddDataStoreAsync(path));
+                var path = await connected.CreateSiteFileAsync(site);
 
                 // SymProAppContext.LoadSitesAsync.
                 var listed = await connected.Manager.RefreshSiteListAsync(true, Resources.DatabaseSearch, Resources.DatabaseExtension);
