@@ -216,6 +216,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                 // The whole range for every series is read in one query; each point's DataType is
                 // the index of its series, by which the list is split per series here.
                 measurements = DataStore.GetDataPointSeriesData(Site.DataStore, Descriptor.DataSeries, startTime, endTime);
+                var pointsBySeries = measurements.ToLookup(m => m.DataType);
                 int dataType = 0;
                 int seriesIndex = 0;
                 foreach (DataSeriesDescriptor eachSeries in Descriptor.DataSeries)
@@ -223,8 +224,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.TimeSeriesReport
                     // dataType is passed by ref, so group numbers keep increasing across all
                     // series and stay unique among them. Each series gets only its own points; a
                     // series without points adds none.
-                    int index = seriesIndex++;
-                    List<SeriesDataPoint> seriesPoints = measurements.Where(m => m.DataType == index).ToList();
+                    List<SeriesDataPoint> seriesPoints = pointsBySeries[seriesIndex++].ToList();
                     if (seriesPoints.Any())
                         resultList.AddRange(BuildSeriesPoints(eachSeries.SensorType, eachSeries.DataType, seriesPoints, eachSeries.DisplayName, eachSeries.ColorGroup, ref dataType));
                 }
