@@ -648,7 +648,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 ShowMessageBox(string.Format(App.GetUIString("CannotWriteToSiteFile"), path));
                 return;
             }
-            await SymPROSiteManager.AddDataStoreAsync(path);
+            // Its first serial number history entry ties it to the connected logger, as an import's new site is tied.
+            (await SymPROSiteManager.AddDataStoreAsync(path)).DataStore.Add(new Belmeto.Logger.Repository.SymphoniePro.Types.SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)site.ConnectedDevices.Logger.QueryEquipInfo().LoggerInfo.SerialNumber });
             App.AnalyticsMonitor.TrackFeature("Site.Create");
         }
 

@@ -17,6 +17,7 @@ using Xunit;
 using static Belmeto.SymProCommon.Enums;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using Monitor = Belmeto.Logger.Communication.SymphoniePro.Monitor;
+using SerialNumberHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SerialNumberHistory;
 using SymComTunnel = Belmeto.Logger.Communication.SymphoniePro.Tunnel.SymComTunnel;
 
 namespace Belmeto.Tests.LoggerApp
@@ -78,6 +79,7 @@ namespace Belmeto.Tests.LoggerApp
             var path = Path.Combine(Folder, "004711.sdf");
             Assert.True(new DataStoreStorage().Create(path, site.ConnectedDevices.Logger.Descriptor, DataStoreUtilities.CURRENT_DATABASE_SPEC));
             Assert.Same(site, await Manager.AddDataStoreAsync(path));
+            site.DataStore.Add(new SerialNumberHistory { TimeStamp = DateTime.Now, SerialNumber = (int)site.ConnectedDevices.Logger.QueryEquipInfo().LoggerInfo.SerialNumber });
             return path;
         }
 

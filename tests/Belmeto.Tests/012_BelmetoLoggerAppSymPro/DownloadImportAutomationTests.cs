@@ -11,9 +11,9 @@ using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.SymProCommon.Interfaces;
 using Belmeto.Tests.Parser;
+using Belmeto.Tests.SymphoniePro;
 using Xunit;
 using static Belmeto.SymProCommon.Enums;
-using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
 using PromptResult = Belmeto.LoggerApp.SymPro.Managers.ImportManager.EncryptionTokenPromptEventArgs.EncryptionTokenPromptResult;
 
 namespace Belmeto.Tests.LoggerApp
@@ -130,15 +130,17 @@ namespace Belmeto.Tests.LoggerApp
         }
 
         [Fact]
-        public async Task Connecting_a_site_with_automation_on_starts_its_cycle()
+        public async Task A_logger_connecting_again_joins_the_site_made_for_it_and_starts_its_automation_cycle()
         {
-            // A site database that has recorded the logger, with automation on as the site's
-            // automation page saves it; the site list holds it before the logger connects.
-            var path = SiteListTests.CreateSite(UserSettings.SiteFilePath.Value, "004711." + DatabaseExtension, _connected.Logger.State.SiteNumber, (int)_connected.Logger.State.LoggerSerial);
-            using (var store = new DataStoreStorage().Open(path))
-                store.UpdateAutoActionSettings(null, null, true, false, null, false, null, true, true, false, null);
-            await _connected.Manager.RefreshSiteListAsync(false, "." + DatabaseExtension, DatabaseExtension);
-            var site = await _connected.Manager.OnNewDeviceConnectionAsync(1, ConnectionProtocol.Usb, RawFileSearch, DatabaseExtension);
+            // The program makes the connected logger's site file, and its automation page turns
+            // automation on; then the logger disconnects and is listed and connected again.
+            var site = await ConnectedSiteAsync();
+            site.DataStore.UpdateAutoActionSettings(null, null, true, false, null, false, null, true, true, false, null);
+            await _connected.Manager.OnDeviceDisconnectionAsync(1, ConnectionProtocol.Usb);
+            var info = StandInLogger.ListSites().Single();
+            Assert.Same(site, await _connected.Manager.OnNewDeviceConnectionAsync(info.Info.ConnectionId, info.Info.Protocol, RawFileSearch, DatabaseExtension, info));
+            Assert.Same(site, Assert.Single(_connected.Manager.AllSites));
+            Assert.NotNull(site.DataStore);
 
             // Its first step reports the start on the site's status (then its DispatcherTimer
             // ends it here: see the README).
