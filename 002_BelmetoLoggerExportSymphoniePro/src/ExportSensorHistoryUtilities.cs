@@ -153,11 +153,11 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
         /// <summary>
         /// Turns a decimal hour offset into text such as "UTC+5:30". Example: "5.5" gives hour 5
-        /// and minute (0.5 * 60) = 30. The input is parsed with the current culture.
+        /// and minute (0.5 * 60) = 30. The input is parsed with the invariant culture.
         /// </summary>
         public static string ConvertToUtcString(this string str)
         {
-            var timezone = decimal.Parse(str);
+            var timezone = decimal.Parse(str, CultureInfo.InvariantCulture);
             var timezone2 = Math.Floor(timezone);
             // The decimal constructed here is 600 with scale 1, that is 60.0, converting the
             // fractional hour into minutes.
