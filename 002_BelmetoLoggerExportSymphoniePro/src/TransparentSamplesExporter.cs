@@ -209,7 +209,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 						switch (exportMode)
 						{
 						case ExportMode.Engineering_Standard:
-							num = scaledVolts;
+							num = RawScaling.TransferFunction(scaledVolts, sensorHistory2.ScaleFactor, sensorHistory2.Offset);
 							break;
 						case ExportMode.Transparent_Volts:
 							num = volts;
@@ -233,7 +233,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
 		/// <summary>
 		/// The header's channel list must match the row columns. A channel with no history at the
-		/// first timestamp gets no header cell, which shifts later headers left of their data.
+		/// first timestamp gets an empty header cell, so later headers stay above their data.
 		/// </summary>
 		internal void WriteColumnHeadersForSamples(TextWriter writer, SortedDictionary<int, SortedDictionary<DateTime, Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory>> sortedHistories, ExportConfiguration exportConfiguration, List<int> sortedChannels, DateTime firstUtc)
 		{
@@ -249,6 +249,10 @@ namespace Belmeto.Logger.Export.SymphoniePro
 				if (sortedSensorHistoryForSite != null)
 				{
 					stringBuilder.Append(ExportSensorHistoryUtilities.GetSampleColumnHeader(sortedSensorHistoryForSite));
+				}
+				else
+				{
+					stringBuilder.Append("\t");
 				}
 			}
 			writer.WriteLine(stringBuilder.ToString());
