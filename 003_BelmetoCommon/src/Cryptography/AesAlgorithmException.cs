@@ -27,32 +27,32 @@ namespace Belmeto.Common.Cryptography
 
             if (ex is ArgumentException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             if (ex is CryptographicException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             if (ex is InvalidOperationException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             if (ex is ObjectDisposedException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             if (ex is NotSupportedException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             if (ex is IOException)
             {
-                isAesAlgorithmException = false;
+                isAesAlgorithmException = true;
             }
 
             return isAesAlgorithmException;
