@@ -28,18 +28,21 @@ namespace Belmeto.Common.Fusion
         {
             try
             {
-                // A new HttpClient is created on every call and is never disposed.
-                var httpClient = new HttpClient();
-                var token = await _dataServicesTokenManager.GetBearerTokenAsync();
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-
-                var bytesContent = new MultipartFormDataContent
+                // A new HttpClient is created on every call and is disposed when the call completes.
+                using (var httpClient = new HttpClient())
                 {
-                    { new StringContent(Convert.ToBase64String(fileBytes)), "filebytes" }
-                };
+                    var token = await _dataServicesTokenManager.GetBearerTokenAsync();
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
-                // Send file to api upload
-                return await httpClient.PostAsync(_uploadApiUri, bytesContent);
+                    using (var bytesContent = new MultipartFormDataContent
+                    {
+                        { new StringContent(Convert.ToBase64String(fileBytes)), "filebytes" }
+                    })
+                    {
+                        // Send file to api upload
+                        return await httpClient.PostAsync(_uploadApiUri, bytesContent);
+                    }
+                }
             }
             catch (Exception e)
             {
