@@ -30,13 +30,22 @@ namespace Belmeto.Common.Network
             socket.BeginSend(lengthInLittleEndian, 0, lengthInLittleEndian.Length, SocketFlags.None, SendCallback, socket);
         }
         /// <summary>
-        /// Any send error is thrown from EndSend here, on the completion thread, not back to the
-        /// caller of SendBytes.
+        /// A send error from EndSend is caught here, on the completion thread, so a dropped
+        /// connection does not end the process; the caller of SendBytes never sees it.
         /// </summary>
         private static void SendCallback(IAsyncResult asyncResult)
         {
             var handler = (Socket)asyncResult.AsyncState;
-            handler.EndSend(asyncResult);
+            try
+            {
+                handler.EndSend(asyncResult);
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
     }
 }
