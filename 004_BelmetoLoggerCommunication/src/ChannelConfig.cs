@@ -151,8 +151,8 @@ namespace Belmeto.Logger.Communication
 			sb.AppendLine( "Analog chs\t");
 			sb.AppendLine( "#\tHeight\tBearing\tS\tO\tDescription\t\t\t\tSerNo\t\tScmType\tUnits\tDeadBandWest\tDeadBandEast" );
 
-			// The header lists DeadBandWest before DeadBandEast, but the arguments pass EastSide
-			// first, then WestSide.
+			// The header lists DeadBandWest before DeadBandEast, and the arguments pass WestSide
+			// first, then EastSide.
 			for ( int i = 0; i < 14; i++ )
 				sb.AppendLine( String.Format( "{0}\t{1}\t{2}\t{3}\t{4:0.00}\t{5}\t{6}\t{7}\t{8}\t{9,3}\t{10}",
 				                              i + 1,
@@ -164,8 +164,8 @@ namespace Belmeto.Logger.Communication
 				                              analogDescriptors[i].Sensor.SerialNum,
 				                              analogDescriptors[i].ScmType,
 				                              analogDescriptors[i].Units,
-				                              analogDescriptors[i].VaneDeadBand.EastSide,
-				                              analogDescriptors[i].VaneDeadBand.WestSide
+				                              analogDescriptors[i].VaneDeadBand.WestSide,
+				                              analogDescriptors[i].VaneDeadBand.EastSide
 					               ) );
 			// Removes this exact text wherever it shows up in the output, so a sensor description
 			// or serial number holding it prints with it stripped out.
