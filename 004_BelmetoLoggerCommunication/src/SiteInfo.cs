@@ -55,10 +55,9 @@ namespace Belmeto.Logger.Communication
             sb.AppendLine("DeviceHandle: " + DeviceHandle);
             sb.AppendLine("ConnectionId: " + ConnectionId);
             sb.AppendLine("ConnectionType: " + ConnectionType);
-            // Equip is never set by the constructor, so it is null until assigned; calling
-            // ToString before then throws a NullReferenceException here rather than printing the
-            // other lines.
-            sb.AppendLine(Equip.ToString());
+            // Equip is never set by the constructor, so it is null until assigned; an empty
+            // line is printed in its place until then.
+            sb.AppendLine(Equip == null ? string.Empty : Equip.ToString());
 
             return sb.ToString();
         }
