@@ -47,7 +47,7 @@ namespace Belmeto.Logger.Communication
             string s = $"{nameof(HostName).ToSpacedIntercap()}: {HostName}{Environment.NewLine}";
             s += $"{nameof(HostPort).ToSpacedIntercap()}: {HostPort}{Environment.NewLine}";
             s += $"{nameof(Username).ToSpacedIntercap()}: {Username}{Environment.NewLine}";
-            s += $"{nameof(Password).ToSpacedIntercap()}: {Password}{Environment.NewLine}";
+            s += $"{nameof(Password).ToSpacedIntercap()}: {(string.IsNullOrEmpty(Password) ? string.Empty : "********")}{Environment.NewLine}";
             s += $"{nameof(From).ToSpacedIntercap()}: {From}{Environment.NewLine}";
             s += $"{nameof(FromName).ToSpacedIntercap()}: {FromName}{Environment.NewLine}";
             s += $"{nameof(To).ToSpacedIntercap()}: {To}{Environment.NewLine}";
