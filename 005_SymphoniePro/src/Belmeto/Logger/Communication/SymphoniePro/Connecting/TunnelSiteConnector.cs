@@ -137,7 +137,15 @@ public class TunnelSiteConnector : ISiteConnector
     public ConnectionStatus Status
     {
         get { return this.connectionStatus; }
-        set { this.connectionStatus = value; }
+        set
+        {
+            if (this.connectionStatus == value)
+            {
+                return;
+            }
+            this.connectionStatus = value;
+            this.ConnectionStatusChanged?.Invoke(this, value);
+        }
     }
 
     public string InUseBy
