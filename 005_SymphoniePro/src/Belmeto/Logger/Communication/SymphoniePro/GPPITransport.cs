@@ -150,7 +150,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 timer.Start();
                 do
                 {
-                    if (timer.ElapsedMilliseconds > 60000)
+                    if (lockSupported && timer.ElapsedMilliseconds > 60000)
                     {
                         RenewPackageFileLock(lockValue);
                         timer.Restart();
@@ -158,6 +158,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
                     await Task.Delay(25);
                 } while (!readingPackage.IsCompleted);
+
+                await readingPackage;
 
                 returningValue = DownloadPackageResult.Success;
                 if (!lockSupported)
@@ -179,7 +181,11 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 }
             }
 
-            return Tuple.Create(readingPackage?.Result ?? new byte[0], returningErrorString, returningValue);
+            return Tuple.Create(
+                readingPackage != null && readingPackage.Status == TaskStatus.RanToCompletion
+                    ? readingPackage.Result
+                    : new byte[0],
+                returningErrorString, returningValue);
         }
 
         public byte[] ReadPreparedFile(uint pkg_index, uint length)
@@ -216,9 +222,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                     }
                 }
 
+                uint bytesToCopy = Math.Min(numberBytesRequested, length - bytesSoFar);
                 Array.Copy(ReadBlock(new BlockReadRequest(bytesSoFar, numberBytesRequested)), 0,
-                    response, bytesSoFar, numberBytesRequested);
-                bytesSoFar += numberBytesRequested;
+                    response, bytesSoFar, bytesToCopy);
+                bytesSoFar += bytesToCopy;
                 OnDownloadProgress(new FileDownloadProgressEventArgs((int)pkg_index, (int)length, (int)bytesSoFar, DateTime.Now.Subtract(startTime).TotalMilliseconds));
             }
             OnDownloadProgress(new FileDownloadProgressEventArgs((int)pkg_index, (int)length, (int)bytesSoFar, DateTime.Now.Subtract(startTime).TotalMilliseconds));
