@@ -55,9 +55,16 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// </summary>
         public virtual void StartListenerActiveCheck()
         {
-            // Hands off to the shared Monitor, so completion is raised on
-            // Monitor.ListenerCheckCompleted and not on this object's event.
-            Monitor.GetInstance(_logFilePath).StartListenerActiveCheck();
+            // Hands off to the shared Monitor; its completion is forwarded once to this object's event.
+            var monitor = Monitor.GetInstance(_logFilePath);
+            EventHandler<ListenerCheckCompletedArgs> handler = null;
+            handler = (sender, e) =>
+            {
+                monitor.ListenerCheckCompleted -= handler;
+                RaiseListenerCheckCompleted(e.Success);
+            };
+            monitor.ListenerCheckCompleted += handler;
+            monitor.StartListenerActiveCheck();
         }
 
         /// <summary>
