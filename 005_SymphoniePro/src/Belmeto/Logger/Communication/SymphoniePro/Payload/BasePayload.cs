@@ -115,15 +115,14 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
         /// <returns>bytes of data</returns>
         public byte[] EncodeString(string aux, int size)
         {
-            // Only a size of exactly 0 is rejected; the size is a minimum length, so a longer
-            // string yields more bytes than the field holds.
+            // Only a size of exactly 0 is rejected; a longer string is cut to the field size.
             if (size.Equals(0))
             {
                 throw new ArgumentOutOfRangeException(ResourceStrings.GetString(192499652));
             }
             // A null string is treated as empty and comes out as size zero bytes; characters
             // outside ASCII are written as '?'.
-            return Encoding.ASCII.GetBytes((aux ?? string.Empty).PadRight(size, '\0'));
+            return Encoding.ASCII.GetBytes((aux ?? string.Empty).PadRight(size, '\0').Substring(0, size));
         }     
         #endregion
     }
