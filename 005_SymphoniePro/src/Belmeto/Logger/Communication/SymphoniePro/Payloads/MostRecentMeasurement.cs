@@ -142,24 +142,24 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			sb.AppendLine();
 			sb.AppendLine("=======================================================");
 			sb.AppendLine();
-			// Every value printed here comes from Basic, the scaled record, not from the raw
-			// fields of this class.
+			// Time, error code and samples printed here come from Basic, the scaled record; the
+			// readings after them come from the raw fields of this class.
 			sb.AppendLine("MeasureTime: " + Basic.MeasureTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo) + " 0x" + "0x" + Basic.MeasureTimeMs);
 			sb.AppendLine("ECode: " + SymphoniePro.Constants.ErrorCodes.GetName(Basic.ECode));
 			for (var i = 0; i < 14; i++)
 				sb.AppendLine(string.Format("Analog{0:00}: 0x{1:X4}", i + 1, Basic.AnalogSamples[i]));
 			for (var i = 0; i < 12; i++)
-				sb.AppendLine(string.Format("Digital{0:00}: 0x{1:X8}", i + 1, Basic.DigitalSamples[i]));
-			sb.AppendLine(string.Format("Board Temp: 0x{0:X4}", Basic.BoardTemp));
-			sb.AppendLine(string.Format("12v Batt: 0x{0:X4}", Basic.Batt12V));
-			sb.AppendLine(string.Format("12b Sensor Input: 0x{0:X4}", Basic.SensorCurr12V));
-			sb.AppendLine(string.Format("2v Batt: 0x{0:X4}", Basic.Batt2V));
-			sb.AppendLine(string.Format("5v Sensor Input: 0x{0:X4}", Basic.SensorCurr5V));
-			sb.AppendLine(string.Format("3.3v Rail Voltage: 0x{0:X4}", Basic.Rail33V));
-			sb.AppendLine(string.Format("5.2v Rail Voltage: 0x{0:X4}", Basic.Rail52V));
-			sb.AppendLine(string.Format("5v Reference: 0x{0:X4}", Basic.Ref5V));
-			sb.AppendLine(string.Format("2.5v Referemce: 0x{0:X4}", Basic.Ref25V));
-			sb.AppendLine(string.Format("3v Measurement Referemce: 0x{0:X4}", Basic.Ref3V));
+				sb.AppendLine(string.Format("Digital{0:00}: 0x{1:X8}", i + 1, (uint)Basic.DigitalSamples[i]));
+			sb.AppendLine(string.Format("Board Temp: 0x{0:X4}", BoardTemp));
+			sb.AppendLine(string.Format("12v Batt: 0x{0:X4}", Batt12V));
+			sb.AppendLine(string.Format("12b Sensor Input: 0x{0:X4}", SensorCurr12V));
+			sb.AppendLine(string.Format("2v Batt: 0x{0:X4}", Batt2V));
+			sb.AppendLine(string.Format("5v Sensor Input: 0x{0:X4}", SensorCurr5V));
+			sb.AppendLine(string.Format("3.3v Rail Voltage: 0x{0:X4}", Rail33V));
+			sb.AppendLine(string.Format("5.2v Rail Voltage: 0x{0:X4}", Rail52V));
+			sb.AppendLine(string.Format("5v Reference: 0x{0:X4}", Ref5V));
+			sb.AppendLine(string.Format("2.5v Referemce: 0x{0:X4}", Ref25V));
+			sb.AppendLine(string.Format("3v Measurement Referemce: 0x{0:X4}", Ref3V));
 			return sb.ToString();
 		}
 
