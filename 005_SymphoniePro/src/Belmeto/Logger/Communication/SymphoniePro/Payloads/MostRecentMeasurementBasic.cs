@@ -204,17 +204,17 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			for (var i = 0; i < 14; i++)
 				sb.AppendLine(string.Format("Analog{0:00}: 0x{1:X4}", i + 1, AnalogSamples[i]));
 			for (var i = 0; i < 12; i++)
-				sb.AppendLine(string.Format("Digital{0:00}: 0x{1:X8}", i + 1, DigitalSamples[i]));
-			sb.AppendLine(string.Format("Board Temp: 0x{0:X4}", BoardTemp));
-			sb.AppendLine(string.Format("12v Batt: 0x{0:X4}", Batt12V));
-			sb.AppendLine(string.Format("12b Sensor Input: 0x{0:X4}", SensorCurr12V));
-			sb.AppendLine(string.Format("2v Batt: 0x{0:X4}", Batt2V));
-			sb.AppendLine(string.Format("5v Sensor Input: 0x{0:X4}", SensorCurr5V));
-			sb.AppendLine(string.Format("3.3v Rail Voltage: 0x{0:X4}", Rail33V));
-			sb.AppendLine(string.Format("5.2v Rail Voltage: 0x{0:X4}", Rail52V));
-			sb.AppendLine(string.Format("5v Reference: 0x{0:X4}", Ref5V));
-			sb.AppendLine(string.Format("2.5v Referemce: 0x{0:X4}", Ref25V));
-			sb.AppendLine(string.Format("3v Measurement Referemce: 0x{0:X4}", Ref3V));
+				sb.AppendLine(string.Format("Digital{0:00}: 0x{1:X8}", i + 1, (uint)DigitalSamples[i]));
+			sb.AppendLine(string.Format("Board Temp: {0}", BoardTemp));
+			sb.AppendLine(string.Format("12v Batt: {0}", Batt12V));
+			sb.AppendLine(string.Format("12b Sensor Input: {0}", SensorCurr12V));
+			sb.AppendLine(string.Format("2v Batt: {0}", Batt2V));
+			sb.AppendLine(string.Format("5v Sensor Input: {0}", SensorCurr5V));
+			sb.AppendLine(string.Format("3.3v Rail Voltage: {0}", Rail33V));
+			sb.AppendLine(string.Format("5.2v Rail Voltage: {0}", Rail52V));
+			sb.AppendLine(string.Format("5v Reference: {0}", Ref5V));
+			sb.AppendLine(string.Format("2.5v Referemce: {0}", Ref25V));
+			sb.AppendLine(string.Format("3v Measurement Referemce: {0}", Ref3V));
 			return sb.ToString();
 		}
 
