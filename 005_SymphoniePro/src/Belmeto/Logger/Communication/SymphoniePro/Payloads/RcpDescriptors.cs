@@ -66,7 +66,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             {
                 byte[] bytes = new byte[66];
                 // TrimEnd strips trailing padding so the stored name ends at the null terminator.
-                Conversion.StrToBytesNull(HostName.TrimEnd(), 64).CopyTo(bytes, 0);
+                Conversion.StrToBytesNull((HostName ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 0);
                 Conversion.UShortToBytes(HostPort).CopyTo(bytes, 64);
                 return bytes;
             }
