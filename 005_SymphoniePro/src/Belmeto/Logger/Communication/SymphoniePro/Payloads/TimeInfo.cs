@@ -34,7 +34,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             // Writes only bits 7 and 6, so any other bits received in this byte are lost on round
             // trip.
             bytes[0] = (byte)(((UseGPS ? 0x80 : 0) | (UseSNTP ? 0x40 : 0)));
-            Conversion.StrToBytesNull(SNTPServer.TrimEnd(),64).CopyTo(bytes, 1);
+            Conversion.StrToBytesNull((SNTPServer ?? string.Empty).TrimEnd(),64).CopyTo(bytes, 1);
 
             return bytes;
         }
