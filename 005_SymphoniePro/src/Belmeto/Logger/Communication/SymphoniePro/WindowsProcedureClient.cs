@@ -36,7 +36,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         {
             // lParam carries the connection id and is narrowed to 32 bits; on a 64-bit process any
             // higher bits are dropped.
-            var id = (uint)lParam;
+            var id = unchecked((uint)lParam.ToInt64());
             // Only the low byte of wParam is used as the transport, parsed through its decimal
             // text. A byte with no named ConnectionProtocol member still parses into an unnamed
             // enum value.
