@@ -520,9 +520,10 @@ internal sealed class ChannelTablePayload : BasePayload<ChannelTablePayload.Chan
         Array.Clear(this.table.Channels[index].Units, 0, this.table.Channels[index].Units.Length);
         Encoding.Default.GetBytes(settings.Units() ?? string.Empty).CopyTo((Array) this.table.Channels[index].Units, 0);
         Array.Clear(this.table.Channels[index].Description, 0, this.table.Channels[index].Description.Length);
-        // Description has no setter check, so any text that encodes to more than 10 bytes throws
-        // here.
-        Encoding.Default.GetBytes(settings.Description() ?? string.Empty).CopyTo((Array) this.table.Channels[index].Description, 0);
+        // Description has no setter check, so text that encodes to more than 10 bytes is cut to
+        // fit here.
+        byte[] descriptionBytes = Encoding.Default.GetBytes(settings.Description() ?? string.Empty);
+        Array.Copy(descriptionBytes, this.table.Channels[index].Description, Math.Min(descriptionBytes.Length, this.table.Channels[index].Description.Length));
         this.table.Channels[index].Address = settings.Address();
         this.table.Channels[index].Flags = settings.Flags();
         this.table.Channels[index].Register = settings.Register();
