@@ -37,17 +37,17 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             
         }
         /// <summary>
-        /// All offsets are fixed from zero, so start is ignored. Digital at 0, analog at 60, RS485
+        /// All offsets count from start. Digital at 0, analog at 60, RS485
         /// at 160 and diagnostic at 160 as well, and calculated at 30, so those groups read
         /// overlapping bytes.
         /// </summary>
         public ChannelRates(byte[] bytes, int start)
         {
-            ChRatesDigital  = BytesToChRates(bytes, 0, 12);
-            ChRatesAnalog   = BytesToChRates(bytes, 12 * 5, 14);
-            ChRatesRS485    = BytesToChRates(bytes, ((6 + 14) * 5 + SV_NUM_RS485_CHANNELS * 5), SV_NUM_RS485_CHANNELS);
-            ChRatesDiagnostic = new ChannelRate(bytes, (10 * 16));
-            ChRatesCalculated = BytesToChRates(bytes, 6 * 5, 3);
+            ChRatesDigital  = BytesToChRates(bytes, start + 0, 12);
+            ChRatesAnalog   = BytesToChRates(bytes, start + 12 * 5, 14);
+            ChRatesRS485    = BytesToChRates(bytes, start + ((6 + 14) * 5 + SV_NUM_RS485_CHANNELS * 5), SV_NUM_RS485_CHANNELS);
+            ChRatesDiagnostic = new ChannelRate(bytes, start + (10 * 16));
+            ChRatesCalculated = BytesToChRates(bytes, start + 6 * 5, 3);
             foreach (var csri in ChRatesCalculated)
             {
                 // Calculated rates are forced to the calculated data type regardless of what the
