@@ -41,11 +41,11 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnHeaders()
         {
-            return "TimeStamp,mode,autoV,autoH,manV,manH,deltaV,deltaH";
+            return "TimeStamp,mode,autoV,autoH,manV,manH,xAxis,yAxis,zAxis,odometer";
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + Mode.ToString("0x00000000") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Odometer;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Odometer;
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {
