@@ -37,7 +37,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + Mode.ToString("0x00000000") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight;
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {
