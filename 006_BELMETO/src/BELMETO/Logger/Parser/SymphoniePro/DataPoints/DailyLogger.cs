@@ -61,11 +61,11 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnHeaders()
         {
-            return "TimeStamp,mode,autoV,autoH,manV,manH,deltaV,deltaH,press(mbar),lon,lat,altitude(m),dop,port,radio,serialNo,timezone(hr),towerBearing";
+            return "TimeStamp,mode,autoV,autoH,manV,manH,xAxis,yAxis,zAxis,press(mbar),lon,lat,altitude(m),dop,port,radio,serialNo,timezone(hr),towerBearing";
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + Mode.ToString("0x00000000") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Pressure + "," + GPSLongitude + "," + GPSLatitude + "," + Altitude + "," + DOP + "," + PortStatus + "," + RadioChannel + "," + PIN + "," + TimeZoneQuarterHour + "," + TowerBearing;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Pressure + "," + GPSLongitude + "," + GPSLatitude + "," + Altitude + "," + DOP + "," + PortStatus + "," + RadioChannel + "," + PIN + "," + TimeZoneQuarterHour + "," + TowerBearing;
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {
