@@ -30,6 +30,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
       Builder.Append(Tag.Open("RadioSession", Indent));
       Builder.Append(Tag.WithValue("TimeStamp", Indent + 1, TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff")));
       Builder.Append(Tag.WithValue("RSSI", Indent + 1, RSSI.ToString()));
+      Builder.Append(Tag.WithValue("AckFailures", Indent + 1, AckFailures.ToString()));
       Builder.Append(Tag.WithValue("CCAFailures", Indent + 1, CCAFailures.ToString()));
       Builder.Append(Tag.WithValue("TxAttempts", Indent + 1, TxAttempts.ToString()));
       Builder.Append(Tag.WithValue("SessionDurationInSec", Indent + 1, SessionDurationInSec.ToString()));
@@ -39,14 +40,14 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnHeaders()
     {
-      return "TimeStamp,RSSI,CCAFailures,TxAttempts,SessionDurationInSec";
+      return "TimeStamp,RSSI,AckFailures,CCAFailures,TxAttempts,SessionDurationInSec";
     }
     /// <summary>
     /// Value order must stay in step with ToColumnHeaders.
     /// </summary>
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + RSSI + "," + CCAFailures + "," + TxAttempts + "," + SessionDurationInSec; ;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + RSSI + "," + AckFailures + "," + CCAFailures + "," + TxAttempts + "," + SessionDurationInSec; ;
     }
 
     /// <summary>
