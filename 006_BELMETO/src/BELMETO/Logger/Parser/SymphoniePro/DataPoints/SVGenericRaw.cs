@@ -50,6 +50,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
             var sb = new StringBuilder();
             for (int i = 0; i < Count.Length; i++) {
                 sb.Append(TimeStamp.AddMilliseconds(SampleRateMs * i).ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                          + DataPointType + ","
                           + Channel + ","
                           + Count[i].ToString());
                 if (i < Count.Length - 1) {
