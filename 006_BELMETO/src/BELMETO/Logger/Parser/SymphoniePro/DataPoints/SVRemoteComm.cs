@@ -235,6 +235,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         /// </summary>
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                + DataPointType + ","
                 + DurationInSec + ","
                 + DataTxInBytes + ","
                 + DataRxInBytes + ","
