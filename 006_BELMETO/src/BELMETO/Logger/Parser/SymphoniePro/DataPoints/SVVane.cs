@@ -54,6 +54,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         }
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                   + DataPointType + ","
                    + Channel + ","
                    + Average.ToString() + ","
                    + SD.ToString() + ","
