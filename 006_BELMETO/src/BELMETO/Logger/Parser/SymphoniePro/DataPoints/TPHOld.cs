@@ -40,6 +40,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         }
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                   + DataPointType.ToString() + ","
                    + Temperature.ToString() + ","
                    + Pressure.ToString() + ","
                    + Humidity.ToString();
