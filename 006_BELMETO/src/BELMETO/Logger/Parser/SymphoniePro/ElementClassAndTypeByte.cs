@@ -28,7 +28,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
                 case ElementClass.ExtendedElement:
                     // Extended elements keep the stored low six bits here without adding 100,
                     // unlike DecodeBytes.
-                    DataPointElementType = (DataPoint.DATAPOINTTYPES)(value % (byte)64);
+                    lower6Bits = (byte)(value % (byte)64);
                     break;
                 case ElementClass.EventElement:
                     // Event, extended channel and invalid classes cannot be decoded by this
