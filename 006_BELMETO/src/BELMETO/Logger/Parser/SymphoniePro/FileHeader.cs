@@ -222,10 +222,10 @@ namespace Belmeto.Logger.Parser.SymphoniePro
         /// </summary>
         public string GetFileName(double timeZoneOffset)
         {
-            var dateTime = TimeStamp.AddHours(timeZoneOffset);
+            var dateTime = TimeStamp == DateTime.MinValue ? TimeStamp : TimeStamp.AddHours(timeZoneOffset);
             // A header with no serial, no time and no sequence has nothing to name it by, so the
             // current local time is used instead.
-            if (Source == 0 && dateTime == DateTime.MinValue && SequenceNumber == 0) return $"SafeFile_{DateTime.Now}";
+            if (Source == 0 && dateTime == DateTime.MinValue && SequenceNumber == 0) return $"SafeFile_{DateTime.Now:yyyyMMdd_HHmmss}";
             // Component type 12 is named by site number, others by logger serial. "00000" is a
             // fixed prefix, not padding: sequence 7 gives "000007" and 123 gives "00000123".
             return ComponentType == 12 
