@@ -154,7 +154,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             // seconds only, for example "24-03-05_14-30-00". The parts are joined with
             // backslashes.
             return sourceSiteNumber.ToString("D6") + @"\" + timeStamp.ToString("yy-MM-dd_HH-mm-ss") + @"\" +
-                   sequenceNumber.ToString("surroundWithRow");
+                   sequenceNumber.ToString();
         }
 
         /// <summary>
