@@ -14,20 +14,20 @@ namespace Belmeto.Logger.Parser.SymphoniePro
         }
 
         /// <summary>
-        /// Fields sit at fixed offsets. Bytes 0–1 hold the CRC and byte 2 the class/type byte; both
-        /// are left for ToBytes to write.
+        /// Fields sit at fixed offsets from start. Bytes 0–1 hold the CRC and byte 2 the class/type
+        /// byte; both are left for ToBytes to write.
         /// </summary>
         public PackageHeader(byte specVersion, byte[] bytes, int start)
         {
             SpecVersion = specVersion;
-            FileLength = Conversion.FourByteToUInt(bytes, 3);
-            BigCrc = Conversion.TwoByteToUShort(bytes, 7);
+            FileLength = Conversion.FourByteToUInt(bytes, start + 3);
+            BigCrc = Conversion.TwoByteToUShort(bytes, start + 7);
             Source = Conversion.FourByteToUInt(bytes, start + 9);
-            TimeStamp = Conversion.FourByteToDate(bytes, 13);
-            Address = Conversion.FourByteToUInt(bytes, 17);
-            SequenceNumber = Conversion.FourByteToUInt(bytes, 21);
-            ComponentType = bytes[25];
-            Revision = SpecVersion < 2 ? Conversion.TwoByteToUShort(bytes, 26) : Conversion.FourByteToUInt(bytes, 26);
+            TimeStamp = Conversion.FourByteToDate(bytes, start + 13);
+            Address = Conversion.FourByteToUInt(bytes, start + 17);
+            SequenceNumber = Conversion.FourByteToUInt(bytes, start + 21);
+            ComponentType = bytes[start + 25];
+            Revision = SpecVersion < 2 ? Conversion.TwoByteToUShort(bytes, start + 26) : Conversion.FourByteToUInt(bytes, start + 26);
         }
 
         public byte SpecVersion { get; set; }
