@@ -480,12 +480,12 @@ namespace Belmeto.Logger.Parser.SymphoniePro
                 {
                     // A channel beyond the array falls back to channel 1's interval. A channel
                     // equal to Length still indexes directly, and an interval of zero gives a zero
-                    // Minutes divisor.
+                    // TotalMinutes divisor.
                     var interval = svChannel.Channel > channelStatIntervals.Length ? channelStatIntervals[1] : channelStatIntervals[svChannel.Channel];
                     var intervalSpan = new TimeSpan(0, 0, 0, interval);
-                    // intervalSpan.Minutes is only the minutes component. For a 600 s interval it
+                    // intervalSpan.TotalMinutes is the whole interval in minutes. For a 600 s interval it
                     // is 10, so 10:23:00 gives 23 % 10 = 3 and is rounded down.
-                    if (svChannel.TimeStamp.Minute % intervalSpan.Minutes > 0 || svChannel.TimeStamp.Second > 0)
+                    if (svChannel.TimeStamp.Minute % intervalSpan.TotalMinutes > 0 || svChannel.TimeStamp.Second > 0)
                     {
                         // Rounds down by the remainder against the whole interval in ticks. With a
                         // 600 s interval, 10:23:40 becomes 10:20:00.
