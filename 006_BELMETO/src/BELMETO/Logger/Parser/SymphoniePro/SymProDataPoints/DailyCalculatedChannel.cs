@@ -362,8 +362,8 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             return (byte)(val & 0b00001111);
         }
         /// <summary>
-        /// These headers don't line up with ToColumnData: the order differs and there are two extra
-        /// Reserved columns, so the headers hold 18 names for 16 values.
+        /// These headers line up with ToColumnData: the two Reserved columns are written as empty
+        /// values, so the headers hold 18 names for 18 values.
         /// </summary>
         public override string ToColumnHeaders()
         {
@@ -400,11 +400,13 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
                 Units,
                 DataType.ToString(),
                 Function.ToString(),
-                GHIChannel.ToString(),
-                DIFChannel.ToString(),
                 NumeratorChannel.ToString(),
                 DenominatorChannel.ToString(),
                 InputChannel.ToString(),
+                GHIChannel.ToString(),
+                DIFChannel.ToString(),
+                "",
+                "",
                 Rate.DataPointPeriodSec.ToString(),
                 Rate.SampleRateMs.ToString(),
                 Rate.StatisticalDataEnabled.ToString(),
