@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Linq;
@@ -314,13 +315,13 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 
         public override string ToColumnData()
         {
-            // Numbers use the current culture, so a comma decimal separator would add extra
+            // Numbers use the invariant culture, so a comma decimal separator cannot add extra
             // columns.
-            return TimeStamp.ToString("s") + "," + BoardTemp.ToString()
-            + "," + Batt12VAvg.ToString() + "," + Batt12VMin.ToString() + "," + Batt12VMax.ToString()
-            + "," + SensorCurr12VAvg.ToString() + "," + SensorCurr12VMin.ToString() + "," + SensorCurr12VMax.ToString()
-            + "," + Batt2VAvg.ToString() + "," + Batt2VMin.ToString() + "," + Batt2VMax.ToString()
-            + "," + SensorCurr5VAvg.ToString() + "," + SensorCurr5VMin.ToString() + "," + SensorCurr5VMax.ToString();
+            return TimeStamp.ToString("s") + "," + BoardTemp.ToString(CultureInfo.InvariantCulture)
+            + "," + Batt12VAvg.ToString(CultureInfo.InvariantCulture) + "," + Batt12VMin.ToString(CultureInfo.InvariantCulture) + "," + Batt12VMax.ToString(CultureInfo.InvariantCulture)
+            + "," + SensorCurr12VAvg.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr12VMin.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr12VMax.ToString(CultureInfo.InvariantCulture)
+            + "," + Batt2VAvg.ToString(CultureInfo.InvariantCulture) + "," + Batt2VMin.ToString(CultureInfo.InvariantCulture) + "," + Batt2VMax.ToString(CultureInfo.InvariantCulture)
+            + "," + SensorCurr5VAvg.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr5VMin.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr5VMax.ToString(CultureInfo.InvariantCulture);
         }
 
         public override DATAPOINTTYPES DataPointType { get { return DATAPOINTTYPES.SVDiagnostic; } }
