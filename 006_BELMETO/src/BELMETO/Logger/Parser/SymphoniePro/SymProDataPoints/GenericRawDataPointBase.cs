@@ -3,6 +3,7 @@ using System.Linq;
 using Belmeto.SymProCommon;
 using System.Text;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 {
@@ -53,7 +54,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             {
                 // Sample i is timestamped SampleRateMs * i after the start, e.g. 100 ms samples
                 // give +0, +100, +200 ms.
-                colData.Append(TimeStamp.AddMilliseconds(SampleRateMs * i).ToString("s") + "," + Channel.ToString() + "," + Count[i].ToString());
+                colData.Append(TimeStamp.AddMilliseconds(SampleRateMs * i).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "," + Channel.ToString() + "," + Count[i].ToString());
                 // Rows are joined with newlines, with none after the last row.
                 if(i < Count.Length-1)
                 {
@@ -123,7 +124,12 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             byte channelReal;
 
             // Channel number ranges map back to a group and a zero-based channel within it.
-            if (Channel > 99)
+            if (IsDiagnostic)
+            {
+                channelConfigOrDataChannel = ChannelGroup.Analog;
+                channelReal = (byte)(Channel - 1 - DIAGNOSTIC_CHANNEL_OFFSET);
+            }
+            else if (Channel > 99)
             {
                 channelConfigOrDataChannel = ChannelGroup.Calculated;
                 channelReal = (byte)(Channel - 1 - 99);
