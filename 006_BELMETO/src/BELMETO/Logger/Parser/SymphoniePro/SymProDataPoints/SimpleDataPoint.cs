@@ -148,7 +148,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Channel.ToString() + "," + Average.ToString();
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Channel.ToString() + "," + Average.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override DATAPOINTTYPES DataPointType
