@@ -120,7 +120,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             sb.Append(XMLSimple.XMLTag("channel", Indent + 1, Channel.ToString()));
             sb.Append(XMLSimple.XMLTag("avg", Indent + 1, Average.ToString()));
             sb.Append(XMLSimple.XMLTag("sd", Indent + 1, SD.ToString()));
-            sb.Append(XMLSimple.XMLTag("gust direction", Indent + 1, GustDir.ToString()));
+            sb.Append(XMLSimple.XMLTag("gust_direction", Indent + 1, GustDir.ToString()));
             sb.Append(XMLSimple.XMLClose("vane", Indent));
 
             return sb.ToString();
