@@ -44,6 +44,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro {
         private static bool CanProceed(PropertyInfo tgtProp, PropertyInfo srcProp) {
             //several checks
             if (!tgtProp.CanWrite || !tgtProp.PropertyType.IsAssignableFrom(srcProp.PropertyType) ||
+                tgtProp.GetSetMethod() == null ||
                 tgtProp.GetSetMethod().Attributes.HasFlag(MethodAttributes.Static)) {
                 return false;
             }
