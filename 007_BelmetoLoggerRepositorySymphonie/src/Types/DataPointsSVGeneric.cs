@@ -297,7 +297,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                     // For the signed and boolean short types, the 16-bit pattern is reinterpreted
                     // as a signed value before the exponent is applied. Other scaled types keep
                     // the stored value as is.
-                    if (scaleDataType == ScaleDataType.BOOLEAN_WITH_SCALE || scaleDataType == ScaleDataType.SHORT_WITH_SCALE || scaleDataType == ScaleDataType.UNSIGNED_SHORT_WITH_SCALE)
+                    if (scaleDataType == ScaleDataType.BOOLEAN_WITH_SCALE || scaleDataType == ScaleDataType.SHORT_WITH_SCALE)
                         value = ConvertRldDoubleToShort(value);
 
                     int exp = 0;
