@@ -679,8 +679,8 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         /// </summary>
         public static string GetDPTabularHeader(ExportMode exportMode)
         {
-            // The LOGGER header begins with ModelNumber, but the row begins with the duration and
-            // the reason flags. The order of header names differs from the order of row values.
+            // The LOGGER header begins with ModelNumber, and the row values follow the same order
+            // as the header names.
             if (exportMode == ExportMode.LOGGER)
                 return ",ModelNumber,SerialNumber,Carrier,Band,SignalStrength,IP,Gateway,Subnet,FirstDNSServer,SecondDNSSever,FirstHostIP,SecondHostIP,NumConnections,DataSent,DataReceived,FormattingErrorRate,Duplex,Crossover,Link,CSD,SMTP,FTP,RCP,Transmission,Roaming,DurationInSec,PhoneNumber,IPackConnectedIDString,SoftwareNotes";
             return ",FilterFlag,TimeReason,RPCClientAuthenticationFailed,RpcServerAuthenticationFailed,RPCTimeout,FailedRestart,FailedHangUp,FailedConnection,VerifyCallFail,NonrecoverableChatError,NumTxBytes,NumRxBytes,SignalStrength,ErrorCode,Band,FwMajorMinor,Compatible,RamMB,FlashMB,Carrier,CallReasonEnum,Roaming,OptionalDial,ModemIidentification";
@@ -713,31 +713,22 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                 // the columns stay aligned.
                 if ( ! Filtered || ! applyFilters)
                     return (
-                        "," + Conversion.SecondsToHMS((uint)DurationInSec) 
-                      + "," + bitMap.Flag128 
-                      + "," + bitMap.Flag64 
-                      + "," + bitMap.Flag32
-                      + "," + bitMap.Flag16
-                      + "," + bitMap.Flag8
-                      + "," + bitMap.Flag4
-                      + "," + bitMap.Flag2
-                      + "," + bitMap.Flag1
-                      + "," + (uint)DataTxInBytes
-                      + "," + (uint)DataRxInBytes 
-                      + "," + SignalStrength
-                      + "," + (ErrorCode == 0 ? "Success" : (m_crcSV.CID("ErrorCodesDefault", ErrorCode).Printable + " (" + m_crcSV.CID("ErrorCodesDefault", ErrorCode).Code + ")"))
+                        "," + (UInt16) IPackModel
                       + "," + (uint) IPackSN
-                      + "," + (UInt16) IPackModel
-                      + "," + FramingErrRate 
+                      + "," + Carrier
                       + "," + m_crcSV.CID("Bands", Band).Printable 
+                      + "," + SignalStrength
                       + "," + Conversion.IPToString((uint)IP)
-                      + "," + Conversion.IPToString((uint)DNS1)
-                      + "," + Conversion.IPToString((uint)DNS2)
                       + "," + Conversion.IPToString((uint)Gateway)
                       + "," + Conversion.IPToString((uint)Subnet)
+                      + "," + Conversion.IPToString((uint)DNS1)
+                      + "," + Conversion.IPToString((uint)DNS2)
                       + "," + Conversion.IPToString((uint)FirstHostIP)
                       + "," + Conversion.IPToString((uint)SecondHostIP)
                       + "," + NumConnections 
+                      + "," + (uint)DataTxInBytes
+                      + "," + (uint)DataRxInBytes 
+                      + "," + FramingErrRate 
                       + "," + FullDuplex
                       + "," + Crossover
                       + "," + LinkPresent
@@ -745,9 +736,9 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                       + "," + SMTP
                       + "," + FTP
                       + "," + RCP
-                      + "," + Carrier
                       + "," + m_crcSV.CID("NetworkEnum", Network).Printable 
                       + "," + Roaming
+                      + "," + Conversion.SecondsToHMS((uint)DurationInSec) 
                       + "," + PhoneNum
                       + "," + ModemIdent 
                       + "," + SoftwareNotes);
