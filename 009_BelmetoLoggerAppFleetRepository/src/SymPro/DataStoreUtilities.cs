@@ -49,9 +49,9 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro
         /// There is no null guard here, unlike the checks above, so the caller must pass a real
         /// store.
         /// </summary>
-        public static void UpgradeDB(IDataStore store)
+        public static bool UpgradeDB(IDataStore store)
         {
-            store.UpgradeDB();
+            return store.UpgradeDB();
         }
     }
 }
