@@ -156,21 +156,21 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
         }
 
         /// <summary>
-        /// Returns one comma only, although a full row emits 15 columns. Callers that pad with this
-        /// get fewer cells than the header.
+        /// Returns 15 commas, matching the 15 columns a full row emits, so callers that pad with
+        /// this get as many cells as the header.
         /// </summary>
         public static string GetDPTabularBlank(ExportMode exportMode)
         {
-            return ",";
+            return new string(',', 15);
         }
 
         public override string GetRawTabular(ExportMode exportMode, Boolean applyFilters)
         {
             // Numbers use the current culture except SCMType and Mode. For example, Slope 1234.5
-            // prints "1,234.5000" under an en-US culture, and that embedded comma splits the cell.
+            // prints "1234.5000" under an en-US culture, with no group separator.
             // Description, SerialNum and Units are written unquoted, so commas in them shift the
             // columns.
-            return "," + Height.ToString() + "," + Bearing.ToString() + "," + Slope.ToString("#,##0.0000") + "," + Offset.ToString("#,##0.0000") + "," + Description + "," + SerialNum + "," + SCMType.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + Units + "," + EastSide.ToString("#,##0.0") + "," + WestSide.ToString("#,##0.0") + "," + DataPointPeriodSec.ToString("#,##0") + "," + SampleRateMs.ToString("#,##0") + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return "," + Height.ToString() + "," + Bearing.ToString() + "," + Slope.ToString("0.0000") + "," + Offset.ToString("0.0000") + "," + Description + "," + SerialNum + "," + SCMType.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + Units + "," + EastSide.ToString("0.0") + "," + WestSide.ToString("0.0") + "," + DataPointPeriodSec.ToString("0") + "," + SampleRateMs.ToString("0") + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override DataPoint.DataPointClass Class
