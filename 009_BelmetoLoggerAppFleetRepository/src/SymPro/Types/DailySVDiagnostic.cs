@@ -72,19 +72,19 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
         }
 
         /// <summary>
-        /// One comma, versus the five cells a real row produces.
+        /// Five empty cells, matching the five cells a real row produces.
         /// </summary>
         public static string GetDPTabularBlank(ExportMode exportMode)
         {
-            return ",";
+            return ",,,,,";
         }
 
         public override string GetRawTabular(ExportMode exportMode, Boolean applyFilters)
         {
-            // Integer periods use group separators. For example, 60000 ms prints "60,000" under
-            // en-US, which adds an extra cell in comma-separated output. Booleans are written as
+            // Integer periods are written without group separators, so each value stays in one
+            // cell of comma-separated output. Booleans are written as
             // lowercase literals, not Boolean.ToString.
-            return "," + DataPointPeriodSec.ToString("#,##0") + "," + SampleRateMs.ToString("#,##0") + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return "," + DataPointPeriodSec.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + SampleRateMs.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override DataPoint.DataPointClass Class
