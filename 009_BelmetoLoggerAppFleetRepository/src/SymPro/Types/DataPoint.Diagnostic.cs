@@ -129,7 +129,7 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
             // This is the blank row used when the record is filtered out, and it comes from the
             // same method the caller would use for any empty slot. Keep its field count in step
             // with the header whenever columns are added or removed.
-            return ",,,,,,,,,,,,";
+            return ",,,,,,,,,,,,,";
         }      
 
         /// <summary>
