@@ -261,8 +261,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
         public static string GetDPTabularBlank(ExportMode exportMode)
         {
             //Needs more than you would expect because of the blank filler at the start
-            if (exportMode == ExportMode.CSVEnhancedComm) return ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,,";
-            else return ",,,,,,,,,,,,,";
+            if (exportMode == ExportMode.CSVEnhancedComm) return ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,";
+            else return ",,,,,,,,,,,,,,,,";
         }
 
         public override string GetRawTabular(ExportMode exportMode, bool applyFilters)
