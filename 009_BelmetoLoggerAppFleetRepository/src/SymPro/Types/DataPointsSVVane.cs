@@ -31,11 +31,11 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
 
         public static string GetDPTabularHeader(SensorHistory sh, ExportMode exportMode)
         {
-            // Header order is Gust, Sigma, Ave, but the tabular methods write Average, SD, Gust,
-            // so the first and third columns are emitted in the opposite order to their headings.
-            return "," + ConstructExportColumnHeader(sh, "Vane", "Gust", sh.UnitsString) +
+            // Header order is Ave, Sigma, Gust, matching the order in which the tabular methods
+            // write Average, SD, Gust.
+            return "," + ConstructExportColumnHeader(sh, "Vane", "Ave", sh.UnitsString) +
               "," + ConstructExportColumnHeader(sh, "Vane", "Sigma", sh.UnitsString) +
-              "," + ConstructExportColumnHeader(sh, "Vane", "Ave", sh.UnitsString);
+              "," + ConstructExportColumnHeader(sh, "Vane", "Gust", sh.UnitsString);
         }
 
         /// <summary>
