@@ -49,11 +49,16 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
         }
 
         /// <summary>
-        /// Public conversion towards the local store using only the property copy; a null input
-        /// gives null.
+        /// Public conversion towards the local store using the property copy plus the enum fields;
+        /// a null input gives null.
         /// </summary>
         public static SensorHistory ConvertToSqlCeType(this Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory sensorHistory) {
-            return (SensorHistory)convert<SensorHistory>(sensorHistory);
+            SensorHistory target = (SensorHistory)convert<SensorHistory>(sensorHistory);
+            if (target != null) {
+                target.CalculatedFunction = (byte)sensorHistory.CalculatedFunction;
+                target.CalculatedType = (byte)sensorHistory.CalculatedType;
+            }
+            return target;
         }
 
         public static Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory ConvertToRepoType(this SensorHistory sensorHistory) {
@@ -128,6 +133,16 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
             if (package.DailySVDigitalChannels != null) {
                 foreach (var digitalChannel in package.DailySVDigitalChannels) {
                     target.DailySVDigitalChannels.Add(digitalChannel.ToSqlCeDailySVDigitalChannel());
+                }
+            }
+            if (package.DailySerialChannels != null) {
+                foreach (var serialChannel in package.DailySerialChannels) {
+                    target.DailySerialChannels.Add(serialChannel.ToSqlCeDailySerialChannel());
+                }
+            }
+            if (package.DailyCalculatedChannels != null) {
+                foreach (var calculatedChannel in package.DailyCalculatedChannels) {
+                    target.DailyCalculatedChannels.Add(calculatedChannel.ToSqlCeDailyCalculatedChannel());
                 }
             }
             if (package.DailySVDiagnostics != null) {
