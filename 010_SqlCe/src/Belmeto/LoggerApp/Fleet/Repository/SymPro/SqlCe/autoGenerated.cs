@@ -565,8 +565,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         }
         
         /// <summary>
-        /// Returns four comma-led values formatted with "N", which follows the current culture, so
-        /// the digit grouping and decimal separator can vary by machine. Scaling is computed before
+        /// Returns four comma-led values in full precision with no digit grouping; the decimal
+        /// separator follows the current culture. Scaling is computed before
         /// the filter check even when the result is thrown away.
         /// </summary>
         public override string GetScaledTabular(Logger.Repository.SymphoniePro.Types.SensorHistory history, Logger.Repository.SymphoniePro.Types.DailySVLogger logger, SymProCommon.Enums.ExportMode exportMode, bool applyFilters)
@@ -576,10 +576,10 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
             // A row is blanked only when it is marked Filtered and the caller asked for filters to
             // be applied; either one alone still writes the values.
             if (!(Filtered && applyFilters))
-                return "," + values.Average.ToString("N") +
-                    "," + values.Sd.ToString("N") +
-                    "," + values.Minimum.ToString("N") +
-                    "," + values.Maximum.ToString("N");
+                return "," + values.Average.ToString() +
+                    "," + values.Sd.ToString() +
+                    "," + values.Minimum.ToString() +
+                    "," + values.Maximum.ToString();
 
             return GetDPTabularBlank(exportMode);
         }
@@ -591,10 +591,10 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         public override string GetRawTabular(SymProCommon.Enums.ExportMode exportMode, bool applyFilters)
         {
             if (!(Filtered && applyFilters))
-                return "," + Average.ToString("N") +
-                    "," + SD.ToString("N") +
-                    "," + Minimum.ToString("N") +
-                    "," + Maximum.ToString("N");
+                return "," + Average.ToString() +
+                    "," + SD.ToString() +
+                    "," + Minimum.ToString() +
+                    "," + Maximum.ToString();
 
             return GetDPTabularBlank(exportMode);
         }
