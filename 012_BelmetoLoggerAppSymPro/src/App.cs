@@ -139,7 +139,7 @@ namespace Belmeto.LoggerApp.SymPro
         }
 
         /// <summary>
-        /// The text is built up here but never raised or returned.
+        /// The text is built up here and raised as a snoop message.
         /// </summary>
         public void gppi_GotFlit(IGppiSV sender, GPPIFlit flit)
         {
@@ -150,6 +150,7 @@ namespace Belmeto.LoggerApp.SymPro
             text.AppendLine(DateTime.UtcNow.ToString(StringTable.Get(-391303280)) + StringTable.Get(-391303297) + Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.GetName(flit.Command));
             text.AppendLine(DateTime.UtcNow.ToString(StringTable.Get(-391303280)) + StringTable.Get(-391303346) + payload.Length.ToString());
             text.AppendLine(DateTime.UtcNow.ToString(StringTable.Get(-391303280)) + StringTable.Get(-391303335) + Conversion.BytesToHex(payload, StringTable.Get(-391303384)));
+            RaiseGppiSnoop(text.ToString());
         }
 
         public void gppi_GotBadBytes(IGppiSV sender, byte[] bytes, int start, int length)
