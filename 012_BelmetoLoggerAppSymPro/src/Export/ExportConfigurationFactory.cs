@@ -96,8 +96,15 @@ namespace Belmeto.LoggerApp.SymPro.Export
             using (XmlReader reader = XmlReader.Create(configurationFilePath, settings))
             {
                 // Read through the file which in turn validates it
-                while (reader.Read())
+                try
                 {
+                    while (reader.Read())
+                    {
+                    }
+                }
+                catch (XmlException)
+                {
+                    validationErrorsFound = true;
                 }
             }
 
