@@ -284,9 +284,9 @@ namespace Belmeto.LoggerApp.SymPro.Export
                     case SiteListExportColumns.LoggerListenTime:
                         if (listeningDescriptor.TimeOfDay.HasValue)
                         {
-                            // Both placeholders refer to argument 0, so the second argument is not
-                            // used in the output.
-                            result = string.Format("{0:00}:{0:00}", listeningDescriptor.TimeOfDay, App.GetUIString("ID_Minutes", false));
+                            // TimeOfDay is minutes after midnight, written as hours and minutes
+                            // followed by the label.
+                            result = string.Format("{0:00}:{1:00} {2}", listeningDescriptor.TimeOfDay.Value / 60, listeningDescriptor.TimeOfDay.Value % 60, App.GetUIString("ID_Minutes", false));
                         }
 
                         break;
