@@ -491,9 +491,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 bool tempFromExport;
                 var result = nsdImport.Import(file, true, usercode, password, out tempFromExport, skipPromptForDatabaseCreation: false);
                
-                // Every result except Partial is logged as an import failure first, Success
-                // included; the switch below then adds the specific entry.
-                if (result != ImportManager.ImportResult.Partial)
+                // Every result except Partial and Success is logged as an import failure
+                // first; the switch below then adds the specific entry.
+                if (result != ImportManager.ImportResult.Partial && result != ImportManager.ImportResult.Success)
                 {
                     // The name passed here still starts with the backslash because Substring is
                     // not offset by 1, unlike the connection log entry below.
