@@ -310,7 +310,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     {
       get
       {
-        if (ConnectedDevicesManager.Gateways == null) return false;
+        if (ConnectedDevicesManager.Gateways == null || GetPrimaryConnection() == null) return false;
         foreach (var parent in ConnectedDevicesManager.Gateways.SiteConnectorCollections)
           if (parent.SiteConnectors.Any(x => x.DeviceHandle.Equals(GetPrimaryConnection()._DeviceHandle)))
             return true;
