@@ -201,7 +201,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     this.UpdateMessageLogger(message);
                     IsUpdatingFW(false);
                     GppiObject.Progress -= UpdateFWProgress;
-                    return true;
+                    return false;
                 }
             }
 
