@@ -301,13 +301,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     {
                         Debug.Write("LoadFWMetaData Timed out!");
                     }
-                }));
+                })).Unwrap();
         }
         private async Task<ChannelRatesCollection> GetChannelRatesCollectionAsync()
         {
             return await Task.Run(() => Gppi.GetChannelRates(true))
-                .ContinueWith((prevStep) => Task.Run(() => Gppi.GetSerialChannelRates(true)))
-                .ContinueWith((prevStep) => Task.Run(() => Gppi.GetCalculatedChannelRates(true)))
+                .ContinueWith((prevStep) => Task.Run(() => Gppi.GetSerialChannelRates(true))).Unwrap()
+                .ContinueWith((prevStep) => Task.Run(() => Gppi.GetCalculatedChannelRates(true))).Unwrap()
                 .ContinueWith((prevStep) => ChannelRatesCollection.FromLoggerInterface(Gppi));
         }
 
@@ -319,9 +319,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         
         public async Task SetNetworkSettings(NetworkInterface networkInterface)
         {
-            await Task.Run(() => Gppi.SetNetworkInterfaceInfo(networkInterface))
-                .ContinueWith(task=>Task.Delay(500))
-                .ContinueWith(t => Gppi.RetrieveNetworkInterfaceInfo());
+            await Task.Run(() => Gppi.SetNetworkInterfaceInfo(networkInterface));
+            await Task.Delay(500);
+            await Task.Run(() => Gppi.RetrieveNetworkInterfaceInfo());
         }
         #endregion
     }
