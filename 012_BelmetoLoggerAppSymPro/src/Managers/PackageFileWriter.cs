@@ -191,10 +191,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             }
             catch
             {
-                // The fallback name uses a 12-hour clock with no AM/PM and no year, so two
-                // failures at the same second, or exactly twelve hours apart on the same day,
-                // produce the same name and the second overwrites the first.
-                return "FHB" + DateTime.Now.ToString("MMddhhmmss");
+                // The fallback name uses the full date, a 24-hour clock and a unique suffix,
+                // so separate failures never produce the same name.
+                return "FHB" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N");
             }
         }
 
@@ -213,7 +212,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             }
             catch
             {
-                return "FHB" + DateTime.Now.ToString("MMddhhmmss");
+                return "FHB" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N");
             }
         }
     }
