@@ -48,14 +48,18 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
 
                     foreach (var toSet in toUpdate)
                     {
+                        // An entry already at filterDate takes precedence over the re-keyed one.
+                        if (toSet.Key == lastBeforeFilter.Key && histories.ContainsKey(filterDate))
+                            continue;
+
                         // Cloned so that changing the timestamp does not alter the caller's
                         // history object.
                         var sh = toSet.Value.Clone();
                         if (toSet.Key == lastBeforeFilter.Key)
                             sh.TimeStamp = filterDate;
 
-                        // If an entry already exists exactly at filterDate, this key collides with
-                        // it and Add throws.
+                        // An entry already at filterDate was kept instead of the re-keyed one, so
+                        // keys do not collide.
                         newHistory.Add(toSet.Key == lastBeforeFilter.Key ? filterDate : toSet.Key, sh);
                     }
 
@@ -91,6 +95,8 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
 
                     foreach (var toSet in toUpdate)
                     {
+                        if (toSet.Key == lastBeforeFilter.Key && histories.ContainsKey(filterDate))
+                            continue;
                         var sh = toSet.Value.Clone();
                         if (toSet.Key == lastBeforeFilter.Key)
                             sh.TimeStamp = filterDate;
