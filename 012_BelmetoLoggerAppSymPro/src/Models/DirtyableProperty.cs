@@ -106,6 +106,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     {
                         this.oldValue = value;
                         this.RaisePropertyChanged(nameof(this.OldValue));
+                        this.CheckValue();
                     }
                 }
                 else
@@ -114,6 +115,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
                     {
                         this.oldValue = value;
                         this.RaisePropertyChanged(nameof(this.OldValue));
+                        this.CheckValue();
                     }
                 }
 
