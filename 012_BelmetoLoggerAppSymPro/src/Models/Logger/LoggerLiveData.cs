@@ -73,17 +73,22 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
                 // pause while getting measurements from the logger
                 this._Timer.Stop();
 
-                Stopwatch stopwatch = new Stopwatch();
-                stopwatch.Start();
-                this._MostRecentMeasurement = this.Logger.GetMeasurementsBasic();
-                this.OnNewMeasurement(this._MostRecentMeasurement);
-                // The elapsed time measured here is never read.
-                stopwatch.Stop();
+                try
+                {
+                    Stopwatch stopwatch = new Stopwatch();
+                    stopwatch.Start();
+                    this._MostRecentMeasurement = this.Logger.GetMeasurementsBasic();
+                    this.OnNewMeasurement(this._MostRecentMeasurement);
+                    // The elapsed time measured here is never read.
+                    stopwatch.Stop();
+                }
+                finally
+                {
+                    // set the interval to 1.5 seconds
+                    this._Timer.Interval = 1500;
 
-                // set the interval to 1.5 seconds
-                this._Timer.Interval = 1500;
-
-                this._Timer.Start();                
+                    this._Timer.Start();
+                }
             }
         }
        
