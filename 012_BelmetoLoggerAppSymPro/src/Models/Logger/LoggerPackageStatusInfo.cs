@@ -107,9 +107,9 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
 
         public bool UnsentPackagesExist
         {
-            // This needs both the RCP and the SMTP unsent counts to be non-zero. If either is 0
-            // the result is false, and SDBytesUnsent is not considered.
-            get { return (!this.RCPBytesUnsent.Equals(0u) && !this.SMTPBytesUnsent.Equals(0u)); }
+            // This is true when any of the RCP, SMTP or SD unsent counts is non-zero. If all are 0
+            // the result is false.
+            get { return (!this.RCPBytesUnsent.Equals(0u) || !this.SMTPBytesUnsent.Equals(0u) || !this.SDBytesUnsent.Equals(0u)); }
         }
 
         private double ComputeLeast()
