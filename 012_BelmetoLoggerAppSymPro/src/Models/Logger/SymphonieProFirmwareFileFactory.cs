@@ -96,7 +96,8 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
                 // The buffer is sized to the whole stream. The loop stops once ReadAsync returns
                 // 0.
                 result = new byte[stream.Length];
-                while (await stream.ReadAsync(result, 0, result.Length) != 0) ;
+                int offset = 0, read;
+                while ((read = await stream.ReadAsync(result, offset, result.Length - offset)) != 0) offset += read;
             }
 
             return result;
