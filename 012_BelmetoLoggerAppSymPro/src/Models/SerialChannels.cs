@@ -96,10 +96,10 @@ namespace Belmeto.LoggerApp.SymPro.Models
                         returnValues[serialChannelIndex].Measurand = returnValues[serialChannelIndex].Device?.SensorChannels?.FirstOrDefault(x => x.StartingRegister == serialDescriptors[serialChannelIndex].StartingRegister);
 
                         // The fan counts as on when the stored command code equals the measurand's
-                        // code. A fan channel with no matching measurand throws here. Channels
+                        // code. A fan channel with no matching measurand counts as off. Channels
                         // that are not fan channels always count as on.
                         returnValues[serialChannelIndex].IsFanOn = returnValues[serialChannelIndex].IsFanControlChannel
-                            ? serialDescriptors[serialChannelIndex].CommandCode == returnValues[serialChannelIndex].Measurand.CommandCode
+                            ? serialDescriptors[serialChannelIndex].CommandCode == returnValues[serialChannelIndex].Measurand?.CommandCode
                             : true;
 
                         if (returnValues[serialChannelIndex].IsHeaterControlChannel)
