@@ -128,7 +128,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
                     DialogResult result = fbd.ShowDialog();
                     if (result == DialogResult.Cancel)
-                        break;
+                        return;
                     else
                     {
                         if (fbd.SelectedPath == string.Empty)
@@ -356,7 +356,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
         #region
         private void Completed(object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
                 IsDownloaded = false;
                 if (File.Exists(DownloadedFileName))
