@@ -515,13 +515,17 @@ namespace Belmeto.LoggerApp.SymPro.Models.VersionUpdates
                                     this.DownloadedFileName = Path.Combine(folderBrowserDialog.SelectedPath, Path.GetFileName(uri.LocalPath));
                                 }
                             }
+                            else
+                            {
+                                return;
+                            }
                         }
 
                         break;
                     }
             }
 
-            // if user cancels file-save dialog, the downloaded file name will remain empty
+            // if user cancels file-save dialog, nothing is downloaded
             this.StartItemDownload();
         }
 
@@ -669,7 +673,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.VersionUpdates
         /// <param name="e">The event arguments</param>
         private void DownloadFileClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
                 this.IsDownloaded = false;
                 if (File.Exists(this.DownloadedFileName))
