@@ -92,7 +92,7 @@ namespace Belmeto.LoggerApp.SymPro.Models.VersionUpdates
         private string requestUrl;
         public async Task QueryUpdatesAsync()
         {
-            UpdateItems = new List<UpdateItem>(); ErrorMessage = string.Empty;
+            UpdateItems = new List<UpdateItem>(); ErrorMessage = string.Empty; ErrorLoadingUpdates = false;
             await LoadUpdatesAsync();
             OnPropertyChanged("UpdatesAvailable");
             OnPropertyChanged("UpdateItems");
