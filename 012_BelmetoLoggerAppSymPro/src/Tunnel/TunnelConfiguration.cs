@@ -79,12 +79,12 @@ namespace Belmeto.LoggerApp.SymPro.Tunnel
         /// <returns>True if equal.</returns>
         protected bool Equals(TunnelConfiguration config)
         {
-            // Calls Equals on the other object's members, so a null Name, ServerAddress or
-            // TunnelToken there throws a NullReferenceException instead of returning false.
-            return config.Name.Equals(Name) &&
-                   config.ServerAddress.Equals(ServerAddress) &&
+            // Compares strings with the static string.Equals, so a null Name, ServerAddress or
+            // TunnelToken on either side is compared without throwing.
+            return string.Equals(config.Name, Name) &&
+                   string.Equals(config.ServerAddress, ServerAddress) &&
                    config.Port.Equals(Port) &&
-                   config.TunnelToken.Equals(TunnelToken) &&
+                   string.Equals(config.TunnelToken, TunnelToken) &&
                    config.LaunchOnStartup.Equals(LaunchOnStartup);
         }
 
