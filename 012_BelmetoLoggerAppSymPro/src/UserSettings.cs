@@ -255,7 +255,7 @@ namespace Belmeto.LoggerApp.SymPro
         public static string FormatDBPath(int site, string databaseExtension)
         {
             string text = string.Format("{0}\\{1}.{2}", SiteFilePath.Value, site.ToString(CultureInfo.InvariantCulture).PadLeft(6, '0'), databaseExtension);
-            if (File.Exists(text))
+            if (File.Exists(text) && text.Contains(".sdf"))
             {
                 int i;
                 // Counts up until a numbered name is free; only the ".sdf" text is replaced, so
