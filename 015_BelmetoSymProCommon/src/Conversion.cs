@@ -199,11 +199,11 @@ namespace Belmeto.SymProCommon
             int last_byte_ndx = StartByte + ((StartBit + NumBits - 1) / 8);
 
             for (int i = first_byte_ndx; i <= last_byte_ndx; i++)
-                ret += (ulong)System.Convert.ToInt64(Bytes[i] << ((last_byte_ndx - i) * 8));
+                ret += (ulong)Bytes[i] << ((last_byte_ndx - i) * 8);
 
             ret = ret >> ((last_byte_ndx - StartByte + 1) * 8 - (StartBit + NumBits));
 
-            ret = ret & ((ulong)(1 << NumBits) - 1);
+            ret = ret & ((1UL << NumBits) - 1);
 
             return ret;
         }
@@ -212,7 +212,7 @@ namespace Belmeto.SymProCommon
         {
             int firstByteNdx = startByte + (startBit / 8);	//int div yields floor
             int lastByteNdx = startByte + ((startBit + numBits - 1) / 8);
-            ulong mask = (ulong)(1 << numBits) - 1;
+            ulong mask = (1UL << numBits) - 1;
 
             // constrain the input number to the appropriate number of bits
             number = number & mask;
@@ -238,8 +238,8 @@ namespace Belmeto.SymProCommon
             long ret = (long)BitPackToUInt(Bytes, StartByte, StartBit, NumBits);
 
             //If high bit on, it is negative, so convert to Signed int
-            if (ret >= (1 << (NumBits - 1)))
-                ret -= (1 << NumBits);
+            if (ret >= (1L << (NumBits - 1)))
+                ret -= (1L << NumBits);
 
             return ret;
         }
