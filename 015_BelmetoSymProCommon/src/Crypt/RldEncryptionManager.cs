@@ -32,7 +32,8 @@ namespace Belmeto.SymProCommon.Crypt
             List<string> parts = Regex.Matches(cryptKeyString, @"[0-9a-fA-F]+").Cast<Match>().Select(m => m.Value).ToList();
             uint[] cryptKey = new uint[4];
             for (int i = 0; i < 4; i++)
-                cryptKey[i] = UInt32.Parse(parts[i]);
+                for (int j = 0; j < 4; j++)
+                    cryptKey[i] = (cryptKey[i] << 8) | Convert.ToByte(parts[i * 4 + j], 16);
 
             return cryptKey;
         }

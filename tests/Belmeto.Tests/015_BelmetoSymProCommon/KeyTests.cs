@@ -32,7 +32,7 @@ namespace Belmeto.Tests.SymProCommon
             var encrypted = (byte[])plain.Clone();
             XTEA.EncryptTea(encrypted, new uint[] { 5, 6, 7, 8 });
 
-            var manager = new RldEncryptionManager("5,6,7,8");
+            var manager = new RldEncryptionManager("0:0:0:5,0:0:0:6,0:0:0:7,0:0:0:8");
 
             Assert.Equal(new uint[] { 0xd44e2418, 0x2f055448, 0xd2194232, 0x1b237b39 }, manager.KeyFromEncryptedBuffer(encrypted));
             Assert.Equal("d44e24182f055448d21942321b237b39", manager.HexKeyFromEncryptedBuffer(encrypted));
