@@ -37,7 +37,8 @@ namespace Belmeto.SymProCommon
         {
 
 
-            object[] attributes = value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            object[] attributes = field == null ? new object[0] : field.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
 
             if (attributes.Length == 0)
                 return value.ToString();
@@ -50,7 +51,7 @@ namespace Belmeto.SymProCommon
             T myClass = new T();
 
             return typeof(T)
-                   .GetFields()
+                   .GetFields(BindingFlags.Public | BindingFlags.Static)
                    .Select(f => (T)f.GetValue(myClass))
                    .Distinct()
                    .ToList<T>();
@@ -59,7 +60,7 @@ namespace Belmeto.SymProCommon
         public static List<string> GetEnumNames<T>()
         {
             return typeof(T)
-                .GetFields()
+                .GetFields(BindingFlags.Public | BindingFlags.Static)
                 .Select(f => f.Name)
                 .Distinct()
                 .ToList<string>();
