@@ -26,10 +26,10 @@ namespace PortalStrings
         
         /// <summary>
         /// Matches placeholders of the form ":{Name.Kind}" or ":{Name.Kind:fallback}". Group 1 is
-        /// the dictionary key and must contain exactly one dot, so two-dot keys such as
-        /// "Param1.s2dot1.sgnd" or "Param1.O.UINT" never match as a whole.
+        /// the dictionary key and may contain any number of dots, so keys such as "_N",
+        /// "Param1.s2dot1.sgnd" or "Param1.O.UINT" match as a whole.
         /// </summary>
-        private static readonly Regex paramRegex = new Regex(@":\{(\w*\.\w*):?(\w*)?\}", RegexOptions.Compiled);
+        private static readonly Regex paramRegex = new Regex(@":\{(\w*(?:\.\w*)*):?(\w*)?\}", RegexOptions.Compiled);
         private static StringsManager strings = StringsManager.GetInstance();
 
         /// <summary>
