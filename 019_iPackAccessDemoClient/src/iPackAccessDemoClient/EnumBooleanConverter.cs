@@ -31,6 +31,9 @@ namespace iPackAccessDemoClient
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
+
             var parameterString = parameter as string;
             if (parameterString != null)
                 return Enum.Parse(targetType, parameterString);
