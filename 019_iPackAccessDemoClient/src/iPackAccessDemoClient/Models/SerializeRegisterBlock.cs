@@ -35,7 +35,7 @@ namespace iPackAccessDemoClient.Models
 
         public void ClearAll()
         {
-            Items = null;
+            Items.Clear();
         }
 
     }
