@@ -448,7 +448,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
 
         public static List<string> GetEnumNames<T>()
         {
-            return typeof(T).GetFields().Select(info => info.Name).Distinct().ToList();
+            return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static).Select(info => info.Name).Distinct().ToList();
         }
     }
 
@@ -645,8 +645,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
     }
 
     /// <summary>
-    /// The bound field is required only while SNTP is enabled. The cast to bool throws if that
-    /// setting is null, and the catch then reports the field as invalid.
+    /// The bound field is required only while SNTP is enabled. A missing view model or an unset
+    /// SNTP setting reports the field as invalid.
     /// </summary>
     public class RequiredTimeServiceValidationRule : ValidationRule
     {
@@ -660,7 +660,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
             {
                 var vm = value.GetViewModel() as BaseCommSettingsViewModel;
 
-                if (vm == null || vm.EmailFrequencyInstrumentSetting.CurrentValue == null)
+                if (vm == null || vm.EnableSntpInstrumentSetting.CurrentValue == null)
                 {
                     valid = false;
                 }
