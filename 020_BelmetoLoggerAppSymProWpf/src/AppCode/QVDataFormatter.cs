@@ -228,8 +228,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
             TableMax[0].DeSparseChart(_diagnosticTimeStamps);
             TableTI[0].DeSparse(TimeStamps);
             TableSd[0].DeSparse(TimeStamps);
-            TableTI[0].DeSparseChart(_diagnosticTimeStamps);
-            TableSd[0].DeSparseChart(_diagnosticTimeStamps);
+            TableTI[0].DeSparseChart(_dataPointTimeStamps);
+            TableSd[0].DeSparseChart(_dataPointTimeStamps);
               
             // This must run after DeSparse, because IsEmpty reads the filled grid data; before
             // that every row counts as empty.
