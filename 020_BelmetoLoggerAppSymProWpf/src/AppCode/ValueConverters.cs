@@ -96,8 +96,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
                 // A null parameter throws here and returns null.
                 var checkValue = (SVConnectionProtocol)Enum.Parse(typeof(SVConnectionProtocol), parameter.ToString());
                 // Only two results: SerialOverTcp when the parameter names it, otherwise
-                // LegacyNetworkDevice for any other protocol. The checked state in value is not
-                // read, so unchecking a button also writes back its protocol.
+                // LegacyNetworkDevice for any other protocol. An unchecked button writes nothing
+                // back, so only the newly checked button sets the protocol.
+                if (false.Equals(value))
+                {
+                    return Binding.DoNothing;
+                }
                 var retType = (checkValue == SVConnectionProtocol.SerialOverTcp) ? SVConnectionProtocol.SerialOverTcp : SVConnectionProtocol.LegacyNetworkDevice;
                 return retType;
             }
