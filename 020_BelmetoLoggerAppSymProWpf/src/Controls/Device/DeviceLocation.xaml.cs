@@ -99,10 +99,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Device
 			{
 				try
 				{
-					// Parsing uses the current culture but the text is written back in invariant
-					// form, so in a comma-decimal culture "12,5" becomes "12.5".
-					double elevationValue = double.Parse(ElevationUpDown.Text);
-					ElevationUpDown.Text = elevationValue.ToString(CultureInfo.InvariantCulture);
+					// Parsing and writing back both use the current culture, so the text keeps
+					// the decimal separator the user typed.
+					double elevationValue = double.Parse(ElevationUpDown.Text, CultureInfo.CurrentCulture);
+					ElevationUpDown.Text = elevationValue.ToString(CultureInfo.CurrentCulture);
 				}
 				catch
 				{ } // Getting the value has failed, well will just leave the contents as is.
