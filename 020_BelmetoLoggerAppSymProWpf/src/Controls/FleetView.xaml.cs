@@ -172,16 +172,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             var connectedDevices = selectedSite?.ConnectedDevices;
 
             // Only sites whose transport is a tunnel dial go through the tunnel path; a null
-            // selection falls to the else branch.
+            // selection does nothing.
             if (connectedDevices != null && connectedDevices.ConnectionTransport == ConnectionProtocol.Tunnel)
             {   // this is a tunnel connection, process accordingly (the buttons are the same)
                 await ProcessTunnelConnectionClickAsync(selectedSite, fvm);
                 // Sent after the tunnel step so listeners see the updated connection status.
                 Messenger.Default.Send(true, MessengerType.SitesSelectedChanged);
             }
-            else
+            else if (selectedSite != null)
             {   // tunneling is not involved, so run the remote connection
-                // A null selected site reaches this line and throws.
                 await fvm.OnRemoteConnectAsync(selectedSite.CommonDescriptor.Identification.PrintableSiteDescription);
             }
         }
@@ -258,11 +257,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
 
             await fvm.NewRemoteConnectionAsync();
 
-            // Assumes at least one sort description exists; an empty collection throws here.
-            var sort = FleetGrid.Items.SortDescriptions[0];
-            // Re-adding the current first sort and refreshing makes the newly created connection
-            // appear in sorted position.
-            FleetGrid.Items.SortDescriptions.Add(sort);
+            // The current first sort is re-added only when one exists.
+            if (FleetGrid.Items.SortDescriptions.Count > 0)
+            {
+                var sort = FleetGrid.Items.SortDescriptions[0];
+                // Re-adding the current first sort and refreshing makes the newly created connection
+                // appear in sorted position.
+                FleetGrid.Items.SortDescriptions.Add(sort);
+            }
             FleetGrid.Items.Refresh();
 
             App.AnalyticsMonitor.TrackFeature("Home.Menu.NewOutboundConnection");
