@@ -55,7 +55,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
 
             // The /select switch opens the containing folder with the saved file highlighted, even
             // if the file no longer exists.
-            System.Diagnostics.Process.Start("explorer.exe", $"/select,file://\"{vm.SavedFilePath}\"");
+            System.Diagnostics.Process.Start("explorer.exe", $"/select,\"{vm.SavedFilePath}\"");
         }
 
         private void Reports_OnLoaded(object sender, RoutedEventArgs e)
