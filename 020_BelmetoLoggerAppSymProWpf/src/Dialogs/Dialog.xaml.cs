@@ -57,9 +57,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
         private void CopytoClipboard_Click(object sender, RoutedEventArgs e)
         {
             var text = MessageText.Text;
-            // Clipboard.SetText can throw if another process holds the clipboard; nothing here
-            // catches that.
-            Clipboard.SetText(text);
+            // Clipboard.SetText can throw if another process holds the clipboard; the copy is
+            // then skipped.
+            try
+            {
+                Clipboard.SetText(text);
+            }
+            catch (System.Runtime.InteropServices.ExternalException)
+            {
+            }
         }
 
         private void FileLink_Click(object sender, RequestNavigateEventArgs e)
