@@ -68,9 +68,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
                 else
                 {
                     // Valid pasted text replaces the whole EncryptKey text rather than being
-                    // inserted at the caret, and then the paste also runs, so the text can be
-                    // applied twice.
+                    // inserted at the caret, and the paste command itself is cancelled.
                     EncryptKey.Text = text;
+                    e.CancelCommand();
                 }
             }
             else
