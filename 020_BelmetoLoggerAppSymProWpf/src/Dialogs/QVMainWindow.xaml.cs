@@ -580,12 +580,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
             // FirstOrDefault returns null when the package has no daily SV data point. The site
             // and device lines below are added only when one was found.
             var svLogger = (DailySVLogger)vm.SVData.LoggerPackage.DataPoints.FirstOrDefault(pt => pt.DataPointType == Belmeto.Logger.Parser.SymphoniePro.DataPoint.DATAPOINTTYPES.DailySVLogger);
-            var svLoggerAsOtherType = (Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger)Mapper.MapDP(svLogger, packageAsOtherType);
+            var svLoggerAsOtherType = svLogger == null ? null : (Belmeto.Logger.Repository.SymphoniePro.Types.DailySVLogger)Mapper.MapDP(svLogger, packageAsOtherType);
 
             string text = App.GetUIString("TimeStamp") + ":\t\t" +
                           vm.SVData.LoggerPackage.TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n";
             // The offset is stored in quarter hours. For example, 22 / 4.0 gives 5.5 hours.
-            text += App.GetUIString("TimezoneOffset") + ":\t\t" + (svLoggerAsOtherType.TimeZoneQuarterHour / 4.0) + "\r\n";
+            if (svLoggerAsOtherType != null)
+            {
+                text += App.GetUIString("TimezoneOffset") + ":\t\t" + (svLoggerAsOtherType.TimeZoneQuarterHour / 4.0) + "\r\n";
+            }
 
             if (svLogger != null)// hit for loggers without daily SVs
             {
