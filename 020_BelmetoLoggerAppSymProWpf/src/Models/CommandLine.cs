@@ -169,6 +169,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 var outputInfo = ParseOutputInfo(switches);
 
                 var exportConfiguration = GetExportConfiguration(switches, ref errorMessage);
+                if (errorMessage != string.Empty)
+                {
+                    DisplayAndLogError(errorMessage);
+                    return;
+                }
                 SetExportHeaderSetting(switches, ref exportConfiguration);
 
                 var exportOutputDirMode = outputInfo.Item1;
@@ -183,8 +188,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     try
                     {
                         // The error is reset for each file so that one failing file does not stop
-                        // the files after it. An error from GetExportConfiguration is overwritten
-                        // here and is never reported.
+                        // the files after it. An error from GetExportConfiguration has already
+                        // been reported before this loop.
                         errorMessage = string.Empty;
 
                         var nextAvailableExport = NextAvailableExport(fileToConvert, exportType, exportOutputDirMode, explicitDir, exportConfiguration);
@@ -446,9 +451,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 !string.IsNullOrEmpty(fileName))
             {
                 var file = folderPath + fileName;
-                // Only ".rld" is replaced. For another extension the log name equals the pattern,
-                // and MakeUniqueFileName has to make it unique.
-                file = file.Replace(".rld", ".log");
+                // Only ".rld" is replaced, and wildcards become "_" so the name can be created.
+                // For another extension the log name equals the pattern, and MakeUniqueFileName
+                // has to make it unique.
+                file = file.Replace(".rld", ".log").Replace("*", "_").Replace("?", "_");
 
                 file = makeUniqueFileNameFunc(file);
                 using (var logFile = getWriterFunc(file))
