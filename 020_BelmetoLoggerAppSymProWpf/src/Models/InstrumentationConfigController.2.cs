@@ -501,6 +501,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 			        if (validationMessage.Count > 0)
 			        {
 				        channelErrList.AddRange(validationMessage.Select(error => "The value in Section: " + channel.Name + " " + error + " The value has not been imported."));
+				        return;
 			        }
 			        else
 			        {
@@ -522,14 +523,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		        {
 			        channelErrList.Add("The value in Section: " + channel.Name + " Property: " + thermisterProperty.Description() + " Value: \"" +
 			                           thermisterCoefficient.Value + "\" must be a decimal. The value has not been imported.");
+			        return;
 		        }
 
 	        }
 
-	        // The assignment runs even when parsing or validation failed. In that case the
-	        // coefficient is still 0 (parse failure) or the rejected value, despite the "not been
-	        // imported" error, so the channel ends up with that value unless validation later
-	        // rejects the whole channel.
+	        // The assignment is skipped when parsing or validation failed, so the channel keeps
+	        // its current value.
 	        switch (thermisterProperty)
 	        {
 		        case IniChannelPropsEnum.ThermistorA:
