@@ -57,12 +57,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     int slaveAddress = 0;
                     // TryParse leaves the value at 0 on failure, so a non-numeric entry such as
-                    // "abc" passes the range check and imports address 0 without any error.
-                    Int32.TryParse(slaveAddressProp.Value, out slaveAddress);
+                    // "abc" is rejected by checking its result together with the range.
+                    bool slaveAddressParsed = Int32.TryParse(slaveAddressProp.Value, out slaveAddress);
 
                     // Accepted range is 0 to 255 inclusive; any other value is rejected and the
                     // current address is kept.
-                    if (slaveAddress >= 0 && slaveAddress <= 255)
+                    if (slaveAddressParsed && slaveAddress >= 0 && slaveAddress <= 255)
                     {
                         modbusVM.ModbusSlaveAddress.CurrentValue = slaveAddress;
                     }
@@ -84,11 +84,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 {
                     int modbusPort = 0;
                     // TryParse leaves the value at 0 on failure, so unparsable text such as "80x"
-                    // passes the range check and imports port 0 without any error.
-                    Int32.TryParse(modbusPortProp.Value, out modbusPort);
+                    // is rejected by checking its result together with the range.
+                    bool modbusPortParsed = Int32.TryParse(modbusPortProp.Value, out modbusPort);
 
                     // Accepted range is 0 to 65535 inclusive, the full range of TCP port numbers.
-                    if (modbusPort >= 0 && modbusPort <= 65535)
+                    if (modbusPortParsed && modbusPort >= 0 && modbusPort <= 65535)
                     {
                         modbusVM.ModbusPort.CurrentValue = modbusPort;
                     }
