@@ -43,13 +43,18 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// <param name="commSettingsVM">The commSettings viewModel.</param>
         public void ReadSettingsFile(string filePath, BaseDeviceViewModel deviceVM, BaseSensorConfigViewModel sensorVM, BaseIPackViewModel iPackVM, BaseCommSettingsViewModel commSettingsVM)
         {
-            // The flag is cleared only on the normal path; when the load throws its import report,
-            // IsLgrImport stays true.
+            // The flag is cleared in the finally block, so IsLgrImport is reset even when the load
+            // throws its import report.
             Context.IsLgrImport = true;
-            InstrumentConfig = new InstrumentationConfig(filePath, SymProAppContext.Instance.SoftwareVersion);
-            LoadInstrumentSettingsFromFileValues(deviceVM, sensorVM, iPackVM, commSettingsVM);
-
-            Context.IsLgrImport = false;
+            try
+            {
+                InstrumentConfig = new InstrumentationConfig(filePath, SymProAppContext.Instance.SoftwareVersion);
+                LoadInstrumentSettingsFromFileValues(deviceVM, sensorVM, iPackVM, commSettingsVM);
+            }
+            finally
+            {
+                Context.IsLgrImport = false;
+            }
         }
 
         public static bool AllSerialChannelHaveKnownDeviceIds(string filePath, List<ushort> knownDeviceIds, out ushort unknownDeviceId)
