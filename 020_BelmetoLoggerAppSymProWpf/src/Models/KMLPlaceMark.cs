@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Belmeto.LoggerApp.SymPro.Wpf.Models
@@ -64,8 +65,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         #region Read only properties
 
         /// <summary>
-        /// The name and description pass through ValidateXML, but the coordinates are written with
-        /// the current culture's number format.
+        /// The name and description pass through ValidateXML, and the coordinates are written with
+        /// the invariant culture's number format.
         /// </summary>
         public string PlaceMarkXML
         {
@@ -75,7 +76,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     @"	<Placemark>" + "\r\n" +
                     @"		<name>" + ValidateXML(Name) + @"</name>" + "\r\n" +
                     @"		<description>" + ValidateXML(Description) + @"</description>" + "\r\n" +
-                    @"		<Point><coordinates>" + Longitude + "," + Latitude + "," + Altitude + @"</coordinates></Point>" + "\r\n" +
+                    @"		<Point><coordinates>" + Longitude.ToString(CultureInfo.InvariantCulture) + "," + Latitude.ToString(CultureInfo.InvariantCulture) + "," + Altitude.ToString(CultureInfo.InvariantCulture) + @"</coordinates></Point>" + "\r\n" +
                     @"	</Placemark>";
             }
         }
