@@ -184,7 +184,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 		internal string CreateKey(DateTime dateTime)
 		{
-			return dateTime.ToString("MMddyyyy");
+			return dateTime.ToString("yyyyMMdd");
 		}
 
 		private void WriteToBinaryFile(string filePath, SortedDictionary<DateTime, Dictionary<int, double?>> objectToWrite)
@@ -194,7 +194,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 				foreach (var key in objectToWrite.Keys)
 				{
 					objectToWrite.TryGetValue(key, out var channels);
-					var lineItems = new List<string>() { key.ToString(CultureInfo.InvariantCulture) };
+					var lineItems = new List<string>() { key.ToString("o", CultureInfo.InvariantCulture) };
 					if (channels != null)
 					{
 						// A null value is written as an empty field after "channel, ". When it is
@@ -215,7 +215,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 			while ((text = file.ReadLine()) != null)
 			{
 				var lineItems = text.Split(Convert.ToChar("\t"));
-				var key = DateTime.Parse(lineItems[0], CultureInfo.InvariantCulture);
+				var key = DateTime.Parse(lineItems[0], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 				var channels = new Dictionary<int, double?>();
 				for (var i = 1; i < lineItems.Length; i++)
 				{
