@@ -495,8 +495,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 // update the status.
                 if (currentSiteViewModel?.SymPROSite != null && currentSiteViewModel.SymPROSite == site)
                 {
-                    // On every path, IsConnected is set to false at the end of this method after
-                    // this assignment.
+                    // IsConnected is set to false at the end of this method unless the current
+                    // site is still connected.
                     App.MainVM.IsConnected = site.IsConnected;
                 }
 
@@ -504,8 +504,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                 App.MainVM.IsConnectedOrCached = site.IsConnectedOrCached;
             }
 
-            // Nothing is connected, so set to false.
-            if (App.MainVM != null) App.MainVM.IsConnected = false;
+            // If the site in view is not connected, set to false.
+            if (App.MainVM != null && !(SymPROSiteManager.CurrentSite?.IsConnected ?? false)) App.MainVM.IsConnected = false;
 
             await RefreshMapLocationsAsync();
         }
