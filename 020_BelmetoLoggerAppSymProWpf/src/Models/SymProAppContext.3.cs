@@ -124,9 +124,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     if (tunnel.TunnelToken != config.TunnelToken || tunnel.Port != config.Port)
                     {
                         //remove so that we can create a new tunnel below
+                        tunnel.Disconnect();
                         ConnectorsGateway.SiteConnectorCollections.Remove(tunnel);
-                        // The old tunnel is removed from the gateway without being disconnected
-                        // here, unlike tunnels dropped from the file.
+                        // The old tunnel is disconnected and removed from the gateway, like
+                        // tunnels dropped from the file.
                         AddTunnel(config);
                     }
                 }
@@ -207,12 +208,22 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // ignored, so a reconnect in progress does not get a second restart scheduled.
                     if (theTunnel.ConnectionState != SiteConnectorCollectionState.Connecting) //sometimes we get a disconnected event after a Connection event...
                     {
-                        // Each qualifying disconnect replaces the timer and the target tunnel;
-                        // only the most recent disconnected tunnel is restarted, and earlier
-                        // timers are not stopped here.
+                        // Each qualifying disconnect schedules its own one-off restart of the
+                        // tunnel that disconnected.
                         _tunnelRestartTimer = new Timer(30000);//30s
-                        _tunnelRestartTimer.Elapsed += OnTunnelRestartTimer;
-                        _tunnelRestartTimer.Start();
+                        var restartTimer = _tunnelRestartTimer;
+                        restartTimer.Elapsed += (s, e) =>
+                        {
+                            restartTimer.Stop();
+                            restartTimer.Dispose();
+                            // A tunnel removed from the gateway in the meantime (replaced or
+                            // dropped from the file) stays disconnected.
+                            if (ConnectorsGateway.SiteConnectorCollections.Contains(theTunnel))
+                            {
+                                theTunnel.Connect();
+                            }
+                        };
+                        restartTimer.Start();
                         _tunnelToRestart = theTunnel;
 
                         Messagelogger.LogInfoMessage($"Tunnel Disconnected: {theTunnel.Name} ({theTunnel.Server}){message}");
@@ -303,11 +314,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             var commSettingsViewModel = !isOffline
                 ? (BaseCommSettingsViewModel)CommunicationSettingsViewModel
                 : OfflineEditorViewModel.CommSettingsViewModel;
-            // The backup setting's current value is checked for null, but the SNTP setting's
-            // current value is not, so a null SNTP value would throw on the cast below.
+            // The backup and SNTP settings' current values are checked for null before the casts
+            // below.
             if (commSettingsViewModel == null
                 || commSettingsViewModel.EnableBackupInstrumentSetting.CurrentValue == null
-                || commSettingsViewModel.EnableSntpInstrumentSetting == null)
+                || commSettingsViewModel.EnableSntpInstrumentSetting == null
+                || commSettingsViewModel.EnableSntpInstrumentSetting.CurrentValue == null)
             {
                 return;
             }
