@@ -185,6 +185,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 importCompleteErrors = true;
                                 new Dialog(new DialogViewModel(App.GetUIString("ImportComplete", false), ex.ErrorMessage, ex.ErrorDetails, false, true), false).ShowDialog();
                             }
+                            catch (Exception)
+                            {
+                                importCompleteErrors = true;
+                                throw;
+                            }
                             finally
                             {
                                 // In the finally block the map is rebuilt from current values
@@ -402,9 +407,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             specialReserveExists = true;
                         }
                         // Plain models with no reserve flag keep the chosen file name.
-                        // people2016Reserve and dni2019EmmiReserve are not part of this test, so
-                        // on SP_2026 they reach the rename only through the other flags.
-                        if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2026 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2034 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WP_8332 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98) && !specialReserveExists && (!belmeto3Reserve && !people2014Reserve) && !people2017Reserve)
+                        if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2026 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2034 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WP_8332 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98) && !specialReserveExists && (!belmeto3Reserve && !people2014Reserve) && !people2017Reserve && !people2016Reserve && !dni2019EmmiReserve)
                         {
                             ((UserSettings.UserSettingString)UserSettings.LastConfigFilePath).SetAndSave(Path.GetDirectoryName(sd.FileName));
                             // This warning only applies when the protocol major revision is 2 or
@@ -427,8 +430,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             // Replace changes every case-sensitive ".Ini" in the full path. For
                             // example, "C:\cfg\a.Ini" with suffix "SP_BELMETO3.Ini" becomes
                             // "C:\cfg\aSP_BELMETO3.Ini". If no branch matches, or the name lacks
-                            // ".Ini", newFileName stays empty or unchanged, and the copy below
-                            // fails or copies onto itself.
+                            // ".Ini", the file keeps its chosen name.
                             string newFileName = "";
                             // Suffix precedence is PEOPLE_2014, then PEOPLE_2017, PEOPLE_2016,
                             // special, special 300mW, ESAD, then BELMETO3. The first matching
@@ -458,7 +460,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                     newFileName = sd.FileName.Replace(".Ini", "SP_BELMETO3_PEOPLE_2017.Ini");
                                 }
                             }
-                            else if (people2016Reserve)
+                            else if (people2016Reserve || dni2019EmmiReserve)
                             {
                                 if (dni2019EmmiReserve)
                                 {
@@ -573,8 +575,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             }
                             // Copy then delete acts as a rename that overwrites any existing
                             // target. The original name is gone afterwards.
-                            File.Copy(sd.FileName, newFileName, true);
-                            File.Delete(sd.FileName);
+                            if (string.IsNullOrEmpty(newFileName))
+                            {
+                                newFileName = sd.FileName;
+                            }
+                            if (!string.Equals(newFileName, sd.FileName, StringComparison.OrdinalIgnoreCase))
+                            {
+                                File.Copy(sd.FileName, newFileName, true);
+                                File.Delete(sd.FileName);
+                            }
                             if (desc.Misc != null)
                             {
                                 // The renamed file is rewritten with the live reporting period.
@@ -585,9 +594,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 {
                                     this.ShowMessageBox("Reporting Period set to " + desc.Misc.RegionalReportSuite.ToString() + " for " + newFileName);
                                 }
-                                // Built from the first decoded read of the file, but applied to
-                                // the renamed path.
-                                IniWriter iw = new IniWriter(site);
+                                // Built from the updated descriptors and applied to the renamed
+                                // path.
+                                IniWriter iw = new IniWriter(desc);
                                 iw.ModifiyInitializeFileForRegionalReportMode(newFileName);
                             }
                             this.ShowMessageBox(App.GetUIString("SettingsSaved", null));
