@@ -218,7 +218,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					}
 
 					Messenger.Default.Send(App.GetUIString("SavingToConfig"), MessengerType.General_UpdateStatusPrg);
-					bool errorSaving = false;
+					bool errorSaving = true;
 					var directory = System.IO.Path.GetDirectoryName(dlg.FileName);
 					// The chosen folder is remembered before writing, so the next save starts
 					// there even if writing fails.
@@ -227,12 +227,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					try
 					{
 						await CheckForAdvancedModeDelayAsync();
-						// This call is not awaited, so only exceptions thrown before its first
-						// await reach the catch below.
+						// This call runs synchronously, so exceptions thrown while writing reach the catch
+						// below.
 						_instrumentConfigController.SaveSettingsFileAsync(
 							commonDescriptor, commSettingsDescriptor, channelRates, iPackDecriptors, reportingPeriod,
 							wiringPanelType, dlg.FileName, infoSaved, commInfoSaved, chInfoSaved, ipInfoSaved,
 							selectSectionsVM.SelectedSections, SymPROSiteManager.CurrentSite);
+						errorSaving = false;
 					}
 					catch (Belmeto.LoggerApp.SymPro.Models.Ini.IniException ex)
 					{
@@ -310,6 +311,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					string.Format(App.GetUIString("ErrorSavingInstrumentConfig"), ex.Message),
 					App.GetUIString("ErrorCauseUnknown"),
 					App.GetUIString("ErrorSeeDetailsAndLog"));
+			}
+			finally
+			{
+				IsSavingConfigs = false;
 			}
 		}
 	}
