@@ -38,6 +38,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 var loggerPackage = Belmeto.Package.Import.SymPro.Mapper.MapToSymphoniePackage(file.RootPackage);
                 var loggerDailyDP = file.RootPackage.DataPoints.OfType<Belmeto.Logger.Parser.SymphoniePro.DataPoints.DailySVLogger>().FirstOrDefault();
+                if (loggerDailyDP == null) return new Tuple<bool, string>(false, string.Empty);
                 var loggerDaily = Belmeto.Package.Import.SymPro.Mapper.MapDP(loggerDailyDP, loggerPackage);
                 // The logger stores its time-zone offset in quarter hours; dividing by 4 gives
                 // hours for AddHours. Example: 22 quarter hours gives 5.5 hours, and -20 gives -5
