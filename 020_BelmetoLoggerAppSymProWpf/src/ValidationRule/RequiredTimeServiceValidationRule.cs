@@ -27,15 +27,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
             {
                 BaseCommSettingsViewModel vm = ValidationHelper.GetViewModel(value) as BaseCommSettingsViewModel;
 
-                // The check is on the email frequency setting, not the SNTP setting, so an unset
-                // email frequency fails this rule even when SNTP is off.
-                if (vm == null || vm.EmailFrequencyInstrumentSetting.CurrentValue == null)
+                // The check is on the SNTP setting, so an unset SNTP value fails this rule.
+                if (vm == null || vm.EnableSntpInstrumentSetting.CurrentValue == null)
                 {
                     isValid = false;
                 }
                 else
                 {
-                    // A null or non-bool SNTP value throws here and ends up invalid through the
+                    // A non-bool SNTP value throws here and ends up invalid through the
                     // catch below.
                     if ((bool)vm.EnableSntpInstrumentSetting.CurrentValue == true)
                     {
