@@ -460,6 +460,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
       EmailFrequencyInstrumentSetting.CurrentValue = EmailFrequencyInstrumentSetting.OldValue;
       CcEmailInstrumentSetting.CurrentValue = CcEmailInstrumentSetting.OldValue;
       CcEmailSecondaryInstrumentSetting.CurrentValue = CcEmailSecondaryInstrumentSetting.OldValue;
+      UserNameInstrumentSetting.CurrentValue = UserNameInstrumentSetting.OldValue;
+      SubjectLineInstrumentSetting.CurrentValue = SubjectLineInstrumentSetting.OldValue;
     }
 
     /// <summary>
