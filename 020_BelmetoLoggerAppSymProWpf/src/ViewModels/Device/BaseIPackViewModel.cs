@@ -207,9 +207,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         }
 
         /// <summary>
-        /// When online and network controls are disabled, this leaves
-        /// IsOnlineModeAndNetworkControlsEnabled unchanged, so a value of true set earlier is never
-        /// cleared on that path.
+        /// When online and network controls are disabled, this sets
+        /// IsOnlineModeAndNetworkControlsEnabled to false.
         /// </summary>
         private void SetIsOnlineModeAndNetworkControlsEnabled()
         {
@@ -222,6 +221,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             if (this.EnableNetworkControls)
             {
                 this.IsOnlineModeAndNetworkControlsEnabled = true;
+            }
+            else
+            {
+                this.IsOnlineModeAndNetworkControlsEnabled = false;
             }
 
         }
