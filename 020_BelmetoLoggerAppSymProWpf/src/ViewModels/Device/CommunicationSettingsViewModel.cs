@@ -143,8 +143,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
                 // The values are loaded before the change handlers are attached, so the first load
                 // does not fire them. This runs even after a failed read and shows whatever the
-                // descriptor holds. It assumes Logger is not null.
-                this.LoadSettingsProperties();
+                // descriptor holds. It is skipped when Logger is null.
+                if (this.Logger != null)
+                {
+                    this.LoadSettingsProperties();
+                }
                 this.SetUpSettingsPropertiesHandlers();
 
                 // Update related values
