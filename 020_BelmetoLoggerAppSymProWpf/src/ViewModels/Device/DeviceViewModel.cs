@@ -265,9 +265,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     pcv.AddDataPoint(PackageStatus.InternalMemoryUsedMB, App.GetUIString("Unsent", false) + " " + PackageStatus.InternalMemoryUsedMB.ToString(NumberFormat(PackageStatus.InternalMemoryUsedMB)) + " " + App.GetUIString("MegabyteAbbr", false), new SolidColorBrush((Color)Application.Current.Resources["PieChartColor1"]));
                     pcv.AddDataPoint(PackageStatus.InternalMemoryAvailableMB, App.GetUIString("Free", false) + " " + PackageStatus.InternalMemoryAvailableMB.ToString("#,###.0") + " " + App.GetUIString("MegabyteAbbr", false), Brushes.LightGray);
 
-                    // The chart is assigned through the dispatcher of the current thread, because
+                    // The chart is assigned through the application's UI dispatcher, because
                     // this method runs from timer, event and async continuations.
-                    Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         this.InternalMemoryPieChart = pcv;
                     }));
@@ -291,7 +291,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         pcv.AddDataPoint(CardStatus.SDMemoryOtherMB, App.GetUIString("Other", false) + " " + CardStatus.SDMemoryOtherMB.ToString(NumberFormat(CardStatus.SDMemoryOtherMB)) + " " + App.GetUIString("MegabyteAbbr", false), new SolidColorBrush((Color)Application.Current.Resources["PieChartColor2"]), App.GetUIString("OtherNonRLDMessage", false));
                     }
                     pcv.AddDataPoint(CardStatus.SDMemoryFreeMB, App.GetUIString("Free", false) + " " + CardStatus.SDMemoryFreeMB.ToString("#,###.#") + " " + App.GetUIString("MegabyteAbbr", false), Brushes.LightGray);
-                    Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         this.SDCardPieChart = pcv;
 
@@ -339,7 +339,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         public LoggerDescriptor Logger
         {
             get{
-                return SymPROSite == null ? null : SymPROSite.ConnectedDevices.Logger.Descriptor;
+                return SymPROSite == null || SymPROSite.ConnectedDevices == null || SymPROSite.ConnectedDevices.Logger == null ? null : SymPROSite.ConnectedDevices.Logger.Descriptor;
             }
         }
 
@@ -581,8 +581,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 if (_AllSitePackages == null)
                 {
-                    // The store is queried once and cached. It is never reset in this class, so
-                    // packages imported later are not seen through this property.
+                    // The store is queried once and cached. It is reset when DataPieChart is set
+                    // to null, so packages imported later are seen after that refresh.
                     _AllSitePackages = SymPROSite.HasDataStore() ? ((IDataStoreQuery)SymPROSite.DataStore).GetAllPackages() : Enumerable.Empty<Package>();
                 }
 
@@ -819,6 +819,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 {
                     // Nulling both lists forces them to be rebuilt from the store and status on
                     // the next read.
+                    _AllSitePackages = null;
                     LoadedPackages = null;
                     MissingPackages = null;
                 }
