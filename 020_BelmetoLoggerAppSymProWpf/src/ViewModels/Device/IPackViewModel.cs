@@ -40,6 +40,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         // Handling old firmware error
         private bool _IsHandlingOldFirmware;
 
+        // Set while the single nested re-run for modules without a modem is in progress
+        private bool _IsRerunningWithoutModem;
+
         ModbusDescriptor _ModbusDescriptor = new ModbusDescriptor();
         string _StatusBusyMessage = string.Empty;
         private string _ModemSpeed;
@@ -361,7 +364,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         this.RaisePropertyChanged("IPack");   
                     }
                 }
-                else // NO MODEM!
+                else if (!_IsRerunningWithoutModem) // NO MODEM!
                 {
                     this.IsTurningModemOn = true;
                     // With no modem, a module that is not shut down is power-cycled and a
@@ -379,7 +382,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     }
                     // The nested call drops isLoadingConfigFile, so it falls back to false and the
                     // nested run hides the busy overlay as normal.
-                    await InitializeAsync(startTimers, isLoadingFromSiteView);
+                    _IsRerunningWithoutModem = true;
+                    try
+                    {
+                        await InitializeAsync(startTimers, isLoadingFromSiteView);
+                    }
+                    finally
+                    {
+                        _IsRerunningWithoutModem = false;
+                    }
 
                     IsTurningModemOn = false;
                 }
@@ -421,10 +432,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             {
                 string check = e.Message;
                 // Matches the InvalidOperationException thrown by
-                // WaitForModemAndAttemptTurnOnAsync, whose message includes this numeric code.
+                // WaitForModemAndAttemptTurnOnAsync, whose message includes one of these numeric codes.
                 // Other InvalidOperationExceptions are rethrown unless they are the STA threading
                 // message.
-                if (check.Contains(((ushort)ErrorStatus.IPackFirmwareNewer).ToString()))
+                if (check.Contains(((ushort)ErrorStatus.IPackFirmwareNewer).ToString())
+                    || check.Contains(((ushort)ErrorStatus.DeviceFwNotSupported).ToString()))
                 {
                     HandleOldFirmwareError();
                 }
