@@ -47,6 +47,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
 
         public override void Uninitialize()
         {
+            if (SymPROSite != null)
+            {
+                SymPROSite.ConnectedDevices.IPackConnectionChanged -= ConnectedDevices_IPackConnectionChanged;
+            }
+
             base.Uninitialize();
 
             // Unregisters with the same token and handler used at registration so the messenger
@@ -70,9 +75,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         protected void HandleAdvancedModeChange(ObservableCollection<AdvancedMode> modes)
         {
             // Any entry with the module configuration code turns the advanced mode on; an empty
-            // collection turns it off. The button is not refreshed here, so the change applies at
-            // the next connection event.
+            // collection turns it off. The button is refreshed here so the change applies at once.
             _iPackAdvancedMode = modes.Any(x => x.Code == AppCode.BELMETOAdvancedMode.nrgipackconfig);
+            InitializeModbusButton();
         }
 
         #endregion
