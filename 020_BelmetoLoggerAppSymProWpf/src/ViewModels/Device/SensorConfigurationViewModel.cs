@@ -118,6 +118,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             Initialize(SupportsExtendedAnalog, SupportsIsolationCalculation, SupportsDailySumCalculation, SupportsMathTypeTotal, SupportsLongControlStartingAddress);
 
             _Loaded = false;
+            if (_AddedLiveDataHandler && SymPROSite != null && SymPROSite.HasLogger())
+            {
+                SymPROSite.ConnectedDevices.Logger.LiveData.NewMeasurement -= LiveDataHandler;
+                SymPROSite.ConnectedDevices.Logger.LiveData.IsEnabledChanged -= LiveDataEnabledHandler;
+            }
+            _AddedLiveDataHandler = false;
             SymPROSite = site;
             // This adds the handler on every call; calling it twice for one instance makes the
             // timeout handler run twice.
@@ -339,6 +345,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 {
                     SymProAppContext.Instance.ShowCommError(eGppi);
                 }
+                catch (SymComException eSym)
+                {
+                    SymProAppContext.Instance.ShowCommError(eSym);
+                }
+                catch (Exception ex)
+                {
+                    SymProAppContext.Instance.ShowError(ex, ex.Message,
+                        App.GetUIString("ErrorCauseUnknown"), App.GetUIString("ErrorSeeDetailsAndLog"));
+                }
             }
         }
 
@@ -517,7 +532,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         internal async Task SaveWiringPanelTypeAsync()
         {
             //Persist the wiring panel type if the connected site has a logger
-            if (SymPROSite.ConnectedDevices.Logger.FirmwareSupportsWiringPanelType())
+            if (SymPROSite.ConnectedDevices?.Logger != null && SymPROSite.ConnectedDevices.Logger.FirmwareSupportsWiringPanelType())
             {
                 WiringPanelSetting.OldValue = WiringPanelSetting.CurrentValue;
             }
