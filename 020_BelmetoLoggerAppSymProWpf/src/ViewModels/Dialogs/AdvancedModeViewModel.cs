@@ -375,6 +375,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             AdvancedModes = new
                 ObservableCollection<AdvancedMode>(_advancedModes.Where(x => x.Code != code).ToList());
 
+            _advancedModesContainer.AdvancedModeCollection = AdvancedModes;
+
             _messagelogger.LogActionMessage(
                 "Disabled advanced mode \"" + code.Description() + "\"");
 
