@@ -119,7 +119,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         /// Checks run in a fixed order: missing entry, then mismatch, then length. Only the first
         /// failing check shows a message.
         /// </summary>
-        public void OnValidatePassword()
+        public async void OnValidatePassword()
        {
             App.AnalyticsMonitor.TrackFeature("Logger.EncryptionSet");
        
@@ -144,7 +144,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
              try
              {
                 MessengerInstance.Send<string>(App.GetUIString("SavingToLogger"), MessengerType.BusyIndicatorText); 
-                WritePasswordCommand.Execute(Password);
+                await WritePasswordAsync(Password);
                   
                 CloseCommand.Execute(null);
              }
