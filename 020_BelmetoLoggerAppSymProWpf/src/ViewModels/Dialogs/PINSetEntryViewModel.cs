@@ -117,7 +117,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             }
         }
 
-        public void OnValidatePIN()
+        public async void OnValidatePIN()
         {
             App.AnalyticsMonitor.TrackFeature("Logger.PINSet");
             // A null in either box means that field is still unfilled; only a full mismatch clears
@@ -138,7 +138,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
             bool IsNumber = true;
             // Every character must be a digit, so signs, spaces and separators are rejected before
-            // Convert.ToUInt32 runs.
+            // the PIN is parsed.
             foreach (char Char in PIN)
             {
                 IsNumber = (IsNumber && Char.IsDigit(Char));
@@ -148,17 +148,22 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             // rejects it.
             if (PIN.Length >= 1 && IsNumber)
             {
-                // Digit-only text longer than uint can hold throws OverflowException here; "0" or
+                // Digit-only text longer than uint can hold fails to parse here; "0" or
                 // "000" parse to zero and are refused.
-                if (Convert.ToUInt32(PIN) > 0)
+                uint pinValue;
+                if (uint.TryParse(PIN, out pinValue) && pinValue > 0)
                 {
                     try
                     {
                         this.MessengerInstance.Send(App.GetUIString("SavingToLogger", false), MessengerType.ShowLoading);
-                        // The command wraps an async lambda, so Execute returns at the first
-                        // await; CloseCommand and HideLoading can run before the write finishes.
-                        WritePINCommand.Execute((uint)(Convert.ToUInt32(PIN)));
+                        // The write is awaited so CloseCommand and HideLoading run after it
+                        // finishes.
+                        await OnWritePinAsync(pinValue);
                         CloseCommand.Execute(null);
+                    }
+                    catch (Exception ex)
+                    {
+                        SymProAppContext.Instance.ShowMessageBox(ex.Message);
                     }
                     finally
                     {
