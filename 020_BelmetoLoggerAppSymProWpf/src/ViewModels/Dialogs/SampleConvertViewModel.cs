@@ -403,7 +403,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         private void OnOpenFolderCommand()
         {
             // The /select switch opens Explorer with the output file highlighted.
-            System.Diagnostics.Process.Start("explorer.exe", $"/select,file://\"{DestinationFile}\"");
+            System.Diagnostics.Process.Start("explorer.exe", $"/select,\"{DestinationFile}\"");
         }
 
         private RelayCommand _ProcessCommand;
@@ -592,6 +592,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                                 while (!_Result.CorrectKey)
                                 {
                                     PromptForEncryptionKey(filename);
+
+                                    if (_Result.CorrectKey)
+                                        fileEncryptionKey = _KeysTried.Last();
 
                                     if (_IgnoreFile)
                                         break;
