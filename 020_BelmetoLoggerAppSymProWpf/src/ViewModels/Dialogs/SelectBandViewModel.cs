@@ -220,16 +220,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     SymProAppContext.Instance.CloseModalDialog();
                     return;
                 }
-                // The inner exception is cast directly to SymComException, so an inner exception
-                // of any other type throws from inside this handler.
-                if (err.InnerException != null && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 2501)
+                // The inner exception is checked only when it is a SymComException.
+                if (err.InnerException is Belmeto.Logger.Communication.SymphoniePro.SymComException && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 2501)
                 {
                     // This is SymPro's generic timeout exception, which occurs if it has trouble communicating
                     // with the iPack while trying to set the band
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"),
                                                              App.GetUIString("IPackTimeoutMsgTitle"));
                 }
-                else if (err.Error == 10042 || (err.InnerException != null && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 10042))
+                else if (err.Error == 10042 || (err.InnerException is Belmeto.Logger.Communication.SymphoniePro.SymComException && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 10042))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackBandUnavailableMsg"),
                                                              App.GetUIString("IPackBandUnavailableTitle"));
