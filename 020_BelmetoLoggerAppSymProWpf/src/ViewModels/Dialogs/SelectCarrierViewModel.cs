@@ -33,7 +33,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         protected readonly IMessageLogger MessageLogger = new MessageLogger(MessageLogMode.LogToEventViewer);
 
         private ObservableCollection<IPackOperator> _Carriers = new ObservableCollection<IPackOperator>();
-        private IPackOperator _SelectedCarrier = new IPackOperator();
+        private IPackOperator _SelectedCarrier = null;
         private bool _EnableSelect = true;
 
         #endregion
@@ -55,7 +55,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         #region Initialization
 
         /// <summary>
-        /// Async void so it can be started from the constructor; only SymComException is caught
+        /// Async void so it can be started from the constructor; every exception is caught
         /// here, and IsBusy is cleared in every case by the finally block.
         /// </summary>
         public async void InitializeAsync()
@@ -76,8 +76,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                         AccessType = MobileAccessType.Auto
                     }
                 };
-                // AddRange throws if the query returns null, and only SymComException is caught
-                // around it.
+                // AddRange throws if the query returns null; that is caught by the general handler
+                // below.
                 carriers.AddRange(deviceCarriers);
                 this.Carriers = new ObservableCollection<IPackOperator>(carriers);
                 // Repeats what the Carriers setter already does, so the automatic entry ends up
@@ -108,6 +108,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 {
                     SymProAppContext.Instance.ShowCommError(ex);
                 }
+            }
+            catch (Exception ex)
+            {
+                this.MessageLogger.LogException(ex);
+                SymProAppContext.Instance.ShowMessageBox(ex.Message, App.GetUIString("ErrorFindingCarriers"));
             }
             finally
             {
