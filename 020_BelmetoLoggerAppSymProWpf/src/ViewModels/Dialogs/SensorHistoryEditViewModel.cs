@@ -102,11 +102,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             this.AnalogMode = (SVAnalogMode)sensorHistory.AnalogMode;
             this.Coil = sensorHistory.SignalType;
             this.Pullup = sensorHistory.EnabledInternalPullUp;
-            // Dead bands are turned into text with the UI culture. DisplayEditor parses them back
-            // with the current culture, so both cultures must agree for a value to survive a round
-            // trip.
-            this.DeadBandEast = sensorHistory.DeadBandEastSide.ToString(CultureInfo.CurrentUICulture);
-            this.DeadBandWest = sensorHistory.DeadBandWestSide.ToString(CultureInfo.CurrentUICulture);
+            // Dead bands are turned into text with the current culture. DisplayEditor parses them
+            // back with the same culture, so a value survives a round trip.
+            this.DeadBandEast = sensorHistory.DeadBandEastSide.ToString(CultureInfo.CurrentCulture);
+            this.DeadBandWest = sensorHistory.DeadBandWestSide.ToString(CultureInfo.CurrentCulture);
             this.DataMode = sensorHistory.DataMode;
 
             var editTitle = displayMode == DisplayModeEnum.Edit ? App.GetUIString("SHEditWindowTitle") : App.GetUIString("SHAddWindowTitle");
