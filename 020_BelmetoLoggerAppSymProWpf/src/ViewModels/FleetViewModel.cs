@@ -325,6 +325,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             if (SymProAppContext.Instance.ShowMessageBox(App.GetUIString("ResetLoggerPrompt"), App.GetUIString("ResetLogger"), System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
             {
                 MessengerInstance.Send(App.GetUIString("ResettingLogger"), MessengerType.ShowProgress);
+                try
+                {
 
                 // The reset is sent only if the logger is authenticated, either already or after
                 // this attempt. If authentication fails, the user sees the lockout hint and the
@@ -366,9 +368,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                     App.AnalyticsMonitor.TrackFeature("Home.Menu.ResetLogger");
                 }
 
-                // This is not in a finally block. ResetAsync's own exceptions are caught above, so
-                // an exception from authentication would leave the overlay open.
-                MessengerInstance.Send(true, MessengerType.CloseProgress);
+                }
+                catch (GppiException ex)
+                {
+                    SymProAppContext.Instance.ShowCommError(ex);
+                }
+                catch (SymComException ex)
+                {
+                    SymProAppContext.Instance.ShowCommError(ex);
+                }
+                finally
+                {
+                    // This is in a finally block, so an exception from authentication still
+                    // closes the overlay.
+                    MessengerInstance.Send(true, MessengerType.CloseProgress);
+                }
             }
         }
         #region ResetIPackCommand
@@ -390,6 +404,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
             if (reset == System.Windows.MessageBoxResult.Yes)
             {
                 MessengerInstance.Send(App.GetUIString("ResettingIPack"), MessengerType.ShowProgress);
+                try
+                {
 
                 if (!site.ConnectedDevices.Logger.Descriptor.Authenticated)
                 {
@@ -433,7 +449,19 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                     App.AnalyticsMonitor.TrackFeature("Home.Menu.ResetLogger");
                 }
 
-                MessengerInstance.Send(true, MessengerType.CloseProgress);
+                }
+                catch (GppiException ex)
+                {
+                    SymProAppContext.Instance.ShowCommError(ex);
+                }
+                catch (SymComException ex)
+                {
+                    SymProAppContext.Instance.ShowCommError(ex);
+                }
+                finally
+                {
+                    MessengerInstance.Send(true, MessengerType.CloseProgress);
+                }
             }
         }
         #endregion
