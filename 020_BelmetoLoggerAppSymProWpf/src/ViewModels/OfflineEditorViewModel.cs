@@ -256,9 +256,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
         }
 
         /// <summary>
-        /// Show prompts to collect necessary info, then call OnSaveAll
+        /// Show prompts to collect necessary info, then save
         /// </summary>
-        public void OnSaveAll() {
+        public async void OnSaveAll() {
             try {
                 // The save-sections view model is shared with the save call, which writes only the
                 // sections chosen here.
@@ -291,7 +291,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
                     UserSettings.LastConfigFilePath.SetAndSave(selectedDirectory);
                     // The return value is not used here. With showDialogs true, the outcome is
                     // reported to the user through the success or error dialog.
-                    OnSaveAll(saveSectionsViewModel, fileName, true);
+                    await SaveToFileAsync(saveSectionsViewModel, fileName, true);
                 }
             }
             // If there is a problem validating, show the error and a button on how to get the logs, also a message box detailing the exception.
