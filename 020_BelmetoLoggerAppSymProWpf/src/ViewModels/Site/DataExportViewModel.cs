@@ -714,8 +714,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         /// <param name="isFirstEvent">First event check.</param>
         private void UpdateLocalSiteDetails(bool isFirstEvent)
         {
-            // This does nothing when there is no data store. In that case the earlier range text,
-            // DataAvailable flag and package times stay as they were.
+            // When there is no data store, no data is reported as available and the package
+            // times stay as they were.
             if (SymPROSite.HasDataStore())
             {
                 // Stored timestamps are shifted by the site's time zone offset in hours to give
@@ -738,6 +738,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     this.DataAvailable = false;
                     this.AvailableExportData = App.GetUIString("NoDataAvailable", false);
                 }
+            }
+            else
+            {
+                this.DataAvailable = false;
+                this.AvailableExportData = App.GetUIString("NoDataAvailable", false);
             }
         }
 
