@@ -1225,11 +1225,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                     DataContext = this
                 };
 
+                ChangeSensorHistory = false;
                 this._HistoryPrompt.ShowDialog();
 
                 // ChangeSensorHistory is set by ChangeHistoryCommand when the dialog closes. If
-                // the dialog is dismissed any other way, the value from the previous prompt is
-                // reused.
+                // the dialog is dismissed any other way, the change is not accepted.
                 e.IsAccepted = ChangeSensorHistory;
             }
             );
