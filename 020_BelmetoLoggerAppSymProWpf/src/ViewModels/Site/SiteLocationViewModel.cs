@@ -345,6 +345,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
                 RaisePropertyChanged("SiteLongitudeDisplay");
                 SiteTimeZoneSetting.SetInstrumentSetting(siteLocation.TimeZoneOffset, siteLocation.TimeZoneOffset, true, "SiteTimeZone");
                 SiteElevationSetting.SetInstrumentSetting(siteLocation.Elevation, siteLocation.Elevation, true, "SiteElevation");
+                RaisePropertyChanged("SiteElevationDisplay");
             }
         }
 
