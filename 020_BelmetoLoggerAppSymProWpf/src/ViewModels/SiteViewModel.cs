@@ -229,6 +229,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                 if (base.SymPROSite != null && base.SymPROSite.ConnectedDevices != null)
                 {
                     base.SymPROSite.ConnectedDevices.IPackConnectionChanged -= ConnectedDevices_IPackConnectionChangedAsync;
+                    base.SymPROSite.ConnectedDevices.CachedConnectionChanged -= ConnectedDevices_OnCachedConnectionChanged;
                 }
 
                 base.SymPROSite = value;
@@ -646,6 +647,24 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                     App.GetUIString("ErrorSeeDetailsAndLog")
                     );
             }
+            finally
+            {
+                switch (controlName)
+                {
+                    case "Logger":
+                        _LoadingLogger = false;
+                        break;
+                    case "SensorConfig":
+                        _LoadingChannels = false;
+                        break;
+                    case "CommunicationSettings":
+                        _LoadingCommSettings = false;
+                        break;
+                    case "IPack":
+                        _LoadingIPack = false;
+                        break;
+                }
+            }
 
             // The title follows the last requested screen, not controlName. After a redirect it
             // therefore names the screen that is actually shown.
@@ -731,8 +750,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                 TimelineViewModel = new SiteTimelineViewModel();
                 if (!await TimelineViewModel.InitViewModelAsync(SymPROSite))
                 {
-                    // If the timeline fails to initialise, the global loading message stays
-                    // visible, because ClearMessage is only called on success below.
+                    // If the timeline fails to initialise, the global loading message is cleared
+                    // here, because the ClearMessage call below only runs on success.
+                    ClearMessage();
                     TimelineViewModel = null;
                     SymProAppContext.Instance.GetSiteViewModel().LoadedControl = "SiteGeneral";
                 }
