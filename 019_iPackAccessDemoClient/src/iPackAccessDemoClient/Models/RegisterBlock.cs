@@ -69,7 +69,7 @@ namespace iPackAccessDemoClient.Models
 
         public void ClearAll()
         {
-            Items = null;
+            Items.Clear();
         }
 
         /// <summary>
