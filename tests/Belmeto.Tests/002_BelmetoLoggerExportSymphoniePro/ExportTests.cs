@@ -112,5 +112,32 @@ namespace Belmeto.Tests.Export
             // Counts scaled with the channel's scale factor 0.765 and offset 0.35.
             Assert.Equal(new[] { "2024-05-01 00:10:00\t8.000000", "2024-05-01 00:10:01\t15.650000", "2024-05-01 00:10:02\t23.300000" }, lines.Skip(1));
         }
+
+        [Fact]
+        public void SamplesExportInEngineeringModeAppliesTheAnalogScaleFactorAndOffset()
+        {
+            var start = RldBuilder.DefaultStart;
+            var file = RldBuilder.Build(820600042, 42, start);
+            var analog = new DailyAnalogChannel
+            {
+                Channel = 13,
+                TimeStamp = start,
+                Rate = new ChannelRates { DataPointPeriodSec = 600, SampleRateMs = 1000, StatisticalDataEnabled = true, DataType = SVDataType.Generic }
+            };
+            analog.Desc.Sensor = new SensorDescriptor { Height = 10, Slope = 2, Offset = 1, Description = "Analog 10m", SerialNum = "SN13" };
+            analog.Desc.Units = "V";
+            file.RootPackage.DataPoints.Add(analog);
+            file.RootPackage.DataPoints.Add(new GenericRawDataPoint { TimeStamp = start.AddMinutes(10), Channel = 13, SampleRateMs = 1000, Count = new ushort[] { 10, 20 } });
+            var histories = TransparentExporter.CreateSensorHistoriesFromRld(file);
+            var logger = file.RootPackage.DataPoints.OfType<DailySVLogger>().Single();
+            var writer = new StringWriter();
+
+            Assert.True(new TransparentSamplesExporter().Export(writer, file, histories, logger, 0, ExportMode.Engineering_Standard, new ExportConfiguration(), _dir));
+
+            // The logger's zeroed ADC range leaves the counts as volts: 10 * 2 + 1 and 20 * 2 + 1.
+            var lines = DataLines(writer.ToString());
+            Assert.StartsWith("Timestamp\tCh13_Analog_", lines[0]);
+            Assert.Equal(new[] { "2024-05-01 00:10:00\t21.000000", "2024-05-01 00:10:01\t41.000000" }, lines.Skip(1));
+        }
     }
 }
