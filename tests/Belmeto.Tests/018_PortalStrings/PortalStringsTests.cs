@@ -16,5 +16,14 @@ namespace Belmeto.Tests.PortalStrings2
             Assert.Equal("LTE", Strings018.GetInstance().CID("CellModemNetwork", 1).Printable);
             Assert.Equal(string.Empty, Strings018.GetInstance().CID("CellModemNetwork", 9).Printable);
         }
+
+        [Fact]
+        public void SummaryPlaceholdersWithTwoDotsOrNoDotAreFilled()
+        {
+            // 0xFFFFFFF6 is -10 as a signed value, so s2dot1.sgnd gives -1; _N is the paragraph text.
+            var text = Events018.ParseEventSummary("Offset :{Param1.s2dot1.sgnd} V.:{_N}Raw :{Param1.UINT}", 0xFFFFFFF6, null, null, 12, " / ");
+
+            Assert.Equal("Offset " + (-1m) + " V. / Raw 4294967286", text);
+        }
     }
 }
