@@ -51,24 +51,24 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
         }
 
         /// <summary>
-        /// Every string field must be non-null here, since TrimEnd is called on each; a
-        /// default-constructed object throws.
+        /// A string field that was never assigned, as after the default constructor, is written
+        /// as an empty string.
         /// </summary>
         public byte[] ToBytes()
         {
             byte[] bytes = new byte[706];
 
-            Conversion.StrToBytesNull(HostName.TrimEnd(), 64).CopyTo(bytes, 0);
+            Conversion.StrToBytesNull((HostName ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 0);
             Conversion.UShortToBytes(HostPort).CopyTo(bytes, 64);
-            Conversion.StrToBytesNull(Username.TrimEnd(), 64).CopyTo(bytes, 66);
-            Conversion.StrToBytesNull(Password.TrimEnd(), 64).CopyTo(bytes, 130);
-            Conversion.StrToBytesNull(From.TrimEnd(), 64).CopyTo(bytes, 194);
-            Conversion.StrToBytesNull(FromName.TrimEnd(), 64).CopyTo(bytes, 258);
-            Conversion.StrToBytesNull(To.TrimEnd(), 64).CopyTo(bytes, 322);
-            Conversion.StrToBytesNull(ToName.TrimEnd(), 96).CopyTo(bytes, 386);
-            Conversion.StrToBytesNull(CC1.TrimEnd(), 64).CopyTo(bytes, 482);
-            Conversion.StrToBytesNull(CC2.TrimEnd(), 64).CopyTo(bytes, 546);
-            Conversion.StrToBytesNull(Subject.TrimEnd(), 96).CopyTo(bytes, 610);
+            Conversion.StrToBytesNull((Username ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 66);
+            Conversion.StrToBytesNull((Password ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 130);
+            Conversion.StrToBytesNull((From ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 194);
+            Conversion.StrToBytesNull((FromName ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 258);
+            Conversion.StrToBytesNull((To ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 322);
+            Conversion.StrToBytesNull((ToName ?? string.Empty).TrimEnd(), 96).CopyTo(bytes, 386);
+            Conversion.StrToBytesNull((CC1 ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 482);
+            Conversion.StrToBytesNull((CC2 ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 546);
+            Conversion.StrToBytesNull((Subject ?? string.Empty).TrimEnd(), 96).CopyTo(bytes, 610);
 
             return bytes;
         }
