@@ -98,9 +98,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
         {
             Byte[] v = new Byte[76];
             Conversion.UIntToBytes(SiteNumber).CopyTo(v, 0);
-            Conversion.StrToBytesNull(SiteDescription.TrimEnd(), 20).CopyTo(v, 4);
-            Conversion.StrToBytesNull(Location.TrimEnd(), 20).CopyTo(v, 24);
-            Conversion.StrToBytesNull(Project.TrimEnd(), 20).CopyTo(v, 44);
+            Conversion.StrToBytesNull((SiteDescription ?? string.Empty).TrimEnd(), 20).CopyTo(v, 4);
+            Conversion.StrToBytesNull((Location ?? string.Empty).TrimEnd(), 20).CopyTo(v, 24);
+            Conversion.StrToBytesNull((Project ?? string.Empty).TrimEnd(), 20).CopyTo(v, 44);
             // Convert.ToInt32 rounds to nearest and throws OverflowException if the scaled degree
             // exceeds the Int32 range.
             Conversion.UIntToBytes((UInt32)(Convert.ToInt32(DegLon * 1e7))).CopyTo(v, 64);
