@@ -38,14 +38,14 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
         public byte[] ToBytes()
         {
             byte[] bytes = new byte[304];
-            Conversion.StrToBytesNull(DialNumber.TrimEnd(), 96).CopyTo(bytes, 0);
-            Conversion.StrToBytesNull(Apn.TrimEnd(), 64).CopyTo(bytes, 96);
-            // This assigns the field itself, so after ToBytes an empty Pin reads "1234" on this
-            // object.
-            if (Pin == String.Empty) Pin = "1234";
+            Conversion.StrToBytesNull((DialNumber ?? string.Empty).TrimEnd(), 96).CopyTo(bytes, 0);
+            Conversion.StrToBytesNull((Apn ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 96);
+            // This assigns the field itself, so after ToBytes an empty or unset Pin reads "1234" on
+            // this object.
+            if (String.IsNullOrEmpty(Pin)) Pin = "1234";
             Conversion.StrToBytesNull(Pin.TrimEnd(), 16).CopyTo(bytes, 160);
-            Conversion.StrToBytesNull(Username.TrimEnd(), 64).CopyTo(bytes, 176);
-            Conversion.StrToBytesNull(Password.TrimEnd(), 64).CopyTo(bytes, 240);
+            Conversion.StrToBytesNull((Username ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 176);
+            Conversion.StrToBytesNull((Password ?? string.Empty).TrimEnd(), 64).CopyTo(bytes, 240);
 
             return bytes;
         }
