@@ -88,5 +88,27 @@ namespace Belmeto.Tests.SymphoniePro
                 Assert.Equal(77u, logger.State.PackageLock);
             }
         }
+
+        [Fact]
+        public async Task Download_reports_a_failed_block_read_as_an_error()
+        {
+            using (var logger = StandInLogger.Connected())
+            {
+                logger.Server.Device.AddPackage(11, new DateTime(2024, 5, 1, 0, 30, 0), Rld(logger.State.LoggerSerial, logger.State.SiteNumber, 3));
+                logger.State.UnsupportedCommands.Add(503);
+                GPPISV.IsSendGppiCommandRetryEnabled = false;
+                try
+                {
+                    var download = await logger.Session.DownloadPackageAsync(11);
+                    Assert.Equal(DownloadPackageResult.ErrorReadingPackage, download.Item3);
+                    Assert.Empty(download.Item1);
+                    Assert.Equal(0u, logger.State.PackageLock);
+                }
+                finally
+                {
+                    GPPISV.IsSendGppiCommandRetryEnabled = true;
+                }
+            }
+        }
     }
 }
