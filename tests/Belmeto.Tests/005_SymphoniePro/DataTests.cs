@@ -110,5 +110,21 @@ namespace Belmeto.Tests.SymphoniePro
                 }
             }
         }
+
+        [Fact]
+        public void A_prepared_file_length_that_is_not_a_multiple_of_8_is_read_whole()
+        {
+            using (var logger = StandInLogger.Connected())
+            {
+                var rld = Rld(logger.State.LoggerSerial, logger.State.SiteNumber, 150);
+                logger.Server.Device.AddPackage(11, new DateTime(2024, 5, 1, 0, 30, 0), rld);
+                logger.Session.PreparePackageFile(11, Belmeto.SymProCommon.Enums.PackageFileFormat.GoldenWord);
+
+                // Five bytes past a whole number of 8-byte blocks.
+                uint length = (uint)(rld.Length / 8 * 8 - 3);
+                var bytes = logger.Session.ReadPreparedFile(11, length);
+                Assert.Equal(rld.Take((int)length), bytes);
+            }
+        }
     }
 }
