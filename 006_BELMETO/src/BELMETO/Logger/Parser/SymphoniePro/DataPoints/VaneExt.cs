@@ -46,6 +46,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         /// </summary>
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                   + DataPointType + ","
                    + Average1.ToString() + ","
                    + SD1.ToString() + ","
                    + Average2.ToString() + ","

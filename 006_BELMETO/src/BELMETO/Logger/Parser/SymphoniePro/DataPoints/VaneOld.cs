@@ -49,6 +49,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         }
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
+                   + DataPointType + ","
                    + Average.ToString() + ","
                    + SD.ToString();
         }

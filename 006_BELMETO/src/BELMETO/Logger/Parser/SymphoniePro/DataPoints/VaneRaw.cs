@@ -43,7 +43,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         public override string ToColumnData() {
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < 100; i++) {
-                sb.Append(TimeStamp.AddSeconds(i).ToString("yyyy.MM.dd HH:mm:ss.fff") + "," + Average[i].ToString());
+                sb.Append(TimeStamp.AddSeconds(i).ToString("yyyy.MM.dd HH:mm:ss.fff") + "," + DataPointType + "," + Average[i].ToString());
                 if (i < 99) {
                     sb.Append(System.Environment.NewLine);
                 }
