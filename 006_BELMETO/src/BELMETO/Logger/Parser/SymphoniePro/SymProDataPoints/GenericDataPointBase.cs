@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Belmeto.SymProCommon;
 
@@ -27,9 +28,9 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
 
         public override string ToColumnData()
         {
-            // Values use the current culture, so a comma decimal separator would break the column
-            // split.
-            return TimeStamp.ToString("s") + "," + Channel.ToString() + "," + Average.ToString() + "," + SD.ToString() + "," + Minimum.ToString() + "," + Maximum.ToString();
+            // Values use the invariant culture, so a comma decimal separator cannot break the
+            // column split.
+            return TimeStamp.ToString("s") + "," + Channel.ToString() + "," + Average.ToString(CultureInfo.InvariantCulture) + "," + SD.ToString(CultureInfo.InvariantCulture) + "," + Minimum.ToString(CultureInfo.InvariantCulture) + "," + Maximum.ToString(CultureInfo.InvariantCulture);
         }
     
         public override string ToXML(int Indent)

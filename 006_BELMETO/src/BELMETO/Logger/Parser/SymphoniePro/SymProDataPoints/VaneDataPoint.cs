@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -135,9 +136,9 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
         {
             return (TimeStamp.ToString("MM/dd/yyyy HH:mm")) +
                    "," + Channel.ToString() +
-                   "," + Average.ToString() +
-                   "," + SD.ToString() +
-                   "," + GustDir;
+                   "," + Average.ToString(CultureInfo.InvariantCulture) +
+                   "," + SD.ToString(CultureInfo.InvariantCulture) +
+                   "," + GustDir.ToString(CultureInfo.InvariantCulture);
         }
 
         public override DATAPOINTTYPES DataPointType
