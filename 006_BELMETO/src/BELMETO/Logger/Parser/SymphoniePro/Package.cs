@@ -95,7 +95,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             retval.Append(XMLSimple.XMLTag("Length", 1, RawLength.ToString()));
             retval.Append(XMLSimple.XMLTag("Type", 1, Header.ComponentType.ToString()));
             retval.Append(XMLSimple.XMLTag("Rev", 1, Header.Revision.ToString()));
-            retval.Append(XMLSimple.XMLTag("CRC OK", 1, PassedCRC.ToString()));
+            retval.Append(XMLSimple.XMLTag("CRC_OK", 1, PassedCRC.ToString()));
             retval.Append(XMLSimple.XMLTag("Errors", 1, ContainsErrors.ToString()));
 
             retval.Append(XMLSimple.XMLClose("Package", 0));
@@ -120,7 +120,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             retval.Append(XMLSimple.XMLTag("Length", indent + 1, RawLength.ToString()));
             retval.Append(XMLSimple.XMLTag("Type", indent + 1, Header.ComponentType.ToString()));
             retval.Append(XMLSimple.XMLTag("Rev", indent + 1, Header.Revision.ToString()));
-            retval.Append(XMLSimple.XMLTag("CRC OK", indent + 1, PassedCRC.ToString()));
+            retval.Append(XMLSimple.XMLTag("CRC_OK", indent + 1, PassedCRC.ToString()));
             retval.Append(XMLSimple.XMLTag("Errors", indent + 1, ContainsErrors.ToString()));
 
             foreach (var evt in Events)
