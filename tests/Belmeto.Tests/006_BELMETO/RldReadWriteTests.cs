@@ -103,5 +103,21 @@ namespace Belmeto.Tests.Parser
             Assert.True(result.MissingSensorHistory);
             Assert.True(result.DataPointsOutOfRange);
         }
+
+        [Fact]
+        public void HourlyIntervalTimestampsAreRoundedDown()
+        {
+            var file = RldBuilder.Build(7, 9, RldBuilder.DefaultStart);
+            file.RootPackage.DataPoints.OfType<DailyDigitalChannel>().Single().Rate.DataPointPeriodSec = 3600;
+            var path = Path.Combine(_dir, "f.rld");
+            new RawFileWriter().WriteFile(file, path);
+
+            var result = new RawFileReader().ReadFile(path, true, false, null);
+
+            var points = result.RootPackage.DataPoints.OfType<AnemometerDataPoint>().ToList();
+            Assert.Equal(3, points.Count);
+            Assert.All(points, p => Assert.Equal(RldBuilder.DefaultStart, p.TimeStamp));
+        }
+
     }
 }
