@@ -119,5 +119,22 @@ namespace Belmeto.Tests.Parser
             Assert.All(points, p => Assert.Equal(RldBuilder.DefaultStart, p.TimeStamp));
         }
 
+        [Fact]
+        public void ChildPackageHeaderIsReadAtItsOwnStart()
+        {
+            var root = RldBuilder.Package(7, RldBuilder.DefaultStart).Header;
+            var child = RldBuilder.Package(8, RldBuilder.DefaultStart.AddHours(1), 5).Header;
+            child.FileLength = (uint)child.Size;
+            root.FileLength = (uint)(root.Size + child.Size);
+            var bytes = root.ToBytes().Concat(child.ToBytes()).ToArray();
+
+            var package = new RawFileReader().ReadPackage(bytes, 0);
+
+            var read = Assert.Single(package.Children).Header;
+            Assert.Equal(8u, read.Source);
+            Assert.Equal(5u, read.SequenceNumber);
+            Assert.Equal(RldBuilder.DefaultStart.AddHours(1), read.TimeStamp);
+            Assert.Equal(new uint[] { 7, 8 }, package.GetAllGSUIDs());
+        }
     }
 }
