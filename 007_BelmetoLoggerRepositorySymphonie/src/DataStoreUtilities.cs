@@ -35,8 +35,8 @@ namespace Belmeto.Logger.Repository.SymphoniePro {
         /// <summary>
         /// No null check here, unlike the version tests; a null store throws.
         /// </summary>
-        public static void UpgradeDatabase(IDataStore store) {
-            store.UpgradeDatabase();
+        public static bool UpgradeDatabase(IDataStore store) {
+            return store.UpgradeDatabase();
         }
     }
 }
