@@ -113,19 +113,19 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         }
 
         /// <summary>
-        /// A single comma, not one per column.
+        /// One comma per column, 11 in all, matching the header.
         /// </summary>
         public static string GetDPTabularBlank(ExportMode exportMode)
         {
-            return ",";
+            return ",,,,,,,,,,,";
         }
 
         public override string GetRawTabular(ExportMode exportMode, Boolean applyFilters)
         {
-            // Slope and Offset use four decimals with current-culture grouping. For example, 0.5
-            // gives "0.5000" and 1234 gives "1,234.0000" under en-US. Description and SerialNum
-            // are not escaped.
-            return "," + Height.ToString() + "," + Bearing.ToString() + "," + Slope.ToString("#,##0.0000") + "," + Offset.ToString("#,##0.0000") + "," + Description + "," + SerialNum + "," + DataPointPeriodSec.ToString("#,##0") + "," + SampleRateMs.ToString("#,##0") + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            // Slope and Offset use four decimals without grouping. For example, 0.5 gives
+            // "0.5000" and 1234 gives "1234.0000" under en-US. Description and SerialNum are not
+            // escaped.
+            return "," + Height.ToString() + "," + Bearing.ToString() + "," + Slope.ToString("0.0000") + "," + Offset.ToString("0.0000") + "," + Description + "," + SerialNum + "," + DataPointPeriodSec.ToString("0") + "," + SampleRateMs.ToString("0") + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override DataPoint.DataPointClass Class
