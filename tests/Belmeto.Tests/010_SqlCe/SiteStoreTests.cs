@@ -224,6 +224,21 @@ namespace Belmeto.Tests.SiteStore
         }
 
         [Fact]
+        public void SensorHistoriesAddedTogetherKeepCalculatedFunctionAndType()
+        {
+            var store = NewStore();
+            var ratio = History(20, Day, "R");
+            ratio.CalculatedFunction = CalculatedMathFunction.Ratio;
+            ratio.CalculatedType = CalculatedDataType.UInt16DivideBy100;
+            store.AddAll(new[] { ratio });
+            store.Add(History(1, Day, "A"));
+
+            var read = store.GetSensorHistory(20, Day);
+            Assert.Equal(CalculatedMathFunction.Ratio, read.CalculatedFunction);
+            Assert.Equal(CalculatedDataType.UInt16DivideBy100, read.CalculatedType);
+        }
+
+        [Fact]
         public void LastConnectionAutomationAndSavedReportsAreKept()
         {
             var store = NewStore();
