@@ -95,6 +95,20 @@ namespace Belmeto.Tests.LoggerAppSymPro
         }
 
         [Fact]
+        public void An_export_configuration_that_is_not_well_formed_is_skipped_and_the_others_are_read()
+        {
+            Write("averages.nec", "<ExportConfiguration><Description><Name>Averages</Name><OutputExtension>.csv</OutputExtension></Description>" +
+                "<Formatters><TimestampModeFormatter>UTC</TimestampModeFormatter></Formatters></ExportConfiguration>");
+            var broken = Write("broken.nec", "<ExportConfiguration><Description>");
+            var factory = new ExportConfigurationFactory();
+
+            factory.LoadConfigurations(m_Folder);
+
+            Assert.Equal("Averages", Assert.Single(factory.Configurations).Description.Name);
+            Assert.False(factory.LoadConfiguration(broken));
+        }
+
+        [Fact]
         public void Tunnel_configurations_are_read_from_the_settings_folder_against_the_embedded_schema()
         {
             var entry = Assembly.GetEntryAssembly();
