@@ -431,7 +431,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
             var attribute =
                 // ReSharper disable once AssignNullToNotNullAttribute
                 value.GetType().GetField(value.ToString())
-                    .GetCustomAttributes(typeof (DescriptionAttribute), false)
+                    ?.GetCustomAttributes(typeof (DescriptionAttribute), false)
                     .FirstOrDefault() as DescriptionAttribute;
 
             return attribute == null ? value.ToString() : attribute.Description;
@@ -441,7 +441,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         {
             var enumValue = new T();
             // Distinct removes repeats when several enum names share one value.
-            return typeof (T).GetFields()
+            return typeof (T).GetFields(BindingFlags.Public | BindingFlags.Static)
                 .Select(fieldInfo => (T) fieldInfo.GetValue(enumValue))
                 .Distinct().ToList();
         }
