@@ -31,6 +31,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
         {
             try
             {
+                // An unchecked button writes nothing back, so only the newly checked button
+                // sets the protocol.
+                if (false.Equals(value))
+                {
+                    return Binding.DoNothing;
+                }
                 // Maps back to TcpOut only for a TcpOut parameter; every other parameter
                 // gives TcpIn.
                 return ((ConnectionProtocol) Enum.Parse(typeof (ConnectionProtocol), parameter.ToString()) ==
