@@ -101,6 +101,25 @@ namespace Belmeto.Tests.MainProgram
         }
 
         [Fact]
+        public void The_sample_export_gets_its_rows_back_day_by_day_in_time_order_with_their_milliseconds()
+        {
+            // SampleExporter.ProcessFiles adds each sample by time and channel (250 ms apart at a
+            // fast sample rate), then writes the rows day by day from the first set on.
+            var december = new DateTime(2023, 12, 31, 23, 59, 59, 250);
+            var january = new DateTime(2024, 1, 1, 0, 0, 0);
+            using (var rows = new SampleExporterRowSets())
+            {
+                rows.Add(december, 1, 1.0);
+                rows.Add(december.AddMilliseconds(250), 1, 2.0);
+                rows.Add(january, 1, 3.0);
+
+                Assert.Equal(new[] { december, december.AddMilliseconds(250) }, rows.GetFirstSetOfRows().Keys);
+                Assert.Equal(new[] { january }, rows.GetNextSetOfRows().Keys);
+                Assert.Null(rows.GetNextSetOfRows());
+            }
+        }
+
+        [Fact]
         public async Task A_site_file_of_an_older_version_is_offered_for_upgrade_and_brought_to_the_current_one()
         {
             using (var siteFolder = new SiteFolder())
