@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -177,6 +178,25 @@ namespace Belmeto.Tests.MainProgram
             Assert.Contains("<A> & B", marks[0].Element(ns + "description").Value);
             Assert.Equal(new[] { 8.5, 47.25, 0 }, marks[0].Descendants(ns + "coordinates").Single().Value.Split(',').Select(double.Parse));
             Assert.Equal(new[] { -3.75, 56.5, 0 }, marks[1].Descendants(ns + "coordinates").Single().Value.Split(',').Select(double.Parse));
+        }
+
+        [Fact]
+        public void The_KML_file_writes_its_coordinates_with_a_decimal_point_where_the_culture_uses_a_comma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var kml = new KMLFile("SymphoniePRO Fleet");
+                kml.AddPlaceMark("004711", "", 8.5, 47.25);
+
+                XNamespace ns = "http://www.opengis.net/kml/2.2";
+                Assert.Equal("8.5,47.25,0", XDocument.Parse(kml.FileXML).Descendants(ns + "coordinates").Single().Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
