@@ -65,7 +65,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
             {
                 // The /select switch opens Explorer on the containing folder with the log file
                 // highlighted; the quotes keep paths with spaces intact.
-                System.Diagnostics.Process.Start("explorer.exe", string.Format("/select,file://\"{0}\"", _VM.LogFile));
+                System.Diagnostics.Process.Start("explorer.exe", string.Format("/select,\"{0}\"", _VM.LogFile));
             }
             catch (Exception)
             {
