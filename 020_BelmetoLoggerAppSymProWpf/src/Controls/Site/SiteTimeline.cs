@@ -51,7 +51,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
                 // The clipboard is left untouched when nothing is selected.
                 if (text != string.Empty)
                 {
-                    Clipboard.SetText(text);
+                    // Clipboard.SetText can throw if another process holds the clipboard; the
+                    // copy is then skipped.
+                    try
+                    {
+                        Clipboard.SetText(text);
+                    }
+                    catch (System.Runtime.InteropServices.ExternalException)
+                    {
+                    }
                 }
             }
         }
