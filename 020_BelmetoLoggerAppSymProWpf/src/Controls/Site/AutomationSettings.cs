@@ -17,7 +17,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls.Site
         {
             // Opens Explorer on the log folder; the path is quoted so that spaces in it do not
             // split the argument.
-            System.Diagnostics.Process.Start("explorer.exe", $"/open,file://\"{UserSettings.LogFilePath}\"");
+            System.Diagnostics.Process.Start("explorer.exe", $"/open,\"{UserSettings.LogFilePath}\"");
 
         }
     }
