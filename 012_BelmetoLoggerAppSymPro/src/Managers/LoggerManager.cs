@@ -642,7 +642,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         // Left out of the build (see the project file): this and DownloadUnsentFilesAsync below are
         // written against a per-package status list that exists nowhere here (GetPackageStatus,
         // StatusEntries, SetPackageStatus, site.WaitingPackages). DownloadUnsentPackagesAsync
-        // (LoggerManager.8.cs) downloads the unsent packages through the logger session.
+        // (LoggerManager.Downloads.cs) downloads the unsent packages through the logger session.
         internal async Task<byte[]> GetNextMeasurementPackageDataAsync(int packageNumber, uint siteNumber, DownloadPackageFileMode downloadMode, uint lockValue, IStopwatch stopwatch)
         {
             // The stopwatch is stopped after each package, so the time reported is the total

@@ -18,8 +18,9 @@ namespace Belmeto.Tests.MainProgram
     /// it; loading reads the file back into an InstrumentationConfig and its Parse methods look each
     /// value up by key. Filling and parsing go through view models whose settings carry WPF
     /// validation rules, so here the file is filled with the keys and value texts the controller
-    /// writes (.7, .8, .9), saved and read by InstrumentationConfig, and looked up and converted as
-    /// the controller's loader does (.cs, .2-.6, .SB2).
+    /// writes (its FileValues, IniSections and SerialAndCalculatedChannels pieces), saved and read
+    /// by InstrumentationConfig, and looked up and converted as the controller's loader does (its
+    /// main file and its parsing pieces).
     /// </summary>
     public class InstrumentConfigurationTests
     {
@@ -31,8 +32,8 @@ namespace Belmeto.Tests.MainProgram
         [Fact]
         public void An_instrument_configuration_the_program_saves_reads_back_under_the_keys_and_values_its_loader_looks_for()
         {
-            // Key, as 012's own member that the writer (.7, .8, .9) and the loader (.cs, .2-.6, .SB2)
-            // both name, whose description is the key in the file; section.
+            // Key, as 012's own member that the writer and the loader both name, whose description
+            // is the key in the file; section.
             var keys = new (Enum Key, Func<InstrumentationConfig, IniFileSection> Section)[]
             {
                 (IniLoggerSitePropsEnum.Number, c => c.LoggerSite),

@@ -28,7 +28,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<TimeServiceConfiguration> QueryTimeServiceConfigAsync()
         {
-            // The fuller copy (LoggerManager.5.cs) keeps it under the item the cached device data
+            // The fuller copy (LoggerManager.DeviceSettings.cs) keeps it under the item the cached device data
             // checks and updates the descriptor too.
             return await GetTimeServiceConfiguration().ConfigureAwait(false);
         }
@@ -259,7 +259,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task<DateTime> QueryTimeAsync()
         {
-            // The fuller copy (LoggerManager.6.cs) keeps it as the cached device data's
+            // The fuller copy (LoggerManager.EventsAndStatus.cs) keeps it as the cached device data's
             // LoggerDateTime.
             return await QueryLoggerCurrentDateAndTime().ConfigureAwait(false);
         }
@@ -286,7 +286,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public async Task QueryADCConstantsAsync()
         {
-            // The fuller copy (LoggerManager.4.cs) keeps the constants in the cache and the
+            // The fuller copy (LoggerManager.DescriptorChecks.cs) keeps the constants in the cache and the
             // descriptor, where live data scaling reads them.
             await CheckForAdcConstantsAsync().ConfigureAwait(false);
         }
@@ -327,7 +327,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetEncryptionKeyAsync(byte[] key)
         {
-            // The fuller copy (LoggerManager.5.cs) reloads the common cached data afterwards.
+            // The fuller copy (LoggerManager.DeviceSettings.cs) reloads the common cached data afterwards.
             await SetEncryptionKey(key).ConfigureAwait(false);
         }
 
@@ -356,7 +356,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetSiteDescriptorsAsync(SiteDescriptors descriptors)
         {
-            // The fuller copy (LoggerManager.4.cs) reloads the logger data and updates the
+            // The fuller copy (LoggerManager.DescriptorChecks.cs) reloads the logger data and updates the
             // descriptor afterwards.
             await CheckForSiteDescriptorsAsync(descriptors).ConfigureAwait(false);
         }
@@ -518,7 +518,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// <returns></returns>
         public virtual async Task SetTimeAsync(DateTime time)
         {
-            // The fuller copy (LoggerManager.4.cs) reloads the common cached data afterwards.
+            // The fuller copy (LoggerManager.DescriptorChecks.cs) reloads the common cached data afterwards.
             await SynchroniseTimeAsync(time).ConfigureAwait(false);
         }
 
