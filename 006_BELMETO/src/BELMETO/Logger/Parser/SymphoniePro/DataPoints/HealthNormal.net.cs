@@ -71,7 +71,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 
         }
 
-        internal override bool __n454dba421e2c0102a5625754(byte[] msg, Package p, int offset)
+        internal override bool ParsePayload(byte[] msg, Package p, int offset)
         {
             // uint 1:3 - Date
             // uint 7:2 - BitPacked Voltage, mA Charging, mA GSSI, Temperature

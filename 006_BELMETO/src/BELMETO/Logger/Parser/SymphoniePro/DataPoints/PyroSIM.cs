@@ -49,7 +49,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     /// <summary>
     /// Returns false without decoding when the record would overrun RawArray.
     /// </summary>
-    internal override bool __n454dba421e2c0102a5625754(byte[] RawArray, Package RawPackage, int RawArrayStartLocation)
+    internal override bool ParsePayload(byte[] RawArray, Package RawPackage, int RawArrayStartLocation)
 		{
 			RawStart = (UInt32)RawArrayStartLocation;
 			RawLength = (UInt32)ByteLength(DataPointType, RawPackage);
