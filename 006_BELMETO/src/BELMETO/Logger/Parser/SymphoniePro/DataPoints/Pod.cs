@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.Pod; } // Child class return type here
 		}
-		// Pod - NRGPOD-44
+		// Pod
 
 		public double BattVolts;        // y = (x)/1000;
 		public double Temperature;      // y = (x/10)-273;
@@ -62,7 +62,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
       // The timestamp sits at offset 3. Offsets 0 to 2 are not read here.
       TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-      //Pod - NRGPOD-44
+      //Pod
       BattVolts = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7) / 1000.0;
       // Raw 2981 gives 298.1 - 273 = 25.1. Raw values below 2730 give negative temperatures.
       Temperature = (Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 9) / 10.0) - 273;

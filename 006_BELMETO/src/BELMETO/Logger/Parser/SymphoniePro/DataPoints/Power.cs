@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.Power; } // Child class return type here
 		}
-		// Power - NRGPOD-44
+		// Power
 
 		public double AvgCurrent;        		// y = (x)/1000
 		public double MaxCurrent;						// y = (x)/1000
@@ -67,7 +67,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 			}
 	
       TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
-      //Power - NRGPOD-44
+      //Power
 
       AvgCurrent = Conversion.FourByteToUInt(RawArray, RawArrayStartLocation + 7) / 1000.0;
       MaxCurrent = Conversion.FourByteToUInt(RawArray, RawArrayStartLocation + 11) / 1000.0;

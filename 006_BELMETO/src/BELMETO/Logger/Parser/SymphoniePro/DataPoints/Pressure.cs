@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 			get { return DATAPOINTTYPES.Pressure; } // Child class return type here
 		}
 
-		// Pressure - NRGPOD-44
+		// Pressure
 
 		public double MBar;       // y = (x/100)+500    Range: 500 : 1250
 		
@@ -55,7 +55,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-      //Pressure - NRGPOD-44
+      //Pressure
 			MBar = (Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7)/100.0) + 500;
 
 			return true;

@@ -15,7 +15,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 			get { return DATAPOINTTYPES.PyroSIM; } // Child class return type here
 		}
 		
-// PyroSIM - NRGPOD-44
+// PyroSIM
 
 		public double AvgVolts;				// y = (x)/100000
 		public double MinVolts;				// y = (x)/100000
@@ -61,7 +61,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-      //PyroSIM - NRGPOD-44
+      //PyroSIM
 			AvgVolts = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7,  0, 19) / 100000.0;
 			MinVolts = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7, 19, 19) / 100000.0;
 			MaxVolts = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7, 38, 19) / 100000.0;

@@ -13,7 +13,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.RadioSession; } // Child class return type here
 		}
-		// RadioSession - NRGPOD-44
+		// RadioSession
 
 		public byte RSSI;							  // 1 byte, no conversion
 		public UInt16 AckFailures;				// 2 bytes, no conversion
@@ -65,7 +65,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 		
-			// RadioSession - NRGPOD-44
+			// RadioSession
 			RSSI = RawArray[RawArrayStartLocation + 7];
 			AckFailures = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 8);
 			CCAFailures = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 10);

@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.SVAnemRaw; } // Child class return type here
 		}
-		// SVAnemRaw - NRGPOD-44
+		// SVAnemRaw
 
 		public UInt16 SampleRateMs;
 		public double[] Count;      // 18 bits, y =(x) / 100
@@ -69,7 +69,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
       // sets the time of the first sample.
       TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3).AddMilliseconds(Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7));
 
-      // SVAnemRaw - NRGPOD-44
+      // SVAnemRaw
       SampleRateMs = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 9);
       // The zero-based channel byte at offset 11 gets 1 added. Raw 255 becomes 256, which the byte
       // cast wraps to 0.

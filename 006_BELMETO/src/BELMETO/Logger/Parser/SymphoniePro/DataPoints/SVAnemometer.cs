@@ -13,7 +13,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.SVAnemometer; } // Child class return type here
 		}
-		// SVAnemometer - NRGPOD-44
+		// SVAnemometer
 
 		public double Average;										  // 22 bits, y=(x)/1000
 		public double SD;												  // 21 bits, y=x/1000
@@ -62,7 +62,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-			// SVAnemometer - NRGPOD-44
+			// SVAnemometer
       Average = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7, 0, 22) / 1000.0;
       Minimum = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7, 22, 18) / 100.0;
       Maximum = Conversion.BitPackToUInt(RawArray, RawArrayStartLocation + 7, 40, 18) / 100.0;

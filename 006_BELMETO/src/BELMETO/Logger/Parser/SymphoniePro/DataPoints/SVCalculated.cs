@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 			get { return DATAPOINTTYPES.SVCalculated; }
 		}
 
-    // SVCalculated - NRGPOD-44
+    // SVCalculated
 
     public double Average;                        //  2 bytes, no conversion
     public double SD;                             // 15 bits, no conversion
@@ -64,7 +64,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 
       TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-      // SVCalculated - NRGPOD-44
+      // SVCalculated
       Average = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7);
       Minimum = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 9);
       Maximum = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 11);

@@ -13,7 +13,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     {
       get { return DATAPOINTTYPES.SVGenericRaw; } // Child class return type here
     }
-    // SVCalculatedRaw - NRGPOD-44
+    // SVCalculatedRaw
     public UInt16 SampleRateMs;
 
     public UInt16[] Count;  // Raw count, no conversion to math.
@@ -80,7 +80,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
       // The two-byte millisecond field at offset 7 refines the whole-second timestamp.
       TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3).AddMilliseconds(Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7));
     
-      // SVCalculatedRaw - NRGPOD-44
+      // SVCalculatedRaw
      
       SampleRateMs = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 9);
       // The channel byte is used as stored, with no +1.

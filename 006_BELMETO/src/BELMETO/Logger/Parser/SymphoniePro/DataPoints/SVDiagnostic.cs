@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.SVDiagnostic; } // Child class return type here
 		}
-		// SVDiagnostic - NRGPOD-44
+		// SVDiagnostic
 
 		public double BoardTemp;        // y = (x/100)
 		public double Batt12VAvg;				// y = (x/1000)
@@ -84,7 +84,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 
-			// SVDiagnostic - NRGPOD-44
+			// SVDiagnostic
 			BoardTemp = (Conversion.TwoByteToShort(RawArray, RawArrayStartLocation +  7) / 100.0);
 			// Each group is stored as Avg, Min, Max at consecutive two-byte offsets. Battery volts
 			// are divided by 1000: raw 12850 gives 12.85.

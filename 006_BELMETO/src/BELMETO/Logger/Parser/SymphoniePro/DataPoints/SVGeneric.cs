@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 		{
 			get { return DATAPOINTTYPES.SVGeneric; } // Child class return type here
 		}
-		// SVGeneric - NRGPOD-44
+		// SVGeneric
 
     public double Average;                        //  2 bytes, no conversion
     public double SD;                             // 15 bits, no conversion
@@ -64,7 +64,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 	
 			TimeStamp = Conversion.FourByteToDate(RawArray, RawArrayStartLocation + 3);
 		
-      // SVGeneric - NRGPOD-44
+      // SVGeneric
       Average = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 7);
       Minimum = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 9);
       Maximum = Conversion.TwoByteToUShort(RawArray, RawArrayStartLocation + 11);
