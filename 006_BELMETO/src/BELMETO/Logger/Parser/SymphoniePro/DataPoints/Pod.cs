@@ -41,7 +41,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BattVolts + "," + Temperature + "," + Pressure;;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BattVolts + "," + Temperature + "," + Pressure;
     }
 
     /// <summary>

@@ -49,7 +49,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgCurrent + "," + MaxCurrent + "," + AvgVoltsGSSI + "," + MaxVoltsGSSI + "," + MinVoltsGSSI + "," + ChargerData; ;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgCurrent + "," + MaxCurrent + "," + AvgVoltsGSSI + "," + MaxVoltsGSSI + "," + MinVoltsGSSI + "," + ChargerData;
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgVolts + "," + MinVolts + "," + MaxVolts + "," + StdDevVolts; ;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgVolts + "," + MinVolts + "," + MaxVolts + "," + StdDevVolts;
     }
     /// <summary>
     /// Returns false without decoding when the record would overrun RawArray.

@@ -47,7 +47,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     /// </summary>
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + RSSI + "," + AckFailures + "," + CCAFailures + "," + TxAttempts + "," + SessionDurationInSec; ;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + RSSI + "," + AckFailures + "," + CCAFailures + "," + TxAttempts + "," + SessionDurationInSec;
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
             // Tenths, so raw 10132 gives 1013.2 and the largest value is 6553.5.
             Pressure = Conversion.TwoByteToUShort(Bytes, i + 9) / 10.0;
             // Hundredths, unlike the 10-bit tenths used by TPH, so raw 4550 gives 45.5.
-            Humidity = Conversion.TwoByteToUShort(Bytes, i + 11) / 100.0; ;
+            Humidity = Conversion.TwoByteToUShort(Bytes, i + 11) / 100.0;
             return true;
         }
         #endregion Private Methods
