@@ -18,17 +18,17 @@ namespace Belmeto.Logger.Parser.SymphoniePro
 
         public ElementClassAndTypeByte(byte value)
         {
-            Class = (ElementClass)(value / (byte)64);
+            Class = (ElementClass)(value / 64);
             switch (Class)
             {
                 case ElementClass.PackageElement:
-                    Revision = value % (byte)64;
+                    Revision = value % 64;
                     break;
                 case ElementClass.DataPointElement:
                 case ElementClass.ExtendedElement:
                     // Extended elements keep the stored low six bits here without adding 100,
                     // unlike DecodeBytes.
-                    lower6Bits = (byte)(value % (byte)64);
+                    lower6Bits = (byte)(value % 64);
                     break;
                 case ElementClass.EventElement:
                     // Event, extended channel and invalid classes cannot be decoded by this
@@ -46,7 +46,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             get
             {
                 // Class times 64 plus the low six bits, for example class 1 with type 24 gives 88.
-                return (byte)((byte)((byte)Class * (byte)64) + lower6Bits);
+                return (byte)((byte)Class * 64 + lower6Bits);
             }
         }
 
