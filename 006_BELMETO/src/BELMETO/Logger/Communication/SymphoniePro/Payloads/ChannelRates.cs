@@ -38,16 +38,16 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
         }
         /// <summary>
         /// All offsets count from start. Digital at 0, analog at 60, RS485
-        /// at 160 and diagnostic at 160 as well, and calculated at 30, so those groups read
+        /// at 130, diagnostic at 160, and calculated at 30, so calculated and digital read
         /// overlapping bytes.
         /// </summary>
         public ChannelRates(byte[] bytes, int start)
         {
             ChRatesDigital  = BytesToChRates(bytes, start + 0, 12);
-            ChRatesAnalog   = BytesToChRates(bytes, start + 12 * 5, 14);
-            ChRatesRS485    = BytesToChRates(bytes, start + ((6 + 14) * 5 + SV_NUM_RS485_CHANNELS * 5), SV_NUM_RS485_CHANNELS);
+            ChRatesAnalog   = BytesToChRates(bytes, start + 12 * CHANNEL_RATE_BYTES, 14);
+            ChRatesRS485    = BytesToChRates(bytes, start + ((6 + 14) * CHANNEL_RATE_BYTES + SV_NUM_RS485_CHANNELS * CHANNEL_RATE_BYTES), SV_NUM_RS485_CHANNELS);
             ChRatesDiagnostic = new ChannelRate(bytes, start + (10 * 16));
-            ChRatesCalculated = BytesToChRates(bytes, start + 6 * 5, 3);
+            ChRatesCalculated = BytesToChRates(bytes, start + 6 * CHANNEL_RATE_BYTES, 3);
             foreach (var csri in ChRatesCalculated)
             {
                 // Calculated rates are forced to the calculated data type regardless of what the
@@ -131,8 +131,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             sb.AppendLine();
             sb.AppendLine("RS485 Channel Rates");
             sb.AppendLine("Channel   DataRate(s)     SampleRate   StatEnable   RawEnable DataType       Reserved");
-            // Fixed at 6, the same count as the RS485 channel constant.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < SV_NUM_RS485_CHANNELS; i++)
             {
                 sb.AppendLine(string.Format(Channel.ChannelRateRowFormat,
                         i + 1, ChRatesRS485[i].DataPointPeriodSec, ChRatesRS485[i].SampleRateMs,
