@@ -48,22 +48,22 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             ChRatesRS485    = BytesToChRates(bytes, start + ((6 + 14) * CHANNEL_RATE_BYTES + SV_NUM_RS485_CHANNELS * CHANNEL_RATE_BYTES), SV_NUM_RS485_CHANNELS);
             ChRatesDiagnostic = new ChannelRate(bytes, start + (10 * 16));
             ChRatesCalculated = BytesToChRates(bytes, start + 6 * CHANNEL_RATE_BYTES, 3);
-            foreach (var csri in ChRatesCalculated)
+            foreach (var rate in ChRatesCalculated)
             {
                 // Calculated rates are forced to the calculated data type regardless of what the
                 // config byte held.
-                csri.Config.DataType = SVDataType.CSRI_CALC;
+                rate.Config.DataType = SVDataType.CSRI_CALC;
             }
         }
 
         private ChannelRate[] BytesToChRates(byte[] bytes, int start, int count)
         {
-            ChannelRate[] csris = new ChannelRate[count];
+            ChannelRate[] rates = new ChannelRate[count];
             for (int i = 0; i < count; i++)
             {
-                csris[i] = new ChannelRate(bytes, start + i * CHANNEL_RATE_BYTES);
+                rates[i] = new ChannelRate(bytes, start + i * CHANNEL_RATE_BYTES);
             }
-            return csris;
+            return rates;
         }
 
 
@@ -183,15 +183,15 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             /// </summary>
             public byte ToByte()
             {
-                BitArray uints1 = new BitArray(new byte[] { (byte)this.DataType });
+                BitArray dataTypeBits = new BitArray(new byte[] { (byte)this.DataType });
 
                 BitArray bits = new BitArray(8);
                 bits[7] = this.StatDataEnable;
                 bits[6] = this.RawSampleEnable;
-                bits[5] = uints1[3];
-                bits[4] = uints1[2];
-                bits[3] = uints1[1];
-                bits[2] = uints1[0];
+                bits[5] = dataTypeBits[3];
+                bits[4] = dataTypeBits[2];
+                bits[3] = dataTypeBits[1];
+                bits[2] = dataTypeBits[0];
                 bits[1] = false;
                 bits[0] = false;
                 byte[] bytes = new byte[1];
