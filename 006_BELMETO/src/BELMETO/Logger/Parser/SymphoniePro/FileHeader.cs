@@ -228,7 +228,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
             if (Source == 0 && dateTime == DateTime.MinValue && SequenceNumber == 0) return $"SafeFile_{DateTime.Now:yyyyMMdd_HHmmss}";
             // Component type 12 is named by site number, others by logger serial. "00000" is a
             // fixed prefix, not padding: sequence 7 gives "000007" and 123 gives "00000123".
-            return ComponentType == 12 
+            return ComponentType == (byte)Enums.SVComponentType.VBelmeto2 
                 ? $"SITE-{SiteNumber}_{dateTime:yyyyMMdd_HHmmss}_00000{SequenceNumber}" 
                 :  $"SN-{Source}_{dateTime:yyyyMMdd_HHmmss}_00000{SequenceNumber}";
         }
