@@ -14,7 +14,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         /// Added to Channel when the diagnostic bit is set, so flagged channels run from 113 to
         /// 128.
         /// </summary>
-        public const int DIAGNOSTIC_CHANNEL_OFFSET = (int)100;
+        public const int DIAGNOSTIC_CHANNEL_OFFSET = 100;
 
         public ushort SampleRateMs;
 

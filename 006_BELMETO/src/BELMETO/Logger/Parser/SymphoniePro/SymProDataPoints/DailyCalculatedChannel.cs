@@ -253,7 +253,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             }
             set
             {
-                _elementStructure.Channel = (byte)((int)value - (int)1 - 99);
+                _elementStructure.Channel = (byte)((int)value - 1 - 99);
             }
         }
         public string Units
