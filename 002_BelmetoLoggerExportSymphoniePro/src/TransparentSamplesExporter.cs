@@ -33,13 +33,13 @@ namespace Belmeto.Logger.Export.SymphoniePro
 			{
 				return false;
 			}
-			DateTime timeStamp = firstDataPoint.TimeStamp;
-			DateTime timeStamp2 = lastDataPoint.TimeStamp;
+			DateTime firstTimeStamp = firstDataPoint.TimeStamp;
+			DateTime lastTimeStamp = lastDataPoint.TimeStamp;
 			if (exportConfiguration.Formatters.ExportHeaderFormatter.ExportHeaderSetting == ExportHeaderFormatter.ExportHeaderType.Standard)
 			{
 				// The header section takes a fresh default configuration rather than the caller's,
 				// so caller formatter settings do not change it.
-				TransparentExporter.WriteSensorHistorySection(stream, sortedHistories, timeStamp, timeStamp2, timeZone, new ExportConfiguration(), sensorConfigurationsPath);
+				TransparentExporter.WriteSensorHistorySection(stream, sortedHistories, firstTimeStamp, lastTimeStamp, timeZone, new ExportConfiguration(), sensorConfigurationsPath);
 			}
 			SortedDictionary<DateTime, Dictionary<int, double?>> rows = new SortedDictionary<DateTime, Dictionary<int, double?>>();
 			HashSet<int> channels = new HashSet<int>();
@@ -59,7 +59,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 			}
 			List<int> list = channels.ToList();
 			list.Sort();
-			WriteColumnHeadersForSamples(stream, sortedHistories, exportConfiguration, list, timeStamp);
+			WriteColumnHeadersForSamples(stream, sortedHistories, exportConfiguration, list, firstTimeStamp);
 			WriteDataRowsForSamples(stream, rows, list);
 			return true;
 		}
@@ -77,11 +77,11 @@ namespace Belmeto.Logger.Export.SymphoniePro
 					list.Add(new DigitalDataPoint(item, sensorHistory));
 				}
 			}
-			foreach (IRawDataPoint item2 in RemoveConflictingMergedDataPoints(list))
+			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(list))
 			{
-				AnemometerRawDataPoint value = ((DigitalDataPoint)item2).Value;
-				byte exportChannel = item2.SensorHistory.ExportChannel;
-				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory sensorHistory2 = item2.SensorHistory;
+				AnemometerRawDataPoint value = ((DigitalDataPoint)dataPoint).Value;
+				byte exportChannel = dataPoint.SensorHistory.ExportChannel;
+				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory dataPointHistory = dataPoint.SensorHistory;
 				if (!channels.Contains(exportChannel))
 				{
 					channels.Add(exportChannel);
@@ -95,17 +95,17 @@ namespace Belmeto.Logger.Export.SymphoniePro
 					{
 						rows.Add(key, new Dictionary<int, double?>());
 					}
-					double? num = null;
-					if ((SVDataType)sensorHistory2.DataType == SVDataType.Anem || (SVDataType)sensorHistory2.DataType == SVDataType.Totalizer)
+					double? cellValue = null;
+					if ((SVDataType)dataPointHistory.DataType == SVDataType.Anem || (SVDataType)dataPointHistory.DataType == SVDataType.Totalizer)
 					{
 						// The offset is applied only when the data type is 0; other float types
 						// are scaled without an offset.
-						double dataPointOffset = ((sensorHistory2.DataType != 0) ? 0.0 : sensorHistory2.Offset);
-						num = ((exportMode == ExportMode.Transparent_RawCount) ? new double?(value.Count[i]) : new double?(RawScaling.TransferFunction(value.Count[i], sensorHistory2.ScaleFactor, dataPointOffset)));
+						double dataPointOffset = ((dataPointHistory.DataType != 0) ? 0.0 : dataPointHistory.Offset);
+						cellValue = ((exportMode == ExportMode.Transparent_RawCount) ? value.Count[i] : RawScaling.TransferFunction(value.Count[i], dataPointHistory.ScaleFactor, dataPointOffset));
 					}
 					// Dictionary.Add throws if this channel already has a value at this time, so
 					// two digital blocks mapped to one export channel must not overlap.
-					rows[key].Add(exportChannel, num);
+					rows[key].Add(exportChannel, cellValue);
 				}
 			}
 		}
@@ -145,11 +145,11 @@ namespace Belmeto.Logger.Export.SymphoniePro
 					list.Add(new GenericDataPoint(item, sensorHistory, ExportSensorHistoryUtilities.GetCorrectSerialSensorChannelDefinition(sensorHistory, sensorConfigurationsPath)));
 				}
 			}
-			foreach (IRawDataPoint item2 in RemoveConflictingMergedDataPoints(list))
+			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(list))
 			{
-				GenericRawDataPoint value = ((GenericDataPoint)item2).Value;
-				byte exportChannel = item2.SensorHistory.ExportChannel;
-				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory sensorHistory2 = item2.SensorHistory;
+				GenericRawDataPoint value = ((GenericDataPoint)dataPoint).Value;
+				byte exportChannel = dataPoint.SensorHistory.ExportChannel;
+				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory dataPointHistory = dataPoint.SensorHistory;
 				if (!channels.Contains(exportChannel))
 				{
 					channels.Add(exportChannel);
@@ -158,7 +158,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 				// SCM-scaled. This changes the shared history object.
 				if (exportChannel < 20)
 				{
-					sensorHistory2.SCMType = 0;
+					dataPointHistory.SCMType = 0;
 				}
 				for (int i = 0; i < value.Count.Length; i++)
 				{
@@ -171,8 +171,8 @@ namespace Belmeto.Logger.Export.SymphoniePro
 					{
 						continue;
 					}
-					SVDataType dataType = (SVDataType)sensorHistory2.DataType;
-					double? num = value.Count[i];
+					SVDataType dataType = (SVDataType)dataPointHistory.DataType;
+					double? cellValue = value.Count[i];
 					if (Belmeto.SymProCommon.Enums.IsAnyVane(dataType))
 					{
 						if (exportMode != ExportMode.Transparent_RawCount)
@@ -180,53 +180,53 @@ namespace Belmeto.Logger.Export.SymphoniePro
 							// Vane counts are hundredths of a degree, offset by mounting plus boom
 							// angle, then wrapped with % 360. Example: 35000 counts and 30° give
 							// 380 % 360 = 20°. A negative sum stays negative.
-							num = RawScaling.TransferFunction((double)value.Count[i] / 100.0, 1.0, sensorHistory2.VaneMountingAngle + (sensorHistory2.BoomAngle ?? 0.0)) % 360.0;
+							cellValue = RawScaling.TransferFunction(value.Count[i] / 100.0, 1.0, dataPointHistory.VaneMountingAngle + (dataPointHistory.BoomAngle ?? 0.0)) % 360.0;
 						}
 					}
-					else if (dataType == SVDataType.Generic && sensorHistory2.MathType == 3)
+					else if (dataType == SVDataType.Generic && dataPointHistory.MathType == 3)
 					{
 						if (exportMode != ExportMode.Transparent_RawCount)
 						{
 							// Counts for this math type are hundredths, scaled linearly after
 							// dividing by 100.
-							num = RawScaling.TransferFunction((double)value.Count[i] * 0.01, sensorHistory2.ScaleFactor, sensorHistory2.Offset);
+							cellValue = RawScaling.TransferFunction(value.Count[i] * 0.01, dataPointHistory.ScaleFactor, dataPointHistory.Offset);
 						}
 					}
 					else if (dataType == SVDataType.ModbusRTU)
 					{
-						num = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleModbusDataType(item2.SerialChannelDefinition.DataType, item2.SerialChannelDefinition.ScalingDivisor, item2.SerialChannelDefinition.ScalingDataType, exportMode, sensorHistory2, value.Count[i]);
+						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleModbusDataType(dataPoint.SerialChannelDefinition.DataType, dataPoint.SerialChannelDefinition.ScalingDivisor, dataPoint.SerialChannelDefinition.ScalingDataType, exportMode, dataPointHistory, value.Count[i]);
 					}
 					else if (dataType == SVDataType.Calculated)
 					{
-						num = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleCalculatedDataType(exportMode, sensorHistory2, value.Count[i]);
+						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleCalculatedDataType(exportMode, dataPointHistory, value.Count[i]);
 					}
 					else if (dataType == SVDataType.Generic || dataType == SVDataType.Simple || dataType == SVDataType.ExtendedAnalog)
 					{
 						double volts = RawScaling.RawToVolts(value.Count[i], loggerDaily.ADCRefVoltage, loggerDaily.ADCMaxValue);
-						double scaledVolts = RawScaling.SCMScale(volts, sensorHistory2.SCMType);
-						// Raw count mode leaves num as the unscaled count set above; unlisted
+						double scaledVolts = RawScaling.SCMScale(volts, dataPointHistory.SCMType);
+						// Raw count mode leaves cellValue as the unscaled count set above; unlisted
 						// modes apply the full linear transfer on SCM-scaled volts.
 						switch (exportMode)
 						{
 						case ExportMode.Engineering_Standard:
-							num = RawScaling.TransferFunction(scaledVolts, sensorHistory2.ScaleFactor, sensorHistory2.Offset);
+							cellValue = RawScaling.TransferFunction(scaledVolts, dataPointHistory.ScaleFactor, dataPointHistory.Offset);
 							break;
 						case ExportMode.Transparent_Volts:
-							num = volts;
+							cellValue = volts;
 							break;
 						case ExportMode.Transparent_RawCount:
 							break;
 						default:
-							num = RawScaling.TransferFunction(scaledVolts, sensorHistory2.ScaleFactor, sensorHistory2.Offset);
+							cellValue = RawScaling.TransferFunction(scaledVolts, dataPointHistory.ScaleFactor, dataPointHistory.Offset);
 							break;
 						}
 					}
 					else
 					{
 						// Unhandled data types are written as "N/A" instead of being left blank.
-						num = null;
+						cellValue = null;
 					}
-					rows[key].Add(exportChannel, num);
+					rows[key].Add(exportChannel, cellValue);
 				}
 			}
 		}
