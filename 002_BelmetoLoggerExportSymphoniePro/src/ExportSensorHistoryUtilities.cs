@@ -158,10 +158,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
         public static string ConvertToUtcString(this string str)
         {
             var timezone = decimal.Parse(str, CultureInfo.InvariantCulture);
-            var timezone2 = Math.Floor(timezone);
-            // The decimal constructed here is 600 with scale 1, that is 60.0, converting the
-            // fractional hour into minutes.
-            var partial = (timezone - timezone2) * new decimal(600, 0, 0, false, 1);
+            var flooredHours = Math.Floor(timezone);
+            // Multiplying by 60.0 converts the fractional hour into partialMinutes.
+            var partialMinutes = (timezone - flooredHours) * 60.0m;
             int hour;
             // Hours truncate toward zero so the sign stays on the hour part, while the minute part
             // comes from the floor-based fraction.
@@ -174,7 +173,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 hour = (int)Math.Ceiling(timezone);
             }
 
-            var minute = (int)Math.Floor(partial);
+            var minute = (int)Math.Floor(partialMinutes);
 
             var formatString = hour >= 0 ? "UTC+{0:0}:{1:00}" : "UTC{0:0}:{1:00}";
 
@@ -470,19 +469,19 @@ namespace Belmeto.Logger.Export.SymphoniePro
         public static string GetSampleColumnHeader(SensorHistory sh)
         {
             Enums.SVDataType dt = (Enums.SVDataType)(byte)sh.DataType;
-            string nameswap;
+            string typeLabel;
 
             switch (dt)
             {
                 case (Enums.SVDataType.Anem):
                     {
-                        nameswap = "Anem";
+                        typeLabel = "Anem";
                         break;
                     }
 
                 case (Enums.SVDataType.Totalizer):
                     {
-                        nameswap = "Total";
+                        typeLabel = "Total";
                         break;
                     }
 
@@ -490,45 +489,45 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 case (Enums.SVDataType.Vane):
                 case (Enums.SVDataType.VaneWithOffset):
                     {
-                        nameswap = "Vane";
+                        typeLabel = "Vane";
                         break;
                     }
 
                 case (Enums.SVDataType.Generic):
                 case (Enums.SVDataType.Simple):
                     {
-                        nameswap = "Analog";
+                        typeLabel = "Analog";
                         break;
                     }
 
                 case Enums.SVDataType.ModbusRTU:
                     {
-                        nameswap = "ModbusRTU";
+                        typeLabel = "ModbusRTU";
                         break;
                     }
 
                 case Enums.SVDataType.Thermistor:
                     {
-                        nameswap = "Therm";
+                        typeLabel = "Therm";
                         break;
                     }
 
                 case Enums.SVDataType.Calculated:
                     {
-                        nameswap = "Calculated";
+                        typeLabel = "Calculated";
                         break;
                     }
 
                 default:
                     {
-                        nameswap = "Unknown";
+                        typeLabel = "Unknown";
                         break;
                     }
             }
 
             // Header form: tab, "Ch", export channel, type label, height, direction and units
             // joined by underscores.
-            return "\t" + "Ch" + sh.ExportChannel + "_" + nameswap + "_" + sh.HeightString.Trim() + "_" + sh.DirectionString.Trim() + "_" + sh.UnitsString;
+            return "\t" + "Ch" + sh.ExportChannel + "_" + typeLabel + "_" + sh.HeightString.Trim() + "_" + sh.DirectionString.Trim() + "_" + sh.UnitsString;
         }
 
         internal static string GetDPBlanks(Type t, Enums.ExportMode exportMode, ExportConfiguration exportConfiguration)
