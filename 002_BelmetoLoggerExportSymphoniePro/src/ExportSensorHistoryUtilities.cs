@@ -159,7 +159,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
         {
             var timezone = decimal.Parse(str, CultureInfo.InvariantCulture);
             var flooredHours = Math.Floor(timezone);
-            // Multiplying by 60.0 converts the fractional hour into partialMinutes.
+            // Multiplying by 60.0 converts the fractional hour into minutes.
             var partialMinutes = (timezone - flooredHours) * 60.0m;
             int hour;
             // Hours truncate toward zero so the sign stays on the hour part, while the minute part
