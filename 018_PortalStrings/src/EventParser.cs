@@ -239,13 +239,13 @@ namespace PortalStrings
                 case SummaryInterpret.PARSE:
                     // An event-specific definition for parameter 1 takes precedence as the
                     // template. The CID summary is used only when that lookup gives null or empty.
-                    string tmpParam = strings.GetEventErrorDefinition((EventClass)eventItemClass, eventItemCode, (eventItemParam1 != null) ? (int?)((ushort)eventItemParam1) : (int?)null);
-                    if (string.IsNullOrEmpty(tmpParam))
+                    string summaryTemplate = strings.GetEventErrorDefinition((EventClass)eventItemClass, eventItemCode, (eventItemParam1 != null) ? (int?)((ushort)eventItemParam1) : (int?)null);
+                    if (string.IsNullOrEmpty(summaryTemplate))
                     {
-                        tmpParam = strings.CID(DATATYPE, eventItemCode).Summary;
+                        summaryTemplate = strings.CID(DATATYPE, eventItemCode).Summary;
                     }
 
-                    summaryText = EventParser.ParseEventSummary(tmpParam, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph);
+                    summaryText = EventParser.ParseEventSummary(summaryTemplate, eventItemParam1, eventItemParam2, eventItemParam3, componentType, paragraph);
                     break;
 
                 case SummaryInterpret.CUSTOMCODE:
@@ -420,13 +420,13 @@ namespace PortalStrings
             paramValues.Add("_N", paragraph);
 
             if (eventItemParam1 != null)
-                _getParameterValues("Param1", eventItemParam1, componentType, ref paramValues);
+                AppendParams("Param1", eventItemParam1, componentType, paramValues);
 
             if (eventItemParam2 != null)
-                _getParameterValues("Param2", eventItemParam2, componentType, ref paramValues);
+                AppendParams("Param2", eventItemParam2, componentType, paramValues);
 
             if (eventItemParam3 != null)
-                _getParameterValues("Param3", eventItemParam3, componentType, ref paramValues);
+                AppendParams("Param3", eventItemParam3, componentType, paramValues);
 
             try
             {
@@ -455,7 +455,7 @@ namespace PortalStrings
             }
         }
 
-        private static void _getParameterValues(string paramName, UInt32? eventItemParam, int componentType, ref Dictionary<string, string> paramValues)
+        private static void AppendParams(string paramName, UInt32? eventItemParam, int componentType, Dictionary<string, string> paramValues)
         {
             // Every format is computed up front for each present parameter, whichever ones the
             // summary uses. Add throws if the same paramName is passed twice for one dictionary.
@@ -486,51 +486,51 @@ namespace PortalStrings
         
         public static string EventToDateTime(UInt32? eventItemParam)
         {
-            string timdat;
+            string dateText;
             try
             {
                 // The value counts seconds from 1970-01-01. The DateTime has no kind, so no
                 // time-zone conversion takes place.
-                timdat = (new System.DateTime(1970, 1, 1).AddSeconds(eventItemParam.Value).ToString(StringLoader.LoadString(-1548161883)));
+                dateText = (new System.DateTime(1970, 1, 1).AddSeconds(eventItemParam.Value).ToString(StringLoader.LoadString(-1548161883)));
             }
             catch
             {
                 // A null parameter or a failed format yields an empty string instead of an
                 // exception.
-                timdat = string.Empty;
+                dateText = string.Empty;
             }
 
-            return timdat;
+            return dateText;
         }
 
         public static string EventToSignedFixedPoint(int param, int precision)
         {
-            string dotm;
+            string fixedPointText;
             try
             {
-                dotm = (param/((decimal)precision)).ToString();
+                fixedPointText = (param/((decimal)precision)).ToString();
             }
             catch
             {
-                dotm = string.Empty;
+                fixedPointText = string.Empty;
             }
 
-            return dotm;
+            return fixedPointText;
         }
 
         public static string EventToFixedPoint(UInt32? eventItemParam, int precision)
         {
-            string dotm;
+            string fixedPointText;
             try
             {
-                dotm = ((decimal)eventItemParam.Value / (decimal)precision).ToString();
+                fixedPointText = ((decimal)eventItemParam.Value / precision).ToString();
             }
             catch
             {
-                dotm = string.Empty;
+                fixedPointText = string.Empty;
             }
 
-            return dotm;
+            return fixedPointText;
         }
 
         public static string EventToHex(UInt32? eventItemParam)
