@@ -423,17 +423,17 @@ namespace Belmeto.PortalStrings
 
       if (eventItemParam1 != null)
       {
-        AppendParams("param1@", eventItemParam1, componentType, ref lookup);
+        AppendParams("param1@", eventItemParam1, componentType, lookup);
       }
 
       if (eventItemParam2 != null)
       {
-        AppendParams("param2@", eventItemParam2, componentType, ref lookup);
+        AppendParams("param2@", eventItemParam2, componentType, lookup);
       }
 
       if (eventItemParam3 != null)
       {
-        AppendParams("param3@", eventItemParam3, componentType, ref lookup);
+        AppendParams("param3@", eventItemParam3, componentType, lookup);
       }
 
       try
@@ -456,7 +456,7 @@ namespace Belmeto.PortalStrings
     /// Adds every format of one parameter as a key in the form prefix + kind. Each key can be added
     /// only once, so calling this twice with the same prefix throws.
     /// </summary>
-    private static void AppendParams(string prefix, uint? eventItemParam, int componentType, ref Dictionary<string, string> lookup)
+    private static void AppendParams(string prefix, uint? eventItemParam, int componentType, Dictionary<string, string> lookup)
     {
       lookup.Add(prefix + "replace", eventItemParam.ToString());
       lookup.Add(prefix + "hex", EventToHex(eventItemParam));
@@ -495,7 +495,7 @@ namespace Belmeto.PortalStrings
     {
       try
       {
-        decimal result = (decimal)param / (decimal)precision;
+        decimal result = (decimal)param / precision;
         return result.ToString();
       }
       catch { return String.Empty; }
@@ -507,7 +507,7 @@ namespace Belmeto.PortalStrings
       {
         // For example 12345 with a precision of 100 gives "123.45". The current culture decides
         // the decimal separator.
-        decimal result = (decimal)eventItemParam.Value / (decimal)precision;
+        decimal result = (decimal)eventItemParam.Value / precision;
         return result.ToString();
       }
       catch { return String.Empty; }
