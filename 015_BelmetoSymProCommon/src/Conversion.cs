@@ -176,20 +176,20 @@ namespace Belmeto.SymProCommon
             return (short)((Bytes[Start] << 8) | (Bytes[Start + 1]));
         }
 
-        public static ulong EightByte2UInt(byte[] Bytes)
+        public static ulong EightByteToULong(byte[] Bytes)
         {
-            return EightByte2UInt(Bytes, 0);
+            return EightByteToULong(Bytes, 0);
         }
 
-        public static ulong EightByte2UInt(byte[] Bytes, uint Start)
+        public static ulong EightByteToULong(byte[] Bytes, uint Start)
         {
-            long temp = 0;
+            ulong temp = 0;
             for (int i = 0; i < 8; i++)
             {
                 temp = temp << 8 | Bytes[Start + i];
             }
 
-            return (ulong)temp;
+            return temp;
         }
 
         public static ulong BitPackToUInt(byte[] Bytes, int StartByte, int StartBit, int NumBits)
