@@ -57,10 +57,10 @@ namespace Belmeto.SymProCommon.Crypt
 
             // Get Buffers (All buffers in this file have bytes reveresed)
             uint[] key = {
-                GetReverseBytes(outBuffer, 0),
-                GetReverseBytes(outBuffer, 4),
-                GetReverseBytes(outBuffer, 8),
-                GetReverseBytes(outBuffer, 12)
+                ReadBigEndianUInt(outBuffer, 0),
+                ReadBigEndianUInt(outBuffer, 4),
+                ReadBigEndianUInt(outBuffer, 8),
+                ReadBigEndianUInt(outBuffer, 12)
             };
             return key;
         }
@@ -71,10 +71,10 @@ namespace Belmeto.SymProCommon.Crypt
             byte[] outBuffer = new byte[sourceBuffer.Length];
             sourceBuffer.CopyTo(outBuffer, 0);
             XTEA.DecryptTea(outBuffer, RldCryptKey);
-            return GetReverseBytes(outBuffer, 16);
+            return ReadBigEndianUInt(outBuffer, 16);
         }
 
-        private uint GetReverseBytes(byte[] buffer, int start)
+        private uint ReadBigEndianUInt(byte[] buffer, int start)
         {
             byte[] buf = BitConverter.GetBytes(BitConverter.ToUInt32(buffer, start));
             Array.Reverse(buf);
