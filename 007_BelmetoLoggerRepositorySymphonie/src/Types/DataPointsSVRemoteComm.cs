@@ -183,7 +183,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         /// A single shared StringsManager instance turns codes into printable text. It looks up the
         /// tables "ErrorCodesDefault", "Bands" and "NetworkEnum" when rows are built.
         /// </summary>
-        private static readonly StringsManager m_crcSV = StringsManager.GetInstance();
+        private static readonly StringsManager PortalStrings = StringsManager.GetInstance();
 
         /* --------------------------------------------------------------------
          * Properties
@@ -716,7 +716,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                         "," + (UInt16) IPackModel
                       + "," + (uint) IPackSN
                       + "," + Carrier
-                      + "," + m_crcSV.CID("Bands", Band).Printable 
+                      + "," + PortalStrings.CID("Bands", Band).Printable 
                       + "," + SignalStrength
                       + "," + Conversion.IPToString((uint)IP)
                       + "," + Conversion.IPToString((uint)Gateway)
@@ -736,7 +736,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                       + "," + SMTP
                       + "," + FTP
                       + "," + RCP
-                      + "," + m_crcSV.CID("NetworkEnum", Network).Printable 
+                      + "," + PortalStrings.CID("NetworkEnum", Network).Printable 
                       + "," + Roaming
                       + "," + Conversion.SecondsToHMS((uint)DurationInSec) 
                       + "," + PhoneNum
@@ -761,9 +761,9 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                   + "," + (uint)DataTxInBytes 
                   + "," + (uint)DataRxInBytes
                   + "," + Carrier
-                  + "," + m_crcSV.CID("Bands", Band).Printable 
+                  + "," + PortalStrings.CID("Bands", Band).Printable 
                   + "," + SignalStrength 
-                  + "," + (ErrorCode == 0 ? "Success" : (m_crcSV.CID("ErrorCodesDefault", ErrorCode).Printable))
+                  + "," + (ErrorCode == 0 ? "Success" : (PortalStrings.CID("ErrorCodesDefault", ErrorCode).Printable))
                   + "," + SoftwareNotes);
 
             // Filtered records in non-LOGGER modes also produce the blank row.
