@@ -701,9 +701,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 StringBuilder stringBuilder = new StringBuilder();
                 foreach (RemoteCommunicationDataPoint dataPoint in commDataPoints)
                 {
-                    DataPointsSVRemoteComm mappedSVDiag = (DataPointsSVRemoteComm)Mapper.MapDP(dataPoint, null);
-                    stringBuilder.Append(mappedSVDiag.TimeStamp.AddHours(timeZone).ToString("yyyy-MM-dd HH:mm:ss"));
-                    stringBuilder.AppendLine(mappedSVDiag.GetRawTabular(exportMode, false));
+                    DataPointsSVRemoteComm mappedRemoteComm = (DataPointsSVRemoteComm)Mapper.MapDP(dataPoint, null);
+                    stringBuilder.Append(mappedRemoteComm.TimeStamp.AddHours(timeZone).ToString("yyyy-MM-dd HH:mm:ss"));
+                    stringBuilder.AppendLine(mappedRemoteComm.GetRawTabular(exportMode, false));
                 }
                 stream.Write(stringBuilder.ToString());
                 return true;
