@@ -161,8 +161,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
                 }
             }
             if (package.DataPointsSVSimples != null) {
-                foreach (var DataPointsSVSimple in package.DataPointsSVSimples) {
-                    target.DataPointsSVSimples.Add(DataPointsSVSimple.ToSqlCeDataPointsSVSimple());
+                foreach (var simpleDataPoint in package.DataPointsSVSimples) {
+                    target.DataPointsSVSimples.Add(simpleDataPoint.ToSqlCeDataPointsSVSimple());
                 }
             }
             if (package.DataPointsSVTotalizers != null) {
