@@ -45,10 +45,10 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         }
 
         public override void Write(bool value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(char value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         /// <summary>
         /// A null buffer yields an empty string here, so subscribers still get one event with empty
@@ -58,31 +58,31 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         { this.onWrite(new string(buffer)); }
 
         public override void Write(decimal value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(double value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(float value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(int value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(long value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(object value)
         { this.onWrite(string.Format("{0}", value)); }
 
         public override void Write(string value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value ?? string.Empty); }
 
         public override void Write(uint value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         public override void Write(ulong value)
-        { this.onWrite(string.Format("{0}", value)); }
+        { this.onWrite(value.ToString()); }
 
         /// <summary>
         /// These overloads follow the string.Format rules, so a null format or a placeholder index
@@ -118,41 +118,41 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
         { this.onWrite(this.NewLine); }
 
         public override void WriteLine(bool value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(char value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(char[] buffer)
         { this.onWrite(new string(buffer) + this.NewLine); }
 
         public override void WriteLine(decimal value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(double value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(float value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(int value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(long value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(object value)
         { this.onWrite(string.Format("{0}", value) + this.NewLine); }
 
         [System.Security.SecuritySafeCritical]
         public override void WriteLine(string value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value + this.NewLine); }
 
         public override void WriteLine(uint value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         public override void WriteLine(ulong value)
-        { this.onWrite(string.Format("{0}", value) + this.NewLine); }
+        { this.onWrite(value.ToString() + this.NewLine); }
 
         /// <summary>
         /// The line ending is appended after formatting, so each WriteLine call still raises
