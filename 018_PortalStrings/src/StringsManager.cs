@@ -290,14 +290,14 @@ namespace PortalStrings
         /// </summary>
         public static string GetFirmwareName(uint fwVersion)
         {
-            string mAIN = fwVersion.ToString().PadLeft(6, '0');
+            string paddedVersion = fwVersion.ToString().PadLeft(6, '0');
             int majorVersion = 0;
             int minorVersion = 0;
             int bldNo = 0;
 
-            int.TryParse(mAIN.Substring(0, 2), out majorVersion);
-            int.TryParse(mAIN.Substring(2, 2), out minorVersion);
-            int.TryParse(mAIN.Substring(4), out bldNo);
+            int.TryParse(paddedVersion.Substring(0, 2), out majorVersion);
+            int.TryParse(paddedVersion.Substring(2, 2), out minorVersion);
+            int.TryParse(paddedVersion.Substring(4), out bldNo);
 
             return majorVersion + "." + minorVersion + "." + bldNo;
         }
