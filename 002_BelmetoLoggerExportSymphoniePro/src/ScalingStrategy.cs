@@ -67,9 +67,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
                     // history is tried; if none is found, the first one is kept.
                     if (!history.AppliesTo(svdp))
                     {
-                        var history2 = ExportSensorHistoryUtilities.GetRecentCompatibleSensorHistory(svdp, histories);
-                        if (history2 != null)
-                            history = history2;                        
+                        var compatibleHistory = ExportSensorHistoryUtilities.GetRecentCompatibleSensorHistory(svdp, histories);
+                        if (compatibleHistory != null)
+                            history = compatibleHistory;                        
                     }
 
                     if (history.AppliesTo(svdp))
