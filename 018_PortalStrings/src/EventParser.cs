@@ -87,13 +87,13 @@ namespace PortalStrings
             switch (eventItemClass)
             {
                 case FAULT_CLASS:
-                    return _getInterpret(FAULT_DATATYPE, eventItemCode);
+                    return LookupInterpretMethod(FAULT_DATATYPE, eventItemCode);
                 
                 case ACTION_CLASS:
-                    return _getInterpret(ACTION_DATATYPE, eventItemCode);
+                    return LookupInterpretMethod(ACTION_DATATYPE, eventItemCode);
                 
                 case INFO_CLASS:
-                    return _getInterpret(INFO_DATATYPE, eventItemCode);
+                    return LookupInterpretMethod(INFO_DATATYPE, eventItemCode);
                 
                 default:
                     return SummaryInterpret.LITERAL;
@@ -106,7 +106,7 @@ namespace PortalStrings
         /// the enum is cast anyway, and InterpretSummary then matches no case and returns an empty
         /// string.
         /// </summary>
-        private static SummaryInterpret _getInterpret(string DATATYPE, UInt16 eventItemCode)
+        private static SummaryInterpret LookupInterpretMethod(string DATATYPE, UInt16 eventItemCode)
         {
             try
             {
