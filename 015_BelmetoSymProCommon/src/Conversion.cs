@@ -138,8 +138,7 @@ namespace Belmeto.SymProCommon
 
         public static DateTime FourByteToDate(byte[] Bytes, int start)
         {
-            DateTime dt = new DateTime(1970, 1, 1);
-            return dt.AddSeconds((double)FourByteToUInt(Bytes, start));
+            return BASE_DATETIME.AddSeconds(FourByteToUInt(Bytes, start));
         }
 
         public static uint FourByteToUInt(byte[] Bytes)
