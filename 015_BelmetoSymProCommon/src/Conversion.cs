@@ -284,7 +284,7 @@ namespace Belmeto.SymProCommon
             if (single == 0)
                 return 0.0;
 
-            double result = (double)single;
+            double result = single;
             double exp = Math.Pow(10, Math.Floor(Math.Log10(Math.Abs(result))) + 1);
 
             return exp * Math.Round(result / exp, 6);
