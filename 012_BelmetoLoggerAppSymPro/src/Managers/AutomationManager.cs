@@ -99,7 +99,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         {
         }
 
-        internal async System.Threading.Tasks.Task StartAsync(string usercode, string password)
+        internal async System.Threading.Tasks.Task StartAsync(string databaseExtension, string rawFileSearch)
         {
             if (this._site.HasDataStore())
             {
@@ -171,7 +171,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     //  Cache commonly needed logger data
                     await this._site.ConnectedDevices.CachedData.LoadDataFromLoggerAsync(this._site.ConnectedDevices.Logger, string.Empty, CachedDeviceData.LoadType.All);
 
-                    DownloadUnsentResult downloadUnsentResult = await DownloadUnsentFilesIfEnabled(password);
+                    DownloadUnsentResult downloadUnsentResult = await DownloadUnsentFilesIfEnabled(rawFileSearch);
 
                     // Cancelling comes only from the download error, so a skipped download
                     // (disabled) leaves the run able to continue with updates.
@@ -226,10 +226,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     try
                     {
                         OnImportStarted();
-                        // The import method's parameters are (usercode, password, pattern): the
-                        // password argument is what fills pattern, which ends the file filter, and
-                        // usercode fills both of the first two.
-                        await this.ImportDownloadedFiles(usercode, usercode, password);
+                        // The database extension fills both database parameters of the import,
+                        // and the raw file search ends the file filter.
+                        await this.ImportDownloadedFiles(databaseExtension, databaseExtension, rawFileSearch);
                     }
                     finally
                     {
@@ -384,10 +383,10 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         }
 
         /// <summary>
-        /// The parameter receives the password from StartAsync and is passed on to the download as
-        /// the user argument.
+        /// The parameter receives the raw file search from StartAsync and is passed on to the
+        /// download.
         /// </summary>
-        private async Task<DownloadUnsentResult> DownloadUnsentFilesIfEnabled(string username)
+        private async Task<DownloadUnsentResult> DownloadUnsentFilesIfEnabled(string rawFileSearch)
         {
             DownloadUnsentResult downloadResult = new DownloadUnsentResult();
             if (Cancelling || !this._autosetting.AutoActionRetriveUnsentFiles.GetValueOrDefault())
@@ -405,7 +404,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // it only saves them.
             DownloadPackageFileMode fileMode = this._autosetting.AutoActionImportFiles.GetValueOrDefault() ? DownloadPackageFileMode.ToAutomatedImportFolder : DownloadPackageFileMode.ToRawFolderForAutomatedActions;
 
-            downloadResult = await this._site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(this._sitecommonlogger, this._site, username, fileMode, this._autosetting.EarliestFileToRetrieveDate);
+            downloadResult = await this._site.ConnectedDevices.Logger.DownloadUnsentPackagesAsync(this._sitecommonlogger, this._site, rawFileSearch, fileMode, this._autosetting.EarliestFileToRetrieveDate);
 
             if (!downloadResult.Error)
             {
@@ -459,7 +458,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             this._site.RaiseCommonDescriptorUpdatedEvent();
         }
 
-        private async Task ImportDownloadedFiles(string usercode, string password, string pattern)
+        private async Task ImportDownloadedFiles(string databaseSearch, string databaseExtension, string rawFileSearch)
         {
             // Completes at once; it only makes the method asynchronous in form and does not yield.
             await Task.Delay(0);
@@ -473,8 +472,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // the one of Belmeto.SymProCommon that the usings name first).
             var path = Belmeto.LoggerApp.SymPro.UserSettings.RawDataPath.Value + "\\";
             // The files the download wrote for this site, named as PackageFileWriter.Save names
-            // them (its prefix, "SITE-" and the site number), followed by any text and then pattern.
-            var filter = $"NRGPXFSITE-{_site.CommonDescriptor.Identification.SiteNumber}_*{pattern}";
+            // them (its prefix, "SITE-" and the site number), followed by any text and then rawFileSearch.
+            var filter = $"NRGPXFSITE-{_site.CommonDescriptor.Identification.SiteNumber}_*{rawFileSearch}";
             string[] files = new string[0];
             if (System.IO.Directory.Exists(path))
             {
@@ -489,7 +488,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             foreach (var file in files)
             {
                 bool tempFromExport;
-                var result = nsdImport.Import(file, true, usercode, password, out tempFromExport, skipPromptForDatabaseCreation: false);
+                var result = nsdImport.Import(file, true, databaseSearch, databaseExtension, out tempFromExport, skipPromptForDatabaseCreation: false);
                
                 // Every result except Partial and Success is logged as an import failure
                 // first; the switch below then adds the specific entry.
