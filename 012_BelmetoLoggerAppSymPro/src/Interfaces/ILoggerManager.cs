@@ -91,7 +91,7 @@ namespace Belmeto.LoggerApp.SymPro.Interfaces
         /// <summary>
         /// Packages dated before startDate are skipped; null skips nothing by date.
         /// </summary>
-        Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string address, DownloadPackageFileMode downloadMode, DateTime? startDate);
+        Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string rawFileSearch, DownloadPackageFileMode downloadMode, DateTime? startDate);
         Task QueryChannelConfigurationDataAsync();
         Task QueryLoggerDataAsync(string rawFileSearch);
         Task<CallSchedule> QueryCallScheduleAsync();

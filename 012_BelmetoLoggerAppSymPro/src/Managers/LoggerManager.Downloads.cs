@@ -31,11 +31,11 @@ namespace Belmeto.LoggerApp.SymPro.Managers
         /// </summary>
         /// <param name="eventLog"></param>
         /// <param name="site"></param>
-        /// <param name="address"></param>
+        /// <param name="rawFileSearch"></param>
         /// <param name="downloadMode"></param>
         /// <param name="startDate"></param>
         /// <returns></returns>
-        public async Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string address,
+        public async Task<DownloadUnsentResult> DownloadUnsentPackagesAsync(IMessageLogger eventLog, ISymPROSite site, string rawFileSearch,
             DownloadPackageFileMode downloadMode, DateTime? startDate)
         {
             var result = new DownloadUnsentResult();
@@ -49,7 +49,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             eventLog.LogInfoMessage(site.CommonDescriptor.Identification.SiteNumber, "Querying logger package status");
             // A null status means the query failed, so the result goes back with zero counts and
             // no files, and nothing is marked.
-            if (await QueryLoggerPackageStatusAsync(address, site) == null)
+            if (await QueryLoggerPackageStatusAsync(rawFileSearch, site) == null)
             {
                 return result;
             }
@@ -113,7 +113,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         // encryption key must be set before any package is downloaded.
                         var keyWords = Conversion.KeyBytesToKeyWords(App.BinaryToBytes(site.DataStore.GetSiteProperty().EncryptionKey));
                         var downloadResult = await DownloadPackageFileAsync(eventLog, site.CommonDescriptor.Identification.SiteNumber,
-                            (int)packageNumber, downloadMode, address, keyWords, null);
+                            (int)packageNumber, downloadMode, rawFileSearch, keyWords, null);
 
                         if (downloadResult.Item1)
                         {
