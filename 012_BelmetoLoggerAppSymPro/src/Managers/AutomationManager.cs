@@ -130,14 +130,13 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     // The offset is in hours with a fractional part. Convert.ToInt32 rounds, so an
                     // offset of 5.75 gives 6 hours and (5.75 - 6) * 60 = -15 minutes, which still
                     // adds up to 5 h 45 m.
-                    int localOffsetInMinutes = System.Convert.ToInt32((_site.CommonDescriptor.Location.TimeZoneOffset));
-                    int localOffsetInSeconds = System.Convert.ToInt32((_site.CommonDescriptor.Location.TimeZoneOffset - localOffsetInMinutes) * 60);
+                    int localOffsetHours = System.Convert.ToInt32((_site.CommonDescriptor.Location.TimeZoneOffset));
+                    int localOffsetMinutes = System.Convert.ToInt32((_site.CommonDescriptor.Location.TimeZoneOffset - localOffsetHours) * 60);
 
-                    // The two values are passed to TimeSpan as hours and minutes despite the
-                    // variable names. The start time is kept in UTC and shifted only for display;
-                    // if the start time were null the text would fall back to the default
-                    // DateTime.
-                    _automationStartText = (_autosetting.AutomationStarted + new TimeSpan(localOffsetInMinutes, localOffsetInSeconds, 0)).GetValueOrDefault().ToString("MM/dd/yyyy hh:mm:ss tt");
+                    // The two values are passed to TimeSpan as hours and minutes. The start time
+                    // is kept in UTC and shifted only for display; if the start time were null
+                    // the text would fall back to the default DateTime.
+                    _automationStartText = (_autosetting.AutomationStarted + new TimeSpan(localOffsetHours, localOffsetMinutes, 0)).GetValueOrDefault().ToString("MM/dd/yyyy hh:mm:ss tt");
                     
                     // Try the stored PIN only when the logger is not yet authenticated; if no PIN
                     // is stored, the check below stops the run.
