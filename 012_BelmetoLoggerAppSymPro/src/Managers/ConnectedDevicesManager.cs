@@ -43,7 +43,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     /// <summary>
     /// Current primary device connection.
     /// </summary>
-    private DeviceConnection pcon;
+    private DeviceConnection primaryConnection;
     /// <summary>
     /// List of all currently connected devices.
     /// </summary>
@@ -189,12 +189,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
     
     internal virtual DeviceConnection GetPrimaryConnection()
     {
-      return pcon;
+      return primaryConnection;
     }
 
-    internal virtual void SetPrimaryConnection(DeviceConnection e)
+    internal virtual void SetPrimaryConnection(DeviceConnection connection)
     {
-      pcon = e;
+      primaryConnection = connection;
     }
 
     
