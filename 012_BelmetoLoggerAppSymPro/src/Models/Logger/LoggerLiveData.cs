@@ -1,7 +1,6 @@
 using System.Timers;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.Logger.Communication;
-using System.Diagnostics;
 
 namespace Belmeto.LoggerApp.SymPro.Models.Logger
 {
@@ -75,12 +74,8 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
 
                 try
                 {
-                    Stopwatch stopwatch = new Stopwatch();
-                    stopwatch.Start();
                     this._MostRecentMeasurement = this.Logger.GetMeasurementsBasic();
                     this.OnNewMeasurement(this._MostRecentMeasurement);
-                    // The elapsed time measured here is never read.
-                    stopwatch.Stop();
                 }
                 finally
                 {
