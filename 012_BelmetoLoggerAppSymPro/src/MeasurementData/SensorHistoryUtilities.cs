@@ -36,12 +36,12 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
                 var histories = kv.Value;
                 // Collects the leading entries strictly before filterDate; the inner dictionary is
                 // sorted by time, so TakeWhile stops at the first entry on or after it.
-                var after = histories.TakeWhile(kv2 => !kv2.Key.Equals(filterDate) && !kv2.Key.IsEqualOrAfter(filterDate)).ToList();
+                var beforeFilter = histories.TakeWhile(kv2 => !kv2.Key.Equals(filterDate) && !kv2.Key.IsEqualOrAfter(filterDate)).ToList();
 
-                if (after.Any())
+                if (beforeFilter.Any())
                 {
                     SortedDictionary<DateTime, Logger.Repository.SymphoniePro.Types.SensorHistory> newHistory = new SortedDictionary<DateTime, Logger.Repository.SymphoniePro.Types.SensorHistory>();
-                    var lastBeforeFilter = after.Last();
+                    var lastBeforeFilter = beforeFilter.Last();
                     // Starts at the last entry before filterDate and keeps everything after it,
                     // including entries later than filterDate.
                     List<KeyValuePair<DateTime, Logger.Repository.SymphoniePro.Types.SensorHistory>> toUpdate = histories.SkipWhile(kv2 => kv2.Key != lastBeforeFilter.Key).ToList();
@@ -85,12 +85,12 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
             foreach (var kv in sensorHistories)
             {
                 var histories = kv.Value;
-                var after = histories.TakeWhile(kv2 => !kv2.Key.Equals(filterDate) && !kv2.Key.IsEqualOrAfter(filterDate)).ToList();
+                var beforeFilter = histories.TakeWhile(kv2 => !kv2.Key.Equals(filterDate) && !kv2.Key.IsEqualOrAfter(filterDate)).ToList();
 
-                if (after.Any())
+                if (beforeFilter.Any())
                 {
                     SortedDictionary<DateTime, SensorHistory> newHistory = new SortedDictionary<DateTime, SensorHistory>();
-                    var lastBeforeFilter = after.Last();
+                    var lastBeforeFilter = beforeFilter.Last();
                     List<KeyValuePair<DateTime, SensorHistory>> toUpdate = histories.SkipWhile(kv2 => kv2.Key != lastBeforeFilter.Key).ToList();
 
                     foreach (var toSet in toUpdate)
