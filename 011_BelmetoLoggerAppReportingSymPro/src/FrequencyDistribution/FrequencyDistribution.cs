@@ -66,40 +66,40 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.FrequencyDistribution
     /// </summary>
     internal List<CartesianChartDataPoint> BuildSeries(Dictionary<int, int> d, int? minimumBinBound, int? maximumBinBound)
     {
-      int key1 = int.MaxValue;
-      int key2 = int.MinValue;
-      int num1 = 0;
+      int lowestBin = int.MaxValue;
+      int highestBin = int.MinValue;
+      int total = 0;
       foreach (var keyValuePair in d)
       {
-        if (keyValuePair.Key < key1)
-          key1 = keyValuePair.Key;
-        if (keyValuePair.Key > key2)
-          key2 = keyValuePair.Key;
-        num1 = num1 + keyValuePair.Value;
+        if (keyValuePair.Key < lowestBin)
+          lowestBin = keyValuePair.Key;
+        if (keyValuePair.Key > highestBin)
+          highestBin = keyValuePair.Key;
+        total = total + keyValuePair.Value;
       }
 
-      // When d is empty, key1 and key2 start at the extremes, so both bounds are needed to keep
-      // the loop from running over the whole int range.
-      if (minimumBinBound.HasValue && minimumBinBound.Value < key1)
-        key1 = minimumBinBound.Value;
-      if (maximumBinBound.HasValue && maximumBinBound.Value > key2)
-        key2 = maximumBinBound.Value;
-      for (int key3 = key1; key3 <= key2; ++key3)
+      // When d is empty, lowestBin and highestBin start at the extremes, so both bounds are
+      // needed to keep the loop from running over the whole int range.
+      if (minimumBinBound.HasValue && minimumBinBound.Value < lowestBin)
+        lowestBin = minimumBinBound.Value;
+      if (maximumBinBound.HasValue && maximumBinBound.Value > highestBin)
+        highestBin = maximumBinBound.Value;
+      for (int bin = lowestBin; bin <= highestBin; ++bin)
       {
-        if (!d.ContainsKey(key3))
-          d.Add(key3, 0);
+        if (!d.ContainsKey(bin))
+          d.Add(bin, 0);
       }
 
       List<CartesianChartDataPoint> cartesianChartDataPointList = new List<CartesianChartDataPoint>();
       foreach (var keyValuePair in d.OrderBy(k => k.Key))
       {
-        double num2 = 0.0;
-        if (num1 > 0)
-          num2 = (double)keyValuePair.Value / (double)num1 * 100.0;
+        double percentage = 0.0;
+        if (total > 0)
+          percentage = (double)keyValuePair.Value / total * 100.0;
         cartesianChartDataPointList.Add(new CartesianChartDataPoint()
         {
           Category = keyValuePair.Key.ToString(),
-          Value = (int)num2
+          Value = (int)percentage
         });
       }
 
