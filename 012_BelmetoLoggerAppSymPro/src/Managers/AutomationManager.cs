@@ -591,10 +591,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             }
             else if (progress != null)
             {
-                uint? nullable1 = progress;
                 // A progress value of 100 is reported as completion, the same as the complete
                 // flag.
-                if (nullable1.GetValueOrDefault() == 100 && nullable1.HasValue)
+                if (progress.GetValueOrDefault() == 100 && progress.HasValue)
                 {
                     this.LogMessage(LogMessageType.Info, "FirmwareProgressComplete_Text", false, false, true);
                     this.LogMessage(LogMessageType.Info, "ProgramComplete_Text", true, false, true);
