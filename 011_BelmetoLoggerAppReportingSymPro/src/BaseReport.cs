@@ -57,7 +57,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
       {
         // The site offset is subtracted to move local time into logger time. For example, 12:00
         // local at offset +2 becomes 10:00, and at offset -5 becomes 17:00.
-        this.LocalStart = new DateTime?(start.Value.AddHours(-1.0 * (double)this.Site.CommonDescriptor.Location.TimeZoneOffset));
+        this.LocalStart = new DateTime?(start.Value.AddHours(-1.0 * this.Site.CommonDescriptor.Location.TimeZoneOffset));
       }
 
       if (!stop.HasValue)
@@ -65,7 +65,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro
         return;
       }
 
-      this.LocalStop = new DateTime?(stop.Value.AddHours(-1.0 * (double)this.Site.CommonDescriptor.Location.TimeZoneOffset));
+      this.LocalStop = new DateTime?(stop.Value.AddHours(-1.0 * this.Site.CommonDescriptor.Location.TimeZoneOffset));
     }
 
     internal SortedList<int, DailySVLogger> LoadDailyLoggers()

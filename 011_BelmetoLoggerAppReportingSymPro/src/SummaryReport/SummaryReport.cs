@@ -134,7 +134,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                     // Start of the day for first package timestamp.
                     var value3 = ((DateTime)packageTimestamp).Date;
                     // Convert back to UTC.
-                    start = value3.AddHours(-1.0 * (double)Site.CommonDescriptor.Location.TimeZoneOffset);
+                    start = value3.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
                 }
             }
 
@@ -147,7 +147,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                     // package's day. The time zone offset is then subtracted the same way as for
                     // start, giving a UTC time.
                     var value3 = ((DateTime)packageTimestamp).Date.AddDays(1.0).AddSeconds(-1.0);
-                    stop = value3.AddHours(-1.0 * (double)Site.CommonDescriptor.Location.TimeZoneOffset);
+                    stop = value3.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
                 }
             }
 
@@ -222,7 +222,7 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                                 "Channel "
                                 + svDataPoint.Channel
                                 + " data collection contains a timestamp conflict at "
-                                + dataPoint.TimeStamp.AddHours((double)Site.CommonDescriptor.Location.TimeZoneOffset).ToString("yyyy-MM-dd HH:mm:ss")
+                                + dataPoint.TimeStamp.AddHours(Site.CommonDescriptor.Location.TimeZoneOffset).ToString("yyyy-MM-dd HH:mm:ss")
                             );
                         }
                     }
@@ -368,11 +368,11 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                         {
                             // Sample and interval dates are stored in UTC while scanning and are
                             // shifted to local time only once, here.
-                            channelSummary.MaxSampleDate = channelSummary.MaxSampleDate?.AddHours((double)Site.CommonDescriptor.Location.TimeZoneOffset);
+                            channelSummary.MaxSampleDate = channelSummary.MaxSampleDate?.AddHours(Site.CommonDescriptor.Location.TimeZoneOffset);
                         }
 
-                        channelSummary.MinIntervalDate = channelSummary.MinIntervalDate?.AddHours((double)Site.CommonDescriptor.Location.TimeZoneOffset);
-                        channelSummary.MaxIntervalDate = channelSummary.MaxIntervalDate?.AddHours((double)Site.CommonDescriptor.Location.TimeZoneOffset);
+                        channelSummary.MinIntervalDate = channelSummary.MinIntervalDate?.AddHours(Site.CommonDescriptor.Location.TimeZoneOffset);
+                        channelSummary.MaxIntervalDate = channelSummary.MaxIntervalDate?.AddHours(Site.CommonDescriptor.Location.TimeZoneOffset);
                     }
                     else //if entryAverage is zero; then clear the mean, extreme and sample values
                     {

@@ -572,7 +572,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 				// times follow site-local time.
 				var dataPoint = new SeriesDataPoint
 				{
-					DataPointDate = DateTime.Now.ToUniversalTime().AddHours((double)this.AppSite.CommonDescriptor.Location.TimeZoneOffset),
+					DataPointDate = DateTime.Now.ToUniversalTime().AddHours(this.AppSite.CommonDescriptor.Location.TimeZoneOffset),
 					DataPointValue = (double)this.liveDataValueScaled
 				};
 
@@ -605,7 +605,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 					{
 						var dataPoint = new SeriesDataPoint
 						{
-							DataPointDate = DateTime.Now.ToUniversalTime().AddHours((double)this.AppSite.CommonDescriptor.Location.TimeZoneOffset).AddSeconds(i * 2 * (-1)),
+							DataPointDate = DateTime.Now.ToUniversalTime().AddHours(this.AppSite.CommonDescriptor.Location.TimeZoneOffset).AddSeconds(i * 2 * (-1)),
 							DataPointValue = 0.0
 						};
 						

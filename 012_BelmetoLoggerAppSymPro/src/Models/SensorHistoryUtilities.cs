@@ -120,7 +120,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
             {
                 // The commission date is shifted by the negated site time zone offset, e.g. a
                 // 10:00 date with offset +2 becomes 08:00, to match the history timestamps.
-                result = FilterSensorHistorybyDate(result, site.CommonDescriptor.Identification.CommissionDate.Value.AddHours(-1.0 * (double)site.CommonDescriptor.Location.TimeZoneOffset));
+                result = FilterSensorHistorybyDate(result, site.CommonDescriptor.Identification.CommissionDate.Value.AddHours(-1.0 * site.CommonDescriptor.Location.TimeZoneOffset));
             }
             
             return result;
