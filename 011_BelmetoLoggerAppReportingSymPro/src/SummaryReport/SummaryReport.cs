@@ -132,9 +132,9 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                 if (packageTimestamp != null)
                 {
                     // Start of the day for first package timestamp.
-                    var value3 = ((DateTime)packageTimestamp).Date;
+                    var localDayStart = ((DateTime)packageTimestamp).Date;
                     // Convert back to UTC.
-                    start = value3.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
+                    start = localDayStart.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
                 }
             }
 
@@ -146,8 +146,8 @@ namespace Belmeto.LoggerApp.Reporting.SymPro.SummaryReport
                     // Stop falls one second before the next local midnight, 23:59:59 on the last
                     // package's day. The time zone offset is then subtracted the same way as for
                     // start, giving a UTC time.
-                    var value3 = ((DateTime)packageTimestamp).Date.AddDays(1.0).AddSeconds(-1.0);
-                    stop = value3.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
+                    var localDayEnd = ((DateTime)packageTimestamp).Date.AddDays(1.0).AddSeconds(-1.0);
+                    stop = localDayEnd.AddHours(-1.0 * Site.CommonDescriptor.Location.TimeZoneOffset);
                 }
             }
 
