@@ -41,24 +41,24 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	public ChannelRatesCollection(ISymPROSite site, Belmeto.Logger.Communication.ChannelRates chRates, ChannelConfig channelConfig, ChannelDescriptors channelDescriptor, bool isMetric)
 		: this()
 	{
-		int num = 0;
+		int index = 0;
 		ExcPulseDurationMs = channelConfig.ExcPulseDurationMs;
 		foreach (ChannelRate item in chRates.ChRatesAnalog)
 		{
-			Add(new ChannelRates(site, this, item, channelConfig, channelDescriptor, SVChannelType.Analog, num, isMetric));
-			num++;
+			Add(new ChannelRates(site, this, item, channelConfig, channelDescriptor, SVChannelType.Analog, index, isMetric));
+			index++;
 		}
-		num = 0;
-		foreach (ChannelRate item2 in chRates.ChRatesDigital)
+		index = 0;
+		foreach (ChannelRate item in chRates.ChRatesDigital)
 		{
-			Add(new ChannelRates(site, this, item2, channelConfig, channelDescriptor, SVChannelType.Digital, num, isMetric));
-			num++;
+			Add(new ChannelRates(site, this, item, channelConfig, channelDescriptor, SVChannelType.Digital, index, isMetric));
+			index++;
 		}
-		num = 0;
-		foreach (ChannelRate item3 in chRates.ChRatesRs485)
+		index = 0;
+		foreach (ChannelRate item in chRates.ChRatesRs485)
 		{
-			Add(new ChannelRates(site, this, item3, channelConfig, channelDescriptor, SVChannelType.RS485, num, isMetric));
-			num++;
+			Add(new ChannelRates(site, this, item, channelConfig, channelDescriptor, SVChannelType.RS485, index, isMetric));
+			index++;
 		}
 		Add(new ChannelRates(site, this, chRates.ChRatesDiagnostic, channelConfig, channelDescriptor, SVChannelType.Diagnostic, 0, isMetric));
 	}
@@ -200,23 +200,23 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	{
 		foreach (ChannelRates item in this)
 		{
-			bool flag = false;
+			bool isDirty = false;
 			switch (item.ChannelType)
 			{
 			case SVChannelType.Analog:
 				if (item.Index < 7 && (item.WatchList["Excitation"].IsDirty || item.WatchList["ExcitationMode"].IsDirty || item.WatchList["Description"].IsDirty))
 				{
-					flag = true;
+					isDirty = true;
 				}
 				break;
 			case SVChannelType.Digital:
 				if (item.WatchList["Pullup"].IsDirty || item.WatchList["Coil"].IsDirty || item.WatchList["Description"].IsDirty)
 				{
-					flag = true;
+					isDirty = true;
 				}
 				break;
 			}
-			if (flag)
+			if (isDirty)
 			{
 				return true;
 			}
@@ -394,14 +394,14 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	/// </summary>
 	internal SerialDescriptor[] GetCollectionSerialDescriptors()
 	{
-		SerialDescriptor[] array = new SerialDescriptor[24];
-		int num = 0;
-		for (ushort num2 = 26; num2 <= 49; num2++)
+		SerialDescriptor[] descriptors = new SerialDescriptor[24];
+		int slot = 0;
+		for (ushort position = 26; position <= 49; position++)
 		{
-			ChannelRates channelRates = base[num2];
+			ChannelRates channelRates = base[position];
 			// When SlaveAddress does not parse as a byte, the address sent is 0.
 			byte.TryParse(channelRates.SlaveAddress, out var result);
-			array[num] = new SerialDescriptor
+			descriptors[slot] = new SerialDescriptor
 			{
 				Height = (channelRates.Height ?? 655.35),
 				Bearing = (channelRates.Bearing ?? 655.35),
@@ -418,41 +418,41 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 			// Device and measurand fields stay at their defaults when nothing is selected.
 			if (channelRates.Device != null)
 			{
-				array[num].DeviceId = channelRates.Device.DeviceId;
-				array[num].EndianTypeReg16 = channelRates.Device.EndianTypeReg16;
-				array[num].EndianTypeReg32 = channelRates.Device.EndianTypeReg32;
-				array[num].BaudRateSpecs = channelRates.Device.BaudRate;
-				array[num].DuplexType = channelRates.Device.Duplex;
+				descriptors[slot].DeviceId = channelRates.Device.DeviceId;
+				descriptors[slot].EndianTypeReg16 = channelRates.Device.EndianTypeReg16;
+				descriptors[slot].EndianTypeReg32 = channelRates.Device.EndianTypeReg32;
+				descriptors[slot].BaudRateSpecs = channelRates.Device.BaudRate;
+				descriptors[slot].DuplexType = channelRates.Device.Duplex;
 			}
 			if (channelRates.Measurand != null)
 			{
-				array[num].ReadFunctionCode = channelRates.Measurand.ReadFunctionCode;
-				array[num].MathType = channelRates.Measurand.MathType;
-				array[num].ControlType = channelRates.Measurand.ControlType;
-				array[num].DataType = channelRates.Measurand.DataType;
-				array[num].ScalingDataType = channelRates.Measurand.ScalingDataType;
-				array[num].ScalingDivisor = channelRates.Measurand.ScalingDivisor;
+				descriptors[slot].ReadFunctionCode = channelRates.Measurand.ReadFunctionCode;
+				descriptors[slot].MathType = channelRates.Measurand.MathType;
+				descriptors[slot].ControlType = channelRates.Measurand.ControlType;
+				descriptors[slot].DataType = channelRates.Measurand.DataType;
+				descriptors[slot].ScalingDataType = channelRates.Measurand.ScalingDataType;
+				descriptors[slot].ScalingDivisor = channelRates.Measurand.ScalingDivisor;
 				if (channelRates.IsHeaterControlChannel)
 				{
-					array[num].FunctionCode = channelRates.Measurand.ControlFunctionCode;
-					array[num].ControlStartAddress = channelRates.Measurand.ControlStartAddress;
-					array[num].CommandCode = channelRates.Measurand.CommandCode;
+					descriptors[slot].FunctionCode = channelRates.Measurand.ControlFunctionCode;
+					descriptors[slot].ControlStartAddress = channelRates.Measurand.ControlStartAddress;
+					descriptors[slot].CommandCode = channelRates.Measurand.CommandCode;
 					// Example: a selected temperature channel of 2 is sent as 15 (2 + 14 - 1). A
 					// negative selection is sent as 0.
-					array[num].SelectedTempChannel = (byte)((channelRates.SelectedTempChannel >= 0) ? (channelRates.SelectedTempChannel + 14 - 1) : 0);
-					array[num].TemperatureThreshold = (byte)channelRates.TemperatureThreshold;
+					descriptors[slot].SelectedTempChannel = (byte)((channelRates.SelectedTempChannel >= 0) ? (channelRates.SelectedTempChannel + 14 - 1) : 0);
+					descriptors[slot].TemperatureThreshold = (byte)channelRates.TemperatureThreshold;
 				}
 				else if (channelRates.IsFanControlChannel)
 				{
-					array[num].FunctionCode = channelRates.Measurand.ControlFunctionCode;
-					array[num].ControlStartAddress = channelRates.Measurand.ControlStartAddress;
+					descriptors[slot].FunctionCode = channelRates.Measurand.ControlFunctionCode;
+					descriptors[slot].ControlStartAddress = channelRates.Measurand.ControlStartAddress;
 					// A fan channel sends command code 0 unless the fan is on.
-					array[num].CommandCode = ((!channelRates.IsFanOn) ? ((byte)0) : channelRates.Measurand.CommandCode);
+					descriptors[slot].CommandCode = ((!channelRates.IsFanOn) ? ((byte)0) : channelRates.Measurand.CommandCode);
 				}
 			}
-			num++;
+			slot++;
 		}
-		return array;
+		return descriptors;
 	}
 
 	/// <summary>
@@ -460,12 +460,12 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 	/// </summary>
 	internal CalculatedDescriptor[] GetCollectionCalculatedDescriptors()
 	{
-		CalculatedDescriptor[] array = new CalculatedDescriptor[10];
-		int num = 0;
+		CalculatedDescriptor[] descriptors = new CalculatedDescriptor[10];
+		int slot = 0;
 		for (int i = 50; i <= 59; i++)
 		{
 			ChannelRates channelRates = base[i];
-			array[num] = new CalculatedDescriptor
+			descriptors[slot] = new CalculatedDescriptor
 			{
 				Description = channelRates.Description,
 				Units = channelRates.Units,
@@ -476,34 +476,34 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				NumeratorChannel = 0,
 				DenominatorChannel = 0
 			};
-			if (array[num].Function == CalculatedMathFunction.Dni)
+			if (descriptors[slot].Function == CalculatedMathFunction.Dni)
 			{
-				array[num].GHIChannel = channelRates.GhiSourceChannel;
-				array[num].DIFChannel = channelRates.DifSourceChannel;
+				descriptors[slot].GHIChannel = channelRates.GhiSourceChannel;
+				descriptors[slot].DIFChannel = channelRates.DifSourceChannel;
 			}
-			else if (array[num].Function == CalculatedMathFunction.Albedo || array[num].Function == CalculatedMathFunction.Ratio)
+			else if (descriptors[slot].Function == CalculatedMathFunction.Albedo || descriptors[slot].Function == CalculatedMathFunction.Ratio)
 			{
-				array[num].NumeratorChannel = channelRates.NumeratorSourceChannel;
-				array[num].DenominatorChannel = channelRates.DenominatorSourceChannel;
+				descriptors[slot].NumeratorChannel = channelRates.NumeratorSourceChannel;
+				descriptors[slot].DenominatorChannel = channelRates.DenominatorSourceChannel;
 			}
-			else if (array[num].Function == CalculatedMathFunction.DailyInsolation || array[num].Function == CalculatedMathFunction.DailySum)
+			else if (descriptors[slot].Function == CalculatedMathFunction.DailyInsolation || descriptors[slot].Function == CalculatedMathFunction.DailySum)
 			{
-				array[num].InputChannel = channelRates.InputChannel;
+				descriptors[slot].InputChannel = channelRates.InputChannel;
 			}
-			num++;
+			slot++;
 		}
-		return array;
+		return descriptors;
 	}
 
 	internal ChannelRate[] GetCollectionSerialRates()
 	{
-		ChannelRate[] array = new ChannelRate[24];
+		ChannelRate[] rates = new ChannelRate[24];
 		ChannelDataModeConverter channelDataModeConverter = new ChannelDataModeConverter();
-		int num = 0;
-		for (ushort num2 = 26; num2 <= 49; num2++)
+		int slot = 0;
+		for (ushort position = 26; position <= 49; position++)
 		{
-			ChannelRates channelRates = base[num2];
-			array[num++] = new ChannelRate
+			ChannelRates channelRates = base[position];
+			rates[slot++] = new ChannelRate
 			{
 				DataPointPeriodSec = channelRates.DataPointPeriodSec,
 				SampleRateMs = channelRates.SampleRateMs,
@@ -512,18 +512,18 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, channelRates.DataMode)
 			};
 		}
-		return array;
+		return rates;
 	}
 
 	internal ChannelRate[] GetCollectionPowerRates()
 	{
-		ChannelRate[] array = new ChannelRate[10];
+		ChannelRate[] rates = new ChannelRate[10];
 		ChannelDataModeConverter channelDataModeConverter = new ChannelDataModeConverter();
-		int num = 0;
+		int slot = 0;
 		for (int i = 50; i <= 59; i++)
 		{
 			ChannelRates channelRates = base[i];
-			array[num++] = new ChannelRate
+			rates[slot++] = new ChannelRate
 			{
 				DataPointPeriodSec = channelRates.DataPointPeriodSec,
 				SampleRateMs = channelRates.SampleRateMs,
@@ -532,7 +532,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				IsStatisticalDataEnabled = channelDataModeConverter.ConvertDataModeToBool(statNotraw: true, channelRates.DataMode)
 			};
 		}
-		return array;
+		return rates;
 	}
 
 	internal void CleanCollection()
