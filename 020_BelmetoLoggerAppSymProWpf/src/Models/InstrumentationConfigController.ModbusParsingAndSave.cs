@@ -157,7 +157,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             }
             return string.Empty;
         }
-        public void SaveSettingsFileAsync(CommonDescriptor loggerDescriptor, CommSettingsDescriptor commSettingsDesc, ChannelRatesCollection channels,
+        public void SaveSettingsFile(CommonDescriptor loggerDescriptor, CommSettingsDescriptor commSettingsDesc, ChannelRatesCollection channels,
                     IPackDescriptor iPackDescriptor, SVReportingPeriod? reportingPeriod, WiringPanelTypeExtended? wiringPanel, string outputFilePath, bool loggerLoaded,
                     bool commSettingsLoaded, bool channelsLoaded, bool iPackLoaded, IEnumerable<SectionViewModel> sections, ISymPROSite symPROSite)
         {

@@ -229,7 +229,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 						await CheckForAdvancedModeDelayAsync();
 						// This call runs synchronously, so exceptions thrown while writing reach the catch
 						// below.
-						_instrumentConfigController.SaveSettingsFileAsync(
+						_instrumentConfigController.SaveSettingsFile(
 							commonDescriptor, commSettingsDescriptor, channelRates, iPackDecriptors, reportingPeriod,
 							wiringPanelType, dlg.FileName, infoSaved, commInfoSaved, chInfoSaved, ipInfoSaved,
 							selectSectionsVM.SelectedSections, SymPROSiteManager.CurrentSite);

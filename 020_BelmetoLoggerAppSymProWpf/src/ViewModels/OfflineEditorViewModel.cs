@@ -401,7 +401,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
                 var configController = new InstrumentationConfigController();
                 // The selected sections and the site are passed through, so only the chosen
                 // sections are written to fileName.
-                configController.SaveSettingsFileAsync(loggerDesc, commSettingsDesc,
+                configController.SaveSettingsFile(loggerDesc, commSettingsDesc,
                     channelRates, ipackDesc, reportingPeriod,
                     wiringPanelType, fileName, true, true, true, true,
                     saveSectionsViewModel.SelectedSections, SymPROSite);
