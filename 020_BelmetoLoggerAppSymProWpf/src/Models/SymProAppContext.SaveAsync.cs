@@ -94,7 +94,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					// Init all the list that will store instrument descriptors from UI
 					ChannelRatesCollection channelRates = null; // These are sent to the logger device
 					CommonDescriptor commonDescriptor = null;
-					IPackDescriptor iPackDecriptors = null;
+					IPackDescriptor iPackDescriptors = null;
 					CommSettingsDescriptor commSettingsDescriptor = null;
 					SVReportingPeriod? reportingPeriod = null;
 					WiringPanelTypeExtended? wiringPanelType = null;
@@ -203,7 +203,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 						{
 							await SiteViewModel.LoadIPackAsync();
 
-							iPackDecriptors = SiteViewModel.IPackViewModel.GetUpdatediPackDescriptors();
+							iPackDescriptors = SiteViewModel.IPackViewModel.GetUpdatediPackDescriptors();
 
 							ipInfoSaved = true;
 						}
@@ -211,7 +211,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 						{
 							if (SiteViewModel.IPackControlDataSet)
 							{
-								iPackDecriptors = SiteViewModel.IPackViewModel.GetUpdatediPackDescriptors();
+								iPackDescriptors = SiteViewModel.IPackViewModel.GetUpdatediPackDescriptors();
 								ipInfoSaved = true;
 							}
 						}
@@ -230,7 +230,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 						// This call runs synchronously, so exceptions thrown while writing reach the catch
 						// below.
 						_instrumentConfigController.SaveSettingsFile(
-							commonDescriptor, commSettingsDescriptor, channelRates, iPackDecriptors, reportingPeriod,
+							commonDescriptor, commSettingsDescriptor, channelRates, iPackDescriptors, reportingPeriod,
 							wiringPanelType, dlg.FileName, infoSaved, commInfoSaved, chInfoSaved, ipInfoSaved,
 							selectSectionsVM.SelectedSections, SymPROSiteManager.CurrentSite);
 						errorSaving = false;
@@ -283,7 +283,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
 					channelRates = null;
 					commonDescriptor = null;
-					iPackDecriptors = null;
+					iPackDescriptors = null;
 					commSettingsDescriptor = null;
 				}
 				else
