@@ -22,9 +22,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             FileName = UserSettings.ExportFilePath.Value + @"\" + Utilities.MakeValidFileName(fileName.Trim()) + ".kml";
         }
         public string FileName { get; set; }
-        public void AddPlaceMark(string nme, string description, double lng, double lat, double altitude = 0)
+        public void AddPlaceMark(string name, string description, double lng, double lat, double altitude = 0)
         {
-            _PlaceMarks.Add(new KMLPlaceMark(nme, description, lng, lat));
+            _PlaceMarks.Add(new KMLPlaceMark(name, description, lng, lat));
         }
 
         public bool Open()

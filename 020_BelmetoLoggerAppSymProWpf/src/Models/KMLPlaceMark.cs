@@ -13,15 +13,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         /// <summary>
         /// constructor for KML Placemarks
         /// </summary>
-        /// <param name="nme">The name to be displayed on placemark</param>
+        /// <param name="name">The name to be displayed on placemark</param>
         /// <param name="description">Meta data about placemark</param>
         /// <param name="lng">Longitude in deg.</param>
         /// <param name="lat">Latitude in deg.</param>
         /// <param name="altitude">altitude in m</param>
-        public KMLPlaceMark(string nme, string description, double lng, double lat, double altitude = 0)
+        public KMLPlaceMark(string name, string description, double lng, double lat, double altitude = 0)
         {
 
-            Name = nme;
+            Name = name;
             Description = description;
             Longitude = lng;
             Latitude = lat;
