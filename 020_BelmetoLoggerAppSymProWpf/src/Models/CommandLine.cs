@@ -629,7 +629,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         }
 
         /// <summary>
-        /// BELMETO-13162: Converting a rld file of type Sample with a site file in the database is exporting all packages for that model and serial number
+        /// Opens the site file that matches both the site number and the serial number, so converting a rld file of type Sample with a site file in the database does not export all packages for that model and serial number
         /// </summary>
         /// <param name="siteNumber"></param>
         /// <param name="serialNumber"></param>
