@@ -36,9 +36,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ValidationRule
                 {
                     if ((FrequencyInterval)vm.EmailFrequencyInstrumentSetting.CurrentValue != FrequencyInterval.Disabled)
                     {
-                        IiPackManager mipackmanager = vm.SymPROSite.ConnectedDevices.IPack;
-                        if (mipackmanager != null &&
-                            mipackmanager.Descriptor.Model == IPackModel.cairclipseCellModem)
+                        IiPackManager iPackManager = vm.SymPROSite.ConnectedDevices.IPack;
+                        if (iPackManager != null &&
+                            iPackManager.Descriptor.Model == IPackModel.cairclipseCellModem)
                         {
                             // A null value fails, an empty string fails, and a non-string value
                             // passes whatever its content.
