@@ -526,12 +526,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     return false;
                 }
 
-                bool b1 = this.IsIPackAccess || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IPackProA202Rev0 
+                bool isAccessOrProModel = this.IsIPackAccess || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IPackProA202Rev0 
                                              || this.IPack.Model == Belmeto.SymProCommon.Enums.IPackModel.IPackProA202Rev1;
-                // b1 already requires IsIPackAccess or one of the two Pro revisions, but the final
+                // isAccessOrProModel already requires IsIPackAccess or one of the two Pro revisions, but the final
                 // IsIPackAccess test means network settings show only for access models. They also
                 // need DHCP to be off or unset; a non-bool CurrentValue throws here.
-                return b1 && (this.EnableDHCP.CurrentValue == null || (bool)this.EnableDHCP.CurrentValue == false) && this.IsIPackAccess;
+                return isAccessOrProModel && (this.EnableDHCP.CurrentValue == null || (bool)this.EnableDHCP.CurrentValue == false) && this.IsIPackAccess;
             }
         }
 
