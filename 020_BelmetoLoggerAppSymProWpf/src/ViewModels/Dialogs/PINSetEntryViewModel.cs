@@ -136,17 +136,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 return;
             }
 
-            bool IsNumber = true;
+            bool isNumber = true;
             // Every character must be a digit, so signs, spaces and separators are rejected before
             // the PIN is parsed.
-            foreach (char Char in PIN)
+            foreach (char character in PIN)
             {
-                IsNumber = (IsNumber && Char.IsDigit(Char));
+                isNumber = (isNumber && Char.IsDigit(character));
             }
 
             // An empty string passes the digit loop trivially, so this length check is what
             // rejects it.
-            if (PIN.Length >= 1 && IsNumber)
+            if (PIN.Length >= 1 && isNumber)
             {
                 // Digit-only text longer than uint can hold fails to parse here; "0" or
                 // "000" parse to zero and are refused.
