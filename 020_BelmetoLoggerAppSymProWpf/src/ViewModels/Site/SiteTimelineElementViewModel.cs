@@ -72,8 +72,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         public SiteTimelineElementViewModel(ITimelineElement element, SiteTimelineItemViewModel itemViewModel, DateTime? endSensorHistory = null, bool lastSensorHistory = true)
         {
             this.ElementData = element;
-            // Duration is reset here and recomputed for notes by Width; other types keep zero
-            // unless it is set elsewhere.
+            // Duration is reset here and recomputed for notes by Width; events keep zero, and
+            // data files, sequences, sensor history and comm logs ignore the value, as their
+            // duration follows their dates.
             this.ElementData.DurationInSeconds = 0;
 
             this.Height = 17; //row height
