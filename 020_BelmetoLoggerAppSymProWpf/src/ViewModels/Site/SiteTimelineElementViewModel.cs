@@ -84,9 +84,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             this.ParentItemViewModel = itemViewModel;
             this.TimelineStartDate = itemViewModel.StartDate; //Timeline min date - will be changed on site timeline
             this.TimelineEndDate = itemViewModel.EndDate; //Timeline max date - will be changed on site timeline
-            // Assigns the property to itself, so ControlWidth stays 0 until UpdateElementPosition
-            // supplies the real width. Until then Factor and every position are zero.
-            this.ControlWidth = ControlWidth; //page width
+            // ControlWidth (the page width) stays 0 until UpdateElementPosition supplies the real
+            // width. Until then Factor and every position are zero.
 
             //side Menu
             this.EditMenuHeader = string.Empty;
