@@ -221,14 +221,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     return;
                 }
                 // The inner exception is checked only when it is a SymComException.
-                if (err.InnerException is Belmeto.Logger.Communication.SymphoniePro.SymComException && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 2501)
+                if ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == 2501)
                 {
                     // This is SymPro's generic timeout exception, which occurs if it has trouble communicating
                     // with the iPack while trying to set the band
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"),
                                                              App.GetUIString("IPackTimeoutMsgTitle"));
                 }
-                else if (err.Error == 10042 || (err.InnerException is Belmeto.Logger.Communication.SymphoniePro.SymComException && ((Belmeto.Logger.Communication.SymphoniePro.SymComException)err.InnerException).Error == 10042))
+                else if (err.Error == 10042 || ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == 10042))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackBandUnavailableMsg"),
                                                              App.GetUIString("IPackBandUnavailableTitle"));
