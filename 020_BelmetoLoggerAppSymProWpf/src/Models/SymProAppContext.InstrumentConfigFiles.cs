@@ -314,10 +314,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         CommonDescriptor common = site.Common;
                         IPackDescriptor iPack = site.IPack;
                         CommSettingsDescriptor comm = site.CommSettings;
-                        // nullable holds the reporting period to restore. nullable2 is declared
-                        // but never assigned here.
-                        SVReportingPeriod? nullable = new SVReportingPeriod?();
-                        WiringPanelTypeExtended? nullable2 = new WiringPanelTypeExtended?();
+                        // reportingPeriod holds the reporting period to restore.
+                        SVReportingPeriod? reportingPeriod = null;
                         bool specialReserve = false;
                         bool esAtoD = false;
                         bool specialBuild = false;
@@ -332,15 +330,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // selection.
                         if (desc.Misc == null && currentSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2)
                         {
-                            nullable = new SVReportingPeriod?(currentSite.ConnectedDevices.SVConfiguration.ReportingPeriodType);
-                            if (saveSectionsViewModel.SiteDescriptors.SVConfiguration != null && saveSectionsViewModel.SiteDescriptors.SVConfiguration.ReportingPeriodType != nullable.Value)
+                            reportingPeriod = currentSite.ConnectedDevices.SVConfiguration.ReportingPeriodType;
+                            if (saveSectionsViewModel.SiteDescriptors.SVConfiguration != null && saveSectionsViewModel.SiteDescriptors.SVConfiguration.ReportingPeriodType != reportingPeriod.Value)
                             {
-                                this.ShowMessageBox(string.Format("Reporting Period at time of export was {0}, but current value is {1}.\n\n{0} will be restored when the .ini file is imported.", nullable.Value, saveSectionsViewModel.SiteDescriptors.SVConfiguration.ReportingPeriodType));
+                                this.ShowMessageBox(string.Format("Reporting Period at time of export was {0}, but current value is {1}.\n\n{0} will be restored when the .ini file is imported.", reportingPeriod.Value, saveSectionsViewModel.SiteDescriptors.SVConfiguration.ReportingPeriodType));
                             }
                         }
                         else if (desc.Misc != null && currentSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2)
                         {
-                            nullable = new SVReportingPeriod?(desc.Misc.RegionalReportSuite);
+                            reportingPeriod = desc.Misc.RegionalReportSuite;
                         }
                         // When the file has a reserved section, the variant flags come from its
                         // markers. Otherwise, on SP_2 or WNR521_98, they come from the wiring
@@ -375,9 +373,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         }
                         // Any of these three flags sends the save into the renaming branch below.
                         bool specialReserveExists = specialBuild || specialReserve || esAtoD;
-                        if (nullable == null)
+                        if (reportingPeriod == null)
                         {
-                            nullable = new SVReportingPeriod?(((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.SVConfiguration.ReportingPeriodType);
+                            reportingPeriod = ((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.SVConfiguration.ReportingPeriodType;
                         }
                         // Null when ConnectedDevices, the Logger collection or its inner
                         // Collection is missing. GetValueOrDefault then treats that as 0.
@@ -399,10 +397,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 deviceCount = ((collection != null) ? new int?(collection.Count) : null);
                             }
                         }
-                        int? nullable3 = deviceCount;
                         // An ESAtoD wiring panel forces the renaming branch unless exactly one
                         // logger device is present.
-                        if ((nullable3.GetValueOrDefault() != 1) && (currentSite.ConnectedDevices.WiringPanel.WiringPanelType == WiringPanelTypeExtended.BelmetoESAtoD))
+                        if ((deviceCount.GetValueOrDefault() != 1) && (currentSite.ConnectedDevices.WiringPanel.WiringPanelType == WiringPanelTypeExtended.BelmetoESAtoD))
                         {
                             specialReserveExists = true;
                         }
@@ -413,7 +410,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             // This warning only applies when the protocol major revision is 2 or
                             // lower. It returns before the SettingsSaved message, although the
                             // file has already been written.
-                            if (nullable != null && nullable.Value == SVReportingPeriod.RegionalReport && desc.Misc != null && desc.Misc.RegionalReportSuite != SVReportingPeriod.RegionalReport && this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.PayloadProtocolMajorRevisionNumber <= 2)
+                            if (reportingPeriod != null && reportingPeriod.Value == SVReportingPeriod.RegionalReport && desc.Misc != null && desc.Misc.RegionalReportSuite != SVReportingPeriod.RegionalReport && this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.PayloadProtocolMajorRevisionNumber <= 2)
                             {
                                 this.ShowMessageBox(string.Format(App.GetUIString("NotSaving_UnsupportedRegionalForLGR7K", null), new object[]
                                 {
@@ -590,7 +587,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 // When that differs from the period resolved above, the user is
                                 // told.
                                 desc.Misc.RegionalReportSuite = ((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.SVConfiguration.ReportingPeriodType;
-                                if (nullable != null && desc.Misc.RegionalReportSuite != nullable.Value)
+                                if (reportingPeriod != null && desc.Misc.RegionalReportSuite != reportingPeriod.Value)
                                 {
                                     this.ShowMessageBox("Reporting Period set to " + desc.Misc.RegionalReportSuite.ToString() + " for " + newFileName);
                                 }
