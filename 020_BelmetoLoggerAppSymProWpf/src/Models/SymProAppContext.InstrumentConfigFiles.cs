@@ -272,7 +272,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // Only for models at or above LGR_7400 whose control data set is loaded.
                         // The log file name is added as an extra hidden "DlogName" unit, and the
                         // first tree item is told to include it.
-                        if (currentSite.ConnectedDevices.LoggerControl.ControlDataSet && (SymphonieProModelType)currentSite.ConnectedDevices.LoggerControl.Model >= SymphonieProModelType.LGR_7400)
+                        if (currentSite.ConnectedDevices.LoggerControl.ControlDataSet && currentSite.ConnectedDevices.LoggerControl.Model >= SymphonieProModelType.LGR_7400)
                         {
                             var lgr7000ChannelSuffix = "DlogName";
                             saveSectionsViewModel.TreeViewItems[0].ObjectsToIncludeInSave.Add(lgr7000ChannelSuffix);
@@ -288,7 +288,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // .Result, which blocks the UI thread until it arrives.
                         if (this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.IsInExtChannelsMode)
                         {
-                            var chRateDicMon = ((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.LoggerExtendedChannelConfiguration.GetDataSetAsync(new byte[1] { 1 }).Result;
+                            var chRateDicMon = this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerExtendedChannelConfiguration.GetDataSetAsync(new byte[1] { 1 }).Result;
                             // Only the first value is taken. The loop breaks right after assigning
                             // it.
                             foreach (var chRateDic in chRateDicMon.Values)
@@ -375,7 +375,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         bool specialReserveExists = specialBuild || specialReserve || esAtoD;
                         if (reportingPeriod == null)
                         {
-                            reportingPeriod = ((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.SVConfiguration.ReportingPeriodType;
+                            reportingPeriod = this.SiteViewModel.SymPROSite.ConnectedDevices.SVConfiguration.ReportingPeriodType;
                         }
                         // Null when ConnectedDevices, the Logger collection or its inner
                         // Collection is missing. GetValueOrDefault then treats that as 0.
@@ -404,7 +404,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             specialReserveExists = true;
                         }
                         // Plain models with no reserve flag keep the chosen file name.
-                        if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2026 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2034 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WP_8332 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98) && !specialReserveExists && (!belmeto3Reserve && !people2014Reserve) && !people2017Reserve && !people2016Reserve && !dni2019EmmiReserve)
+                        if ((this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2026 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2034 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WP_8332 || this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98) && !specialReserveExists && (!belmeto3Reserve && !people2014Reserve) && !people2017Reserve && !people2016Reserve && !dni2019EmmiReserve)
                         {
                             ((UserSettings.UserSettingString)UserSettings.LastConfigFilePath).SetAndSave(Path.GetDirectoryName(sd.FileName));
                             // This warning only applies when the protocol major revision is 2 or
@@ -477,7 +477,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             }
                             else if (specialReserve)
                             {
-                                if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2))
+                                if ((this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2))
                                 {
                                     newFileName = sd.FileName.Replace(".Ini", "SP_BELMETO_SPECIAL.Ini");
                                 }
@@ -488,7 +488,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             }
                             else if (specialBuild)
                             {
-                                if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2))
+                                if ((this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2))
                                 {
                                     newFileName = sd.FileName.Replace(".Ini", "SP_BELMETO_SPECIAL_300MW.Ini");
                                 }
@@ -499,7 +499,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             }
                             else if (esAtoD)
                             {
-                                if (((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2) || ((SymphonieProModelType)this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98))
+                                if ((this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2) || (this.SiteViewModel.SymPROSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.WNR521_98))
                                 {
                                     newFileName = sd.FileName.Replace(".Ini", "SP_BELMETO_ESAD.Ini");
                                 }
@@ -586,7 +586,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 // The renamed file is rewritten with the live reporting period.
                                 // When that differs from the period resolved above, the user is
                                 // told.
-                                desc.Misc.RegionalReportSuite = ((ISymPROSite)this.SiteViewModel.SymPROSite).ConnectedDevices.SVConfiguration.ReportingPeriodType;
+                                desc.Misc.RegionalReportSuite = this.SiteViewModel.SymPROSite.ConnectedDevices.SVConfiguration.ReportingPeriodType;
                                 if (reportingPeriod != null && desc.Misc.RegionalReportSuite != reportingPeriod.Value)
                                 {
                                     this.ShowMessageBox("Reporting Period set to " + desc.Misc.RegionalReportSuite.ToString() + " for " + newFileName);
@@ -663,7 +663,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // differs from the logger serial. The site name digits start at index 8 and
                     // are 19 characters shorter than the name, so a 30-character name yields 11
                     // characters. A name shorter than 27 characters throws here.
-                    if (((SymphonieProModelType)currentSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018)
+                    if ((currentSite.ConnectedDevices.LoggerControl.Model == SymphonieProModelType.SP_2018)
                         && (((UInt32)currentSite.ConnectedDevices.LoggerControl.TheLoggerInfo.LoggerSerialNumber == 2147483647)
                         || (IsNumericOperator.IsNumeric(currentSite.ToString().Substring(8, currentSite.ToString().Length - 19)) && Int32.Parse(currentSite.ToString().Substring(8, currentSite.ToString().Length - 19)) != (Int32)currentSite.ConnectedDevices.LoggerControl.TheLoggerInfo.LoggerSerialNumber))
                         && ((SymphonieProCompatibleFirmwareType)currentSite.ConnectedDevices.LoggerControl.FirmwareCompatibleType == SymphonieProCompatibleFirmwareType.FirmwareOldPeople2014))
