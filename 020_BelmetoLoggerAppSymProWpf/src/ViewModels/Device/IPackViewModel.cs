@@ -2144,10 +2144,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         {
             await LoadStatusInfoAsync();
 
-            SelectCarrierViewModel sword = sender as SelectCarrierViewModel;
-            if (sword != null)
+            SelectCarrierViewModel selectCarrierViewModel = sender as SelectCarrierViewModel;
+            if (selectCarrierViewModel != null)
             {
-                sword.SelectCarrierClosed -= this.vm_SelectCarrierClosedAsync;
+                selectCarrierViewModel.SelectCarrierClosed -= this.vm_SelectCarrierClosedAsync;
             }
 
             ToggleStatusTimerOn(true);
