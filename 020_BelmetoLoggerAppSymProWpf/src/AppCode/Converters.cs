@@ -46,10 +46,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.AppCode
         if (value != null)
         {
           // A non-null value of another type throws on this cast, which is caught below.
-          var lfds = (IDataStore)value;
+          var dataStore = (IDataStore)value;
           // Only a store whose descriptor has a non-blank SiteFileIdentifier counts as having
           // data.
-          if (lfds.Descriptor != null && !String.IsNullOrWhiteSpace(lfds.Descriptor.SiteFileIdentifier))
+          if (dataStore.Descriptor != null && !String.IsNullOrWhiteSpace(dataStore.Descriptor.SiteFileIdentifier))
           tempValue = true;
         }
 
