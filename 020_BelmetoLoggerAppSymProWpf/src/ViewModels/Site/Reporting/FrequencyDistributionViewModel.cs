@@ -260,7 +260,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
             }
         }
 
-        #region Irepotviewmodel Members
+        #region IBaseReportViewModel Members
 
         /// <summary>
         /// Clearing first makes the descriptor's series the only checked sensors.
