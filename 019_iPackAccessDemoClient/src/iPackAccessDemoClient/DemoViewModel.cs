@@ -767,21 +767,21 @@ namespace iPackAccessDemoClient
 
                     DataFiles.Add(TargetDataFile);
                 }
-                List<string> Columndata = new List<string>();
+                List<string> columnHeaders = new List<string>();
                 List<string> Items = new List<string>();
                 foreach (RegisterBlock item in blocks)
                 {
                     if (targetFileNotFound)
                     {
-                        Columndata.Add(item.ToHeader());
+                        columnHeaders.Add(item.ToHeader());
                     }
                     Items.Add(item.ToString());
                 }
 
                 // The header is written only for a new file. It is tab-separated, with blocks in
                 // the same order as the data row.
-                if (Columndata.Count > 0)
-                    TargetDataFile.WriteLine(string.Join("\t", Columndata.ToArray()));
+                if (columnHeaders.Count > 0)
+                    TargetDataFile.WriteLine(string.Join("\t", columnHeaders.ToArray()));
                 TargetDataFile.WriteLine(string.Join("\t", Items.ToArray()));
                 StartWinDump();
 
