@@ -150,13 +150,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             {
                 // Width is taken from the main window's content panel rather than the map, read on
                 // the UI thread.
-                this.SetMainWindowWitdh(out mapWidth);
+                this.GetMainWindowWidth(out mapWidth);
             }
             else
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    this.SetMainWindowWitdh(out mapWidth);
+                    this.GetMainWindowWidth(out mapWidth);
                 }
                 );
             }
@@ -174,7 +174,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Controls
             return new MapViewSpecification(center, zoom);
         }
 
-        private void SetMainWindowWitdh(out double width)
+        private void GetMainWindowWidth(out double width)
         {
             width = ((Panel)Application.Current.MainWindow.Content).ActualWidth;
         }
