@@ -22,8 +22,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
             // becomes null rather than throwing.
             return new ExportParameters()
             {
-                ReportConainer = values[0] as Grid,
-                ReportViewerConainer = values[1] as Grid,
+                ReportContainer = values[0] as Grid,
+                ReportViewerContainer = values[1] as Grid,
                 ReportViewer = values[2] as Telerik.ReportViewer.Wpf.ReportViewer
             };
         }

@@ -8,8 +8,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
     /// </summary>
     public class ExportParameters
     {
-        public Grid ReportConainer { get; set; }
-        public Grid ReportViewerConainer { get; set; }
+        public Grid ReportContainer { get; set; }
+        public Grid ReportViewerContainer { get; set; }
         public ReportViewer ReportViewer { get; set; }
     }
 }
