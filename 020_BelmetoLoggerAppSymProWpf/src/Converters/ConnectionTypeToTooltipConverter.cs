@@ -25,7 +25,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                 ConnectionProtocol protocol = ConnectionProtocol.None;
                 ConnectionStatus status = ConnectionStatus.Unknown;
                 // These defaults are what the tooltip uses if reading the manager fails part way.
-                bool authenicated = true;
+                bool authenticated = true;
                 bool lockedOut = false;
 
                 var fConnectedDevicesManager = (ConnectedDevicesManager)value;
@@ -36,7 +36,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     status = fConnectedDevicesManager.ConnectionStatus;
                     // Counts as authenticated unless a descriptor exists and says otherwise, so
                     // the PIN line appears only for a known unauthenticated logger.
-                    authenicated = fConnectedDevicesManager.Logger == null ||
+                    authenticated = fConnectedDevicesManager.Logger == null ||
                                    fConnectedDevicesManager.Logger.Descriptor == null ||
                                    fConnectedDevicesManager.Logger.Descriptor.Authenticated;
                     lockedOut = fConnectedDevicesManager.Logger != null &&
@@ -61,7 +61,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                         {
                             returnString += String.Format("\r\n{0}", App.GetUIString("LockoutPinTooltip"));
                         }
-                        else if (!authenicated)
+                        else if (!authenticated)
                         {
                             returnString += String.Format("\r\n{0}",
                                                          App.GetUIString("ConverterLoggerPINAccessEnabled"));

@@ -243,7 +243,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		/// </summary>
 		/// <param name="channel">channel Section of ini being import</param>
 		/// <param name="sensorVM">sensorVM Base Sensor View Model that contains general properties.</param>
-		/// <param name="channelNum">channleNum Channel Number of channel being parsed.</param>
+		/// <param name="channelNum">channelNum Channel Number of channel being parsed.</param>
 		/// <param name="targetChannel">TargetChannel to store the parsed values in.</param>
 		/// <param name="channelErrList">Errors that occur during this method are stored here.</param>
 		/// <param name="channelWarningList">Warnings that occur during this method are stored here.</param>

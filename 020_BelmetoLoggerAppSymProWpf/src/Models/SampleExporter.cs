@@ -265,7 +265,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                 var exportChannel = dataPoint.SensorHistory.ExportChannel;
 
-                var hastBeenWarned = false;
+                var hasBeenWarned = false;
 
                 if (dataPoint.SensorHistory != null)
                 {
@@ -290,9 +290,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 
                         if (rowData.TimestampContainsChannel(tempTimeStamp, exportChannel))
                         {
-                            if (!hastBeenWarned)
+                            if (!hasBeenWarned)
                             {
-                                hastBeenWarned = true;
+                                hasBeenWarned = true;
 
                                 _MessageLogger.LogWarningMessage("Duplicate datapoints found during sample export for channel "+ digitalPoint.Channel + " at timestamp: " + (digitalPoint.TimeStamp.AddHours(TimeZone)).ToString("yyyy-MM-dd HH:mm:ss"));
                             }

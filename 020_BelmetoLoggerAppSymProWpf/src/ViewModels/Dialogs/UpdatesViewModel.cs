@@ -17,7 +17,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
     {
         #region Public Fields
 
-        private RelayCommand _RefreshUpdatesComamnd;
+        private RelayCommand _RefreshUpdatesCommand;
 
         #endregion
 
@@ -53,8 +53,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         {
             get
             {
-                return _RefreshUpdatesComamnd ??
-                    (_RefreshUpdatesComamnd = new RelayCommand(async () => await this.OnRefreshUpdatesCommand()));
+                return _RefreshUpdatesCommand ??
+                    (_RefreshUpdatesCommand = new RelayCommand(async () => await this.OnRefreshUpdatesCommand()));
             }
         }
 

@@ -572,9 +572,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
             {
                 // Watched properties are restored by name through reflection, so each watch key
                 // must match a public property name exactly. Keys that do not match are skipped.
-                var peropertyInfo = this.GetType().GetProperty(watchprops.Key);
-                if (peropertyInfo != null)
-                    peropertyInfo.SetValue(this, watchprops.Value.OldValue, null);
+                var propertyInfo = this.GetType().GetProperty(watchprops.Key);
+                if (propertyInfo != null)
+                    propertyInfo.SetValue(this, watchprops.Value.OldValue, null);
             }
 
             // Clean() runs after the restore so the setters' change notifications do not leave the
@@ -604,9 +604,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site
         /// This returns the original path when the dialog is cancelled. In that case FileName is
         /// empty, so an existing selection is kept.
         /// </summary>
-        private string GetFWPath(string orginalValue)
+        private string GetFWPath(string originalValue)
         {
-            var val = orginalValue;
+            var val = originalValue;
             // The dialog opens in the configured firmware folder and offers .ifw files first, with
             // all files as an alternative.
             var fileDialog = new System.Windows.Forms.OpenFileDialog() { InitialDirectory = UserSettings.FirmwareFilePath.ToString(), Filter = "BELMETO firmware files (*.ifw)|*.ifw|All files (*.*)|*.*" };
