@@ -44,7 +44,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
 
         private void NumericTextBox_OnPreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            //Part of issue 525 allow 0-9, comma will be allowed since we are now in culture 
+            //Allow 0-9, comma will be allowed since we are now in culture 
             e.Handled = !Utilities.TextHasValidNumericValuesCulture(e.Text,true);
         }
 
@@ -71,7 +71,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Dialogs
         private void TextBox_TextChangedNumeric(object sender, TextChangedEventArgs e)
         {
             var tb = (TextBox)sender;
-            //Part of issue 525 to allow culture, 0-9, point and comma, leading 0's
+            //Allow culture, 0-9, point and comma, leading 0's
             string validated = Utilities.RemoveInvalidNumberCharsCulture(tb.Text);
             // Only writes back when something changed, otherwise setting Text would re-raise
             // TextChanged endlessly.
