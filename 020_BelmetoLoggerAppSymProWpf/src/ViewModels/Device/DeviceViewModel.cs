@@ -146,7 +146,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 SymPROSite.CommonDescriptorUpdatedEvent += CommonDescriptorUpdatedHandler;
             }
 
-            TimerCallback timerDelegate = new TimerCallback(RefreshLoggerPsuedoTime);
+            TimerCallback timerDelegate = new TimerCallback(RefreshLoggerPseudoTime);
             // Fires every 250 ms on a thread-pool thread, starting at once, to refresh the clock
             // bindings. It is never disposed in this class.
             _LoggerTimeRefresh = new Timer(timerDelegate, null, 0, 250);
@@ -2037,7 +2037,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
         /// This will refresh all the data bindings that are tied to the logger time.
         /// It states local because it affects the ticks in the actual DateTime Objects, but not the timezone.
         /// </summary>
-        private void RefreshLoggerPsuedoTime(object state)
+        private void RefreshLoggerPseudoTime(object state)
         {
             RaisePropertyChanged("LoggerLocalTime");
             RaisePropertyChanged("PcTimeLoggerLocal");

@@ -16,7 +16,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Site.Reporting
     using System.Windows.Input;
 
     /// <summary>
-    /// A WindrOse display ViewModel
+    /// A WindRose display ViewModel
     /// </summary>
     public class WindRoseViewModel : BaseViewModel, IBaseReportViewModel
     {
