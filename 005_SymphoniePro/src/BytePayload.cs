@@ -28,7 +28,7 @@ internal sealed class BytePayload : BasePayload<BytePayload.ByteValueData>
 		return mPayload;
 	}
 
-	public override void WriteValue22222222222222222222222222(ByteValueData inPayload)
+	public override void WriteValue(ByteValueData inPayload)
 	{
 		mPayload = inPayload;
 	}

@@ -14,7 +14,7 @@ internal static class ChannelPayloadExtensions
     {
         ChannelFieldPayload field = new ChannelFieldPayload();
         // The decoded bytes become the value of the new field; the payload argument is not used.
-        field.WriteValue22222222222222222222222222(field.DecodeBytes(data));
+        field.WriteValue(field.DecodeBytes(data));
         return field;
     }
 

@@ -21,7 +21,7 @@ internal sealed class ConfigurablePayload : BasePayload<ConfigurablePayload.Flag
     return State;
   }
 
-  public override void WriteValue22222222222222222222222222(FlagState value)
+  public override void WriteValue(FlagState value)
   {
     State = value;
   }

@@ -40,7 +40,7 @@ internal sealed class SensorGroupPayload : BasePayload<SensorGroupPayload.Sensor
 		return Group;
 	}
 
-	public override void WriteValue22222222222222222222222222(SensorGroupData value)
+	public override void WriteValue(SensorGroupData value)
 	{
 		Group = value;
 	}
@@ -220,7 +220,7 @@ internal sealed class TenEntryPayload : BasePayload<TenEntryPayload.TenEntryData
 		return Block;
 	}
 
-	public override void WriteValue22222222222222222222222222(TenEntryData value)
+	public override void WriteValue(TenEntryData value)
 	{
 		Block = value;
 	}
@@ -286,7 +286,7 @@ internal sealed class TwentyFourEntryPayload : BasePayload<TwentyFourEntryPayloa
 		return Block;
 	}
 
-	public override void WriteValue22222222222222222222222222(TwentyFourEntryData value)
+	public override void WriteValue(TwentyFourEntryData value)
 	{
 		Block = value;
 	}

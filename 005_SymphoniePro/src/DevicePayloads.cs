@@ -21,7 +21,7 @@ internal sealed class DeviceInfoPayload2 : BasePayload<DeviceInfoPayload2.Device
 		return _packet;
 	}
 
-	public override void WriteValue22222222222222222222222222(DeviceInfoData value)
+	public override void WriteValue(DeviceInfoData value)
 	{
 		_packet = value;
 	}
@@ -242,7 +242,7 @@ internal sealed class HardwareTargetPayload : BasePayload<HardwareTargetPayload.
 		return _packet;
 	}
 
-	public override void WriteValue22222222222222222222222222(HardwareTargetData value)
+	public override void WriteValue(HardwareTargetData value)
 	{
 		_packet = value;
 	}
@@ -422,7 +422,7 @@ internal sealed class LabelPayload : BasePayload<LabelPayload.LabelData>
 		return _packet;
 	}
 
-	public override void WriteValue22222222222222222222222222(LabelData value)
+	public override void WriteValue(LabelData value)
 	{
 		_packet = value;
 	}
@@ -476,7 +476,7 @@ internal sealed class DeviceRecordPayload : BasePayload<DeviceRecordPayload.Devi
 	public DeviceInfoPayload2 GetDevice()
 	{
 		DeviceInfoPayload2 device = new DeviceInfoPayload2();
-		device.WriteValue22222222222222222222222222(_packet.Device);
+		device.WriteValue(_packet.Device);
 		return device;
 	}
 
@@ -576,7 +576,7 @@ internal sealed class DeviceRecordPayload : BasePayload<DeviceRecordPayload.Devi
 		return _packet;
 	}
 
-	public override void WriteValue22222222222222222222222222(DeviceRecordData value)
+	public override void WriteValue(DeviceRecordData value)
 	{
 		_packet = value;
 	}
@@ -628,7 +628,7 @@ internal sealed class FirmwareStatusPayload : BasePayload<FirmwareStatusPayload.
 		return _packet;
 	}
 
-	public override void WriteValue22222222222222222222222222(FirmwareStatusData value)
+	public override void WriteValue(FirmwareStatusData value)
 	{
 		_packet = value;
 	}

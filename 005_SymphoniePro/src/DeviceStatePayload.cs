@@ -58,7 +58,7 @@ internal sealed class DeviceStatePayload : BasePayload<DeviceStatePayload.Device
 		return mPayload;
 	}
 
-	public override void WriteValue22222222222222222222222222(DeviceStateData inPayload)
+	public override void WriteValue(DeviceStateData inPayload)
 	{
 		mPayload = inPayload;
 	}

@@ -125,7 +125,7 @@ internal sealed class FirmwareStatusPayload2 : BasePayload<FirmwareStatusPayload
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(FirmwareStatusData value)
+    public override void WriteValue(FirmwareStatusData value)
     {
         _firmwareStatus = value;
     }

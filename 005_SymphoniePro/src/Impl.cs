@@ -409,7 +409,7 @@ internal sealed class DeviceInfoPayload : BasePayload<DeviceInfoPayload.DeviceIn
     {
         return this.record;
     }
-    public override void WriteValue22222222222222222222222222(DeviceInfoPayload.DeviceInfoRecord value)
+    public override void WriteValue(DeviceInfoPayload.DeviceInfoRecord value)
     {
         this.record = value;
     }
@@ -462,7 +462,7 @@ internal sealed class ChannelTablePayload : BasePayload<ChannelTablePayload.Chan
     /// Replaces the whole table. An incoming value whose arrays are not sized as the constructor
     /// creates them will break WriteChannel's fixed-buffer copies.
     /// </summary>
-    public override void WriteValue22222222222222222222222222(ChannelTablePayload.ChannelTable value)
+    public override void WriteValue(ChannelTablePayload.ChannelTable value)
     {
         this.table = value;
     }
@@ -596,7 +596,7 @@ internal sealed class SiteInfoPayload : BasePayload<SiteInfoPayload.SiteInfoReco
     {
         return this.record;
     }
-    public override void WriteValue22222222222222222222222222(SiteInfoPayload.SiteInfoRecord value)
+    public override void WriteValue(SiteInfoPayload.SiteInfoRecord value)
     {
         this.record = value;
     }
@@ -759,7 +759,7 @@ internal sealed class CalibrationPayload : BasePayload<CalibrationPayload.Statis
     {
         return this.statistics;
     }
-    public override void WriteValue22222222222222222222222222(CalibrationPayload.StatisticsRecord value)
+    public override void WriteValue(CalibrationPayload.StatisticsRecord value)
     {
         this.statistics = value;
     }

@@ -189,7 +189,7 @@ internal static class CallScheduleMapper
         data.Calls[1] = ToCallData(schedule.RcpOutCall);
         data.Calls[2] = ToCallData(schedule.SmtpCall);
         data.Calls[3] = ToCallData(schedule.FtpCall);
-        payload.WriteValue22222222222222222222222222(data);
+        payload.WriteValue(data);
         return payload;
     }
 
@@ -383,7 +383,7 @@ internal static class IPackPayloadMapper
             var bytes = Encoding.ASCII.GetBytes(descriptor.SecureList[i] ?? string.Empty);
             Array.Copy(bytes, 0, data.SecureList, i * IpackCommand519Payload.AddressLength, Math.Min(bytes.Length, IpackCommand519Payload.AddressLength - 1));
         }
-        payload.WriteValue22222222222222222222222222(data);
+        payload.WriteValue(data);
         return payload;
     }
 }

@@ -77,7 +77,7 @@ internal sealed class MobileAccessPayload : BasePayload<MobileAccessPayload.Mobi
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(MobileAccessData value)
+    public override void WriteValue(MobileAccessData value)
     {
         _mobileAccess = value;
     }

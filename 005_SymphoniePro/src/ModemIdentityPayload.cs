@@ -37,7 +37,7 @@ internal sealed class ModemIdentityPayload : BasePayload<ModemIdentityPayload.Mo
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(ModemIdentityData value)
+    public override void WriteValue(ModemIdentityData value)
     {
         _modemIdentity = value;
     }

@@ -106,7 +106,7 @@ internal sealed class ModemRegistrationPayload : BasePayload<ModemRegistrationPa
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(ModemRegistrationData value)
+    public override void WriteValue(ModemRegistrationData value)
     {
         _channelState = value;
     }

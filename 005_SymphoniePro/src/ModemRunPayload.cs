@@ -77,7 +77,7 @@ internal sealed class ModemRunPayload : BasePayload<ModemRunPayload.ModemRunData
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(ModemRunData value)
+    public override void WriteValue(ModemRunData value)
     {
         this._channelState = value;
     }

@@ -11,7 +11,7 @@ internal sealed class LoggerCommand33Payload : BasePayload<LoggerCommand33Payloa
     private PackageRangeData _data;
 
     public override PackageRangeData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(PackageRangeData value) { _data = value; }
+    public override void WriteValue(PackageRangeData value) { _data = value; }
 
     public uint ags() { return _data.First; }
     public uint agt() { return _data.Last; }
@@ -30,7 +30,7 @@ internal sealed class LoggerCommand34Payload : BasePayload<LoggerCommand34Payloa
     private DataSummaryData _data;
 
     public override DataSummaryData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(DataSummaryData value) { _data = value; }
+    public override void WriteValue(DataSummaryData value) { _data = value; }
 
     public uint aei() { return _data.MostRecentPackage; }
     public uint aej() { return _data.OldestSentPackage; }
@@ -66,7 +66,7 @@ internal sealed class LoggerCommand515Payload : BasePayload<LoggerCommand515Payl
     private LockData _data;
 
     public override LockData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(LockData value) { _data = value; }
+    public override void WriteValue(LockData value) { _data = value; }
 
     public void SetTimeout(uint value) { _data.LockOrTimeout = value; }
     public void SetName(string value) { _data.Name = value; }
@@ -88,7 +88,7 @@ internal sealed class PppSettings : BasePayload<PppSettings.PppData>
     private PppData _data;
 
     public override PppData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(PppData value) { _data = value; }
+    public override void WriteValue(PppData value) { _data = value; }
 
     public string ajc() { return _data.DialNumber; }
     public void ajc(string value) { _data.DialNumber = value; }
@@ -123,7 +123,7 @@ internal sealed class RcpSource : BasePayload<RcpSource.RcpData>
     private RcpData _data;
 
     public override RcpData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(RcpData value) { _data = value; }
+    public override void WriteValue(RcpData value) { _data = value; }
 
     public string GetPriHostName() { return _data.PrimaryHostName; }
     public void SetPriHostName(string value) { _data.PrimaryHostName = value; }
@@ -155,7 +155,7 @@ internal sealed class CardStatusPayload : BasePayload<CardStatusPayload.CardData
     private CardData _data;
 
     public override CardData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(CardData value) { _data = value; }
+    public override void WriteValue(CardData value) { _data = value; }
 
     public ulong GetCapacity() { return _data.Capacity; }
     public ulong GetBytesFree() { return _data.BytesFree; }
@@ -183,7 +183,7 @@ internal sealed class LoggerInfoPayload : BasePayload<LoggerInfoPayload.WordPair
     private WordPair _data;
 
     public override WordPair ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(WordPair value) { _data = value; }
+    public override void WriteValue(WordPair value) { _data = value; }
 
     public void SetFirstWord(uint value) { _data.First = value; }
     public void SetSecondWord(uint value) { _data.Second = value; }
@@ -205,7 +205,7 @@ internal sealed class ChallengeResponse : BasePayload<ChallengeResponse.Challeng
     private ChallengeResponseStructure _data;
 
     public override ChallengeResponseStructure ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(ChallengeResponseStructure value) { _data = value; }
+    public override void WriteValue(ChallengeResponseStructure value) { _data = value; }
 
     public uint GetEchoFirst() { return _data.EchoFirst; }
     public uint GetEchoSecond() { return _data.EchoSecond; }
@@ -228,7 +228,7 @@ internal sealed class RebootStatusPayload : BasePayload<RebootStatusPayload.Rebo
     private RebootData _data;
 
     public override RebootData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(RebootData value) { _data = value; }
+    public override void WriteValue(RebootData value) { _data = value; }
 
     public bool IsRebooting() { return _data.Rebooting != 0; }
 
@@ -245,7 +245,7 @@ internal sealed class PackageSource : BasePayload<PackageSource.PackageData>
     private PackageData _data;
 
     public override PackageData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(PackageData value) { _data = value; }
+    public override void WriteValue(PackageData value) { _data = value; }
 
     public uint GetLength() { return _data.Length; }
 
@@ -268,7 +268,7 @@ internal sealed class GpsSource : BasePayload<GpsSource.GpsData>
     private GpsData _data;
 
     public override GpsData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(GpsData value) { _data = value; }
+    public override void WriteValue(GpsData value) { _data = value; }
 
     public byte GetFixStatus() { return _data.FixValid; }
     public ushort GetErrorCode() { return _data.UtilityErrorCode; }
@@ -311,7 +311,7 @@ internal sealed class IpackCommand519Payload : BasePayload<IpackCommand519Payloa
     }
 
     public override ModbusData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(ModbusData value) { _data = value; }
+    public override void WriteValue(ModbusData value) { _data = value; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct ModbusData

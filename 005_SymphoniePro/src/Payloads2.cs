@@ -16,7 +16,7 @@ internal sealed class RecentEventPayload : BasePayload<RecentEventPayload.Recent
     }
 
     public override RecentEventData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(RecentEventData value) { _data = value; }
+    public override void WriteValue(RecentEventData value) { _data = value; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct RecentEventData
@@ -35,7 +35,7 @@ internal sealed class SecurityStatusPayload : BasePayload<SecurityStatusPayload.
     private SecurityData _data;
 
     public override SecurityData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(SecurityData value) { _data = value; }
+    public override void WriteValue(SecurityData value) { _data = value; }
 
     public bool GetPinEnabled() { return _data.PinEnabled != 0; }
     public bool GetEncryptionEnabled() { return _data.EncryptionEnabled != 0; }
@@ -101,7 +101,7 @@ internal sealed class ChannelDescriptorPayload : BasePayload<ChannelDescriptorPa
     }
 
     public override DescriptorData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(DescriptorData value) { _data = value; }
+    public override void WriteValue(DescriptorData value) { _data = value; }
 
     public SensorData GetDigitalSensor(int channel) { return _data.Digital[channel]; }
     public void SetDigitalSensor(int channel, SensorData sensor) { _data.Digital[channel] = sensor; }
@@ -136,7 +136,7 @@ internal sealed class PowerPayload : BasePayload<PowerPayload.CalculatedData>
     }
 
     public override CalculatedData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(CalculatedData value) { _data = value; }
+    public override void WriteValue(CalculatedData value) { _data = value; }
 
     public CalculatedRecord GetDescriptor(int index) { return _data.Descriptors[index]; }
     public void SetDescriptor(int index, CalculatedRecord record) { _data.Descriptors[index] = record; }
@@ -179,7 +179,7 @@ internal sealed class ConfigPayload : BasePayload<ConfigPayload.ScheduleData>
     }
 
     public override ScheduleData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(ScheduleData value) { _data = value; }
+    public override void WriteValue(ScheduleData value) { _data = value; }
 
     /// <summary>Flags bit 7: call enabled.</summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -216,7 +216,7 @@ internal sealed class ChannelPayload : BasePayload<ChannelPayload.ChannelData>
     }
 
     public override ChannelData ReadValue() { return _data; }
-    public override void WriteValue22222222222222222222222222(ChannelData value) { _data = value; }
+    public override void WriteValue(ChannelData value) { _data = value; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct DigitalEntry

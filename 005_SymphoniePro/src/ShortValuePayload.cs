@@ -30,7 +30,7 @@ internal sealed class ShortValuePayload : BasePayload<ShortValuePayload.ShortVal
 		return state;
 	}
 
-	public override void WriteValue22222222222222222222222222(ShortValueData inPayload)
+	public override void WriteValue(ShortValueData inPayload)
 	{
 		state = inPayload;
 	}

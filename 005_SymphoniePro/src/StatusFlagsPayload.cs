@@ -48,7 +48,7 @@ internal sealed class StatusFlagsPayload : BasePayload<StatusFlagsPayload.Status
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(StatusFlagsData value)
+    public override void WriteValue(StatusFlagsData value)
     {
         _linkStruct = value;
     }

@@ -103,7 +103,7 @@ internal sealed class TimestampPayload : BasePayload<TimestampPayload.TimestampD
     /// <summary>
     /// Replaces the whole structure
     /// </summary>
-    public override void WriteValue22222222222222222222222222(TimestampData value)
+    public override void WriteValue(TimestampData value)
     {
         _channelState = value;
     }

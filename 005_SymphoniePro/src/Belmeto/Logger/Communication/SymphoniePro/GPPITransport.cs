@@ -1760,7 +1760,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 GPPIFlit communicationObject = SendCommandWithPayload(call.GetCommand(), call.GetRoute(),
                     call.GetPayload().EncodeToBytes());
                 XTEA.DecryptTea(communicationObject.Payload, key);
-                response.WriteValue22222222222222222222222222(
+                response.WriteValue(
                     StructSerializer.Deserialize<ChallengeResponse.ChallengeResponseStructure>(communicationObject.Payload));
                 if (response.GetEchoFirst() != first || response.GetEchoSecond() != second)
                 {

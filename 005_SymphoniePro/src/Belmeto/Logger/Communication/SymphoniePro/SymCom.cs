@@ -226,7 +226,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
 
             var equipmentInfo = new DeviceInfoPayload2();
-            equipmentInfo.WriteValue22222222222222222222222222(info);
+            equipmentInfo.WriteValue(info);
 
             DeviceInfoPayload2 equipInfo = equipmentInfo;
             var creator = new ConnectedEquipmentInfoMapper();

@@ -16,7 +16,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
         /// <summary>
         /// Stores the given data structure.
         /// </summary>
-        public abstract void WriteValue22222222222222222222222222(TPayloadStructure value);
+        public abstract void WriteValue(TPayloadStructure value);
 
         #region Protected
         /// <summary>
@@ -46,7 +46,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
             }
             // The stored structure is replaced by the decoded payload first, then read back, so
             // the returned value and the stored state agree.
-            WriteValue22222222222222222222222222(StructSerializer.Deserialize<TPayloadStructure>(returnCommand.Payload));
+            WriteValue(StructSerializer.Deserialize<TPayloadStructure>(returnCommand.Payload));
             return ReadValue();
         }
 

@@ -116,7 +116,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
             return _payloadStructure;
         }
 
-        public override void WriteValue22222222222222222222222222(ChannelConfigStructure value)
+        public override void WriteValue(ChannelConfigStructure value)
         {
             _payloadStructure = value;
         }

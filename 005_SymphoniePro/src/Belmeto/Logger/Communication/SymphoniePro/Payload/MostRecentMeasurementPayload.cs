@@ -35,7 +35,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
         /// Replaces the whole struct, so the arrays come from the caller and are no longer the ones
         /// allocated in the constructor.
         /// </summary>
-        public override void WriteValue22222222222222222222222222(MostRecentMeasurementStructure value)
+        public override void WriteValue(MostRecentMeasurementStructure value)
         {
             _payloadStructure = value;
         }

@@ -157,7 +157,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
 
                 //quick convert to struct
                 var equipInfo = new DeviceInfoPayload2();
-                equipInfo.WriteValue22222222222222222222222222(equipInfo.DecodeBytes(new GPPIFlit(command, response).Payload));
+                equipInfo.WriteValue(equipInfo.DecodeBytes(new GPPIFlit(command, response).Payload));
 
                 var creator = new ConnectedEquipmentInfoMapper();
                 SetEquipInfo(creator.ToConnectedEquipmentInfo(equipInfo));
