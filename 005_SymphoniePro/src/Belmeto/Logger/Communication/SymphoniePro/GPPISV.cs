@@ -290,13 +290,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void FwStartTowerUpload(uint pin)
         {
-            _gppiTransport.SetPortConnectionTimeoutSeconds(pin);
+            _gppiTransport.FwStartTowerUpload(pin);
         }
 
         /// <inheritdoc />
         public void FwStopTowerUpload()
         {
-            _gppiTransport.StartFwUpload();
+            _gppiTransport.FwStopTowerUpload();
         }
 
         internal byte[] SendRawCommand(uint currentProcessTime, byte enableProcess)
@@ -565,13 +565,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void TurnIPackOn(bool sendToLogger)
         {
-            _gppiTransport.SetPowerOnTest(sendToLogger);
+            _gppiTransport.TurnIPackOn(sendToLogger);
         }
 
         /// <inheritdoc />
         public void TurnIPackOff(bool sendToLogger)
         {
-            _gppiTransport.SetValidationEnabled(sendToLogger);
+            _gppiTransport.TurnIPackOff(sendToLogger);
         }
 
         /// <inheritdoc />

@@ -620,12 +620,12 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             BuildFlitWithPayload(277, RouteFlag.LOGGER, new[] {(byte)e});
         }
 
-        public void SetPortConnectionTimeoutSeconds(uint secondsBeforeDisconnect)
+        public void FwStartTowerUpload(uint pin)
         {
-            BuildFlitWithPayload(86, RouteFlag.LOGGER, Conversion.UIntToBytes(secondsBeforeDisconnect));
+            BuildFlitWithPayload(86, RouteFlag.LOGGER, Conversion.UIntToBytes(pin));
         }
 
-        public void StartFwUpload()
+        public void FwStopTowerUpload()
         {
             BuildFlit(351, RouteFlag.LOGGER);
         }
@@ -1358,15 +1358,15 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             BuildFlitWithPayload(500, RouteFlag.LOGGER, fdlConfig);
         }
 
-        public void SetPowerOnTest(bool enableResetOnConnect)
+        public void TurnIPackOn(bool sendToLogger)
         {
-            RouteFlag targetRoute = (RouteFlag)(uint)(enableResetOnConnect ? 2 : 1);
+            RouteFlag targetRoute = (RouteFlag)(uint)(sendToLogger ? 2 : 1);
             SymComTestConnection(TestConnectionType.PowerOn, targetRoute);
         }
 
-        public void SetValidationEnabled(bool setOff)
+        public void TurnIPackOff(bool sendToLogger)
         {
-            RouteFlag targetRoute = (RouteFlag)(uint)(setOff ? 2 : 1);
+            RouteFlag targetRoute = (RouteFlag)(uint)(sendToLogger ? 2 : 1);
             SymComTestConnection(TestConnectionType.PowerOff, targetRoute);
         }
 

@@ -66,8 +66,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         void FormatFwFileSystem(bool upgradeFs, RouteFlag route);
         FwUploadState? GetFwUploadState();
         void SetFwUploadState(FwUploadState e);
-        void SetPortConnectionTimeoutSeconds(uint secondsBeforeDisconnect);
-        void StartFwUpload();
+        void FwStartTowerUpload(uint pin);
+        void FwStopTowerUpload();
         FirmwareUpdateStatus FirmwareUpdateStart(bool forceUpdate);
 
         ChannelRates GetAllChannelRates();
@@ -114,8 +114,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         bool KeepIPackAlive();
         IPackOperator GetIPackOperator();
         void SetIPackOperator(IPackOperator message);
-        void SetPowerOnTest(bool enableResetOnConnect);
-        void SetValidationEnabled(bool setOff);
+        void TurnIPackOn(bool sendToLogger);
+        void TurnIPackOff(bool sendToLogger);
         void SymComTestConnection(TestConnectionType on, RouteFlag route);
         string ConvertIPackToTdd();
         bool IsIPackAValidConvertToTDDCandidate(out string returningError);
