@@ -23,7 +23,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public event EventHandler<FileDownloadProgressEventArgs> FileDownloadProgressChanged;
         public event EventHandler<byte> FirmwareUpdateProgressUpdated;
         private volatile bool _cancel;
-        private readonly ushort _host;
+        private readonly ushort _blockSize;
         private readonly Func<ushort, RouteFlag, byte[], GPPIFlit> _sendFlitDelegate;
         private readonly Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> _sendFlitDelegateWithSiteConnector;
 
@@ -36,16 +36,16 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         {
         }
 
-        public GPPITransport(ushort host, Func<ushort, RouteFlag, byte[], GPPIFlit> sendFlitMethod, Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> sendFlitMethodWithSiteConnector)
+        public GPPITransport(ushort blockSize, Func<ushort, RouteFlag, byte[], GPPIFlit> sendFlitMethod, Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> sendFlitMethodWithSiteConnector)
         {
-            _host = host;
+            _blockSize = blockSize;
             _sendFlitDelegate = sendFlitMethod;
             _sendFlitDelegateWithSiteConnector = sendFlitMethodWithSiteConnector;
         }
 
-        protected ushort GetAddress()
+        protected ushort GetBlockSize()
         {
-            return _host;
+            return _blockSize;
         }
 
         public GPPIFlit BuildFlit(ushort command, RouteFlag route)
@@ -190,7 +190,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public byte[] ReadPreparedFile(uint pkg_index, uint length)
         {
-            ushort blockSize = GetAddress();
+            ushort blockSize = GetBlockSize();
             if (blockSize % 8 != 0)
             {
                 blockSize = (ushort)(blockSize / 8 * 8);
@@ -423,7 +423,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public FwStoreResult CreateFirmwareFile(FirmwareFile fileToSend)
         {
             const ushort payloadSize = 1500;
-            var blockSize = GetAddress();
+            var blockSize = GetBlockSize();
             byte[] allBytes = fileToSend.AllBytes;
             if (fileToSend.FileFormatNumber != 1 && fileToSend.FileFormatNumber != 2)
             {

@@ -10,8 +10,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
     /// </summary>
     internal class WideGppiTransport : GPPITransport
     {
-        public WideGppiTransport(ushort host, Func<ushort, RouteFlag, byte[], GPPIFlit> sendFlitMethod, Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> sendFlitMethodWithSiteConnector)
-            : base(host, sendFlitMethod, sendFlitMethodWithSiteConnector)
+        public WideGppiTransport(ushort blockSize, Func<ushort, RouteFlag, byte[], GPPIFlit> sendFlitMethod, Func<ushort, RouteFlag, byte[], ISiteConnector, GPPIFlit> sendFlitMethodWithSiteConnector)
+            : base(blockSize, sendFlitMethod, sendFlitMethodWithSiteConnector)
         {
         }
     }
