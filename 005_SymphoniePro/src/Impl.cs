@@ -1020,14 +1020,14 @@ internal sealed class PackageDataSummaryMapper
     public PackageDataSummaryMapper()
     {
     }
-    public PackageDataSummary MapPackageDataSummary(LoggerCommand34Payload payload)
+    public PackageDataSummary MapPackageDataSummary(DataSummaryPayload payload)
     {
         return new PackageDataSummary() { MostRecentPackageNumber = payload.aei(), OldestSentPackageNumber = payload.aej(), PartitionSize = payload.aek(), RcpBytesUnsent = payload.aer(), RcpOldestUnsentPackageNumber = payload.aep(), SdBytesUnsent = payload.aeo(), SdOldestUnsentPackageNumber = payload.aem(), SmtpBytesUnsent = payload.aeu(), SmtpOldestUnsentPackageNumber = payload.aes() };
     }
 }
 internal static class PackageFileLockExtensions
 {
-    internal static PackageFileLock ToPackageFileLock(this LoggerCommand515Payload payload)
+    internal static PackageFileLock ToPackageFileLock(this PackageFileLockPayload payload)
     {
         return new PackageFileLock() { Lock = payload.afe(), Name = payload.baw() };
     }
@@ -1066,7 +1066,7 @@ internal sealed class PackageRangeSummaryMapper
     /// Either package number equal to uint.MaxValue is treated as "no packages", giving a count of
     /// 0.
     /// </summary>
-    public PackageRangeSummary ToPackageRangeSummary(LoggerCommand33Payload payload)
+    public PackageRangeSummary ToPackageRangeSummary(PackageRangePayload payload)
     {
         PackageRangeSummary packageRangeSummary = new PackageRangeSummary() { FirstPackageNumber = payload.ags(), LastPackageNumber = payload.agt() };
         // Otherwise the count is inclusive. For example, first 10 and last 14 give 14 - 10 + 1 =

@@ -116,11 +116,11 @@ internal sealed class IpackCommand451 : PayloadHolder<MobileAccessPayload>
 	}
 }
 
-internal sealed class IpackCommand518 : PayloadHolder<IpackCommand519Payload>
+internal sealed class IpackCommand518 : PayloadHolder<ModbusPayload>
 {
 	public IpackCommand518()
 	{
-		SetPayload(new IpackCommand519Payload());
+		SetPayload(new ModbusPayload());
 	}
 
 	internal override LegacyCommand GetCommand()

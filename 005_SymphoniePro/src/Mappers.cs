@@ -353,7 +353,7 @@ internal static class IPackPayloadMapper
         };
     }
 
-    internal static ModbusDescriptor ToModbusDescriptor(IpackCommand519Payload payload)
+    internal static ModbusDescriptor ToModbusDescriptor(ModbusPayload payload)
     {
         var data = payload.ReadValue();
         var descriptor = new ModbusDescriptor
@@ -365,14 +365,14 @@ internal static class IPackPayloadMapper
         };
         for (int i = 0; i < ModbusDescriptor.SecureListLength; i++)
         {
-            descriptor.SecureList[i] = Encoding.ASCII.GetString(data.SecureList, i * IpackCommand519Payload.AddressLength, IpackCommand519Payload.AddressLength).TrimEnd('\0');
+            descriptor.SecureList[i] = Encoding.ASCII.GetString(data.SecureList, i * ModbusPayload.AddressLength, ModbusPayload.AddressLength).TrimEnd('\0');
         }
         return descriptor;
     }
 
-    internal static IpackCommand519Payload ToModbusPayload(ModbusDescriptor descriptor)
+    internal static ModbusPayload ToModbusPayload(ModbusDescriptor descriptor)
     {
-        var payload = new IpackCommand519Payload();
+        var payload = new ModbusPayload();
         var data = payload.ReadValue();
         data.PowerOnEnable = (byte)(descriptor.PowerOnEnable ? 1 : 0);
         data.SlaveAddress = descriptor.SlaveAddress;
@@ -381,7 +381,7 @@ internal static class IPackPayloadMapper
         for (int i = 0; i < ModbusDescriptor.SecureListLength && descriptor.SecureList != null && i < descriptor.SecureList.Length; i++)
         {
             var bytes = Encoding.ASCII.GetBytes(descriptor.SecureList[i] ?? string.Empty);
-            Array.Copy(bytes, 0, data.SecureList, i * IpackCommand519Payload.AddressLength, Math.Min(bytes.Length, IpackCommand519Payload.AddressLength - 1));
+            Array.Copy(bytes, 0, data.SecureList, i * ModbusPayload.AddressLength, Math.Min(bytes.Length, ModbusPayload.AddressLength - 1));
         }
         payload.WriteValue(data);
         return payload;

@@ -6,7 +6,7 @@ using Belmeto.Logger.Communication.SymphoniePro.Payload;
 // turns into big-endian bytes; strings are fixed-length, zero-padded ASCII.
 
 /// <summary>Command 33 reply: first and last package number in the asked date range.</summary>
-internal sealed class LoggerCommand33Payload : BasePayload<LoggerCommand33Payload.PackageRangeData>
+internal sealed class PackageRangePayload : BasePayload<PackageRangePayload.PackageRangeData>
 {
     private PackageRangeData _data;
 
@@ -25,7 +25,7 @@ internal sealed class LoggerCommand33Payload : BasePayload<LoggerCommand33Payloa
 }
 
 /// <summary>Command 34 reply: package numbers and unsent bytes of the package partition.</summary>
-internal sealed class LoggerCommand34Payload : BasePayload<LoggerCommand34Payload.DataSummaryData>
+internal sealed class DataSummaryPayload : BasePayload<DataSummaryPayload.DataSummaryData>
 {
     private DataSummaryData _data;
 
@@ -61,7 +61,7 @@ internal sealed class LoggerCommand34Payload : BasePayload<LoggerCommand34Payloa
 /// Command 515 (package file lock): the request carries the timeout and the holder's name, the
 /// reply the lock value (0 = not granted) and the name of the holder.
 /// </summary>
-internal sealed class LoggerCommand515Payload : BasePayload<LoggerCommand515Payload.LockData>
+internal sealed class PackageFileLockPayload : BasePayload<PackageFileLockPayload.LockData>
 {
     private LockData _data;
 
@@ -299,13 +299,13 @@ internal sealed class GpsSource : BasePayload<GpsSource.GpsData>
 /// Modbus settings of the iPack (get 519, set 518): power-on enable, slave address, server
 /// port, security enable and ten allowed addresses of 16 characters each.
 /// </summary>
-internal sealed class IpackCommand519Payload : BasePayload<IpackCommand519Payload.ModbusData>
+internal sealed class ModbusPayload : BasePayload<ModbusPayload.ModbusData>
 {
     internal const int AddressLength = 16;
 
     private ModbusData _data;
 
-    public IpackCommand519Payload()
+    public ModbusPayload()
     {
         _data.SecureList = new byte[10 * AddressLength];
     }

@@ -257,7 +257,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             Conversion.DateToBytes(start_date).CopyTo(requestPayload, 0);
             Conversion.DateToBytes(end_date).CopyTo(requestPayload, 4);
             GPPIFlit com;
-            var communicationObject = new LoggerCommand33Request();
+            var communicationObject = new PackageRangeSummaryRequest();
             com = SendCommandWithPayload(communicationObject.GetCommand(), communicationObject.GetRoute(),
                 requestPayload);
             try
@@ -276,7 +276,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public PackageDataSummary GetDataSummaryInfo()
         {
-            var communicationObject = new LoggerCommand34Request();
+            var communicationObject = new DataSummaryRequest();
             var communicationFlitObject = SendCommand(communicationObject.GetCommand(),
                 communicationObject.GetRoute());
             try
@@ -1462,7 +1462,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
 
             PackageFileLock responseObject;
-            var messageObject = new LoggerCommand515Request();
+            var messageObject = new PackageFileLockRequest();
             try
             {
                 messageObject.GetPayload().SetTimeout(0);
@@ -1525,7 +1525,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public ModbusDescriptor GetModbusDescriptor()
         {
-            var requestObject = new IpackCommand519Request();
+            var requestObject = new ModbusDescriptorRequest();
             var communicationObject = SendCommand(requestObject.GetCommand(), requestObject.GetRoute());
             requestObject.GetPayload().DecodeFlit(requestObject.GetCommand(), communicationObject);
             return IPackPayloadMapper.ToModbusDescriptor(requestObject.GetPayload());

@@ -3,11 +3,11 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 519, routed to IPACK rather than the logger.
 /// </summary>
-internal sealed class IpackCommand519Request : PayloadHolder<IpackCommand519Payload>
+internal sealed class ModbusDescriptorRequest : PayloadHolder<ModbusPayload>
 {
-	public IpackCommand519Request()
+	public ModbusDescriptorRequest()
 	{
-		SetPayload(new IpackCommand519Payload());
+		SetPayload(new ModbusPayload());
 	}
 
 	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()

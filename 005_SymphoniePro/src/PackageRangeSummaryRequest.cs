@@ -3,11 +3,11 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 33 with its matching payload, routed to the logger.
 /// </summary>
-internal sealed class LoggerCommand33Request : PayloadHolder<LoggerCommand33Payload>
+internal sealed class PackageRangeSummaryRequest : PayloadHolder<PackageRangePayload>
 {
-	public LoggerCommand33Request()
+	public PackageRangeSummaryRequest()
 	{
-		SetPayload(new LoggerCommand33Payload());
+		SetPayload(new PackageRangePayload());
 	}
 
 	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()

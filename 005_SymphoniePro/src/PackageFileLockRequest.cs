@@ -3,11 +3,11 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 515 with its matching payload, routed to the logger.
 /// </summary>
-internal sealed class LoggerCommand515Request : PayloadHolder<LoggerCommand515Payload>
+internal sealed class PackageFileLockRequest : PayloadHolder<PackageFileLockPayload>
 {
-	public LoggerCommand515Request()
+	public PackageFileLockRequest()
 	{
-		SetPayload(new LoggerCommand515Payload());
+		SetPayload(new PackageFileLockPayload());
 	}
 
 	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()

@@ -3,11 +3,11 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 34 with its matching payload, routed to the logger.
 /// </summary>
-internal sealed class LoggerCommand34Request : PayloadHolder<LoggerCommand34Payload>
+internal sealed class DataSummaryRequest : PayloadHolder<DataSummaryPayload>
 {
-	public LoggerCommand34Request()
+	public DataSummaryRequest()
 	{
-		SetPayload(new LoggerCommand34Payload());
+		SetPayload(new DataSummaryPayload());
 	}
 
 	internal override Belmeto.Logger.Communication.SymphoniePro.Constants.FlitCommands.LegacyCommand GetCommand()
