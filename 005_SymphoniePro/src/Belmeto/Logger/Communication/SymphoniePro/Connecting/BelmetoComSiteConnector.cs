@@ -15,7 +15,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
     [DebuggerDisplay("{Name}: {Status}")]
     public class BelmetoComSiteConnector : ISiteConnector
     {
-        private readonly IPackFileLockService m_mp933;
+        private readonly ISymComBridge m_symComBridge;
         private readonly object m_lockSynchronization = new object();
         
         private readonly string m_name;
@@ -35,9 +35,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
         public BelmetoComSiteConnector(string name) : this(name, new DefaultSymComBridge())
         { }
 
-        internal BelmetoComSiteConnector(string name, IPackFileLockService mP933)
+        internal BelmetoComSiteConnector(string name, ISymComBridge symComBridge)
         {
-            m_mp933 = mP933;
+            m_symComBridge = symComBridge;
             m_name = name;            
             Status = ConnectionStatus.Unknown;
             SetProtocol(ConnectionProtocol.Unknown);
@@ -65,7 +65,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
                 // The stopwatch starts before the lock is taken, so this reading is the time spent
                 // waiting for the lock. The later reading is the total since start, wait included.
                 var blockedSince = sw.ElapsedMicroseconds;
-                errNumber = m_mp933.AcquirePackageLock(Name, ref deviceHandle);
+                errNumber = m_symComBridge.Open(Name, ref deviceHandle);
                 // Reported before the error check, so failed calls raise DeviceCommandSent too,
                 // and the lock is still held while handlers run.
                 RaiseDeviceCommandSent("LF_OpenGPPIDevice", blockedSince, sw.ElapsedMicroseconds ,false ,errNumber);
@@ -95,7 +95,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
                 uint errNumber;
                 
                 var blockedSince = sw.ElapsedMicroseconds;
-                errNumber = m_mp933.ReleasePackageLock(DeviceHandle);
+                errNumber = m_symComBridge.Close(DeviceHandle);
                 RaiseDeviceCommandSent("LF_CloseDevice", blockedSince, sw.ElapsedMicroseconds, false, errNumber);
 
                 if (errNumber != 0)
@@ -111,7 +111,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             {
                 uint errNumber;
                 var blockedSince = sw.ElapsedMicroseconds;
-                errNumber = m_mp933.RenewPackageLock(DeviceHandle);      
+                errNumber = m_symComBridge.Disconnect(DeviceHandle);      
                 RaiseDeviceCommandSent("USB_Disconnect", blockedSince, sw.ElapsedMicroseconds, false, errNumber);
 
                 if (errNumber != 0)
@@ -131,7 +131,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             {
                 uint errNumber;
                 var blockedSince = sw.ElapsedMicroseconds;
-                errNumber = m_mp933.WriteFileBlock(DeviceHandle, bytes, 0x00);
+                errNumber = m_symComBridge.ExecuteRawMsg(DeviceHandle, bytes, 0x00);
                 // The event name is taken from the command field parsed out of the frame. The
                 // exception always uses the fixed raw-message name instead.
                 RaiseDeviceCommandSent(GPPIFlit.FromBytes(bytes).Command, blockedSince, sw.ElapsedMicroseconds, true, errNumber);

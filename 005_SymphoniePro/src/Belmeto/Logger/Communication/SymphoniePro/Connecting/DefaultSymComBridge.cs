@@ -3,9 +3,9 @@ using System.Runtime.InteropServices;
 namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 {
     /// <summary>
-    /// IPackFileLockService over the device library BELMETOCom.dll.
+    /// ISymComBridge over the device library BELMETOCom.dll.
     /// </summary>
-    internal sealed class DefaultSymComBridge : IPackFileLockService
+    internal sealed class DefaultSymComBridge : ISymComBridge
     {
         [DllImport("BELMETOCom.dll", CharSet = CharSet.Unicode)]
         private static extern uint nrgcom_GetNextConnection(ref byte p_h, ref uint p_connectionId, bool restart);
@@ -25,33 +25,33 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
         [DllImport("BELMETOCom.dll", CharSet = CharSet.Unicode)]
         private static extern uint nrgcom_ExecuteRawMsg(uint handle, byte[] bytes, uint timeoutInMs);
 
-        public uint ReadRecord(ref byte protocol, ref uint connectionId, bool restart)
+        public uint GetNextConnection(ref byte protocol, ref uint connectionId, bool restart)
         {
             return nrgcom_GetNextConnection(ref protocol, ref connectionId, restart);
         }
 
-        public uint QueryLockStatus(uint protocol, uint connectionId, ref string name)
+        public uint MakeDevName(uint protocol, uint connectionId, ref string name)
         {
             // The library writes the name into the buffer of the string, as Monitor.MakeDevName does.
             return nrgcom_MakeDevName(protocol, connectionId, name);
         }
 
-        public uint AcquirePackageLock(string deviceName, ref uint handle)
+        public uint Open(string deviceName, ref uint handle)
         {
             return nrgcom_Open(deviceName, ref handle);
         }
 
-        public uint ReleasePackageLock(uint handle)
+        public uint Close(uint handle)
         {
             return nrgcom_Close(handle);
         }
 
-        public uint RenewPackageLock(uint handle)
+        public uint Disconnect(uint handle)
         {
             return nrgcom_Disconnect(handle);
         }
 
-        public uint WriteFileBlock(uint handle, byte[] bytes, uint timeoutInMs)
+        public uint ExecuteRawMsg(uint handle, byte[] bytes, uint timeoutInMs)
         {
             return nrgcom_ExecuteRawMsg(handle, bytes, timeoutInMs);
         }

@@ -19,7 +19,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
         /// </summary>
         private readonly string _version = string.Empty;
 
-        private readonly IPackFileLockService _symComAccess;
+        private readonly ISymComBridge _symComAccess;
         private IList<ISiteConnector> _siteConnectors;
 
         private SiteConnectorCollectionState _connectionState;
@@ -41,7 +41,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 
         /// <summary> Initializes a new instance of the <see cref="MonitorSiteConnectorsCollection" /> class.</summary>
         /// <param name="symComAccess"> </param>
-        internal MonitorSiteConnectorsCollection(IPackFileLockService symComAccess)
+        internal MonitorSiteConnectorsCollection(ISymComBridge symComAccess)
         {
             this._symComAccess = symComAccess;
             this._connectionState = SiteConnectorCollectionState.Ready;
@@ -134,20 +134,20 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             uint result = 0, deviceNumber = 0;
             bool firstTime = true;
             byte protocol = 0;
-            // Reading stops at the first nonzero result from ReadRecord. Each zero result adds at
+            // Reading stops at the first nonzero result from GetNextConnection. Each zero result adds at
             // most one connector, so the loop depends on the bridge eventually returning a nonzero
             // value.
             while (result == 0u)
             {
                 this.OnCommandSentInfo(message: ResourceStrings.GetString(192432691));
-                result = _symComAccess.ReadRecord(ref protocol, ref deviceNumber, firstTime);
+                result = _symComAccess.GetNextConnection(ref protocol, ref deviceNumber, firstTime);
                 // The protocol byte is parsed on every pass, including the one that ends the loop.
                 // A byte that matches no ConnectionProtocol member still parses, because
                 // Enum.Parse accepts any numeric string.
                 var inputProtocol = (ConnectionProtocol) Enum.Parse(typeof(ConnectionProtocol), protocol.ToString());
                 if (result == 0u)
                 {
-                    // Only the first ReadRecord call passes true. Every later call passes false,
+                    // Only the first GetNextConnection call passes true. Every later call passes false,
                     // which continues the enumeration from that first call.
                     firstTime = false;
                     string strDeviceName = string.Empty;
@@ -235,7 +235,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             var siteDisplayName = new string(c: '\0', count: 80);
 
             this.OnCommandSentInfo(message: "SMGetSiteName");
-            uint Status = _symComAccess.QueryLockStatus((uint) eConnectionProtocol, dwSiteId, ref siteDisplayName);
+            uint Status = _symComAccess.MakeDevName((uint) eConnectionProtocol, dwSiteId, ref siteDisplayName);
             // Any nonzero status from the name query is raised as a SymComException carrying that
             // status.
             if (Status != 0u)

@@ -4,24 +4,24 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
     /// The device library calls the site connectors make (listing, naming, opening, closing,
     /// disconnecting and raw frames); every call returns the library's status, 0 = ok.
     /// </summary>
-    internal interface IPackFileLockService
+    internal interface ISymComBridge
     {
         /// <summary>Next connection of the library's list (nrgcom_GetNextConnection).</summary>
-        uint ReadRecord(ref byte protocol, ref uint connectionId, bool restart);
+        uint GetNextConnection(ref byte protocol, ref uint connectionId, bool restart);
 
         /// <summary>Device name of a connection into the given 80-character buffer (nrgcom_MakeDevName).</summary>
-        uint QueryLockStatus(uint protocol, uint connectionId, ref string name);
+        uint MakeDevName(uint protocol, uint connectionId, ref string name);
 
         /// <summary>Opens a device by name (nrgcom_Open).</summary>
-        uint AcquirePackageLock(string deviceName, ref uint handle);
+        uint Open(string deviceName, ref uint handle);
 
         /// <summary>Closes a device handle (nrgcom_Close).</summary>
-        uint ReleasePackageLock(uint handle);
+        uint Close(uint handle);
 
         /// <summary>Drops the connection behind a handle (nrgcom_Disconnect).</summary>
-        uint RenewPackageLock(uint handle);
+        uint Disconnect(uint handle);
 
         /// <summary>Sends a raw frame; the reply comes back in the same buffer (nrgcom_ExecuteRawMsg).</summary>
-        uint WriteFileBlock(uint handle, byte[] bytes, uint timeoutInMs);
+        uint ExecuteRawMsg(uint handle, byte[] bytes, uint timeoutInMs);
     }
 }
