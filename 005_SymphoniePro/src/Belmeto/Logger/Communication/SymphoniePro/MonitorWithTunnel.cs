@@ -146,8 +146,8 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                     foreach (var tunnelSite in tunnelConnectorCollection.SiteConnectors)
                     {
                         // Each tunnel site gets its own SymComTunnel made from the site name and
-                        // the collection's aof value.
-                        var commTunnel = new SymComTunnel(tunnelSite.Name, tunnelConnectorCollection.aof);
+                        // the collection's tunnel client.
+                        var commTunnel = new SymComTunnel(tunnelSite.Name, tunnelConnectorCollection.tunnelClient);
                         sites.Add(new Monitor.SiteInfo { SymCom = commTunnel, Info = tunnelSite });
                     }
                 }

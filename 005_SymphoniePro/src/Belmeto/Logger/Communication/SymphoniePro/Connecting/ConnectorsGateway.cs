@@ -138,7 +138,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             return new Monitor.SiteInfo
             {
                 Info = connector,
-                SymCom = tunnelCollection != null ? new SymComTunnel(connector.Name, tunnelCollection.aof) : null
+                SymCom = tunnelCollection != null ? new SymComTunnel(connector.Name, tunnelCollection.tunnelClient) : null
             };
         }
     }

@@ -11,7 +11,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 {
     /// <summary>
     /// The loggers one tunnel server lists, each as a TunnelSiteConnector over this collection's
-    /// tunnel client (aof). The list follows the client's logger events; the collection's state
+    /// tunnel client. The list follows the client's logger events; the collection's state
     /// follows the client's connection state.
     /// </summary>
     public class TunnelSiteConnectorsCollection : ISiteConnectorCollection
@@ -23,7 +23,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 
         private const int ConnectTimeoutSeconds = 30;
 
-        internal readonly ITunnelClient aof;
+        internal readonly ITunnelClient tunnelClient;
 
         private readonly List<ISiteConnector> _siteConnectors = new List<ISiteConnector>();
 
@@ -43,16 +43,16 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
             Server = server;
             TunnelToken = tunnelToken;
             Port = port;
-            aof = new TunnelClient(server, port ?? DefaultPort, tunnelToken);
-            aof.TunnelConnectionStateChanged += OnTunnelConnectionStateChanged;
-            aof.TunnelVersionAvailable += (sender, version) => Version = version;
-            aof.DebugMessageAvailable += (sender, args) => DebugMessageAvailable?.Invoke(this, args);
-            aof.LoggerListAvailable += (sender, loggers) => BuildSiteConnectors(loggers);
-            aof.LoggerConnected += (sender, args) => BuildSiteConnectors(aof.ConnectedLoggers);
-            aof.LoggerDisconnected += (sender, args) => BuildSiteConnectors(aof.ConnectedLoggers);
-            aof.LoggerConnectionAvailable += (sender, args) => RaiseForLogger(SiteConnectorAvailable, args.Logger);
-            aof.LoggerConnectionActive += (sender, args) => RaiseForLogger(SiteConnectorActive, args.Logger);
-            aof.LoggerConnectionInUse += (sender, args) => RaiseForLogger(SiteConnectorInUse, args.Logger);
+            tunnelClient = new TunnelClient(server, port ?? DefaultPort, tunnelToken);
+            tunnelClient.TunnelConnectionStateChanged += OnTunnelConnectionStateChanged;
+            tunnelClient.TunnelVersionAvailable += (sender, version) => Version = version;
+            tunnelClient.DebugMessageAvailable += (sender, args) => DebugMessageAvailable?.Invoke(this, args);
+            tunnelClient.LoggerListAvailable += (sender, loggers) => BuildSiteConnectors(loggers);
+            tunnelClient.LoggerConnected += (sender, args) => BuildSiteConnectors(tunnelClient.ConnectedLoggers);
+            tunnelClient.LoggerDisconnected += (sender, args) => BuildSiteConnectors(tunnelClient.ConnectedLoggers);
+            tunnelClient.LoggerConnectionAvailable += (sender, args) => RaiseForLogger(SiteConnectorAvailable, args.Logger);
+            tunnelClient.LoggerConnectionActive += (sender, args) => RaiseForLogger(SiteConnectorActive, args.Logger);
+            tunnelClient.LoggerConnectionInUse += (sender, args) => RaiseForLogger(SiteConnectorInUse, args.Logger);
         }
 
         #region Properties
@@ -81,13 +81,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
         public void Connect()
         {
             SetState(SiteConnectorCollectionState.Connecting, string.Empty);
-            aof.Connect(ConnectTimeoutSeconds);
+            tunnelClient.Connect(ConnectTimeoutSeconds);
         }
 
         public void Disconnect()
         {
             SetState(SiteConnectorCollectionState.Disconnecting, string.Empty);
-            aof.Disconnect();
+            tunnelClient.Disconnect();
         }
 
         private void OnTunnelConnectionStateChanged(object sender, TunnelConnectionEventArgs args)
@@ -117,9 +117,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
 
             foreach (var logger in loggers.Where(l => _siteConnectors.All(c => c.Name != l.DeviceName)).ToList())
             {
-                var connector = new TunnelSiteConnector(logger.DeviceName, aof)
+                var connector = new TunnelSiteConnector(logger.DeviceName, tunnelClient)
                 {
-                    EquipmentInfo = new SymComTunnel(logger.DeviceName, aof).EquipInfo,
+                    EquipmentInfo = new SymComTunnel(logger.DeviceName, tunnelClient).EquipInfo,
                     InUseBy = logger.InUseByName,
                     Status = string.IsNullOrEmpty(logger.InUseByName) ? ConnectionStatus.Available : ConnectionStatus.InUseByOther
                 };
