@@ -27,7 +27,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// instance, which keeps only the path from the first call.
         /// </summary>
         private string _logFilePath;
-        internal global::Belmeto.Logger.Communication.Connecting.IConnectorsGateway connectorsGateway;
+        internal IConnectorsGateway connectorsGateway;
 
         /// <summary>
         /// Constructor

@@ -170,14 +170,12 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Connecting
                         connector.SetProtocol(inputProtocol);
                         connector.SetConnectionId(deviceNumber);
 
-                        var debugConnector = connector;
-
                         // The handler is attached before OpenConnection, so status changes raised
                         // while opening still reach the collection's events.
-                        debugConnector.ConnectionStatusChanged += this.OnSiteConnectionStateChanged;
-                        debugConnector.OpenConnection();
+                        connector.ConnectionStatusChanged += this.OnSiteConnectionStateChanged;
+                        connector.OpenConnection();
 
-                        siteConnectors.Add(debugConnector);
+                        siteConnectors.Add(connector);
                     }
                 }
             }
