@@ -122,8 +122,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			ClientCount = bytes[start + 4];
 			ModbusFlags = bytes[start + 5];
 
-			// Byte 5 is read both whole into ModbusFlags and as bit fields here; the client count
-			// and the server state overlap at bit 4 with the enable flag.
+			// Byte 5 is read both whole into ModbusFlags and as bit fields here. BitPackToUInt counts
+			// bits from the most significant end and BitToBool from the least, so the client count is
+			// bits 7-5, the enable flag bit 4 and the server state bits 3-1; they do not overlap.
 			ModbusClientCount = (int)Conversion.BitPackToUInt(bytes, start + 5, 0, 3);
 			IsModbusEnabled = Conversion.BitToBool(bytes, start + 5, 4);
 			var ms = (byte)Conversion.BitPackToUInt(bytes, start + 5, 4, 3);
