@@ -42,7 +42,7 @@ internal static class Module1
 	/// std::string tidy over a 24-byte block: bytes 0-15 hold the text, or from 16 characters on
 	/// a pointer to it; 16 holds the length, 20 the capacity. Frees a held buffer when built.
 	/// </summary>
-	internal unsafe static void uu(NativeBlock* target, bool built, uint newSize)
+	internal unsafe static void Tidy(NativeBlock* target, bool built, uint newSize)
 	{
 		byte* block = (byte*)target;
 		if (built && *(uint*)(block + 20) >= 16u)
@@ -57,7 +57,7 @@ internal static class Module1
 	/// <summary>
 	/// std::string assign: copies count characters of source from offset (at most to its end).
 	/// </summary>
-	internal unsafe static void us(NativeBlock* target, NativeBlock* source, uint offset, uint count)
+	internal unsafe static void Assign(NativeBlock* target, NativeBlock* source, uint offset, uint count)
 	{
 		byte* from = (byte*)source;
 		byte* to = (byte*)target;
@@ -65,7 +65,7 @@ internal static class Module1
 		byte* text = *(uint*)(from + 20) >= 16u ? *(byte**)from : from;
 		if (length >= 16u)
 		{
-			uu(target, true, 0u);
+			Tidy(target, true, 0u);
 			*(IntPtr*)to = Marshal.AllocHGlobal((int)length + 1);
 			*(uint*)(to + 20) = length;
 		}

@@ -15,14 +15,14 @@ namespace std
 		{
 			*(int*)((byte*)target + 16) = 0;
 			*(int*)((byte*)target + 20) = 0;
-			Module1.uu(target, false, 0u);
-			Module1.us(target, source, 0u, uint.MaxValue);
+			Module1.Tidy(target, false, 0u);
+			Module1.Assign(target, source, 0u, uint.MaxValue);
 		}
 
 		[SpecialName]
 		public unsafe static void Release(NativeBlock* target)
 		{
-			Module1.uu(target, true, 0u);
+			Module1.Tidy(target, true, 0u);
 		}
 	}
 }
