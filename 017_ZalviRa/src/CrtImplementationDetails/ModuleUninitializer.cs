@@ -7,7 +7,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Threading;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Keeps cleanup handlers that are run when the AppDomain unloads or the process exits. Every
