@@ -701,7 +701,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public DeviceMfgInfo GetMfgInfo()
         {
-            var messageObject = new LoggerCommand155Request();
+            var messageObject = new MfgInfoRequest();
             var response = new DeviceMfgInfoMapper();
             var returningMessage = SendCommand(messageObject.GetCommand(), messageObject.GetRoute());
             messageObject.GetPayload().DecodeFlit(messageObject.GetCommand(), returningMessage);
@@ -1536,7 +1536,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             var tokenBytes = new byte[4];
             Conversion.UIntToBytes(token).CopyTo(tokenBytes, 0);
 
-            var requestObject = new LoggerCommand547Request();
+            var requestObject = new TimestampRequest();
             var communicationObject = SendCommandWithPayload(requestObject.GetCommand(),
                 requestObject.GetRoute(), tokenBytes);
             requestObject.GetPayload().DecodeFlit(requestObject.GetCommand(), communicationObject);

@@ -3,9 +3,9 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 155 with a hardware target payload, routed to the logger.
 /// </summary>
-internal sealed class LoggerCommand155Request : PayloadHolder<HardwareTargetPayload>
+internal sealed class MfgInfoRequest : PayloadHolder<HardwareTargetPayload>
 {
-	public LoggerCommand155Request()
+	public MfgInfoRequest()
 	{
 		SetPayload(new HardwareTargetPayload());
 	}

@@ -3,9 +3,9 @@ using static Belmeto.Logger.Communication.SymphoniePro.Constants.Enums;
 /// <summary>
 /// Sends command 547 with a timestamp payload, routed to the logger.
 /// </summary>
-internal sealed class LoggerCommand547Request : PayloadHolder<TimestampPayload>
+internal sealed class TimestampRequest : PayloadHolder<TimestampPayload>
 {
-	public LoggerCommand547Request()
+	public TimestampRequest()
 	{
 		SetPayload(new TimestampPayload());
 	}
