@@ -1022,14 +1022,14 @@ internal sealed class PackageDataSummaryMapper
     }
     public PackageDataSummary MapPackageDataSummary(DataSummaryPayload payload)
     {
-        return new PackageDataSummary() { MostRecentPackageNumber = payload.aei(), OldestSentPackageNumber = payload.aej(), PartitionSize = payload.aek(), RcpBytesUnsent = payload.aer(), RcpOldestUnsentPackageNumber = payload.aep(), SdBytesUnsent = payload.aeo(), SdOldestUnsentPackageNumber = payload.aem(), SmtpBytesUnsent = payload.aeu(), SmtpOldestUnsentPackageNumber = payload.aes() };
+        return new PackageDataSummary() { MostRecentPackageNumber = payload.GetMostRecentPackage(), OldestSentPackageNumber = payload.GetOldestSentPackage(), PartitionSize = payload.GetPartitionSize(), RcpBytesUnsent = payload.GetRcpBytesUnsent(), RcpOldestUnsentPackageNumber = payload.GetRcpOldestUnsentPackage(), SdBytesUnsent = payload.GetSdBytesUnsent(), SdOldestUnsentPackageNumber = payload.GetSdOldestUnsentPackage(), SmtpBytesUnsent = payload.GetSmtpBytesUnsent(), SmtpOldestUnsentPackageNumber = payload.GetSmtpOldestUnsentPackage() };
     }
 }
 internal static class PackageFileLockExtensions
 {
     internal static PackageFileLock ToPackageFileLock(this PackageFileLockPayload payload)
     {
-        return new PackageFileLock() { Lock = payload.afe(), Name = payload.baw() };
+        return new PackageFileLock() { Lock = payload.GetLock(), Name = payload.GetName() };
     }
 }
 internal sealed class ConnectedEquipmentInfoMapper
@@ -1068,7 +1068,7 @@ internal sealed class PackageRangeSummaryMapper
     /// </summary>
     public PackageRangeSummary ToPackageRangeSummary(PackageRangePayload payload)
     {
-        PackageRangeSummary packageRangeSummary = new PackageRangeSummary() { FirstPackageNumber = payload.ags(), LastPackageNumber = payload.agt() };
+        PackageRangeSummary packageRangeSummary = new PackageRangeSummary() { FirstPackageNumber = payload.GetFirst(), LastPackageNumber = payload.GetLast() };
         // Otherwise the count is inclusive. For example, first 10 and last 14 give 14 - 10 + 1 =
         // 5. The subtraction is unsigned, so if last is below first it wraps to a very large
         // count.
@@ -1083,17 +1083,17 @@ internal static class PppInfoExtensions
 {
     internal static PppInfo ToPppInfo(this PppSettings settings)
     {
-        return new PppInfo() { DialNumber = settings.ajc(), Apn = settings.ajd(), Pin = settings.aje(), Username = settings.ajf(), Password = settings.ajg() };
+        return new PppInfo() { DialNumber = settings.GetDialNumber(), Apn = settings.GetApn(), Pin = settings.GetPin(), Username = settings.GetUsername(), Password = settings.GetPassword() };
     }
 
     internal static PppSettings ToPppSettings(this PppInfo info)
     {
         PppSettings settings = new PppSettings();
-        settings.ajc(info.DialNumber);
-        settings.ajd(info.Apn);
-        settings.aje(info.Pin);
-        settings.ajf(info.Username);
-        settings.ajg(info.Password);
+        settings.SetDialNumber(info.DialNumber);
+        settings.SetApn(info.Apn);
+        settings.SetPin(info.Pin);
+        settings.SetUsername(info.Username);
+        settings.SetPassword(info.Password);
         return settings;
     }
 }
@@ -1104,7 +1104,7 @@ internal static class DigitalChannelExtensions
     /// </summary>
     internal static ByteHolder GetDigitalChannel(this ChannelPayload payload, int index)
     {
-        return new ByteHolder() { Code = payload.ReadValue().vr[index].wk };
+        return new ByteHolder() { Code = payload.ReadValue().Entries[index].Code };
     }
 
     internal static void SetDigitalChannel(this ChannelPayload payload, int index, DigitalChannelDescriptor descriptor)

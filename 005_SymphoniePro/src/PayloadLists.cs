@@ -32,7 +32,7 @@ internal class PayloadList : ArrayList
     }
 
     /// <summary>Subscribes a handler to Changed.</summary>
-    public void aeb(ChangedEventHandler handler)
+    public void SubscribeChanged(ChangedEventHandler handler)
     {
         Changed += handler;
     }

@@ -13,8 +13,8 @@ internal sealed class PackageRangePayload : BasePayload<PackageRangePayload.Pack
     public override PackageRangeData ReadValue() { return _data; }
     public override void WriteValue(PackageRangeData value) { _data = value; }
 
-    public uint ags() { return _data.First; }
-    public uint agt() { return _data.Last; }
+    public uint GetFirst() { return _data.First; }
+    public uint GetLast() { return _data.Last; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct PackageRangeData
@@ -32,15 +32,15 @@ internal sealed class DataSummaryPayload : BasePayload<DataSummaryPayload.DataSu
     public override DataSummaryData ReadValue() { return _data; }
     public override void WriteValue(DataSummaryData value) { _data = value; }
 
-    public uint aei() { return _data.MostRecentPackage; }
-    public uint aej() { return _data.OldestSentPackage; }
-    public uint aek() { return _data.PartitionSize; }
-    public uint aem() { return _data.SdOldestUnsentPackage; }
-    public uint aeo() { return _data.SdBytesUnsent; }
-    public uint aep() { return _data.RcpOldestUnsentPackage; }
-    public uint aer() { return _data.RcpBytesUnsent; }
-    public uint aes() { return _data.SmtpOldestUnsentPackage; }
-    public uint aeu() { return _data.SmtpBytesUnsent; }
+    public uint GetMostRecentPackage() { return _data.MostRecentPackage; }
+    public uint GetOldestSentPackage() { return _data.OldestSentPackage; }
+    public uint GetPartitionSize() { return _data.PartitionSize; }
+    public uint GetSdOldestUnsentPackage() { return _data.SdOldestUnsentPackage; }
+    public uint GetSdBytesUnsent() { return _data.SdBytesUnsent; }
+    public uint GetRcpOldestUnsentPackage() { return _data.RcpOldestUnsentPackage; }
+    public uint GetRcpBytesUnsent() { return _data.RcpBytesUnsent; }
+    public uint GetSmtpOldestUnsentPackage() { return _data.SmtpOldestUnsentPackage; }
+    public uint GetSmtpBytesUnsent() { return _data.SmtpBytesUnsent; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct DataSummaryData
@@ -70,8 +70,8 @@ internal sealed class PackageFileLockPayload : BasePayload<PackageFileLockPayloa
 
     public void SetTimeout(uint value) { _data.LockOrTimeout = value; }
     public void SetName(string value) { _data.Name = value; }
-    public uint afe() { return _data.LockOrTimeout; }
-    public string baw() { return _data.Name; }
+    public uint GetLock() { return _data.LockOrTimeout; }
+    public string GetName() { return _data.Name; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct LockData
@@ -90,16 +90,16 @@ internal sealed class PppSettings : BasePayload<PppSettings.PppData>
     public override PppData ReadValue() { return _data; }
     public override void WriteValue(PppData value) { _data = value; }
 
-    public string ajc() { return _data.DialNumber; }
-    public void ajc(string value) { _data.DialNumber = value; }
-    public string ajd() { return _data.Apn; }
-    public void ajd(string value) { _data.Apn = value; }
-    public string aje() { return _data.Pin; }
-    public void aje(string value) { _data.Pin = value; }
-    public string ajf() { return _data.Username; }
-    public void ajf(string value) { _data.Username = value; }
-    public string ajg() { return _data.Password; }
-    public void ajg(string value) { _data.Password = value; }
+    public string GetDialNumber() { return _data.DialNumber; }
+    public void SetDialNumber(string value) { _data.DialNumber = value; }
+    public string GetApn() { return _data.Apn; }
+    public void SetApn(string value) { _data.Apn = value; }
+    public string GetPin() { return _data.Pin; }
+    public void SetPin(string value) { _data.Pin = value; }
+    public string GetUsername() { return _data.Username; }
+    public void SetUsername(string value) { _data.Username = value; }
+    public string GetPassword() { return _data.Password; }
+    public void SetPassword(string value) { _data.Password = value; }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct PppData

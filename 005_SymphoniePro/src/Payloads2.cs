@@ -212,7 +212,7 @@ internal sealed class ChannelPayload : BasePayload<ChannelPayload.ChannelData>
 
     public ChannelPayload()
     {
-        _data.vr = new DigitalEntry[12];
+        _data.Entries = new DigitalEntry[12];
     }
 
     public override ChannelData ReadValue() { return _data; }
@@ -221,13 +221,13 @@ internal sealed class ChannelPayload : BasePayload<ChannelPayload.ChannelData>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct DigitalEntry
     {
-        public byte wk;
+        public byte Code;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct ChannelData
     {
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 12)]
-        public DigitalEntry[] vr;
+        public DigitalEntry[] Entries;
     }
 }

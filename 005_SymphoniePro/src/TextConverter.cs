@@ -10,7 +10,7 @@ internal static class TextConverter
     }
 
     /// <summary>The destination part of a device name, cleaned like Normalize.</summary>
-    internal static string ago(string text)
+    internal static string NormalizeDestination(string text)
     {
         return Normalize(text);
     }

@@ -268,7 +268,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         {
             // ReSharper disable once ObjectCreationAsStatement
             // this is constractoe only call
-            new SymCom(ResourceStrings.GetString(192497737) + TextConverter.ago(destination), _logFilePath);
+            new SymCom(ResourceStrings.GetString(192497737) + TextConverter.NormalizeDestination(destination), _logFilePath);
             // The half-second pause after opening gives the connection time before the caller goes
             // on.
             Thread.Sleep(500);

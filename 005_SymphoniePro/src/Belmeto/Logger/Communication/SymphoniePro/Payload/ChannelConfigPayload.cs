@@ -84,11 +84,11 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
             // Each list is set before its handler is attached, so the setter does not fire its own
             // handler while starting up.
             SetSineNotSquare(new PayloadList());
-            GetSineNotSquare().aeb(new ChangedEventHandler(SineNotSquareListChanged));
+            GetSineNotSquare().SubscribeChanged(new ChangedEventHandler(SineNotSquareListChanged));
             SetPullUpEnabled(new PayloadList());
-            GetPullUpEnabled().aeb(new ChangedEventHandler(PullUpListChanged));
+            GetPullUpEnabled().SubscribeChanged(new ChangedEventHandler(PullUpListChanged));
             SetFastFilterEnabled(new PayloadList());
-            GetFastFilterEnabled().aeb(new ChangedEventHandler(FastFilterEnabledListChanged));
+            GetFastFilterEnabled().SubscribeChanged(new ChangedEventHandler(FastFilterEnabledListChanged));
             // All 14 analog channels start in mode 6.
             var tmpList = new PayloadList();
             for (var i = 0; i < ANALOG_CHANNELS; i++)
@@ -96,7 +96,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
                 tmpList.Add((SVAnalogMode)6);
             }
             SetAnalogModes(tmpList);
-            GetAnalogModes().aeb(new ChangedEventHandler(AnalogModeListChanged));
+            GetAnalogModes().SubscribeChanged(new ChangedEventHandler(AnalogModeListChanged));
             var excitationModes = new PayloadList();
             var excitationValues = new PayloadList();
             // Excitation mode and value start at 0 for each of the 7 built-in channels.
@@ -106,9 +106,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payload
                 excitationValues.Add((SVChannelExcitation) 0);
             }
             SetExcitationModes(excitationModes);
-            GetExcitationModes().aeb(new ChangedEventHandler(ExcitationModeListChanged));
+            GetExcitationModes().SubscribeChanged(new ChangedEventHandler(ExcitationModeListChanged));
             SetExcitationValues(excitationValues);
-            GetExcitationValues().aeb(new ChangedEventHandler(ExcitationValuesListChanged));
+            GetExcitationValues().SubscribeChanged(new ChangedEventHandler(ExcitationValuesListChanged));
         }
 
         public override ChannelConfigStructure ReadValue()
