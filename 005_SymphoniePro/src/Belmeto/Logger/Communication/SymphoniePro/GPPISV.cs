@@ -206,7 +206,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void ClosePackage()
         {
-            _gppiTransport.ResetModemState();
+            _gppiTransport.ClosePackage();
         }
 
         /// <inheritdoc />
@@ -218,13 +218,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public void MarkAllPackagesAllStreams()
         {
-            _gppiTransport.ResetLoggerPostFileUpload();
+            _gppiTransport.MarkAllPackagesAllStreams();
         }
 
         /// <inheritdoc />
         public void MarkAllPackages(PackageDataStream packageStream)
         {
-            _gppiTransport.ClearPackageStream(packageStream);
+            _gppiTransport.MarkAllPackages(packageStream);
         }
 
         /// <inheritdoc />
@@ -236,19 +236,19 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public string GPackGetModemId()
         {
-            return _gppiTransport.ReadIPackPLCTypeAndVersion();
+            return _gppiTransport.GPackGetModemId();
         }
 
         /// <inheritdoc />
         public ModemTypes GPackSymCheckId()
         {
-            return _gppiTransport.ReadIPackModemType();
+            return _gppiTransport.GPackSymCheckId();
         }
 
         /// <inheritdoc />
         public byte GPackGetModemAntennaStrength()
         {
-            return _gppiTransport.ReadBoardTemperature();
+            return _gppiTransport.GPackGetModemAntennaStrength();
         }
 
         /// <inheritdoc />

@@ -308,7 +308,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
         }
 
-        public void ResetModemState()
+        public void ClosePackage()
         {
             BuildFlit(45, RouteFlag.LOGGER);
         }
@@ -321,7 +321,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             BuildFlitWithPayload(35, RouteFlag.LOGGER, arr);
         }
 
-        public void ResetLoggerPostFileUpload()
+        public void MarkAllPackagesAllStreams()
         {
             BuildFlitWithPayload(36, RouteFlag.LOGGER, new[] {(byte)0x03});
             Thread.Sleep(500);
@@ -333,7 +333,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             Thread.Sleep(500);
         }
 
-        public void ClearPackageStream(PackageDataStream stream)
+        public void MarkAllPackages(PackageDataStream stream)
         {
             var arr = new[] {(byte)stream};
             BuildFlitWithPayload(36, RouteFlag.LOGGER, arr);
@@ -359,7 +359,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             return returningStatus.ToCardStatus(communicationObject.GetPayload());
         }
 
-        public string ReadIPackPLCTypeAndVersion()
+        public string GPackGetModemId()
         {
             GPPIFlit com;
             try
@@ -392,7 +392,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             return version;
         }
 
-        public ModemTypes ReadIPackModemType()
+        public ModemTypes GPackSymCheckId()
         {
             var com = BuildFlit(422, RouteFlag.IPACK);
             try
@@ -406,7 +406,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
         }
 
-        public byte ReadBoardTemperature()
+        public byte GPackGetModemAntennaStrength()
         {
             var com = BuildFlit(264, RouteFlag.IPACK);
             try

@@ -33,10 +33,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         byte[] ReadPackageData(uint pkg_index, byte size);
         PackageRangeSummary GetPackageRangeSummary(DateTime start_date, DateTime end_date);
         PackageDataSummary GetDataSummaryInfo();
-        void ResetModemState();
+        void ClosePackage();
         void MarkPackage(uint pkg_index, PackageDataStream stream);
-        void ResetLoggerPostFileUpload();
-        void ClearPackageStream(PackageDataStream stream);
+        void MarkAllPackagesAllStreams();
+        void MarkAllPackages(PackageDataStream stream);
         void ClearAllPackageMarks();
         PackageFileLock GetPackageFileLock(string nameToSave);
         void RenewPackageFileLock(uint lockValue);
@@ -95,9 +95,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         SmtpDescriptor GetSmtpDescriptor();
         void SetSmtpDescriptor(SmtpDescriptor message);
 
-        string ReadIPackPLCTypeAndVersion();
-        ModemTypes ReadIPackModemType();
-        byte ReadBoardTemperature();
+        string GPackGetModemId();
+        ModemTypes GPackSymCheckId();
+        byte GPackGetModemAntennaStrength();
         EthernetInfo GetEthernetInfo();
         void SetEthernetInfo(EthernetInfo message);
         PppInfo GetPppInfo();
