@@ -307,7 +307,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         /// <inheritdoc />
         public FirmwareUpdateStatus GetFirmwareUpdateStatus(bool acknowledge)
         {
-            return _gppiTransport.FirmwareUpdateStart(acknowledge);
+            return _gppiTransport.GetFirmwareUpdateStatus(acknowledge);
         }
 
         /// <inheritdoc />
@@ -337,7 +337,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         ///<inheritdoc />
         public void CancelAllCommands()
         {
-            _gppiTransport.Terminate();
+            _gppiTransport.CancelAllCommands();
         }
 
         ///<inheritdoc />

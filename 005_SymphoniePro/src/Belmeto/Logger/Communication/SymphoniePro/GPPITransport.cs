@@ -630,9 +630,9 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             BuildFlit(351, RouteFlag.LOGGER);
         }
 
-        public FirmwareUpdateStatus FirmwareUpdateStart(bool forceUpdate)
+        public FirmwareUpdateStatus GetFirmwareUpdateStatus(bool acknowledge)
         {
-            var payload = new[] {(byte)(forceUpdate ? 1 : 0)};
+            var payload = new[] {(byte)(acknowledge ? 1 : 0)};
             var messageObject = new ChannelDataCommand();
             var receiveFlit = new FirmwareUpdateStatusMapper();
             FirmwareUpdateStatus returningStatus;
@@ -693,7 +693,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             return messageObject.GetPayload();
         }
 
-        public void Terminate()
+        public void CancelAllCommands()
         {
             BuildFlit(82, RouteFlag.LOGGER);
             GetDateTime();

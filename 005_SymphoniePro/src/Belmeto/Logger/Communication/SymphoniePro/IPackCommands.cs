@@ -24,7 +24,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         GPPIFlit BuildFlitWithPayload(ushort command, RouteFlag route, byte[] payload);
         void Cancel();
         void ClearCancel();
-        void Terminate();
+        void CancelAllCommands();
         void Reset(RouteFlag reportFlag);
 
         PackageReturn PreparePackageFile(uint pkg_index, PackageFileFormat packageFormat);
@@ -68,7 +68,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         void SetFwUploadState(FwUploadState e);
         void FwStartTowerUpload(uint pin);
         void FwStopTowerUpload();
-        FirmwareUpdateStatus FirmwareUpdateStart(bool forceUpdate);
+        FirmwareUpdateStatus GetFirmwareUpdateStatus(bool acknowledge);
 
         ChannelRates GetAllChannelRates();
         void SetChannelRates(ChannelRates ratesToSet, bool setCustomDataLoggingDefaults = true);
