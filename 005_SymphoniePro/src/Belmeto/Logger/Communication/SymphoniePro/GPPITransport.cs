@@ -301,7 +301,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             Conversion.StrToBytesNull(user_msg.TrimEnd(), 80).CopyTo(user_msg_arr, 2);
             try
             {
-                BuildFlitWithPayload(512, RouteFlag.LOGGER, user_msg_arr);
+                BuildFlitWithPayload(Constants.FlitCommands.SET_USER_MESSAGE, RouteFlag.LOGGER, user_msg_arr);
             }
             catch (Exception)
             {
@@ -310,7 +310,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public void ClosePackage()
         {
-            BuildFlit(45, RouteFlag.LOGGER);
+            BuildFlit(Constants.FlitCommands.CLOSE_OPEN_PACKAGE, RouteFlag.LOGGER);
         }
 
         public void MarkPackage(uint pkg_index, PackageDataStream stream)
@@ -318,25 +318,25 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             var requestPayload = Conversion.UIntToBytes(pkg_index);
             var arr = new byte[]
                 {requestPayload[0], requestPayload[1], requestPayload[2], requestPayload[3], (byte)stream};
-            BuildFlitWithPayload(35, RouteFlag.LOGGER, arr);
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_PACKAGE_SENT, RouteFlag.LOGGER, arr);
         }
 
         public void MarkAllPackagesAllStreams()
         {
-            BuildFlitWithPayload(36, RouteFlag.LOGGER, new[] {(byte)0x03});
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_ALL_PACKAGES_SENT, RouteFlag.LOGGER, new[] {(byte)0x03});
             Thread.Sleep(500);
-            BuildFlitWithPayload(36, RouteFlag.LOGGER, new[] {(byte)0x01});
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_ALL_PACKAGES_SENT, RouteFlag.LOGGER, new[] {(byte)0x01});
             Thread.Sleep(500);
-            BuildFlitWithPayload(36, RouteFlag.LOGGER, new[] {(byte)0x00});
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_ALL_PACKAGES_SENT, RouteFlag.LOGGER, new[] {(byte)0x00});
             Thread.Sleep(500);
-            BuildFlitWithPayload(36, RouteFlag.LOGGER, new[] {(byte)0x02});
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_ALL_PACKAGES_SENT, RouteFlag.LOGGER, new[] {(byte)0x02});
             Thread.Sleep(500);
         }
 
         public void MarkAllPackages(PackageDataStream stream)
         {
             var arr = new[] {(byte)stream};
-            BuildFlitWithPayload(36, RouteFlag.LOGGER, arr);
+            BuildFlitWithPayload(Constants.FlitCommands.MARK_ALL_PACKAGES_SENT, RouteFlag.LOGGER, arr);
         }
 
         public CardStatus GetCardStatus()
@@ -364,7 +364,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             GPPIFlit com;
             try
             {
-                com = BuildFlit(263, RouteFlag.IPACK);
+                com = BuildFlit(Constants.FlitCommands.GPACK_GET_MODEM_IDENT, RouteFlag.IPACK);
             }
             catch (SendFailedException ex)
             {
@@ -386,7 +386,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460569), (ushort)263, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460569), Constants.FlitCommands.GPACK_GET_MODEM_IDENT, e);
             }
 
             return version;
@@ -394,7 +394,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public ModemTypes GPackSymCheckId()
         {
-            var com = BuildFlit(422, RouteFlag.IPACK);
+            var com = BuildFlit(Constants.FlitCommands.SYM_CHECK_ID, RouteFlag.IPACK);
             try
             {
                 return (ModemTypes)com.Payload[0];
@@ -402,13 +402,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460592), (ushort)422, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460592), Constants.FlitCommands.SYM_CHECK_ID, e);
             }
         }
 
         public byte GPackGetModemAntennaStrength()
         {
-            var com = BuildFlit(264, RouteFlag.IPACK);
+            var com = BuildFlit(Constants.FlitCommands.GPACK_GET_MODEM_ANT_STRENGTH, RouteFlag.IPACK);
             try
             {
                 return com.Payload[0];
@@ -416,7 +416,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460497), (ushort)264, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460497), Constants.FlitCommands.GPACK_GET_MODEM_ANT_STRENGTH, e);
             }
         }
 
@@ -576,7 +576,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public void FormatFwFileSystem(bool upgradeFs, RouteFlag route)
         {
-            BuildFlitWithPayload(252, route, new[] {(byte)(upgradeFs ? 1 : 0)});
+            BuildFlitWithPayload(Constants.FlitCommands.FORMAT_FW_FILE_SYSTEM, route, new[] {(byte)(upgradeFs ? 1 : 0)});
 
             var timeout = DateTime.Now;
             while (DateTime.Now < timeout.AddMilliseconds(30000))
@@ -603,7 +603,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public FwUploadState? GetFwUploadState()
         {
-            var com = BuildFlit(276, RouteFlag.LOGGER);
+            var com = BuildFlit(Constants.FlitCommands.GET_FW_UPLOAD_STATE, RouteFlag.LOGGER);
             try
             {
                 return (FwUploadState)com.Payload[0];
@@ -611,23 +611,23 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460206), (ushort)276, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460206), Constants.FlitCommands.GET_FW_UPLOAD_STATE, e);
             }
         }
 
         public void SetFwUploadState(FwUploadState e)
         {
-            BuildFlitWithPayload(277, RouteFlag.LOGGER, new[] {(byte)e});
+            BuildFlitWithPayload(Constants.FlitCommands.SET_FW_UPLOAD_STATE, RouteFlag.LOGGER, new[] {(byte)e});
         }
 
         public void FwStartTowerUpload(uint pin)
         {
-            BuildFlitWithPayload(86, RouteFlag.LOGGER, Conversion.UIntToBytes(pin));
+            BuildFlitWithPayload(Constants.FlitCommands.START_FIRMWARE_UPLOAD, RouteFlag.LOGGER, Conversion.UIntToBytes(pin));
         }
 
         public void FwStopTowerUpload()
         {
-            BuildFlit(351, RouteFlag.LOGGER);
+            BuildFlit(Constants.FlitCommands.CANCEL_FIRMWARE_UPLOAD, RouteFlag.LOGGER);
         }
 
         public FirmwareUpdateStatus GetFirmwareUpdateStatus(bool acknowledge)
@@ -653,12 +653,12 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public void Reset(RouteFlag reportFlag)
         {
-            BuildFlit(1, reportFlag);
+            BuildFlit(Constants.FlitCommands.RESET, reportFlag);
         }
 
         public DateTime GetDateTime()
         {
-            var rawDateTime = BuildFlit(17, RouteFlag.LOGGER);
+            var rawDateTime = BuildFlit(Constants.FlitCommands.GET_TIME, RouteFlag.LOGGER);
             try
             {
                 return Conversion.FourByteToDate(rawDateTime.Payload);
@@ -666,13 +666,13 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460138), (ushort)17, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460138), Constants.FlitCommands.GET_TIME, e);
             }
         }
 
         public void SetTime(DateTime newDateTime)
         {
-            BuildFlitWithPayload(16, RouteFlag.LOGGER, Conversion.DateToBytes(newDateTime));
+            BuildFlitWithPayload(Constants.FlitCommands.SET_TIME, RouteFlag.LOGGER, Conversion.DateToBytes(newDateTime));
         }
 
         private RebootStatusPayload ReadRebootStatus(RouteFlag reportFlag)
@@ -695,7 +695,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public void CancelAllCommands()
         {
-            BuildFlit(82, RouteFlag.LOGGER);
+            BuildFlit(Constants.FlitCommands.CANCEL_ALL_COMMANDS, RouteFlag.LOGGER);
             GetDateTime();
         }
 
@@ -735,7 +735,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             var eventObject = new RecentEventRequest();
             var returnEvents = new List<RecentEvent>();
             byte eventNumber = 0;
-            BuildFlit(18, RouteFlag.LOGGER);
+            BuildFlit(Constants.FlitCommands.PAUSE_EVENT_LOGGING, RouteFlag.LOGGER);
             GPPIFlit logEvent;
             while (true)
             {
@@ -751,10 +751,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 eventNumber++;
             }
 
-            logEvent = BuildFlit(19, RouteFlag.LOGGER);
+            logEvent = BuildFlit(Constants.FlitCommands.RESUME_EVENT_LOGGING, RouteFlag.LOGGER);
             if (logEvent.Payload.Length != 1 || logEvent.Payload[0] == 0)
             {
-                throw new BadPayloadException(ResourceStrings.GetString(192460060), (ushort)19);
+                throw new BadPayloadException(ResourceStrings.GetString(192460060), Constants.FlitCommands.RESUME_EVENT_LOGGING);
             }
 
             return returnEvents;
@@ -1350,12 +1350,12 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             var newPassword = new byte[4];
             Conversion.UIntToBytes(plcPassword).CopyTo(newPassword, 0);
 
-            BuildFlitWithPayload(499, RouteFlag.LOGGER, newPassword);
+            BuildFlitWithPayload(Constants.FlitCommands.PROGRAM_SV_PIN, RouteFlag.LOGGER, newPassword);
         }
 
         public void SetEncryptionKey(byte[] fdlConfig)
         {
-            BuildFlitWithPayload(500, RouteFlag.LOGGER, fdlConfig);
+            BuildFlitWithPayload(Constants.FlitCommands.PROGRAM_SV_ENCRYPTION_KEY, RouteFlag.LOGGER, fdlConfig);
         }
 
         public void TurnIPackOn(bool sendToLogger)
@@ -1372,7 +1372,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public void SymComTestConnection(TestConnectionType on, RouteFlag route)
         {
-            BuildFlitWithPayload(510, route, new[] {(byte)on});
+            BuildFlitWithPayload(Constants.FlitCommands.TEST_IPACK, route, new[] {(byte)on});
         }
 
         public RealTimeGpsData GetRealTimeGpsData()
@@ -1399,7 +1399,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             try
             {
                 returningModel = StructSerializer.Deserialize<AnalogToDigitalConverterConstants>(
-                    BuildFlit(513, RouteFlag.LOGGER).Payload);
+                    BuildFlit(Constants.FlitCommands.GET_CONSTANTS, RouteFlag.LOGGER).Payload);
                 return returningModel;
             }
             catch (SymComException sce)
@@ -1420,7 +1420,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             GPPIFlit response;
             try
             {
-                response = BuildFlit(446, RouteFlag.IPACK);
+                response = BuildFlit(Constants.FlitCommands.SYM_GET_BAND, RouteFlag.IPACK);
             }
             catch (SymComException sce)
             {
@@ -1438,7 +1438,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public void SetIPackBand(IPackModemBand modemBand)
         {
             var requestPayload = new[] {(byte)modemBand};
-            BuildFlitWithPayload(447, RouteFlag.IPACK, requestPayload);
+            BuildFlitWithPayload(Constants.FlitCommands.SYM_SET_BAND, RouteFlag.IPACK, requestPayload);
         }
 
         public string GetIPackModel()
@@ -1497,7 +1497,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         public void RenewPackageFileLock(uint lockValue)
         {
             byte[] payload = Conversion.UIntToBytes(lockValue);
-            BuildFlitWithPayload(516, RouteFlag.LOGGER, payload);
+            BuildFlitWithPayload(Constants.FlitCommands.RENEW_PACKAGE_FILE_LOCK, RouteFlag.LOGGER, payload);
         }
 
         public bool ReleasePackageFileLock(uint lockValue)
@@ -1505,7 +1505,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             try
             {
                 byte[] payload = Conversion.UIntToBytes(lockValue);
-                BuildFlitWithPayload(517, RouteFlag.LOGGER, payload);
+                BuildFlitWithPayload(Constants.FlitCommands.RELEASE_PACKAGE_FILE_LOCK, RouteFlag.LOGGER, payload);
             }
             catch (Exception)
             {
