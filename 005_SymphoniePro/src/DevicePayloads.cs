@@ -7,11 +7,11 @@ using Belmeto.SymProCommon;
 /// <summary>
 /// A fixed-layout device record with a 20-byte name and a flags byte holding bit flags.
 /// </summary>
-internal sealed class DeviceInfoPayload2 : BasePayload<DeviceInfoPayload2.DeviceInfoData>
+internal sealed class EquipmentInfoPayload : BasePayload<EquipmentInfoPayload.DeviceInfoData>
 {
 	private DeviceInfoData _packet;
 
-	public DeviceInfoPayload2()
+	public EquipmentInfoPayload()
 	{
 		_packet = new DeviceInfoData { DeviceName = new byte[20] };
 	}
@@ -455,12 +455,12 @@ internal sealed class DeviceRecordPayload : BasePayload<DeviceRecordPayload.Devi
 	private DeviceRecordData _packet;
 
 	/// <summary>
-	/// The embedded device struct starts as a copy of a new DeviceInfoPayload2, so its name array
+	/// The embedded device struct starts as a copy of a new EquipmentInfoPayload, so its name array
 	/// is already allocated.
 	/// </summary>
 	public DeviceRecordPayload()
 	{
-		SetDevice(new DeviceInfoPayload2());
+		SetDevice(new EquipmentInfoPayload());
 		_packet = new DeviceRecordData
 		{
 			Device = GetDevice().ReadValue(),
@@ -473,14 +473,14 @@ internal sealed class DeviceRecordPayload : BasePayload<DeviceRecordPayload.Devi
 	/// This returns a wrapper around a copy of the struct. Edits to it must be written back with
 	/// SetDevice.
 	/// </summary>
-	public DeviceInfoPayload2 GetDevice()
+	public EquipmentInfoPayload GetDevice()
 	{
-		DeviceInfoPayload2 device = new DeviceInfoPayload2();
+		EquipmentInfoPayload device = new EquipmentInfoPayload();
 		device.WriteValue(_packet.Device);
 		return device;
 	}
 
-	public void SetDevice(DeviceInfoPayload2 value)
+	public void SetDevice(EquipmentInfoPayload value)
 	{
 		_packet.Device = value.ReadValue();
 	}
@@ -584,7 +584,7 @@ internal sealed class DeviceRecordPayload : BasePayload<DeviceRecordPayload.Devi
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	internal struct DeviceRecordData
 	{
-		public DeviceInfoPayload2.DeviceInfoData Device;
+		public EquipmentInfoPayload.DeviceInfoData Device;
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
 		public byte[] DeviceLabel;
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]

@@ -9,7 +9,7 @@ internal sealed class FirmwareUpdateStatusMapper
   /// </summary>
   /// <param name="response"></param>
   /// <returns></returns>
-  public FirmwareUpdateStatus ToFirmwareUpdateStatus(FirmwareStatusPayload2 response)
+  public FirmwareUpdateStatus ToFirmwareUpdateStatus(FirmwareUpdateStatusPayload response)
   {
     // Descriptor is filled through a nested initializer on the object created by the constructor.
     return new FirmwareUpdateStatus

@@ -792,11 +792,11 @@ internal sealed class LoggerInfoCommand : PayloadHolder<LoggerInfoPayload>
         return RouteFlag.LOGGER;
     }
 }
-internal sealed class ChannelDataCommand : PayloadHolder<FirmwareStatusPayload2>
+internal sealed class ChannelDataCommand : PayloadHolder<FirmwareUpdateStatusPayload>
 {
     public ChannelDataCommand()
     {
-        this.SetPayload(new FirmwareStatusPayload2());
+        this.SetPayload(new FirmwareUpdateStatusPayload());
     }
     internal override LegacyCommand GetCommand()
     {
@@ -1037,9 +1037,9 @@ internal sealed class ConnectedEquipmentInfoMapper
     public ConnectedEquipmentInfoMapper()
     {
     }
-    public ConnectedEquipmentInfo ToConnectedEquipmentInfo(DeviceInfoPayload2 payload)
+    public ConnectedEquipmentInfo ToConnectedEquipmentInfo(EquipmentInfoPayload payload)
     {
-        DeviceInfoPayload2.DeviceInfoData data = payload.ReadValue();
+        EquipmentInfoPayload.DeviceInfoData data = payload.ReadValue();
         return new ConnectedEquipmentInfo() { SiteNumber = data.DeviceId, iPackInfo = new Equipment() { SerialNumber = data.Offset, FirmwareVersion = data.Length, Model = data.Revision }, LoggerInfo = new Equipment() { SerialNumber = data.FirstSeen, FirmwareVersion = data.LastSeen, Model = data.Model }, AttemptsRemaining = data.Kind, LockoutDays = data.Channel, MainBatteryVoltageInTenths = data.Level, PinRequired = payload.IsActive(), SDCardInserted = payload.IsDeviceEnabled(), UserPresent = payload.IsDeviceLocked(), iPackPresent = payload.IsFaulted(), SiteDescription = payload.GetDeviceName() };
     }
 }

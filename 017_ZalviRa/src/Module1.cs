@@ -78,7 +78,7 @@ internal static class Module1
 
 /// <summary>
 /// Equipment info as nrgcom_GetEquipInfo fills it (56 bytes, the layout of 005's
-/// DeviceInfoPayload2.DeviceInfoData, read as ConnectedEquipmentInfoMapper reads it).
+/// EquipmentInfoPayload.DeviceInfoData, read as ConnectedEquipmentInfoMapper reads it).
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 internal struct DeviceInfoData

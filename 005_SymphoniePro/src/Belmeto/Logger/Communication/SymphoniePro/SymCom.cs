@@ -37,7 +37,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
         private static extern uint nrgcom_Disconnect(uint handle);
 
         [DllImport("BELMETOCom.dll", CharSet = CharSet.Unicode)]
-        private static extern uint nrgcom_GetEquipInfo(uint handle, ref global::DeviceInfoPayload2.DeviceInfoData info);
+        private static extern uint nrgcom_GetEquipInfo(uint handle, ref EquipmentInfoPayload.DeviceInfoData info);
 
         [DllImport("BELMETOCom.dll", CharSet = CharSet.Unicode)]
         private static extern uint nrgcom_GetConnectionStats(uint handle, ref global::RecordContainer.RecordData connectionStatistics);
@@ -212,7 +212,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
         public ConnectedEquipmentInfo GetEquipInfo()
         {
-            DeviceInfoPayload2.DeviceInfoData info = new DeviceInfoPayload2.DeviceInfoData();
+            EquipmentInfoPayload.DeviceInfoData info = new EquipmentInfoPayload.DeviceInfoData();
             CommandExecuteLog log = StartLog(ResourceStrings.GetString(192499573));
 
             lock (_syncLock)
@@ -225,10 +225,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                     throw new SymComException(ResourceStrings.GetString(192499464), Handle, status);
             }
 
-            var equipmentInfo = new DeviceInfoPayload2();
+            var equipmentInfo = new EquipmentInfoPayload();
             equipmentInfo.WriteValue(info);
 
-            DeviceInfoPayload2 equipInfo = equipmentInfo;
+            EquipmentInfoPayload equipInfo = equipmentInfo;
             var creator = new ConnectedEquipmentInfoMapper();
             SetEquipInfo(creator.ToConnectedEquipmentInfo(equipInfo));
 

@@ -156,7 +156,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Tunnel
                 var response = DecryptResponse(result);
 
                 //quick convert to struct
-                var equipInfo = new DeviceInfoPayload2();
+                var equipInfo = new EquipmentInfoPayload();
                 equipInfo.WriteValue(equipInfo.DecodeBytes(new GPPIFlit(command, response).Payload));
 
                 var creator = new ConnectedEquipmentInfoMapper();

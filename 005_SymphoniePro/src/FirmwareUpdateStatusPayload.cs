@@ -7,7 +7,7 @@ using Belmeto.SymProCommon;
 /// <summary>
 /// Payload holding the firmware status
 /// </summary>
-internal sealed class FirmwareStatusPayload2 : BasePayload<FirmwareStatusPayload2.FirmwareStatusData>
+internal sealed class FirmwareUpdateStatusPayload : BasePayload<FirmwareUpdateStatusPayload.FirmwareStatusData>
 {
     /// <summary>
     /// The concrete struct representation of this payload
@@ -17,7 +17,7 @@ internal sealed class FirmwareStatusPayload2 : BasePayload<FirmwareStatusPayload
     /// <summary>
     /// Default constructor
     /// </summary>
-    public FirmwareStatusPayload2()
+    public FirmwareUpdateStatusPayload()
     {
         // A ByValArray field must hold an array for the struct to be marshalled, so Padding gets
         // its 3 bytes here. Label is filled only when Label(string) is called.
