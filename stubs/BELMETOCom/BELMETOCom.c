@@ -43,7 +43,7 @@ enum
 #define MAX_HANDLES 1024
 #define HEADER_SIZE 8
 #define MAX_FRAME (8 + 1494)     /* header + largest payload (GPPISV's limit); the caller's buffer holds this */
-#define EQUIP_INFO_SIZE 56       /* DeviceInfoPayload2.DeviceInfoData, Pack = 1 */
+#define EQUIP_INFO_SIZE 56       /* EquipmentInfoPayload.DeviceInfoData, Pack = 1 */
 #define STATS_SIZE 15            /* RecordContainer.RecordData, Pack = 1 */
 
 typedef struct
