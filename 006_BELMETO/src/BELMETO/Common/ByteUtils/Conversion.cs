@@ -225,12 +225,12 @@ public static class Conversion
         return (short)((uint)Bytes[Start] << 8 | (uint)Bytes[Start + 1]);
     }
 
-    public static ulong EightByte2UInt(byte[] Bytes)
+    public static ulong EightByteToULong(byte[] Bytes)
     {
-        return Conversion.EightByte2UInt(Bytes, 0U);
+        return Conversion.EightByteToULong(Bytes, 0U);
     }
 
-    public static ulong EightByte2UInt(byte[] Bytes, uint Start)
+    public static ulong EightByteToULong(byte[] Bytes, uint Start)
     {
         // Accumulates in a long and reinterprets at the end, so a high first byte still yields the
         // full unsigned value.
