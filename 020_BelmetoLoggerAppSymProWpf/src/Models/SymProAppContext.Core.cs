@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Timers;
 using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
@@ -44,8 +43,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
         private ISymPROSiteManager _siteManager;
         private ConnectorsGateway _connectorsGateway;
         private SensorConfigurationFactory _sensorConfigurationFactory;
-        private Timer _tunnelRestartTimer;
-        private TunnelSiteConnectorsCollection _tunnelToRestart;
         private bool _navigatingToSite;
         private readonly InstrumentationConfigController _instrumentConfigController = new InstrumentationConfigController();
         private IMessageLogger _messagelogger;

@@ -210,21 +210,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     {
                         // Each qualifying disconnect schedules its own one-off restart of the
                         // tunnel that disconnected.
-                        _tunnelRestartTimer = new Timer(30000);//30s
-                        var restartTimer = _tunnelRestartTimer;
-                        restartTimer.Elapsed += (s, e) =>
-                        {
-                            restartTimer.Stop();
-                            restartTimer.Dispose();
-                            // A tunnel removed from the gateway in the meantime (replaced or
-                            // dropped from the file) stays disconnected.
-                            if (ConnectorsGateway.SiteConnectorCollections.Contains(theTunnel))
-                            {
-                                theTunnel.Connect();
-                            }
-                        };
+                        var restartTimer = new Timer(30000);//30s
+                        restartTimer.Elapsed += (s, e) => OnTunnelRestartTimer(restartTimer, theTunnel);
                         restartTimer.Start();
-                        _tunnelToRestart = theTunnel;
 
                         Messagelogger.LogInfoMessage($"Tunnel Disconnected: {theTunnel.Name} ({theTunnel.Server}){message}");
                     }
@@ -250,13 +238,19 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             GetFleetViewModel().SymPROSites = new ObservableCollection<ISymPROSite>(SymPROSiteManager.AllSites);
         }
 
-        private void OnTunnelRestartTimer(object sender, ElapsedEventArgs e)
+        private void OnTunnelRestartTimer(Timer restartTimer, TunnelSiteConnectorsCollection tunnelToRestart)
         {
             // The timer is stopped before reconnecting so it fires once per disconnect rather than
             // every 30 seconds.
-            _tunnelRestartTimer.Stop();
-            // Runs on a thread pool thread from System.Timers.Timer, not the UI thread.
-            _tunnelToRestart.Connect();
+            restartTimer.Stop();
+            restartTimer.Dispose();
+            // Runs on a thread pool thread from System.Timers.Timer, not the UI thread. A tunnel
+            // removed from the gateway in the meantime (replaced or dropped from the file) stays
+            // disconnected.
+            if (ConnectorsGateway.SiteConnectorCollections.Contains(tunnelToRestart))
+            {
+                tunnelToRestart.Connect();
+            }
         }
 
         /// <summary>
