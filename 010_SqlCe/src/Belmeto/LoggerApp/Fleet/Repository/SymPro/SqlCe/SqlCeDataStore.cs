@@ -931,11 +931,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 
             lock (m_SVContext.DbContextLock)
             {
+                // The conversion carries the two enum fields as well.
                 var sqlce = item.ConvertToSqlCeType();
-
-                // The two enum fields are written explicitly as ints after the conversion.
-                sqlce.CalculatedFunction = (int)item.CalculatedFunction;
-                sqlce.CalculatedType = (int)item.CalculatedType;
 
                 m_SVContext.SensorHistories.Add(sqlce);
                 m_SVContext.Save();
