@@ -243,19 +243,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
         public ICommand SaveAllCommand => _SaveAllCommand ?? (_SaveAllCommand = new RelayCommand(OnSaveAll));
 
         /// <summary>
-        /// Save the ini to a file.  Use specified fileName.  
-        /// </summary>
-        /// <param name="saveSectionsViewModel"></param>
-        /// <param name="fileName"></param>
-        /// <param name="showDialogs"></param>
-        /// <returns>True if success, false otherwise</returns>
-        public bool OnSaveAll(SaveSectionsViewModel saveSectionsViewModel, string fileName, bool showDialogs) {
-            // This blocks the calling thread until the save task completes, then returns its
-            // result.
-            return SaveToFileAsync(saveSectionsViewModel, fileName, showDialogs).Result;
-        }
-
-        /// <summary>
         /// Show prompts to collect necessary info, then save
         /// </summary>
         public async void OnSaveAll() {
