@@ -237,7 +237,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 					}
 					catch (Belmeto.LoggerApp.SymPro.Models.Ini.IniException ex)
 					{
-						errorSaving = true;
 						var diag = new Dialog(
 							new DialogViewModel(
 								App.GetUIString("ImportError"),
