@@ -68,8 +68,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
             try
             {
                 ISymPROSite symproSite = this.SiteViewModel.SymPROSite;
-                bool flag = symproSite.HasLogger();
-                bool flag2 = symproSite.HasIPack();
+                bool hasLogger = symproSite.HasLogger();
+                bool hasIPack = symproSite.HasIPack();
                 // Falls back to the site file path when the last used config folder no longer
                 // exists, so the dialog never opens on a missing directory.
                 string initialDirectory = new DirectoryInfo(((UserSettings.UserSettingString)UserSettings.LastConfigFilePath).Value).Exists ? ((UserSettings.UserSettingString)UserSettings.LastConfigFilePath).Value : ((UserSettings.UserSettingString)UserSettings.SiteFilePath).Value;
@@ -86,7 +86,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                     // Authentication is only needed when a logger is present. After
                     // authenticating, both the auth state and the connection are checked again,
                     // because either can fail or drop during the attempt.
-                    if (flag && symproSite.AuthenticationRequired())
+                    if (hasLogger && symproSite.AuthenticationRequired())
                     {
                         await SymProAppContext.Instance.AuthenticateLoggerAsync(symproSite);
                         if (symproSite.AuthenticationRequired() || !symproSite.IsConnected)
@@ -106,24 +106,24 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                         // Each data set is loaded only if it is not already present, so a repeated
                         // import does not re-read from the logger. The progress message is sent
                         // again before each step to keep the background-load indicator alive.
-                        if (flag && !this.SiteViewModel.ChannelConfigDataSet)
+                        if (hasLogger && !this.SiteViewModel.ChannelConfigDataSet)
                         {
                             await this.SiteViewModel.LoadSensorConfigAsync();
                         }
                         Messenger.Default.Send<string>(App.GetUIString("ReadingFromConfig", false), MessengerType.BackgroundDataLoadMessage);
-                        if (flag && !this.SiteViewModel.LoggerControlDataSet)
+                        if (hasLogger && !this.SiteViewModel.LoggerControlDataSet)
                         {
                             await this.SiteViewModel.LoadLoggerAsync();
                         }
                         Messenger.Default.Send<string>(App.GetUIString("ReadingFromConfig", false), MessengerType.BackgroundDataLoadMessage);
-                        if (flag && !this.SiteViewModel.IsCommunicationDataSetLoaded)
+                        if (hasLogger && !this.SiteViewModel.IsCommunicationDataSetLoaded)
                         {
                             await this.SiteViewModel.LoadCommunicationSettingsAsync();
                         }
                         Messenger.Default.Send<string>(App.GetUIString("ReadingFromConfig", false), MessengerType.BackgroundDataLoadMessage);
                         // The iPack block uses the iPack flag, not the logger flag, so a site with
                         // only an iPack still gets its control data loaded.
-                        if (flag2 && !this.SiteViewModel.IPackControlDataSet)
+                        if (hasIPack && !this.SiteViewModel.IPackControlDataSet)
                         {
                             await this.SiteViewModel.LoadIPackAsync(false, true);
                         }
@@ -195,7 +195,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                 // In the finally block the map is rebuilt from current values
                                 // whether or not the import reported errors. This only happens
                                 // when a logger exists.
-                                if (flag)
+                                if (hasLogger)
                                 {
                                     await this.DeviceViewModel.UpdateMapFromCurrentValuesAsync();
                                 }
