@@ -392,8 +392,8 @@ internal sealed class DeviceInfoPayload : BasePayload<DeviceInfoPayload.DeviceIn
         // The mask 252 (0xFC) keeps bits 2 to 7, including the enabled bit, and clears only the
         // two unit bits before the new value is ORed in. The value is not masked, so a unit value
         // above 3 would also set higher bits.
-        int num = (int) this.record.FlagsByte & 252;
-        this.record.FlagsByte = (byte) (num | (uint) value);
+        int keptBits = (int) this.record.FlagsByte & 252;
+        this.record.FlagsByte = (byte) (keptBits | (uint) value);
     }
     public bool IsEnabled()
     {

@@ -49,11 +49,11 @@ internal sealed partial class StructSerializer
 					// an enum directly.
 					elementType = Enum.GetUnderlyingType(elementType);
 				}
-				int num = Marshal.SizeOf(elementType);
-				int num2 = item.Second() + inByteOffset;
+				int elementSize = Marshal.SizeOf(elementType);
+				int start = item.Second() + inByteOffset;
 				// Steps through each element. For example, 4 ushorts at offset 2 reverse bytes
 				// 2-3, 4-5, 6-7 and 8-9.
-				for (int i = num2; i < num2 + num * sizeConst; i += num)
+				for (int i = start; i < start + elementSize * sizeConst; i += elementSize)
 				{
 					Reverse(elementType, inBytes, i);
 				}
