@@ -110,8 +110,8 @@ public static class Conversion
         if (str != null && str.Length != 0)
         {
             // Each char is cut to its low byte, so only single-byte characters survive.
-            int num = str.Length < length ? str.Length : length;
-            for (int index = 0; index < num; ++index)
+            int count = str.Length < length ? str.Length : length;
+            for (int index = 0; index < count; ++index)
                 numArray[index] = (byte)str[index];
         }
         return numArray;
@@ -234,10 +234,10 @@ public static class Conversion
     {
         // Accumulates in a long and reinterprets at the end, so a high first byte still yields the
         // full unsigned value.
-        long num = 0;
+        long value = 0;
         for (int index = 0; index < 8; ++index)
-            num = num << 8 | (long)Bytes[(long)Start + (long)index];
-        return (ulong)num;
+            value = value << 8 | (long)Bytes[(long)Start + (long)index];
+        return (ulong)value;
     }
 
     /// <summary>
@@ -251,14 +251,14 @@ public static class Conversion
       int StartBit,
       int NumBits)
     {
-        ulong num = 0;
-        int index1 = StartByte + StartBit / 8;
-        int index2 = StartByte + (StartBit + NumBits - 1) / 8;
-        for (int index3 = index1; index3 <= index2; ++index3)
-            num += (ulong)((int)Bytes[index3] << (index2 - index3) * 8);
+        ulong packed = 0;
+        int firstByte = StartByte + StartBit / 8;
+        int lastByte = StartByte + (StartBit + NumBits - 1) / 8;
+        for (int index = firstByte; index <= lastByte; ++index)
+            packed += (ulong)((int)Bytes[index] << (lastByte - index) * 8);
         // The mask is built from a 32-bit int shift, so NumBits must stay below 31 for the mask to
         // hold the requested width.
-        ulong value = num >> (index2 - StartByte + 1) * 8 - (StartBit + NumBits) & ((ulong)(1 << NumBits) - 1UL);
+        ulong value = packed >> (lastByte - StartByte + 1) * 8 - (StartBit + NumBits) & ((ulong)(1 << NumBits) - 1UL);
         return value;
     }
 
@@ -283,8 +283,8 @@ public static class Conversion
             Start += BitNum / 8;
             BitNum %= 8;
         }
-        int num = (int)bytes[Start] & 1 << BitNum;
-        return num != 0;
+        int bit = (int)bytes[Start] & 1 << BitNum;
+        return bit != 0;
     }
 
     public static byte[] SingleToBytes(float single)
@@ -320,8 +320,8 @@ public static class Conversion
         if ((double)single == 0.0)
             return 0.0;
         double val1 = (double)single;
-        double num = Math.Pow(10.0, Math.Floor(Math.Log10(Math.Abs(val1))) + 1.0);
-        return Math.Round(val1 / num, 6) * num;
+        double scale = Math.Pow(10.0, Math.Floor(Math.Log10(Math.Abs(val1))) + 1.0);
+        return Math.Round(val1 / scale, 6) * scale;
     }
 
     public static string BytesToHex(byte[] Bytes)
