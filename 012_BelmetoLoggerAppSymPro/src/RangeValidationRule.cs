@@ -72,11 +72,11 @@ namespace Belmeto.LoggerApp.SymPro
                     {
                         // double.Parse uses the current thread culture, not the cultureInfo
                         // argument.
-                        double num = double.Parse(str);
+                        double number = double.Parse(str);
                         // Both limits are inclusive. For example, with Minimum 0, Maximum 10 and
                         // DecimalPlaces 1, "10.0" passes and "9.25" fails because it has two
                         // decimal places.
-                        if (num > this.Maximum() || num < this.Minimum() || Utilities.DecimalDigits(str) > this.DecimalPlaces())
+                        if (number > this.Maximum() || number < this.Minimum() || Utilities.DecimalDigits(str) > this.DecimalPlaces())
                         {
                             self = false;
                             empty = string.Format(App.GetUIString(StringTable.Get(-391303914), new Nullable<bool>(false)), this.Minimum(), this.Maximum(), this.DecimalPlaces());

@@ -117,8 +117,7 @@ namespace PortalStrings
                 }
                 else
                 {
-                    int num = Convert.ToInt32(val.Function);
-                    return (SummaryInterpret)num;
+                    return (SummaryInterpret)Convert.ToInt32(val.Function);
                 }
             }
             catch
