@@ -91,13 +91,13 @@ public static class Conversion
 
     public static byte[] StrToBytes(string str)
     {
-        byte[] numArray = new byte[str.Length];
+        byte[] bytes = new byte[str.Length];
         for (int index = 0; index <= str.Length - 1; ++index)
         {
             char ch = str[index];
-            numArray[index] = (byte)ch;
+            bytes[index] = (byte)ch;
         }
-        return numArray;
+        return bytes;
     }
 
     /// <summary>
@@ -106,15 +106,15 @@ public static class Conversion
     /// </summary>
     public static byte[] StrToBytesNull(string str, int length)
     {
-        byte[] numArray = new byte[length];
+        byte[] bytes = new byte[length];
         if (str != null && str.Length != 0)
         {
             // Each char is cut to its low byte, so only single-byte characters survive.
             int count = str.Length < length ? str.Length : length;
             for (int index = 0; index < count; ++index)
-                numArray[index] = (byte)str[index];
+                bytes[index] = (byte)str[index];
         }
-        return numArray;
+        return bytes;
     }
 
     public static string BytesNullToStr(byte[] Bytes)
@@ -301,10 +301,10 @@ public static class Conversion
 
     public static float FourByteToSingle(byte[] Bytes, int Start)
     {
-        byte[] numArray = new byte[4];
+        byte[] reversed = new byte[4];
         for (int index = 0; index < 4; ++index)
-            numArray[index] = Bytes[Start + (3 - index)];
-        float single = BitConverter.ToSingle(numArray, 0);
+            reversed[index] = Bytes[Start + (3 - index)];
+        float single = BitConverter.ToSingle(reversed, 0);
         // NaN and infinity are replaced with 99999 so callers get a finite number.
         if (float.IsNaN(single) || float.IsInfinity(single))
             single = 99999f;
@@ -317,11 +317,11 @@ public static class Conversion
     /// </summary>
     public static double SingleToDoubleWithSigFigs(float single)
     {
-        if ((double)single == 0.0)
+        if (single == 0.0)
             return 0.0;
-        double val1 = (double)single;
-        double scale = Math.Pow(10.0, Math.Floor(Math.Log10(Math.Abs(val1))) + 1.0);
-        return Math.Round(val1 / scale, 6) * scale;
+        double value = single;
+        double scale = Math.Pow(10.0, Math.Floor(Math.Log10(Math.Abs(value))) + 1.0);
+        return Math.Round(value / scale, 6) * scale;
     }
 
     public static string BytesToHex(byte[] Bytes)
@@ -350,10 +350,10 @@ public static class Conversion
         {
             // An odd trailing character is ignored; any non-hex pair or a null string makes the
             // method return null.
-            byte[] numArray = new byte[Hex.Length / 2];
-            for (int index = 0; index < numArray.Length; ++index)
-                numArray[index] = Convert.ToByte(Hex.Substring(index * 2, 2), 16);
-            return numArray;
+            byte[] bytes = new byte[Hex.Length / 2];
+            for (int index = 0; index < bytes.Length; ++index)
+                bytes[index] = Convert.ToByte(Hex.Substring(index * 2, 2), 16);
+            return bytes;
         }
         catch
         {
