@@ -57,16 +57,16 @@ namespace Belmeto.Logger.Export.SymphoniePro
 			{
 				return true;
 			}
-			List<int> list = channels.ToList();
-			list.Sort();
-			WriteColumnHeadersForSamples(stream, sortedHistories, exportConfiguration, list, firstTimeStamp);
-			WriteDataRowsForSamples(stream, rows, list);
+			List<int> sortedChannels = channels.ToList();
+			sortedChannels.Sort();
+			WriteColumnHeadersForSamples(stream, sortedHistories, exportConfiguration, sortedChannels, firstTimeStamp);
+			WriteDataRowsForSamples(stream, rows, sortedChannels);
 			return true;
 		}
 
 		internal static void ProcessDigitalDataPointForSamples(IFileReadResult file, double timeZone, ExportMode exportMode, SortedDictionary<int, SortedDictionary<DateTime, Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory>> sortedHistories, HashSet<int> channels, SortedDictionary<DateTime, Dictionary<int, double?>> rows)
 		{
-			List<IRawDataPoint> list = new List<IRawDataPoint>();
+			List<IRawDataPoint> digitalPoints = new List<IRawDataPoint>();
 			foreach (AnemometerRawDataPoint item in file.RootPackage.DataPoints.OfType<AnemometerRawDataPoint>())
 			{
 				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory sensorHistory = ExportSensorHistoryUtilities.SelectCorrectSensorHistory(item.Channel, item.TimeStamp, sortedHistories);
@@ -74,23 +74,23 @@ namespace Belmeto.Logger.Export.SymphoniePro
 				// before the sensor was configured never appear.
 				if (sensorHistory != null && item.TimeStamp >= sensorHistory.TimeStamp)
 				{
-					list.Add(new DigitalDataPoint(item, sensorHistory));
+					digitalPoints.Add(new DigitalDataPoint(item, sensorHistory));
 				}
 			}
-			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(list))
+			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(digitalPoints))
 			{
-				AnemometerRawDataPoint value = ((DigitalDataPoint)dataPoint).Value;
+				AnemometerRawDataPoint rawPoint = ((DigitalDataPoint)dataPoint).Value;
 				byte exportChannel = dataPoint.SensorHistory.ExportChannel;
 				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory dataPointHistory = dataPoint.SensorHistory;
 				if (!channels.Contains(exportChannel))
 				{
 					channels.Add(exportChannel);
 				}
-				for (int i = 0; i < value.Count.Length; i++)
+				for (int i = 0; i < rawPoint.Count.Length; i++)
 				{
 					// Sample i sits i sample periods after the block start, shifted by the time
 					// zone in hours. Example: 250 ms rate, i = 4 gives +1 s.
-					DateTime key = value.TimeStamp.AddHours(timeZone).AddMilliseconds(i * value.SampleRateMs);
+					DateTime key = rawPoint.TimeStamp.AddHours(timeZone).AddMilliseconds(i * rawPoint.SampleRateMs);
 					if (!rows.ContainsKey(key))
 					{
 						rows.Add(key, new Dictionary<int, double?>());
@@ -98,10 +98,10 @@ namespace Belmeto.Logger.Export.SymphoniePro
 					double? cellValue = null;
 					if ((SVDataType)dataPointHistory.DataType == SVDataType.Anem || (SVDataType)dataPointHistory.DataType == SVDataType.Totalizer)
 					{
-						// The offset is applied only when the data type is 0; other float types
+						// The offset is applied only when the data type is Anem; other float types
 						// are scaled without an offset.
-						double dataPointOffset = ((dataPointHistory.DataType != 0) ? 0.0 : dataPointHistory.Offset);
-						cellValue = ((exportMode == ExportMode.Transparent_RawCount) ? value.Count[i] : RawScaling.TransferFunction(value.Count[i], dataPointHistory.ScaleFactor, dataPointOffset));
+						double dataPointOffset = (((SVDataType)dataPointHistory.DataType != SVDataType.Anem) ? 0.0 : dataPointHistory.Offset);
+						cellValue = ((exportMode == ExportMode.Transparent_RawCount) ? rawPoint.Count[i] : RawScaling.TransferFunction(rawPoint.Count[i], dataPointHistory.ScaleFactor, dataPointOffset));
 					}
 					// Dictionary.Add throws if this channel already has a value at this time, so
 					// two digital blocks mapped to one export channel must not overlap.
@@ -120,12 +120,12 @@ namespace Belmeto.Logger.Export.SymphoniePro
 			List<IRawDataPoint> datapointsToRemove = new List<IRawDataPoint>();
 			foreach (IRawDataPoint mappedDataPoint in dataPoints.Where((IRawDataPoint p) => p.Value.Channel != p.SensorHistory.ExportChannel))
 			{
-				List<IRawDataPoint> list = (from p in dataPoints
+				List<IRawDataPoint> conflictingPoints = (from p in dataPoints
 					where p.SensorHistory.ExportChannel == p.Value.Channel && p.Value.Channel == mappedDataPoint.SensorHistory.ExportChannel && p.Value.TimeStamp == mappedDataPoint.Value.TimeStamp
 					select p).ToList();
-				if (list.Any())
+				if (conflictingPoints.Any())
 				{
-					datapointsToRemove.AddRange(list);
+					datapointsToRemove.AddRange(conflictingPoints);
 				}
 			}
 			return dataPoints.Where((IRawDataPoint c) => !datapointsToRemove.Contains(c)).ToList();
@@ -133,7 +133,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
 		internal static void ProcessAnalogDataPointsForSamples(IFileReadResult file, DailySVLogger loggerDaily, double timeZone, ExportMode exportMode, SortedDictionary<int, SortedDictionary<DateTime, Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory>> sortedHistories, HashSet<int> channels, SortedDictionary<DateTime, Dictionary<int, double?>> rows, string sensorConfigurationsPath)
 		{
-			List<IRawDataPoint> list = new List<IRawDataPoint>();
+			List<IRawDataPoint> analogPoints = new List<IRawDataPoint>();
 			// Only channels below 200 are exported as analog samples.
 			foreach (GenericRawDataPoint item in from item in file.RootPackage.DataPoints.OfType<GenericRawDataPoint>()
 				where item.Channel < 200
@@ -142,12 +142,12 @@ namespace Belmeto.Logger.Export.SymphoniePro
 				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory sensorHistory = ExportSensorHistoryUtilities.SelectCorrectSensorHistory(item.Channel, item.TimeStamp, sortedHistories);
 				if (sensorHistory != null && item.TimeStamp >= sensorHistory.TimeStamp)
 				{
-					list.Add(new GenericDataPoint(item, sensorHistory, ExportSensorHistoryUtilities.GetCorrectSerialSensorChannelDefinition(sensorHistory, sensorConfigurationsPath)));
+					analogPoints.Add(new GenericDataPoint(item, sensorHistory, ExportSensorHistoryUtilities.GetCorrectSerialSensorChannelDefinition(sensorHistory, sensorConfigurationsPath)));
 				}
 			}
-			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(list))
+			foreach (IRawDataPoint dataPoint in RemoveConflictingMergedDataPoints(analogPoints))
 			{
-				GenericRawDataPoint value = ((GenericDataPoint)dataPoint).Value;
+				GenericRawDataPoint rawPoint = ((GenericDataPoint)dataPoint).Value;
 				byte exportChannel = dataPoint.SensorHistory.ExportChannel;
 				Belmeto.Logger.Repository.SymphoniePro.Types.SensorHistory dataPointHistory = dataPoint.SensorHistory;
 				if (!channels.Contains(exportChannel))
@@ -160,9 +160,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
 				{
 					dataPointHistory.SCMType = 0;
 				}
-				for (int i = 0; i < value.Count.Length; i++)
+				for (int i = 0; i < rawPoint.Count.Length; i++)
 				{
-					DateTime key = value.TimeStamp.AddHours(timeZone).AddMilliseconds(i * value.SampleRateMs);
+					DateTime key = rawPoint.TimeStamp.AddHours(timeZone).AddMilliseconds(i * rawPoint.SampleRateMs);
 					if (!rows.ContainsKey(key))
 					{
 						rows.Add(key, new Dictionary<int, double?>());
@@ -172,37 +172,37 @@ namespace Belmeto.Logger.Export.SymphoniePro
 						continue;
 					}
 					SVDataType dataType = (SVDataType)dataPointHistory.DataType;
-					double? cellValue = value.Count[i];
-					if (Belmeto.SymProCommon.Enums.IsAnyVane(dataType))
+					double? cellValue = rawPoint.Count[i];
+					if (dataType.IsAnyVane())
 					{
 						if (exportMode != ExportMode.Transparent_RawCount)
 						{
 							// Vane counts are hundredths of a degree, offset by mounting plus boom
 							// angle, then wrapped with % 360. Example: 35000 counts and 30° give
 							// 380 % 360 = 20°. A negative sum stays negative.
-							cellValue = RawScaling.TransferFunction(value.Count[i] / 100.0, 1.0, dataPointHistory.VaneMountingAngle + (dataPointHistory.BoomAngle ?? 0.0)) % 360.0;
+							cellValue = RawScaling.TransferFunction(rawPoint.Count[i] / 100.0, 1.0, dataPointHistory.VaneMountingAngle + (dataPointHistory.BoomAngle ?? 0.0)) % 360.0;
 						}
 					}
-					else if (dataType == SVDataType.Generic && dataPointHistory.MathType == 3)
+					else if (dataType == SVDataType.Generic && dataPointHistory.MathType == (byte)ChannelMathType.SteinhartHartThermistor)
 					{
 						if (exportMode != ExportMode.Transparent_RawCount)
 						{
 							// Counts for this math type are hundredths, scaled linearly after
 							// dividing by 100.
-							cellValue = RawScaling.TransferFunction(value.Count[i] * 0.01, dataPointHistory.ScaleFactor, dataPointHistory.Offset);
+							cellValue = RawScaling.TransferFunction(rawPoint.Count[i] * 0.01, dataPointHistory.ScaleFactor, dataPointHistory.Offset);
 						}
 					}
 					else if (dataType == SVDataType.ModbusRTU)
 					{
-						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleModbusDataType(dataPoint.SerialChannelDefinition.DataType, dataPoint.SerialChannelDefinition.ScalingDivisor, dataPoint.SerialChannelDefinition.ScalingDataType, exportMode, dataPointHistory, value.Count[i]);
+						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleModbusDataType(dataPoint.SerialChannelDefinition.DataType, dataPoint.SerialChannelDefinition.ScalingDivisor, dataPoint.SerialChannelDefinition.ScalingDataType, exportMode, dataPointHistory, rawPoint.Count[i]);
 					}
 					else if (dataType == SVDataType.Calculated)
 					{
-						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleCalculatedDataType(exportMode, dataPointHistory, value.Count[i]);
+						cellValue = Belmeto.Logger.Repository.SymphoniePro.Types.DataPointsSVGeneric.ScaleCalculatedDataType(exportMode, dataPointHistory, rawPoint.Count[i]);
 					}
 					else if (dataType == SVDataType.Generic || dataType == SVDataType.Simple || dataType == SVDataType.ExtendedAnalog)
 					{
-						double volts = RawScaling.RawToVolts(value.Count[i], loggerDaily.ADCRefVoltage, loggerDaily.ADCMaxValue);
+						double volts = RawScaling.RawToVolts(rawPoint.Count[i], loggerDaily.ADCRefVoltage, loggerDaily.ADCMaxValue);
 						double scaledVolts = RawScaling.SCMScale(volts, dataPointHistory.SCMType);
 						// Raw count mode leaves cellValue as the unscaled count set above; unlisted
 						// modes apply the full linear transfer on SCM-scaled volts.
