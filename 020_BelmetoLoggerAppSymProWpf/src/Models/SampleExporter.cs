@@ -359,9 +359,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                                     rowData.Add(tempTimeStamp, exportChannel, fastValue);
                                     break;
                                 case SVDataType.SVDigital:
-                                    // Math type 3 treats the count as hundredths. Other digital
+                                    // The Steinhart-Hart math type treats the count as hundredths. Other digital
                                     // types use the analog voltage path.
-                                    if (dataPoint.SensorHistory.MathType == 3)
+                                    if (dataPoint.SensorHistory.MathType == (byte)ChannelMathType.SteinhartHartThermistor)
                                     {
                                         rowData.Add(tempTimeStamp, exportChannel, RawScaling.TransferFunction(digitalPoint.Count[j] * 0.01, dataPoint.SensorHistory.ScaleFactor, dataPoint.SensorHistory.Offset));
                                     }
