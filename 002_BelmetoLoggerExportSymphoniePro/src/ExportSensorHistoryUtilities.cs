@@ -389,9 +389,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
 
             if (dataType == Enums.SVDataType.Thermistor)
             {
-                stringBuilder.AppendLine("ThermistorA:\t" + sh.ThermistorA.ToString($"N{9}"));
-                stringBuilder.AppendLine("ThermistorB:\t" + sh.ThermistorB.ToString($"N{9}"));
-                stringBuilder.AppendLine("ThermistorC:\t" + sh.ThermistorC.ToString($"N{9}"));
+                stringBuilder.AppendLine("ThermistorA:\t" + sh.ThermistorA.ToString("N9"));
+                stringBuilder.AppendLine("ThermistorB:\t" + sh.ThermistorB.ToString("N9"));
+                stringBuilder.AppendLine("ThermistorC:\t" + sh.ThermistorC.ToString("N9"));
 
                 var mathType = (Enums.ChannelMathType)sh.MathType;
                 stringBuilder.AppendLine("Math Type:\t" + App.GetUIString(mathType.GetResourceKeyID()));

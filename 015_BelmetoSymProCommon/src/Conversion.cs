@@ -43,7 +43,7 @@ namespace Belmeto.SymProCommon
         public static string UShortToStr(ushort uShort)
         {
             byte[] bytes = BitConverter.GetBytes(uShort);
-            return ((char)bytes[1]) + "" + ((char)bytes[0]); ;
+            return ((char)bytes[1]) + "" + ((char)bytes[0]);
         }
 
         public static byte[] StrToBytes(string str)

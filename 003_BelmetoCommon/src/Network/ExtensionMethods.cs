@@ -26,7 +26,7 @@ namespace Belmeto.Common.Network
             bytes.CopyTo(lengthInLittleEndian, 2);
             // The argument is a ushort, so GetBytes returns exactly two bytes, filling the slots
             // left free by the copy at offset 2.
-            BitConverter.GetBytes((length)).CopyTo(lengthInLittleEndian, 0);
+            BitConverter.GetBytes(length).CopyTo(lengthInLittleEndian, 0);
             socket.BeginSend(lengthInLittleEndian, 0, lengthInLittleEndian.Length, SocketFlags.None, SendCallback, socket);
         }
         /// <summary>
