@@ -694,7 +694,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         public static string GetDPTabularBlank(ExportMode exportMode)
         {
             if (exportMode == ExportMode.LOGGER)
-                return ",,,,,,,,,,,,,,,,,,,,,,,,,,,,";
+                return ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,";
             return ",,,,,,,,,,,,,,,,,,,,,,,,";
         }
 
