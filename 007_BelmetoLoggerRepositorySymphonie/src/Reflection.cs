@@ -42,9 +42,9 @@ namespace Belmeto.Logger.Repository.SymphoniePro {
                 if (tgtProp == null)
                     throw new Exception("property '" + srcProp.Name + "' does not exist in target object");
 
-                // Properties whose set method is static are skipped; a property with no public
-                // setter here makes GetSetMethod return null and this line throw.
-                if (tgtProp.GetSetMethod().Attributes.HasFlag(System.Reflection.MethodAttributes.Static)) continue;
+                // Properties with no public setter (GetSetMethod returns null) or a static set
+                // method are skipped.
+                if (tgtProp.GetSetMethod() == null || tgtProp.GetSetMethod().Attributes.HasFlag(System.Reflection.MethodAttributes.Static)) continue;
 
                 if (!tgtProp.PropertyType.IsAssignableFrom(srcProp.PropertyType)) continue;
 
