@@ -155,6 +155,16 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
                     target.DailySVLoggers.Add(dailyLogger.ToSqlCeDailySVLogger());
                 }
             }
+            if (package.DataPointsSVAnemometers != null) {
+                foreach (var anemometerDataPoint in package.DataPointsSVAnemometers) {
+                    target.DataPointsSVAnemometers.Add(anemometerDataPoint.ToSqlCeDataPointsSVAnemometer());
+                }
+            }
+            if (package.DataPointsSVDiagnostics != null) {
+                foreach (var diagDataPoint in package.DataPointsSVDiagnostics) {
+                    target.DataPointsSVDiagnostics.Add(diagDataPoint.ToSqlCeDataPointsSVDiagnostic());
+                }
+            }
             if (package.DataPointsSVGenerics != null) {
                 foreach (var genericDataPoint in package.DataPointsSVGenerics) {
                     target.DataPointsSVGenerics.Add(genericDataPoint.ToSqlCeDataPointsSVGeneric());
@@ -207,6 +217,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe {
             target.DailyCalculatedChannels = package.DailyCalculatedChannels.ToList().ConvertToRepoType();
             target.DailySVDiagnostics = package.DailySVDiagnostics.ToList().ConvertToRepoType();
             target.DailySVLoggers = package.DailySVLoggers.ToList().ConvertToRepoType();
+            target.DataPointsSVAnemometers = package.DataPointsSVAnemometers.ToList().ConvertToRepoType();
+            target.DataPointsSVDiagnostics = package.DataPointsSVDiagnostics.ToList().ConvertToRepoType();
             target.DataPointsSVGenerics = package.DataPointsSVGenerics.ToList().ConvertToRepoType();
             target.DataPointsSVSimples = package.DataPointsSVSimples.ToList().ConvertToRepoType();
             target.DataPointsSVTotalizers = package.DataPointsSVTotalizers.ToList().ConvertToRepoType();
