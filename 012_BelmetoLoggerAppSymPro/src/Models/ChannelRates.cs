@@ -530,14 +530,13 @@ namespace Belmeto.LoggerApp.SymPro.Models
 		}
 
 		/// <summary>
-		/// For the UInt16 float scaling types, the raw double is converted to a short first. Other
-		/// types pass the value through unchanged.
+		/// For the signed and boolean 16-bit scaling types, the raw double is reinterpreted as a signed
+		/// short first. Other types, UInt16 included, pass the value through unchanged.
 		/// </summary>
 		internal decimal GetFloatScaleValue(SerialSensorChannelDefinition sensorChannel, decimal p)
 		{
             decimal value = p;
-			if (sensorChannel.ScalingDataType == ScaleDataType.UInt16 ||
-                sensorChannel.ScalingDataType == ScaleDataType.SInt16 ||
+			if (sensorChannel.ScalingDataType == ScaleDataType.SInt16 ||
                 sensorChannel.ScalingDataType == ScaleDataType.BOOLEAN_WITH_SCALE )
 			{
 				value = (decimal)DataPointsSVGeneric.ConvertRldDoubleToShort((double)p);
