@@ -110,7 +110,8 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
                 // A file shorter than 32 bytes leaves the trailing header bytes as zero, and the
                 // CRC check then sees those zeros.
                 var headerBytes = new byte[32];
-                await stream.ReadAsync(headerBytes, 0, 32);
+                int offset = 0, read;
+                while ((read = await stream.ReadAsync(headerBytes, offset, headerBytes.Length - offset)) != 0) offset += read;
 
                 return headerBytes;
             }
