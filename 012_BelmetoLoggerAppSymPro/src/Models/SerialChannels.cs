@@ -96,8 +96,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
                         returnValues[serialChannelIndex].Measurand = returnValues[serialChannelIndex].Device?.SensorChannels?.FirstOrDefault(x => x.StartingRegister == serialDescriptors[serialChannelIndex].StartingRegister);
 
                         // The fan counts as on when the stored command code equals the measurand's
-                        // code. A fan channel with no matching measurand counts as off. Channels
-                        // that are not fan channels always count as on.
+                        // code. Channels that are not fan channels always count as on, and that
+                        // includes one with no matching measurand (IsFanControlChannel is then false).
                         returnValues[serialChannelIndex].IsFanOn = returnValues[serialChannelIndex].IsFanControlChannel
                             ? serialDescriptors[serialChannelIndex].CommandCode == returnValues[serialChannelIndex].Measurand?.CommandCode
                             : true;
