@@ -279,13 +279,13 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
                 case ModbusDataType.WORD_SWAP:
                     // The stored double holds a 16-bit pattern. Reinterpreting it as signed and
                     // dividing by 100 gives, for example, 65436 → -100 → -1.00.
-                    scaledValue = ConvertRldDoubleToShort(value) / 100d;
+                    scaledValue = ConvertRldDoubleToShort(value) / Constants.DIV_100;
                     break;
 
                 case ModbusDataType.CONVERTED:
                     // The value is stored offset by 10000 and multiplied by 10. For example, 10250
                     // gives 25.0 and 9900 gives -10.0.
-                    scaledValue = (value - 10000) / 10d;
+                    scaledValue = (value - 10000) / Constants.DIV_10;
                     break;
 
                 case ModbusDataType.USHORT:
