@@ -82,8 +82,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
         public override string GetRawTabular(ExportMode exportMode, Boolean applyFilters)
         {
             // Integer periods are written without group separators, so each value stays in one
-            // cell of comma-separated output. Booleans are written as
-            // lowercase literals, not Boolean.ToString.
+            // cell of comma-separated output. Booleans are written as lowercase literals, not
+            // Boolean.ToString.
             return "," + DataPointPeriodSec.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + SampleRateMs.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + (StatDataEnable ? "true" : "false") + "," + (RawSampleEnable ? "true" : "false") + "," + Mode.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
