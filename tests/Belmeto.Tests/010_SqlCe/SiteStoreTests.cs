@@ -142,6 +142,7 @@ namespace Belmeto.Tests.SiteStore
             var read = store.GetPackage(17);
             Assert.Equal(820600123, read.SerialNumber);
             Assert.Equal(6, read.DataPointsSVGenerics.Count);
+            Assert.Equal(12, read.DataPointsSVAnemometers.Single().Gust);
             Assert.Equal("000017.rld", store.GetAllFiles().Single().FileName);
             Assert.Equal(new[] { 17 }, store.IdentifyPreviouslyImportedPackageNumbers(new[] { 16, 17 }));
             Assert.Equal(Day, store.FirstPackageTimestamp);
