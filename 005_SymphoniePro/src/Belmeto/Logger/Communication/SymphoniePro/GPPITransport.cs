@@ -169,6 +169,10 @@ namespace Belmeto.Logger.Communication.SymphoniePro
 
                 timer = null;
             }
+            catch (UserCancelledException)
+            {
+                throw;
+            }
             catch (Exception e)
             {
                 returningErrorString = string.Concat(e.Message, ResourceStrings.GetString(192458857), e.StackTrace);
