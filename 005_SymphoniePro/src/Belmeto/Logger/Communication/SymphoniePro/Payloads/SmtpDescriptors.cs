@@ -80,7 +80,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
             StrBuild.AppendLine("Address:     " + HostName);
             StrBuild.AppendLine("Port:        " + HostPort);
             StrBuild.AppendLine("Username:    " + Username);
-            StrBuild.AppendLine("Password:    " + Password);
+            StrBuild.AppendLine("Password:    " + (string.IsNullOrEmpty(Password) ? string.Empty : "********"));
             StrBuild.AppendLine("From:        " + From);
             StrBuild.AppendLine("From Name:   " + FromName);
             StrBuild.AppendLine("To:          " + To);
