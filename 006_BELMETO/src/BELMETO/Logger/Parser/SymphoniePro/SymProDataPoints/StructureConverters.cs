@@ -141,9 +141,9 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
                 throw new ArgumentOutOfRangeException("resultingByteArrayLength");
 
             var encoding = Encoding.GetEncoding("ASCII");
-            // Shorter strings are padded with NULs to the requested length; longer ones are not
-            // cut, so the result can exceed it.
-            value = value.PadRight(resultingByteArrayLength, '\0'); // This is the trick! We're just appending some zeros '\0'
+            // Shorter strings are padded with NULs to the requested length; longer ones are cut
+            // to it.
+            value = value.PadRight(resultingByteArrayLength, '\0').Substring(0, resultingByteArrayLength); // This is the trick! We're just appending some zeros '\0'
             return encoding.GetBytes(value);
         }
     }
