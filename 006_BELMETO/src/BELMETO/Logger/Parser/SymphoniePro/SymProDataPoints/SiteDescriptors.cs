@@ -101,11 +101,11 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             var buffer = new Byte[76];
 
             Conversion.UIntToBytes(SiteNumber).CopyTo(buffer, 0);
-            // Each string is trimmed and written into a 20-byte slot; the fields must not be null
-            // here.
-            Conversion.StrToBytesNull(SiteDescription.TrimEnd(), 20).CopyTo(buffer, 4);
-            Conversion.StrToBytesNull(Location.TrimEnd(), 20).CopyTo(buffer, 24);
-            Conversion.StrToBytesNull(Project.TrimEnd(), 20).CopyTo(buffer, 44);
+            // Each string is trimmed and written into a 20-byte slot; a null field is written
+            // empty.
+            Conversion.StrToBytesNull((SiteDescription ?? string.Empty).TrimEnd(), 20).CopyTo(buffer, 4);
+            Conversion.StrToBytesNull((Location ?? string.Empty).TrimEnd(), 20).CopyTo(buffer, 24);
+            Conversion.StrToBytesNull((Project ?? string.Empty).TrimEnd(), 20).CopyTo(buffer, 44);
 
             // Convert.ToInt32 rounds to nearest and throws OverflowException when the scaled value
             // falls outside the int range.
