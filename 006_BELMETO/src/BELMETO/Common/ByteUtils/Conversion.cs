@@ -255,10 +255,9 @@ public static class Conversion
         int firstByte = StartByte + StartBit / 8;
         int lastByte = StartByte + (StartBit + NumBits - 1) / 8;
         for (int index = firstByte; index <= lastByte; ++index)
-            packed += (ulong)((int)Bytes[index] << (lastByte - index) * 8);
-        // The mask is built from a 32-bit int shift, so NumBits must stay below 31 for the mask to
-        // hold the requested width.
-        ulong value = packed >> (lastByte - StartByte + 1) * 8 - (StartBit + NumBits) & ((ulong)(1 << NumBits) - 1UL);
+            packed += (ulong)Bytes[index] << (lastByte - index) * 8;
+        // The mask is built from a 64-bit shift, so it holds the requested width up to 63 bits.
+        ulong value = packed >> (lastByte - StartByte + 1) * 8 - (StartBit + NumBits) & ((1UL << NumBits) - 1UL);
         return value;
     }
 
@@ -267,8 +266,8 @@ public static class Conversion
         long int64 = (long)Conversion.BitPackToUInt(Bytes, StartByte, StartBit, NumBits);
         // Two's complement on NumBits bits: with 4 bits, 0b1110 = 14 is at least 8, so it becomes
         // 14 - 16 = -2.
-        if (int64 >= (long)(1 << NumBits - 1))
-            int64 -= (long)(1 << NumBits);
+        if (int64 >= 1L << (NumBits - 1))
+            int64 -= 1L << NumBits;
         return int64;
     }
 
