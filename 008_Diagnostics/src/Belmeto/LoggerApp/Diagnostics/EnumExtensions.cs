@@ -14,9 +14,9 @@ namespace Belmeto.LoggerApp.Diagnostics
         /// <returns>Testo descrittivo</returns>
         public static string Description(this Enum value)
         {
-            // The field is looked up by the member's name, so a value must match a single named
-            // member; attributes inherited from base members are ignored.
-            var attribs = value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+            // The field is looked up by the member's name; a combined flags or undefined value has
+            // no field and so no attributes. Attributes inherited from base members are ignored.
+            var attribs = value.GetType().GetField(value.ToString())?.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false) ?? new object[0];
             // Only the first DescriptionAttribute is used; without one, the plain member name is
             // returned.
             return attribs.Length > 0 ? ((System.ComponentModel.DescriptionAttribute)attribs[0]).Description : value.ToString();
