@@ -104,11 +104,13 @@ namespace Belmeto.Tests.Parser
             Assert.True(result.DataPointsOutOfRange);
         }
 
-        [Fact]
-        public void HourlyIntervalTimestampsAreRoundedDown()
+        [Theory]
+        [InlineData(3600, 0)]
+        [InlineData(7200, 30)] // points at 00:40, 00:50 and 01:00, an odd hour at minute 0
+        public void HourlyIntervalTimestampsAreRoundedDown(ushort periodSec, int startMinutes)
         {
-            var file = RldBuilder.Build(7, 9, RldBuilder.DefaultStart);
-            file.RootPackage.DataPoints.OfType<DailyDigitalChannel>().Single().Rate.DataPointPeriodSec = 3600;
+            var file = RldBuilder.Build(7, 9, RldBuilder.DefaultStart.AddMinutes(startMinutes));
+            file.RootPackage.DataPoints.OfType<DailyDigitalChannel>().Single().Rate.DataPointPeriodSec = periodSec;
             var path = Path.Combine(_dir, "f.rld");
             new RawFileWriter().WriteFile(file, path);
 

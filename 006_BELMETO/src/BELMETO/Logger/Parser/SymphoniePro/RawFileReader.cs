@@ -479,17 +479,18 @@ namespace Belmeto.Logger.Parser.SymphoniePro
                 if (dataPoint is SVChannel svChannel)
                 {
                     // A channel beyond the array falls back to channel 1's interval. A channel
-                    // equal to Length still indexes directly, and an interval of zero gives a zero
-                    // TotalMinutes divisor.
+                    // equal to Length still indexes directly, and an interval of zero leaves the
+                    // time stamp as it is.
                     var interval = svChannel.Channel > channelStatIntervals.Length ? channelStatIntervals[1] : channelStatIntervals[svChannel.Channel];
                     var intervalSpan = new TimeSpan(0, 0, 0, interval);
-                    // intervalSpan.TotalMinutes is the whole interval in minutes. For a 600 s interval it
-                    // is 10, so 10:23:00 gives 23 % 10 = 3 and is rounded down.
-                    if (svChannel.TimeStamp.Minute % intervalSpan.TotalMinutes > 0 || svChannel.TimeStamp.Second > 0)
+                    // A time stamp off the interval leaves a remainder against the whole interval
+                    // in ticks. For a 600 s interval 10:23:00 is off it; for a 7200 s interval
+                    // 11:00:00 is too.
+                    if (interval > 0 && svChannel.TimeStamp.Ticks % intervalSpan.Ticks > 0)
                     {
-                        // Rounds down by the remainder against the whole interval in ticks. With a
-                        // 600 s interval, 10:23:40 becomes 10:20:00.
-                        var offset = svChannel.TimeStamp.Ticks % new TimeSpan(0, 0, 0, channelStatIntervals[svChannel.Channel]).Ticks;
+                        // Rounds down by that remainder. With a 600 s interval, 10:23:40 becomes
+                        // 10:20:00; with 7200 s, 11:00:00 becomes 10:00:00.
+                        var offset = svChannel.TimeStamp.Ticks % intervalSpan.Ticks;
                         svChannel.TimeStamp = new DateTime(svChannel.TimeStamp.Ticks - offset, svChannel.TimeStamp.Kind);
                     }
                 }
