@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -406,16 +407,16 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
         {
             // Values are joined without quoting, so a description or units string that contains a
             // comma shifts the later columns.
-            return TimeStamp.ToString("MM/dd/yyyy HH:mm:ss") + COMMA + Desc.Sensor.Height 
-                + COMMA + Desc.Sensor.Bearing 
-                + COMMA + Desc.Sensor.Slope 
-                + COMMA + Desc.Sensor.Offset 
+            return TimeStamp.ToString("MM/dd/yyyy HH:mm:ss") + COMMA + Desc.Sensor.Height?.ToString(CultureInfo.InvariantCulture) 
+                + COMMA + Desc.Sensor.Bearing?.ToString(CultureInfo.InvariantCulture) 
+                + COMMA + Desc.Sensor.Slope.ToString(CultureInfo.InvariantCulture) 
+                + COMMA + Desc.Sensor.Offset.ToString(CultureInfo.InvariantCulture) 
                 + COMMA + Desc.Sensor.Description
                 + COMMA + Desc.Sensor.SerialNum
                 + COMMA + Desc.SCMType 
                 + COMMA + Desc.Units 
-                + COMMA + Desc.DeadBandEastSide
-                + COMMA + Desc.DeadBandWestSide 
+                + COMMA + Desc.DeadBandEastSide.ToString(CultureInfo.InvariantCulture)
+                + COMMA + Desc.DeadBandWestSide.ToString(CultureInfo.InvariantCulture) 
                 + COMMA + Rate.DataPointPeriodSec 
                 + COMMA + Rate.SampleRateMs
                 + COMMA + Rate.StatisticalDataEnabled

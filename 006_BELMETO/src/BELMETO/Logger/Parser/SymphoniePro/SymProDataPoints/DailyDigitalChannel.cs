@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Text;
@@ -355,10 +356,10 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             // The timestamp uses a fixed month/day format for the CSV. The XML uses the
             // culture-dependent "G" format instead.
             return TimeStamp.ToString("MM/dd/yyyy HH:mm:ss") +
-                   "," + desc.Height +
-                   "," + desc.Bearing +
-                   "," + desc.Slope +
-                   "," + desc.Offset +
+                   "," + desc.Height?.ToString(CultureInfo.InvariantCulture) +
+                   "," + desc.Bearing?.ToString(CultureInfo.InvariantCulture) +
+                   "," + desc.Slope.ToString(CultureInfo.InvariantCulture) +
+                   "," + desc.Offset.ToString(CultureInfo.InvariantCulture) +
                    "," + desc.Description +
                    "," + desc.SerialNum +
                    "," + rate.DataPointPeriodSec +

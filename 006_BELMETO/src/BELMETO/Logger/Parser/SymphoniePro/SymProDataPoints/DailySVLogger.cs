@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 using Belmeto.SymProCommon;
 using static Belmeto.SymProCommon.Enums;
@@ -238,7 +239,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             // ToColumnHeaders.
             var strColumnList = TimeStamp.ToString("MM/dd/yyyy HH:mm:ss") + "," + Mode + ",";
             strColumnList += ADCMaxValue + ",";
-            strColumnList += ADCRefVoltage + ",";
+            strColumnList += ADCRefVoltage.ToString(CultureInfo.InvariantCulture) + ",";
             strColumnList += ChannelConfig.ExcPulseDurationMs + ",";
             for (var i = 0; i < 12; i++)
             {
@@ -264,8 +265,8 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             strColumnList += SiteDesc.SiteDescription + ",";
             strColumnList += SiteDesc.Location + ",";
             strColumnList += SiteDesc.Project + ",";
-            strColumnList += SiteDesc.DegLat + ",";
-            strColumnList += SiteDesc.DegLon + ",";
+            strColumnList += SiteDesc.DegLat.ToString(CultureInfo.InvariantCulture) + ",";
+            strColumnList += SiteDesc.DegLon.ToString(CultureInfo.InvariantCulture) + ",";
             strColumnList += SiteDesc.AltInMeters + ",";
             strColumnList += SiteDesc.ConvertHourToQuarterHour(SiteDesc.TimeZoneOffset) + ",";
             strColumnList += SiteDesc.Units + ",";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -425,10 +426,10 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
             // Text fields are written without quoting, so a comma in the description, serial
             // number or units shifts every later column.
             return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," +//time stamp
-            Descriptor.Sensor.Height.ToString() + "," + //height
-            Descriptor.Sensor.Bearing.ToString() + "," + //bearing
-            Descriptor.Sensor.Slope.ToString() + "," + //slope
-            Descriptor.Sensor.Offset.ToString() + "," + //offset
+            Descriptor.Sensor.Height?.ToString(CultureInfo.InvariantCulture) + "," + //height
+            Descriptor.Sensor.Bearing?.ToString(CultureInfo.InvariantCulture) + "," + //bearing
+            Descriptor.Sensor.Slope.ToString(CultureInfo.InvariantCulture) + "," + //slope
+            Descriptor.Sensor.Offset.ToString(CultureInfo.InvariantCulture) + "," + //offset
             Descriptor.Sensor.Description + "," + //description
             Descriptor.Sensor.SerialNum + "," + //serial number
             Descriptor.Units + "," + //units
