@@ -1,6 +1,7 @@
 namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 {
     using System;
+    using System.Globalization;
     using System.Text;
     using Belmeto.SymProCommon;
 
@@ -41,7 +42,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Average + "," + SD + "," + Minimum + "," + Maximum + "," + Gust;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Average.ToString(CultureInfo.InvariantCulture) + "," + SD.ToString(CultureInfo.InvariantCulture) + "," + Minimum.ToString(CultureInfo.InvariantCulture) + "," + Maximum.ToString(CultureInfo.InvariantCulture) + "," + Gust.ToString(CultureInfo.InvariantCulture);
         }
 
 

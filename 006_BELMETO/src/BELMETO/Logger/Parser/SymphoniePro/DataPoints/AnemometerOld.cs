@@ -1,6 +1,7 @@
 namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 {
     using System;
+    using System.Globalization;
     using System.Text;
     using Belmeto.SymProCommon;
 
@@ -39,7 +40,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Average + "," + SD + "," + Minimum + "," + Maximum ;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + "," + Average.ToString(CultureInfo.InvariantCulture) + "," + SD.ToString(CultureInfo.InvariantCulture) + "," + Minimum.ToString(CultureInfo.InvariantCulture) + "," + Maximum.ToString(CultureInfo.InvariantCulture) ;
         }
 
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
@@ -65,7 +66,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing + "," + AutoHeight + "," + ManualBearing + "," + ManualHeight + "," + XAxis + "," + YAxis + "," + ZAxis + "," + Pressure + "," + GPSLongitude + "," + GPSLatitude + "," + Altitude + "," + DOP + "," + PortStatus + "," + RadioChannel + "," + PIN + "," + TimeZoneQuarterHour + "," + TowerBearing;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing?.ToString(CultureInfo.InvariantCulture) + "," + AutoHeight?.ToString(CultureInfo.InvariantCulture) + "," + ManualBearing?.ToString(CultureInfo.InvariantCulture) + "," + ManualHeight?.ToString(CultureInfo.InvariantCulture) + "," + XAxis.ToString(CultureInfo.InvariantCulture) + "," + YAxis.ToString(CultureInfo.InvariantCulture) + "," + ZAxis.ToString(CultureInfo.InvariantCulture) + "," + Pressure.ToString(CultureInfo.InvariantCulture) + "," + GPSLongitude.ToString(CultureInfo.InvariantCulture) + "," + GPSLatitude.ToString(CultureInfo.InvariantCulture) + "," + Altitude + "," + DOP.ToString(CultureInfo.InvariantCulture) + "," + PortStatus + "," + RadioChannel + "," + PIN + "," + TimeZoneQuarterHour + "," + TowerBearing.ToString(CultureInfo.InvariantCulture);
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {

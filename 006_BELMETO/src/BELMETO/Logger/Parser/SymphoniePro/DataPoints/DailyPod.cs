@@ -1,5 +1,6 @@
 using Belmeto.SymProCommon;
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Text;
 using Belmeto.Logger.Communication.SymphoniePro.Stream;
@@ -67,7 +68,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnData()
         {
-            return string.Concat(this.TimeStamp.ToString("o"), ",", this.Mode.ToString("G"), ",", this.AutoBearing, ",", this.AutoHeight, ",", this.ManualBearing, ",", this.ManualHeight, ",", this.XAxis, ",", this.YAxis, ",", this.ZAxis, ",", this.Pressure, ",", this.GPSLongitude, ",", this.GPSLatitude, ",", this.Altitude, ",", this.DOP, ",", this.PortStatus);
+            return string.Concat(this.TimeStamp.ToString("o"), ",", this.Mode.ToString("G"), ",", this.AutoBearing?.ToString(CultureInfo.InvariantCulture), ",", this.AutoHeight?.ToString(CultureInfo.InvariantCulture), ",", this.ManualBearing?.ToString(CultureInfo.InvariantCulture), ",", this.ManualHeight?.ToString(CultureInfo.InvariantCulture), ",", this.XAxis.ToString(CultureInfo.InvariantCulture), ",", this.YAxis.ToString(CultureInfo.InvariantCulture), ",", this.ZAxis.ToString(CultureInfo.InvariantCulture), ",", this.Pressure.ToString(CultureInfo.InvariantCulture), ",", this.GPSLongitude.ToString(CultureInfo.InvariantCulture), ",", this.GPSLatitude.ToString(CultureInfo.InvariantCulture), ",", this.Altitude, ",", this.DOP.ToString(CultureInfo.InvariantCulture), ",", this.PortStatus);
         }
         /// <summary>
         /// Returns false without touching the fields when the record would run past the end of the

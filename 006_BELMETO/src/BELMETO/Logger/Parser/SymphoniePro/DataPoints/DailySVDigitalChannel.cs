@@ -1,5 +1,6 @@
 using Belmeto.SymProCommon;
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Text;
 using Belmeto.Logger.Communication.SymphoniePro.Payloads.ChannelDescriptors;
@@ -64,7 +65,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         /// </summary>
         public override string ToColumnData()
         {
-            return string.Concat(this.TimeStamp.ToString("o"), ",", this.Desc.Sensor.Height, ",", this.Desc.Sensor.Bearing, ",", this.Desc.Sensor.Slope, ",", this.Desc.Sensor.Offset, ",", this.Desc.Sensor.Description, ",", this.Desc.Sensor.SerialNum, ",", this.Rate.DataPointPeriodSec, ",", this.Rate.SampleRateMs, ",", this.Rate.Config.StatDataEnable.ToString(), ",", this.Rate.Config.RawSampleEnable.ToString(), ",", this.Rate.Config.DataType.ToString(), ",", this.Channel);
+            return string.Concat(this.TimeStamp.ToString("o"), ",", this.Desc.Sensor.Height?.ToString(CultureInfo.InvariantCulture), ",", this.Desc.Sensor.Bearing?.ToString(CultureInfo.InvariantCulture), ",", this.Desc.Sensor.Slope.ToString(CultureInfo.InvariantCulture), ",", this.Desc.Sensor.Offset.ToString(CultureInfo.InvariantCulture), ",", this.Desc.Sensor.Description, ",", this.Desc.Sensor.SerialNum, ",", this.Rate.DataPointPeriodSec, ",", this.Rate.SampleRateMs, ",", this.Rate.Config.StatDataEnable.ToString(), ",", this.Rate.Config.RawSampleEnable.ToString(), ",", this.Rate.Config.DataType.ToString(), ",", this.Channel);
         }
         internal override bool ReadBuffer(byte[] Buffer, Package Package, int Offset)
         {

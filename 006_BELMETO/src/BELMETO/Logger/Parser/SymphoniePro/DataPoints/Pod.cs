@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -41,7 +42,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BattVolts + "," + Temperature + "," + Pressure;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BattVolts.ToString(CultureInfo.InvariantCulture) + "," + Temperature.ToString(CultureInfo.InvariantCulture) + "," + Pressure.ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>

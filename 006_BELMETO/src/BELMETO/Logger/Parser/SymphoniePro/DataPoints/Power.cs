@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -49,7 +50,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgCurrent + "," + MaxCurrent + "," + AvgVoltsGSSI + "," + MaxVoltsGSSI + "," + MinVoltsGSSI + "," + ChargerData;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgCurrent.ToString(CultureInfo.InvariantCulture) + "," + MaxCurrent.ToString(CultureInfo.InvariantCulture) + "," + AvgVoltsGSSI.ToString(CultureInfo.InvariantCulture) + "," + MaxVoltsGSSI.ToString(CultureInfo.InvariantCulture) + "," + MinVoltsGSSI.ToString(CultureInfo.InvariantCulture) + "," + ChargerData.ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -37,7 +38,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
 		public override string ToColumnData()
 		{
-			return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + MBar;
+			return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + MBar.ToString(CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

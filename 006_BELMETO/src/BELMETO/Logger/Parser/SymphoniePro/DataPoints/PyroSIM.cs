@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -44,7 +45,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgVolts + "," + MinVolts + "," + MaxVolts + "," + StdDevVolts;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + AvgVolts.ToString(CultureInfo.InvariantCulture) + "," + MinVolts.ToString(CultureInfo.InvariantCulture) + "," + MaxVolts.ToString(CultureInfo.InvariantCulture) + "," + StdDevVolts.ToString(CultureInfo.InvariantCulture);
     }
     /// <summary>
     /// Returns false without decoding when the record would overrun RawArray.

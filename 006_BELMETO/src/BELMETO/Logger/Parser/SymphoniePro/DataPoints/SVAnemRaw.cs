@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -47,7 +48,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
       // give an empty string.
       for (int i = 0; i < Count.Length; i++)
       {
-        Builder.Append(this.TimeStamp.AddMilliseconds(this.SampleRateMs * i).ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + this.Channel + "," + this.Count[i]);
+        Builder.Append(this.TimeStamp.AddMilliseconds(this.SampleRateMs * i).ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + this.Channel + "," + this.Count[i].ToString(CultureInfo.InvariantCulture));
 
         if (i < Count.Length - 1) Builder.Append(Environment.NewLine);
       }

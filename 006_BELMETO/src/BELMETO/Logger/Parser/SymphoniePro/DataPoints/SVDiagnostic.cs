@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -67,7 +68,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BoardTemp + "," + Batt12VAvg + "," + Batt12VMin + "," + Batt12VMax + "," + SensorCurr12VAvg + "," + SensorCurr12VMin + "," + SensorCurr12VMax + "," + Batt2VAvg + "," + Batt2VMin + "," + Batt2VMax + "," + SensorCurr5VAvg + "," + SensorCurr5VMin + "," + SensorCurr5VMax;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + BoardTemp.ToString(CultureInfo.InvariantCulture) + "," + Batt12VAvg.ToString(CultureInfo.InvariantCulture) + "," + Batt12VMin.ToString(CultureInfo.InvariantCulture) + "," + Batt12VMax.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr12VAvg.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr12VMin.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr12VMax.ToString(CultureInfo.InvariantCulture) + "," + Batt2VAvg.ToString(CultureInfo.InvariantCulture) + "," + Batt2VMin.ToString(CultureInfo.InvariantCulture) + "," + Batt2VMax.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr5VAvg.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr5VMin.ToString(CultureInfo.InvariantCulture) + "," + SensorCurr5VMax.ToString(CultureInfo.InvariantCulture);
     }
     /// <summary>
     /// Returns false without decoding when the record would overrun RawArray.

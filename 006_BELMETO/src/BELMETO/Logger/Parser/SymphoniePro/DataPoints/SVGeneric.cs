@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Belmeto.SymProCommon;
 using Belmeto.Logger.Parser.SymphoniePro.Exceptions;
@@ -45,7 +46,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
     }
     public override string ToColumnData()
     {
-      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + Channel + "," + Average + "," + SD + "," + Minimum + "," + Maximum;
+      return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff") + "," + Channel + "," + Average.ToString(CultureInfo.InvariantCulture) + "," + SD.ToString(CultureInfo.InvariantCulture) + "," + Minimum.ToString(CultureInfo.InvariantCulture) + "," + Maximum.ToString(CultureInfo.InvariantCulture);
     }
 
     

@@ -1,4 +1,5 @@
 using Belmeto.SymProCommon;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -56,9 +57,9 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
                    + DataPointType + ","
                    + Channel + ","
-                   + Average.ToString() + ","
-                   + SD.ToString() + ","
-                   + GustDir.ToString();
+                   + Average.ToString(CultureInfo.InvariantCulture) + ","
+                   + SD.ToString(CultureInfo.InvariantCulture) + ","
+                   + GustDir.ToString(CultureInfo.InvariantCulture);
         }
         #endregion Public Methods
         #region Private Methods

@@ -1,4 +1,5 @@
 using Belmeto.SymProCommon;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -41,9 +42,9 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
                    + DataPointType.ToString() + ","
-                   + Temperature.ToString() + ","
-                   + Pressure.ToString() + ","
-                   + Humidity.ToString();
+                   + Temperature.ToString(CultureInfo.InvariantCulture) + ","
+                   + Pressure.ToString(CultureInfo.InvariantCulture) + ","
+                   + Humidity.ToString(CultureInfo.InvariantCulture);
         }
         #endregion Public Methods
         #region Private Methods

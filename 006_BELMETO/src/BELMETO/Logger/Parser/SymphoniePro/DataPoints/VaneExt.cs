@@ -1,4 +1,5 @@
 using Belmeto.SymProCommon;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -47,10 +48,10 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
                    + DataPointType + ","
-                   + Average1.ToString() + ","
-                   + SD1.ToString() + ","
-                   + Average2.ToString() + ","
-                   + SD2.ToString();
+                   + Average1.ToString(CultureInfo.InvariantCulture) + ","
+                   + SD1.ToString(CultureInfo.InvariantCulture) + ","
+                   + Average2.ToString(CultureInfo.InvariantCulture) + ","
+                   + SD2.ToString(CultureInfo.InvariantCulture);
         }
         #endregion Public Methods
         #region Private Methods

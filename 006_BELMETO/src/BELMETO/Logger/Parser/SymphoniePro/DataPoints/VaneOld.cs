@@ -1,4 +1,5 @@
 using Belmeto.SymProCommon;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -50,8 +51,8 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         public override string ToColumnData() {
             return TimeStamp.ToString("yyyy.MM.dd HH:mm:ss.fff") + ","
                    + DataPointType + ","
-                   + Average.ToString() + ","
-                   + SD.ToString();
+                   + Average.ToString(CultureInfo.InvariantCulture) + ","
+                   + SD.ToString(CultureInfo.InvariantCulture);
         }
         #endregion Public Methods
         #region Private Methods

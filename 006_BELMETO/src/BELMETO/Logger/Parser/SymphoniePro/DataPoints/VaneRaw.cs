@@ -1,5 +1,6 @@
 using Belmeto.SymProCommon;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -43,7 +44,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
         public override string ToColumnData() {
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < 100; i++) {
-                sb.Append(TimeStamp.AddSeconds(i).ToString("yyyy.MM.dd HH:mm:ss.fff") + "," + DataPointType + "," + Average[i].ToString());
+                sb.Append(TimeStamp.AddSeconds(i).ToString("yyyy.MM.dd HH:mm:ss.fff") + "," + DataPointType + "," + Average[i].ToString(CultureInfo.InvariantCulture));
                 if (i < 99) {
                     sb.Append(System.Environment.NewLine);
                 }
