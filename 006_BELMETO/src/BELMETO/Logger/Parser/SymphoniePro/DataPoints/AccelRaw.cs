@@ -1,6 +1,7 @@
 namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
 {
     using System;
+    using System.Globalization;
     using System.Text;
     using Belmeto.SymProCommon;
 
@@ -40,10 +41,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
             var sb = new StringBuilder();
             for (int i = 0; i < 40; i++)
             {
-                // A tick is 100 ns, so SampleDeltaMsec*10 ticks is one thousandth of the
-                // millisecond step; with a delta of 20 ms, sample 39 is offset by only 7.8 ms, and
-                // the seconds-only format usually hides it.
-                sb.Append(TimeStamp.AddTicks(SampleDeltaMsec*10*i).ToString("yyyy-MM-dd HH:mm:ss") + "," + X[i] + "," + Y[i] + "," + Z[i] );
+                sb.Append(TimeStamp.AddMilliseconds(SampleDeltaMsec*i).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "," + X[i] + "," + Y[i] + "," + Z[i] );
                 if (i < 39) sb.Append(Environment.NewLine);
             }
             return sb.ToString();
