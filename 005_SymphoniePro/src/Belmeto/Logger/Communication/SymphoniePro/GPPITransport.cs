@@ -649,7 +649,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192460104), (ushort)352, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192460104), (ushort)messageObject.GetCommand(), e);
             }
 
             return returningStatus;
@@ -1274,7 +1274,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192498367), (ushort)483, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192498367), (ushort)requestObject.GetCommand(), e);
             }
 
             var responseObject = new RcpDescriptorMapper();
@@ -1286,7 +1286,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             var responseObject = new RcpDescriptorMapper();
             var receiveFlit = new LoggerCommand485();
             receiveFlit.SetPayload(responseObject.FromRcpDescriptor(message));
-            BuildFlitWithPayload(485, RouteFlag.LOGGER, receiveFlit.GetPayload().EncodeToBytes());
+            BuildFlitWithPayload((ushort)receiveFlit.GetCommand(), RouteFlag.LOGGER, receiveFlit.GetPayload().EncodeToBytes());
         }
 
         public SmtpDescriptor GetSmtpDescriptor()
@@ -1300,7 +1300,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             catch (Exception e)
             {
                 RaiseStatusMessage(ResourceStrings.GetString(192458870));
-                throw new BadPayloadException(ResourceStrings.GetString(192498276), (ushort)486, e);
+                throw new BadPayloadException(ResourceStrings.GetString(192498276), (ushort)requestObject.GetCommand(), e);
             }
 
             var responseObject = new SmtpDescriptorMapper();
@@ -1408,7 +1408,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
             }
             catch (SymComException sce)
             {
-                if (sce.Error == 20035)
+                if (sce.Error == Constants.ErrorCodes.GSCP_UNRECOGNIZED_CMD_ERR)
                 {
                     returningModel.AdcRefUv = 5000000;
                     returningModel.MaximumAdcValue = 65535;
@@ -1483,7 +1483,7 @@ namespace Belmeto.Logger.Communication.SymphoniePro
                 var packEx = sfe.InnerException as SymComException;
 
                 responseObject = new PackageFileLock();
-                if (packEx != null && packEx.Error == 20035)
+                if (packEx != null && packEx.Error == Constants.ErrorCodes.GSCP_UNRECOGNIZED_CMD_ERR)
                 {
                     responseObject.Lock = 0;
                     responseObject.Success = true;
