@@ -103,27 +103,27 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 		{
 			// The basic record covers the first 106 bytes after start; the raw samples follow it.
 			Basic = new MostRecentMeasurementBasic(Bytes, start);
-			var s = start + 106;
+			var rawStart = start + 106;
 			// Raw analog samples take 14 two-byte slots, 28 bytes, so the unscaled voltages start
 			// at start + 134.
 			AnalogSamplesRaw = new ushort[14];
-			for (var s1 = 0; s1 < 14; s1++)
-				AnalogSamplesRaw[s1] = Conversion.TwoByteToUShort(Bytes, s + s1 * 2);
-			var ss = s + 28;
+			for (var sample = 0; sample < 14; sample++)
+				AnalogSamplesRaw[sample] = Conversion.TwoByteToUShort(Bytes, rawStart + sample * 2);
+			var readingsStart = rawStart + 28;
 			// BoardTemp is read signed, unlike the other readings, so temperatures below zero keep
 			// their sign.
-			BoardTemp = Conversion.TwoByteToShort(Bytes, ss + 0);
-			Batt12V = Conversion.TwoByteToUShort(Bytes, ss + 2);
-			SensorCurr12V = Conversion.TwoByteToUShort(Bytes, ss + 4);
-			Batt2V = Conversion.TwoByteToUShort(Bytes, ss + 6);
-			SensorCurr5V = Conversion.TwoByteToUShort(Bytes, ss + 8);
-			Rail33V = Conversion.TwoByteToUShort(Bytes, ss + 10);
-			Rail52V = Conversion.TwoByteToUShort(Bytes, ss + 12);
-			Ref5V = Conversion.TwoByteToUShort(Bytes, ss + 14);
-			Ref25V = Conversion.TwoByteToUShort(Bytes, ss + 16);
+			BoardTemp = Conversion.TwoByteToShort(Bytes, readingsStart + 0);
+			Batt12V = Conversion.TwoByteToUShort(Bytes, readingsStart + 2);
+			SensorCurr12V = Conversion.TwoByteToUShort(Bytes, readingsStart + 4);
+			Batt2V = Conversion.TwoByteToUShort(Bytes, readingsStart + 6);
+			SensorCurr5V = Conversion.TwoByteToUShort(Bytes, readingsStart + 8);
+			Rail33V = Conversion.TwoByteToUShort(Bytes, readingsStart + 10);
+			Rail52V = Conversion.TwoByteToUShort(Bytes, readingsStart + 12);
+			Ref5V = Conversion.TwoByteToUShort(Bytes, readingsStart + 14);
+			Ref25V = Conversion.TwoByteToUShort(Bytes, readingsStart + 16);
 			// Ref25VComm is never filled here and stays zero; the last read ends at start + 154,
 			// so Bytes must hold at least that much after start.
-			Ref3V = Conversion.TwoByteToUShort(Bytes, ss + 18);
+			Ref3V = Conversion.TwoByteToUShort(Bytes, readingsStart + 18);
 		}
 
 		#endregion Ctor

@@ -128,35 +128,35 @@ namespace Belmeto.Logger.Communication.SymphoniePro.Payloads
 			MeasureTimeMs = Conversion.TwoByteToUShort(Bytes, start + 4);
 			ECode = Conversion.TwoByteToUShort(Bytes, start + 6);
 			AnalogSamples = new ushort[14];
-			int s;
-			for (s = 0; s < 14; s++)
-				AnalogSamples[s] = Conversion.TwoByteToUShort(Bytes, start + 8 + s * 2);
-			int cy;
-			var s1 = start + 8 + 28;
+			int sample;
+			for (sample = 0; sample < 14; sample++)
+				AnalogSamples[sample] = Conversion.TwoByteToUShort(Bytes, start + 8 + sample * 2);
+			int index;
+			var digitalStart = start + 8 + 28;
 			DigitalSamples = new decimal[12];
-			for (cy = 0; cy < 12; cy++)
-				DigitalSamples[cy] = Conversion.FourByteToUInt(Bytes, s1 + cy * 4);
-			var s2 = s1 + 48;
+			for (index = 0; index < 12; index++)
+				DigitalSamples[index] = Conversion.FourByteToUInt(Bytes, digitalStart + index * 4);
+			var readingsStart = digitalStart + 48;
 			// Scaling: temperature in hundredths (signed), voltages in thousandths, sensor
 			// currents in tenths; for example a raw 12345 battery value gives 12.345.
-			BoardTemp = Conversion.TwoByteToShort(Bytes, s2) / 100.0;
-			Batt12V = Conversion.TwoByteToUShort(Bytes, s2 + 2) / 1000.0;
-			SensorCurr12V = Conversion.TwoByteToUShort(Bytes, s2 + 4) / 10.0;
-			Batt2V = Conversion.TwoByteToUShort(Bytes, s2 + 6) / 1000.0;
-			SensorCurr5V = Conversion.TwoByteToUShort(Bytes, s2 + 8) / 10.0;
-			Rail33V = Conversion.TwoByteToUShort(Bytes, s2 + 10) / 1000.0;
-			Rail52V = Conversion.TwoByteToUShort(Bytes, s2 + 12) / 1000.0;
-			Ref5V = Conversion.TwoByteToUShort(Bytes, s2 + 14) / 1000.0;
-			Ref25V = Conversion.TwoByteToUShort(Bytes, s2 + 16) / 1000.0;
-			Ref3V = Conversion.TwoByteToUShort(Bytes, s2 + 18) / 1000.0;
+			BoardTemp = Conversion.TwoByteToShort(Bytes, readingsStart) / 100.0;
+			Batt12V = Conversion.TwoByteToUShort(Bytes, readingsStart + 2) / 1000.0;
+			SensorCurr12V = Conversion.TwoByteToUShort(Bytes, readingsStart + 4) / 10.0;
+			Batt2V = Conversion.TwoByteToUShort(Bytes, readingsStart + 6) / 1000.0;
+			SensorCurr5V = Conversion.TwoByteToUShort(Bytes, readingsStart + 8) / 10.0;
+			Rail33V = Conversion.TwoByteToUShort(Bytes, readingsStart + 10) / 1000.0;
+			Rail52V = Conversion.TwoByteToUShort(Bytes, readingsStart + 12) / 1000.0;
+			Ref5V = Conversion.TwoByteToUShort(Bytes, readingsStart + 14) / 1000.0;
+			Ref25V = Conversion.TwoByteToUShort(Bytes, readingsStart + 16) / 1000.0;
+			Ref3V = Conversion.TwoByteToUShort(Bytes, readingsStart + 18) / 1000.0;
 			AnaUnitsDegNotVolts = new bool[analogUnitFlagCount];
 			// BitConverter gives the bytes in machine order, so on little-endian hosts bit 0 of
 			// the array is the lowest bit of the value.
-			var ao = new BitArray(BitConverter.GetBytes(Conversion.TwoByteToUShort(Bytes, s2 + 20)));
+			var unitFlags = new BitArray(BitConverter.GetBytes(Conversion.TwoByteToUShort(Bytes, readingsStart + 20)));
 			// The loop stops at flag count minus one, so only flags 0 to 14 are read and the last
 			// stays false.
-			for (cy = 0; cy < analogUnitFlagCount - 1; cy++)
-				AnaUnitsDegNotVolts[cy] = ao.Get(cy);
+			for (index = 0; index < analogUnitFlagCount - 1; index++)
+				AnaUnitsDegNotVolts[index] = unitFlags.Get(index);
 		}
 
 		#endregion
