@@ -32,7 +32,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro
 
         public byte SpecVersion { get; set; }
 
-        public int Size => SpecVersion >= 2 ? 30 : 28;
+        public int Size => SpecVersion >= 2 ? Package.HEADER_SIZE_REV2 : Package.HEADER_SIZE_REV1;
 
         public uint FileLength { get; set; }
 
