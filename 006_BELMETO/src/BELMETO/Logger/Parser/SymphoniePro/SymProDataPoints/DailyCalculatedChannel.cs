@@ -305,7 +305,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
         {
             // Class and type are forced on every write, so a record that came in with another
             // header byte is stamped with these values when written out.
-            var classAndType = new ElementClassAndTypeByte(RawFileReader.ElementClass.ExtendedElement, (byte)111);
+            var classAndType = new ElementClassAndTypeByte(RawFileReader.ElementClass.ExtendedElement, DATAPOINTTYPES.DailyCalculatedChannel);
             _elementStructure.ElementClassAndDataPointType = classAndType.ByteValue;
             // Must run before marshalling so that edits made to Rate reach the bytes.
             SetChannelRatesStructure();
