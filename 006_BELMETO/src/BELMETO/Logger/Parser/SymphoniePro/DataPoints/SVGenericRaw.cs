@@ -73,7 +73,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints {
             SampleRateMs = Conversion.TwoByteToUShort(Bytes, i + 9);
             // The low four bits plus 13 give the channel: field 0 gives channel 13 and field 15
             // gives 28.
-            Channel = (byte)(Conversion.BitPackToUInt(Bytes, i + 11, 0, 4) + 1 + 12);
+            Channel = (byte)(Conversion.BitPackToUInt(Bytes, i + 11, 0, 4) + 1 + ANALOG_CHANNEL_OFFSET);
             if (Conversion.BitPackToUInt(Bytes, i + 11, 4, 1) == 1) {
                 Channel += DIAGNOSTIC_CHANNEL_OFFSET;
             }

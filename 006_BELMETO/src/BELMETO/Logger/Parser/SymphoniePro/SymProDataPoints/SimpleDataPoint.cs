@@ -121,12 +121,12 @@ namespace Belmeto.Logger.Parser.SymphoniePro.SymProDataPoints
         {
             get
             {
-                return (byte)(_elementStructure.ByteWithChannelNumber / 16 + 1 + 12);
+                return (byte)(_elementStructure.ByteWithChannelNumber / 16 + 1 + ANALOG_CHANNEL_OFFSET);
             }
             set
             {
                 base.Channel = value;
-                _elementStructure.ByteWithChannelNumber = (byte)((value - 1 - 12) * 16);
+                _elementStructure.ByteWithChannelNumber = (byte)((value - 1 - ANALOG_CHANNEL_OFFSET) * 16);
             }
         }
 
