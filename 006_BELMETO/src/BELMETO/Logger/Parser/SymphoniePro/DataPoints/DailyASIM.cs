@@ -47,7 +47,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing?.ToString(CultureInfo.InvariantCulture) + "," + AutoHeight?.ToString(CultureInfo.InvariantCulture) + "," + ManualBearing?.ToString(CultureInfo.InvariantCulture) + "," + ManualHeight?.ToString(CultureInfo.InvariantCulture) + "," + Scale.ToString(CultureInfo.InvariantCulture) + "," + Offset.ToString(CultureInfo.InvariantCulture) + "," + AttachedSN + "," + AttachedName;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", 0x" + Mode.ToString("X8") + "," + AutoBearing?.ToString(CultureInfo.InvariantCulture) + "," + AutoHeight?.ToString(CultureInfo.InvariantCulture) + "," + ManualBearing?.ToString(CultureInfo.InvariantCulture) + "," + ManualHeight?.ToString(CultureInfo.InvariantCulture) + "," + Scale.ToString(CultureInfo.InvariantCulture) + "," + Offset.ToString(CultureInfo.InvariantCulture) + "," + AttachedSN + "," + AttachedName;
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {

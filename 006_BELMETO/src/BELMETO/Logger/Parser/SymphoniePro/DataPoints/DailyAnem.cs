@@ -46,7 +46,7 @@ namespace Belmeto.Logger.Parser.SymphoniePro.DataPoints
         }
         public override string ToColumnData()
         {
-            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", " + "0x" + Mode.ToString("X8") + "," + AutoBearing?.ToString(CultureInfo.InvariantCulture) + "," + AutoHeight?.ToString(CultureInfo.InvariantCulture) + "," + ManualBearing?.ToString(CultureInfo.InvariantCulture) + "," + ManualHeight?.ToString(CultureInfo.InvariantCulture) + "," + XAxis.ToString(CultureInfo.InvariantCulture) + "," + YAxis.ToString(CultureInfo.InvariantCulture) + "," + ZAxis.ToString(CultureInfo.InvariantCulture) + "," + Odometer;
+            return TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + ", 0x" + Mode.ToString("X8") + "," + AutoBearing?.ToString(CultureInfo.InvariantCulture) + "," + AutoHeight?.ToString(CultureInfo.InvariantCulture) + "," + ManualBearing?.ToString(CultureInfo.InvariantCulture) + "," + ManualHeight?.ToString(CultureInfo.InvariantCulture) + "," + XAxis.ToString(CultureInfo.InvariantCulture) + "," + YAxis.ToString(CultureInfo.InvariantCulture) + "," + ZAxis.ToString(CultureInfo.InvariantCulture) + "," + Odometer;
         }
         internal override bool ParsePayload(byte[] bytes, Parser.SymphoniePro.Package parentPackage, int start)
         {
