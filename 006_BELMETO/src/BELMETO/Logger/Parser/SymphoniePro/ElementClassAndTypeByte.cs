@@ -1,5 +1,4 @@
 using System;
-using Belmeto.Logger.Parser.SymphoniePro;
 using static Belmeto.SymProCommon.Enums;
 using static Belmeto.Logger.Parser.SymphoniePro.RawFileReader;
 
