@@ -382,7 +382,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
             // CommunicationCompleted, so the status indicator is released whether or not saving
             // throws.
             MessengerInstance.Send<string>(App.GetUIString("SavingToConfig"), MessengerType.ShowToast);
-            var caughtError = false;
+            var caughtError = true;
             try {
                 await SymProAppContext.Instance.CheckForAdvancedModeDelayAsync();
                 var configController = new InstrumentationConfigController();
@@ -392,12 +392,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels {
                     channelRates, ipackDesc, reportingPeriod,
                     wiringPanelType, fileName, true, true, true, true,
                     saveSectionsViewModel.SelectedSections, SymPROSite);
+                caughtError = false;
             }
             //Catch errors specifically generated from verification
             catch (Belmeto.LoggerApp.SymPro.Models.Ini.IniException err) {
-                // Setting caughtError skips MarkAllSaved in the finally block, so edited settings
-                // stay dirty and the method returns false.
-                caughtError = true;
+                // caughtError turns false only after the write succeeds, so MarkAllSaved is skipped
+                // in the finally block on any exception, edited settings stay dirty and the method
+                // returns false.
                 // With showDialogs false, verification errors are reported only through the false
                 // return value.
                 if (showDialogs) {
