@@ -49,6 +49,7 @@ namespace Belmeto.Logger.Export.SymphoniePro
                 // the culture is restored.
                 Parser.SymphoniePro.SymProDataPoints.DailySVLogger parserSvLogger = file.RootPackage.DataPoints
                     .OfType<Parser.SymphoniePro.SymProDataPoints.DailySVLogger>().FirstOrDefault();
+                if (parserSvLogger == null) return new Tuple<bool, string>(false, string.Empty);
                 Logger.Repository.SymphoniePro.Types.DailySVLogger loggerDaily = Mapper.MapDP(parserSvLogger, package.PackageID);
                 List<int> channelPeriods = new List<int>();
                 foreach (Parser.SymphoniePro.SymProDataPoints.DailyDigitalChannel dc in file.RootPackage.DataPoints.OfType<Parser.SymphoniePro.SymProDataPoints.DailyDigitalChannel>())
