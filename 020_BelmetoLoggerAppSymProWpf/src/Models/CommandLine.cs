@@ -817,9 +817,13 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             try
                             {
                                 var isNewSiteCreated = false;
-                                // The import result is always sent through the error path, so it
-                                // is both printed and logged as an error, even on success.
-                                DisplayAndLogError(importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, out isNewSiteCreated, false).ToString());
+                                // The import result is always printed; it is logged as an error
+                                // only when it is neither Success nor Partial.
+                                var result = importer.Import(rawFile, false, Resources.DatabaseSearch, Resources.DatabaseExtension, out isNewSiteCreated, false);
+                                if (result == ImportManager.ImportResult.Success || result == ImportManager.ImportResult.Partial)
+                                    Console.WriteLine(result.ToString());
+                                else
+                                    DisplayAndLogError(result.ToString());
                             }
                             catch
                             {
