@@ -118,15 +118,15 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             Initialize(SupportsExtendedAnalog, SupportsIsolationCalculation, SupportsDailySumCalculation, SupportsMathTypeTotal, SupportsLongControlStartingAddress);
 
             _Loaded = false;
-            if (_AddedLiveDataHandler && SymPROSite != null && SymPROSite.HasLogger())
+            if (_AddedLiveDataHandler && SymPROSite?.ConnectedDevices?.Logger != null)
             {
                 SymPROSite.ConnectedDevices.Logger.LiveData.NewMeasurement -= LiveDataHandler;
                 SymPROSite.ConnectedDevices.Logger.LiveData.IsEnabledChanged -= LiveDataEnabledHandler;
             }
             _AddedLiveDataHandler = false;
             SymPROSite = site;
-            // This adds the handler on every call; calling it twice for one instance makes the
-            // timeout handler run twice.
+            // Removing the handler first keeps it attached once, however often this runs.
+            _LiveDataTimer.Elapsed -= TimerEventProcessor;
             _LiveDataTimer.Elapsed += TimerEventProcessor;
             // Extended analog channel types are offered only when a logger is connected and its
             // firmware reports support; an offline site gets the basic list.
