@@ -250,8 +250,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     this.MessengerInstance.Send(true, MessengerType.InformationDisplayClear);
                 }
 
-                // update values to reflect to the user
-                this.LoadSettingsProperties();
+                // update values to reflect to the user; skipped when Logger is null (no live or
+                // cached logger), as LoadSettingsProperties dereferences it
+                if (this.Logger != null)
+                {
+                    this.LoadSettingsProperties();
+                }
             }
 
         }
