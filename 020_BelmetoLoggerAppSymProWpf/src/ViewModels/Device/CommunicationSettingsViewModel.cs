@@ -119,7 +119,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 catch (GppiException GPex)
                 {
                     // error as value and not found: hack to determine logger doesn't have these values set
-                    if ((GPex.InnerException == null) || (((SymComException)GPex.InnerException).Error != 0x77f0))
+                    if (!(GPex.InnerException is SymComException) || (((SymComException)GPex.InnerException).Error != 0x77f0))
                     {
                         SymProAppContext.Instance.ShowCommError(GPex);
                     }

@@ -497,7 +497,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 // This was happening when logger battery is low and trying to read certain data from iPack was 
                 // triggering these exceptions. 
             }
-            else if (exception.Error == (uint)SymComError.TIME_OUT_EX || (exception.InnerException != null && ((SymComException)exception.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+            else if (exception.Error == (uint)SymComError.TIME_OUT_EX || (exception.InnerException is SymComException && ((SymComException)exception.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
             {
                 Models.SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
             }
@@ -651,9 +651,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 }
                 catch (GppiException communicationException)
                 {
-                    // The inner exception is cast to SymComException whenever one is present. Only
-                    // a receive time-out gets the dedicated time-out box.
-                    if ((communicationException.InnerException != null) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                    // The inner exception is checked only when it is a SymComException. Only a
+                    // receive time-out gets the dedicated time-out box.
+                    if ((communicationException.InnerException is SymComException) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                     {
                         SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                     }
@@ -664,7 +664,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 }
                 catch (SymComException symComEx)
                 {
-                    if ((symComEx.InnerException != null) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                    if ((symComEx.InnerException is SymComException) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                     {
                         SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                     }
@@ -840,7 +840,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             catch (GppiException communicationException)
             {
-                if ((communicationException.InnerException != null) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                if ((communicationException.InnerException is SymComException) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -861,7 +861,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     // This was happening when logger battery is low and trying to read certain data from iPack was 
                     // triggering these exceptions. 
                 }
-                else if ((symComEx.InnerException != null) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                else if ((symComEx.InnerException is SymComException) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -1476,7 +1476,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     if (
                          (e.Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                          ||
-                         ((e.InnerException != null) && ((SymComException)e.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
+                         ((e.InnerException is SymComException) && ((SymComException)e.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                         )
                     {
                         InitializeIPackShutdownControls();
@@ -1493,7 +1493,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             catch (SymComException symComEx)
             {
-                if ((symComEx.Error == (uint)SymComError.TIME_OUT_EX) || ((symComEx.InnerException != null) && ((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                if ((symComEx.Error == (uint)SymComError.TIME_OUT_EX) || ((symComEx.InnerException is SymComException) && ((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -1536,7 +1536,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     if (
                         (e.Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                         ||
-                        ((e.InnerException != null) && ((SymComException)e.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
+                        ((e.InnerException is SymComException) && ((SymComException)e.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                        )
                     {
                         InitializeIPackShutdownControls();
@@ -1566,7 +1566,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             catch (SymComException symComEx)
             {
-                if ((symComEx.InnerException != null) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                if ((symComEx.InnerException is SymComException) && (((SymComException)symComEx.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -1730,7 +1730,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             catch (SymComException communicationException)
             {
-                if ((communicationException.InnerException != null) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                if ((communicationException.InnerException is SymComException) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -1754,7 +1754,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             }
             catch (SymComException communicationException)
             {
-                if ((communicationException.InnerException != null) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                if ((communicationException.InnerException is SymComException) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                 }
@@ -1809,7 +1809,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                     RaisePropertyChanged("IPack");
                 }
                 else if ((communicationException.Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
-                    || ((communicationException.InnerException != null) && ((SymComException)communicationException.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
+                    || ((communicationException.InnerException is SymComException) && ((SymComException)communicationException.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                     )
                 {
                     InitializeIPackShutdownControls();
@@ -1875,7 +1875,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                         RaisePropertyChanged("IPack");
                     }
                     else if ((communicationException.Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
-                        || ((communicationException.InnerException != null) && ((SymComException)communicationException.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
+                        || ((communicationException.InnerException is SymComException) && ((SymComException)communicationException.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                         )
                     {
                         InitializeIPackShutdownControls();
@@ -1891,7 +1891,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                             IPack.Location.Latitude = null;
                             IPack.Location.Longitude = null;
                         }
-                        if ((communicationException.InnerException != null) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
+                        if ((communicationException.InnerException is SymComException) && (((SymComException)communicationException.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                         {
                             SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                         }
@@ -1996,14 +1996,14 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 catch (GppiException ex)
                 {
                     if ((ex.Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
-                        || ((ex.InnerException != null) && ((SymComException)ex.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
+                        || ((ex.InnerException is SymComException) && ((SymComException)ex.InnerException).Error == (uint)SymComError.ERROR_RCV_POWERED_OFF_CUSTOM_MFG)
                         )
                     {
                         InitializeIPackShutdownControls();
                     }
                     else
                     {
-                        if ((ex.InnerException != null) &&
+                        if ((ex.InnerException is SymComException) &&
                             (((SymComException)ex.InnerException).Error == (uint)SymComError.RCV_TIME_OUT))
                             SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
                         else
