@@ -239,6 +239,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                     SymProAppContext.Instance.ShowCommError(symEx);
                 }
             }
+            catch (Exception ex)
+            {
+                this.MessageLogger.LogException(ex);
+                SymProAppContext.Instance.ShowMessageBox(ex.Message, App.GetUIString("ErrorSelectingCarrier"));
+            }
             finally
             {
                 this.IsBusy = false;
