@@ -1,4 +1,5 @@
 using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using GalaSoft.MvvmLight.Command;
 
 using Belmeto.LoggerApp.Diagnostics;
@@ -214,21 +215,21 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 MessageLogger.LogException(err);
                 // On these errors the dialog is closed at once, and the finally block still clears
                 // the busy state and overlay.
-                if (err.IsUSBUnpluggedError() || err.Error == 32009)
+                if (err.IsUSBUnpluggedError() || err.Error == ErrorCodes.SVCMDPR_IPACK_OFF_ERR)
                 {
                     // Device is gone, unplugged error. Turn off busy popup and close this dialog.
                     SymProAppContext.Instance.CloseModalDialog();
                     return;
                 }
                 // The inner exception is checked only when it is a SymComException.
-                if ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == 2501)
+                if ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR)
                 {
                     // This is SymPro's generic timeout exception, which occurs if it has trouble communicating
                     // with the iPack while trying to set the band
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"),
                                                              App.GetUIString("IPackTimeoutMsgTitle"));
                 }
-                else if (err.Error == 10042 || ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == 10042))
+                else if (err.Error == ErrorCodes.UTMDM_NOT_OK_ERR || ((err.InnerException as Belmeto.Logger.Communication.SymphoniePro.SymComException)?.Error == ErrorCodes.UTMDM_NOT_OK_ERR))
                 {
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackBandUnavailableMsg"),
                                                              App.GetUIString("IPackBandUnavailableTitle"));

@@ -2,6 +2,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Belmeto.Logger.Communication;
 using Belmeto.Logger.Communication.SymphoniePro;
+using Belmeto.Logger.Communication.SymphoniePro.Constants;
 using MessageLogger = Belmeto.LoggerApp.Diagnostics.MessageLogger;
 using MessageLogMode = Belmeto.LoggerApp.Diagnostics.MessageLogMode;
 using Belmeto.LoggerApp.SymPro;
@@ -89,17 +90,17 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
                 this.MessageLogger.LogException(ex);
                 // With no carriers found the select button is disabled but the dialog stays open
                 // so the message can be read.
-                if (ex.Error == 10117)
+                if (ex.Error == ErrorCodes.UTMDM_NO_OPS_ERR)
                 {   //Could not find any available carriers
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("NoCellSignal"), App.GetUIString("ErrorFindingCarriers"));
                     this.EnableSelect = false;
                 }
-                else if (ex.IsUSBUnpluggedError() || ex.Error == 32009)
+                else if (ex.IsUSBUnpluggedError() || ex.Error == ErrorCodes.SVCMDPR_IPACK_OFF_ERR)
                 {   //If not ready, do not give any indication to the user.
                     //Just close the form.
                     SymProAppContext.Instance.CloseModalDialog();
                 }
-                else if((ex.InnerException as SymComException)?.Error == 2501)
+                else if((ex.InnerException as SymComException)?.Error == ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR)
                 {   //iPack takes a while (30ish seconds) scanning scanning for a network carrier. Give the user
                     //the option to cancel
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
@@ -224,12 +225,12 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             {
                 // The unplugged or not-ready case closes the dialog quietly, matching the handling
                 // during the initial scan.
-                if (symEx.IsUSBUnpluggedError() || symEx.Error == 32009)
+                if (symEx.IsUSBUnpluggedError() || symEx.Error == ErrorCodes.SVCMDPR_IPACK_OFF_ERR)
                 {   //If unplugged device or not ready, do not give any indication to the user.
                     //Just close the form.
                     SymProAppContext.Instance.CloseModalDialog();
                 }
-                else if ((symEx.InnerException as SymComException)?.Error == 2501)
+                else if ((symEx.InnerException as SymComException)?.Error == ErrorCodes.SRVIPACK_RSP_TIMEOUT_ERR)
                 {   //iPack takes a while (30ish seconds) scanning scanning for a network carrier. Give the user
                     //the option to cancel
                     SymProAppContext.Instance.ShowMessageBox(App.GetUIString("IPackTimeoutMsg"), App.GetUIString("IPackTimeoutMsgTitle"));
