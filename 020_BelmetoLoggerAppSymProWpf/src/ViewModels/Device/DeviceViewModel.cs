@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Collections.ObjectModel;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Threading;
 
 using GalaSoft.MvvmLight.Command;
 
@@ -740,7 +739,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                 {
                     // The oldest date is stored in UTC and shifted by the site's hour offset
                     // before being formatted as a date only.
-                    return PackageStatus.OldestPackageDate.Value.AddHours((double)((CommonDescriptor)Logger).Location.TimeZoneOffset).ToString("yyyy-MM-dd");
+                    return PackageStatus.OldestPackageDate.Value.AddHours((double)Logger.Location.TimeZoneOffset).ToString("yyyy-MM-dd");
                 }
             }
         }
