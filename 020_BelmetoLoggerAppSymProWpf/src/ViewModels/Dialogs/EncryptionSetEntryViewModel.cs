@@ -165,21 +165,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
        }
 
 
-       /// <summary>
-       /// Returns a new command on every access, unlike ValidatePasswordCommand.
-       /// </summary>
-       public ICommand WritePasswordCommand
-       {
-          get
-          {
-             return new RelayCommand<string>(async (arg) => { await WritePasswordAsync(arg); });
-          }
-       }
-
        public async System.Threading.Tasks.Task WritePasswordAsync(string password)
        {
-          // Sets the busy text again, so the text also shows when this command is run directly
-          // rather than through OnValidatePassword.
+          // Sets the busy text again; OnValidatePassword, the only caller, has already set it.
           MessengerInstance.Send<string>(App.GetUIString("SavingToLogger"), MessengerType.BusyIndicatorText);
           await (SymProAppContext.Instance).WritePasswordToLoggerAsync(SymPROSite, password);
        }

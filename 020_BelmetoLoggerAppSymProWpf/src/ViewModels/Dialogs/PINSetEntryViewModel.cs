@@ -183,21 +183,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             }
         }
 
-        /// <summary>
-        /// Each get builds a new command; it is not cached like ValidatePINCommand.
-        /// </summary>
-        public ICommand WritePINCommand
-        {
-            get
-            {
-                return new RelayCommand<uint>(
-                    async (pin) =>
-                    {
-                        await OnWritePinAsync(pin);
-                    });
-            }
-        }
-
         public async Task OnWritePinAsync(uint pin)
         {
             this.MessengerInstance.Send(App.GetUIString("SavingToLogger", false), MessengerType.ShowLoading);
