@@ -352,7 +352,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             if (code == BELMETOAdvancedMode.BelmetoOffline)
             {
                 _userSettingsWrapper.OfflineFeature = false;
-                _userSettingsWrapper.OfflineModeEnabled = false; ;
+                _userSettingsWrapper.OfflineModeEnabled = false;
             }
 
             if (code == BELMETOAdvancedMode.BelmetoTunnel)
