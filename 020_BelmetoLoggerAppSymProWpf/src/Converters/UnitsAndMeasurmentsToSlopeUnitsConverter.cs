@@ -57,8 +57,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                         switch (scmType)
                         {
                             case SVSCMTYPE.Current4to20mA:
-                                units = App.GetUIString("EnumSVSCMUnitsMilliAmp");
-                                break;
                             case SVSCMTYPE.Current4to20mAPlus200msDelay:
                                 units = App.GetUIString("EnumSVSCMUnitsMilliAmp");
                                 break;
