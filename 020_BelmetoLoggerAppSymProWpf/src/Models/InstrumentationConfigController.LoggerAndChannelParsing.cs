@@ -456,16 +456,16 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 		        }
 		        else
 		        {
-			        if (vaneOffset.Value.Trim().FindDecimalPlaces() > 4)
+			        if (vaneOffset.Value.Trim().FindDecimalPlaces() > SVConstants.VANEWITHOFFSET_OFFSET_DECIMALS)
 			        {
 				        channelWarningList.Add("Warning: The value in Section: " + channel.Name + " Property: " + (IniChannelPropsEnum.VaneOffset.Description()) +
-				                               ", Value: \"" + vaneOffset.Value + "\" will be rounded to " + 4 + " decimal places.");
+				                               ", Value: \"" + vaneOffset.Value + "\" will be rounded to " + SVConstants.VANEWITHOFFSET_OFFSET_DECIMALS + " decimal places.");
 				        //continue to import, values will be rounded when set below
 			        }
 
 			        // The value is rounded to four decimals, for example 1.23456 becomes 1.2346,
 			        // with midpoints rounded to even.
-			        appChannel.Offset = Math.Round(offset, 4);
+			        appChannel.Offset = Math.Round(offset, SVConstants.VANEWITHOFFSET_OFFSET_DECIMALS);
 		        }
 	        }
 	        catch
@@ -505,18 +505,18 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 			        }
 			        else
 			        {
-				        if (thermisterCoefficient.Value.Trim().FindDecimalPlaces() > 9)
+				        if (thermisterCoefficient.Value.Trim().FindDecimalPlaces() > SVConstants.THERMISTER_COEFFICIENT_DECIMALS)
 				        {
 						    // Unlike the other warnings, this one names the InstrumentSettings
 						    // section and the enum name instead of the channel name.
 						    channelWarningList.Add(string.Format("Warning: The value in Section: {0} Property: {1}, Value: \"", IniSectionEnum.InstrumentSettings.Description(), thermisterProperty) +
-					                               thermisterCoefficient.Value + "\" will be rounded to " + 9 + " decimal places.");
+					                               thermisterCoefficient.Value + "\" will be rounded to " + SVConstants.THERMISTER_COEFFICIENT_DECIMALS + " decimal places.");
 					        //continue to import, values will be rounded when set below
 				        }
 
 				        // The value is rounded to nine decimals, for example 0.0012345678912
 				        // becomes 0.001234568.
-				        coefficient = Math.Round(coefficient, 9);
+				        coefficient = Math.Round(coefficient, SVConstants.THERMISTER_COEFFICIENT_DECIMALS);
 			        }
 		        }
 		        catch
