@@ -34,6 +34,9 @@ namespace Belmeto.Tests.LoggerApp
         {
             Directory.CreateDirectory(Folder);
             UserSettings.SiteFilePath.SetAndSave(Folder);
+            // As the options dialog does when the site folder changes: the cached device data of
+            // the previous folder goes.
+            App.CachedDataClear();
             Manager = new SymPROSiteManager(Monitor.GetInstance(Path.GetTempPath()), new List<ISymPROSite>(), new ConnectorsGateway());
         }
 
