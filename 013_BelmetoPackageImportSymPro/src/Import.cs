@@ -217,9 +217,9 @@ namespace Belmeto.Package.Import.SymPro
 
         internal double ParseScaledValue(SVDataType svType, string data)
         {
-            // Only spike-check values with exactly ten characters are decoded. Any other length or
-            // data type yields 0.0.
-            if (svType == SVDataType.VaneWithOffset && data.Length == 10)
+            // Only spike-check values with nine or ten characters are decoded (a high byte of 0
+            // ends the text after nine; it stays 0 here). Any other length or data type yields 0.0.
+            if (svType == SVDataType.VaneWithOffset && (data.Length == 9 || data.Length == 10))
             {
                 var dataBytes = new byte[10];
                 // On .NET Framework, Encoding.Default is the system ANSI code page, so each

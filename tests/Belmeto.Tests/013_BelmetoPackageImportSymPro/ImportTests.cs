@@ -80,6 +80,13 @@ namespace Belmeto.Tests.Import
                 var built = RldBuilder.Build(820600042, 42, start);
                 built.RootPackage.Header.SequenceNumber = sequence;
                 built.RootPackage.DataPoints.OfType<DailyDigitalChannel>().Single().Desc.Sensor.Description = description;
+                // A vane with offset 0.01: packed as 100 (0x0064) behind 8 characters of units,
+                // its high byte 0 ends the text, so the units read back 9 characters long.
+                var vane = new DailyAnalogChannel { Channel = 13, TimeStamp = start };
+                vane.Rate.DataType = Belmeto.SymProCommon.Enums.SVDataType.VaneWithOffset;
+                vane.Desc.Sensor = new SensorDescriptor { Offset = 12, Description = "Vane 80m", SerialNum = "SN13" };
+                vane.Desc.Units = "deg     " + (char)0x64;
+                built.RootPackage.DataPoints.Add(vane);
                 var path = Path.Combine(_dir, sequence + ".rld");
                 new RawFileWriter().WriteFile(built, path);
                 return new RawFileReader().ReadFile(path, false, false, null);
