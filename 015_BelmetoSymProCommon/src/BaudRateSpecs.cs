@@ -15,7 +15,7 @@ namespace Belmeto.SymProCommon
 		/// <summary>
 		/// 19,200 baud rate, 8 bit word length, Even parity, 1 stop bit.
 		/// </summary>
-		[ResourceKey("EnumBaudRate19200")]
+		[ResourceKey("EnumBaudRate19200Even")]
 		BDPS19200_8_E_1 = 1,
 	}
 }

@@ -38,5 +38,14 @@ namespace Belmeto.Tests.SymProCommon
             Assert.Equal("d44e24182f055448d21942321b237b39", manager.HexKeyFromEncryptedBuffer(encrypted));
             Assert.Equal(1234u, manager.LoggerPinFromEncryptedBuffer(encrypted));
         }
+
+        [Fact]
+        public void EvenParityBaudRateHasItsOwnLabel()
+        {
+            var even = Belmeto.SymProCommon.Resources.Strings.ResourceManager.GetString(BaudRateSpecs.BDPS19200_8_E_1.GetResourceKeyID());
+
+            Assert.NotNull(even);
+            Assert.NotEqual(Belmeto.SymProCommon.Resources.Strings.ResourceManager.GetString(BaudRateSpecs.BDPS19200_8_N_1.GetResourceKeyID()), even);
+        }
     }
 }
