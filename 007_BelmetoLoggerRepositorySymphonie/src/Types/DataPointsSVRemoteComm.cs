@@ -683,7 +683,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
             // as the header names.
             if (exportMode == ExportMode.LOGGER)
                 return ",ModelNumber,SerialNumber,Carrier,Band,SignalStrength,IP,Gateway,Subnet,FirstDNSServer,SecondDNSSever,FirstHostIP,SecondHostIP,NumConnections,DataSent,DataReceived,FormattingErrorRate,Duplex,Crossover,Link,CSD,SMTP,FTP,RCP,Transmission,Roaming,DurationInSec,PhoneNumber,IPackConnectedIDString,SoftwareNotes";
-            return ",FilterFlag,TimeReason,RPCClientAuthenticationFailed,RpcServerAuthenticationFailed,RPCTimeout,FailedRestart,FailedHangUp,FailedConnection,VerifyCallFail,NonrecoverableChatError,NumTxBytes,NumRxBytes,SignalStrength,ErrorCode,Band,FwMajorMinor,Compatible,RamMB,FlashMB,Carrier,CallReasonEnum,Roaming,OptionalDial,ModemIidentification";
+            return ",DurationInSec,RPCClientAuthenticationFailed,RpcServerAuthenticationFailed,RPCTimeout,FailedRestart,FailedHangUp,FailedConnection,VerifyCallFail,NonrecoverableChatError,NumTxBytes,NumRxBytes,Carrier,Band,SignalStrength,ErrorCode,SoftwareNotes";
         }
 
         /// <summary>
@@ -695,7 +695,7 @@ namespace Belmeto.Logger.Repository.SymphoniePro.Types
         {
             if (exportMode == ExportMode.LOGGER)
                 return ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,";
-            return ",,,,,,,,,,,,,,,,,,,,,,,,";
+            return ",,,,,,,,,,,,,,,,";
         }
 
         public override string GetRawTabular(ExportMode exportMode, bool applyFilters)

@@ -75,6 +75,10 @@ namespace Belmeto.Tests.Export
                     {
                         Assert.All(lines.Skip(1), l => Assert.Equal(lines[0].Split('\t').Length, l.Split('\t').Length));
                     }
+                    if (exportClass == DataExportClass.Communication)
+                    {
+                        Assert.Equal(lines[0].Split(',').Length, lines[1].Split(',').Length);
+                    }
                     if (exportClass == DataExportClass.Measurements)
                     {
                         Assert.All(lines.Skip(1), l => Assert.Equal(11, l.Split('\t').Length));
