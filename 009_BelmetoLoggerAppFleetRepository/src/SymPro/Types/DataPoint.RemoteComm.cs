@@ -251,8 +251,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
             // CSVEnhancedComm selects the extended layout with addresses and link flags. Every
             // other mode gets the short layout. GetDPTabularBlank and GetRawTabular branch on the
             // same test, so all three must be changed together.
-            if (exportMode == ExportMode.CSVEnhancedComm) return ",\"CON DUR\",\"BYTES SENT\",\"BYTES RECEIVED\",\"CON_REASON\",\"4GM565_SN\",\"4GM565_Model\",\"4GM565_Quality\",\"4GM565_ErrorRate\",\"Band\",\"IP Address\",\"DNS1\",\"DNS2\",\"Carrier\",\"Network\",\"Phone #\",\"4GM565_Ident\",\"Gateway\",\"Subnet\",\"FirstHostIP\",\"SecondHostIP\",\"NumConnections\",\"FullDuplex\",\"Crossover\",\"Link Present\",\"CSD\",\"SMTP\",\"FTP\",\"RCP\",\"Roaming\",\"ErrorCode\",\"SoftwareNotes\"";
-            else return ",\"CON DUR\",\"BYTES SENT\",\"BYTES RECEIVED\",\"CON_REASON\",\"4GM565_SN\",\"4GM565_Model\",\"4GM565_Quality\",\"4GM565_ErrorRate\",\"Carrier\",\"Network\",\"Roaming\",\"Phone #\"";
+            if (exportMode == ExportMode.CSVEnhancedComm) return ",\"CON DUR\",\"CON_REASON_Bit7\",\"CON_REASON_Bit6\",\"CON_REASON_Bit5\",\"CON_REASON_Bit4\",\"CON_REASON_Bit3\",\"CON_REASON_Bit2\",\"CON_REASON_Bit1\",\"CON_REASON_Bit0\",\"BYTES SENT\",\"BYTES RECEIVED\",\"4GM565_Quality\",\"ErrorCode\",\"4GM565_SN\",\"4GM565_Model\",\"4GM565_ErrorRate\",\"Band\",\"IP Address\",\"DNS1\",\"DNS2\",\"Gateway\",\"Subnet\",\"FirstHostIP\",\"SecondHostIP\",\"NumConnections\",\"FullDuplex\",\"Crossover\",\"Link Present\",\"CSD\",\"SMTP\",\"FTP\",\"RCP\",\"Carrier\",\"Network\",\"Roaming\",\"Phone #\",\"4GM565_Ident\",\"SoftwareNotes\"";
+            else return ",\"CON DUR\",\"CON_REASON_Bit7\",\"CON_REASON_Bit6\",\"CON_REASON_Bit5\",\"CON_REASON_Bit4\",\"CON_REASON_Bit3\",\"CON_REASON_Bit2\",\"CON_REASON_Bit1\",\"CON_REASON_Bit0\",\"BYTES SENT\",\"BYTES RECEIVED\",\"Carrier\",\"Band\",\"4GM565_Quality\",\"ErrorCode\",\"SoftwareNotes\"";
         }
 
         /// <summary>
