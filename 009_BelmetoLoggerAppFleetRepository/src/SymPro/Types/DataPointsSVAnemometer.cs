@@ -183,9 +183,8 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
         /// <returns>GetScaledValuesResponse</returns>
         public override GetScaledValuesResponse GetScaledValues(SensorHistory History, DailySVLogger Logger, ExportMode exportMode, bool applyFilters)
         {
-            // The stored values are copied into the response first, so the raw and
-            // engineering-unit modes return them unchanged and the stored fields are never
-            // altered.
+            // The stored values are copied into the response first, so the raw modes return them
+            // unchanged and the stored fields are never altered.
             GetScaledValuesResponse values = new GetScaledValuesResponse();
             values.Average = this.Average;
             values.SD = this.SD;
@@ -193,14 +192,13 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.Types
             values.Maximum = this.Maximum;
             values.Gust = this.Gust;
 
-            // Only the two raw modes and Engineering_Units skip scaling. Every other export mode
-            // goes through the transfer function. History is dereferenced only in that branch, so
-            // it may be null in the skipped modes.
+            // Only the two raw modes skip scaling. Every other export mode goes through the
+            // transfer function. History is dereferenced only in that branch, so it may be null in
+            // the skipped modes.
             switch (exportMode)
             {
                 case ExportMode.Raw_Filtered:
                 case ExportMode.Raw_NotFiltered:
-                case ExportMode.Engineering_Units:
                     break;
                 default:
                     values.Average = RawScaling.TransferFunction(values.Average, History.ScaleFactor, History.Offset);
