@@ -78,9 +78,9 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                 var adcConstants = await Task.Run(this.ReadAdcConstants);
                 CachedData.SetCachedItem(loadedItemType, adcConstants);
             }
-            // The cast assumes a cached item always exists for this type; a null here would throw
-            // on the next line.
-            var loaded = (AnalogToDigitalConverterConstants)CachedData.GetCachedItem(loadedItemType);
+            // With no cached item (offline or locked before any read) the constants start empty,
+            // so the defaults below apply.
+            var loaded = (AnalogToDigitalConverterConstants?)CachedData.GetCachedItem(loadedItemType) ?? default;
             // If the cached constants carry no maximum ADC value, a reference of 5 and a 16-bit
             // full scale of 65535 are used so later conversions never divide by zero.
             if (loaded.MaximumAdcValue == 0)

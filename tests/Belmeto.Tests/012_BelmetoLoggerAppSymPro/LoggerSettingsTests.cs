@@ -38,6 +38,9 @@ namespace Belmeto.Tests.LoggerApp
                 Assert.False(logger.Descriptor.Authenticated);
                 Assert.Null(logger.LastSuccessfulPIN);
                 Assert.Equal(4, state.AttemptsRemaining);
+                // Still locked and no ADC constants read yet: the defaults stand in.
+                await logger.QueryADCConstantsAsync();
+                Assert.Equal(65535u, logger.Descriptor.Constants.MaximumAdcValue);
                 logger.Unlock(state.Pin);
                 Assert.True(logger.Descriptor.Authenticated);
                 Assert.Equal(state.Pin, logger.LastSuccessfulPIN);
