@@ -81,11 +81,12 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // With no cached item (offline or locked before any read) the constants start empty,
             // so the defaults below apply.
             var loaded = (AnalogToDigitalConverterConstants?)CachedData.GetCachedItem(loadedItemType) ?? default;
-            // If the cached constants carry no maximum ADC value, a reference of 5 and a 16-bit
-            // full scale of 65535 are used so later conversions never divide by zero.
+            // If the cached constants carry no maximum ADC value, a reference of 5 V (in
+            // microvolts, as the logger gives it) and a 16-bit full scale of 65535 are used so
+            // later conversions never divide by zero.
             if (loaded.MaximumAdcValue == 0)
             {
-                loaded.AdcRefUv = 5;
+                loaded.AdcRefUv = 5000000;
                 loaded.MaximumAdcValue = 65535;
             }
             Descriptor.Constants = loaded;

@@ -41,6 +41,7 @@ namespace Belmeto.Tests.LoggerApp
                 // Still locked and no ADC constants read yet: the defaults stand in.
                 await logger.QueryADCConstantsAsync();
                 Assert.Equal(65535u, logger.Descriptor.Constants.MaximumAdcValue);
+                Assert.Equal(5000000u, logger.Descriptor.Constants.AdcRefUv);
                 logger.Unlock(state.Pin);
                 Assert.True(logger.Descriptor.Authenticated);
                 Assert.Equal(state.Pin, logger.LastSuccessfulPIN);
