@@ -353,7 +353,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
                 ChannelType = SVChannelType.Digital,
                 ApplicableChannels = Channels1To12,
                 DataType = SVDataType.VOLTAGE,
-                Pullup = true,
+                Pullup = false,
                 Coil = false,
                 FastFilter = false,
                 Units = "Volts",
