@@ -155,18 +155,24 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                     return LoggerManager.GetInvalidDataReturnMessage($"TryPrepare failure[{errorMessage}");
                 }
 
-                var result = Gppi.PreparePackageFile((uint)packageNumber, PackageFileFormat.GoldenWord);
-                if (result is null)
+                byte[] bytes;
+                try
                 {
-                    return GetInvalidDataReturnMessage($"PreparePackageFile({packageNumber}) returned null");
+                    var result = Gppi.PreparePackageFile((uint)packageNumber, PackageFileFormat.GoldenWord);
+                    if (result is null)
+                    {
+                        return GetInvalidDataReturnMessage($"PreparePackageFile({packageNumber}) returned null");
+                    }
+
+                    // The length reported by the prepared package file tells ReadPreparedFile how many
+                    // bytes to read.
+                    bytes = await Task.Run(() => Gppi.ReadPreparedFile((uint)packageNumber, result.Length));
                 }
-
-                // The length reported by the prepared package file tells ReadPreparedFile how many
-                // bytes to read.
-                var bytes = await Task.Run(() => Gppi.ReadPreparedFile((uint)packageNumber, result.Length));
-
-                //clean up logger
-                ForceFreeLocks(cleanupRequired, recordNumber);
+                finally
+                {
+                    //clean up logger, also when preparing or reading failed
+                    ForceFreeLocks(cleanupRequired, recordNumber);
+                }
 
                 // Read before saving so that quarantined and saved files use the same offset.
                 double timeOffset = Descriptor.Location.TimeZoneOffset;

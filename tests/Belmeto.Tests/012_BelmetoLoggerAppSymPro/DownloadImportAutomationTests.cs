@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
@@ -95,6 +96,23 @@ namespace Belmeto.Tests.LoggerApp
 
             AssertReadable(Assert.Single(finished).FilePath, 2);
             Assert.Equal(9, Assert.Single(failed).PackageNumber);
+        }
+
+        [Fact]
+        public async Task A_failed_block_read_of_TryGetBytes_still_releases_the_package_lock()
+        {
+            var site = await ConnectedSiteAsync();
+            _connected.Logger.State.UnsupportedCommands.Add(503);
+            GPPISV.IsSendGppiCommandRetryEnabled = false;
+            try
+            {
+                await Assert.ThrowsAnyAsync<Exception>(() => ((LoggerManager)site.ConnectedDevices.Logger).TryGetBytes(_log, 4711, 2, DownloadPackageFileMode.ToAutomatedImportFolder, null, new RawFileReader(), _dir));
+            }
+            finally
+            {
+                GPPISV.IsSendGppiCommandRetryEnabled = true;
+            }
+            Assert.Equal(0u, _connected.Logger.State.PackageLock);
         }
 
         [Fact]
