@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Belmeto.Logger.Communication.SymphoniePro;
@@ -45,6 +47,21 @@ namespace Belmeto.Tests.LoggerApp
                 logger.Unlock(state.Pin);
                 Assert.True(logger.Descriptor.Authenticated);
                 Assert.Equal(state.Pin, logger.LastSuccessfulPIN);
+
+                // The sensor page's live data asks for measurements at its sample interval.
+                var ticks = new BlockingCollection<long>();
+                var watch = Stopwatch.StartNew();
+                logger.LiveData.SampleInterval = 100;
+                logger.LiveData.NewMeasurement += (source, measurement) =>
+                {
+                    ticks.Add(watch.ElapsedMilliseconds);
+                    if (ticks.Count == 2)
+                        logger.LiveData.IsEnabled = false;
+                };
+                logger.LiveData.IsEnabled = true;
+                Assert.True(ticks.TryTake(out var first, 10000));
+                Assert.True(ticks.TryTake(out var second, 10000));
+                Assert.InRange(second - first, 0, 1000);
 
                 await logger.SetPINAsync(4321);
                 Assert.Equal(4321u, state.Pin);

@@ -79,8 +79,8 @@ namespace Belmeto.LoggerApp.SymPro.Models.Logger
                 }
                 finally
                 {
-                    // set the interval to 1.5 seconds
-                    this._Timer.Interval = 1500;
+                    // keep the configured sample interval
+                    this._Timer.Interval = this.SampleInterval;
 
                     this._Timer.Start();
                 }
