@@ -392,8 +392,8 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 }
             }
 
-            // The format string has no placeholders, so both arguments are ignored.
-            string iPackSentTo = string.IsNullOrEmpty(iPackInterfaceType) ? string.Empty : string.Format("Sent_To", App.GetUIString("Attached", forceEnglish), iPackInterfaceType);
+            // The "Sent_To" UI text is the format that places the "Attached" label and the modem name.
+            string iPackSentTo = string.IsNullOrEmpty(iPackInterfaceType) ? string.Empty : string.Format(App.GetUIString("Sent_To", forceEnglish), App.GetUIString("Attached", forceEnglish), iPackInterfaceType);
             string connectType;
 
             switch (site.ConnectedDevices.PrimaryConnectionType)
