@@ -749,8 +749,8 @@ namespace Belmeto.LoggerApp.SymPro.Managers
             // when the list empties or a download throws.
             while ((filesToGet.Count > 0) && (!exitDueFileDownloadFailure))
             {
-                //  Set exit next loop to true (exit the whole process)  
-                exitDueFileDownloadFailure = true;
+                //  Each pass starts clear: only a failed download (the catch below) sets it and ends the run
+                exitDueFileDownloadFailure = false;
 
                 // The loop condition also checks the flag, so an exception in the catch block
                 // below ends this pass and the outer loop.
