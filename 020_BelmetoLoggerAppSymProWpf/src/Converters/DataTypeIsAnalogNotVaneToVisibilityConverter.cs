@@ -8,8 +8,8 @@ using static Belmeto.SymProCommon.Enums;
 namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
 {
     /// <summary>
-    /// Shows a control only for the four single-value data types listed in the switch. Every other
-    /// data type collapses it.
+    /// Shows a control only for the three single-value analog data types listed in the switch.
+    /// Every other data type, the single vane among them, collapses it.
     /// </summary>
     public class DataTypeIsAnalogNotVaneToVisibilityConverter : IValueConverter
     {
@@ -29,7 +29,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Converters
                     case SVDataType.SingleScalar:
                     case SVDataType.SingleScalarPacket:
                     case SVDataType.SingleScalarTilt:
-                    case SVDataType.SingleVane:
                         retVal = Visibility.Visible;
                         break;
                 }
