@@ -37,7 +37,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
 	            }
 	            else
 	            {
-	                deviceVM.SiteSvUnitsInstrumentSetting.CurrentValue = SvUnits.Imperial;
+	                deviceVM.SiteSvUnitsInstrumentSetting.CurrentValue = (SvUnits)Enum.Parse(typeof(SvUnits), siteUnits.Value.Trim(), true);
 	            }
 	        }
         }
