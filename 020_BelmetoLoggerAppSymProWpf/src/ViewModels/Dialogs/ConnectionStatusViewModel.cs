@@ -60,7 +60,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             base.Uninitialize();
 
             MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
-            // InitializeTimer must have run before this, because StopTimer dereferences the timer.
+            // The dialog can close while the first statistics read is still pending, before
+            // InitializeTimer has run; StopTimer then has no timer to stop.
             StopTimer();
         }
 
@@ -294,7 +295,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
         public void StopTimer()
         {
-            _Timer.Stop();
+            _Timer?.Stop();
         }
 
         public void UpdateTimer(double interval)
