@@ -193,11 +193,11 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
         }
 
         /// <summary>
-        /// Accesses the Stop method and stops the DispatcherTimer.
+        /// Accesses the Stop method and stops the DispatcherTimer, once InitializeTimer has made it.
         /// </summary>
         public void StopTimer()
         {
-            this._Timer.Stop();
+            this._Timer?.Stop();
         }
         #endregion
 
