@@ -368,7 +368,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             catch (GppiException ex)
             {
                 // If the firmware is disabled, continue with tests other than primary and secondary
-                if (ex.InnerException.Message.Contains(Belmeto.Logger.Communication.SymphoniePro.Constants.ErrorCodes.GetName(32106)))
+                if (ex.InnerException?.Message.Contains(Belmeto.Logger.Communication.SymphoniePro.Constants.ErrorCodes.GetName(32106)) == true)
                 {
                     LogItems.Add(new LogItem { Message = string.Format("{0}: {1}", Utilities.GetFormattedDateString(), App.GetUIString("TestDisabled")), MessageColor = new SolidColorBrush(Colors.Red) });
                     this._IPackLogger.LogInfoMessage(App.GetUIString("TestDisabled", true));  //  always print in English
