@@ -583,6 +583,16 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                     try
                     {
                         await SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.MarkAllFilesSentAsync();
+
+                        // Remove the pack status
+                        SiteViewModel siteVM = SymProAppContext.Instance.GetSiteViewModel();
+                        if (siteVM != null && siteVM.DeviceViewModel != null)
+                        {
+                            siteVM.DeviceViewModel.PackageStatus = null;
+                        }
+
+                        SymProAppContext.Instance.ShowMessageBox(App.GetUIString(ResourceLabelKeys.MarkAllFilesSentCompleted));
+                        App.AnalyticsMonitor.TrackFeature("Logger.MarkAllFilesSent");
                     }
                     catch (GppiException ex)
                     {
@@ -595,16 +605,6 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                                                             App.GetUIString(ResourceLabelKeys.ErrorCauseUnknown),
                                                             App.GetUIString(ResourceLabelKeys.ErrorSeeDetailsAndLog));
                     }
-
-                    // Remove the pack status
-                    SiteViewModel siteVM = SymProAppContext.Instance.GetSiteViewModel();
-                    if (siteVM != null && siteVM.DeviceViewModel != null)
-                    {
-                        siteVM.DeviceViewModel.PackageStatus = null;
-                    }
-
-                    SymProAppContext.Instance.ShowMessageBox(App.GetUIString(ResourceLabelKeys.MarkAllFilesSentCompleted));
-                    App.AnalyticsMonitor.TrackFeature("Logger.MarkAllFilesSent");
                 }
 
                 HandleLoadingComplete(true);
