@@ -52,8 +52,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
             // all previous channel edits.
             ChannelRates = new ChannelRatesCollection(supportsExtendedAnalog);
 
-            // The instrument setting gets _10Minutes as both of its values, while
-            // the ReportingPeriod property below is set separately to _1Minute.
+            // The instrument setting gets _10Minutes as both of its values, as does
+            // the ReportingPeriod property below, matching each channel's 600 s period.
             ReportingPeriodSetting.SetInstrumentSetting(SVReportingPeriod._10Minutes,
                                                         SVReportingPeriod._10Minutes,
                                                         true,
@@ -64,7 +64,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Device
                                                     true,
                                                     "WiringPanel");
 
-            ReportingPeriod = SVReportingPeriod._1Minute;
+            ReportingPeriod = SVReportingPeriod._10Minutes;
 
 
 
