@@ -366,7 +366,7 @@ namespace Belmeto.LoggerApp.SymPro.Managers
 
                 // The ADC constants, which the cached device data's loaders ask for through this
                 // query; only once unlocked, as CheckForAdcConstantsAsync reads the logger only
-                // then and would throw without a cached copy.
+                // then; locked, with nothing cached, it gives only the defaults.
                 if (this.Descriptor.Authenticated)
                 {
                     await this.QueryADCConstantsAsync().ConfigureAwait(false);

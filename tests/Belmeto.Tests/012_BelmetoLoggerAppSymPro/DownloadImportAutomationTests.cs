@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Belmeto.Logger.Communication.SymphoniePro;
 using Belmeto.Logger.Parser.SymphoniePro;
 using Belmeto.LoggerApp.Diagnostics;
 using Belmeto.LoggerApp.SymPro;
@@ -103,15 +102,7 @@ namespace Belmeto.Tests.LoggerApp
         {
             var site = await ConnectedSiteAsync();
             _connected.Logger.State.UnsupportedCommands.Add(503);
-            GPPISV.IsSendGppiCommandRetryEnabled = false;
-            try
-            {
-                await Assert.ThrowsAnyAsync<Exception>(() => ((LoggerManager)site.ConnectedDevices.Logger).TryGetBytes(_log, 4711, 2, DownloadPackageFileMode.ToAutomatedImportFolder, null, new RawFileReader(), _dir));
-            }
-            finally
-            {
-                GPPISV.IsSendGppiCommandRetryEnabled = true;
-            }
+            await Assert.ThrowsAnyAsync<Exception>(() => ((LoggerManager)site.ConnectedDevices.Logger).TryGetBytes(_log, 4711, 2, DownloadPackageFileMode.ToAutomatedImportFolder, null, new RawFileReader(), _dir));
             Assert.Equal(0u, _connected.Logger.State.PackageLock);
         }
 

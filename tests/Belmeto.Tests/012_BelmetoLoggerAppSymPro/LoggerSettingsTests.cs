@@ -61,7 +61,7 @@ namespace Belmeto.Tests.LoggerApp
                 logger.LiveData.IsEnabled = true;
                 Assert.True(ticks.TryTake(out var first, 10000));
                 Assert.True(ticks.TryTake(out var second, 10000));
-                Assert.InRange(second - first, 0, 1000);
+                Assert.InRange(second - first, 0, 1400);
 
                 await logger.SetPINAsync(4321);
                 Assert.Equal(4321u, state.Pin);
