@@ -475,14 +475,14 @@ namespace Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe
 
         /// <summary>
         /// Builds the four column headers for one channel, each with a leading comma, in the same
-        /// order as the values written by GetScaledTabular and GetRawTabular. The third header is
-        /// labelled Range while that column holds the minimum. exportMode is not used here.
+        /// order as the values written by GetScaledTabular and GetRawTabular. exportMode is not
+        /// used here.
         /// </summary>
         public static string GetDPTabularHeader(Logger.Repository.SymphoniePro.Types.SensorHistory sh, SymProCommon.Enums.ExportMode exportMode)
         {
             return "," + Logger.Repository.SymphoniePro.DataPoint.ConstructExportColumnHeader(sh, "Sample", "Avg", sh.UnitsString) + 
                 "," + Logger.Repository.SymphoniePro.DataPoint.ConstructExportColumnHeader(sh, "Sample", "SD", sh.UnitsString) + 
-                "," + Logger.Repository.SymphoniePro.DataPoint.ConstructExportColumnHeader(sh, "Sample", "Range", sh.UnitsString) + 
+                "," + Logger.Repository.SymphoniePro.DataPoint.ConstructExportColumnHeader(sh, "Sample", "Min", sh.UnitsString) + 
                 "," + Logger.Repository.SymphoniePro.DataPoint.ConstructExportColumnHeader(sh, "Sample", "Max", sh.UnitsString);
         }
 
