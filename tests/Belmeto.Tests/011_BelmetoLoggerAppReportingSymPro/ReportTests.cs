@@ -119,6 +119,11 @@ namespace Belmeto.Tests.Reporting
                 Assert.Equal(start, first.Date);
                 Assert.Equal(Scaled(raw), first.Value, 4);
             }
+
+            // A range after the records holds no readings: the layout comes without chart data.
+            source = await new ReportManager().GenerateReportAsync(site, descriptor, start.AddDays(5), start.AddDays(6), SummaryReportChannels.All);
+            report = (TimeSeriesReportLayout)((InstanceReportSource)source).ReportDocument;
+            Assert.Null(((Graph)report.Items.Find("graphReport", true).Single()).DataSource);
         }
 
         [Fact]
