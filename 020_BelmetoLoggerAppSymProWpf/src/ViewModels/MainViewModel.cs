@@ -517,9 +517,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
         /// </summary>
         public async Task ViewLoggerRecentEventsAsync()
         {
-            // The loading indicator is shown before the query. If the query throws,
-            // HandleLoadingComplete below is skipped and the indicator is never cleared, because
-            // there is no try/finally.
+            // The loading indicator is shown before the query. The query throws no read failure
+            // (it answers the events read so far) and answers null once the logger's connection
+            // is gone.
             HandleLoading(Strings.LoadFromLogger);
             App.AnalyticsMonitor.TrackFeature("Logger.ViewRecentEvents");
 
@@ -529,9 +529,9 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels
                 await SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.QueryLoggerRecentEventsAsync(SymProAppContext.Instance.SymPROSiteManager.CurrentSite);
 
             HandleLoadingComplete(true);
-            // The dialog opens only when the logger reports at least one event; an empty list
-            // shows nothing.
-            if (SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.Descriptor.RecentEvents.Count > 0)
+            // The dialog opens only when the logger reports at least one event; an empty list or
+            // none shows nothing.
+            if (SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.Descriptor.RecentEvents?.Count > 0)
             {
                 var sysEvents = new QVEvents(SymProAppContext.Instance.SymPROSiteManager.CurrentSite.ConnectedDevices.Logger.Descriptor.RecentEvents, App.GetUIString(ResourceLabelKeys.RecentEvents));
                 sysEvents.ShowDialog();
