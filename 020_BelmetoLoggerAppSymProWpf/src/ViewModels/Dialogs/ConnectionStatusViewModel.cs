@@ -23,6 +23,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
     public class ConnectionStatusViewModel : BaseViewModel
     {
         private DispatcherTimer _Timer;
+        private bool _Uninitialized;
         /// <summary>
         /// Milliseconds, so the default refresh period is 5 seconds.
         /// </summary>
@@ -60,8 +61,10 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
             base.Uninitialize();
 
             MessengerInstance.Unregister<ISymPROSite>(this, Belmeto.SymProCommon.MessengerType.ChangedDevicesInSite, HandleDeviceDisconnected);
-            // The dialog can close while the first statistics read is still pending, before
-            // InitializeTimer has run; StopTimer then has no timer to stop.
+            // The dialog can close while a statistics read is still pending (the first one before
+            // InitializeTimer has run, so StopTimer has no timer to stop); StartTimer then starts
+            // no timer once that read completes.
+            _Uninitialized = true;
             StopTimer();
         }
 
@@ -290,7 +293,8 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.ViewModels.Dialogs
 
         public void StartTimer()
         {
-            _Timer.Start();
+            if (!_Uninitialized)
+                _Timer.Start();
         }
 
         public void StopTimer()
