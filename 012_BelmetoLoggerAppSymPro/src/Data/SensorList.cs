@@ -1107,10 +1107,17 @@ namespace Belmeto.LoggerApp.SymPro.Data
             // Only the top folder is searched, and every file is read whatever its extension.
             foreach (FileInfo file in directory.GetFiles())
             {
-                // A file that is not valid JSON throws out of this method and ends the listing for
-                // every file. From FillWithSensorConfigurations, that means no file sensors are
-                // added at all.
-                BaseSensorConfiguration readSensorConfiguration = JsonConvert.DeserializeObject<BaseSensorConfiguration>(File.ReadAllText(file.FullName));
+                // A file that is not valid JSON is skipped, like those below, so the other files
+                // are still listed.
+                BaseSensorConfiguration readSensorConfiguration;
+                try
+                {
+                    readSensorConfiguration = JsonConvert.DeserializeObject<BaseSensorConfiguration>(File.ReadAllText(file.FullName));
+                }
+                catch (JsonException)
+                {
+                    continue;
+                }
 
                 // Files that parse to null, or whose type is neither ANALOG nor DIGITAL, are
                 // skipped without a log entry.
@@ -1201,8 +1208,7 @@ namespace Belmeto.LoggerApp.SymPro.Data
             catch (Exception ex)
             {
                 // The path is still empty if the failure came before the first file, such as a
-                // missing folder or unreadable JSON during listing. Then only the exception is
-                // logged.
+                // missing folder. Then only the exception is logged.
                 if (!string.IsNullOrEmpty(configurationPath))
                 {
                     logger.LogWarningMessage("Could not parse JSON sensor configuration: " + configurationPath);
