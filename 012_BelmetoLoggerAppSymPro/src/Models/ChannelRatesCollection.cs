@@ -210,7 +210,7 @@ public sealed class ChannelRatesCollection : ObservableCollection<ChannelRates>
 				}
 				break;
 			case SVChannelType.Digital:
-				if (item.WatchList["Pullup"].IsDirty || item.WatchList["Coil"].IsDirty || item.WatchList["Description"].IsDirty)
+				if (item.WatchList["Pullup"].IsDirty || item.WatchList["Coil"].IsDirty || item.WatchList["FastFilter"].IsDirty || item.WatchList["Description"].IsDirty)
 				{
 					isDirty = true;
 				}
