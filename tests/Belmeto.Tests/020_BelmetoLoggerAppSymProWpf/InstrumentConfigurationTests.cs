@@ -97,7 +97,7 @@ namespace Belmeto.Tests.MainProgram
                 // Value texts as the writer makes them: a time zone from its offset, a reporting
                 // period, a listening frequency and duration.
                 Add(saved.LoggerLocation, IniLoggerLocationPropsEnum.TimeZone, 5.5m.ToString(CultureInfo.InvariantCulture).ConvertToUtcString());
-                Add(saved.LoggerSite, IniLoggerSitePropsEnum.ReportingPeriod, SVReportingPeriod._10Minutes.ConvertFromSVReportingPeriod());
+                Add(saved.LoggerSite, IniLoggerSitePropsEnum.ReportingPeriod, SVReportingPeriod._1Minute.ConvertFromSVReportingPeriod());
                 Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.Frequency, FrequencyInterval.Hour6.Description());
                 Add(saved.LoggerListeningSchedule, IniLoggerListeningPropsEnum.Duration, Duration.Minutes30.Description());
                 saved.Save(path);
@@ -112,7 +112,7 @@ namespace Belmeto.Tests.MainProgram
                 }
                 var timeZone = read.LoggerLocation.Properties.GetProperty(IniLoggerLocationPropsEnum.TimeZone.Description()).Value;
                 Assert.Equal(5.5m, new TimeZones().Single(z => z.DisplayName == timeZone).Offset);
-                Assert.Equal(SVReportingPeriod._10Minutes, read.LoggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.ReportingPeriod.Description()).Value.ConvertToSVReportingPeriod());
+                Assert.Equal(SVReportingPeriod._1Minute, read.LoggerSite.Properties.GetProperty(IniLoggerSitePropsEnum.ReportingPeriod.Description()).Value.ConvertToSVReportingPeriod());
                 Assert.Equal(FrequencyInterval.Hour6, read.LoggerListeningSchedule.Properties.GetProperty(IniLoggerListeningPropsEnum.Frequency.Description()).Value.ConvertToFrequencyInterval());
                 Assert.Equal(Duration.Minutes30, read.LoggerListeningSchedule.Properties.GetProperty(IniLoggerListeningPropsEnum.Duration.Description()).Value.ConvertToDuration());
             }

@@ -771,14 +771,15 @@ namespace Belmeto.LoggerApp.SymPro.Models.Ini
         }
 
         /// <summary>
-        /// "seconds" is removed before the whitespace, in any case, so "1 m" and "1m" both map to
-        /// SixtySeconds.
+        /// "seconds" is removed before the whitespace, in any case, so "60Seconds" (as
+        /// ConvertFromSVReportingPeriod writes it), "1 m" and "1m" all map to _1Minute.
         /// </summary>
         public static SVReportingPeriod ConvertToSVReportingPeriod(this string str)
         {
             str = str.ToLowerInvariant().Replace("seconds", string.Empty);
             switch (StripAllWhiteSpace(str))
             {
+                case "60":
                 case "1m":
                     return SVReportingPeriod._1Minute;
                 case "2m":
