@@ -303,8 +303,6 @@ namespace Belmeto.LoggerApp.SymPro.Models
                 }
                 else
                 {
-                    // ConvertNullDateTimeToString takes .Date before formatting, so the time
-                    // fields in this format always come out as 00:00:00.
                     firstPackageDate = dataStore.GetFirstPackageDateStringInLocalTime("yyyy-MM-dd HH:mm:ss");
 
                     if (string.IsNullOrWhiteSpace(firstPackageDate))
@@ -493,8 +491,7 @@ namespace Belmeto.LoggerApp.SymPro.Models
 
         private static string ConvertNullDateTimeToString(DateTime? date, string format)
         {
-            // Truncating to .Date drops the time, so any time fields in the format print as zero.
-            var retDateTime = date?.Date.ToString(format);
+            var retDateTime = date?.ToString(format);
 
             return retDateTime ?? string.Empty;
         }

@@ -11,6 +11,7 @@ using Belmeto.LoggerApp.SymPro.Export;
 using Belmeto.LoggerApp.SymPro.Managers;
 using Belmeto.LoggerApp.SymPro.Models;
 using Belmeto.Tests.LoggerApp;
+using Belmeto.Tests.Parser;
 using Belmeto.SymProCommon.Objects;
 using Xunit;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
@@ -67,6 +68,11 @@ namespace Belmeto.Tests.LoggerAppSymPro
                 Assert.Equal(new[] { "815", "North Ridge", "Lattice" }, rows[0].Skip(1).Take(3));
                 Assert.Equal(new[] { "4711", "Standin Hill", "Lattice" }, rows[1].Skip(1).Take(3));
                 Assert.Equal("-5.0", rows[1][(int)SiteListExportColumns.TimeZoneOffset]);
+
+                // A site with a package: its start date is the package's time.
+                var imported = SiteListTests.ImportedSite(RldBuilder.Write(Path.Combine(m_Folder, "site.rld"), 820600042, 42), Path.Combine(m_Folder, "000042.sdf"));
+                new SiteListExporter().Export(file, new[] { imported });
+                Assert.Equal("2024-05-01 00:10:00.000", File.ReadAllLines(file)[1].Split('\t')[(int)SiteListExportColumns.StartDate]);
             }
         }
 
