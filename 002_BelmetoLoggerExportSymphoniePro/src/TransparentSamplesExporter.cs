@@ -272,9 +272,9 @@ namespace Belmeto.Logger.Export.SymphoniePro
 			foreach (KeyValuePair<DateTime, Dictionary<int, double?>> row in rows)
 			{
 				StringBuilder stringBuilder = new StringBuilder();
-				// Times are written with second precision, so sub-second samples show the same
-				// text on several rows.
-				stringBuilder.Append(row.Key.ToString("yyyy-MM-dd HH:mm:ss"));
+				// Times are written with milliseconds, so samples taken faster than once a second
+				// keep their own times.
+				stringBuilder.Append(row.Key.ToString("yyyy-MM-dd HH:mm:ss.fff"));
 				foreach (int sortedChannel in sortedChannels)
 				{
 					// A blank cell means no reading at that time; "N/A" means a reading with no

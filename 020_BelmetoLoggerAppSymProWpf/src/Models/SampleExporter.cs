@@ -503,7 +503,7 @@ namespace Belmeto.LoggerApp.SymPro.Wpf.Models
                             }
 
                             //write out the data row
-                            builder.Append(row.Key.ToString("yyyy-MM-dd HH:mm:ss"));
+                            builder.Append(row.Key.ToString("yyyy-MM-dd HH:mm:ss.fff"));
 
                             // Every row has one field per channel in sorted order: a value with
                             // six decimals, N/A for an unscaled sample, or empty when the channel

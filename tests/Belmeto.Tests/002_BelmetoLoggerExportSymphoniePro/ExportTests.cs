@@ -98,7 +98,7 @@ namespace Belmeto.Tests.Export
             var built = RldBuilder.Build(820600042, 42, start);
             built.RootPackage.DataPoints.Add(new AnemometerRawDataPoint
             {
-                TimeStamp = start.AddMinutes(10), Channel = 1, SampleRateMs = 1000, Count = new[] { 10.0, 20.0, 30.0 },
+                TimeStamp = start.AddMinutes(10), Channel = 1, SampleRateMs = 250, Count = new[] { 10.0, 20.0, 30.0 },
                 RawLength = (uint)DataPoint.DATAPOINTLENGTHS.SVAnemRaw
             });
             var path = Path.Combine(_dir, "samples.rld");
@@ -113,8 +113,8 @@ namespace Belmeto.Tests.Export
             Assert.True(written);
             var lines = DataLines(writer.ToString());
             Assert.StartsWith("Timestamp\tCh1_Anem_", lines[0]);
-            // Counts scaled with the channel's scale factor 0.765 and offset 0.35.
-            Assert.Equal(new[] { "2024-05-01 00:10:00\t8.000000", "2024-05-01 00:10:01\t15.650000", "2024-05-01 00:10:02\t23.300000" }, lines.Skip(1));
+            // Counts scaled with the channel's scale factor 0.765 and offset 0.35, 250 ms apart.
+            Assert.Equal(new[] { "2024-05-01 00:10:00.000\t8.000000", "2024-05-01 00:10:00.250\t15.650000", "2024-05-01 00:10:00.500\t23.300000" }, lines.Skip(1));
         }
 
         [Fact]
@@ -141,7 +141,7 @@ namespace Belmeto.Tests.Export
             // The logger's zeroed ADC range leaves the counts as volts: 10 * 2 + 1 and 20 * 2 + 1.
             var lines = DataLines(writer.ToString());
             Assert.StartsWith("Timestamp\tCh13_Analog_", lines[0]);
-            Assert.Equal(new[] { "2024-05-01 00:10:00\t21.000000", "2024-05-01 00:10:01\t41.000000" }, lines.Skip(1));
+            Assert.Equal(new[] { "2024-05-01 00:10:00.000\t21.000000", "2024-05-01 00:10:01.000\t41.000000" }, lines.Skip(1));
         }
     }
 }
