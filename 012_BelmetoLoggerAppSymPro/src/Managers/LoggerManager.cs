@@ -892,21 +892,20 @@ namespace Belmeto.LoggerApp.SymPro.Managers
                         // add only that one
                         thePackageStatus.StatusEntries.Add(sta);
 
+                        // save to the folder.
+                        this.PackageFileWriter.WriteToFile(messageLogger, site.SiteNumber, buffer, downloadMode, rawFileSearch);
+
                         // update the logger
                         this.RaiseAutomationActionLog(4, 4, Resources.Logger_AttemptingToUpdateTheLoggerWithSucessfulPackageDownload, null);
 
-                        // The logger is told the package was sent before the file is written
-                        // locally. If WriteToFile throws, the catch above does not cover it, and
-                        // the package stays marked sent on the device.
+                        // The logger is told the package was sent only after the file is written
+                        // locally, so a failed write leaves the package unsent on the device.
                         SetPackageStatus(thePackageStatus);
 
                         this.RaiseAutomationActionLog(4, 4, string.Format(Resources.Logger_SuccessfullyUpdatedTheLoggerWithANewPackageNumber, packageNum), null);
 
                         //  Now inform that we have sent
                         filesToGet[filesToGetIndex].LastSentSequenceNumber = filesToGet[filesToGetIndex].LastSequenceNumber;
-
-                        // save to the folder.
-                        this.PackageFileWriter.WriteToFile(messageLogger, site.SiteNumber, buffer, downloadMode, rawFileSearch);
 
                         sizeReduction = sizeReduction + sizeOfFile;
 
