@@ -131,18 +131,18 @@ namespace Belmeto.LoggerApp.SymPro.MeasurementData
             if (useExportChannel)
             {
                 var forExportChannel = new List<Logger.Repository.SymphoniePro.Types.SensorHistory>();
-                foreach (var group in (histories.Where(sh => sh.ExportChannel > 0)).ToList())
+                foreach (var group in (histories.Where(sh => sh.ExportChannel != sh.Channel)).ToList())
                 {
-                    // Collects every entry on the same physical channel and timestamp as an entry
-                    // that has an export channel set.
-                    var otherStatuses = histories.Where(sh => sh.Channel == group.Channel && sh.TimeStamp.Equals(group.TimeStamp)).ToList();
+                    // Collects the unmapped entries of the channel that this entry is mapped onto,
+                    // at the same timestamp.
+                    var otherStatuses = histories.Where(sh => sh.ExportChannel == sh.Channel && sh.Channel == group.ExportChannel && sh.TimeStamp.Equals(group.TimeStamp)).ToList();
 
                     if(otherStatuses.Any())
                         forExportChannel.AddRange(otherStatuses);
                 }
 
-                // Removes every entry whose ExportChannel matches one of the collected entries.
-                histories = histories.Where(sh => forExportChannel.All(sh2 => sh.ExportChannel != sh2.ExportChannel)).ToList();
+                // Removes the collected entries, so the mapped entry owns that export channel.
+                histories = histories.Where(sh => !forExportChannel.Contains(sh)).ToList();
             }
 
             foreach (var history in histories)

@@ -9,6 +9,7 @@ using Belmeto.Logger.Repository.SymphoniePro;
 using SerialNumberHistory = Belmeto.Logger.Repository.SymphoniePro.Types.SerialNumberHistory;
 using Belmeto.LoggerApp.SymPro.Interfaces;
 using Belmeto.LoggerApp.SymPro.Managers;
+using Belmeto.LoggerApp.SymPro.MeasurementData;
 using Belmeto.SymProCommon.Objects;
 using Xunit;
 using DataStoreStorage = Belmeto.LoggerApp.Fleet.Repository.SymPro.SqlCe.DataStoreStorage;
@@ -72,6 +73,32 @@ namespace Belmeto.Tests.LoggerApp
 
                 // A second refresh keeps each file once.
                 Assert.Equal(2, (await siteFolder.Manager.RefreshSiteListAsync(false, "*.sdf", ".sdf")).Count);
+            }
+        }
+
+        [Fact]
+        public void A_channel_mapped_onto_another_takes_its_place_among_the_histories_by_export_channel()
+        {
+            var dir = Directory.CreateTempSubdirectory("sites-").FullName;
+            try
+            {
+                Belmeto.Tests.Export.ExportTests.ReadSample(dir);
+                var site = ImportedSite(Path.Combine(dir, "sample.rld"), Path.Combine(dir, "000042.sdf"));
+                Assert.Equal(new[] { 1, 2 }, SensorHistoryUtilities.GetSortedHistories(site, true).Keys);
+
+                // The user maps channel 2 onto export channel 1 in the sensor history editor.
+                var history = site.DataStore.GetSensorHistory().Single(h => h.Channel == 2);
+                var mapped = history.Clone();
+                mapped.ExportChannel = 1;
+                site.DataStore.EditSensorHistory(history, mapped);
+
+                var byExportChannel = SensorHistoryUtilities.GetSortedHistories(site, true);
+                Assert.Equal(new[] { 1 }, byExportChannel.Keys);
+                Assert.Equal(2, Assert.Single(byExportChannel[1].Values).Channel);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
     }
